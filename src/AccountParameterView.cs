@@ -1,0 +1,9 @@
+using PortfolioManager.DatabaseModel.Formula;
+
+public sealed class AccountParameterView : ParameterObjectViewModel<AccountParameterObject>
+{
+	/// <summary>
+	/// The title is looked up again on every read rather than cached.
+	/// </summary>
+	public override string Title => ResourceStrings.Lookup(-467480342);
+}

@@ -1,0 +1,32 @@
+using System.Windows.Threading;
+using PortfolioManager.DatabaseModel;
+using Views;
+
+/// <summary>
+/// Hosts the brokerage formula view model; the view model receives this window so it can use its
+/// dispatcher and close it.
+/// </summary>
+[ViewName("NewBrokerageFormula")]
+public sealed class BrokerageFormulaView2 : DialogWindow, EditorContext, IExpenseFormulaObserver, IReferenceDataListener, IViewHost2 {
+    private readonly BrokerageFormulaView viewModel;
+
+    public BrokerageFormulaView2(UserSession a, IObjectCollection<BrokerageFormulaObject> b) {
+        this.viewModel = new BrokerageFormulaView(this, a, b);
+        this.DataContext = this.GetViewModel();
+    }
+
+    public BrokerageFormulaView GetViewModel() {
+        return this.viewModel;
+    }
+
+    Dispatcher IViewHost2.Dispatcher {
+        get {
+            return this.Dispatcher;
+        }
+    }
+
+    /// <summary>
+    /// Refresh closes the window instead of redrawing it.
+    /// </summary>
+    void IViewHost2.Refresh() { this.Close(); }
+}

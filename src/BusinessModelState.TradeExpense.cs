@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using PortfolioManager.DatabaseModel;
+using System.Linq;
+using DevExpress.Data.Filtering;
+using PortfolioManager;
+using PortfolioManager.Aggregation;
+using PortfolioManager.BusinessModel;
+
+public sealed class TradeExpenseProvider : TradeExpenseDateFilter
+{
+  /// <summary>
+  /// The query runs lazily. Each stored record inside the state's data range is mapped through the
+  /// business model cache.
+  /// </summary>
+  private static IEnumerable<TradeExpense> GetAllTradeExpenses(IBusinessModelState state)
+  {
+    return from o in state.Session.Query<TradeExpenseObject>(false, state.DataRange)
+           select state.BusinessModelCache.GetTradeExpense(state, o);
+  }
+}

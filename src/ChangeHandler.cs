@@ -1,0 +1,4 @@
+/// <summary>
+/// Handler for list change notifications.
+/// </summary>
+public delegate void ChangeHandler(object sender, ListChangedArgs e);

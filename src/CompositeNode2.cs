@@ -1,0 +1,56 @@
+/// <summary>
+/// Binds a target function and a list of leading arguments, then passes calls and expression
+/// creation on to the target with those arguments joined to the caller's arguments.
+/// </summary>
+internal sealed class CompositeNode2 : FunctionBase, IExpressionCombiner {
+    private FormulaValue primaryTarget;
+    private FormulaValue secondaryTarget;
+    private FormulaValue[] items;
+    public FormulaValue GetPrimaryTarget() {
+        return primaryTarget;
+    }
+    public void SetPrimaryTarget(FormulaValue a) {
+        this.primaryTarget = a;
+    }
+    public FormulaValue GetSecondaryTarget() {
+        return secondaryTarget;
+    }
+    public void SetSecondaryTarget(FormulaValue a) {
+        this.secondaryTarget = a;
+    }
+    public FormulaValue[] GetItems() {
+        return items;
+    }
+    public void SetItems(FormulaValue[] a) {
+        this.items = a;
+    }
+    public override FormulaValue Invoke(FormulaValue @this, FormulaValue[] selfConstructorArgs) {
+        // Union removes duplicate values, which matches by equality, so an argument equal to one
+        // of the bound items is passed only once. Bound items come first. A target that is not a
+        // FunctionBase goes to OnInvokeTargetMismatch.
+        return GetPrimaryTarget().As<FunctionBase>(OnInvokeTargetMismatch)
+                    .Invoke(GetSecondaryTarget(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Union(GetItems(), selfConstructorArgs)));
+    }
+    public FormulaExpression Create(FormulaValue[] constructorArgs) {
+        // Uses the same Union rule as Invoke, but checks the target against IExpressionCombiner
+        // and leaves out the secondary target.
+        return GetPrimaryTarget().As<IExpressionCombiner>(OnCreateTargetMismatch).Create(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Union(GetItems(), constructorArgs)));
+    }
+    public override bool Matches(FormulaValue condition) {
+        // Matching is passed on to the primary target only.
+        return GetPrimaryTarget().As<FunctionBase>(OnMatchTargetMismatch).Matches(condition);
+    }
+    /// <summary>
+    /// Each mismatch handler throws with this node's definition text, so As never goes on with a
+    /// target of the wrong type.
+    /// </summary>
+    private void OnInvokeTargetMismatch(FormulaValue obj) {
+        throw new ErrorDetailException(GetDefinition().Describe());
+    }
+    private void OnCreateTargetMismatch(FormulaValue obj) {
+        throw new ErrorDetailException(GetDefinition().Describe());
+    }
+    private void OnMatchTargetMismatch(FormulaValue obj) {
+        throw new ErrorDetailException(GetDefinition().Describe());
+    }
+}

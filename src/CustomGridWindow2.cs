@@ -1,0 +1,32 @@
+using System.Windows.Threading;
+using PortfolioManager.DatabaseModel;
+using Views;
+
+[ViewName("NewCustomGrid")]
+public sealed class CustomGridWindow2 : DxWindowBase, ICustomGridWindow, ICustomGridColumnObserver, IReferenceDataListener, IViewHost2
+{
+    private readonly CustomGridView _viewModel;
+
+    public CustomGridWindow2(UserSession session, IObjectCollection<CustomGridObject> gridObjects)
+    {
+        _viewModel = new CustomGridView(this, session, gridObjects);
+        // The data context is set after the view model exists, so bindings see it from the first
+        // layout.
+        DataContext = GetViewModel();
+    }
+
+    public CustomGridView GetViewModel()
+    {
+        return _viewModel;
+    }
+
+    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+
+    /// <summary>
+    /// Refresh from the view model closes the window and does not reload it.
+    /// </summary>
+    void IViewHost2.Refresh()
+    {
+        Close();
+    }
+}

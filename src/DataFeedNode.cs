@@ -1,0 +1,57 @@
+internal sealed partial class DataFeedNode : FunctionBase, IExpressionCombiner
+{
+    private string name;
+    private ReportBuilder settings;
+
+    /// <summary>
+    /// Builds a read-only node for the named feed, using the context's default source and a
+    /// ReportBuilder as its settings.
+    /// </summary>
+    public static DataFeedNode Create(Context context, string name)
+    {
+        DataFeedNode node = new DataFeedNode(context);
+        node.name = name;
+        node.SetIsReadOnly(true);
+        node.SetSource(context.GetDataContext().GetDefaultSource());
+        node.SetSettings(ReportBuilder.Create(context, node, name));
+        // Added after SetSettings, because the second property reads GetSettings.
+        node.AddProperty(ResourceStrings.Lookup(-467440394), (FormulaValue)1, false, false, false);
+        node.AddProperty(ResourceStrings.Lookup(-467440455), (FormulaValue)node.GetSettings(), false, false, false);
+        return node;
+    }
+
+    public void Initialize()
+    {
+    }
+
+    public override FormulaValue Invoke(FormulaValue target, FormulaValue[] args)
+    {
+        return (FormulaValue)Create(args);
+    }
+
+    /// <summary>
+    /// Each call returns a new read-only ErrorDetail that shares this node's settings. A non-empty
+    /// first argument is passed on as text.
+    /// </summary>
+    public FormulaExpression Create(FormulaValue[] args)
+    {
+        ErrorDetail detail = new ErrorDetail(GetContext(), name);
+        detail.SetSource(GetSettings());
+        detail.SetIsReadOnly(true);
+        if (!ArrayHelper2.GetItem(args, 0).IsEmpty())
+        {
+            detail.SetParameter(ResourceStrings.Lookup(-467442399), (FormulaValue)DecimalConverter2.ToText(ArrayHelper2.GetItem(args, 0)), false);
+        }
+        return detail;
+    }
+
+    public ReportBuilder GetSettings()
+    {
+        return settings;
+    }
+
+    private void SetSettings(ReportBuilder value)
+    {
+        settings = value;
+    }
+}

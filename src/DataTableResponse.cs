@@ -1,0 +1,15 @@
+using Newtonsoft.Json;
+
+public sealed class DataTableResponse {
+    private DividendRecord2[] wlr;
+
+    /// <summary>
+    /// The reply's rows arrive under the JSON key "aaData" and map here; a missing key leaves this
+    /// null.
+    /// </summary>
+    [JsonProperty(PropertyName = "aaData")]
+    public DividendRecord2[] Data {
+        get { return wlr; }
+        set { wlr = value; }
+    }
+}

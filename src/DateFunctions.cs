@@ -1,0 +1,314 @@
+using System;
+using System.Globalization;
+
+#region Sealed, internal and private types
+
+internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
+{
+    #region Private
+
+    private aa _owner;
+
+    #endregion
+
+    #region Internal
+
+    /// <summary>
+    /// Time values in this class are milliseconds since this instant; for example, 1970-01-01
+    /// 00:00:01.5 UTC is 1500.
+    /// </summary>
+    internal static readonly DateTime Epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+    #endregion
+
+    #region Public
+
+    public aa GetOwner() => this._owner;
+
+    public static DateFunctions Create(Context context)
+    {
+        var functions = new DateFunctions(context);
+
+        functions.pkw(true);
+        functions.pky(context.kzo().fby());
+        // The owner must exist before the next registration and before any ToDateValue call, since
+        // both read GetOwner; until here it is null.
+        functions.SetOwner(aa.epj(context, functions));
+
+        functions.ply(ResourceStrings.Lookup(-467440394),
+                      (FormulaValue)7d,
+                      false,
+                      false,
+                      false);
+
+        functions.ply(ResourceStrings.Lookup(-467440455),
+                      (FormulaValue)(FormulaExpression)functions.GetOwner(),
+                      false,
+                      false,
+                      false);
+
+        return functions;
+    }
+
+    /// <summary>
+    /// Registers three callables taking 1, 7 and 0 arguments: ParseDate, MakeUtcDate and the
+    /// current-time function.
+    /// </summary>
+    public void RegisterFunctions()
+    {
+        this.ply(ResourceStrings.Lookup(-467442857),
+                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.pku(), this.ParseDate, 1),
+                 true,
+                 false,
+                 true);
+
+        this.ply(ResourceStrings.Lookup(-467442845),
+                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.pku(), this.MakeUtcDate, 7),
+                 true,
+                 false,
+                 true);
+
+        // Current time as whole milliseconds since Epoch, floored.
+        this.ply(ResourceStrings.Lookup(-467442823),
+                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.pku(),
+                                                                      (thisValue, arguments) => (FormulaValue)Math.Floor((DateTime.UtcNow - Epoch).TotalMilliseconds),
+                                                                      0),
+                 true,
+                 false,
+                 true);
+    }
+
+    /// <summary>
+    /// Calling the object directly ignores thisValue and arguments and hands a date built by Create
+    /// to the owner's epm.
+    /// </summary>
+    public override FormulaValue Invoke(FormulaValue thisValue,
+                                        FormulaValue[] arguments)
+    {
+        var now = (FormulaValue)this.Create(ArrayHelper2.fda);
+
+        return this.GetOwner().epm(now, ArrayHelper2.fda);
+    }
+
+    /// <summary>
+    /// Zero arguments give now, and one argument is taken as a date, text or millisecond count. Two
+    /// or more are year, month and so on, read as local time.
+    /// </summary>
+    public FormulaExpression Create(FormulaValue[] arguments)
+    {
+        if (arguments.Length == 0)
+        {
+            return this.ToDateValue(DateTime.UtcNow);
+        }
+
+        if (arguments.Length == 1)
+        {
+            var first = ArrayHelper2.fdc(arguments, 0);
+
+            // A value that is already a blp is returned through its yph rather than rebuilt.
+            if (first.ypc<blp>())
+            {
+                return first.yph();
+            }
+
+            var primitive = DecimalConverter2.Coerce(first, ConvertOption.None);
+
+            // When yor holds, the value goes through ParseDate; otherwise its number is used
+            // directly as milliseconds.
+            if (primitive.yor())
+            {
+                double parsed = this.ParseDate(StoreDefaults.DefaultSortOrder,
+                                               ArrayHelper2.fdb(new FormulaValue[] { primitive })).ypf();
+
+                return this.ToDateValue(parsed);
+            }
+
+            return this.ToDateValue(DecimalConverter2.ToDouble(primitive));
+        }
+
+        double time = this.ComputeTime(arguments, false);
+
+        return this.ToDateValue(time);
+    }
+
+    /// <summary>
+    /// UtcDateTime has Kind Utc, so ToTimeValue applies no local adjustment.
+    /// </summary>
+    public blp ToDateValue(DateTimeOffset value) => this.ToDateValue(value.UtcDateTime);
+
+    public blp ToDateValue(DateTime value)
+    {
+        var date = new blp(this.pku());
+
+        date.pky(this.GetOwner());
+        date.qhe(this.ToTimeValue(value));
+        date.pkw(true);
+
+        return date;
+    }
+
+    public blp ToDateValue(double value)
+    {
+        var date = new blp(this.pku());
+
+        date.pky(this.GetOwner());
+        // The number is only passed through esd; unlike the DateTime overload it gets no local
+        // adjustment.
+        date.qhe(aa.esd(value));
+        date.pkw(true);
+
+        return date;
+    }
+
+    #endregion
+
+    #region Private
+
+    private void SetOwner(aa owner)
+    {
+        this._owner = owner;
+    }
+
+    /// <summary>
+    /// Returns milliseconds since Epoch, or NaN when no format and no general parse accept the
+    /// text.
+    /// </summary>
+    private FormulaValue ParseDate(FormulaValue thisValue,
+                                   FormulaValue[] arguments)
+    {
+        string text = DecimalConverter2.ToText(ArrayHelper2.fdc(arguments, 0));
+
+        DateTime parsed;
+
+        var universalFormats = new[]
+        {
+            ResourceStrings.Lookup(-467442825),
+            ResourceStrings.Lookup(-467442927),
+            ResourceStrings.Lookup(-467442881),
+            ResourceStrings.Lookup(-467443514),
+            ResourceStrings.Lookup(-467443497),
+            ResourceStrings.Lookup(-467443487),
+        };
+
+        // First pass: exact formats, with zone-less text taken as UTC.
+        if (!DateTime.TryParseExact(text,
+                                    universalFormats,
+                                    CultureInfo.InvariantCulture,
+                                    DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal,
+                                    out parsed))
+        {
+            var otherFormats = new[]
+            {
+                ResourceStrings.Lookup(-467443460),
+                ResourceStrings.Lookup(-467443558),
+                ResourceStrings.Lookup(-467443552),
+                ResourceStrings.Lookup(-467443638),
+                ResourceStrings.Lookup(-467443620),
+                ResourceStrings.Lookup(-467443616),
+                ResourceStrings.Lookup(-467443596),
+                ResourceStrings.Lookup(-467443694),
+                ResourceStrings.Lookup(-467443656),
+                ResourceStrings.Lookup(-467443262),
+                ResourceStrings.Lookup(-467443244),
+                ResourceStrings.Lookup(-467443208),
+                ResourceStrings.Lookup(-467443316),
+                ResourceStrings.Lookup(-467443300),
+                ResourceStrings.Lookup(-467443284),
+                ResourceStrings.Lookup(-467443266),
+                ResourceStrings.Lookup(-467443384),
+                ResourceStrings.Lookup(-467443388),
+                ResourceStrings.Lookup(-467443351),
+                ResourceStrings.Lookup(-467443330),
+                ResourceStrings.Lookup(-467443448),
+            };
+
+            // The second pass drops AssumeUniversal, so text without an offset comes back with
+            // Kind Unspecified. A general invariant parse is the last resort.
+            if (!DateTime.TryParseExact(text,
+                                        otherFormats,
+                                        CultureInfo.InvariantCulture,
+                                        DateTimeStyles.AdjustToUniversal,
+                                        out parsed) &&
+                !DateTime.TryParse(text,
+                                   CultureInfo.InvariantCulture,
+                                   DateTimeStyles.AdjustToUniversal,
+                                   out parsed))
+            {
+                return (FormulaValue)double.NaN;
+            }
+        }
+
+        // Unspecified results are treated as local time, so ToTimeValue applies the owner's ert
+        // adjustment.
+        if (parsed.Kind == DateTimeKind.Unspecified)
+        {
+            parsed = DateTime.SpecifyKind(parsed, DateTimeKind.Local);
+        }
+
+        return (FormulaValue)this.ToTimeValue(parsed);
+    }
+
+    private FormulaValue MakeUtcDate(FormulaValue thisValue,
+                                     FormulaValue[] arguments)
+    {
+        return (FormulaValue)aa.esd(this.ComputeTime(arguments, true));
+    }
+
+    private double ComputeTime(FormulaValue[] arguments,
+                               bool isUtc)
+    {
+        // Every argument must be a number within int range. One NaN or out-of-range value makes
+        // the whole result NaN before any field is read.
+        for (int index = 0; index < arguments.Length; index++)
+        {
+            double number = DecimalConverter2.ToDouble(ArrayHelper2.fdc(arguments, index));
+
+            if (double.IsNaN(number) || number > int.MaxValue || number < int.MinValue)
+            {
+                return double.NaN;
+            }
+        }
+
+        double year = DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 0));
+        double month = DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 1));
+        // Missing trailing parts default to day 1 and zero time, so two arguments, year and month,
+        // are enough.
+        double day = arguments.Length > 2 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 2)) : 1d;
+        double hours = arguments.Length > 3 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 3)) : 0d;
+        double minutes = arguments.Length > 4 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 4)) : 0d;
+        double seconds = arguments.Length > 5 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 5)) : 0d;
+        double milliseconds = arguments.Length > 6 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 6)) : 0d;
+
+        // Years 0 to 99 are read as 1900 to 1999: 95 becomes 1995, while 100 stays 100.
+        if (year >= 0d && year <= 99d)
+        {
+            year += 1900d;
+        }
+
+        double datePart = aa.esb(year, month, day);
+        double timePart = aa.esa(hours, minutes, seconds, milliseconds);
+        double time = aa.esc(datePart, timePart);
+
+        // Local input goes through the owner's ert; MakeUtcDate passes isUtc true and skips it.
+        return aa.esd(isUtc ? time : this.GetOwner().ert(time));
+    }
+
+    private double ToTimeValue(DateTime value)
+    {
+        // DateTime subtraction ignores Kind, so a local value is first measured as if it were UTC
+        // and then passed to ert.
+        double milliseconds = (value - Epoch).TotalMilliseconds;
+
+        if (value.Kind == DateTimeKind.Local)
+        {
+            milliseconds = this.GetOwner().ert(milliseconds);
+        }
+
+        // Floor, not truncation: -0.5 ms becomes -1, and 1500.7 becomes 1500.
+        return Math.Floor(milliseconds);
+    }
+
+    #endregion
+}
+
+#endregion

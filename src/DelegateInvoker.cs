@@ -1,0 +1,19 @@
+using System;
+
+internal static class DelegateInvoker
+{
+    /// <summary>
+    /// Any exception from func comes back as an error result instead of propagating to the caller.
+    /// </summary>
+    public static Result<T> InvokeCaptured<T>(Func<T> func)
+    {
+        try
+        {
+            return ValueWrapper7.Wrap<T>(func());
+        }
+        catch (Exception ex)
+        {
+            return (Result<T>)new ErrorResult(ex);
+        }
+    }
+}

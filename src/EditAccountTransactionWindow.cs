@@ -1,0 +1,33 @@
+using System.Windows.Threading;
+using PortfolioManager.DatabaseModel;
+using Views;
+
+[ViewName("EditAccountTransaction")]
+public sealed class EditAccountTransactionWindow : IWindowBase, IViewHost4, ILoadable, IReferenceDataListener, IViewHost2 {
+	private readonly AccountTransactionsPanel viewModel;
+
+
+	/// <summary>
+	/// The panel receives this window as its host, so it is built before becoming the data context.
+	/// </summary>
+	public EditAccountTransactionWindow(UserSession session, IPersistentObjectSet<AccountTransactionObject> accountTransactions) {
+		viewModel = new AccountTransactionsPanel(this, session, accountTransactions);
+		DataContext = ViewModel();
+	}
+
+
+	public AccountTransactionsPanel ViewModel() {
+		return viewModel;
+	}
+
+
+	Dispatcher IViewHost2.Dispatcher => base.Dispatcher;
+
+
+	/// <summary>
+	/// Refresh closes the window instead of reloading it.
+	/// </summary>
+	void IViewHost2.Refresh() {
+		Close();
+	}
+}

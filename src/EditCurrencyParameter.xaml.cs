@@ -1,0 +1,36 @@
+using PortfolioManager.DatabaseModel.Formula;
+using System.Windows;
+using System.Windows.Threading;
+
+[ViewName("EditCurrencyParameter")]
+public sealed partial class EditCurrencyParameterWindow : Views.ParameterViewBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+{
+    private readonly CurrencyParameterDescriptor2 viewModel;
+
+    public EditCurrencyParameterWindow(UserSession session, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> parameterObjects)
+    {
+        this.InitializeComponent();
+
+        this.viewModel = new CurrencyParameterDescriptor2(this, session, parameterObjects);
+
+        // Bound only once the view model exists.
+        this.DataContext = this.GetViewModel();
+    }
+
+    public CurrencyParameterDescriptor2 GetViewModel()
+    {
+        return this.viewModel;
+    }
+
+    /// <summary>
+    /// Exposes the window's own dispatcher to the view model.
+    /// </summary>
+    Dispatcher IViewHost2.Dispatcher { get { return this.Dispatcher; } }
+    /// <summary>
+    /// When the view model asks for a refresh, this window closes, ending the edit.
+    /// </summary>
+    void IViewHost2.Refresh()
+    {
+        this.Close();
+    }
+}

@@ -1,0 +1,35 @@
+using System.Windows;
+using System.Windows.Threading;
+
+[ViewName("EditTradeGroupUnionParameter")]
+public sealed partial class EditTradeGroupUnionParameterWindow : Views.DialogWindowBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2 {
+	private readonly EditTradeGroupUnionParameterViewModel viewModel;
+
+	public EditTradeGroupUnionParameterWindow(UserSession session, IReadOnlyModelCollection<PortfolioManager.DatabaseModel.Formula.ParameterBaseObject, PortfolioManager.DatabaseModel.Formula.ParameterBaseObject> parameters) {
+		// InitializeComponent runs first so the XAML tree exists before the view model and
+		// DataContext are set.
+		InitializeComponent();
+		viewModel = new EditTradeGroupUnionParameterViewModel(this, session, parameters);
+		DataContext = GetViewModel();
+	}
+
+	public EditTradeGroupUnionParameterViewModel GetViewModel() {
+		var window = this;
+		var result = window.viewModel;
+		return result;
+	}
+
+	System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
+		get {
+			var dispatcher = Dispatcher;
+			return dispatcher;
+		}
+	}
+
+	/// <summary>
+	/// Refresh closes the dialog instead of reloading its parameters.
+	/// </summary>
+	void IViewHost2.Refresh() {
+		Close();
+	}
+}

@@ -1,0 +1,34 @@
+using PortfolioManager.DatabaseModel.TradingNote;
+
+
+using System.Windows;
+
+[ViewName("NewTradingNote")]
+public sealed class NewTradingNoteWindow : Views.TextEditorWindowBase, IEditable, INamedItem, IReferenceDataListener, IViewHost2
+{
+    private readonly TradingNoteView m_EditTradingNoteWindowModel;
+
+    public NewTradingNoteWindow(UserSession session, IObjectCollection<TradingNoteObject> list)
+    {
+        m_EditTradingNoteWindowModel = new TradingNoteView(this, session, list);
+        DataContext = GetTradingNoteViewModel();
+    }
+
+    public TradingNoteView GetTradingNoteViewModel()
+    {
+        return m_EditTradingNoteWindowModel;
+    }
+
+    System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+    {
+        get { return Dispatcher; }
+    }
+
+    /// <summary>
+    /// As in the user editor, a host refresh closes this note window rather than redrawing it.
+    /// </summary>
+    void IViewHost2.Refresh()
+    {
+        Close();
+    }
+}

@@ -1,0 +1,34 @@
+using PortfolioManager.DatabaseModel;
+
+
+using System.Windows;
+
+[ViewName("EditUser")]
+public sealed class EditUserWindow : Views.IEditUserView, IWindowHost, ICurrencyListener, IViewHost2
+{
+    private readonly UserItemDescriptor m_EditUserWindowModel;
+    public EditUserWindow(IPersistentObjectSet<UserObject> userList)
+    {
+        m_EditUserWindowModel = new UserItemDescriptor(this, userList);
+        DataContext = GetViewModel();
+    }
+
+    public UserItemDescriptor GetViewModel()
+    {
+        return m_EditUserWindowModel;
+    }
+
+    System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+    {
+        get { return Dispatcher; }
+    }
+
+    /// <summary>
+    /// The host refresh closes this window instead of reloading it, so a refresh request ends the
+    /// edit session.
+    /// </summary>
+    void IViewHost2.Refresh()
+    {
+        Close();
+    }
+}

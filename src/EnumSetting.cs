@@ -1,0 +1,28 @@
+using System;
+using System.ComponentModel;
+
+public sealed class EnumSetting<TObjectViewModel, TEnum> : SettingItem<TObjectViewModel, TEnum>, ITextSetting2, ISettingItem, IEditableObject
+    where TEnum : struct
+{
+    public string SettingPropertyValueAsString
+    {
+        // Reads the current value as its enum name, which the setter accepts back.
+        get => SettingPropertyValue.ToString();
+        set
+        {
+            // Enum.TryParse is case-sensitive here and also accepts numeric strings, even ones
+            // matching no defined member.
+            if (Enum.TryParse<TEnum>(value, out var result))
+            {
+                SettingPropertyValue = result;
+                return;
+            }
+
+            // A string that is not a name or number of TEnum throws instead of leaving the value
+            // unchanged silently.
+            throw new InvalidCastException($"Cannot get to value [{value}] from type [{typeof(TEnum)}].");
+        }
+    }
+
+    public Type EnumType => typeof(TEnum);
+}

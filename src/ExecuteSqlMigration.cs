@@ -1,0 +1,19 @@
+using Dapper;
+
+[SchemaVersion(201704041510L, null)]
+public sealed class ExecuteSqlMigration : MigrationBase
+{
+	protected override void MigrateUp()
+	{
+		// Runs inside the migration's transaction so it commits or rolls back with the schema
+		// version.
+		this.GetConnection().Execute("INSERT INTO SecurityParentChild (ParentId, ChildId) VALUES(ParentId, ChildId)", new ThrottleSettings<bool, int, int>(false, 1, 1), this.GetTransaction(), null, null);
+	}
+
+	/// <summary>
+	/// Empty, so rolling back this version leaves inserted rows.
+	/// </summary>
+	protected override void MigrateDown()
+	{
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Simple is the default value of this enum.
+/// </summary>
+public enum ExpressionMode
+{
+    Simple,
+    Custom,
+}

@@ -1,0 +1,10 @@
+internal sealed class FallbackResolver : FunctionBase
+{
+  /// <summary>
+  /// Ignores the value and arguments and always returns the store's default sort order.
+  /// </summary>
+  public override FormulaValue Invoke(FormulaValue value, FormulaValue[] arguments)
+  {
+    return StoreDefaults.DefaultSortOrder;
+  }
+}

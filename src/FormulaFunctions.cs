@@ -1,0 +1,75 @@
+using System;
+using System.Globalization;
+
+internal sealed partial class FormulaFunctions : FormulaNode
+{
+    /// <summary>
+    /// Builds a node seeded with a zero value and registers the supplied function under a looked-up
+    /// name.
+    /// </summary>
+    public static FormulaFunctions Create(Context context, ValueFunction function)
+    {
+        FormulaFunctions ext = new FormulaFunctions(context);
+        ext.pky(context.kzn().kkg());
+        ext.vsl((FormulaValue)decimal.Zero);
+        ext.pkw(true);
+        ext.ply(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)function, true, false, true);
+        return ext;
+    }
+
+    public void RegisterFunctions()
+    {
+        ply(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FormatAmount)), true, false, true);
+        ply(ResourceStrings.Lookup(-467440178), (FormulaValue)(FormulaExpression)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>((value, args) =>
+        {
+            if (!value.yot() && !value.ypc<FormulaNode>())
+                throw new ErrorDetailException(pku().lac());
+
+            decimal amount = DecimalConverter2.zkc(value);
+            // Zero gets its own fixed text rather than a formatted number.
+            if (amount.Equals(decimal.Zero))
+                return (FormulaValue)ResourceStrings.Lookup(-467442431);
+
+            // Negative amounts are negated and formatted with the invariant format after a fixed
+            // prefix, while positive amounts use the culture from pku.
+            if (amount < decimal.Zero)
+                return (FormulaValue)(ResourceStrings.Lookup(-467442407) + FormatDecimal(-amount));
+
+            return (FormulaValue)amount.ToString(ResourceStrings.Lookup(-467442415), pku().lah().tjo());
+        })), true, false, true);
+        ply(ResourceStrings.Lookup(-467442766), (FormulaValue)(FormulaExpression)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(Unwrap)), true, false, true);
+    }
+
+    /// <summary>
+    /// Unwraps the value first, so a value that fails the check in Unwrap raises the same error
+    /// instead of being formatted.
+    /// </summary>
+    private FormulaValue FormatAmount(FormulaValue value, FormulaValue[] args)
+    {
+        return (FormulaValue)FormatDecimal(Unwrap(value, ArrayHelper2.fda).ypg());
+    }
+
+    /// <summary>
+    /// Passes through a value that passes the yot check; anything else is run through ypa with a
+    /// callback that throws, so an unusable value ends in ErrorDetailException.
+    /// </summary>
+    private FormulaValue Unwrap(FormulaValue value, FormulaValue[] args)
+    {
+        if (value.yot())
+            return value;
+
+        return value.ypa<FormulaNode>(new Action<FormulaValue>(v =>
+        {
+            throw new ErrorDetailException(pku().lac());
+        })).vsk();
+    }
+
+    /// <summary>
+    /// Always uses the invariant culture, so the output never depends on the user's regional
+    /// settings.
+    /// </summary>
+    public static string FormatDecimal(decimal a)
+    {
+        return a.ToString(ResourceStrings.Lookup(-467442391), CultureInfo.InvariantCulture.NumberFormat);
+    }
+}

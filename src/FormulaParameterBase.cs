@@ -1,0 +1,9 @@
+using PortfolioManager.DatabaseModel.Formula;
+
+/// <summary>
+/// Parameter that XML-serializes around its backing database object.
+/// </summary>
+public abstract class FormulaParameterBase : ObjectXmlSerializer
+{
+    public abstract ParameterBaseObject ParameterBaseObject { get; }
+}

@@ -1,0 +1,14 @@
+using PortfolioManager.DatabaseModel.Formula;
+
+public abstract class FormulaParameterBinder<T0> : ParameterEditorBase<FormulaScope, T0> where T0 : ParameterBaseObject
+{
+    private readonly IPersistentObjectSet<ParameterBaseObject> parameterSet;
+
+    /// <summary>
+    /// The double cast compiles for any T0, but fails at run time if Current() is not a T0.
+    /// </summary>
+    protected FormulaParameterBinder(FormulaScope scope, UserSession session, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> parameters) : base(scope, session, parameters.GetName(), parameters.GetDescription(), (T0)(object)parameters.Current())
+    {
+        parameterSet = parameters;
+    }
+}

@@ -1,0 +1,37 @@
+using AutoMapper;
+using System;
+
+public sealed class FuturesTickerInfo : TickerInfoBase, IFuturesInfo, IStockInfo, ITickerSummary, IFuturesInfo2
+{
+	public Nullable<decimal> TickSize { get; set; }
+	public Nullable<decimal> TickValue { get; set; }
+
+	public override IStockInfo CreateTickerInfoDataCopy()
+	{
+		return this.CreateFuturesInfoDataCopy();
+	}
+
+	public IFuturesInfo CreateFuturesInfoDataCopy()
+	{
+		FuturesTickerInfo futuresInfo = new FuturesTickerInfo();
+		AutoMapperSetup.GetMapper().Map<IFuturesInfo, FuturesTickerInfo>(this, futuresInfo);
+		return futuresInfo;
+	}
+
+	public override void Update(ITickerSummary record)
+	{
+		this.Update((IFuturesInfo2)record);
+	}
+
+	public void Update(IFuturesInfo2 record)
+	{
+		CopyTickerInfo(this, record);
+	}
+
+	public static void CopyTickerInfo(IFuturesInfo target, IFuturesInfo2 source)
+	{
+		TickerInfoBase.CopyTickerInfo(target, source);
+		if (source.TickValue.HasValue) { target.TickValue = source.TickValue; }
+		if (source.TickSize.HasValue) { target.TickSize = source.TickSize; }
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Notifies that an item has changed.
+/// </summary>
+internal interface IChangeNotifier {
+    void NotifyChanged(object item);
+}

@@ -1,0 +1,9 @@
+using PortfolioManager.DatabaseModel;
+using PortfolioManager.Util;
+
+/// <summary>
+/// Receives the loaded currency collection.
+/// </summary>
+public interface ICurrencyListener : IViewHost2 {
+    void OnCurrenciesLoaded(IObjectCollection<CurrencyObject> objs);
+}

@@ -1,0 +1,10 @@
+using PortfolioManager.DatabaseModel;
+
+/// <summary>
+/// Gets custom grid columns when they are added and again when they change.
+/// </summary>
+public interface ICustomGridColumnObserver : IReferenceDataListener, IViewHost2
+{
+    void OnCustomColumnsAdded(UserSession session, IObjectCollection<CustomGridColumnObject> columns);
+    void OnCustomColumnsChanged(UserSession session, IReadOnlyModelCollection<CustomGridColumnObject, CustomGridColumnObject> columns);
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Anything that can supply a text description.
+/// </summary>
+public interface IDescribable {
+    string Description { get; }
+}

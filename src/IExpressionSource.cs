@@ -1,0 +1,7 @@
+/// <summary>
+/// Provides an expression definition and its current value.
+/// </summary>
+internal interface IExpressionSource {
+	ExpressionDefinition GetDefinition();
+	FormulaValue GetValue();
+}

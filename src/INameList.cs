@@ -1,0 +1,11 @@
+using System.Collections.Generic;
+using PortfolioManager.Util;
+
+/// <summary>
+/// Holds names that can be replaced in bulk or extended one at a time.
+/// </summary>
+public interface INameList : IReferenceDataListener, IViewHost2 {
+    void SetNames(IEnumerable<string> names);
+    void AddName(string name);
+    string GetName();
+}

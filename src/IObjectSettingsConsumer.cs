@@ -1,0 +1,11 @@
+using PortfolioManager.DataFeed.Core.Plugin.Setting;
+using PortfolioManager.ObjectSetting;
+
+/// <summary>
+/// Called when object settings or plugin settings change.
+/// </summary>
+public interface IObjectSettingsConsumer : IReferenceDataListener, IViewHost2
+{
+    void OnObjectSettingsChanged(IObjectSettings settings);
+    void OnPluginSettingsChanged(ICustomPluginSettings settings);
+}

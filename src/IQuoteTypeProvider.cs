@@ -1,0 +1,11 @@
+using PortfolioManager.Core;
+
+/// <summary>
+/// Reports which quote type applies and whether quotes are delayed or realtime.
+/// </summary>
+public interface IQuoteTypeProvider {
+	TickerQuotesType GetQuotesType();
+
+	bool IsDelayed();
+	bool IsRealtime();
+}

@@ -1,0 +1,9 @@
+using System.ComponentModel;
+
+/// <summary>
+/// Setting whose value is read and written as a string.
+/// </summary>
+public interface ITextSetting2 : ISettingItem, IEditableObject
+{
+    string SettingPropertyValueAsString { get; set; }
+}

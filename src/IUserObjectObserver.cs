@@ -1,0 +1,13 @@
+using PortfolioManager.Core;
+using PortfolioManager.DatabaseModel;
+
+/// <summary>
+/// Observes user loading, reset and deletion, and decides which content each user may see.
+/// </summary>
+public interface IUserObjectObserver : IViewHost2
+{
+    void OnUsersReset();
+    void OnUsersLoaded(IObjectCollection<UserObject> users);
+    void OnUsersDeleted(IPersistentObjectSet<UserObject> users);
+    bool IsUserContentAllowed(TypeSafeObjectID<UserObject> userId, ContentModel content);
+}

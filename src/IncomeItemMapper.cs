@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using System.Linq;
+using PortfolioManager.BusinessModel;
+using PortfolioManager.DatabaseModel;
+
+public sealed class IncomeItemMapper : IncomeSummary<IncomeModel>
+{
+    /// <summary>
+    /// The cast throws InvalidCastException if the cache returns a different type. Mapping is lazy
+    /// and runs per enumeration.
+    /// </summary>
+    static IEnumerable<IncomeModel> MapItems(IBusinessModelState businessModelState, IEnumerable<IncomeBaseObject> incomeObjects)
+    {
+        return incomeObjects.Select(incomeObject => (IncomeModel)businessModelState.BusinessModelCache.GetIncomeBase(businessModelState, incomeObject));
+    }
+}

@@ -1,0 +1,13 @@
+using PortfolioManager.DatabaseModel;
+using PortfolioManager.DataFeed.Core.Plugin;
+
+public abstract class IntradayFeedBase : DataFeedBase
+{
+    public static DataFeedDataType DataFeedDataType
+    {
+        get
+        {
+            return DataFeedDataType.Intraday;
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System.Windows.Threading;
+using PortfolioManager.DatabaseModel;
+
+[ViewName("EditMarket")]
+public sealed class MarketEditWindow : Views.CurrencyDialogBase, IMarketView, ICurrencyObserver, IViewHost2
+{
+	private readonly MarketViewModel _viewModel;
+
+	/// <summary>
+	/// The view model receives this window as its view, and the window uses that view model as its
+	/// binding source.
+	/// </summary>
+	public MarketEditWindow(UserSession session, IPersistentObjectSet<MarketObject> markets)
+	{
+		_viewModel = new MarketViewModel(this, markets);
+		DataContext = GetViewModel();
+	}
+
+	public MarketViewModel GetViewModel()
+	{
+		return _viewModel;
+	}
+
+	Dispatcher IViewHost2.Dispatcher => Dispatcher;
+
+	/// <summary>
+	/// Through this interface a refresh request closes the window.
+	/// </summary>
+	void IViewHost2.Refresh()
+	{
+		Close();
+	}
+}

@@ -1,0 +1,14 @@
+using PortfolioManager.Core;
+using PortfolioManager.DatabaseModel;
+using System.Xml.Serialization;
+
+public sealed partial class MarketObjectId : TypeSafeObjectID<MarketObject>
+{
+    /// <summary>
+    /// Lets a MarketObject be passed wherever a MarketObjectId is expected, with no explicit cast.
+    /// </summary>
+    public static implicit operator MarketObjectId(MarketObject value)
+    {
+        return new MarketObjectId(value);
+    }
+}

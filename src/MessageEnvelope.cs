@@ -1,0 +1,33 @@
+internal class MessageEnvelope : FormulaExpression, IExpressionSource
+{
+   private FormulaValue request;
+
+   public override string GetName()
+   {
+      return "Property";
+   }
+
+   ExpressionDefinition IExpressionSource.__n8dde6917aa34caee7e13513d()
+   {
+      // Identifies this source kind to IExpressionSource consumers through a fixed enum value.
+      return (ExpressionDefinition)3;
+   }
+
+   FormulaValue IExpressionSource.GetValue()
+   {
+      return GetRequest();
+   }
+
+   /// <summary>
+   /// Null until SetRequest is called.
+   /// </summary>
+   public FormulaValue GetRequest()
+   {
+      return request;
+   }
+
+   public void SetRequest(FormulaValue property)
+   {
+      request = property;
+   }
+}

@@ -1,0 +1,38 @@
+using PortfolioManager.DatabaseModel;
+using System.Windows.Threading;
+using Views;
+
+[ViewName("NewAustralianDividend")]
+public sealed class AustralianDividendWindow2 : WizardWindowBase, AustralianDividendModel, IRecordCounter, IReferenceDataListener, IViewHost2
+{
+  /// <summary>
+  /// Created once in the constructor and returned by ViewModel(), so the DataContext and every
+  /// caller share one page instance.
+  /// </summary>
+  readonly AustralianDividendPage viewModel;
+
+  public AustralianDividendWindow2(UserSession session, IObjectCollection<AustralianDividendObject> dividendsNewEditRow)
+  {
+    viewModel = new AustralianDividendPage(this, session, dividendsNewEditRow);
+
+    this.DataContext = ViewModel();
+  }
+
+  public AustralianDividendPage ViewModel()
+  {
+    return viewModel;
+  }
+
+  Dispatcher IViewHost2.Dispatcher
+  {
+    get { return this.Dispatcher; }
+  }
+
+  /// <summary>
+  /// Refresh through this host closes the window instead of reloading it.
+  /// </summary>
+  void IViewHost2.Refresh()
+  {
+    this.Close();
+  }
+}

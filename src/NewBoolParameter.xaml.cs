@@ -1,0 +1,38 @@
+using DevExpress.Xpf.Core;
+using DevExpress.Xpf.Grid;
+using PortfolioManager.DatabaseModel.Formula;
+using PortfolioManager.ViewModel;
+using System.Windows;
+using System.Windows.Threading;
+using Views;
+
+[ViewName("NewBoolParameter")]
+public sealed partial class NewBoolParameterWindow : ParameterDialogBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2 {
+
+    private readonly BoolParameterEditor2 _viewModel;
+
+    public NewBoolParameterWindow(UserSession session, IObjectCollection<ParameterBaseObject> col)
+    {
+        InitializeComponent();
+        // InitializeComponent runs first so the controls exist before the view model and
+        // DataContext are attached.
+        _viewModel = new BoolParameterEditor2(this, session, col);
+
+        this.DataContext = GetViewModel();
+    }
+
+    public BoolParameterEditor2 GetViewModel() {
+        return _viewModel;
+    }
+
+    Dispatcher IViewHost2.Dispatcher {
+        get { return this.Dispatcher; }
+    }
+
+    /// <summary>
+    /// The view model asks for a refresh to close this dialog.
+    /// </summary>
+    void IViewHost2.Refresh() {
+        this.Close();
+    }
+}

@@ -1,0 +1,28 @@
+using System.Windows.Threading;
+using PortfolioManager.DatabaseModel.ImportTransaction;
+using Views;
+
+[ViewName("NewCsvDataColumn")]
+public sealed class NewCsvDataColumnWindow : IComponentConnector2, IDialogView, IFormulaDocument, IReferenceDataListener, IViewHost2
+{
+  private readonly CsvDataColumnSelector _NewBrokerageWindowViewModel;
+
+  /// <summary>
+  /// The selector gets this window as its host, and it becomes the binding source for the whole
+  /// window.
+  /// </summary>
+  public NewCsvDataColumnWindow(UserSession businessModelObject, IObjectCollection<CsvDataColumnObject> openCsvDataColumnObject)
+  {
+    _NewBrokerageWindowViewModel = new CsvDataColumnSelector(this, businessModelObject, openCsvDataColumnObject);
+    DataContext = _NewBrokerageWindowViewModel;
+  }
+
+  public CsvDataColumnSelector GetViewModel() => _NewBrokerageWindowViewModel;
+
+  Dispatcher IViewHost2.Dispatcher => Dispatcher;
+
+  /// <summary>
+  /// Refreshing this dialog closes it.
+  /// </summary>
+  void IViewHost2.Refresh() => Close();
+}

@@ -1,0 +1,37 @@
+using System.Windows.Threading;
+using PortfolioManager.DatabaseModel;
+using Views;
+
+/// <summary>
+/// Dialog for entering a new dividend; the editor is its data context.
+/// </summary>
+[ViewName("NewDividend")]
+public sealed class NewDividendWindow : WizardViewBase, DividendModel, IOrdinalProvider, IReferenceDataListener, IViewHost2
+{
+    private readonly DividendEditor editor;
+
+    public NewDividendWindow(UserSession session, IObjectCollection<DividendObject> dividends)
+    {
+        editor = new DividendEditor(this, session, dividends);
+        // The editor must exist before it is set as DataContext so bindings resolve to it.
+        DataContext = GetViewModel();
+    }
+
+    public DividendEditor GetViewModel()
+    {
+        return editor;
+    }
+
+    Dispatcher IViewHost2.Dispatcher
+    {
+        get { return Dispatcher; }
+    }
+
+    /// <summary>
+    /// Refresh through IViewHost2 closes this window.
+    /// </summary>
+    void IViewHost2.Refresh()
+    {
+        Close();
+    }
+}

@@ -1,0 +1,37 @@
+using System.Windows;
+using System.Windows.Threading;
+using PortfolioManager.DatabaseModel;
+
+[ViewName("NewPayout")]
+public sealed class NewPayoutWindow : Views.ComponentWindowBase, INewPayoutView, IViewHost5, IReferenceDataListener, IViewHost2 {
+	private readonly PayoutWindow viewModel;
+
+	/// <summary>
+	/// The view model gets this window as its view, so it must be created before DataContext is
+	/// bound.
+	/// </summary>
+	public NewPayoutWindow(UserSession session, IObjectCollection<PayoutObject> payouts) {
+		viewModel = new PayoutWindow(this, session, payouts);
+		DataContext = GetViewModel();
+	}
+
+	public PayoutWindow GetViewModel() {
+		var window = this;
+		var result = window.viewModel;
+		return result;
+	}
+
+	System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
+		get {
+			var dispatcher = Dispatcher;
+			return dispatcher;
+		}
+	}
+
+	/// <summary>
+	/// Refresh closes the window instead of reloading it.
+	/// </summary>
+	void IViewHost2.Refresh() {
+		Close();
+	}
+}

@@ -1,0 +1,34 @@
+using PortfolioManager.DatabaseModel.Formula;
+using System.Windows.Threading;
+using Views;
+
+[ViewName("NewTradeGroupParameter")]
+public sealed partial class NewTradeGroupParameterWindow : WindowBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+{
+	public NewTradeGroupParameterWindow(UserSession session, IObjectCollection<ParameterBaseObject> typeBox)
+	{
+		this.InitializeComponent();
+		// The view model must exist before DataContext is set, or bindings see null.
+		this._viewModel = new TradeGroupParameterHeader(this, session, typeBox);
+		base.DataContext = this.GetViewModel();
+	}
+	public TradeGroupParameterHeader GetViewModel()
+	{
+		return this._viewModel;
+	}
+	Dispatcher IViewHost2.Dispatcher
+	{
+		get
+		{
+			return base.Dispatcher;
+		}
+	}
+	/// <summary>
+	/// A refresh request from the view model closes this dialog.
+	/// </summary>
+	void IViewHost2.Refresh()
+	{
+		base.Close();
+	}
+	private readonly TradeGroupParameterHeader _viewModel;
+}

@@ -1,0 +1,16 @@
+using PortfolioManager.DatabaseModel;
+using System.Diagnostics.CodeAnalysis;
+
+[SuppressMessage("ReSharper", "NotAccessedField.Local"), SuppressMessage("ReSharper", "UnusedAutoPropertyAccessor.Local")]
+public abstract class OpenMarginTradeWrapper : Views.OpenTradeWrapper
+{
+    /// <summary>
+    /// This cast throws InvalidCastException if the wrapped trade object is not an
+    /// OpenMarginTradeBaseObject.
+    /// </summary>
+    public OpenMarginTradeBaseObject OpenMarginTradeBaseObject => (OpenMarginTradeBaseObject) this.OpenTradeBaseObject;
+
+    public bool IsFixedMargin => this.OpenMarginTradeBaseObject.IsFixedMargin;
+
+    public decimal LeverageOrMarginPerContract => this.OpenMarginTradeBaseObject.LeverageOrMarginPerContract;
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Linq.Expressions;
+
+using DevExpress.Xpo;
+
+using PortfolioManager.DatabaseModel;
+
+public sealed partial class OpenTradeQueries : ViewModelBase2
+{
+    public static IEnumerable<OpenTradeBaseObject> GetOpenTrades(UnitOfWork unitOfWork, bool inTransaction, UserObject userObject, InstrumentType InstrumentType, PositionType PositionType, TickerBaseObject TickerBaseObject)
+    {
+        XPQuery<OpenTradeBaseObject> trades = new XPQuery<OpenTradeBaseObject>(unitOfWork, inTransaction);
+
+        Expression<Func<OpenTradeBaseObject, bool>> whereExpression = trade =>
+
+            trade.UserObject == userObject &&
+            trade.TickerBaseObject == TickerBaseObject &&
+
+            (int)trade.CurrentOpenTradeQuantityObject.SoldStatus == (int)SoldStatus.OPEN &&
+            trade.IsPending == false &&
+            trade.IsIncomePending == false &&
+
+            (int)trade.PositionType == (int)PositionType
+            ;
+
+        whereExpression = FilterOpenTradesByInstrumentType(whereExpression, InstrumentType);
+
+        IEnumerable<OpenTradeBaseObject> outtrades = trades.Where(whereExpression);
+
+        return outtrades;
+    }
+
+    /// <summary>
+    /// Sums, over the user's trades in this ticker, the latest opening quantity on or before
+    /// tradeDate minus what was closed from it by then. Trades with no opening quantity by the
+    /// cutoff add nothing; an empty set returns 0.
+    /// </summary>
+    public static decimal CalculateRemainingQuantity(bool inTransaction, UserObject userObject, TickerBaseObject tickerBaseObject, DateTime tradeDate)
+    {
+        DateBeforeCutoffFilter cutoffFilter = new DateBeforeCutoffFilter();
+        cutoffFilter.Cutoff = tradeDate;
+
+        IEnumerable<OpenTradeBaseObject> openTradeBaseObjects = xll(inTransaction, userObject, tickerBaseObject, cutoffFilter.Cutoff, false);
+
+        // Loads the quantity, close-quantity and close-trade graphs in one batch so the loop below
+        // does not query per trade.
+        PrefetchExtensions.PrefetchCollection(tickerBaseObject.UnitOfWork, openTradeBaseObjects,
+                 trade => trade.OpenTradeQuantityObjects,
+                 trade => EnumerableExtensions.zek(trade.OpenTradeQuantityObjects).CloseTradeQuantityObjects,
+                 trade => EnumerableExtensions.zek(EnumerableExtensions.zek(trade.OpenTradeQuantityObjects).CloseTradeQuantityObjects).CloseTradeBaseObject
+                 );
+
+        decimal remainingQuantity = 0;
+
+        foreach (OpenTradeBaseObject openTrade in openTradeBaseObjects)
+        {
+            // Only the latest opening quantity by EffectiveDateTime counts, so an amended amount
+            // replaces earlier ones rather than adding to them.
+            OpenTradeQuantityObject openQuantity = openTrade.OpenTradeQuantityObjects.Where(cutoffFilter.IsOpenBeforeCutoff).OrderBy(oid => oid.EffectiveDateTime).LastOrDefault();
+
+            if (openQuantity != null)
+            {
+                // Example: opening quantity 100 with closes of 30 and 20 before the cutoff leaves
+                // 50.
+                decimal closedQuantity = openQuantity.CloseTradeQuantityObjects.Where(cutoffFilter.IsCloseBeforeCutoff).Sum<CloseTradeQuantityObject>(closeQuantity => closeQuantity.Quantity);
+
+                decimal quantityLeft = openQuantity.Quantity - closedQuantity;
+
+                remainingQuantity += quantityLeft;
+            }
+        }
+
+        return remainingQuantity;
+
+    }
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Labeled list of options.
+/// </summary>
+public sealed class OptionListNode : ExpressionLeaf {
+	public IReadOnlyList<BinaryExpression2> Items;
+	public string Label;
+}

@@ -1,0 +1,12 @@
+namespace PortfolioManager.AppSetting
+{
+    /// <summary>
+    /// Interval settings for data feeds.
+    /// </summary>
+    public interface IReadOnlyDeveloperDataFeedSettings
+    {
+        int DataFeedCommandExecutionInterval { get; }
+        int DataFeedEngineCommandExecutionInterval { get; }
+        int DataFeedEngineSaveDataToDatabaseInterval { get; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace PortfolioManager.BusinessModel
+{
+    /// <summary>
+    /// Source of the price used for a sale.
+    /// </summary>
+    public enum SellPriceType
+    {
+        Real,
+        Ticker,
+        Alternate
+    }
+}

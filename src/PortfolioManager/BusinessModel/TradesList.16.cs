@@ -1,0 +1,6 @@
+namespace PortfolioManager.BusinessModel
+{
+    public partial class TradesList : BusinessModelList<TradeBase>
+    {
+    }
+}

@@ -1,0 +1,426 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PortfolioManager.DatabaseModel;
+using PortfolioManager.Util;
+
+namespace PortfolioManager.BusinessModel
+{
+  public partial class TradesList : BusinessModelList<TradeBase>
+  {
+    /// <summary>
+    /// Builds every statistic as a lazily computed ObservableValue; each one pairs a compute
+    /// delegate with a link callback that registers which properties invalidate it. The compute
+    /// delegates read other statistics through their public properties, so those must already be
+    /// created here before any value is first read.
+    /// </summary>
+    private void InitializeStatistics()
+    {
+      PropertyChangedLinker.PropertyChangedLinks links = GetPropertyChangedLinks();
+      // Count follows BusinessModels.Count, so every statistic that divides by Count sees the
+      // current number of trades.
+      links.SubscribeLazy<TradesList, int, int>(this, t => t.BusinessModels.Count, () => Count);
+      TradeSummary = new ObservableValue<DateTimeRange>(() =>
+      {
+        // Each trade contributes its BuyDateTime; with no trades the set is never extended and the
+        // range stays as a new DateRangeSet leaves it.
+        DateRangeSet range = new DateRangeSet();
+        foreach (TradeBase t in this.BusinessModels)
+          range.ExtendRange(false, new DateTime[] { t.BuyDateTime });
+        return range;
+      });
+      sellDateTimeRange = new ObservableValue<DateTimeRange>(() =>
+      {
+        // Uses SelectedSellDateTime rather than a fixed sell date, so the range moves when the
+        // selected sell point of a trade changes.
+        DateRangeSet range = new DateRangeSet();
+        foreach (TradeBase t in this.BusinessModels)
+          range.ExtendRange(false, new DateTime[] { t.SelectedSellDateTime });
+        return range;
+      }, null, RegisterSellDateRangeLink);
+      breakEvenTradesCount = new ObservableValue<int>(CountBreakEvenTrades, null, RegisterBreakEvenCountLink);
+      breakEvenWithIncomeTradesCount = new ObservableValue<int>(() =>
+      {
+        int ret = 0;
+        foreach (TradeBase t in this.BusinessModels)
+        {
+          // The value is nullable; a null compares unequal to 0 under lifted comparison, so trades
+          // without a result are never counted as break-even.
+          decimal? val = t.ProfitLossWithIncome.Value;
+          if (val == 0)
+            ret += 1;
+        }
+        return ret;
+      }, null, LinkBreakEvenWithIncomeTradesCount);
+      profitableTradesCount = new ObservableValue<int>(() =>
+      {
+        int ret = 0;
+        foreach (TradeBase t in this.BusinessModels)
+        {
+          // A null ProfitLoss makes val > 0 false, so trades with no result are not counted as
+          // profitable.
+          decimal? val = t.ProfitLoss.Value;
+          if (val > 0)
+            ret += 1;
+        }
+        return ret;
+      }, null, LinkProfitableTradesCount);
+      profitableWithIncomeTradesCount = new ObservableValue<int>(() =>
+      {
+        int ret = 0;
+        foreach (TradeBase t in this.BusinessModels)
+        {
+          decimal? val = t.ProfitLossWithIncome.Value;
+          if (val > 0)
+            ret += 1;
+        }
+        return ret;
+      }, null, LinkProfitableWithIncomeTradesCount);
+      losingTradesCount = new ObservableValue<int>(CountLosingTrades, null, LinkLosingTradesCount);
+      losingWithIncomeTradesCount = new ObservableValue<int>(CountLosingWithIncomeTrades, null, LinkLosingWithIncomeTradesCount);
+      averageDaysHeld = new ObservableValue<decimal?>(ComputeAverageDaysHeld, null, LinkAverageDaysHeld);
+      breakEvenAverageDaysHeld = new ObservableValue<decimal?>(() =>
+      {
+        // Sums in int; a trade's DaysHeld is added once per matching trade, so the average is
+        // total days over matching trades. Example: break-even trades held 4 and 10 days give 14 /
+        // 2 = 7.
+        int totalDaysHeld = 0, resultCount = 0;
+        foreach (TradeBase bm in this.BusinessModels)
+        {
+          if (bm.ProfitLoss.Value == 0)
+          {
+            totalDaysHeld += bm.DaysHeld;
+            resultCount += 1;
+          }
+        }
+        // SafeDivide takes the zero count case, where no trade is break-even.
+        return AverageCalculator.SafeDivide(Convert.ToDecimal(totalDaysHeld), Convert.ToDecimal(resultCount));
+      }, null, LinkBreakEvenAverageDaysHeld);
+      breakEvenWithIncomeAverageDaysHeld = new ObservableValue<decimal?>(() =>
+      {
+        int totalDaysHeld = 0, resultCount = 0;
+        foreach (TradeBase bm in this.BusinessModels)
+        {
+          if (bm.ProfitLossWithIncome.Value == 0)
+          {
+            totalDaysHeld += bm.DaysHeld;
+            resultCount += 1;
+          }
+        }
+        return AverageCalculator.SafeDivide(Convert.ToDecimal(totalDaysHeld), Convert.ToDecimal(resultCount));
+      }, null, LinkBreakEvenWithIncomeAverageDaysHeld);
+      profitableAverageDaysHeld = new ObservableValue<decimal?>(() =>
+      {
+        int totalDaysHeld = 0, resultCount = 0;
+        foreach (TradeBase bm in this.BusinessModels)
+        {
+          // Only strictly positive results count; zero and null are left to the break-even and
+          // skipped groups.
+          if (bm.ProfitLoss.Value > 0)
+          {
+            totalDaysHeld += bm.DaysHeld;
+            resultCount += 1;
+          }
+        }
+        return AverageCalculator.SafeDivide(Convert.ToDecimal(totalDaysHeld), Convert.ToDecimal(resultCount));
+      }, null, LinkProfitableAverageDaysHeld);
+      profitableWithIncomeAverageDaysHeld = new ObservableValue<decimal?>(() =>
+      {
+        int totalDaysHeld = 0, resultCount = 0;
+        foreach (TradeBase bm in this.BusinessModels)
+        {
+          if (bm.ProfitLossWithIncome.Value > 0)
+          {
+            totalDaysHeld += bm.DaysHeld;
+            resultCount += 1;
+          }
+        }
+        return AverageCalculator.SafeDivide(Convert.ToDecimal(totalDaysHeld), Convert.ToDecimal(resultCount));
+      }, null, LinkProfitableWithIncomeAverageDaysHeld);
+      TotalDividends = new ObservableValue<decimal?>(ComputeLosingAverageDaysHeld, null, LinkLosingAverageDaysHeld);
+      losingWithIncomeAverageDaysHeld = new ObservableValue<decimal?>(ComputeLosingWithIncomeAverageDaysHeld, null, LinkLosingWithIncomeAverageDaysHeld);
+      MarketValue = new ObservableValue<Money>(ComputeNetLiquidationValue, null, LinkNetLiquidationValue);
+      stopLossNetLiquidationValue = new ObservableValue<Money>(() =>
+      {
+        // Starts at zero in BaseCurrency so that each converted trade amount adds into one
+        // currency.
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        foreach (TradeBase t in this.BusinessModels)
+        {
+          // Margin converts at the buy date, while the result below converts at the selected sell
+          // date, so one trade's two parts can use different rates.
+          Money margin = BusinessModelState.CurrencyConverter.Convert(t.InitialMargin, BaseCurrency, t.BuyDateTime);
+          // A trade with no initial stop loss has no stop-loss result, so its actual ProfitLoss is
+          // used in its place. Example: margin 1000 and ProfitLoss -50 adds 950.
+          if (t.InitialStopLossType == TradeStopLossType.None)
+          {
+            Money profitLoss = BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
+            ret += margin + profitLoss;
+          }
+          else
+          {
+            Money atStopLoss = BusinessModelState.CurrencyConverter.Convert(t.ProfitLossAtStopLoss, BaseCurrency, t.SelectedSellDateTime);
+            ret += margin + atStopLoss;
+          }
+        }
+        return ret;
+      }, null, LinkStopLossNetLiquidation);
+      targetNetLiquidationValue = new ObservableValue<Money>(CalculateNetLiquidationValue, null, LinkTargetNetLiquidation);
+      totalBuyNetAmount = new ObservableValue<Money>(CalculateTotalBuyNetAmount, null, LinkTotalBuyNetAmount);
+      totalSellNetAmount = new ObservableValue<Money>(CalculateTotalSellNetAmount, null, LinkTotalSellNetAmount);
+      totalInitialMarketExposure = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        // Exposure is taken as at entry, so it converts at BuyDateTime.
+        foreach (TradeBase t in this.BusinessModels)
+          ret += BusinessModelState.CurrencyConverter.Convert(t.InitialMarketExposure, BaseCurrency, t.BuyDateTime);
+        return ret;
+      }, null, LinkTotalInitialMarketExposure);
+      // Divides by Count; with no trades this relies on the Money division operator for the zero
+      // case.
+      averageInitialMarketExposure = new ObservableValue<Money>(() => this.TotalInitialMarketExposure / this.Count, null, LinkAverageInitialMarketExposure);
+      smallestInitialMarketExposure = new ObservableValue<Money>(CalculateSmallestInitialMarketExposure, null, LinkSmallestInitialMarketExposure);
+      largestInitialMarketExposure = new ObservableValue<Money>(() =>
+      {
+        // The seed is only kept when there are no trades; otherwise the first trade replaces it,
+        // so a negative exposure can still be the largest.
+        Money ret = new Money(BaseCurrency);
+        bool first = true;
+        foreach (TradeBase t in this.BusinessModels)
+        {
+          Money exposure = BusinessModelState.CurrencyConverter.Convert(t.InitialMarketExposure, BaseCurrency, t.BuyDateTime);
+          if (first)
+          {
+            ret = exposure;
+            first = false;
+          }
+          else if ((decimal)exposure > (decimal)ret)
+            ret = exposure;
+        }
+        return ret;
+      }, null, BindLargestInitialMarketExposure);
+      totalFinalMarketExposure = new ObservableValue<Money>(ComputeTotalFinalMarketExposure, null, BindTotalFinalMarketExposure);
+      averageFinalMarketExposure = new ObservableValue<Money>(ComputeAverageFinalMarketExposure, null, BindAverageFinalMarketExposure);
+      TaxTotal = new ObservableValue<Money>(ComputeSmallestFinalMarketExposure, null, BindSmallestFinalMarketExposure);
+      AccruedInterest = new ObservableValue<Money>(ComputeLargestFinalMarketExposure, null, BindLargestFinalMarketExposure);
+      FxGain = new ObservableValue<Money>(ComputeTotalInitialMargin, null, BindTotalInitialMargin);
+      FxLoss = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        // Margin with costs is an entry figure and converts at BuyDateTime like the other initial
+        // amounts.
+        foreach (TradeBase t in this.BusinessModels)
+          ret += BusinessModelState.CurrencyConverter.Convert(t.InitialMarginWithCosts, BaseCurrency, t.BuyDateTime);
+        return ret;
+      }, null, BindTotalInitialMarginWithCosts);
+      averageInitialMarginWithCosts = new ObservableValue<Money>(() => this.TotalInitialMarginWithCosts / this.Count, null, BindAverageInitialMarginWithCosts);
+      RealizedLoss = new ObservableValue<Money>(ComputeSmallestInitialMarginWithCosts, null, BindSmallestInitialMarginWithCosts);
+      UnrealizedProfit = new ObservableValue<Money>(ComputeLargestInitialMarginWithCosts, null, BindLargestInitialMarginWithCosts);
+      TotalProfitLossNotifier = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        foreach (TradeBase t in this.BusinessModels)
+          ret += BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
+        return ret;
+      }, null, LinkTotalProfitLoss);
+      OpenPositionValue = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        foreach (TradeBase t in this.BusinessModels)
+          ret += BusinessModelState.CurrencyConverter.Convert(t.ProfitLossWithIncome, BaseCurrency, t.SelectedSellDateTime);
+        return ret;
+      }, null, LinkTotalProfitLossWithIncome);
+      ClosedPositionValue = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        foreach (TradeBase t in this.BusinessModels)
+          if (t.ProfitLoss.Value > 0)
+            ret += BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
+        return ret;
+      }, null, LinkTotalProfit);
+      totalProfitWithIncome = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        foreach (TradeBase t in this.BusinessModels)
+          if (t.ProfitLossWithIncome.Value > 0)
+            ret += BusinessModelState.CurrencyConverter.Convert(t.ProfitLossWithIncome, BaseCurrency, t.SelectedSellDateTime);
+        return ret;
+      }, null, LinkTotalProfitWithIncome);
+      AverageBuyPrice = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        foreach (TradeBase t in this.BusinessModels)
+          if (t.ProfitLoss.Value < 0)
+            ret += BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
+        return ret;
+      }, null, LinkTotalLoss);
+      AverageSellPrice = new ObservableValue<Money>(ComputeTotalLossWithIncome, null, LinkTotalLossWithIncome);
+      OpeningCost = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        foreach (TradeBase t in this.BusinessModels)
+          ret += BusinessModelState.CurrencyConverter.Convert(t.TotalNetIncomeAmount, BaseCurrency, t.SelectedSellDateTime);
+        return ret;
+      }, null, LinkTotalNetIncomeAmount);
+      AverageProfitLossNotifier = new ObservableValue<Money>(ComputeAverageProfitLoss, null, LinkAverageProfitLoss);
+      AverageProfitLossWithIncomeNotifier = new ObservableValue<Money>(ComputeAverageProfitLossWithIncome, null, LinkAverageProfitLossWithIncome);
+      // Divides by LosingTradesCount, which is zero when no trade lost.
+      AverageLossNotifier = new ObservableValue<Money>(() => this.TotalLoss / this.LosingTradesCount, null, LinkAverageLoss);
+      AverageLossWithIncomeNotifier = new ObservableValue<Money>(ComputeAverageLossWithIncome, null, LinkAverageLossWithIncome);
+      ExchangeCost = new ObservableValue<Money>(ComputeAverageProfit, null, LinkAverageProfit);
+      WithholdingTax = new ObservableValue<Money>(() => this.TotalProfitWithIncome / this.ProfitableWithIncomeTradesCount, null, LinkAverageProfitWithIncome);
+      ReturnOnCost = new ObservableValue<decimal?>(ComputeAveragePercentProfitLoss, null, LinkAveragePercentProfitLoss);
+      ReturnOnValue = new ObservableValue<decimal?>(ComputeAveragePercentProfitLossWithIncome, null, LinkAveragePercentProfitLossWithIncome);
+      DividendYield = new ObservableValue<decimal?>(ComputeAveragePercentLoss, null, LinkAveragePercentLoss);
+      CashYield = new ObservableValue<decimal?>(() =>
+      {
+        // Starts at zero, not null, so the sum is a number while no null percent has been added; a
+        // null percent fails the < 0 test and is skipped.
+        decimal? val = decimal.Zero;
+        int count = 0;
+        foreach (TradeBase t in this.BusinessModels)
+        {
+          if (t.PercentProfitLossWithIncome < 0)
+          {
+            val = val + t.PercentProfitLossWithIncome;
+            count += 1;
+          }
+        }
+        // The count is zero when no trade lost with income, and SafeDivide handles it.
+        return AverageCalculator.SafeDivide(val, count);
+      }, null, LinkAveragePercentLossWithIncome);
+      TotalReturnRate = new ObservableValue<decimal?>(ComputeAveragePercentProfit, null, LinkAveragePercentProfit);
+      RealizedReturnRate = new ObservableValue<decimal?>(ComputeAveragePercentProfitWithIncome, null, LinkAveragePercentProfitWithIncome);
+      UnrealizedReturnRate = new ObservableValue<decimal?>(() =>
+      {
+        // Needs both the earliest buy and the latest sell date; with either missing there is no
+        // span to annualise over.
+        if (this.BuyDateTimeRange.StartDate.HasValue && this.SellDateTimeRange.EndDate.HasValue)
+          return MathHelpers.InvokeOrFallback<decimal>(() =>
+          {
+            // The span covers the whole list, from its earliest buy to its latest selected sell,
+            // not each trade's own holding time.
+            double totalDays = (this.SellDateTimeRange.EndDate.Value - this.BuyDateTimeRange.StartDate.Value).TotalDays;
+            if (this.TotalPercentProfitLoss.HasValue)
+              return AverageCalculator.SafePow(1 + this.TotalPercentProfitLoss.Value, 365 / Convert.ToDecimal(totalDays)) - 1;
+            return null;
+          }, null);
+        return null;
+      }, null, LinkAnnualizedPercentProfitLoss);
+      WeightedAverageCost = new ObservableValue<decimal?>(ComputeAnnualizedPercentProfitLossLazy, null, LinkAnnualizedPercentProfitLoss2);
+      WeightedAverageValue = new ObservableValue<decimal?>(ComputeTotalPercentProfitLoss, null, LinkTotalPercentProfitLoss);
+      // Return on money put in: total result with income divided by total margin with costs;
+      // SafeDivide handles a zero margin.
+      MaxDrawdown = new ObservableValue<decimal?>(() => AverageCalculator.SafeDivide(this.TotalProfitLossWithIncome.Value, this.TotalInitialMarginWithCosts.Value), null, LinkPercentProfitLossWithIncome);
+      PeakValue = new ObservableValue<decimal?>(ComputePercentProfitable, null, LinkPercentProfitable);
+      // Share of trades, as a fraction from 0 to 1. Example: 3 winners of 12 trades gives 0.25.
+      TroughValue = new ObservableValue<decimal?>(() => AverageCalculator.SafeDivide(Convert.ToDecimal(ProfitableWithIncomeTradesCount), Convert.ToDecimal(Count)), null, LinkPercentProfitableWithIncome);
+      BreakEvenPrice = new ObservableValue<decimal?>(() => AverageCalculator.SafeDivide(Convert.ToDecimal(LosingTradesCount), Convert.ToDecimal(Count)), null, LinkPercentLosing);
+      TargetPrice = new ObservableValue<decimal?>(ComputePercentLosingWithIncome, null, LinkPercentLosingWithIncome);
+      OpenTickerTrades = new ObservableValue<ReadOnlyRankingList<Tuple<TickerBase, TradeBase>>>(GetTenBestByPercentProfitLoss, null, LinkTenBestByPercentProfitLoss);
+      ClosedTickerTrades = new ObservableValue<ReadOnlyRankingList<Tuple<TickerBase, TradeBase>>>(GetTenWorstByPercentProfitLoss, null, LinkTenWorstByPercentProfitLoss);
+      // Ranks on ProfitLoss and keeps at most 10 trades; a list with fewer trades yields fewer.
+      tenBestByProfitLoss = new ObservableValue<ReadOnlyRankingList<Tuple<TickerBase, TradeBase>>>(() => TakeHighestTrades(10, t => (decimal?)t.ProfitLoss), null, LinkTenBestByProfitLoss);
+      PartialTickerTrades = new ObservableValue<ReadOnlyRankingList<Tuple<TickerBase, TradeBase>>>(() => TakeLowestTrades(10, t => (decimal?)t.ProfitLoss), null, LinkTenWorstByProfitLoss);
+
+      TradesByInstrumentType = new ObservableValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, TradesList>>(GroupByInstrumentType, null, LinkTradesByInstrumentType);
+      TradesByCurrency = new ObservableValue<Dictionary<Currency, TradesList>>(() =>
+      {
+        // Groups trades by the base currency of their buy conversion rate, collecting several
+        // trades under one key.
+        PropertyDependencyTree<Currency, TradeBase> caching = new PropertyDependencyTree<Currency, TradeBase>();
+        Dictionary<Currency, TradesList> ret = new Dictionary<Currency, TradesList>();
+        foreach (TradeBase tb in this.BusinessModels)
+          caching.AppendToCollection(tb.BuyCurrencyConversionRate.BaseCurrency, tb);
+        foreach (KeyValuePair<Currency, IReadOnlyCollection<TradeBase>> kvp in caching)
+          ret.Add(kvp.Key, new TradesList(this.BusinessModelState, kvp.Key, kvp.Value));
+        return ret;
+      }, null, LinkTradesByCurrency);
+      TradesByMarket = new ObservableValue<Dictionary<Market, TradesList>>(GroupByMarket, null, LinkTradesByMarket);
+      ReturnRateByInstrumentType = new ObservableValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, decimal?>>(() => RelativeInitialMarginWithCosts<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkRelativeInitialMarginWithCostsByInstrumentType);
+      ReturnRateByCurrency = new ObservableValue<Dictionary<Currency, decimal?>>(ComputeRelativeInitialMarginWithCostsByCurrency, null, LinkRelativeInitialMarginWithCostsByCurrency);
+      ReturnRateByMarket = new ObservableValue<Dictionary<Market, decimal?>>(ComputeRelativeInitialMarginWithCostsByMarket, null, LinkRelativeInitialMarginWithCostsByMarket);
+      CostByInstrumentType = new ObservableValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, decimal?>>(ComputeCostByInstrumentType, null, LinkCostByInstrumentType);
+      CostByCurrency = new ObservableValue<Dictionary<Currency, decimal?>>(ComputeCostByCurrency, null, LinkCostByCurrency);
+      CostByMarket = new ObservableValue<Dictionary<Market, decimal?>>(ComputeCostByMarket, null, LinkCostByMarket);
+      GainByInstrumentType = new ObservableValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, Money>>(() => InitialMarginWithCostsByKey<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkInitialMarginWithCostsByInstrumentType);
+      GainByCurrency = new ObservableValue<Dictionary<Currency, Money>>(() => InitialMarginWithCostsByKey<Currency>(GroupedByCurrency), null, LinkInitialMarginWithCostsByCurrency);
+      GainByMarket = new ObservableValue<Dictionary<Market, Money>>(() => InitialMarginWithCostsByKey<Market>(GroupedByMarket), null, LinkInitialMarginWithCostsByMarket);
+      marketExposureByInstrumentType = new ObservableValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, Money>>(() => SellNetAmountsByKey<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkMarketExposureByInstrumentType);
+      LossByCurrency = new ObservableValue<Dictionary<Currency, Money>>(CreateCurrencyMoneyMap, null, LinkMarketExposureByCurrency);
+      LossByMarket = new ObservableValue<Dictionary<Market, Money>>(CreateMarketExposureMap, null, LinkMarketExposureByMarket);
+      ProfitShare = new ObservableValue<Money>(GetAverageBuyTradeExpenseAmount, null, LinkAverageBuyTradeExpenseAmount);
+      LossShare = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        // Expenses are in the trade currency and are converted at the buy date because they arise
+        // on the buy.
+        foreach (TradeBase t in this.BusinessModels)
+          ret += BusinessModelState.CurrencyConverter.Convert(t.BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime);
+        return ret;
+      }, null, LinkTotalBuyTradeExpenseAmount);
+      ReserveAmount = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        foreach (TradeBase t in this.BusinessModels)
+          ret += BusinessModelState.CurrencyConverter.Convert(t.BuyTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime);
+        return ret;
+      }, null, LinkTotalBuyBrokerageTradeExpenseAmount);
+      PendingAmount = new ObservableValue<Money>(ComputeTotalBuyMarginTradeExpenseAmount, null, LinkTotalBuyMarginTradeExpenseAmount);
+      ReceivableAmount = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        foreach (TradeBase t in this.BusinessModels)
+          ret += BusinessModelState.CurrencyConverter.Convert(t.BuyTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime);
+        return ret;
+      }, null, LinkTotalBuyOtherTradeExpenseAmount);
+      // Average sell expense per trade over all trades, including those without sell expenses.
+      PayableAmount = new ObservableValue<Money>(() => this.TotalSellTradeExpenseAmount / Count, null, LinkAverageSellTradeExpenseAmount);
+      AdjustedCost = new ObservableValue<Money>(ComputeTotalSellTradeExpenseAmount, null, LinkTotalSellTradeExpenseAmount);
+      AdjustedValue = new ObservableValue<Money>(CalculateSellBrokerageTradeExpense, null, LinkTotalSellBrokerageTradeExpenseAmount);
+      CarryForwardCost = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        foreach (TradeBase t in this.BusinessModels)
+          ret += BusinessModelState.CurrencyConverter.Convert(t.SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, BaseCurrency, t.SelectedSellDateTime);
+        return ret;
+      }, null, LinkTotalSellMarginTradeExpenseAmount);
+      totalSellOtherTradeExpenseAmount = new ObservableValue<Money>(() =>
+      {
+        Money ret = new Money(BaseCurrency, decimal.Zero);
+        foreach (TradeBase t in this.BusinessModels)
+          ret += BusinessModelState.CurrencyConverter.Convert(t.SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, BaseCurrency, t.SelectedSellDateTime);
+        return ret;
+      }, null, LinkTotalSellOtherTradeExpenseAmount);
+      // Adds the buy and sell parts; both are already in BaseCurrency.
+      ImpliedCost = new ObservableValue<Money>(() => TotalBuyBrokerageTradeExpenseAmount + TotalSellBrokerageTradeExpenseAmount, null, LinkTotalBrokerageTradeExpenseAmount);
+      ImpliedValue = new ObservableValue<Money>(() => TotalBuyMarginTradeExpenseAmount + TotalSellMarginTradeExpenseAmount, null, LinkTotalMarginTradeExpenseAmount);
+      SettledAmount = new ObservableValue<Money>(() => TotalBuyOtherTradeExpenseAmount + TotalSellOtherTradeExpenseAmount, null, LinkTotalOtherTradeExpenseAmount);
+      UnsettledAmount = new ObservableValue<Money>(SumTradeExpenseAmount, null, LinkTotalTradeExpenseAmount);
+      OpenPositionCount = new ObservableValue<int>(CountPositionsWithStopLoss, null, LinkNumberOfPositionsWithStopLoss);
+      ClosedPositionCount = new ObservableValue<int>(() =>
+      {
+        int i = 0;
+        foreach (TradeBase bm in this.BusinessModels)
+          if (bm.InitialStopLossType == TradeStopLossType.None)
+            i++;
+        return i;
+      }, null, LinkNumberOfPositionsWithoutStopLoss);
+      PartialPositionCount = new ObservableValue<int>(CountPositionsWithTarget, null, LinkNumberOfPositionsWithTarget);
+      ActivePositionCount = new ObservableValue<int>(() =>
+      {
+        int i = 0;
+        foreach (TradeBase bm in this.BusinessModels)
+          if (bm.TargetType == TradeStopLossType.None)
+            i++;
+        return i;
+      }, null, LinkNumberOfPositionsWithoutTarget);
+      ReserveTotal = new ObservableValue<Money>(CalculateTotalOriginalRisk, null, LinkTotalOriginalRisk);
+      PendingTotal = new ObservableValue<Money>(ComputeTotalValueAtRisk, null, LinkTotalValueAtRisk);
+      averageOriginalRisk = new ObservableValue<Money>(ComputeAverageOriginalRisk, null, LinkAverageOriginalRisk);
+      PayableTotal = new ObservableValue<Money>(ComputeAverageValueAtRisk, null, LinkAverageValueAtRisk);
+      NetCashFlow = new ObservableValue<decimal?>(ComputeAverageRiskToRewardRatio, null, LinkAverageRiskToRewardRatio);
+      expectancyRatio = new ObservableValue<decimal?>(ComputeExpectancyRatio, null, LinkExpectancyRatio);
+    }
+  }
+}

@@ -1,0 +1,11 @@
+namespace PortfolioManager.Core
+{
+    /// <summary>
+    /// Kind of market: ordinary, or foreign exchange.
+    /// </summary>
+    public enum MarketType
+    {
+        Ordinary,
+        FX
+    }
+}

@@ -1,0 +1,58 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace PortfolioManager.DatabaseModel.ImportTransaction
+{
+    /// <summary>
+    /// Trade field that an imported CSV column maps to. None marks a column that is not mapped and
+    /// is kept last, after all the real fields.
+    /// </summary>
+    public enum FieldType
+    {
+        [Display(Name = "Transaction Type", Description = "Transaction Type")]
+        TransactionType,
+        [Display(Name = "Instrument Type", Description = "Instrument Type")]
+        InstrumentType,
+        [Display(Name = "Position Type", Description = "Position Type")]
+        PositionType,
+        [Display(Name = "Market", Description = "Market")]
+        Market,
+        [Display(Name = "Symbol", Description = "Symbol")]
+        Symbol,
+        [Display(Name = "Transaction Date & Time", Description = "Transaction Date & Time")]
+        TransactionDateTime,
+        [Display(Name = "Quantity", Description = "Quantity")]
+        Quantity,
+        [Display(Name = "Price", Description = "Price")]
+        Price,
+        /// <summary>
+        /// Margin and contract fields apply to margin, futures and forex trades rather than plain
+        /// shares.
+        /// </summary>
+        [Display(Name = "Is Fixed Margin", Description = "Is Fixed Margin")]
+        IsFixedMargin,
+        [Display(Name = "Leverage Or Margin Per Contract", Description = "Leverage Or Margin Per Contract")]
+        LeverageOrMarginPerContract,
+        [Display(Name = "Tick Size", Description = "Tick Size")]
+        TickSize,
+        [Display(Name = "Tick Value", Description = "Tick Value")]
+        TickValue,
+        [Display(Name = "Lot Size", Description = "Lot Size")]
+        LotSize,
+        [Display(Name = "Trade Currency Conversion Rate", Description = "Trade Currency Conversion Rate")]
+        TradeCurrencyConversionRate,
+        /// <summary>
+        /// One import field for each TradeExpenseType category.
+        /// </summary>
+        [Display(Name = "Brokerage Expenses", Description = "Brokerage Expenses")]
+        BrokerageExpenses,
+        [Display(Name = "Margin Expenses", Description = "Margin Expenses")]
+        MarginExpenses,
+        [Display(Name = "Other Expenses", Description = "Other Expenses")]
+        OtherExpenses,
+        [Display(Name = "Note", Description = "Note")]
+        Note,
+
+        [Display(Name = "None", Description = "None")]
+        None
+    }
+}

@@ -1,0 +1,11 @@
+namespace PortfolioManager.DatabaseModel
+{
+    /// <summary>
+    /// Direction of a trade.
+    /// </summary>
+    public enum TradeTransactionType
+    {
+        Buy,
+        Sell
+    }
+}

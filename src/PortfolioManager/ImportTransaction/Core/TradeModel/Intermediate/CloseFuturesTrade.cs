@@ -1,0 +1,64 @@
+using PortfolioManager.Core;
+using PortfolioManager.Core.Property;
+using PortfolioManager.DatabaseModel;
+using PortfolioManager.Validation.Validator;
+using PortfolioManager.Validation.Validator.ImportTransaction.Core.TradeModel.Intermediate;
+using System.Linq.Expressions;
+
+namespace PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate {
+	public class CloseFuturesTrade : CloseMarginTradeBase {
+		public override InstrumentType InstrumentType { get { return InstrumentType.Futures; } }
+
+		/// <summary>
+		/// Futures market type is not derived from the name, so Unknown is used; blank name yields
+		/// null.
+		/// </summary>
+		public override MarketIdentifier MarketIdentifier {
+			get {
+				if (!string.IsNullOrWhiteSpace(MarketName)) {
+					return new MarketIdentifier(MarketType.Unknown, MarketName);
+				}
+				else {
+					return null;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Cached so both checks and the result use one instance; null unless market and ticker
+		/// symbol are both non-blank.
+		/// </summary>
+		public override TickerIdentifier TickerIdentifier {
+			get {
+				var cachedMarketIdentifier = MarketIdentifier;
+
+				if (cachedMarketIdentifier != null) {
+					if (!string.IsNullOrWhiteSpace(TickerSymbol)) {
+						return new TickerIdentifier(cachedMarketIdentifier, TickerType.Futures, TickerSymbol);
+					}
+				}
+
+				return null;
+			}
+		}
+
+		/// <summary>
+		/// MarketName drives MarketIdentifier; MarketIdentifier and TickerSymbol drive
+		/// TickerIdentifier, so bound views refresh both.
+		/// </summary>
+		public override void InitializePropertyDependencyTree(PropertyDependencyTree<string, string> propertyDependencyTree) {
+			base.InitializePropertyDependencyTree(propertyDependencyTree);
+
+			this.PropertyChangeDependsOn(propertyDependencyTree, () => MarketIdentifier, () => MarketName);
+			this.PropertyChangeDependsOn(propertyDependencyTree, () => TickerIdentifier, () => MarketIdentifier);
+			this.PropertyChangeDependsOn(propertyDependencyTree, () => TickerIdentifier, () => TickerSymbol);
+		}
+
+		/// <summary>
+		/// Supplies the futures-specific rules used when this trade validates itself.
+		/// </summary>
+		protected override ValidatorBase GetValidator() {
+			return new CloseFuturesTradeValidator(this);
+		}
+	}
+}

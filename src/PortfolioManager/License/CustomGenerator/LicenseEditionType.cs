@@ -1,0 +1,11 @@
+namespace PortfolioManager.License.CustomGenerator
+{
+    /// <summary>
+    /// Licence edition.
+    /// </summary>
+    public enum LicenseEditionType
+    {
+        Standard,
+        Professional
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using PortfolioManager.DatabaseModel;
+
+namespace PortfolioManager.Validation.Validator.DatabaseModel
+{
+    public sealed class MarketTradingHoursTemplateObjectValidator : ValidatorBase
+    {
+        public MarketTradingHoursTemplateObjectValidator( MarketTradingHoursTemplateObject marketTradingHoursTemplateObject, bool checkForUniqueness )
+        {
+            string objectName = string.IsNullOrWhiteSpace( marketTradingHoursTemplateObject.Name ) ? "New Market Trading Hours Template" : string.Format( "Market Trading Hours Template {0}", marketTradingHoursTemplateObject.Name );
+
+            if ( !ValidateObject<MarketTradingHoursTemplateObject, MarketTradingHoursTemplateRules>( objectName, marketTradingHoursTemplateObject, new[] { TransactionAction.Save } ) )
+                return;
+
+            // Periods are converted in their stored order and not sorted.
+            List<TradingWindow> festWeeklyTimeRanges = marketTradingHoursTemplateObject.MarketTradingHoursPeriodObjects.Select( marketTradingHoursPeriodObject => marketTradingHoursPeriodObject.ToWeeklyTimeRange() ).ToList();
+
+            // Only neighbouring pairs are compared, so an overlap between periods that are not
+            // next to each other in the list is not found; one error is added for each overlapping
+            // pair.
+            for ( int i = 1; i < festWeeklyTimeRanges.Count; i++ )
+            {
+                if ( festWeeklyTimeRanges[i - 1].Overlaps( festWeeklyTimeRanges[i] ) )
+                    AddError( objectName, "Configuration of Trading Hours for the Template appears to have include overlapping Trading Hours." );
+            }
+
+            // This template is excluded by reference, as the query may return it.
+            if ( checkForUniqueness && MarketTradingHoursTemplateSource.QueryTemplatesByName( marketTradingHoursTemplateObject.UnitOfWork, true, marketTradingHoursTemplateObject.Name ).Any( marketTradingHoursTemplateObject2 => marketTradingHoursTemplateObject2 != marketTradingHoursTemplateObject ) )
+                AddError( objectName, "Market Trading Hours Template name is not unique." );
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+
+/// <summary>Exception raised by serialization helpers.</summary>
+[Serializable]
+public class SerializationHelperException : ApplicationException
+{
+}

@@ -1,0 +1,10 @@
+using PortfolioManager.TimeSeries;
+
+/// <summary>
+/// Time series paired with its name.
+/// </summary>
+public struct SeriesEntry
+{
+    public string Name;
+    public ValueTimeSeries Series;
+}

@@ -1,0 +1,59 @@
+using System;
+using Views;
+
+/// <summary>
+/// Immutable status line stamped with local time when created; severity is fixed by which factory
+/// made it.
+/// </summary>
+public sealed class StatusMessage
+{
+    private readonly DateTime _dateTime;
+    private readonly string _message;
+
+    private StatusMessage(MessageSeverity type, string message)
+    {
+        // Local time, so timestamps follow the machine's time zone and daylight changes.
+        _dateTime = DateTime.Now;
+        _message = message;
+        MessageType = type;
+    }
+
+    public static StatusMessage CreateInfo(string message)
+    {
+        var messageEvent = new StatusMessage(MessageSeverity.Information, message);
+        return messageEvent;
+    }
+
+    public static StatusMessage CreateError(string message)
+    {
+        var messageEvent = new StatusMessage(MessageSeverity.Error, message);
+        return messageEvent;
+    }
+
+    public static StatusMessage CreateWarning(string message)
+    {
+        var messageEvent = new StatusMessage(MessageSeverity.Warning, message);
+        return messageEvent;
+    }
+
+    public string FormattedMessage
+    {
+        get
+        {
+            // Yields "timestamp : message", with the timestamp in the current culture's default
+            // DateTime format.
+            var message = "{0} : {1}";
+            var result = string.Format(message, GetTimestamp(), Message);
+            return result;
+        }
+    }
+
+    public MessageSeverity MessageType { get; }
+
+    public DateTime GetTimestamp()
+    {
+        return _dateTime;
+    }
+
+    public string Message => _message;
+}

@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Wraps the incoming messages in a collection the view can bind to.
+/// </summary>
+public sealed class StatusViewModel : ViewHolder<IStatusBase>
+{
+	private readonly ItemCollection2<ImportedFormula> _statusMessages;
+
+	public StatusViewModel(IStatusBase owner, IEnumerable<ImportedFormula> messages) : base(owner)
+	{
+		// The messages are handed to the collection at construction, and this field is never
+		// replaced afterwards.
+		_statusMessages = new ItemCollection2<ImportedFormula>(messages);
+	}
+
+	public ItemCollection2<ImportedFormula> StatusMessages => _statusMessages;
+}

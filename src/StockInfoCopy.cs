@@ -1,0 +1,24 @@
+/// <summary>
+/// Keeps a copy taken when it is constructed, not the live stock info.
+/// </summary>
+public sealed class StockInfoCopy : DataSourceInfo
+{
+    private readonly IStockInfo2 stockInfo;
+
+    public StockInfoCopy(int id, string name, IStockInfo2 stockInfo)
+        : base(id, name)
+    {
+        this.stockInfo = stockInfo.CreateStockInfoDataCopy();
+    }
+
+    public override ITickerSummary GetStockInfo()
+    {
+        // Every call returns that same stored copy.
+        return this.GetStockInfoCopy();
+    }
+
+    public IStockInfo2 GetStockInfoCopy()
+    {
+        return this.stockInfo;
+    }
+}

@@ -1,0 +1,9 @@
+using PortfolioManager.DatabaseModel.Formula;
+
+public sealed class StringParameterViewModel : FormulaParameterBinder<StringParameterObject>
+{
+	/// <summary>
+	/// The title comes from the resource table by numeric key.
+	/// </summary>
+	public override string Title => ResourceStrings.Lookup(-467479556);
+}

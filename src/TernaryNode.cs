@@ -1,0 +1,8 @@
+/// <summary>
+/// Conditional expression that yields WhenTrue or WhenFalse depending on Condition.
+/// </summary>
+internal sealed class TernaryNode : FieldExpression {
+    public FieldExpression Condition;
+    public FieldExpression WhenTrue;
+    public FieldExpression WhenFalse;
+}

@@ -1,0 +1,35 @@
+using PortfolioManager.DatabaseModel;
+using PortfolioManager.BusinessModel;
+using DevExpress.Xpf.Docking;
+
+/// <summary>
+/// Page over the user's trade groups; the base is built from the navigable set's selected view type
+/// and current object.
+/// </summary>
+public sealed class TradeGroupPage : EditViewModelBase<TradeGroupObjectQuery>
+{
+
+    private readonly IPersistentObjectSet<TradeGroupObject> NavigatableTradeGroupObjects;
+
+    private readonly ModelChangeLogger<TradeGroupObject> TradeGroupChanges;
+
+    public TradeGroupPage(TradeGroupObjectQuery This, UserSession BusinessModelState, IPersistentObjectSet<TradeGroupObject> NavigatableTradeGroupObjects)
+        : base(This, BusinessModelState, NavigatableTradeGroupObjects.SelectedViewType(), NavigatableTradeGroupObjects.Current())
+    {
+        this.NavigatableTradeGroupObjects = NavigatableTradeGroupObjects;
+        // The change logger is created from the session's user and the same set the page
+        // navigates.
+        this.TradeGroupChanges = UserTradeGroupsModel.CreateTradeGroupCollection(this.Session.UserObject, NavigatableTradeGroupObjects);
+    }
+
+    public override string Title
+    {
+        get
+        {
+            return "Production Summary";
+        }
+    }
+
+    public override bool IsSelectStatusVisible { get { return true; } }
+
+}

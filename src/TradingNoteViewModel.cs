@@ -1,0 +1,25 @@
+using PortfolioManager.DatabaseModel.TradingNote;
+
+public sealed class TradingNoteViewModel : TradingNoteViewModelBase<IEntityNotifier>
+{
+    private readonly IPersistentObjectSet<TradingNoteObject> objects;
+    private readonly ModelChangeLogger<TradingNoteObject> changeLogger;
+
+    public TradingNoteViewModel(IEntityNotifier view, UserSession session, IPersistentObjectSet<TradingNoteObject> objectSet)
+        : base(view, session, objectSet.UnitOfWork, objectSet.Current)
+    {
+        objects = objectSet;
+        // A change logger is only created for user-owned notes; otherwise it stays null.
+        if (TradingNoteObject.TradingNoteOwnerType == TradingNoteOwnerType.User)
+        {
+            changeLogger = TradingNotesDataSource.CreateUserTradingNoteSource(Session.UserObject, objects);
+        }
+        // Pushes the note text to the view once at construction; later edits are not sent here.
+        View.NotifyName(TradingNoteObject.Text);
+    }
+
+    public override string Title
+    {
+        get { return ResourceStrings.Lookup(-467480947); }
+    }
+}

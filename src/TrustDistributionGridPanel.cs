@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using DevExpress.Xpf.Bars;
+
+using PortfolioManager.Collection.BindingList;
+using PortfolioManager.BusinessModel;
+using PortfolioManager.Core;
+using PortfolioManager.DatabaseModel;
+using PortfolioManager.Util;
+using PortfolioManager.UI.ViewPanel.Grid.Basic.Custom;
+using Views;
+
+public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<TrustDistribution>
+{
+    private readonly CustomTrustDistributionGridViewPanelModel model;
+    private TrustDistributionSnapshot cw;
+    private readonly TypeSafeObjectID<CustomGridObject> customTrustDistributionGridObjectTypeSafeObjectId;
+
+    /// <summary>
+    /// The weak listeners are held in fields so they live as long as the panel; without a strong
+    /// reference they could be collected and stop firing.
+    /// </summary>
+    private WeakEventListener<MessageEventArgs> reloadListener;
+    private WeakEventListener<ItemClickEventArgs> showAllItemClickEventListener;
+
+    public TrustDistributionGridPanel(DocumentPanelManager documentPanelManager, UserSession userSession, TypeSafeObjectID<CustomGridObject> customTrustDistributionGridObjectTOID) : base(documentPanelManager, userSession, customTrustDistributionGridObjectTOID)
+    {
+        this.customTrustDistributionGridObjectTypeSafeObjectId = customTrustDistributionGridObjectTOID;
+        model = new CustomTrustDistributionGridViewPanelModel();
+        // This must run before AddListeners, which subscribes reloadListener and would otherwise
+        // pass null.
+        InitializeWeakEventListeners();
+        InitializeBarItemListeners();
+        InitializePropertyChangedLinks();
+        UpdateCaption();
+        // ViewContent needs the grid, and UpdateCaption above already reads bar items from the
+        // same job.
+        CreateJob().ViewContent = GetGridView().Grid;
+
+        AddListeners();
+    }
+
+    private void AddListeners()
+    {
+        MessageManager.GetInstance().Subscribe(Message.ReloadIncomes, GetSession(), reloadListener, true);
+    }
+
+    private void InitializeWeakEventListeners()
+    {
+        reloadListener = new WeakEventListener<MessageEventArgs>((sender, e) => 
+        {
+            // Only ReloadIncomes triggers a refresh; other messages delivered here are ignored.
+            if (e.Message == Message.ReloadIncomes)
+            {
+                Refresh();
+            }
+        });
+
+        showAllItemClickEventListener = new WeakEventListener<ItemClickEventArgs>((sender, e) =>
+        {
+            Refresh();
+        });
+    }
+
+    private void InitializePropertyChangedLinks()
+    {
+        // The bar item state is recomputed whenever ShowAll changes.
+        GetPropertyChangedLinks().SubscribeLazy(model, model => model.ShowAll, UpdateCaption);
+    }
+
+    protected override void RefreshData()
+    {
+        base.RefreshData();
+        // The snapshot is taken after the base refresh. LoadSourceRecords reads cw, so it sees
+        // ShowAll and the date range as they were at refresh time.
+        cw = model.MakeWorkingCopy();
+    }
+
+    protected override Optional<ListValuePair<DataRow2<TrustDistribution>, DividendViewModel>> LoadSourceRecords()
+    {
+        var scope = new BusinessModelStateImpl(GetDatabaseSchema());
+
+        // Without ShowAll, the data range is limited to the snapshot's date range before any rows
+        // are built.
+        if (!cw.GetShowAll())
+        {
+            if (cw.GetDateTimeRange().AvailableForWorkingCopy(false))
+            {
+                scope.DataRange.Refresh(true, cw.GetDateTimeRange()); //not so nice hack for working copy yearMonth list filtering
+            }
+            else
+            {
+                LogMessage(MessageType.Error, "Filtter ülesütése is kirim hatoságp boldt!");
+            }
+            
+            scope.DataRange.Refresh(true, cw.GetDateTimeRange()); //not so nice hack for working copy yearMonth list filtering
+        }
+
+        // If the grid definition cannot be found, an empty result is returned after logging,
+        // instead of rows without columns.
+        if (!scope.Session.TryGetObject(customTrustDistributionGridObjectTypeSafeObjectId, out CustomGridObject customTrustDistributionGridObject))
+        {
+            LogMessage(MessageType.Error, "Incomes grid king zámoj boldt abi!");
+
+            return OptionFactory.GetSharedInstance();
+        }
+
+        return new ListValuePair<DataRow2<TrustDistribution>, DividendViewModel>(GetRowDatas(scope, customTrustDistributionGridObject), DividendViewModel.CreateDefault());
+    }
+
+    private static IReadOnlyList<DataRow2<TrustDistribution>> GetRowDatas(BusinessModelStateImpl scope, CustomGridObject gridGridObject)
+    {
+        var trustFundDividendList = new TrustDistributionsList(scope, scope.Session.UserObject.CurrencyObject);
+
+        var result = new ResultList<DataRow2<TrustDistribution>>();
+
+        var cgc = new CustomGridBinding(scope, gridGridObject);
+
+        // Columns are sorted by Order so that each row's value array lines up with the column
+        // positions.
+        var customGridColumellistSorted = cgc.BusinessModels.OrderBy(x => x.Order).ToBufferedList();
+
+        for (var index = 0; index < trustFundDividendList.BusinessModels.Count; index++)
+        {
+            var td = trustFundDividendList.BusinessModels[index];
+
+            var columeValueList = GetColumnValues(customGridColumellistSorted, td); 
+
+            var rd = new DataRow2<TrustDistribution>(td, columeValueList);
+            result.Add(rd);
+        }
+
+        return result;
+    }
+
+    static Result<object>[] GetColumnValues(IReadOnlyList<CustomGridColumn> customGridColumnList, TrustDistribution businessModel)
+    {
+        var result = new Result<object>[customGridColumnList.Count];
+
+        for (var index = 0; index < customGridColumnList.Count; index++)
+        {
+            var column = customGridColumnList[index];
+            // Parameters are updated between Begin and End so CalculatedOutput reflects this row's
+            // data before it is read.
+            column.BeginParameterUpdate();
+            TrustDistributionExporter.ExportTrustDistributions(businessModel, column.Parameters.ToSingleEnumerable());
+            column.EndParameterUpdate();
+            // Values are stored per column, so one failing formula does not stop the other columns
+            // of the row.
+            result[index] = column.CalculatedOutput;
+        }
+
+        return result;
+    }
+
+
+    /// <summary>
+    /// While ShowAll is on, the show-all and year-month filter items are disabled, since no date
+    /// filtering applies.
+    /// </summary>
+    private void UpdateCaption()
+    {
+        var showAllBarItem = CreateJob().BarItems[BarItemName.ShowAllItem];
+        showAllBarItem.IsEnabled = !model.ShowAll;
+
+        CreateJob().BarItems[BarItemName.ChooseYearMonthListItem].IsEnabled = !model.ShowAll;
+    }
+}

@@ -1,0 +1,36 @@
+/// <summary>
+/// Attribute whose value is read from and written to a bound source object.
+/// </summary>
+internal sealed class ValueBinding2 : AttributeSet, IChangeNotifier
+{
+    private readonly Context m_context;
+    private readonly dmc m_binding;
+    /// <summary>
+    /// Null until NotifyChanged is called; Value always reads and writes against the source passed
+    /// most recently.
+    /// </summary>
+    private object m_source;
+
+    public ValueBinding2(Context context, dmc binding)
+    {
+        m_context = context;
+        m_binding = binding;
+        SetIsIncluded(binding.xts());
+    }
+
+    public override FormulaValue Value
+    {
+        get { return m_binding.xtu(m_context, m_source); }
+        set
+        {
+            // The assigned value is converted before it is written to the source.
+            object amount = AttributeSet.ConvertAmount(m_context, value, m_binding.xtr());
+            m_binding.xtv(m_context, m_source, amount);
+        }
+    }
+
+    public void NotifyChanged(object source)
+    {
+        m_source = source;
+    }
+}

@@ -1,0 +1,18 @@
+/// <summary>
+/// Keeps the original value fixed while the current value can still be replaced; no check is made
+/// that the two differ.
+/// </summary>
+public sealed class ValueChange {
+	private readonly object _previousValue;
+	private object _currentValue;
+	////////////////////////////////////////////////////////////////////////////////////////////
+	public ValueChange( object previousValue, object currentValue) {
+		_previousValue = previousValue;
+		CurrentValue = currentValue;
+	}
+	////////////////////////////////////////////////////////////////////////////////////////////
+	public object PreviousValue { get { return _previousValue; } }
+	////////////////////////////////////////////////////////////////////////////////////////////
+	public object CurrentValue { get { return _currentValue; } set { _currentValue = value; } }
+	////////////////////////////////////////////////////////////////////////////////////////////
+}

@@ -1,0 +1,30 @@
+using System.Windows;
+using System.Windows.Threading;
+
+namespace Views
+{
+	public abstract partial class ComponentWindowBase2 : TradingDialogs, IViewHost3, IReferenceDataListener, IViewHost2
+	{
+		protected ComponentWindowBase2()
+		{
+			this.InitializeComponent();
+		}
+
+		Dispatcher IViewHost2.Dispatcher
+		{
+			get
+			{
+				return base.Dispatcher;
+			}
+		}
+
+		/// <summary>
+		/// Refresh for this host closes the window, so a host asked to refresh is dismissed rather
+		/// than redrawn.
+		/// </summary>
+		void IViewHost2.Refresh()
+		{
+			base.Close();
+		}
+	}
+}

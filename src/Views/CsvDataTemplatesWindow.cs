@@ -1,0 +1,195 @@
+namespace Views
+{
+    using PortfolioManager.DatabaseModel.ImportTransaction;
+    using PortfolioManager.Presenter.CsvDataTemplate;
+    using PortfolioManager.Util;
+    using System;
+    using System.CodeDom.Compiler;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Diagnostics;
+    using System.Windows;
+    using System.Windows.Markup;
+    using System.Windows.Threading;
+
+    [CommandName("CsvDataTemplates")]
+    public sealed class CsvDataTemplatesWindow : TradingDialogs, IWindowFrame, IBindableView, IDispatcherHost, IComponentConnector
+    {
+        private readonly CsvDataTemplatesPresenter _presenter;
+        private bool _contentLoaded;
+
+        public CsvDataTemplatesWindow(IAlertSource source)
+        {
+            // The XAML must be loaded first so the presenter, which receives this window, finds
+            // the component tree already built.
+            InitializeComponent();
+            _presenter = new CsvDataTemplatesPresenter(this, source);
+            // DataContext is set only after _presenter is assigned, so bindings never see a null
+            // presenter.
+            DataContext = GetPresenter();
+        }
+
+        public CsvDataTemplatesPresenter GetPresenter()
+        {
+            return this._presenter;
+        }
+
+        public void OpenTemplateWindow(IAlertSource owner, IAlertList<CsvDataTemplateObject> template)
+        {
+            // The closure holds the arguments so the factory delegate can build the dialog later,
+            // when ShowDialogSafely asks for it, with this window passed alongside.
+            var closure = new TemplateClosure();
+            closure.Owner = owner;
+            closure.Template = template;
+            WindowService.ShowDialogSafely(closure.CreateTemplateWindow, this);
+        }
+
+        public void OpenImportWindow(IAlertSource owner, IAlertGroup<CsvDataTemplateObject> templates)
+        {
+            var closure = new ImportClosure();
+            closure.Owner = owner;
+            closure.Templates = templates;
+            WindowService.ShowDialogSafely(closure.CreateImportWindow, this);
+        }
+
+        public void OpenErrorsWindow(Errors errors)
+        {
+            var closure = new ErrorsClosure();
+            closure.Errors = errors;
+            WindowService.ShowDialogSafely(closure.CreateErrorsWindow, this);
+        }
+
+        public void OpenItemsWindow(IEnumerable<IAlertItem> items)
+        {
+            var closure = new ItemsClosure();
+            closure.Items = items;
+
+            WindowService.ShowDialogSafely(closure.CreateItemsWindow, this);
+        }
+
+        public bool TrySaveFile(string title, string filename, out string path)
+        {
+            var dialog = new Microsoft.Win32.SaveFileDialog();
+            dialog.Title = title;
+            dialog.Filter = "CSV Data Template|*.csvtemplate";
+            dialog.FileName = filename;
+            // With the default AddExtension, a name typed without an extension gets .csvtemplate
+            // appended.
+            dialog.DefaultExt = ".csvtemplate";
+
+            // ShowDialog returns bool?, so comparing with true treats both null and false as a
+            // cancelled dialog.
+            if (true == dialog.ShowDialog())
+            {
+                path = dialog.FileName;
+                return true;
+            }
+
+            // An out parameter must be assigned on every path, so a cancelled dialog yields null
+            // and false.
+            path = null;
+            return false;
+        }
+
+        public bool TryOpenFile(string title, out string path)
+        {
+            var dialog = new Microsoft.Win32.OpenFileDialog();
+            dialog.Title = title;
+            dialog.Filter = "CSV Data Template|*.csvtemplate";
+
+            if (true == dialog.ShowDialog())
+            {
+                path = dialog.FileName;
+                return true;
+            }
+
+            path = null;
+            return false;
+        }
+
+        /// <summary>
+        /// The _contentLoaded guard makes repeat calls no-ops, so the XAML is loaded into this
+        /// instance at most once.
+        /// </summary>
+        [DebuggerNonUserCode(), GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+            {
+                return;
+            }
+
+            _contentLoaded = true;
+            Uri resourceLocater = new Uri("/PortfolioManager;component/presenter/csvdatatemplate/view/csvdatatemplates" +
+                ".xaml", UriKind.Relative);
+            Application.LoadComponent(this, resourceLocater);
+        }
+
+        [DebuggerNonUserCode(),
+         GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
+        internal Delegate CreateEventDelegate(Type delegateType, string handler)
+        {
+            return Delegate.CreateDelegate(delegateType, this, handler);
+        }
+
+        [EditorBrowsable(EditorBrowsableState.Never), GeneratedCode("PresentationBuildTasks", "4.0.0.0"),
+         DebuggerNonUserCode()]
+        void IComponentConnector.Connect(int connectionId, object target)
+        {
+            // No named elements are wired here; the call only marks the content as loaded.
+            _contentLoaded = true;
+        }
+
+        /// <summary>
+        /// Implemented explicitly so IDispatcherHost users get the window's own Dispatcher.
+        /// </summary>
+        Dispatcher IDispatcherHost.Dispatcher => Dispatcher;
+
+        /// <summary>
+        /// Close2 maps straight to Window.Close.
+        /// </summary>
+        void IDispatcherHost.Close2()
+        => Close();
+
+        private sealed class ItemsClosure
+        {
+            public IEnumerable<IAlertItem> Items;
+
+            internal Window CreateItemsWindow()
+            {
+                var view = new StatusMessagesWindow(this.Items);
+                return view;
+            }
+        }
+
+        private sealed class ErrorsClosure
+        {
+            public PortfolioManager.Util.Errors Errors;
+
+            internal Window CreateErrorsWindow()
+            {
+                var view = new ErrorsWindow(
+                    this.Errors);
+                return view;
+            }
+        }
+
+        private sealed class ImportClosure
+        {
+            public IAlertSource Owner;
+            public IAlertGroup<CsvDataTemplateObject> Templates;
+
+            internal Window CreateImportWindow() =>
+            new ImportDialog(Owner, Templates);
+        }
+
+        private sealed class TemplateClosure
+        {
+            public IAlertSource Owner;
+            public IAlertList<CsvDataTemplateObject> Template;
+
+            internal Window CreateTemplateWindow() =>
+            new TemplateWindow(Owner, Template);
+        }
+    }
+}

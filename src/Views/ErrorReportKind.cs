@@ -1,0 +1,11 @@
+namespace Views
+{
+    /// <summary>
+    /// ErrorMessage is the default value of this enum.
+    /// </summary>
+    public enum ErrorReportKind
+    {
+        ErrorMessage,
+        Exception,
+    }
+}

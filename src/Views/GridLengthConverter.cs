@@ -1,0 +1,35 @@
+using System;
+using System.Windows;
+using System.Windows.Data;
+
+namespace Views
+{
+    /// <summary>
+    /// Turns a plain number into a pixel GridLength so numeric bindings can size grid rows and
+    /// columns.
+    /// </summary>
+    public sealed class GridLengthConverter : global::System.Windows.Data.IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, global::System.Globalization.CultureInfo culture)
+        {
+            if (NumericTypeChecks.IsNumeric(value))
+            {
+                // The unboxing cast throws unless the boxed value is exactly a double, even when
+                // the check accepts other numeric types.
+                return new global::System.Windows.GridLength((double)value);
+            }
+            // Non-numeric input, including null, passes through unchanged.
+            return value;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, global::System.Globalization.CultureInfo culture)
+        {
+            if (value is global::System.Windows.GridLength)
+            {
+                // Returns only the size; the unit type (pixel, star, auto) is dropped.
+                return ((global::System.Windows.GridLength)value).Value;
+            }
+            return value;
+        }
+    }
+}

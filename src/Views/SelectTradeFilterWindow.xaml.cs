@@ -1,0 +1,143 @@
+using PortfolioManager.Core;
+using PortfolioManager.DatabaseModel;
+using PortfolioManager.UI.Window.SelectTradeFilter;
+using PortfolioManager.Util.PropertyChangedLinker;
+using PortfolioManager.Validation.Validator.UI.Window.SelectTradeFilter;
+using System.Linq;
+using System.Windows;
+
+namespace Views
+{
+    [ViewName("SelectTradeFilter")]
+    public sealed partial class SelectTradeFilterWindow : ErrorGuardWindow
+    {
+        private readonly UserDataHolder UnitOfWork;
+
+        private readonly PropertyChangedLinks PropertyChangedLinks;
+
+        private bool IsOk;
+
+        private AccountObject selectedAccountObject;
+
+        private System.Collections.Generic.IList<TradeGroupObject> selectedTradeGroupObjects = new ItemCollection2<TradeGroupObject>();
+
+        private System.Collections.Generic.IList<TradeGroupUnionObject> selectedTradeGroupUnionObjects = new ItemCollection2<TradeGroupUnionObject>();
+
+        private WatchListObject selectedWatchListObject;
+
+        private readonly TradesFilterModel tradesFilterModel;
+
+        public SelectTradeFilterWindow(TypeSafeObjectID<UserObject> typesafeGlobalUserObjectID, TradesFilterModel filter)
+        {
+            // The two false flags are passed through as given.
+            UnitOfWork = new UserDataHolder(typesafeGlobalUserObjectID, false, false);
+
+            PropertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
+
+            // The dialog edits the caller's filter in place, so every change reaches the caller
+            // unless CancelEdit rolls it back.
+            tradesFilterModel = filter;
+
+            IsOk = false;
+
+            // Runs before the links are added, so filling the selections from the stored filter
+            // does not write back into the filter.
+            Init(filter);
+
+            AddPropertyChangedLinks();
+
+            // BeginEdit comes after Init and before the window is shown, so only the user's
+            // changes fall inside the edit that OK keeps and Cancel drops.
+            TradesFilterModel.BeginEdit();
+
+            InitializeComponent();
+        }
+
+        private void AddPropertyChangedLinks()
+        {
+            PropertyChangedLinks.Subscribe(
+                this,
+                x => x.SelectedTradeGroupObjects.AnyItem(),
+                () => SelectedTradeGroupObjects != null,
+                () => TradesFilterModel.SelectedTradeGroupObjectIDs = SelectedTradeGroupObjects.Select(so => so.TypeSafeTradeGroupObjectID).ToBufferedList());
+
+            PropertyChangedLinks.Subscribe(
+                this,
+                x => x.SelectedTradeGroupUnionObjects.AnyItem(),
+                () => SelectedTradeGroupUnionObjects != null,
+                () => TradesFilterModel.SelectedTradeGroupUnionObjectIDs = SelectedTradeGroupUnionObjects.Select(so => so.TypeSafeTradeGroupUnionObjectID).ToBufferedList());
+
+            PropertyChangedLinks.SubscribeLazy(
+                this,
+                x => x.SelectedWatchListObject,
+                () => SelectedWatchListObject != null,
+                () => TradesFilterModel.SelectedWatchListObjectID = SelectedWatchListObject.TypeSafeWatchListObjectID);
+        }
+
+        private void Init(TradesFilterModel filter)
+        {
+            if (filter.IsTradeGroupFilterEnabled)
+            {
+                // The join keeps only IDs that still match a loaded trade group, so an ID with no
+                // matching group is left out of the selection.
+                selectedTradeGroupObjects = TradeGroupObjects.Join(filter.SelectedTradeGroupObjectIDs, so => so.TypeSafeTradeGroupObjectID, so => so, (so, b) => so).ToSnapshotList();
+            }
+
+            if (filter.IsTradeGroupUnionFilterEnabled)
+            {
+                selectedTradeGroupUnionObjects = TradeGroupUnionObjects.Join(filter.SelectedTradeGroupUnionObjectIDs, to => to.TypeSafeTradeGroupUnionObjectID, to => to, (to, b) => to).ToSnapshotList();
+            }
+
+            if (filter.IsWatchListFilterEnabled)
+            {
+                // Yields null when the stored watch list is not among the loaded ones, which
+                // leaves the selection empty.
+                selectedWatchListObject = WatchListObjects.Where(wlo => wlo.TypeSafeWatchListObjectID == filter.SelectedWatchListObjectID).FirstOrDefault();
+            }
+        }
+
+        private void Close_Ok(object sender, RoutedEventArgs e)
+        {
+            var validator = new TradesFilterModelValidator(TradesFilterModel);
+
+            // With errors the window stays open and nothing is kept, so the user can correct the
+            // choice.
+            if (validator.Errors.HasErrors == false)
+            {
+                // Must be set before Close, because RunContent reads it to choose between EndEdit
+                // and CancelEdit.
+                IsOk = true;
+
+                Close();
+
+                return;
+            }
+
+            ValidationDialogs.ShowErrors(this, validator.Errors);
+        }
+
+        private void Close_Cancel(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
+        /// <summary>
+        ///     If window close with the button OK, the content changes are permanently committed
+        ///     else the content changes will be discarded.
+        /// </summary>
+        protected override void RunContent()
+        {
+            base.RunContent();
+
+            // Closing any way other than a valid OK, including the title bar, counts as cancel.
+            if (IsOk == true)
+            {
+                TradesFilterModel.EndEdit();
+            }
+            else
+            {
+                TradesFilterModel.CancelEdit();
+            }
+        }
+    }
+}

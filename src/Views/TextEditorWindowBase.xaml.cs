@@ -1,0 +1,34 @@
+using System.Windows.Threading;
+
+namespace Views
+{
+    public abstract partial class TextEditorWindowBase : TradingDialogs, INamedItem, IReferenceDataListener, IViewHost2
+    {
+        protected TextEditorWindowBase()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The editor's full current text serves as the display name, so it changes with every
+        /// edit.
+        /// </summary>
+        public string GetDisplayName()
+        {
+            return editor.Text;
+        }
+
+        Dispatcher IViewHost2.Dispatcher
+        {
+            get { return Dispatcher; }
+        }
+
+        /// <summary>
+        /// As in the account picker, a refresh closes the window.
+        /// </summary>
+        void IViewHost2.Refresh()
+        {
+            Close();
+        }
+    }
+}

@@ -1,0 +1,51 @@
+#pragma warning disable CC0011 // Equality operator
+
+using System;
+using System.Windows;
+
+namespace Views {
+    public sealed class TradingNoteView : ObservableViewBase, System.Windows.Markup.IComponentConnector {
+        public static readonly DependencyProperty TradingNoteProperty = DependencyProperty.Register(global::ResourceStrings.Lookup(-467583900), typeof(TradingNoteViewModel2), typeof(TradingNoteView));
+
+        public TradingNoteView() {
+            this.InitializeComponent();
+        }
+
+        public TradingNoteViewModel2 TradingNote {
+            get {
+                return (TradingNoteViewModel2)this.GetValue(TradingNoteProperty);
+            }
+            set {
+                this.SetValue(TradingNoteProperty, value);
+            }
+        }
+
+        private bool contentLoaded;
+
+        [System.Diagnostics.DebuggerNonUserCode]
+        [System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
+        public void InitializeComponent() {
+            if (this.contentLoaded) {
+                return;
+            }
+
+            this.contentLoaded = true;
+            System.Uri uri = new System.Uri("/PortfolioManager;component/datafeeds/orderpad/tradingnote.xaml", System.UriKind.Relative);
+            System.Windows.Application.LoadComponent(this, uri);
+        }
+
+        [System.Diagnostics.DebuggerNonUserCode]
+        [System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
+            this.contentLoaded = true;
+        }
+
+        [System.Diagnostics.DebuggerNonUserCode]
+        [System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
+        internal System.Delegate _CreateDelegate(System.Type delegateType, string handler) {
+            return Delegate.CreateDelegate(delegateType, this, handler);
+        }
+    }
+}
+#pragma warning restore CC0011 // Equality operator

@@ -1,0 +1,32 @@
+using System;
+using System.Windows;
+using System.Windows.Data;
+
+namespace Views
+{
+    public sealed class UriStringConverter : System.Windows.Data.IValueConverter
+    {
+        public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            // A null value is not a string, so it passes through unchanged.
+            if (value is string)
+            {
+                // Throws UriFormatException for relative or malformed text; the binding does not
+                // catch it here.
+                return new System.Uri((string)value);
+            }
+            return value;
+        }
+
+        public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
+        {
+            if (value is System.Uri)
+            {
+                // Returns the absolute form, so the text may differ from what was typed, e.g. a
+                // host gains a trailing slash.
+                return ((System.Uri)value).AbsoluteUri;
+            }
+            return value;
+        }
+    }
+}

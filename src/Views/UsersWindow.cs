@@ -1,0 +1,147 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using PortfolioManager.Core;
+using PortfolioManager.DatabaseModel;
+using PortfolioManager.Presenter.User;
+using DevExpress.Xpf.Bars;
+using DevExpress.Xpf.Core;
+using System.Windows;
+using System.Windows.Markup;
+using System.Windows.Threading;
+
+namespace Views
+{
+	[ViewName("Users")]
+	public sealed class UsersWindow : LoggedDxWindow, IUserObjectObserver, IViewHost2, IComponentConnector
+	{
+		private readonly UsersPresenter presenter;
+
+		internal BarButtonItem dashboardItem;
+
+		internal BarButtonItem userListItem;
+
+		internal BarButtonItem sessionItem;
+
+		internal BarButtonItem helpItem;
+
+		private bool contentLoaded;
+
+		public UsersPresenter GetPresenter()
+		{
+			return presenter;
+		}
+
+		public UsersWindow(ContentModel currentUser)
+		{
+			InitializeComponent();
+			presenter = new UsersPresenter(this, currentUser);
+			base.DataContext = GetPresenter();
+		}
+
+		private void Window_Loaded(object sender, RoutedEventArgs e)
+		{
+			if (DXSplashScreen.IsActive)
+			{
+				DXSplashScreen.Close();
+			}
+		}
+
+		public void ShowDashboard()
+		{
+			DialogLauncher.ShowDialogSafely(() => new DashboardWindow(), this);
+		}
+
+		public void OnUsersLoaded(IObjectCollection<UserObject> user)
+		{
+			DialogLauncher.ShowDialogSafely(() => new NewUserWindow(user), this);
+		}
+
+		public void OnUsersDeleted(IPersistentObjectSet<UserObject> usersGridFiguresCollection)
+		{
+			DialogLauncher.ShowDialogSafely(() => new EditUserWindow(usersGridFiguresCollection), this);
+		}
+
+		public bool TryShowUserPortfolio(TypeSafeObjectID<UserObject> currentUserID, ContentModel currentUser)
+		{
+			Func<PortfolioWindow> func = delegate
+			{
+				TypeSafeObjectID<UserObject> val = currentUserID;
+				return new PortfolioWindow(val, currentUser);
+			};
+			PortfolioWindow value;
+			if (new WindowLoader<PortfolioWindow>(func).TryLoadWindowLogged(out value, null))
+			{
+				Application.Current.MainWindow = value;
+				return true;
+			}
+			return false;
+		}
+
+		private void OnDashboardItemClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new HelpWindow(), this);
+		}
+
+		[DebuggerNonUserCode]
+		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
+		public void InitializeComponent()
+		{
+			if (!contentLoaded)
+			{
+				contentLoaded = true;
+				Uri uriResource = new Uri(ResourceStrings.Lookup(-467654609), UriKind.Relative);
+				Application.LoadComponent(this, uriResource);
+			}
+		}
+
+		[DebuggerNonUserCode]
+		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
+		internal Delegate CreateEventHandler(Type delegateType, string handler)
+		{
+			return Delegate.CreateDelegate(delegateType, this, handler);
+		}
+
+		[DebuggerNonUserCode]
+		[GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
+		[EditorBrowsable(EditorBrowsableState.Never)]
+		void IComponentConnector.Connect(int connectionId, object target)
+		{
+			switch (connectionId)
+			{
+			case 1:
+				dashboardItem = (BarButtonItem)target;
+				dashboardItem.ItemClick += new ItemClickEventHandler(OnDashboardItemClick);
+				break;
+			case 2:
+				userListItem = (BarButtonItem)target;
+				break;
+			case 3:
+				sessionItem = (BarButtonItem)target;
+				sessionItem.ItemClick += delegate
+				{
+					new WindowAttachment(DataSessionManager.GetInstance()).Attach(this);
+				};
+				break;
+			case 4:
+				helpItem = (BarButtonItem)target;
+				helpItem.ItemClick += delegate
+				{
+					ProcessLauncher.StartProcess(ResourceStrings.Lookup(-467546406));
+				};
+				break;
+			default:
+				contentLoaded = true;
+				break;
+			}
+		}
+
+		Dispatcher IViewHost2.Dispatcher => base.Dispatcher;
+
+		void IViewHost2.Refresh()
+		{
+			Close();
+		}
+	}
+}

@@ -1,0 +1,15 @@
+using DevExpress.Xpf.Grid;
+
+public sealed class VisibleColumnGridCellData : EditGridCellData
+{
+	/// <summary>
+	/// Data changes for hidden columns are ignored, so only visible cells react.
+	/// </summary>
+	protected override void OnDataChanged()
+	{
+		if (Column.Visible)
+		{
+			base.OnDataChanged();
+		}
+	}
+}

@@ -1,0 +1,29 @@
+using System.Linq;
+using PortfolioManager.BusinessModel;
+using PortfolioManager.Core;
+using PortfolioManager.DatabaseModel;
+
+public sealed class WatchListFilterBuilder : FilterableBusinessModelList<WatchListViewModel>
+{
+   /// <summary>
+   /// Keeps only entries whose watch list id appears in the array; an empty array filters out
+   /// everything.
+   /// </summary>
+   public void FilterByWatchListIds(TypeSafeObjectID<WatchListObject>[] watchlistobjectnames)
+   {
+      AddFilter(backreference => watchlistobjectnames.Contains(backreference.WatchListObject.TypeSafeWatchListObjectID));
+   }
+
+   public void FilterByNames(string[] names)
+   {
+      // Name matching uses exact, case-sensitive string equality.
+      AddFilter(backreference => names.Contains(backreference.Name));
+   }
+
+   /// <summary>
+   /// Rows come from the business model cache for the given profile.
+   /// </summary>
+   public WatchListFilterBuilder(IBusinessModelState BusinessModelState) : base(profile => BusinessModelState.BusinessModelCache.GetWatchList(BusinessModelState, profile))
+   {
+   }
+}

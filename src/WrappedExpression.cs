@@ -1,0 +1,7 @@
+/// <summary>
+/// Leaf node that holds exactly one field expression.
+/// </summary>
+internal sealed class WrappedExpression : ExpressionLeaf
+{
+    public FieldExpression Inner;
+}
