@@ -1,0 +1,15 @@
+// Stand-in for the program's hidden strings. The texts behind the numbers are hidden and are not
+// decoded here: each call returns a marker made from its number alone, so that hidden strings stay
+// hidden and distinct.
+internal static class ResourceStrings
+{
+    public static string Lookup(int id)
+    {
+        return "R" + id.ToString("X8");
+    }
+
+    public static string GetMessage(int id)
+    {
+        return "M" + id.ToString("X8");
+    }
+}
