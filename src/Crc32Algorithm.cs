@@ -5,6 +5,20 @@ internal sealed class Crc32Algorithm : HashAlgorithm
     private static readonly uint[] Table;
     private uint _crc;
 
+    static Crc32Algorithm()
+    {
+        Table = new uint[256];
+        for (uint i = 0; i < 256; i++)
+        {
+            uint entry = i;
+            for (int bit = 0; bit < 8; bit++)
+            {
+                entry = (entry & 1) != 0 ? (entry >> 1) ^ 0xEDB88320u : entry >> 1;
+            }
+            Table[i] = entry;
+        }
+    }
+
     public override void Initialize()
     {
         _crc = 0u;
