@@ -62,7 +62,7 @@ public sealed class CurrentUserOperator : ICustomFunctionOperatorFormattable {
 	}
 
 	public string Name {
-		get { return @"ThisUser"; }
+		get { return @"CurrentUserObjectId"; }
 	}
 
 	/// <summary>
