@@ -104,13 +104,10 @@ namespace DevExpress.Data.Filtering.Helpers
                 return false;
             }
 
-            var type = ResolveType(typeName);
-            if (type != null)
-            {
-                return type.IsInstanceOfType(source);
-            }
-
-            for (var current = source.GetType(); current != null; current = current.BaseType)
+            // The object's own classes and interfaces are matched by full or short name first, so a
+            // same-named type elsewhere cannot decide the answer.
+            var ownType = source.GetType();
+            for (var current = ownType; current != null; current = current.BaseType)
             {
                 if (current.FullName == typeName || current.Name == typeName)
                 {
@@ -118,7 +115,13 @@ namespace DevExpress.Data.Filtering.Helpers
                 }
             }
 
-            return false;
+            if (ownType.GetInterfaces().Any(i => i.FullName == typeName || i.Name == typeName))
+            {
+                return true;
+            }
+
+            var type = ResolveType(typeName);
+            return type != null && type.IsInstanceOfType(source);
         }
 
         private static MemberInfo FindMember(Type type, string name)
