@@ -14,6 +14,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class AccountObject : ModelObjectSelfValidate
     {
+        public AccountObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<AccountObject> _typeSafeAccountObjectID;
 
         public override void AfterConstruction()

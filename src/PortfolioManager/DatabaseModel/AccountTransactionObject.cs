@@ -13,6 +13,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class AccountTransactionObject : ModelObjectBase
     {
+        public AccountTransactionObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         public override void AfterConstruction()
         {
             base.AfterConstruction();

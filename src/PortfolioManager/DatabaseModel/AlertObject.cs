@@ -22,6 +22,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class AlertObject : ModelObjectBase
     {
+        public AlertObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         public override void AfterConstruction()
         {
             base.AfterConstruction();

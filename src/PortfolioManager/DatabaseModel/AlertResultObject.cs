@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel {
   /// produced it.
   /// </summary>
   public class AlertResultObject : ModelObjectBase {
+    public AlertResultObject(UnitOfWork unitOfWork) : base(unitOfWork)
+    {
+    }
+
     #region Private Data
 
     private TypeSafeObjectID<AlertResultObject> mTypeSafeAlertResultObjectId;

@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel {
   /// the trade.
   /// </summary>
   public class AssignedIncomeQuantityObject : ModelObjectBase {
+    public AssignedIncomeQuantityObject(UnitOfWork unitOfWork) : base(unitOfWork)
+    {
+    }
+
     #region Private Data
 
     TypeSafeObjectID<AssignedIncomeQuantityObject> mTypeSafeAssignedIncomeQuantityObjectId;

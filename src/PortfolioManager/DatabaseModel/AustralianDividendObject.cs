@@ -7,6 +7,10 @@ namespace PortfolioManager.DatabaseModel {
   /// A dividend with a franked part that carries a franking credit from company tax already paid.
   /// </summary>
   public class AustralianDividendObject : IncomeBaseObject {
+    public AustralianDividendObject(UnitOfWork unitOfWork) : base(unitOfWork)
+    {
+    }
+
     #region Private Data
 
     TypeSafeObjectID<AustralianDividendObject> mTypeSafeAustralianDividendObjectId;

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel {
   /// formulas point to.
   /// </summary>
   public class BrokerageFormulaObject : ModelObjectBase {
+    public BrokerageFormulaObject(UnitOfWork unitOfWork) : base(unitOfWork)
+    {
+    }
+
     #region Private Data
 
     TypeSafeObjectID<BrokerageFormulaObject> mTypeSafeBrokerageFormulaObjectId;

@@ -4,6 +4,10 @@ using System;
 
 namespace PortfolioManager.DatabaseModel {
   public sealed class CloseForexTradeObject : CloseMarginTradeBaseObject {
+    public CloseForexTradeObject(UnitOfWork unitOfWork) : base(unitOfWork)
+    {
+    }
+
     #region Private Data
 
     TypeSafeObjectID<CloseForexTradeObject> mTypeSafeCloseForexTradeObjectId;

@@ -4,6 +4,10 @@ using System;
 
 namespace PortfolioManager.DatabaseModel {
   public sealed class CloseFuturesTradeObject : CloseMarginTradeBaseObject {
+    public CloseFuturesTradeObject(UnitOfWork unitOfWork) : base(unitOfWork)
+    {
+    }
+
     #region Private Data
 
     TypeSafeObjectID<CloseFuturesTradeObject> mTypeSafeCloseFuturesTradeObjectId;

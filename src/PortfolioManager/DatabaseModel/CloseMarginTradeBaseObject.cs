@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel {
   /// </summary>
   [NonPersistent]
   public abstract class CloseMarginTradeBaseObject : CloseTradeBaseObject {
+    protected CloseMarginTradeBaseObject(UnitOfWork unitOfWork) : base(unitOfWork)
+    {
+    }
+
     #region Private Data
 
     TypeSafeObjectID<CloseMarginTradeBaseObject> mTypeSafeCloseMarginTradeBaseObjectId;

@@ -4,6 +4,10 @@ using System;
 
 namespace PortfolioManager.DatabaseModel {
   public sealed class CloseShareMarginTradeObject : CloseMarginTradeBaseObject {
+    public CloseShareMarginTradeObject(UnitOfWork unitOfWork) : base(unitOfWork)
+    {
+    }
+
     #region Private Data
 
     TypeSafeObjectID<CloseShareMarginTradeObject> mTypeSafeCloseShareMarginTradeObjectId;

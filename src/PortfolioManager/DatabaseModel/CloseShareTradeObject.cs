@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel {
   /// base.
   /// </summary>
   public sealed class CloseShareTradeObject : CloseTradeBaseObject {
+    public CloseShareTradeObject(UnitOfWork unitOfWork) : base(unitOfWork)
+    {
+    }
+
     #region Private Data
 
     TypeSafeObjectID<CloseShareTradeObject> mTypeSafeCloseShareTradeObjectId;

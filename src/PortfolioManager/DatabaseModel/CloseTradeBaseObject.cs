@@ -13,6 +13,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public abstract class CloseTradeBaseObject : ModelObjectBase, ITradeObject
     {
+        protected CloseTradeBaseObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent]
         public abstract InstrumentType InstrumentType { get; }
 

@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class CloseTradeQuantityObject : ModelObjectBase
     {
+        public CloseTradeQuantityObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         public override void AfterConstruction()
         {
             base.AfterConstruction();

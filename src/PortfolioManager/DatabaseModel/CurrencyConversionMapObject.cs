@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class CurrencyConversionMapObject : ModelObjectBase
     {
+        public CurrencyConversionMapObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<CurrencyConversionMapObject> _TypeSafeCurrencyConversionMapObjectID;
         [NonPersistent]
         public TypeSafeObjectID<CurrencyConversionMapObject> TypeSafeCurrencyConversionMapObjectID

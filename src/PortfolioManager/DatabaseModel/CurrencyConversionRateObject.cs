@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class CurrencyConversionRateObject : ModelObjectBase, IModelEntity
     {
+        public CurrencyConversionRateObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         /// <summary>
         /// Holds the type-safe ID, built on first read. It is not stored in the database.
         /// </summary>

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class CurrencyObject : ModelObjectBase
     {
+        public CurrencyObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         /// <summary>
         /// Holds the type-safe ID, built on first read. It is not stored in the database.
         /// </summary>

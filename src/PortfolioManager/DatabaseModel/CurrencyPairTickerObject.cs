@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class CurrencyPairTickerObject : TickerBaseObject, ICurrencyPairInfoData, ITickerInfoData, IReadOnlyTickerInfoData, IReadOnlyCurrencyPairInfoData
     {
+        public CurrencyPairTickerObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         /// <summary>
         /// Holds the type-safe ID, built on first read. It is not stored in the database.
         /// </summary>

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel {
     /// keep its own saved values.
     /// </summary>
     public class CustomGridColumnObject : ModelObjectBase, ICustomGridColumn {
+        public CustomGridColumnObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         TypeSafeObjectID<CustomGridColumnObject> typeSafeCustomGridColumnObjectID;
         [NonPersistent]
         public TypeSafeObjectID<CustomGridColumnObject> TypeSafeCustomGridColumnObjectID {

@@ -7,6 +7,10 @@ namespace PortfolioManager.DatabaseModel {
     /// A persisted user-defined grid that owns its ordered, formula-computed columns.
     /// </summary>
     public class CustomGridObject : ModelObjectBase {
+        public CustomGridObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         TypeSafeObjectID<CustomGridObject> typeSafeCustomGridObjectID;
         [NonPersistent]
         public TypeSafeObjectID<CustomGridObject> TypeSafeCustomGridObjectID {

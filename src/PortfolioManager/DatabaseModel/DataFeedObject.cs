@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel {
     /// throttling limits and free-form settings.
     /// </summary>
     public class DataFeedObject : ModelObjectBase {
+        public DataFeedObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
 
 
         TypeSafeObjectID<DataFeedObject> typeSafeDataFeedObjectID;

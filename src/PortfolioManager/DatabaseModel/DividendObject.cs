@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class DividendObject : IncomeBaseObject
     {
+        public DividendObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<DividendObject> _TypeSafeDividendObjectID;
 
         [NonPersistent]

@@ -7,6 +7,10 @@ namespace PortfolioManager.DatabaseModel {
     /// Futures ticker whose currency can differ from its market's currency.
     /// </summary>
     public class FuturesTickerObject : TickerBaseObject, IFuturesInfo, ITickerInfoData, IReadOnlyTickerInfoData, IFuturesInfo2 {
+        public FuturesTickerObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         TypeSafeObjectID<FuturesTickerObject> _TypeSafeFuturesTickerObjectID;
         [NonPersistent]
         public TypeSafeObjectID<FuturesTickerObject> TypeSafeFuturesTickerObjectID {

@@ -6,6 +6,10 @@ namespace PortfolioManager.DatabaseModel {
     /// Dividend record with the percentage of the dividend that is franked.
     /// </summary>
     public class HistoricalAustralianDividendObject : HistoricalDividendObject, IFrankedDividend, IDividendInfo, IHistoricalDividend, IFrankedDividend2 {
+        public HistoricalAustralianDividendObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         /// <summary>
         /// Typed on the base class, so this id is interchangeable with ids of plain historical
         /// dividends.

@@ -4,6 +4,10 @@ using PortfolioManager.Core;
 
 namespace PortfolioManager.DatabaseModel {
     public class HistoricalDividendObject : ModelObjectBase, IDividendInfo, IHistoricalDividend {
+        public HistoricalDividendObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         TypeSafeObjectID<HistoricalDividendObject> _TypeSafeHistoricalDividendObjectID;
         [NonPersistent]
         public TypeSafeObjectID<HistoricalDividendObject> TypeSafeHistoricalDividendObjectID {

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel {
     /// decide how net, gross and total amounts are computed from rate and quantity.
     /// </summary>
     public abstract class IncomeBaseObject : ModelObjectBase {
+        protected IncomeBaseObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<IncomeBaseObject> typeSafeIncomeBaseObjectId;
         private UserObject userObject;
         private StockTickerObject stockTickerObject;

@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel {
     /// can pick as their default.
     /// </summary>
     public class InstrumentFormulaObject : ModelObjectBase {
+        public InstrumentFormulaObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<InstrumentFormulaObject> typeSafeInstrumentFormulaObjectId;
         private string name;
         private string description;

@@ -7,6 +7,10 @@ namespace PortfolioManager.DatabaseModel {
     /// A per-user, per-layout-type group of saved screen layouts, keyed by Identifier.
     /// </summary>
     public class LayoutCategoryObject : ModelObjectBase {
+        public LayoutCategoryObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<LayoutCategoryObject> typeSafeLayoutCategoryObjectId;
         private UserObject userObject;
         private long? markedForDeletionRecord;

@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel
 	/// </summary>
 	public class LayoutObject : ModelObjectBase
 	{
+		public LayoutObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		private TypeSafeObjectID<LayoutObject> _typeSafeLayoutObjectID;
 		private LayoutCategoryObject _layoutCategoryObject;
 		private long? _markedForDeletionRecord;

@@ -48,6 +48,14 @@ namespace PortfolioManager.DatabaseModel
 
 		public class FieldsClass : PersistentBase.FieldsClass
 		{
+			public FieldsClass()
+			{
+			}
+
+			public FieldsClass(string propertyName) : base(propertyName)
+			{
+			}
+
 			/// <summary>
 			/// Built on each access so nested names resolve against the owning path.
 			/// </summary>

@@ -13,6 +13,10 @@ namespace PortfolioManager.DatabaseModel
 	[Indices("Name")]
 	public class MarketObject : ModelObjectBase
 	{
+		public MarketObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		private TypeSafeObjectID<MarketObject> _typeSafeMarketObjectID;
 		private long? _markedForDeletionRecord;
 		private MarketType _marketType;

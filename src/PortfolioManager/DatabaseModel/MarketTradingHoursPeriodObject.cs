@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel
 	/// </summary>
 	public class MarketTradingHoursPeriodObject : ModelObjectBase
 	{
+		public MarketTradingHoursPeriodObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		private TypeSafeObjectID<MarketTradingHoursPeriodObject> _typeSafeMarketTradingHoursPeriodObjectID;
 		private MarketTradingHoursTemplateObject _marketTradingHoursTemplateObject;
 		/// <summary>

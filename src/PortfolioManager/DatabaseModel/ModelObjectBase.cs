@@ -219,6 +219,14 @@ namespace PortfolioManager.DatabaseModel
 
         public class FieldsClass : LightModelObjectBase.FieldsClass
         {
+            public FieldsClass()
+            {
+            }
+
+            public FieldsClass(string propertyName) : base(propertyName)
+            {
+            }
+
             public OperandProperty CreatedAt => new OperandProperty(GetNestedName(nameof(ModelObjectBase.CreatedAt)));
             public OperandProperty UpdatedAt => new OperandProperty(GetNestedName(nameof(ModelObjectBase.UpdatedAt)));
         }

@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public sealed class OpenForexTradeObject : OpenMarginTradeBaseObject
     {
+        public OpenForexTradeObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         /// <summary>
         /// Open Forex position; the margin settings come from OpenMarginTradeBaseObject.
         /// </summary>

@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public sealed class OpenFuturesTradeObject : OpenMarginTradeBaseObject
     {
+        public OpenFuturesTradeObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<OpenFuturesTradeObject> _ID;
         [NonPersistent]
         public TypeSafeObjectID<OpenFuturesTradeObject> TypeSafeOpenFuturesTradeObjectID { get { if (_ID == null) { _ID = this; } return _ID; } }

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel
     [NonPersistent]
     public abstract class OpenMarginTradeBaseObject : OpenTradeBaseObject
     {
+        protected OpenMarginTradeBaseObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         /// <summary>
         /// NonPersistent class, so its fields are stored with each concrete margin trade rather
         /// than in a table of their own.

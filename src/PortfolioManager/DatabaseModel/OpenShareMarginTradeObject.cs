@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public sealed class OpenShareMarginTradeObject : OpenMarginTradeBaseObject
     {
+        public OpenShareMarginTradeObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<OpenShareMarginTradeObject> _ID;
         [NonPersistent]
         public TypeSafeObjectID<OpenShareMarginTradeObject> TypeSafeOpenShareMarginTradeObjectID { get { if (_ID == null) { _ID = this; } return _ID; } }

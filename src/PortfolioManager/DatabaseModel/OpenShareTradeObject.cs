@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public sealed class OpenShareTradeObject : OpenTradeBaseObject
     {
+        public OpenShareTradeObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         /// <summary>
         /// Plain share position without margin, so it derives from OpenTradeBaseObject directly.
         /// </summary>

@@ -17,6 +17,10 @@ namespace PortfolioManager.DatabaseModel {
     /// position.
     /// </summary>
     public abstract class OpenTradeBaseObject : ModelObjectBase, ITradeObject, INotifyPropertyChanged {
+        protected OpenTradeBaseObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent()]
         public abstract InstrumentType InstrumentType { get; }
         private TypeSafeObjectID<OpenTradeBaseObject> _TypeSafeOpenTradeBaseObjectID;

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel {
     /// the position's ordered quantity list, inherited from OpenTradeQuantityObject.
     /// </summary>
     public class OpenTradeQuantityAdjustmentObject : OpenTradeQuantityObject {
+        public OpenTradeQuantityAdjustmentObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<OpenTradeQuantityAdjustmentObject> _TypeSafeOpenTradeQuantityAdjustmentObjectID;
         [NonPersistent()]
         public TypeSafeObjectID<OpenTradeQuantityAdjustmentObject> TypeSafeOpenTradeQuantityAdjustmentObjectID => this._TypeSafeOpenTradeQuantityAdjustmentObjectID ?? (this._TypeSafeOpenTradeQuantityAdjustmentObjectID = this);

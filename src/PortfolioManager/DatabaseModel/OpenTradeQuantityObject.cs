@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class OpenTradeQuantityObject : ModelObjectBase
     {
+        public OpenTradeQuantityObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         /// <summary>
         /// Created lazily from this object on first read and kept for later reads; not stored in
         /// the database.

@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class OutputFieldFormulaObject : ModelObjectBase, ICustomGridColumn
     {
+        public OutputFieldFormulaObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         TypeSafeObjectID<OutputFieldFormulaObject> _TypeSafeOutputFieldFormulaObjectID;
         [NonPersistent]
         public TypeSafeObjectID<OutputFieldFormulaObject> TypeSafeOutputFieldFormulaObjectID

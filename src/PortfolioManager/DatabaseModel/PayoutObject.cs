@@ -14,6 +14,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class PayoutObject : ModelObjectBase
     {
+        public PayoutObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         TypeSafeObjectID<PayoutObject> typeSafePayoutObjectID;
         [NonPersistent]
         public TypeSafeObjectID<PayoutObject> TypeSafePayoutObjectID

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class StatusMessageObject : ModelObjectBase
     {
+        public StatusMessageObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         TypeSafeObjectID<StatusMessageObject> typeSafeStatusMessageObjectID;
         [NonPersistent]
         public TypeSafeObjectID<StatusMessageObject> TypeSafeStatusMessageObjectID

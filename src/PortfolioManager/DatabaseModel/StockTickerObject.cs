@@ -18,6 +18,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class StockTickerObject : TickerBaseObject, IMutableStockInfo, IStockInfo, ITickerSummary, IStockInfo2
     {
+        public StockTickerObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         TypeSafeObjectID<StockTickerObject> typeSafeStockTickerObjectID;
         [NonPersistent]
         public TypeSafeObjectID<StockTickerObject> TypeSafeStockTickerObjectID

@@ -12,6 +12,10 @@ namespace PortfolioManager.DatabaseModel
   [Indices("Symbol")]
   public abstract class TickerBaseObject : ModelObjectBase, ITickerInfoData, IReadOnlyTickerInfoData
   {
+    protected TickerBaseObject(UnitOfWork unitOfWork) : base(unitOfWork)
+    {
+    }
+
     public override void AfterConstruction()
     {
       base.AfterConstruction();

@@ -13,6 +13,10 @@ namespace PortfolioManager.DatabaseModel
   /// </summary>
   public class TradeExpenseFormulaObject : ModelObjectBase, ICustomGridColumn
   {
+    public TradeExpenseFormulaObject(UnitOfWork unitOfWork) : base(unitOfWork)
+    {
+    }
+
     public override void AfterConstruction()
     {
       base.AfterConstruction();

@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel {
     /// Represents an expense of a trade.
     /// </summary>
     public class TradeExpenseObject : ModelObjectBase {
+        public TradeExpenseObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         /// <summary>
         /// Created lazily on first read and then reused; the implicit conversion from this instance
         /// supplies the value, so the wrapper is built only once per object.

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel {
     /// This model class exists to group trades.
     /// </summary>
     public class TradeGroupObject : ModelObjectBase {
+        public TradeGroupObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<TradeGroupObject> _TypeSafeTradeGroupObjectID;
         [NonPersistent]
         public TypeSafeObjectID<TradeGroupObject> TypeSafeTradeGroupObjectID => _TypeSafeTradeGroupObjectID ??= this;

@@ -14,6 +14,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class TradeGroupUnionObject : ModelObjectBase
     {
+        public TradeGroupUnionObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         public override void AfterConstruction()
         {
             base.AfterConstruction();

@@ -5,6 +5,10 @@ namespace PortfolioManager.DatabaseModel
 {
     public class TrustDistributionObject : IncomeBaseObject
     {
+        public TrustDistributionObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         /// <summary>
         /// Built on first read and cached; [NonPersistent] keeps it out of the table, so it is
         /// never stored or loaded and is rebuilt after every fetch.

@@ -14,6 +14,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class UserObject : ModelObjectBase
     {
+        public UserObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<UserObject> _TypeSafeUserObjectID;
 
         /// <summary>

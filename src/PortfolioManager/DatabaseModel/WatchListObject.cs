@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel
     /// </summary>
     public class WatchListObject : ModelObjectBase
     {
+        public WatchListObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<WatchListObject> _TypeSafeWatchListObjectID;
 
         /// <summary>

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class AccountParameterObject : ParameterBaseObject
     {
+        public AccountParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<AccountParameterObject> _TypeSafeAccountParameterObjectID;
 
         [NonPersistent]

@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class AccountSavedValueObject : SavedValueBaseObject
     {
+        public AccountSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<AccountSavedValueObject> _TypeSafeAccountSavedValueObjectID;
 
         [NonPersistent]

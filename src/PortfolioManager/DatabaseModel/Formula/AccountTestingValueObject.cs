@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class AccountTestingValueObject : TestingValueBaseObject
     {
+        public AccountTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<AccountTestingValueObject> _TypeSafeAccountTestingValueObjectID;
 
         [NonPersistent]

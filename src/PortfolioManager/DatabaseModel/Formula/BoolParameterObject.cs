@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class BoolParameterObject : ParameterBaseObject
     {
+        public BoolParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<BoolParameterObject> _TypeSafeBoolParameterObjectID;
 
         [NonPersistent]

@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class BoolSavedValueObject : SavedValueBaseObject
     {
+        public BoolSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<BoolSavedValueObject> _TypeSafeBoolSavedValueObjectID;
 
         [NonPersistent]

@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class BoolTestingValueObject : TestingValueBaseObject
     {
+        public BoolTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<BoolTestingValueObject> _TypeSafeBoolTestingValueObjectID;
 
         [NonPersistent]

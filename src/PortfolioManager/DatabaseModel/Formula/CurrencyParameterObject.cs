@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class CurrencyParameterObject : ParameterBaseObject
     {
+        public CurrencyParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<CurrencyParameterObject> _TypeSafeCurrencyParameterObjectID;
 
         [NonPersistent]

@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class CurrencySavedValueObject : SavedValueBaseObject
     {
+        public CurrencySavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<CurrencySavedValueObject> _TypeSafeCurrencySavedValueObjectID;
 
         [NonPersistent]

@@ -14,6 +14,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class CurrencyTestingValueObject : TestingValueBaseObject, ITestingValue
     {
+        public CurrencyTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent]
         public TypeSafeObjectID<CurrencyTestingValueObject> TypeSafeCurrencyTestingValueObjectID
         {

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
     public sealed partial class DateTimeParameterObject : ParameterBaseObject
     {
+        public DateTimeParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent]
         public TypeSafeObjectID<DateTimeParameterObject> TypeSafeDateTimeParameterObjectID
         {

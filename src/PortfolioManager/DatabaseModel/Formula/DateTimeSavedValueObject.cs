@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class DateTimeSavedValueObject : SavedValueBaseObject
     {
+        public DateTimeSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent]
         public TypeSafeObjectID<DateTimeSavedValueObject> TypeSafeDateTimeSavedValueObjectID
         {

@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class DateTimeTestingValueObject : TestingValueBaseObject
     {
+        public DateTimeTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent]
         public TypeSafeObjectID<DateTimeTestingValueObject> TypeSafeDateTimeTestingValueObjectID
         {

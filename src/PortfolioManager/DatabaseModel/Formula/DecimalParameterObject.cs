@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
     public sealed partial class DecimalParameterObject : ParameterBaseObject
     {
+        public DecimalParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent]
         public TypeSafeObjectID<DecimalParameterObject> TypeSafeDecimalParameterObjectID
         {

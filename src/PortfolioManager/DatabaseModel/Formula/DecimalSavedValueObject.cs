@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class DecimalSavedValueObject : SavedValueBaseObject
     {
+        public DecimalSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent]
         public TypeSafeObjectID<DecimalSavedValueObject> TypeSafeDecimalSavedValueObjectID
         {

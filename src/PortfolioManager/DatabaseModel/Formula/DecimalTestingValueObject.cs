@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class DecimalTestingValueObject : TestingValueBaseObject
     {
+        public DecimalTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent]
         public TypeSafeObjectID<DecimalTestingValueObject> TypeSafeDecimalTestingValueObjectID
         {

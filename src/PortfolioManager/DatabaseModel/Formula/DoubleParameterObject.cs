@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
     public sealed partial class DoubleParameterObject : ParameterBaseObject
     {
+        public DoubleParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent]
         public TypeSafeObjectID<DoubleParameterObject> TypeSafeDoubleParameterObjectID
         {

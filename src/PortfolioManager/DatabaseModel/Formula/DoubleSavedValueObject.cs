@@ -14,6 +14,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 	/// </summary>
 	public sealed class DoubleSavedValueObject : SavedValueBaseObject
 	{
+		public DoubleSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		#region Fields
 		TypeSafeObjectID<DoubleSavedValueObject> typeSafeDoubleSavedValueObjectID;
 

@@ -14,6 +14,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 	/// </summary>
 	public sealed class DoubleTestingValueObject : TestingValueBaseObject
 	{
+		public DoubleTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		#region Fields
 		TypeSafeObjectID<DoubleTestingValueObject> typeSafeDoubleTestingValueObjectID;
 

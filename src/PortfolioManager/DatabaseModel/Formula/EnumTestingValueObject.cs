@@ -15,6 +15,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 	/// </summary>
 	public sealed class EnumTestingValueObject : TestingValueBaseObject
 	{
+        public EnumTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         #region Fields
         TypeSafeObjectID<EnumTestingValueObject> typeSafeEnumTestingValueObjectID;
 

@@ -17,6 +17,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
 	public partial class FormulaObject : ModelObjectBase
 	{
+        public FormulaObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         #region Fields
         TypeSafeObjectID<FormulaObject> typeSafeFormulaObjectID;
 

@@ -12,6 +12,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
 	public partial class IncludeObject : ModelObjectBase, IOrdered
 	{
+        public IncludeObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         #region Fields
         TypeSafeObjectID<IncludeObject> typeSafeIncludeObjectID;
 

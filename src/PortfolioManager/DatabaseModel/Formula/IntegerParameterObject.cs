@@ -13,6 +13,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
 	public sealed partial class IntegerParameterObject : ParameterBaseObject
 	{
+        public IntegerParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         #region Fields
         /// <summary>
         /// Integer parameter with limits and a default, owning its saved values.

@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class IntegerSavedValueObject : SavedValueBaseObject
     {
+        public IntegerSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         #region Private Members
 
         /// <summary>

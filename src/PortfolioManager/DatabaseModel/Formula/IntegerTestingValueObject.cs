@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class IntegerTestingValueObject : TestingValueBaseObject
     {
+        public IntegerTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         #region Private Members
 
         /// <summary>

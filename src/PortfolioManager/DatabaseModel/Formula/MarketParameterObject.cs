@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class MarketParameterObject : ParameterBaseObject
     {
+        public MarketParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         #region Private Members
 
         /// <summary>

@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class MarketSavedValueObject : SavedValueBaseObject
     {
+        public MarketSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         #region Private Members
 
         /// <summary>

@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public sealed class MarketTestingValueObject : TestingValueBaseObject
     {
+        public MarketTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         #region Private Members
 
         /// <summary>

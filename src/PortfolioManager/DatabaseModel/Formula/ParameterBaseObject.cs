@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public abstract class ParameterBaseObject : ModelObjectBase, IFormulaParameter
     {
+        protected ParameterBaseObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         #region Private Members
 
         /// <summary>

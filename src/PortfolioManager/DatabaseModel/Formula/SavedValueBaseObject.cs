@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel.Formula
     /// </summary>
     public abstract class SavedValueBaseObject : ModelObjectBase, IFormulaValueContext
     {
+        protected SavedValueBaseObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         #region Private Members
 
         /// <summary>

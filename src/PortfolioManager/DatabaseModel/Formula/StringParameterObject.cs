@@ -6,6 +6,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
  public sealed partial class StringParameterObject : ParameterBaseObject
  {
+  public StringParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+  {
+  }
+
   private TypeSafeObjectID<StringParameterObject> fTypeSafeStringParameterObjectID;
   private string fDefaultValue;
 

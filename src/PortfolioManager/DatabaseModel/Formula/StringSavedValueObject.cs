@@ -5,6 +5,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
  public sealed class StringSavedValueObject : SavedValueBaseObject
  {
+  public StringSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+  {
+  }
+
   private TypeSafeObjectID<StringSavedValueObject> fTypeSafeStringSavedValueObjectID;
   private StringParameterObject fStringParameterObject;
   private string fValue;

@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
  /// </summary>
  public sealed class StringTestingValueObject : TestingValueBaseObject
  {
+  public StringTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+  {
+  }
+
   private TypeSafeObjectID<StringTestingValueObject> fTypeSafeStringTestingValueObjectID;
   private string fValue;
 

@@ -12,6 +12,10 @@ namespace PortfolioManager.DatabaseModel.Formula
  /// </summary>
  public class TestingDataSetObject : ModelObjectBase
  {
+  public TestingDataSetObject(UnitOfWork unitOfWork) : base(unitOfWork)
+  {
+  }
+
   private TypeSafeObjectID<TestingDataSetObject> fTypeSafeTestingDataSetObjectID;
   private UserObject fUserObject;
   private string fName;

@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
  /// </summary>
  public abstract class TestingValueBaseObject : ModelObjectBase, ITestingValue
  {
+  protected TestingValueBaseObject(UnitOfWork unitOfWork) : base(unitOfWork)
+  {
+  }
+
   private TypeSafeObjectID<TestingValueBaseObject> fTypeSafeTestingValueBaseObjectID;
   private TestingDataSetObject fTestingDataSetObject;
   private string fName;

@@ -6,6 +6,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
  public sealed partial class TickerParameterObject : ParameterBaseObject
  {
+  public TickerParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+  {
+  }
+
   private TypeSafeObjectID<TickerParameterObject> fTypeSafeTickerParameterObjectID;
 
   #region TypeSafeTickerParameterObjectID

@@ -5,6 +5,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
  public sealed class TickerSavedValueObject : SavedValueBaseObject
  {
+  public TickerSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+  {
+  }
+
   private TypeSafeObjectID<TickerSavedValueObject> fTypeSafeTickerSavedValueObjectID;
   private TickerParameterObject fTickerParameterObject;
   private TickerBaseObject fValue;

@@ -5,6 +5,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
  public sealed class TickerTestingValueObject : TestingValueBaseObject
  {
+  public TickerTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+  {
+  }
+
   private TypeSafeObjectID<TickerTestingValueObject> fTypeSafeTickerTestingValueObjectID;
   private TickerBaseObject fValue;
 

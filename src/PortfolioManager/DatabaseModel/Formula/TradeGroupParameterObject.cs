@@ -6,6 +6,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
  public sealed partial class TradeGroupParameterObject : ParameterBaseObject
  {
+  public TradeGroupParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+  {
+  }
+
   private TypeSafeObjectID<TradeGroupParameterObject> fTypeSafeTradeGroupParameterObjectID;
 
   #region TypeSafeTradeGroupParameterObjectID

@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 	/// </summary>
 	public sealed class TradeGroupSavedValueObject : SavedValueBaseObject
 	{
+		public TradeGroupSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		private TypeSafeObjectID<TradeGroupSavedValueObject> _TypeSafeTradeGroupSavedValueObjectID;
 		private TradeGroupParameterObject _TradeGroupParameterObject;
 		private TradeGroupObject _Value;

@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 	/// </summary>
 	public sealed class TradeGroupTestingValueObject : TestingValueBaseObject
 	{
+		public TradeGroupTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		private TypeSafeObjectID<TradeGroupTestingValueObject> _TypeSafeTradeGroupTestingValueObjectID;
 		private TradeGroupObject _Value;
 

@@ -8,6 +8,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 	/// </summary>
 	public sealed class TradeGroupUnionSavedValueObject : SavedValueBaseObject
 	{
+		public TradeGroupUnionSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		private TypeSafeObjectID<TradeGroupUnionSavedValueObject> _TypeSafeTradeGroupUnionSavedValueObjectID;
 		private TradeGroupUnionParameterObject _TradeGroupUnionParameterObject;
 		private TradeGroupUnionObject _Value;

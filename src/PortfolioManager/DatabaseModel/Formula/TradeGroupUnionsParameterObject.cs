@@ -7,6 +7,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
 	public sealed partial class TradeGroupUnionParameterObject : ParameterBaseObject
 	{
+		public TradeGroupUnionParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		private TypeSafeObjectID<TradeGroupUnionParameterObject> _TypeSafeTradeGroupParameterObjectID;
 
         [NonPersistent]
@@ -99,6 +103,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 
 	public sealed partial class TradeGroupUnionsParameterObject : ParameterBaseObject
 	{
+		public TradeGroupUnionsParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		private TypeSafeObjectID<TradeGroupUnionsParameterObject> _TypeSafeTradeGroupUnionsParameterObjectID;
 		/// <summary>
 		/// One shared empty array serves every instance, so callers must not write into it.

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 	/// </summary>
 	public sealed class TradeGroupUnionsSavedValueObject : SavedValueBaseObject
 	{
+		public TradeGroupUnionsSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		private TypeSafeObjectID<TradeGroupUnionsSavedValueObject> _TypeSafeTradeGroupUnionsSavedValueObjectID;
 		private TradeGroupUnionsParameterObject _TradeGroupUnionsParameterObject;
 

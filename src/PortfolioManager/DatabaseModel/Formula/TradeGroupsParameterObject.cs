@@ -7,6 +7,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 {
 	public sealed partial class TradeGroupsParameterObject : ParameterBaseObject
 	{
+		public TradeGroupsParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		/// <summary>
 		/// Parameter whose value is a list of trade groups, defaulting to an empty list.
 		/// </summary>

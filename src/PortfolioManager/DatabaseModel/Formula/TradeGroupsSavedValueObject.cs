@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 	/// </summary>
 	public sealed class TradeGroupsSavedValueObject : SavedValueBaseObject
 	{
+		public TradeGroupsSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		private TypeSafeObjectID<TradeGroupsSavedValueObject> _TypeSafeTradeGroupsSavedValueObjectID;
 		private TradeGroupsParameterObject _TradeGroupsParameterObject;
 

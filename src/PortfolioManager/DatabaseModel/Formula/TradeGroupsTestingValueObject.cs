@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel.Formula
 	/// </summary>
 	public sealed class TradeGroupsTestingValueObject : TestingValueBaseObject
 	{
+		public TradeGroupsTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+		{
+		}
+
 		private TypeSafeObjectID<TradeGroupsTestingValueObject> _TypeSafeTradeGroupsTestingValueObjectID;
 
         [NonPersistent]

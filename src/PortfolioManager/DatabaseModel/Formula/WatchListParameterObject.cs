@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel.Formula {
     /// deleted together with the parameter.
     /// </summary>
     public sealed class WatchListParameterObject : ParameterBaseObject {
+        public WatchListParameterObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         TypeSafeObjectID<WatchListParameterObject> _TypeSafeWatchListParameterObjectID;
         [NonPersistent]
         public TypeSafeObjectID<WatchListParameterObject> TypeSafeWatchListParameterObjectID {

@@ -5,6 +5,10 @@ namespace PortfolioManager.DatabaseModel.Formula {
 
 
     public sealed class WatchListSavedValueObject : SavedValueBaseObject {
+        public WatchListSavedValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         TypeSafeObjectID<WatchListSavedValueObject> _TypeSafeWatchListSavedValueObjectID;
         [NonPersistent]
         public TypeSafeObjectID<WatchListSavedValueObject> TypeSafeWatchListSavedValueObjectID {

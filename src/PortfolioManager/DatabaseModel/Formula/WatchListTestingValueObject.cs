@@ -5,6 +5,10 @@ namespace PortfolioManager.DatabaseModel.Formula {
 
 
     public sealed class WatchListTestingValueObject : TestingValueBaseObject {
+        public WatchListTestingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         TypeSafeObjectID<WatchListTestingValueObject> _TypeSafeWatchListTestingValueObjectID;
         [NonPersistent]
         public TypeSafeObjectID<WatchListTestingValueObject> TypeSafeWatchListTestingValueObjectID {

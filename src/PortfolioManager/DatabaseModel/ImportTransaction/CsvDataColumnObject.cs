@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel.ImportTransaction
    /// </summary>
    public class CsvDataColumnObject : ModelObjectBase
     {
+        public CsvDataColumnObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         Core.TypeSafeObjectID<CsvDataColumnObject> _TypeSafeCsvDataColumnObjectID;
         [NonPersistent]
         public Core.TypeSafeObjectID<CsvDataColumnObject> TypeSafeCsvDataColumnObjectID

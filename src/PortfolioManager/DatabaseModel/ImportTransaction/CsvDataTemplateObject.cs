@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel.ImportTransaction
     /// </summary>
     public class CsvDataTemplateObject : ModelObjectBase, IReadOnlyCustomCsvConfiguration
     {
+        public CsvDataTemplateObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         Core.TypeSafeObjectID<CsvDataTemplateObject> _TypeSafeCsvDataTemplateObjectID;
         [NonPersistent]
         public Core.TypeSafeObjectID<CsvDataTemplateObject> TypeSafeCsvDataTemplateObjectID

@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
     /// </summary>
     public sealed class BoolSavedSettingValueObject : SavedSettingValueBaseObject
     {
+        public BoolSavedSettingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent]
         public TypeSafeObjectID<BoolSavedSettingValueObject> TypeSafeBoolSavedSettingValueObjectID
         {

@@ -12,6 +12,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
     /// </summary>
     public sealed class DateTimeSavedSettingValueObject : SavedSettingValueBaseObject
     {
+public DateTimeSavedSettingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+{
+}
+
 #region Public Properties
 
         [NonPersistent]

@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
     /// </summary>
     public sealed class DirectoryPathSavedSettingValueObject : SavedSettingValueBaseObject
     {
+public DirectoryPathSavedSettingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+{
+}
+
 #region Public Properties
 
         [NonPersistent]

@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
     /// </summary>
     public sealed class DoubleSavedSettingValueObject : SavedSettingValueBaseObject
     {
+public DoubleSavedSettingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+{
+}
+
 #region Public Properties
 
         [NonPersistent]

@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
     /// </summary>
     public sealed class EnumSavedSettingValueObject : SavedSettingValueBaseObject
     {
+        public EnumSavedSettingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         [NonPersistent]
         public TypeSafeObjectID<EnumSavedSettingValueObject> TypeSafeEnumSavedSettingValueObjectID
         {

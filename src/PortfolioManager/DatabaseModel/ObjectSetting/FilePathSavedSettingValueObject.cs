@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
     /// </summary>
     public sealed class FilePathSavedSettingValueObject : SavedSettingValueBaseObject
     {
+        public FilePathSavedSettingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<FilePathSavedSettingValueObject> _ID;
         [NonPersistent]
         public TypeSafeObjectID<FilePathSavedSettingValueObject> TypeSafeFilePathSavedSettingValueObjectID { get { if (_ID == null) { _ID = this; } return _ID; } }

@@ -6,6 +6,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
 {
     public sealed class FloatSavedSettingValueObject : SavedSettingValueBaseObject
     {
+        public FloatSavedSettingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<FloatSavedSettingValueObject> _ID;
         [NonPersistent]
         public TypeSafeObjectID<FloatSavedSettingValueObject> TypeSafeFloatSavedSettingValueObjectID { get { if (_ID == null) { _ID = this; } return _ID; } }

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
     /// </summary>
     public sealed class IntegerSavedSettingValueObject : SavedSettingValueBaseObject
     {
+        public IntegerSavedSettingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<IntegerSavedSettingValueObject> _ID;
         [NonPersistent]
         public TypeSafeObjectID<IntegerSavedSettingValueObject> TypeSafeIntegerSavedSettingValueObjectID { get { if (_ID == null) { _ID = this; } return _ID; } }

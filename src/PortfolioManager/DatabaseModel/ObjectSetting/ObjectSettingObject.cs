@@ -5,6 +5,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
 {
     public class ObjectSettingObject : ModelObjectBase
     {
+        public ObjectSettingObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         /// <summary>
         /// Aggregated, so deleting this object deletes its saved values; ExplicitLoading keeps the
         /// value list out of the initial fetch.

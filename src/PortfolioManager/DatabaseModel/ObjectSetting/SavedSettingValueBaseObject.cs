@@ -9,6 +9,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
     /// </summary>
     public abstract class SavedSettingValueBaseObject : ModelObjectBase
     {
+        protected SavedSettingValueBaseObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<SavedSettingValueBaseObject> _ID;
         [NonPersistent]
         public TypeSafeObjectID<SavedSettingValueBaseObject> TypeSafeSavedSettingValueBaseObjectID { get { if (_ID == null) { _ID = this; } return _ID; } }

@@ -10,6 +10,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
     /// </summary>
     public sealed class SelectItemSavedSettingValueObject : SavedSettingValueBaseObject
     {
+        public SelectItemSavedSettingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<SelectItemSavedSettingValueObject> _ID;
         [NonPersistent]
         public TypeSafeObjectID<SelectItemSavedSettingValueObject> TypeSafeSelectItemSavedSettingValueObjectID { get { if (_ID == null) { _ID = this; } return _ID; } }

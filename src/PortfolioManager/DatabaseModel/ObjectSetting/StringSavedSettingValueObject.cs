@@ -6,6 +6,10 @@ namespace PortfolioManager.DatabaseModel.ObjectSetting
 {
     public sealed class StringSavedSettingValueObject : SavedSettingValueBaseObject
     {
+        public StringSavedSettingValueObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         private TypeSafeObjectID<StringSavedSettingValueObject> _ID;
         [NonPersistent]
         public TypeSafeObjectID<StringSavedSettingValueObject> TypeSafeStringSavedSettingValueObjectID { get { if (_ID == null) { _ID = this; } return _ID; } }

@@ -11,6 +11,10 @@ namespace PortfolioManager.DatabaseModel.TradingNote
     /// </summary>
     public class TradingNoteObject : ModelObjectBase
     {
+        public TradingNoteObject(UnitOfWork unitOfWork) : base(unitOfWork)
+        {
+        }
+
         public override void AfterConstruction()
         {
             base.AfterConstruction();
