@@ -138,8 +138,18 @@ namespace DevExpress.Xpo
         {
         }
 
+        /// <summary>Records the change of a stored member for the session, then raises the change notices.</summary>
         protected virtual void OnChanged(string propertyName, object oldValue, object newValue)
         {
+            if (!IsLoading && (oldValue != null || newValue != null))
+            {
+                var member = ClassInfo.FindMember(propertyName);
+                if (member != null && member.IsPersistent)
+                {
+                    RecordChange(member, oldValue);
+                    Session.OnMemberChanged(this, member, oldValue, newValue);
+                }
+            }
             RaisePropertyChangedEvent(propertyName);
             TriggerObjectChanged(new ObjectChangeEventArgs(Session, this, ObjectChangeReason.PropertyChanged, propertyName, oldValue, newValue));
         }
@@ -154,7 +164,7 @@ namespace DevExpress.Xpo
             Changed?.Invoke(this, args);
         }
 
-        /// <summary>Sets the field and, when the value differs, records the change and raises OnChanged.</summary>
+        /// <summary>Sets the field and, when the value differs, raises OnChanged (which records the change).</summary>
         protected bool SetPropertyValue<T>(string propertyName, ref T propertyValueHolder, T newValue)
         {
             if (EqualityComparer<T>.Default.Equals(propertyValueHolder, newValue))
@@ -166,12 +176,6 @@ namespace DevExpress.Xpo
             if (IsLoading)
             {
                 return true;
-            }
-            var member = ClassInfo.FindMember(propertyName);
-            if (member != null && member.IsPersistent)
-            {
-                RecordChange(member, oldValue);
-                Session.OnMemberChanged(this, member, oldValue, newValue);
             }
             OnChanged(propertyName, oldValue, newValue);
             return true;
