@@ -28,6 +28,8 @@ namespace DevExpress.Xpo
         private readonly object sync = new object();
         private readonly string connectionString;
         private readonly Dictionary<XPClassInfo, HashSet<string>> knownTables = new Dictionary<XPClassInfo, HashSet<string>>();
+        private readonly HashSet<string> knownLinkTables = new HashSet<string>(StringComparer.Ordinal);
+        private bool sequenceReady;
         private readonly Random gcRandom = new Random();
         private FbConnection connection;
 
@@ -384,6 +386,11 @@ namespace DevExpress.Xpo
 
         private void EnsureSequence()
         {
+            if (sequenceReady)
+            {
+                return;
+            }
+            sequenceReady = true;
             if (Query("SELECT 1 FROM RDB$GENERATORS WHERE RDB$GENERATOR_NAME = @p0", KeySequence).Count == 0)
             {
                 ExecuteDdl($"CREATE SEQUENCE {Quote(KeySequence)}");
@@ -395,10 +402,14 @@ namespace DevExpress.Xpo
             lock (sync)
             {
                 EnsureSequence();
-                foreach (var classInfo in classes)
+                foreach (var classInfo in classes.ToList())
                 {
                     knownTables.Remove(classInfo);
                     EnsureTable(classInfo, force);
+                    foreach (var member in classInfo.CollectionProperties.Where(m => m.IsManyToMany))
+                    {
+                        EnsureLinkTable(member, force);
+                    }
                 }
             }
         }
@@ -426,6 +437,51 @@ namespace DevExpress.Xpo
                     }
                     transaction.Commit();
                 }
+            }
+        }
+
+        /// <summary>
+        /// The link table of a many-to-many association, named after the association; the column named after a
+        /// list member holds the keys of that list's items, the other column the keys of the list's owners.
+        /// </summary>
+        private static (string Table, string OwnerColumn, string ElementColumn) LinkTable(XPMemberInfo member)
+        {
+            return (member.AssociationName.Replace('-', '_').Replace(' ', '_'), member.GetAssociatedMember().Name, member.Name);
+        }
+
+        private bool EnsureLinkTable(XPMemberInfo member, bool force)
+        {
+            var (table, ownerColumn, elementColumn) = LinkTable(LinkChange.Canonical(member));
+            if (knownLinkTables.Contains(table))
+            {
+                return true;
+            }
+            if (Query("SELECT 1 FROM RDB$RELATIONS WHERE RDB$RELATION_NAME = @p0", SqlName(table)).Count == 0)
+            {
+                if (!force && !CanCreateSchema)
+                {
+                    return false;
+                }
+                ExecuteDdl($"CREATE TABLE {Quote(table)} ({Quote(elementColumn)} BIGINT NOT NULL, {Quote(ownerColumn)} BIGINT NOT NULL)");
+                ExecuteDdl($"CREATE INDEX {Quote("IX_" + table + "_" + elementColumn)} ON {Quote(table)} ({Quote(elementColumn)})");
+                ExecuteDdl($"CREATE INDEX {Quote("IX_" + table + "_" + ownerColumn)} ON {Quote(table)} ({Quote(ownerColumn)})");
+            }
+            knownLinkTables.Add(table);
+            return true;
+        }
+
+        /// <summary>The keys of the objects linked to the owner through a many-to-many list.</summary>
+        internal List<object> SelectLinkedKeys(XPMemberInfo member, object ownerKey)
+        {
+            lock (sync)
+            {
+                if (ownerKey == null || !EnsureLinkTable(member, false))
+                {
+                    return new List<object>();
+                }
+                var (table, ownerColumn, elementColumn) = LinkTable(member);
+                return Query($"SELECT {Quote(elementColumn)} FROM {Quote(table)} WHERE {Quote(ownerColumn)} = @p0", ownerKey)
+                    .Select(r => r[0]).ToList();
             }
         }
 
@@ -476,9 +532,9 @@ namespace DevExpress.Xpo
         /// deletes check OptimisticLockField and throw <see cref="LockingException"/> when another session changed
         /// the row.
         /// </summary>
-        internal void Commit(List<PersistentBase> toInsert, List<PersistentBase> toUpdate, List<PersistentBase> toDelete)
+        internal void Commit(List<PersistentBase> toInsert, List<PersistentBase> toUpdate, List<PersistentBase> toDelete, List<LinkChange> links)
         {
-            if (toInsert.Count == 0 && toUpdate.Count == 0 && toDelete.Count == 0)
+            if (toInsert.Count == 0 && toUpdate.Count == 0 && toDelete.Count == 0 && links.Count == 0)
             {
                 return;
             }
@@ -489,6 +545,13 @@ namespace DevExpress.Xpo
                     if (EnsureTable(classInfo, false) == null)
                     {
                         throw new SchemaCorrectionNeededException(classInfo.TableName);
+                    }
+                }
+                foreach (var link in links)
+                {
+                    if (!EnsureLinkTable(link.Member, false))
+                    {
+                        throw new SchemaCorrectionNeededException(LinkTable(link.Member).Table);
                     }
                 }
                 var assignedKeys = new List<PersistentBase>();
@@ -543,6 +606,15 @@ namespace DevExpress.Xpo
                                     new object[] { keyValue, o.LockValue }, 1);
                             }
                         }
+                        foreach (var link in links)
+                        {
+                            var (table, ownerColumn, elementColumn) = LinkTable(link.Member);
+                            var keys = new[] { KeyOf(link.Element), KeyOf(link.Owner) };
+                            Run(transaction, link.Add
+                                    ? $"INSERT INTO {Quote(table)} ({Quote(elementColumn)}, {Quote(ownerColumn)}) VALUES (@p0, @p1)"
+                                    : $"DELETE FROM {Quote(table)} WHERE {Quote(elementColumn)} = @p0 AND {Quote(ownerColumn)} = @p1",
+                                keys, null);
+                        }
                         transaction.Commit();
                     }
                     catch
@@ -566,6 +638,8 @@ namespace DevExpress.Xpo
                 }
             }
         }
+
+        private object KeyOf(PersistentBase o) => ToDb(o.ClassInfo.KeyProperty, o.ClassInfo.KeyProperty.GetValue(o));
 
         private static bool IsUnsetKey(object key)
         {

@@ -375,8 +375,14 @@ namespace DevExpress.Xpo.Metadata
                 return null;
             }
             var other = IsAssociationList ? CollectionElementType : ReferenceType;
-            return other?.Members.FirstOrDefault(m => m.AssociationName == AssociationName && m.IsAssociationList != IsAssociationList);
+            var members = other?.Members.Where(m => m.AssociationName == AssociationName && m != this).ToList();
+            // A list pairs with a reference (one-to-many) or, failing that, with another list (many-to-many).
+            return members?.FirstOrDefault(m => m.IsAssociationList != IsAssociationList)
+                   ?? (IsAssociationList ? members?.FirstOrDefault(m => m.IsAssociationList) : null);
         }
+
+        /// <summary>A list whose other end is a list too: the pairs are kept in a link table.</summary>
+        public bool IsManyToMany => IsAssociationList && (GetAssociatedMember()?.IsAssociationList ?? false);
 
         public virtual object GetValue(object theObject) => property.GetValue(theObject);
 

@@ -46,6 +46,7 @@ namespace DevExpress.Xpo
         private readonly List<PersistentBase> modified = new List<PersistentBase>();
         private readonly HashSet<PersistentBase> modifiedSet = new HashSet<PersistentBase>(ReferenceEqualityComparer.Instance);
         private readonly List<PersistentBase> deleted = new List<PersistentBase>();
+        private readonly List<LinkChange> linkChanges = new List<LinkChange>();
         private int constructingLoaded;
 
         public Session()
@@ -259,7 +260,18 @@ namespace DevExpress.Xpo
             deleted.Add(o);
             foreach (var member in o.ClassInfo.Members)
             {
-                if (member.IsAssociationList)
+                if (member.IsManyToMany)
+                {
+                    foreach (var linked in GetLinkedObjects(o, member))
+                    {
+                        ChangeLink(o, member, linked, false);
+                        if (member.IsAggregated)
+                        {
+                            Delete(linked);
+                        }
+                    }
+                }
+                else if (member.IsAssociationList)
                 {
                     var reference = member.GetAssociatedMember();
                     foreach (var child in GetReferencingObjects(member.CollectionElementType, reference, o))
@@ -325,7 +337,9 @@ namespace DevExpress.Xpo
             var toUpdate = modified.Where(o => !o.IsDeleted && !newSet.Contains(o)).ToList();
             var toDelete = deleted.Where(o => !newSet.Contains(o)).ToList();
 
-            CommitCore(toInsert, toUpdate, toDelete);
+            var links = linkChanges.Where(c => !IsDroppedNewObject(c.Owner) && !IsDroppedNewObject(c.Element)).ToList();
+
+            CommitCore(toInsert, toUpdate, toDelete, links);
 
             foreach (var o in toInsert)
             {
@@ -344,6 +358,7 @@ namespace DevExpress.Xpo
             modified.Clear();
             modifiedSet.Clear();
             deleted.Clear();
+            linkChanges.Clear();
             foreach (var o in toInsert.Concat(toUpdate))
             {
                 o.ClearChanges();
@@ -381,6 +396,11 @@ namespace DevExpress.Xpo
             {
                 o.IsDeleted = false;
             }
+            foreach (var change in Enumerable.Reverse(linkChanges).ToList())
+            {
+                ShowLink(change.Member, change.Owner, change.Element, !change.Add);
+            }
+            linkChanges.Clear();
             newObjects.Clear();
             newSet.Clear();
             modified.Clear();
@@ -646,9 +666,82 @@ namespace DevExpress.Xpo
         }
 
         /// <summary>Writes the changes to the database (a nested unit of work writes them into its parent instead).</summary>
-        internal virtual void CommitCore(List<PersistentBase> toInsert, List<PersistentBase> toUpdate, List<PersistentBase> toDelete)
+        internal virtual void CommitCore(List<PersistentBase> toInsert, List<PersistentBase> toUpdate, List<PersistentBase> toDelete,
+                                         List<LinkChange> links)
         {
-            Store.Commit(toInsert, toUpdate, toDelete);
+            Store.Commit(toInsert, toUpdate, toDelete, links);
+        }
+
+        private bool IsDroppedNewObject(PersistentBase o) => o.IsDeleted && newSet.Contains(o);
+
+        // ---- many-to-many ----------------------------------------------------------------------------------
+
+        /// <summary>Links or unlinks two objects of a many-to-many association; both loaded lists follow.</summary>
+        internal void ChangeLink(PersistentBase owner, XPMemberInfo member, PersistentBase element, bool add)
+        {
+            var canonical = LinkChange.Canonical(member);
+            var (first, second) = canonical == member ? (owner, element) : (element, owner);
+            var pending = linkChanges.FirstOrDefault(c => c.Member == canonical && ReferenceEquals(c.Owner, first) && ReferenceEquals(c.Element, second));
+            if (pending != null)
+            {
+                if (pending.Add == add)
+                {
+                    return;
+                }
+                linkChanges.Remove(pending);
+            }
+            else
+            {
+                linkChanges.Add(new LinkChange(canonical, first, second, add));
+            }
+            ShowLink(canonical, first, second, add);
+        }
+
+        private static void ShowLink(XPMemberInfo canonical, PersistentBase owner, PersistentBase element, bool add)
+        {
+            var other = canonical.GetAssociatedMember();
+            var ownerList = owner.FindAssociationCollection(canonical);
+            var elementList = element.FindAssociationCollection(other);
+            if (add)
+            {
+                ownerList?.AddFromAssociation(element);
+                elementList?.AddFromAssociation(owner);
+            }
+            else
+            {
+                ownerList?.RemoveFromAssociation(element);
+                elementList?.RemoveFromAssociation(owner);
+            }
+        }
+
+        /// <summary>The objects linked to the owner through a many-to-many list, pending changes included.</summary>
+        internal List<PersistentBase> GetLinkedObjects(PersistentBase owner, XPMemberInfo member)
+        {
+            var result = newSet.Contains(owner) ? new List<PersistentBase>() : FetchLinkedObjects(owner, member);
+            var canonical = LinkChange.Canonical(member);
+            foreach (var change in linkChanges.Where(c => c.Member == canonical))
+            {
+                var element = canonical == member
+                    ? (ReferenceEquals(change.Owner, owner) ? change.Element : null)
+                    : (ReferenceEquals(change.Element, owner) ? change.Owner : null);
+                if (element == null)
+                {
+                    continue;
+                }
+                result.Remove(element);
+                if (change.Add)
+                {
+                    result.Add(element);
+                }
+            }
+            return result.Where(o => !o.IsDeleted).ToList();
+        }
+
+        internal virtual List<PersistentBase> FetchLinkedObjects(PersistentBase owner, XPMemberInfo member)
+        {
+            return Store.SelectLinkedKeys(member, GetKeyValue(owner))
+                .Select(key => (PersistentBase)GetObjectByKey(member.CollectionElementType, key))
+                .Where(o => o != null).ToList();
         }
 
         internal void RaiseAfterCommitNested(Session nested)
@@ -814,7 +907,16 @@ namespace DevExpress.Xpo
             }
         }
 
-        internal override void CommitCore(List<PersistentBase> toInsert, List<PersistentBase> toUpdate, List<PersistentBase> toDelete)
+        internal override List<PersistentBase> FetchLinkedObjects(PersistentBase owner, XPMemberInfo member)
+        {
+            var parentOwner = (PersistentBase)GetParentObject(owner);
+            return parentOwner == null
+                ? new List<PersistentBase>()
+                : Parent.GetLinkedObjects(parentOwner, member).Select(p => (PersistentBase)GetNestedObject(p)).ToList();
+        }
+
+        internal override void CommitCore(List<PersistentBase> toInsert, List<PersistentBase> toUpdate, List<PersistentBase> toDelete,
+                                          List<LinkChange> links)
         {
             // New objects first get their parent counterparts, so references between them can be translated.
             foreach (var o in toInsert)
@@ -833,6 +935,15 @@ namespace DevExpress.Xpo
             foreach (var o in toUpdate)
             {
                 CopyToParent(o, o.OldValues.Select(p => p.Key).Where(m => !(m is ServiceField)).ToList());
+            }
+            foreach (var link in links)
+            {
+                var owner = (PersistentBase)GetParentObject(link.Owner);
+                var element = (PersistentBase)GetParentObject(link.Element);
+                if (owner != null && element != null)
+                {
+                    Parent.ChangeLink(owner, link.Member, element, link.Add);
+                }
             }
             foreach (var o in toDelete)
             {
@@ -856,6 +967,33 @@ namespace DevExpress.Xpo
                     member.SetValue(parent, value);
                 }
             }
+        }
+    }
+
+    /// <summary>A pending link or unlink of two objects in a many-to-many association.</summary>
+    internal sealed class LinkChange
+    {
+        public LinkChange(XPMemberInfo member, PersistentBase owner, PersistentBase element, bool add)
+        {
+            Member = member;
+            Owner = owner;
+            Element = element;
+            Add = add;
+        }
+
+        /// <summary>The end of the association the pair is recorded for (the same end whichever side changed).</summary>
+        public XPMemberInfo Member { get; }
+
+        public PersistentBase Owner { get; }
+
+        public PersistentBase Element { get; }
+
+        public bool Add { get; }
+
+        public static XPMemberInfo Canonical(XPMemberInfo member)
+        {
+            var other = member.GetAssociatedMember();
+            return string.CompareOrdinal(member.ToString(), other.ToString()) <= 0 ? member : other;
         }
     }
 }

@@ -210,6 +210,14 @@ namespace DevExpress.Xpo
         public int BaseAdd(object newObject)
         {
             EnsureLoaded();
+            if (ownerMember != null && ownerMember.IsManyToMany)
+            {
+                if (!items.Contains(newObject))
+                {
+                    Session.ChangeLink(owner, ownerMember, (PersistentBase)newObject, true);
+                }
+                return items.IndexOf(newObject);
+            }
             if (ownerMember != null)
             {
                 var reference = ownerMember.GetAssociatedMember();
@@ -235,6 +243,11 @@ namespace DevExpress.Xpo
             if (!items.Contains(theObject))
             {
                 return false;
+            }
+            if (ownerMember != null && ownerMember.IsManyToMany)
+            {
+                Session.ChangeLink(owner, ownerMember, (PersistentBase)theObject, false);
+                return true;
             }
             if (ownerMember != null)
             {
@@ -320,6 +333,10 @@ namespace DevExpress.Xpo
 
         private IEnumerable<object> LoadItems()
         {
+            if (ownerMember != null && ownerMember.IsManyToMany)
+            {
+                return Session.GetLinkedObjects(owner, ownerMember);
+            }
             if (ownerMember != null)
             {
                 return Session.GetReferencingObjects(ObjectClassInfo, ownerMember.GetAssociatedMember(), owner);
