@@ -49,8 +49,12 @@ namespace DevExpress.Xpo
         {
             lock (sync)
             {
-                connection?.Dispose();
-                connection = null;
+                if (connection != null)
+                {
+                    FbConnection.ClearPool(connection);
+                    connection.Dispose();
+                    connection = null;
+                }
             }
         }
 

@@ -144,6 +144,7 @@ namespace DevExpress.Xpo.Metadata
     {
         private readonly List<Attribute> addedAttributes = new List<Attribute>();
         private List<XPMemberInfo> members;
+        private Dictionary<string, XPMemberInfo> membersByName;
         private readonly object sync = new object();
 
         internal XPClassInfo(XPDictionary dictionary, Type classType)
@@ -221,7 +222,8 @@ namespace DevExpress.Xpo.Metadata
 
         public XPMemberInfo FindMember(string memberName)
         {
-            return EnsureMembers().FirstOrDefault(m => m.Name == memberName);
+            EnsureMembers();
+            return memberName != null && membersByName.TryGetValue(memberName, out var member) ? member : null;
         }
 
         public object CreateNewObject(Session session)
@@ -265,6 +267,7 @@ namespace DevExpress.Xpo.Metadata
                     list.Add(new ServiceField(this, ServiceField.GCRecordName, typeof(int?)));
                 }
                 list.Add(new ServiceField(this, ServiceField.OptimisticLockFieldName, typeof(int)));
+                membersByName = list.GroupBy(m => m.Name).ToDictionary(g => g.Key, g => g.First());
                 members = list;
                 return members;
             }
@@ -362,13 +365,27 @@ namespace DevExpress.Xpo.Metadata
 
         /// <summary>The class referenced by a persistent reference member; null for other members.</summary>
         public XPClassInfo ReferenceType =>
-            IsPersistent && XPDictionary.IsPersistentType(MemberType) ? Owner.Dictionary.GetClassInfo(MemberType) : null;
+            referenceType ??= IsPersistent && XPDictionary.IsPersistentType(MemberType) ? Owner.Dictionary.GetClassInfo(MemberType) : null;
+
+        private XPClassInfo referenceType;
+        private XPMemberInfo associatedMember;
+        private bool associatedMemberKnown;
 
         public XPClassInfo CollectionElementType =>
             collectionElementType == null ? null : Owner.Dictionary.GetClassInfo(collectionElementType);
 
         /// <summary>The other end of the association: the reference for a list, the list for a reference.</summary>
         public XPMemberInfo GetAssociatedMember()
+        {
+            if (!associatedMemberKnown)
+            {
+                associatedMember = FindAssociatedMember();
+                associatedMemberKnown = true;
+            }
+            return associatedMember;
+        }
+
+        private XPMemberInfo FindAssociatedMember()
         {
             if (AssociationName == null)
             {

@@ -35,6 +35,9 @@ namespace PortfolioManager.Tests.Persistence
             [Association("Portfolio-Positions"), Aggregated]
             public IList<Position> Positions => GetList<Position>();
 
+            [Association("Portfolios-Watchers")]
+            public XPCollection<Watcher> Watchers => GetCollection<Watcher>();
+
             [PersistentAlias("Positions[Quantity > 0].Sum(Quantity)")]
             public decimal Held => Convert.ToDecimal(new ExpressionEvaluator(ClassInfo.GetEvaluatorContextDescriptor(),
                 CriteriaOperator.Parse("Positions[Quantity > 0].Sum(Quantity)")).Evaluate(this));
@@ -62,6 +65,17 @@ namespace PortfolioManager.Tests.Persistence
                 get => quantity;
                 set => SetPropertyValue(nameof(Quantity), ref quantity, value);
             }
+        }
+
+        /// <summary>The other end of a many-to-many association (like TradeGroupObject and OpenTradeBaseObject).</summary>
+        public class Watcher : LightModelObjectBase
+        {
+            public Watcher(UnitOfWork unitOfWork) : base(unitOfWork)
+            {
+            }
+
+            [Association("Portfolios-Watchers")]
+            public XPCollection<Portfolio> Portfolios => GetCollection<Portfolio>();
         }
 
         [Fact]
@@ -167,6 +181,35 @@ namespace PortfolioManager.Tests.Persistence
             Assert.Equal("Growth", portfolio.Name);
             Assert.Empty(portfolio.Positions);
             Assert.Empty(new XPQuery<Position>(database.NewUnitOfWork()));
+        }
+    
+        [Fact]
+        public void ManyToManyLinksAreStoredFromEitherEndAndDroppedWithADeletedObject()
+        {
+            using var database = new FirebirdDatabase(typeof(Portfolio), typeof(Position), typeof(Watcher));
+            long watcherOid;
+            using (var unitOfWork = database.NewUnitOfWork())
+            {
+                var watcher = new Watcher(unitOfWork);
+                watcher.Portfolios.Add(new Portfolio(unitOfWork) { Name = "A" });
+                new Portfolio(unitOfWork) { Name = "B" }.Watchers.Add(watcher);
+                unitOfWork.CommitChanges();
+                watcherOid = watcher.Oid;
+            }
+
+            using (var unitOfWork = database.NewUnitOfWork())
+            {
+                var watcher = unitOfWork.GetObjectByKey<Watcher>(watcherOid);
+                Assert.Equal(new[] { "A", "B" }, watcher.Portfolios.Select(p => p.Name).OrderBy(n => n));
+                Assert.Same(watcher, Assert.Single(watcher.Portfolios.First().Watchers));
+                watcher.Portfolios.First(p => p.Name == "A").Delete();
+                unitOfWork.CommitChanges();
+            }
+
+            using (var unitOfWork = database.NewUnitOfWork())
+            {
+                Assert.Equal("B", Assert.Single(unitOfWork.GetObjectByKey<Watcher>(watcherOid).Portfolios).Name);
+            }
         }
     }
 }
