@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DevExpress.Xpf.Charts;
+using Range = DevExpress.Xpf.Charts.Range;
 using PortfolioManager.ObjectSetting;
 using PortfolioManager.TimeSeries;
 using PortfolioManager.UI.Chart.Bar;
