@@ -86,7 +86,7 @@ namespace PortfolioManager.Presenter.User
 			{
 				if (EntityValidator.ConfirmAction(View.GetMessageDialogService()))
 				{
-					this.usersModel.GetUsers().Add(SelectedUserObject);
+					this.usersModel.GetUsers().Remove(SelectedUserObject);
 					this.usersModel.CurrentDataSet().Refresh();
 				}
 			}
