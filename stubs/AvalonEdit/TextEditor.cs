@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using ICSharpCode.AvalonEdit.Document;
-using ICSharpCode.AvalonEdit.Highlighting;
 
 namespace ICSharpCode.AvalonEdit
 {
@@ -24,10 +23,6 @@ namespace ICSharpCode.AvalonEdit
 
         /// <summary>The editor's text as a document (offsets and lines); it follows Text.</summary>
         public TextDocument Document => _document;
-
-        /// <summary>The highlighting chosen for the text; the stand-in keeps it but colours
-        /// nothing.</summary>
-        public IHighlightingDefinition SyntaxHighlighting { get; set; }
 
         protected override void OnTextChanged(TextChangedEventArgs e)
         {

@@ -16,8 +16,6 @@ namespace SciChart.Charting.Model.DataSeries
 
         IList YValues { get; }
 
-        /// <summary>Raised after points are added or removed.</summary>
-        event EventHandler DataSeriesChanged;
     }
 
     public class XyDataSeries<TX, TY> : IDataSeries
@@ -51,22 +49,11 @@ namespace SciChart.Charting.Model.DataSeries
 
         public IList YValues => _yValues;
 
-        public event EventHandler DataSeriesChanged;
-
         /// <summary>Adds one point at the end.</summary>
         public void Append(TX x, TY y)
         {
             _xValues.Add(x);
             _yValues.Add(y);
-            DataSeriesChanged?.Invoke(this, EventArgs.Empty);
-        }
-
-        /// <summary>Removes every point.</summary>
-        public void Clear()
-        {
-            _xValues.Clear();
-            _yValues.Clear();
-            DataSeriesChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 }

@@ -44,9 +44,6 @@ namespace ICSharpCode.AvalonEdit.Document
             Text = initialText;
         }
 
-        /// <summary>Raised after Text is replaced.</summary>
-        public event EventHandler TextChanged;
-
         public string Text
         {
             get { return _text; }
@@ -54,7 +51,6 @@ namespace ICSharpCode.AvalonEdit.Document
             {
                 _text = value ?? string.Empty;
                 _lines = SplitLines(_text);
-                TextChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 

@@ -107,10 +107,5 @@ namespace ICSharpCode.AvalonEdit.Folding
             _foldings.Clear();
             _foldings.AddRange(updated.OrderBy(f => f.StartOffset));
         }
-
-        public void Clear()
-        {
-            _foldings.Clear();
-        }
     }
 }

@@ -17,8 +17,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting
 
         public Brush Foreground { get; set; }
 
-        public Brush Background { get; set; }
-
         public FontWeight? FontWeight { get; set; }
 
         public FontStyle? FontStyle { get; set; }
@@ -83,21 +81,8 @@ namespace ICSharpCode.AvalonEdit.Highlighting
         readonly object _lock = new object();
         readonly Dictionary<string, IHighlightingDefinition> _byName = new Dictionary<string, IHighlightingDefinition>();
         readonly Dictionary<string, IHighlightingDefinition> _byExtension = new Dictionary<string, IHighlightingDefinition>(StringComparer.OrdinalIgnoreCase);
-        readonly List<IHighlightingDefinition> _all = new List<IHighlightingDefinition>();
 
         public static HighlightingManager Instance { get; } = new HighlightingManager();
-
-        /// <summary>The registered definitions, in the order they were registered.</summary>
-        public IReadOnlyCollection<IHighlightingDefinition> HighlightingDefinitions
-        {
-            get
-            {
-                lock (_lock)
-                {
-                    return _all.ToList();
-                }
-            }
-        }
 
         /// <summary>Registers the definition under the name and for each extension (null: none);
         /// a later registration of the same name or extension replaces the earlier one.</summary>
@@ -109,13 +94,8 @@ namespace ICSharpCode.AvalonEdit.Highlighting
             }
             lock (_lock)
             {
-                _all.Add(highlighting);
                 if (name != null)
                 {
-                    if (_byName.TryGetValue(name, out var previous))
-                    {
-                        _all.Remove(previous);
-                    }
                     _byName[name] = highlighting;
                 }
                 if (extensions != null)

@@ -204,7 +204,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
             {
                 Name = color.Name,
                 Foreground = color.Foreground,
-                Background = color.Background,
                 FontWeight = color.FontWeight,
                 FontStyle = color.FontStyle
             };
@@ -214,7 +213,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
         {
             var color = Positioned(new XshdColor { Name = (string)element.Attribute("name") }, element);
             color.Foreground = ReadBrush(element, "foreground");
-            color.Background = ReadBrush(element, "background");
             var weight = (string)element.Attribute("fontWeight");
             if (weight != null)
             {
@@ -293,7 +291,7 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
                     ? new XshdReference<XshdColor>(null, text)
                     : new XshdReference<XshdColor>(text.Substring(0, slash), text.Substring(slash + 1));
             }
-            if (element.Attribute("foreground") != null || element.Attribute("background") != null
+            if (element.Attribute("foreground") != null
                 || element.Attribute("fontWeight") != null || element.Attribute("fontStyle") != null)
             {
                 return new XshdReference<XshdColor>(ReadColor(element));

@@ -31,8 +31,6 @@ namespace ICSharpCode.AvalonEdit.Highlighting.Xshd
 
         public Brush Foreground { get; set; }
 
-        public Brush Background { get; set; }
-
         public FontWeight? FontWeight { get; set; }
 
         public FontStyle? FontStyle { get; set; }

@@ -26,8 +26,6 @@ namespace ICSharpCode.AvalonEdit.Rendering
 
         public Brush ForegroundBrush { get; private set; }
 
-        public Brush BackgroundBrush { get; private set; }
-
         public void SetTypeface(Typeface value)
         {
             Typeface = value ?? throw new ArgumentNullException(nameof(value));
@@ -36,11 +34,6 @@ namespace ICSharpCode.AvalonEdit.Rendering
         public void SetForegroundBrush(Brush value)
         {
             ForegroundBrush = value;
-        }
-
-        public void SetBackgroundBrush(Brush value)
-        {
-            BackgroundBrush = value;
         }
 
         public VisualLineElementTextRunProperties Clone()

@@ -47,9 +47,6 @@ namespace DevExpress.Xpf.Charts
     /// <summary>An axis range; left empty, it fits the data.</summary>
     public class Range : DependencyObject
     {
-        public object MinValue { get; set; }
-
-        public object MaxValue { get; set; }
     }
 
     public abstract class DateTimeScaleOptionsBase : DependencyObject

@@ -19,9 +19,6 @@ namespace DevExpress.Xpf.Charts
             set { SetValue(DiagramProperty, value); }
         }
 
-        /// <summary>True between the outermost BeginInit and its EndInit.</summary>
-        public bool IsInitializing => _initDepth > 0;
-
         /// <summary>Starts a batch of changes; calls may nest.</summary>
         public override void BeginInit()
         {

@@ -1,7 +1,6 @@
 // Stands in for DevExpress.Xpf.PivotGrid (PivotGridControl), DevExpress.Xpf.Ribbon
 // (RibbonStatusBarControl) and for the namespaces DevExpress.Xpf.WindowsUI,
 // DevExpress.Xpf.DocumentViewer and DevExpress.Data.Printing, which the program only imports.
-using System.Collections;
 using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.Windows;
