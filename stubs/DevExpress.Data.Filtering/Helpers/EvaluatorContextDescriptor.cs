@@ -26,6 +26,7 @@ namespace DevExpress.Data.Filtering.Helpers
     {
         private static readonly ConcurrentDictionary<(Type, string), MemberInfo> members = new ConcurrentDictionary<(Type, string), MemberInfo>();
         private static readonly ConcurrentDictionary<string, Type> types = new ConcurrentDictionary<string, Type>();
+        private static readonly ConcurrentDictionary<string, int> misses = new ConcurrentDictionary<string, int>();
 
         public static EvaluatorContextDescriptor Default { get; } = new EvaluatorContextDescriptor();
 
@@ -79,18 +80,23 @@ namespace DevExpress.Data.Filtering.Helpers
                 return known;
             }
 
-            var found = Type.GetType(typeName, false);
-            if (found == null)
+            var assemblies = AppDomain.CurrentDomain.GetAssemblies();
+            if (misses.TryGetValue(typeName, out var assemblyCount) && assemblyCount == assemblies.Length)
             {
-                var assemblies = AppDomain.CurrentDomain.GetAssemblies();
-                found = assemblies.Select(a => SafeGetType(a, typeName)).FirstOrDefault(t => t != null)
-                    ?? assemblies.SelectMany(SafeGetTypes).FirstOrDefault(t => t.Name == typeName);
+                return null;
             }
 
-            // Unknown names are not cached: the assembly that holds them may load later.
+            var found = Type.GetType(typeName, false)
+                ?? assemblies.Select(a => SafeGetType(a, typeName)).FirstOrDefault(t => t != null)
+                ?? assemblies.SelectMany(SafeGetTypes).FirstOrDefault(t => t.Name == typeName);
             if (found != null)
             {
                 types[typeName] = found;
+            }
+            else
+            {
+                // An unknown name is looked for again only once more assemblies have loaded.
+                misses[typeName] = assemblies.Length;
             }
 
             return found;
