@@ -7,7 +7,7 @@ using System.Collections.Generic;
 public interface IPropertyRegistry
 {
     Type GetValueType();
-    string GetName();
+    string GetPropertyName();
     Func<object, object> GetConverter();
     void SetConverter(Func<object, object> converter);
     /// <summary>

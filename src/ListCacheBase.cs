@@ -24,7 +24,7 @@ public abstract class ListCacheBase<T0> : IPropertyRegistry where T0 : class
 		return this.valueType;
 	}
 
-	public string GetName()
+	public string GetPropertyName()
 	{
 		return this.name;
 	}

@@ -1,0 +1,26 @@
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+/// <summary>
+/// An observable collection that can also take many items at once.
+/// </summary>
+public class ItemCollection2<T> : ObservableCollection<T>
+{
+    public ItemCollection2()
+    {
+    }
+
+    public ItemCollection2(IEnumerable<T> items)
+        : base(items)
+    {
+    }
+
+    /// <summary>
+    /// Adds the items one by one, so listeners see one Add notification per item with its index.
+    /// </summary>
+    public void AddRange(IEnumerable<T> items)
+    {
+        foreach (T item in items)
+            Add(item);
+    }
+}
