@@ -5,7 +5,7 @@ namespace PortfolioManager.BusinessModel
     /// <summary>
     /// Represents a list of trades.
     /// </summary>
-    public partial class TradesList : BusinessModelList<TradeBase>
+    public partial class TradesList : FilterableBusinessModelList<TradeBase>
     {
         /// <summary>
         /// Links the average profit to the total profit and the number of profitable trades.

@@ -2,7 +2,7 @@ using System;
 
 namespace PortfolioManager.BusinessModel
 {
-    public partial class TradesList : BusinessModelList<TradeBase>
+    public partial class TradesList : FilterableBusinessModelList<TradeBase>
     {
         /// <summary>
         /// Annualized percent return, including income, across the whole list of trades.

@@ -8,7 +8,7 @@ using PortfolioManager.Util;
 #pragma warning disable 1591
 
 namespace PortfolioManager.BusinessModel {
-	public partial class TradesList : BusinessModelList<TradeBase> {
+	public partial class TradesList : FilterableBusinessModelList<TradeBase> {
 		#region Grouped
 
 		private Dictionary<InstrumentType, TradesList> GetGroupedByInstrumentType() {

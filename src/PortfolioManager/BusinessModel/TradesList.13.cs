@@ -8,7 +8,7 @@ using Fasterflect;
 
 namespace PortfolioManager.BusinessModel
 {
-    public partial class TradesList : BusinessModelList<TradeBase>
+    public partial class TradesList : FilterableBusinessModelList<TradeBase>
     {
         private Dictionary<Market, Money> CreateMarketMoneyMap()
         {

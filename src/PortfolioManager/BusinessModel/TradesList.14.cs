@@ -1,5 +1,5 @@
 namespace PortfolioManager.BusinessModel {
-    public partial class TradesList : BusinessModelList<TradeBase> {
+    public partial class TradesList : FilterableBusinessModelList<TradeBase> {
         private void LinkTotalSellTradeExpenseAmount() {
             // The source path reaches into every item's selected sell expenses, so editing any one
             // trade's total sell expense marks TotalSellTradeExpenseAmount for recalculation, not

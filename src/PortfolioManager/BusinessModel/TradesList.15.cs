@@ -9,7 +9,7 @@ using PortfolioManager.Util;
 using PortfolioManager.Util.PropertyChangedLinker;
 
 namespace PortfolioManager.BusinessModel {
-    public partial class TradesList : BusinessModelList<TradeBase> {
+    public partial class TradesList : FilterableBusinessModelList<TradeBase> {
         private void LinkTotalOriginalRisk() {
             PropertyChangedLinks links = GetPropertyChangedLinks();
             // The link follows OriginalRisk on every trade, so a change on any trade marks

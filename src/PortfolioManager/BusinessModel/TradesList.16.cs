@@ -1,6 +1,6 @@
 namespace PortfolioManager.BusinessModel
 {
-    public partial class TradesList : BusinessModelList<TradeBase>
+    public partial class TradesList : FilterableBusinessModelList<TradeBase>
     {
     }
 }

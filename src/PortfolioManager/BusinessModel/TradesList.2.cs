@@ -6,7 +6,7 @@ using PortfolioManager.Util;
 
 namespace PortfolioManager.BusinessModel
 {
-  public partial class TradesList : BusinessModelList<TradeBase>
+  public partial class TradesList : FilterableBusinessModelList<TradeBase>
   {
     /// <summary>
     /// Builds every statistic as a lazily computed ObservableValue; each one pairs a compute

@@ -11,7 +11,7 @@ using PortfolioManager.Model.Utils;
 
 namespace PortfolioManager.BusinessModel
 {
-    public partial class TradesList : BusinessModelList<TradeBase>
+    public partial class TradesList : FilterableBusinessModelList<TradeBase>
     {
         /// <summary>
         /// Both the days held and the profit/loss of any trade can change which trades count and

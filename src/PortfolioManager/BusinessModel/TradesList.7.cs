@@ -5,7 +5,7 @@ using PortfolioManager.Util;
 
 namespace PortfolioManager.BusinessModel
 {
-  public partial class TradesList : BusinessModelList<TradeBase>
+  public partial class TradesList : FilterableBusinessModelList<TradeBase>
   {
     private void LinkStopLossNetLiquidation()
     {

@@ -12,7 +12,7 @@ using SimpleInjector;
 
 namespace PortfolioManager.BusinessModel
 {
-    public partial class TradesList : BusinessModelList<TradeBase>
+    public partial class TradesList : FilterableBusinessModelList<TradeBase>
     {
         private void LinkTotalProfitLoss()
         {

@@ -15,7 +15,7 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
     /// assigned to the trade, and new rows are other open lots. The class keeps the totals and
     /// spreads a requested sale over the rows.
     /// </summary>
-    public class UserSellQuantitiesList : BusinessModelList<UserSellQuantityBase>
+    public class UserSellQuantitiesList : FilterableBusinessModelList<UserSellQuantityBase>
 
     {
         private readonly CloseTradeAssignmentStrategyType _closeTradeAssignmentStrategyType;

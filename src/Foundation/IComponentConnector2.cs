@@ -1,0 +1,7 @@
+/// <summary>
+/// A window whose editor follows the payouts and open trades of the session (the payout editors
+/// are built over it).
+/// </summary>
+public interface IComponentConnector2 : IPayoutObserver
+{
+}
