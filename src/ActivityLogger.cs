@@ -40,7 +40,7 @@ public sealed class ActivityLogger : IGraphEventHandler, IDiagnosticsSink
       _versionUpdateLog.Error(string.Format(ResourceStrings.Lookup(-467505246), commonContext.Version, commonContext.GetFullName(), ex.Message));
    }
 
-   public void OnNodeCreated(ComponentVersion  previousVersion, ComponentVersion  currentVersion)
+   public void OnNodeAdded(ComponentVersion  previousVersion, ComponentVersion  currentVersion)
    {
       _versionUpdateLog.Info(string.Format(ResourceStrings.Lookup(-467505333), 
          previousVersion.Version, previousVersion.GetFullName(), currentVersion.Version, currentVersion.GetFullName()));

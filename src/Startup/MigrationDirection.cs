@@ -1,0 +1,10 @@
+/// <summary>
+/// The direction a migration runs in, as ClientContext carries it to MigrationBase.
+/// </summary>
+internal static class MigrationDirection
+{
+    /// <summary>
+    /// Up applies a migration; ActivityLogger logs it as the recommended update.
+    /// </summary>
+    public const GraphEdge Up = GraphEdge.UpdateIsRecommended;
+}

@@ -1,0 +1,44 @@
+using System;
+using System.IO;
+using FirebirdSql.Data.FirebirdClient;
+
+namespace PortfolioManager.Tests.Startup
+{
+    /// <summary>
+    /// A new embedded Firebird database file in a temporary folder, removed on Dispose.
+    /// </summary>
+    internal sealed class TempDatabase : IDisposable
+    {
+        public TempDatabase()
+        {
+            Folder = Path.Combine(Path.GetTempPath(), "pm-tests-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Folder);
+            ConnectionString = new FbConnectionStringBuilder
+            {
+                ServerType = FbServerType.Embedded,
+                ClientLibrary = "libfbclient.so.2",
+                Database = Path.Combine(Folder, "PORTFOLIO_MANAGER.FDB"),
+                UserID = "SYSDBA",
+                Dialect = 3,
+                Pooling = false
+            }.ToString();
+            FbConnection.CreateDatabase(ConnectionString);
+        }
+
+        public string Folder { get; }
+
+        public string ConnectionString { get; }
+
+        public FbConnection Open()
+        {
+            FbConnection connection = new FbConnection(ConnectionString);
+            connection.Open();
+            return connection;
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(Folder, true);
+        }
+    }
+}
