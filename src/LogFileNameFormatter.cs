@@ -3,6 +3,14 @@ using System.IO;
 public sealed class LogFileNameFormatter : LoggerBase
 {
     /// <summary>
+    /// Logs through the log4net logger named after this class.
+    /// </summary>
+    public LogFileNameFormatter()
+        : base(typeof(LogFileNameFormatter).FullName)
+    {
+    }
+
+    /// <summary>
     /// Prefixes a message with its source file name without extension, member name and line number.
     /// </summary>
     protected override string FormatMessage(string message, string filePath, string memberName, int lineNumber)

@@ -15,7 +15,7 @@ namespace Views
     {
         #region Private members
 
-        private LogFileNameFormatter _Logger;
+        private readonly LogFileNameFormatter _Logger = new LogFileNameFormatter();
 
         #endregion
 
@@ -129,7 +129,7 @@ namespace Views
             // dialog or the rollback question.
             DXSplashScreen.Close();
             _Logger.LogError(databaseStartupMessage, e, CommonConstants.UNEXPECTED_EXCEPTION_CATEGORY, nameof(DisplayStartupError), 194);
-            DatabaseStartupError databaseStartupError = new DatabaseStartupError(databaseStartupMessage, e, null);
+            ExceptionViewer databaseStartupError = new ExceptionViewer(databaseStartupMessage, e, null);
             databaseStartupError.ShowDialog();
 
             if (DXMessageBox.Show(L.Caption(CommonStringKeys.BACKUPEDITOR_ROLLBACKQUESTION), L.Caption(CommonStringKeys.BACKUPEDITOR_ROLLBACKTITLE), System.Windows.MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
@@ -183,7 +183,7 @@ namespace Views
                         // window name the backup that failed to restore.
                         string errorMessage = L.Caption(CommonStringKeys.BACKUPEDITOR_ROLLBACKEXCEPTION) + manageDatabaseBackupDialog.GetPresenter().SelectedBackupFileItem.Number;
                         _Logger.LogError(errorMessage, e, CommonConstants.UNEXPECTED_EXCEPTION_CATEGORY, nameof(RollbackDatabaseToBackup), 238);
-                        DatabaseStartupError databaseStartupError = new DatabaseStartupError(errorMessage, e, null);
+                        ExceptionViewer databaseStartupError = new ExceptionViewer(errorMessage, e, null);
                         databaseStartupError.ShowDialog();
                         // After a failed restore the method returns to DisplayStartupError, which
                         // still shuts the application down.
