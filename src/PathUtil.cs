@@ -105,12 +105,12 @@ internal static class PathUtil
         // any other kind is reported as an invalid enum.
         if (validation.HasValue())
         {
-            if (validation.Value.ErrorType == CommandSet.ErrorReportKind.Message)
+            if (validation.Value.ErrorType == Views.ErrorReportKind.ErrorMessage)
             {
                 throw new ArgumentException(validation.Value.ErrorMessage, nameof(filePath));
             }
 
-            if (validation.Value.ErrorType == CommandSet.ErrorReportKind.Exception)
+            if (validation.Value.ErrorType == Views.ErrorReportKind.Exception)
             {
                 throw new ArgumentException("Invalid path.", nameof(filePath), validation.Value.Exception);
             }

@@ -13,11 +13,12 @@ namespace PortfolioManager.Tests.Startup
         {
             Folder = Path.Combine(Path.GetTempPath(), "pm-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(Folder);
+            DatabasePath = Path.Combine(Folder, "PORTFOLIO_MANAGER.FDB");
             ConnectionString = new FbConnectionStringBuilder
             {
                 ServerType = FbServerType.Embedded,
                 ClientLibrary = "libfbclient.so.2",
-                Database = Path.Combine(Folder, "PORTFOLIO_MANAGER.FDB"),
+                Database = DatabasePath,
                 UserID = "SYSDBA",
                 Dialect = 3,
                 Pooling = false
@@ -26,6 +27,8 @@ namespace PortfolioManager.Tests.Startup
         }
 
         public string Folder { get; }
+
+        public string DatabasePath { get; }
 
         public string ConnectionString { get; }
 
