@@ -14,7 +14,7 @@ public sealed class SeedRecordMigration : MigrationBase
         ExecuteSql(ResourceStrings.Lookup(-467499681), null);
         // The insert joins the migration's transaction, so it commits or rolls back with the
         // schema change.
-        GetConnection().Execute(ResourceStrings.Lookup(-467469469), new cm<string, int>(ResourceStrings.Lookup(-467470093), 13), GetTransaction());
+        GetConnection().Execute(ResourceStrings.Lookup(-467469469), new ParameterPair<string, int>(ResourceStrings.Lookup(-467470093), 13), GetTransaction());
     }
 
     protected override void MigrateDown()

@@ -56,7 +56,7 @@ internal sealed class MigrationRunner
         if (migrations == null)
         {
             List<ComponentVersion> found = new List<ComponentVersion>();
-            foreach (TypeInfo type in assembly.DefinedTypes)
+            foreach (TypeInfo type in GetLoadableTypes())
             {
                 SchemaVersionAttribute attribute = type.GetCustomAttribute<SchemaVersionAttribute>();
                 if (attribute == null || type.IsAbstract || !typeof(IMigrationRunner<DbConnection>).IsAssignableFrom(type))
@@ -81,6 +81,22 @@ internal sealed class MigrationRunner
         }
 
         return migrations;
+    }
+
+    /// <summary>
+    /// The assembly's types that load here. Types that need a library this process lacks (WPF
+    /// outside Windows) do not load; migrations need none.
+    /// </summary>
+    private IEnumerable<TypeInfo> GetLoadableTypes()
+    {
+        try
+        {
+            return assembly.DefinedTypes;
+        }
+        catch (ReflectionTypeLoadException ex)
+        {
+            return ex.Types.Where(type => type != null).Select(type => type.GetTypeInfo());
+        }
     }
 
     /// <summary>

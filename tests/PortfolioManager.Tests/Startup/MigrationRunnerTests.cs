@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using Dapper;
 using FirebirdSql.Data.FirebirdClient;
 using Xunit;
@@ -34,11 +35,29 @@ namespace PortfolioManager.Tests.Startup
             }
         }
 
+        [Fact]
+        public void TheProgramsMigrationsStopAtTheFirstWhoseSqlIsHiddenAndRecordNothing()
+        {
+            using (TempDatabase database = new TempDatabase())
+            {
+                Assert.Throws<FbException>(() => Migrate(database, typeof(MigrationBase).Assembly));
+                using (FbConnection connection = database.Open())
+                {
+                    Assert.Empty(RecordedVersions(connection));
+                }
+            }
+        }
+
         private static int Migrate(TempDatabase database)
+        {
+            return Migrate(database, typeof(MigrationRunnerTests).Assembly);
+        }
+
+        private static int Migrate(TempDatabase database, Assembly assembly)
         {
             using (FbConnection connection = new FbConnection(database.ConnectionString))
             {
-                MigrationRunner runner = new MigrationRunner(typeof(MigrationRunnerTests).Assembly, new QueryTextBuilder(connection), new ActivityLogger());
+                MigrationRunner runner = new MigrationRunner(assembly, new QueryTextBuilder(connection), new ActivityLogger());
                 runner.EnsureVersionTable();
                 return runner.MigrateToLatest();
             }
