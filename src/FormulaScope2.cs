@@ -8,7 +8,7 @@ using PortfolioManager.BusinessModel;
 /// </summary>
 public class FormulaScope2
 {
-    private readonly Context formulaScript;
+    private readonly FormulaScript formulaScript;
     private readonly string customEvaluationLanguageVariableID;
     private readonly IBusinessModelState businessModelState;
     
@@ -18,7 +18,7 @@ public class FormulaScope2
         this.customEvaluationLanguageVariableID = customEvaluationLanguageVariableID;
         // The script must exist before AddFormulaVariables runs, because that method writes into
         // it.
-        formulaScript = CsvServices.CreateFormulaScript();
+        formulaScript = CsvServices.CreateFormulaScript(customEvaluationLanguageVariableID);
         AddFormulaVariables(businessModelState);
     }
 
@@ -84,5 +84,18 @@ public class FormulaScope2
     public Result<FormulaValue> Evaluate()
     {
         return formulaScript.Evaluate();
+    }
+
+    /// <summary>
+    /// Evaluates with the registered variables and, for this run only, the given values on top.
+    /// </summary>
+    public virtual Result<FormulaValue> ExecuteWithValues(IReadOnlyDictionary<string, object> parameterValues)
+    {
+        return Evaluate(parameterValues);
+    }
+
+    public Result<FormulaValue> Evaluate(IReadOnlyDictionary<string, object> parameterValues)
+    {
+        return formulaScript.Evaluate(parameterValues);
     }
 }

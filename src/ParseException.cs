@@ -8,4 +8,10 @@ public sealed class ParseException : Exception {
     public string Detail;
     public int Row;
     public int Column;
+
+    public ParseException() {
+    }
+
+    public ParseException(string message) : base(message) {
+    }
 }
