@@ -758,7 +758,7 @@ public sealed class DomainCatalog
 			if (item.Name != name)
 				continue;
 
-			return ToOptional<object>(item.BoxedValue());
+			return ToOptional<object>(item.BoxedValue);
 		}
 
 		return (Optional<object>)OptionFactory.GetSharedInstance();
@@ -784,7 +784,7 @@ public sealed class DomainCatalog
 
 		foreach (DomainEntryVariable item in this.GetDomainValues()[domain])
 		{
-			result[item.Name] = item.BoxedValue();
+			result[item.Name] = item.BoxedValue;
 		}
 
 		return result;

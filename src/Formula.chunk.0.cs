@@ -36,6 +36,13 @@ public sealed class FormulaQuery : FormulaScope2 {
     }
 
     /// <summary>
+    /// A stored formula, with its own domain, code, parameters and includes.
+    /// </summary>
+    public FormulaQuery(IBusinessModelState businessModelState, FormulaObject formula) :
+        this(businessModelState, formula.Name, formula.BaseDomainEntry, formula.Code, formula.ParameterBaseObjects, formula.IncludeObjects) {
+    }
+
+    /// <summary>
     /// Returns the code passed to the constructor, not the assembled source text.
     /// </summary>
     public string Name { get { return _code; } }

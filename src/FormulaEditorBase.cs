@@ -336,8 +336,8 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
 
         var baseFormula = CreateBaseFormula(code);
         // The formula runs against live session data with the current parameter and include lists,
-        // not saved copies.
-        var testResult = baseFormula.Evaluate();
+        // not saved copies, and with the default values of its domain's variables.
+        var testResult = baseFormula.ExecuteWithValues(new Dictionary<string, object>());
 
         if (testResult.ResultType == ResultType.Valid)
         {

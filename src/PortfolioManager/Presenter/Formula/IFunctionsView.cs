@@ -1,0 +1,9 @@
+namespace PortfolioManager.Presenter.Formula
+{
+    /// <summary>
+    /// The dialog that lists the functions of the formula language for insertion.
+    /// </summary>
+    public interface IFunctionsView : IViewHost2
+    {
+    }
+}

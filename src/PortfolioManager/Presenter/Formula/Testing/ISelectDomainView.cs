@@ -1,0 +1,13 @@
+namespace PortfolioManager.Presenter.Formula.Testing
+{
+    /// <summary>
+    /// The dialog that picks the domain of a new testing data set.
+    /// </summary>
+    public interface ISelectDomainView : IViewHost2
+    {
+        /// <summary>
+        /// Where the dialog shows its messages.
+        /// </summary>
+        IMessageDialogService GetWindow();
+    }
+}
