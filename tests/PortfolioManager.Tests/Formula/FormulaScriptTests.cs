@@ -6,6 +6,16 @@ namespace PortfolioManager.Tests.Formula
 {
     public class FormulaScriptTests
     {
+        private static Dictionary<string, object> Values(params (string, object)[] values)
+        {
+            var result = new Dictionary<string, object>();
+            foreach (var (name, value) in values)
+            {
+                result[name] = value;
+            }
+            return result;
+        }
+
         [Fact]
         public void ArithmeticConditionalAndFunctionCallGiveTheValue()
         {
@@ -16,11 +26,77 @@ namespace PortfolioManager.Tests.Formula
                 "total");
             script.AddVariable("Round", (Func<decimal, int, decimal>)((value, digits) => Math.Round(value, digits)));
 
-            var result = script.Evaluate(new Dictionary<string, object> { { "Price", 12.5m }, { "Quantity", 500 } });
+            var result = script.Evaluate(Values(("Price", 12.5m), ("Quantity", 500)));
 
             Assert.Equal(Views.ResultKind.Value, result.ResultType);
             Assert.True(result.Value.IsDecimal());
             Assert.Equal(6256.2m, result.Value.GetDecimal());
+        }
+
+        [Fact]
+        public void ParameterAndIncludeAreUsed()
+        {
+            // As FormulaQuery builds it: the include's text goes first, the parameter is a variable.
+            var script = CsvServices.CreateFormulaScript("function withTax(x) { return x * (1 + TaxRate); }\n" + "withTax(Amount)");
+            script.AddVariable("TaxRate", 0.1m);
+
+            var result = script.Evaluate(Values(("Amount", 200m)));
+
+            Assert.Equal(220m, result.Value.GetDecimal());
+        }
+
+        [Fact]
+        public void SyntaxErrorIsReportedWithItsPosition()
+        {
+            bool valid = CsvServices.GetInstance().VerifyClassIntegrity("var x = 1;\nvar y = (x + ;", out Exception exception);
+
+            Assert.False(valid);
+            var parseException = Assert.IsType<ParseException>(exception);
+            Assert.Equal(2, parseException.Row);
+            Assert.Equal(14, parseException.Column);
+            Assert.Contains("Unexpected ';'", exception.Message);
+        }
+
+        [Fact]
+        public void UnknownFunctionIsTheErrorOfTheResult()
+        {
+            var result = CsvServices.CreateFormulaScript("var a = 1;\na + Commission(a)").Evaluate();
+
+            Assert.Equal(Views.ResultKind.Error, result.ResultType);
+            Assert.Equal("Line 2, column 5: Unknown function 'Commission'", result.Error.Exception.Message);
+        }
+
+        [Fact]
+        public void EnumTypeVariableGivesItsValuesByName()
+        {
+            var script = CsvServices.CreateFormulaScript("Day == Weekday.Friday ? 'weekend next' : 'not yet'");
+            script.AddVariable("Weekday", typeof(DayOfWeek));
+
+            Assert.Equal("weekend next", script.Evaluate(Values(("Day", DayOfWeek.Friday))).Value.ToString());
+            Assert.Equal("not yet", script.Evaluate(Values(("Day", DayOfWeek.Monday))).Value.ToString());
+        }
+
+        [Fact]
+        public void ExceptionOfACalledFunctionIsTheErrorOfTheResult()
+        {
+            var script = CsvServices.CreateFormulaScript("Lookup('XYZ')");
+            script.AddVariable("Lookup", (Func<string, decimal>)(code => throw new ArgumentException("No ticker " + code)));
+
+            var result = script.Evaluate();
+
+            Assert.Equal(Views.ResultKind.Error, result.ResultType);
+            Assert.Equal("Line 1, column 1: No ticker XYZ", result.Error.Exception.Message);
+        }
+
+        [Fact]
+        public void ValuesOfOneRunDoNotStayForTheNext()
+        {
+            var script = CsvServices.CreateFormulaScript("Rate = Rate * 2; Rate");
+            script.AddVariable("Rate", 3m);
+
+            Assert.Equal(6m, script.Evaluate().Value.GetDecimal());
+            Assert.Equal(6m, script.Evaluate().Value.GetDecimal());
+            Assert.Equal(10m, script.Evaluate(Values(("Rate", 5m))).Value.GetDecimal());
         }
     }
 }
