@@ -329,6 +329,44 @@ public sealed class FormulaValue
 
     public static implicit operator FormulaValue(FormulaExpression value) => value == null ? Null : new FormulaValue(ValueKind.Object, value);
 
+    // The same readings under the names the program's callers give them: currency conversion
+    // (HasValue, HasAlternateValueFlag, AlternateValue, FormulaResultValue), computed expenses
+    // (JustAnIntendedResult, IsExecutionErrors, IsDoubleResult, DoubleResult, DecimalResult) and
+    // alerts (OriginalValue, ShouldAlert, GetText).
+
+    public bool HasValue() => IsNumber();
+
+    public bool HasAlternateValueFlag() => IsDouble();
+
+    public double AlternateValue() => GetDouble();
+
+    public decimal FormulaResultValue() => GetDecimal();
+
+    public bool JustAnIntendedResult() => IsNumber();
+
+    /// <summary>
+    /// A number no amount can hold: NaN or an infinity (a division by zero gives one).
+    /// </summary>
+    public bool IsExecutionErrors()
+    {
+        return kind == ValueKind.Double && (double.IsNaN((double)value) || double.IsInfinity((double)value));
+    }
+
+    public bool IsDoubleResult() => IsDouble();
+
+    public double DoubleResult() => GetDouble();
+
+    public decimal DecimalResult() => GetDecimal();
+
+    /// <summary>
+    /// An alert condition is usable only when it gives true or false.
+    /// </summary>
+    public bool OriginalValue => IsBool();
+
+    public bool ShouldAlert => IsBool() && GetBool();
+
+    public string GetText() => ToString();
+
     /// <summary>
     /// Lists and arrays formulas can index and count.
     /// </summary>
