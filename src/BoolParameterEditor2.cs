@@ -2,6 +2,11 @@ using PortfolioManager.DatabaseModel.Formula;
 
 public sealed class BoolParameterEditor2 : ParameterObjectViewModel<BoolParameterObject>
 {
+    public BoolParameterEditor2(IParameterEditor editor, UserSession session, IObjectCollection<ParameterBaseObject> parameters)
+        : base(editor, session, parameters)
+    {
+    }
+
     /// <summary>
     /// Caption shown for the boolean parameter editor.
     /// </summary>

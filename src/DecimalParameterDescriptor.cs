@@ -4,6 +4,11 @@ using System.Linq;
 
 public sealed class DecimalParameterDescriptor : FormulaParameterBinder<PortfolioManager.DatabaseModel.Formula.DecimalParameterObject>
 {
+  public DecimalParameterDescriptor(FormulaScope scope, UserSession session, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> parameters)
+      : base(scope, session, parameters)
+  {
+  }
+
   /// <summary>
   /// The title comes from the resource table rather than a literal string.
   /// </summary>

@@ -45,6 +45,19 @@ public sealed class FormulaValue
 
     public ValueKind Kind => kind;
 
+    public ExpressionDefinition GetKind()
+    {
+        switch (kind)
+        {
+            case ValueKind.Undefined: return ExpressionDefinition.Undefined;
+            case ValueKind.Null: return ExpressionDefinition.Null;
+            case ValueKind.Boolean: return ExpressionDefinition.Boolean;
+            case ValueKind.String: return ExpressionDefinition.String;
+            case ValueKind.Object: return ExpressionDefinition.Object;
+            default: return ExpressionDefinition.Number;
+        }
+    }
+
     public bool IsUndefined() => kind == ValueKind.Undefined;
 
     /// <summary>

@@ -2,6 +2,11 @@ using PortfolioManager.DatabaseModel.Formula;
 
 public sealed class StringParameterDescriptor : ParameterObjectViewModel<StringParameterObject>
 {
+    public StringParameterDescriptor(IParameterEditor editor, UserSession session, IObjectCollection<ParameterBaseObject> parameters)
+        : base(editor, session, parameters)
+    {
+    }
+
     public override string Title
     {
         get

@@ -5,6 +5,11 @@ using PortfolioManager.DatabaseModel.Formula;
 /// </summary>
 public sealed class TradeGroupUnionParameterEditor : ParameterObjectViewModel<TradeGroupUnionParameterObject>
 {
+    public TradeGroupUnionParameterEditor(IParameterEditor editor, UserSession session, IObjectCollection<ParameterBaseObject> parameters)
+        : base(editor, session, parameters)
+    {
+    }
+
     public override string Title
     {
         get

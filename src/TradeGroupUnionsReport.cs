@@ -5,6 +5,11 @@ using PortfolioManager.DatabaseModel.Formula;
 /// </summary>
 public sealed class TradeGroupUnionsReport : ParameterObjectViewModel<TradeGroupUnionsParameterObject>
 {
+	public TradeGroupUnionsReport(IParameterEditor editor, UserSession session, IObjectCollection<ParameterBaseObject> parameters)
+		: base(editor, session, parameters)
+	{
+	}
+
 	public override string Title
 	{
 		get

@@ -5,6 +5,11 @@ using PortfolioManager.DatabaseModel.Formula;
 /// </summary>
 public sealed class TradeGroupsParameterDescriptor : ParameterObjectViewModel<TradeGroupsParameterObject>
 {
+    public TradeGroupsParameterDescriptor(IParameterEditor editor, UserSession session, IObjectCollection<ParameterBaseObject> parameters)
+        : base(editor, session, parameters)
+    {
+    }
+
     /// <summary>
     /// Gets the title.
     /// </summary>
