@@ -63,6 +63,10 @@ internal static class FormulaInterop
         {
             return formulaObject.ResolveName(name);
         }
+        if (FormulaBuiltins.TryGetPrimitiveMember(target, name, out var primitiveMember))
+        {
+            return primitiveMember;
+        }
         if (target.IsString())
         {
             if (name == "length")

@@ -18,6 +18,7 @@ public sealed class FormulaScript
     public FormulaScript(string source)
     {
         this.source = source ?? string.Empty;
+        FormulaBuiltins.Declare(variables);
     }
 
     public string Source => source;
