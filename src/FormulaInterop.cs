@@ -192,10 +192,9 @@ internal static class FormulaInterop
         }
         if (callee is Delegate clrDelegate)
         {
-            var parameters = clrDelegate.Method.GetParameters();
-            // A closed static delegate hides its first parameter; Invoke's signature is what the
-            // caller has to supply.
-            parameters = clrDelegate.GetType().GetMethod("Invoke").GetParameters();
+            // The delegate type's Invoke says what the caller supplies (a lambda's Method may carry
+            // a hidden closure parameter).
+            var parameters = clrDelegate.GetType().GetMethod("Invoke").GetParameters();
             if (parameters.Length != arguments.Length)
             {
                 throw new FormulaRuntimeException("'" + name + "' takes " + parameters.Length + " argument(s), not " + arguments.Length, 0, 0);
