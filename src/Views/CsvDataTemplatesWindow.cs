@@ -146,9 +146,9 @@ namespace Views
         Dispatcher IDispatcherHost.Dispatcher => Dispatcher;
 
         /// <summary>
-        /// Close2 maps straight to Window.Close.
+        /// CloseWindow maps straight to Window.Close.
         /// </summary>
-        void IDispatcherHost.Close2()
+        void IDispatcherHost.CloseWindow()
         => Close();
 
         private sealed class ItemsClosure

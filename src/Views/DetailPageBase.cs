@@ -46,7 +46,7 @@ namespace Views
 			}
 		}
 
-		void IDispatcherHost.Refresh()
+		void IDispatcherHost.CloseWindow()
 		{
 			base.Close();
 		}

@@ -94,7 +94,7 @@ namespace Views
 			}
 		}
 
-		void IDispatcherHost.Refresh()
+		void IDispatcherHost.CloseWindow()
 		{
 			base.Close();
 		}

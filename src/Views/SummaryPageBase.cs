@@ -47,7 +47,7 @@ namespace Views
 			}
 		}
 
-		void IDispatcherHost.Refresh()
+		void IDispatcherHost.CloseWindow()
 		{
 			base.Close();
 		}

@@ -17,7 +17,7 @@ namespace Views {
       /// <summary>
       /// Refreshing this host closes the window instead of redrawing it.
       /// </summary>
-      void IDispatcherHost.Refresh() {
+      void IDispatcherHost.CloseWindow() {
          this.Close();
       }
    }
