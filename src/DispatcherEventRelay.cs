@@ -92,7 +92,7 @@ public sealed class DispatcherEventRelay
         state = a;
     }
 
-    public void RaiseEvent(Views.dje_qZZSWDW2S6JQHGY6GKEQ5VERUTMKCNETN7RKMJ4K8TRAERHTJKZKY8GH6T8TMTEMA6GK2QL8QHY2EW_ejd
+    public void RaiseEvent(Views.MessageType
         kind, string[] values)
     {
         // The handler is read once, so a concurrent removal cannot make it null between the check

@@ -27,7 +27,7 @@ public sealed class MarketCatalog : ViewModelBase2
 
 		// The markets collection subscribes to this same reload kind when it is first built, so a
 		// ReloadMarkets signal reaches it.
-		RegisterReload(ReloadKind.ReloadMarkets);
+		RegisterReload(MessageType.ReloadMarkets);
 	}
 	private DeferredValue<IObjectCollection<MarketObject>> LoadMarketObjectCollectionBackingField(IDataSession session)
 	{
@@ -37,7 +37,7 @@ public sealed class MarketCatalog : ViewModelBase2
 			var coll = session.GetCollection<MarketObject>(uow => new XPQuery<MarketObject>(uow).TransformExpression(p => p.MarkedForDeletionRecord == null));
 			coll.RegisterCollection(typeof(MarketObject), new ObjectFactory<MarketObject>((uow, args) => new MarketObject(uow)));
 			coll.Sort(nameof(TickerBaseObject.Name), ListSortDirection.Ascending);
-			SubscribeAndForceUpdateDataContainer(coll, new[] { ReloadKind.ReloadMarkets });
+			SubscribeAndForceUpdateDataContainer(coll, new[] { MessageType.ReloadMarkets });
 			return coll;
 		});
 	}

@@ -5,16 +5,16 @@ using System;
 /// </summary>
 public sealed class MessageEventArgs : EventArgs
 {
-	private readonly Views.UserMessage _message;
+	private readonly Views.MessageType _message;
 	private readonly string[] _data;
 
-	public MessageEventArgs(Views.UserMessage message, string[] data)
+	public MessageEventArgs(Views.MessageType message, string[] data)
 	{
 		_message = message;
 		_data = data;
 	}
 
-	public Views.UserMessage Message => _message;
+	public Views.MessageType Message => _message;
 
 	public string[] Data => _data;
 }

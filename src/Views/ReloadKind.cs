@@ -3,7 +3,7 @@ namespace Views
     /// <summary>
     /// Names what to reload; each member targets one kind of data.
     /// </summary>
-    public enum ReloadKind
+    public enum MessageType
     {
         ReloadStatusMessages,
         ReloadDataFeeds,
@@ -37,5 +37,8 @@ namespace Views
         ReloadMarketTradingHoursTemplates,
         ReloadTradingNotes,
         ReloadUsers,
+        ReloadDividends,
+        ReloadTransactions,
+        ReloadTrades,
     }
 }
