@@ -6,7 +6,7 @@ using PortfolioManager.DatabaseModel;
 /// Dialog for editing a custom grid.
 /// </summary>
 [ViewName("EditCustomGrid")]
-public sealed class CustomGridWindow : Views.DialogWindow, IDialogView, ICustomGridColumnObserver, IReferenceDataListener, IViewHost2
+public sealed class CustomGridWindow : Views.DevelopersSettingsEditorView, IDialogView, ICustomGridColumnObserver, IReferenceDataListener, IViewHost2
 {
     private readonly CustomGridViewModel _gridViewModel;
 

@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel;
 using Views;
 
 [ViewName("NewCustomGrid")]
-public sealed class CustomGridWindow2 : DxWindowBase, ICustomGridWindow, ICustomGridColumnObserver, IReferenceDataListener, IViewHost2
+public sealed class CustomGridWindow2 : DevelopersSettingsEditorView, ICustomGridWindow, ICustomGridColumnObserver, IReferenceDataListener, IViewHost2
 {
     private readonly CustomGridView _viewModel;
 

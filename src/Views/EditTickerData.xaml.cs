@@ -9,7 +9,7 @@ using PortfolioManager.DatabaseModel;
 namespace Views
 {
     [ViewName("EditTickerData")]
-    public sealed partial class TickerDataWindow : WindowBase
+    public sealed partial class TickerDataWindow : ManagerWindowBase
     {
         /// <summary>
         /// Set by every add, delete or field edit; the TickerUpdated notification is published on

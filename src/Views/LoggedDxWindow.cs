@@ -74,6 +74,10 @@ namespace Views
             String message = String.Format(ResourceStrings.Lookup(-467589300), ClassName);
             GetLogWriter().LogInfo(message, ResourceStrings.Lookup(-467654163), ResourceStrings.Lookup(-467589293), 64);
         }
+        public IMessageDialogService GetDialogService()
+        {
+            return DialogService;
+        }
         public void SetCursor(Cursor cursor)
         {
             Cursor = cursor;
