@@ -17,7 +17,7 @@ namespace Views
     {
         private readonly PropertyChangedLinks _changedLinks;
         private readonly CurrencyViewState _currencyState;
-        private readonly UserInterfaceViewState _userInterfaceState;
+        private readonly TradeStateHolder _userInterfaceState;
 
         /// <summary>
         /// Sets up the view states and property-change links before InitializeComponent, so
@@ -26,7 +26,7 @@ namespace Views
         public ImportOpenFuturesTradeControl()
         {
             _currencyState = new CurrencyViewState();
-            _userInterfaceState = new UserInterfaceViewState();
+            _userInterfaceState = new TradeStateHolder();
 
             // Change notices from linked properties are raised through RaisePropertyChanged, which
             // keeps bindings to derived properties up to date.
@@ -117,7 +117,7 @@ namespace Views
             get { return _currencyState; }
         }
 
-        public UserInterfaceViewState UserInterfaceState
+        public TradeStateHolder UserInterfaceState
         {
             get { return _userInterfaceState; }
         }

@@ -68,7 +68,7 @@ namespace Views
         /// </summary>
         public CurrencyViewState CurrencyState { get; } =
             new CurrencyViewState();
-        public UserInterfaceViewState UserInterfaceState { get; } =
-            new UserInterfaceViewState();
+        public TradeStateHolder UserInterfaceState { get; } =
+            new TradeStateHolder();
     }
 }

@@ -14,7 +14,7 @@ namespace Views
     {
         private readonly PropertyChangedLinks _propertyChangedLinks;
         private readonly CurrencyViewState _currencyState;
-        private readonly UserInterfaceViewState _userInterfaceState;
+        private readonly TradeStateHolder _userInterfaceState;
 
         /// <summary>
         /// The links are created before InitializeComponent, so they already exist when the XAML
@@ -23,7 +23,7 @@ namespace Views
         public ImportOpenForexTradeView()
         {
             _currencyState = new CurrencyViewState();
-            _userInterfaceState = new UserInterfaceViewState();
+            _userInterfaceState = new TradeStateHolder();
 
             _propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
             DependencyLinker.LinkPropertyChanged(_propertyChangedLinks, this);
@@ -112,6 +112,6 @@ namespace Views
         /// </summary>
         public CurrencyViewState CurrencyState => _currencyState;
 
-        public UserInterfaceViewState UserInterfaceState => _userInterfaceState;
+        public TradeStateHolder UserInterfaceState => _userInterfaceState;
     }
 }

@@ -29,7 +29,7 @@ namespace Views
         public ImportOpenShareMarginTradeControl()
         {
             this.CurrencyState = new CurrencyViewState();
-            this.UserInterfaceState = new UserInterfaceViewState();
+            this.UserInterfaceState = new TradeStateHolder();
             this._propertyChangedLinker = new PortfolioManager.Util.PropertyChangedLinker.PropertyChangedLinks( this.RaisePropertyChanged );
             ImportTradeViewBinder.BindTradeBaseView( _propertyChangedLinker, this );
 
@@ -88,6 +88,6 @@ namespace Views
         /// <summary>
         /// Gets the user interface state.
         /// </summary>
-        public UserInterfaceViewState UserInterfaceState { get; }
+        public TradeStateHolder UserInterfaceState { get; }
     }
 }

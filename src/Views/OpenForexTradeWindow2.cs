@@ -19,7 +19,7 @@ namespace Views
 		private readonly ModelChangeLogger<OpenTradeBaseObject> changeLogger;
 		private readonly PropertyChangedLinks propertyChangedLinks;
 		private readonly IBusinessModelState businessModelState;
-		private readonly UserInterfaceViewState userInterfaceState;
+		private readonly TradeStateHolder userInterfaceState;
 		private readonly CurrencyViewState currencyState;
 		private TickerCollection<CurrencyPairTickerObject, TickerBaseObject> currencyPairTickers;
 		private readonly OpenForexTradeObject openForexTradeObject;
@@ -43,7 +43,7 @@ namespace Views
 			// This must run after both data sources exist, because it takes their expense and note
 			// sessions.
 			changeLogger = OpenTradeQueries.CreateOpenTradeWithRecords<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)records, OpenTradeBaseObject, tradeExpenseRepository.TradeExpensesSession, tradingNotesDataSource.TradingNotesSession);
-			userInterfaceState = new UserInterfaceViewState();
+			userInterfaceState = new TradeStateHolder();
 			currencyState = new CurrencyViewState();
 			// The trade's account and currency are applied to the currency state before any
 			// property links are registered.
@@ -187,7 +187,7 @@ namespace Views
 			get { return businessModelState; }
 		}
 
-		public UserInterfaceViewState UserInterfaceState
+		public TradeStateHolder UserInterfaceState
 		{
 			get { return userInterfaceState; }
 		}

@@ -21,7 +21,7 @@ namespace Views
 		private readonly ModelChangeLogger<OpenTradeBaseObject> _tradingNoteToBaseTradeGroup;
 		private readonly PropertyChangedLinks _propertyChangedLinks;
 		private readonly IBusinessModelState _backingBusinessModelState;
-		private readonly UserInterfaceViewState _backingUserInterfaceState;
+		private readonly TradeStateHolder _backingUserInterfaceState;
 		private readonly CurrencyViewState _backingCurrencyState;
 		private TickerCollection<FuturesTickerObject, TickerBaseObject> _tickerBaseObject;
 		private readonly OpenFuturesTradeObject _openFuturesTradeObject;
@@ -52,7 +52,7 @@ namespace Views
 			// IObjectEvents<OpenTradeBaseObject>; otherwise construction throws
 			// InvalidCastException.
 			_tradingNoteToBaseTradeGroup = OpenTradeQueries.CreateOpenTradeWithRecords(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)xoSessionable, OpenTradeBaseObject, _openTradeBaseObjectSession.TradeExpensesSession, _tradingNoteSession.TradingNotesSession);
-			_backingUserInterfaceState = new UserInterfaceViewState();
+			_backingUserInterfaceState = new TradeStateHolder();
 			_backingCurrencyState = new CurrencyViewState();
 			TradeWindowHelpers.ApplyTradeAccountAndCurrency(CurrencyState.TradeState, TradeObject);
 			TradeWindowHelpers.LinkTradeWindowProperties(_propertyChangedLinks, this);
@@ -212,7 +212,7 @@ namespace Views
 		public ManagerWindowBase This => this;
 
 		public IBusinessModelState       BusinessModelState => _backingBusinessModelState;
-		public UserInterfaceViewState    UserInterfaceState => _backingUserInterfaceState;
+		public TradeStateHolder    UserInterfaceState => _backingUserInterfaceState;
 		public CurrencyViewState         CurrencyState      => _backingCurrencyState;
 		public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaObjectsDataAccess().GetResult().DatabaseModelObjectCollection;
 		public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetPortfolioManagerData().ActiveAccountObjects;

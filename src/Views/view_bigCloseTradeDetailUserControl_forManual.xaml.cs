@@ -62,8 +62,8 @@ namespace Views
         public CurrencyViewState CurrencyState { get { return _currencyState; } }
 
 
-        readonly UserInterfaceViewState _userInterfaceState = new UserInterfaceViewState();
-        public UserInterfaceViewState UserInterfaceState { get { return _userInterfaceState; } }
+        readonly TradeStateHolder _userInterfaceState = new TradeStateHolder();
+        public TradeStateHolder UserInterfaceState { get { return _userInterfaceState; } }
         #endregion
 
         #region constructors
