@@ -205,12 +205,12 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
         else if (ReflectionExtensions.IsSameGenericDefinition(type, typeof(PercentValue<,>)))
         {
             valueControl = createPercentageValueControl();
-            BindingHelper.BindProperty(valueControl, PercentBarView.ValueProperty, data, viewElement.GetText(), binding => binding.Mode = BindingMode.OneWay);
+            BindingHelper.BindProperty(valueControl, PercentageTextBlock.PercentValueProperty, data, viewElement.GetText(), binding => binding.Mode = BindingMode.OneWay);
         }
         else if (ReflectionExtensions.IsSameGenericDefinition(type, typeof(EnumValue<>)))
         {
             valueControl = createEnumValueControl();
-            BindingHelper.BindProperty(valueControl, EnumValueView.ValueProperty, data, viewElement.GetText(), binding => binding.Mode = BindingMode.OneWay);
+            BindingHelper.BindProperty(valueControl, PortfolioManager.UI.PrintableControl.DisplayEnumValueTextEditControl.EnumValueProperty, data, viewElement.GetText(), binding => binding.Mode = BindingMode.OneWay);
         }
         else if (ReflectionExtensions.IsSameGenericDefinition(type, typeof(CurrencyValue<>)))
         {
@@ -241,18 +241,18 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
         return valueControl;
     }
     
-    private static PercentBarView createPercentageValueControl()
+    private static PercentageTextBlock createPercentageValueControl()
     {
-        return new PercentBarView
+        return new PercentageTextBlock
         {
             HorizontalAlignment = HorizontalAlignment.Center,
             VerticalAlignment = VerticalAlignment.Center,
             FontWeight = FontWeights.Normal,
         };
     }
-    private static EnumValueView createEnumValueControl()
+    private static PortfolioManager.UI.PrintableControl.DisplayEnumValueTextEditControl createEnumValueControl()
     {
-        return new EnumValueView { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center, FontWeight = FontWeights.Normal, };
+        return new PortfolioManager.UI.PrintableControl.DisplayEnumValueTextEditControl { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center, FontWeight = FontWeights.Normal, };
     }
     private static CurrencyView createCurrencyValueControl()
     {
