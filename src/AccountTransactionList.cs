@@ -12,9 +12,9 @@ public sealed partial class AccountTransactionList : ViewModelBase2
 	{
 		// The account is taken into this list's unit of work so the query filter and new entries
 		// refer to an object from the same session.
-		currentAccount = AssignAsInUnitOfWork(account);
+		currentAccount = GetLocalObject(account);
 		accountTransactionDataSource = CreateAccountTransactionDataSource(session, currentAccount);
-		AddReloadMessage(Views.ReloadMessages.ReloadAccountTransactions);
+		SubscribeReload(Views.MessageType.ReloadAccountTransactions);
 	}
 
 	/// <summary>
@@ -28,7 +28,7 @@ public sealed partial class AccountTransactionList : ViewModelBase2
 			AccountTransactionObject transaction = new AccountTransactionObject(unitOfWork);
 			// The account is reloaded into the factory's unit of work; an object from another
 			// session cannot be assigned as a reference.
-			AccountObject reloadedAccount = Reload(unitOfWork, account);
+			AccountObject reloadedAccount = GetObjectInSession(unitOfWork, account);
 			transaction.AccountObject = reloadedAccount;
 			transaction.CurrencyConversionRateObject = new CurrencyConversionRateObject(unitOfWork)
 			{
@@ -51,18 +51,18 @@ public sealed partial class AccountTransactionList : ViewModelBase2
 			() =>
 			{
 				IObjectCollection<AccountTransactionObject> result = session.GetCollection<AccountTransactionObject>(unitOfWork =>
-					new XPQuery<AccountTransactionObject>(unitOfWork).TransformExpression(accountTransaction => accountTransaction.AccountObject == Reload(unitOfWork, account)));
+					new XPQuery<AccountTransactionObject>(unitOfWork).TransformExpression(accountTransaction => accountTransaction.AccountObject == GetObjectInSession(unitOfWork, account)));
 				result.RegisterCollection(typeof(AccountTransactionObject), CreateTransactionFactory(account));
 				result.AddChangedHandler(OnAccountTransactionChanged);
 				result.AddDeletedHandler(OnAccountTransactionChanged);
-				RegisterReloadableCollection(result,
+				WatchCollection(result,
 					helper =>
 					{
-						helper.SetEnabled(true);
+						helper.SetFullReload(false);
 						// Reload messages are matched by the owning account's key, so a reload for
 						// another account leaves this collection alone.
-						helper.SetKeySelector(accountTransaction => accountTransaction.AccountObject.TypeSafeAccountObjectID.ToKeyArray());
-					}, new[] {Views.ReloadMessages.ReloadAccountTransactions});
+						helper.SetIdSelector(accountTransaction => accountTransaction.AccountObject.TypeSafeAccountObjectID.ToStrings());
+					}, new[] {Views.MessageType.ReloadAccountTransactions});
 				return result;
 			});
 	}
@@ -89,17 +89,17 @@ public sealed partial class AccountTransactionList : ViewModelBase2
 
 	public IObjectSet<AccountTransactionObject> CreateTransactionView()
 	{
-		return GetActiveUnitOfWork().CreateQuery<AccountTransactionObject>(GetTransactions());
+		return GetDataSession().CreateQuery<AccountTransactionObject>(GetTransactions());
 	}
 
 	public IModelSource<AccountTransactionObject, AccountTransactionObject> ResolveTransactionItem(AccountTransactionObject accountTransaction)
 	{
-		return GetActiveUnitOfWork().GetModelSource<AccountTransactionObject, AccountTransactionObject>(GetTransactions(), accountTransaction);
+		return GetDataSession().GetModelSource<AccountTransactionObject, AccountTransactionObject>(GetTransactions(), accountTransaction);
 	}
 
 	public IReadOnlyModelCollection<AccountTransactionObject, AccountTransactionObject> ResolveTransactionKey(AccountTransactionObject accountTransaction)
 	{
-		return GetActiveUnitOfWork().GetChildCollection<AccountTransactionObject, AccountTransactionObject>(GetTransactions(), accountTransaction);
+		return GetDataSession().GetChildCollection<AccountTransactionObject, AccountTransactionObject>(GetTransactions(), accountTransaction);
 	}
 
 	public static ModelChangeLogger<AccountTransactionObject> CreateTransactionSource(UserObject user, IObjectEvents<AccountTransactionObject> events)
@@ -112,7 +112,7 @@ public sealed partial class AccountTransactionList : ViewModelBase2
 		return LoadTransactions(cached, currentAccount, range);
 	}
 
-	public override void OnRefresh()
+	public override void Refresh()
 	{
 		// Refreshing before first access would force a load nobody asked for, so an unloaded
 		// collection is skipped.
@@ -122,6 +122,6 @@ public sealed partial class AccountTransactionList : ViewModelBase2
 		}
 
 		// Listeners are notified even when nothing was loaded.
-		OnReloaded(this, EventArgs.Empty);
+		RaiseRefreshed(this, EventArgs.Empty);
 	}
 }

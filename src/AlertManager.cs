@@ -21,7 +21,7 @@ public sealed class AlertManager : ViewModelBase2
         // This call loads the full alert collection at once, because the filtered list needs its
         // source.
         _activeAlertObjects = CreateActiveAlertObjects(GetAlertObjects());
-        AddDataChangeEvent(DataChangeEvent.ReloadAlerts);
+        SubscribeReload(Views.MessageType.ReloadAlerts);
     }
 
     private static ObjectFactory<AlertObject> CreateNewInstance()
@@ -38,7 +38,7 @@ public sealed class AlertManager : ViewModelBase2
             // Registers the factory that makes new AlertObject instances when the collection adds
             // items.
             alertObjects.RegisterCollection(typeof(AlertObject), CreateNewInstance());
-            this.UpdateDataChangeEvent<AlertObject>(alertObjects, new[] { DataChangeEvent.ReloadAlerts });
+            this.WatchCollection<AlertObject>(alertObjects, new[] { Views.MessageType.ReloadAlerts });
             return alertObjects;
         });
 
@@ -159,13 +159,13 @@ public sealed class AlertManager : ViewModelBase2
     /// Refreshes only if the collection was ever loaded, so a reset never forces a load; the reload
     /// event is always raised.
     /// </summary>
-    public override void Reset()
+    public override void Refresh()
     {
         if (_alertObjects.IsValueCreated() == true)
         {
             _alertObjects.Value.Refresh();
         }
 
-        RaiseReloaded(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

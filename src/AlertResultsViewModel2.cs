@@ -12,7 +12,7 @@ public sealed class AlertResultsViewModel2 : ViewModelBase2 {
     /// </summary>
     public AlertResultsViewModel2(IDataSession a, bool b, UserObject o) : base(a, b) {
         this.results = this.CreateResultsLoader(a, o);
-        this.Hook(MessageKeys.ReloadAlertResults);
+        this.SubscribeReload(Views.MessageType.ReloadAlertResults);
     }
 
     private static ObjectFactory<AlertResultObject> CreateFactory(UserObject user) {
@@ -37,7 +37,7 @@ public sealed class AlertResultsViewModel2 : ViewModelBase2 {
             // Comparing second to first sorts newest first, e.g. a result created later appears
             // above an earlier one.
             collection.Sort((first, second) => second.CreatedAt.CompareTo(first.CreatedAt));
-            this.RegisterReload<AlertResultObject>(collection, new MessageKeys[] { MessageKeys.ReloadAlertResults });
+            this.WatchCollection<AlertResultObject>(collection, new Views.MessageType[] { Views.MessageType.ReloadAlertResults });
             return collection;
         });
     }
@@ -47,16 +47,16 @@ public sealed class AlertResultsViewModel2 : ViewModelBase2 {
     }
 
     public IReadOnlyModelCollection<AlertResultObject, AlertResultObject> ProcessAlertResult(AlertResultObject arg_G) {
-        IDataSession session = this.GetWorkSpace();
+        IDataSession session = this.GetDataSession();
         IObjectCollection<AlertResultObject> alertResults = this.GetResults();
         return session.GetChildCollection<AlertResultObject, AlertResultObject>(alertResults, arg_G);
     }
 
-    public override void Dispose() {
+    public override void Refresh() {
         // Only refreshes a collection that was actually loaded, avoiding a query just to dispose.
         if (this.results.IsValueCreated()) {
             this.results.Value.Refresh();
         }
-        this.OnDisposed(this, EventArgs.Empty);
+        this.RaiseRefreshed(this, EventArgs.Empty);
     }
 }

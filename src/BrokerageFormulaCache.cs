@@ -22,7 +22,7 @@ public sealed class BrokerageFormulaCache : ViewModelBase2
 		// The collection is only built on first access, so constructing the cache does not query
 		// the data session.
 		lazyBrokerageFormulas = CreateLazyBrokerageFormulas(dataSession);
-		SubscribeReload(Reload.ReloadBrokerageFormulas);
+		SubscribeReload(Views.MessageType.ReloadBrokerageFormulas);
 	}
 	#endregion // Constructor
 
@@ -42,7 +42,7 @@ public sealed class BrokerageFormulaCache : ViewModelBase2
 			collection.RegisterCollection(typeof(BrokerageFormulaObject), CreateFormulaFactory());
 			// Objects added on a brokerage formula reload are merged into this collection instead
 			// of requiring a rebuild.
-			AddPersistentsOnReload<BrokerageFormulaObject>(collection, new[] { Reload.ReloadBrokerageFormulas });
+			WatchCollection<BrokerageFormulaObject>(collection, new[] { Views.MessageType.ReloadBrokerageFormulas });
 			return collection;
 		});
 	}
@@ -126,11 +126,11 @@ public sealed class BrokerageFormulaCache : ViewModelBase2
 	/// Refreshing only when the collection already exists avoids forcing a load just to refresh it.
 	/// Listeners are notified either way.
 	/// </summary>
-	public override void RaiseRefreshed()
+	public override void Refresh()
 	{
 		if (lazyBrokerageFormulas.IsValueCreated())
 			GetBrokerageFormulas().Refresh();
-		OnReload(this, EventArgs.Empty);
+		RaiseRefreshed(this, EventArgs.Empty);
 	}
 	#endregion // Reload
 }

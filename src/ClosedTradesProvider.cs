@@ -20,7 +20,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
     {
         _closedTrades = CreateClosedTradeCollection(dataSession, user);
         CreateTradeLists(dataSession, user);
-        AddPropertyChangedListener(GroupClosedTradesBySymbolType.ReloadClosedTrades);
+        SubscribeReload(Views.MessageType.ReloadClosedTrades);
     }
 
     private DeferredValue<IObjectCollection<CloseTradeBaseObject>> CreateClosedTradeCollection(IDataSession dataSession, UserObject user)
@@ -30,7 +30,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
         Func<IObjectCollection<CloseTradeBaseObject>> factoryMethod = () =>
         {
             Func<UnitOfWork, CriteriaOperator> createCriteria = unitOfWork =>
-                new XPQuery<CloseTradeBaseObject>(unitOfWork).TransformExpression(closeTrade => closeTrade.UserObject == GetObjectInUnitOfWork(unitOfWork, user));
+                new XPQuery<CloseTradeBaseObject>(unitOfWork).TransformExpression(closeTrade => closeTrade.UserObject == GetObjectInSession(unitOfWork, user));
 
             var closedTrades = dataSession.GetCollection<CloseTradeBaseObject>(createCriteria);
             closedTrades.RegisterCollection(typeof(CloseShareTradeObject), CreateShareCloseFactory(user));
@@ -44,7 +44,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
             closedTrades.AddCreatedHandler(OnClosedTradeChanged);
             // The collection reloads when the ReloadClosedTrades property change is raised,
             // matching the listener added in the constructor.
-            RegisterReloadTriggers(closedTrades, new[] { GroupClosedTradesBySymbolType.ReloadClosedTrades });
+            WatchCollection(closedTrades, new[] { Views.MessageType.ReloadClosedTrades });
             return closedTrades;
         };
         return new DeferredValue<IObjectCollection<CloseTradeBaseObject>>(factoryMethod);
@@ -66,7 +66,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
         {
             var unitOfWork = dataSession.CreateUnitOfWork();
             Func<UnitOfWork, XPQuery<CloseTradeBaseObject>, IQueryable<CloseTradeBaseObject>> filter = (UnitOfWork queryUnitOfWork, XPQuery<CloseTradeBaseObject> query) =>
-                query.Where(closeTrade => closeTrade.UserObject == GetObjectInUnitOfWork(queryUnitOfWork, user) && closeTrade.IsPending == isPending);
+                query.Where(closeTrade => closeTrade.UserObject == GetObjectInSession(queryUnitOfWork, user) && closeTrade.IsPending == isPending);
 
             var tradeList = new UnitOfWorkObjectList<CloseTradeBaseObject>(unitOfWork, filter);
             // The list is loaded on first access to its deferred value, not when the provider is
@@ -89,7 +89,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
             var closeTrade = new CloseShareTradeObject(unitOfWork);
             // The open trade is loaded into the factory's unit of work so the close and its source
             // share one session.
-            var openTrade = GetObjectInUnitOfWork(unitOfWork, (OpenShareTradeObject)arguments[0]);
+            var openTrade = GetObjectInSession(unitOfWork, (OpenShareTradeObject)arguments[0]);
             InitializeCloseTrade(unitOfWork, user, closeTrade, openTrade);
             return closeTrade;
         });
@@ -103,7 +103,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
                 throw new ArgumentException(ResourceStrings.Lookup(-467428314));
 
             var closeTrade = new CloseShareMarginTradeObject(unitOfWork);
-            var openTrade = GetObjectInUnitOfWork(unitOfWork, (OpenShareMarginTradeObject)arguments[0]);
+            var openTrade = GetObjectInSession(unitOfWork, (OpenShareMarginTradeObject)arguments[0]);
             InitializeCloseTrade(unitOfWork, user, closeTrade, openTrade);
             return closeTrade;
         });
@@ -117,7 +117,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
                 throw new ArgumentException(ResourceStrings.Lookup(-467427964));
 
             var closeTrade = new CloseFuturesTradeObject(unitOfWork);
-            var openTrade = GetObjectInUnitOfWork(unitOfWork, (OpenFuturesTradeObject)arguments[0]);
+            var openTrade = GetObjectInSession(unitOfWork, (OpenFuturesTradeObject)arguments[0]);
             InitializeCloseTrade(unitOfWork, user, closeTrade, openTrade);
             return closeTrade;
         });
@@ -131,7 +131,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
                 throw new ArgumentException(ResourceStrings.Lookup(-467428139));
 
             var closeTrade = new CloseForexTradeObject(unitOfWork);
-            var openTrade = GetObjectInUnitOfWork(unitOfWork, (OpenForexTradeObject)arguments[0]);
+            var openTrade = GetObjectInSession(unitOfWork, (OpenForexTradeObject)arguments[0]);
             InitializeCloseTrade(unitOfWork, user, closeTrade, openTrade);
             return closeTrade;
         });
@@ -141,7 +141,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
     {
         // The user is loaded into this unit of work; assigning an object from another session to a
         // persistent reference would mix sessions.
-        closeTrade.UserObject = GetObjectInUnitOfWork(unitOfWork, user);
+        closeTrade.UserObject = GetObjectInSession(unitOfWork, user);
         // New closes always start with the account-balance update on.
         closeTrade.UpdateAccountBalance = true;
         closeTrade.TickerBaseObject = openTrade.TickerBaseObject;
@@ -341,7 +341,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
         }
     }
 
-    public override void OnDisposing()
+    public override void Refresh()
     {
         // Only collections already built are refreshed, so disposing never triggers a deferred
         // load and its query.
@@ -356,6 +356,6 @@ public sealed class ClosedTradesProvider : ViewModelBase2
 
         // Listeners are notified once after all refreshes, even when none of the collections was
         // ever loaded.
-        OnPropertyChanged(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

@@ -24,18 +24,18 @@ public sealed class CsvDataTemplateCache : ViewModelBase2
         // The collection is deferred, so constructing the cache never queries the session; the
         // first GetTemplateCache call does.
         csvDataTemplateObjectCollection = CreateCsvDataTemplateObjectCollection();
-        RegisterReloadEvent(Views.ReloadTrigger.ReloadCsvDataTemplates);
+        SubscribeReload(Views.MessageType.ReloadCsvDataTemplates);
     }
 
     private DeferredValue<IObjectCollection<CsvDataTemplateObject>> CreateCsvDataTemplateObjectCollection()
     {
         return new DeferredValue<IObjectCollection<CsvDataTemplateObject>>(() =>
         {
-            var returnValue = GetSession().GetCollection<CsvDataTemplateObject>();
+            var returnValue = GetDataSession().GetCollection<CsvDataTemplateObject>();
             returnValue.RegisterCollection(typeof(CsvDataTemplateObject), new ObjectFactory<CsvDataTemplateObject>((uow, args) => new CsvDataTemplateObject(uow)));
             // Reload events are registered inside the factory, so they attach only once the
             // collection exists.
-            RegisterReloadEvents(returnValue, new[] { Views.ReloadTrigger.ReloadCsvDataTemplates });
+            WatchCollection(returnValue, new[] { Views.MessageType.ReloadCsvDataTemplates });
             return returnValue;
 
         });
@@ -50,17 +50,17 @@ public sealed class CsvDataTemplateCache : ViewModelBase2
     {
         // Each call builds a new query over the shared cached collection rather than a separate
         // copy.
-        return GetSession().CreateQuery<CsvDataTemplateObject>(GetTemplateCache());
+        return GetDataSession().CreateQuery<CsvDataTemplateObject>(GetTemplateCache());
     }
 
     public IReadOnlyModelCollection<CsvDataTemplateObject, CsvDataTemplateObject> CreateTemplateUpdate(CsvDataTemplateObject csvDataTemplateObject)
     {
-        return GetSession().GetChildCollection<CsvDataTemplateObject, CsvDataTemplateObject>(GetTemplateCache(), csvDataTemplateObject);
+        return GetDataSession().GetChildCollection<CsvDataTemplateObject, CsvDataTemplateObject>(GetTemplateCache(), csvDataTemplateObject);
     }
 
     public IModelSource<CsvDataTemplateObject, CsvDataTemplateObject> CreateTemplateRemoval(CsvDataTemplateObject csvDataTemplateObject)
     {
-        return GetSession().CreateModelSource<CsvDataTemplateObject, CsvDataTemplateObject>(GetTemplateCache(), csvDataTemplateObject);
+        return GetDataSession().CreateModelSource<CsvDataTemplateObject, CsvDataTemplateObject>(GetTemplateCache(), csvDataTemplateObject);
     }
     public static ModelChangeLogger<CsvDataTemplateObject> CreateImportTemplate(UserObject userObject, IObjectEvents<CsvDataTemplateObject> objectEvents)
     {
@@ -99,7 +99,7 @@ public sealed class CsvDataTemplateCache : ViewModelBase2
         return TryFindTemplateByName(uow, inTransaction, name, out CsvDataTemplateObject csvDataTemplateObject);
     }
 
-    public override void RefreshTemplates()
+    public override void Refresh()
     {
         // Refreshing only an already created collection avoids forcing a load just to reset it.
         if (csvDataTemplateObjectCollection.IsValueCreated())
@@ -107,6 +107,6 @@ public sealed class CsvDataTemplateCache : ViewModelBase2
             GetTemplateCache().Refresh();
         }
         // Listeners get the reset even when the collection was never loaded.
-        SendReset(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

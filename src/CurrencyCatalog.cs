@@ -23,10 +23,10 @@ public sealed class CurrencyCatalog : ViewModelBase2
     // case-insensitive code search.
     collection.AddChangedHandler(OnCurrencyChanged);
     collection.AddDeletedHandler(OnCurrencyChanged);
-    WorkspaceAssignMenu(collection, Views.ReloadTarget.ReloadCurrencies);
+    WatchCollection(collection, Views.MessageType.ReloadCurrencies);
     return collection;
   });
-        SubscribeToReload(Views.ReloadTarget.ReloadCurrencies);
+        SubscribeReload(Views.MessageType.ReloadCurrencies);
     }
 
     private void OnCurrencyChanged(object a, ValueEventArgs<PortfolioManager.DatabaseModel.CurrencyObject> b)
@@ -39,17 +39,17 @@ public sealed class CurrencyCatalog : ViewModelBase2
 
     public IObjectSet<PortfolioManager.DatabaseModel.CurrencyObject> CreateView()
     {
-        var X = GetSession();
+        var X = GetDataSession();
         return X.CreateQuery<PortfolioManager.DatabaseModel.CurrencyObject>(GetCurrencyList());
     }
     public IReadOnlyModelCollection<PortfolioManager.DatabaseModel.CurrencyObject, PortfolioManager.DatabaseModel.CurrencyObject> CreateCurrencyLookup(PortfolioManager.DatabaseModel.CurrencyObject X)
     {
-        var S = GetSession();
+        var S = GetDataSession();
         return S.GetChildCollection<PortfolioManager.DatabaseModel.CurrencyObject, PortfolioManager.DatabaseModel.CurrencyObject>(GetCurrencyList(), X);
     }
     public IModelSource<PortfolioManager.DatabaseModel.CurrencyObject, PortfolioManager.DatabaseModel.CurrencyObject> CreateCurrencyIndex(PortfolioManager.DatabaseModel.CurrencyObject X)
     {
-        var S = GetSession();
+        var S = GetDataSession();
         return S.CreateModelSource<PortfolioManager.DatabaseModel.CurrencyObject, PortfolioManager.DatabaseModel.CurrencyObject>(GetCurrencyList(), X);
     }
     public IObjectCollection<PortfolioManager.DatabaseModel.CurrencyObject> GetCurrencyList()
@@ -91,6 +91,6 @@ public sealed class CurrencyCatalog : ViewModelBase2
         // Reloading only touches a list already loaded, so a refresh never forces the first load.
         if (currencies.IsValueCreated())
             GetCurrencyList().Refresh();
-        TitleUpdate(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

@@ -19,7 +19,7 @@ public sealed class CurrencyConversionMapCache : ViewModelBase2
         // The collection is built in a deferred factory, so no data is loaded when the cache is
         // constructed.
         this._cashedCurrencyConversionList = CreateCachedItem(dataSession);
-        RegisterNotification(ModelNotification.ReloadCurrencyConversionMaps);
+        SubscribeReload(Views.MessageType.ReloadCurrencyConversionMaps);
     }
 
     private DeferredValue<IObjectCollection<CurrencyConversionMapObject>> CreateCachedItem(IDataSession dataSession)
@@ -35,7 +35,7 @@ public sealed class CurrencyConversionMapCache : ViewModelBase2
             resultItem.RegisterCollection(typeof(CurrencyConversionMapObject), selector);
             // The collection subscribes to the same reload notification registered in the
             // constructor, so a reload refreshes it.
-            SubscribeToNotifications(resultItem, new[] { ModelNotification.ReloadCurrencyConversionMaps });
+            WatchCollection(resultItem, new[] { Views.MessageType.ReloadCurrencyConversionMaps });
             return resultItem;
         });
     }
@@ -100,6 +100,6 @@ public sealed class CurrencyConversionMapCache : ViewModelBase2
         {
             _cashedCurrencyConversionList.Value.Refresh();
         }
-        RaiseDataReloaded(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

@@ -36,7 +36,7 @@ public sealed class DataFeedManager : ViewModelBase2
         _dataFeedPluginsInfoToId = new DeferredValue<Dictionary<string, DataFeedPluginInfo>>(GetPluginsInfoDictionary);
         _activeDataFeeds = GetActiveDataFeeds();
 
-        SubscribeTo(DataManagerController.ReloadDataFeeds);
+        SubscribeReload(Views.MessageType.ReloadDataFeeds);
     }
 
     private IObjectCollection<DataFeedObject> GetDataFeedObjects()
@@ -54,7 +54,7 @@ public sealed class DataFeedManager : ViewModelBase2
             {
                 var dataFeedObject = new DataFeedObject(session)
                 {
-                    UserObject = GetObjectInUnitOfWork(session, userObject)
+                    UserObject = GetObjectInSession(session, userObject)
                 };
 
                 return dataFeedObject;
@@ -65,14 +65,14 @@ public sealed class DataFeedManager : ViewModelBase2
                 var queryForDatabaseModelObjects = new XPQuery<DataFeedObject>(session);
 
                 return queryForDatabaseModelObjects
-                    .TransformExpression(obj => obj.UserObject == GetObjectInUnitOfWork(session, userObject));
+                    .TransformExpression(obj => obj.UserObject == GetObjectInSession(session, userObject));
             });
 
             collection.RegisterCollection(typeof(DataFeedObject), objectFactory);
 
             // The collection reloads when ReloadDataFeeds is raised, and UpdateDataFeed raises
             // that event.
-            RegisterEvents(collection, new[] { DataManagerController.ReloadDataFeeds });
+            WatchCollection(collection, new[] { Views.MessageType.ReloadDataFeeds });
 
             return collection;
         });
@@ -477,7 +477,7 @@ public sealed class DataFeedManager : ViewModelBase2
 
         // ReloadDataFeeds is raised before the final refresh, so the collections that subscribe to
         // it reload as well.
-        Raise(DataManagerController.ReloadDataFeeds);
+        MessageManager.GetInstance().Publish(Views.MessageType.ReloadDataFeeds);
 
         GetDataSession().Refresh();
     }
@@ -526,6 +526,6 @@ public sealed class DataFeedManager : ViewModelBase2
             SetActiveDataFeedsCollection(ActiveDataFeeds);
         }
 
-        OnCollectionRefreshed(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

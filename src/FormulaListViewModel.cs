@@ -21,7 +21,7 @@ public sealed class FormulaListViewModel : ViewModelBase2 {
         // the grouped one is built.
         _formulaStore = CreateFormulaStore(dataSession);
         _groupedFormulas = CreateGroupedFormulas(_formulaStore);
-        SubscribeTo(Views.RefreshTopic.ReloadFormulas);
+        SubscribeReload(Views.MessageType.ReloadFormulas);
     }
 
     /// <summary>
@@ -38,7 +38,7 @@ public sealed class FormulaListViewModel : ViewModelBase2 {
         return new DeferredValue<IObjectCollection<FormulaObject>>(() => {
             var formulas = dataSession.GetCollection<FormulaObject>();
             formulas.RegisterCollection(typeof(FormulaObject), new ObjectFactory<FormulaObject>(CreateFormula));
-            RegisterReloadTopics(formulas, new[] {Views.RefreshTopic.ReloadFormulas});
+            WatchCollection(formulas, new[] {Views.MessageType.ReloadFormulas});
             return formulas;
         });
     }
@@ -152,6 +152,6 @@ public sealed class FormulaListViewModel : ViewModelBase2 {
             GetFormulaStore().Refresh();
         }
 
-        OnRefreshed(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

@@ -23,7 +23,7 @@ public sealed class IncludeObjectList : ViewModelBase2
         // the list's last entry.
         return new ObjectListFactory<IncludeObject>((unitOfWork, list, objects) => new IncludeObject(unitOfWork)
         {
-            FormulaObject = ResolveInSession(unitOfWork, formulaObject),
+            FormulaObject = GetObjectInSession(unitOfWork, formulaObject),
             Order         = DisplayOrderHelper.GetNextOrder(list)
         });
     }
@@ -34,7 +34,7 @@ public sealed class IncludeObjectList : ViewModelBase2
         {
             // The formula is resolved into the query's own unit of work, so the filter compares
             // objects from the same session.
-            var modifier = dataSession.GetCollection<IncludeObject>(unitOfWork => new XPQuery<IncludeObject>(unitOfWork).TransformExpression(io => io.FormulaObject == ResolveInSession(unitOfWork, formulaObjectIn)));
+            var modifier = dataSession.GetCollection<IncludeObject>(unitOfWork => new XPQuery<IncludeObject>(unitOfWork).TransformExpression(io => io.FormulaObject == GetObjectInSession(unitOfWork, formulaObjectIn)));
             modifier.RegisterCollection(typeof(IncludeObject), GetIncludeObjectCreateFuncFor(formulaObjectIn));
             modifier.Sort(ResourceStrings.Lookup(-467430495), ListSortDirection.Ascending);
 

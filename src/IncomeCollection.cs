@@ -40,14 +40,14 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
 
             // Only incomes of this user that are TDataType are matched. TIncomeType rows of other
             // subtypes are left out.
-            return qeueryable.TransformExpression(r => r.UserObject == ViewModelBase2.dje_qGL8UG4BFX7JJM9UJU4DCCE7CW2_ejd(session, userObject) && r is TDataType);
+            return qeueryable.TransformExpression(r => r.UserObject == ViewModelBase2.GetObjectInSession(session, userObject) && r is TDataType);
         });
         var instanceCreator = new Func<UnitOfWork, object[], TIncomeType>((session, objects) =>
         {
             // New instances come from the factory passed to the constructor and get this user set
             // before they are returned.
             var createdInstance = (TIncomeType)m_FunctCreateUser(session);
-            createdInstance.UserObject = ViewModelBase2.dje_qGL8UG4BFX7JJM9UJU4DCCE7CW2_ejd(session, userObject);
+            createdInstance.UserObject = ViewModelBase2.GetObjectInSession(session, userObject);
             return createdInstance;
         });
 
@@ -119,7 +119,7 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
     {
         // The same query serves both lists and differs only in isPending, so every income of this
         // user appears in exactly one of them.
-        var query = new Func<UnitOfWork, XPQuery<TIncomeType>, IQueryable<TIncomeType>>((session, queryable) => queryable.Where(r => r.UserObject == ViewModelBase2.dje_qGL8UG4BFX7JJM9UJU4DCCE7CW2_ejd(session, userObject) && r.IsPending == isPending && r is TIncomeType));
+        var query = new Func<UnitOfWork, XPQuery<TIncomeType>, IQueryable<TIncomeType>>((session, queryable) => queryable.Where(r => r.UserObject == ViewModelBase2.GetObjectInSession(session, userObject) && r.IsPending == isPending && r is TIncomeType));
         // Each list gets its own unit of work, separate from the one passed to the constructor.
         var collection = new UnitOfWorkObjectList<TIncomeType>(unitOfWork.CreateUnitOfWork(), query);
 
@@ -146,10 +146,10 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
     public ReadOnlyCustomBindingList<TIncomeType> GetPendingIncomes() => m_AvailableIncomes.Value.GetReadOnlyBindingList();
     public ReadOnlyCustomBindingList<TIncomeType> GetSettledIncomes() => m_AssignedIncomeTransactives.Value.GetReadOnlyBindingList();
 
-    public IObjectSet<TIncomeType> CreateIncomeStore() => ysn().CreateQuery(Incomes());
-    public IReadOnlyModelCollection<TIncomeType, TIncomeType> GetIncomeByKey(TIncomeType objectToFind) => ysn().GetChildCollection(Incomes(), objectToFind);
+    public IObjectSet<TIncomeType> CreateIncomeStore() => GetDataSession().CreateQuery(Incomes());
+    public IReadOnlyModelCollection<TIncomeType, TIncomeType> GetIncomeByKey(TIncomeType objectToFind) => GetDataSession().GetChildCollection(Incomes(), objectToFind);
 
-    public IModelSource<TIncomeType, TIncomeType> GetIncomeLookup(TIncomeType objectToCopy) => ysn().__nccaab891f1fcc084734dd07a(Incomes(), objectToCopy);
+    public IModelSource<TIncomeType, TIncomeType> GetIncomeLookup(TIncomeType objectToCopy) => GetDataSession().__nccaab891f1fcc084734dd07a(Incomes(), objectToCopy);
     
     public IEnumerable<TIncomeType> FilterIncomes(bool isDataRoot, IDateRange periodObject) => FindIntersectingObjects(isDataRoot, GetUser(), periodObject);
 
@@ -172,12 +172,12 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
             // Each trade takes at most its unsold quantity. For example, an income of 100 against
             // trades with 60 and 70 unsold assigns 60 and then 40. Any quantity left after the
             // last trade stays unassigned.
-            var assignedIncome = new AssignedIncomeQuantityObject(ysn().CreateUnitOfWork()) { Quantity = Math.Min(incomeQuanaityToAssign, lastOpenTradeBaseObject.CurrentOpenTradeQuantityObject.QuantityUnsold), OpenTradeBaseObject = lastOpenTradeBaseObject, IncomeBaseObject = incomeBaseObject };
+            var assignedIncome = new AssignedIncomeQuantityObject(GetDataSession().CreateUnitOfWork()) { Quantity = Math.Min(incomeQuanaityToAssign, lastOpenTradeBaseObject.CurrentOpenTradeQuantityObject.QuantityUnsold), OpenTradeBaseObject = lastOpenTradeBaseObject, IncomeBaseObject = incomeBaseObject };
             incomeQuanaityToAssign -= assignedIncome.Quantity;
         }
     }
 
-    public override void RefreshAll()
+    public override void Refresh()
     {
         // Only lists that have already been loaded are refreshed, so a refresh never forces a
         // first load.
@@ -190,6 +190,6 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
         if (m_AvailableIncomes.IsValueCreated())
             m_AvailableIncomes.Value.Refresh();
 
-        yss(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

@@ -17,7 +17,7 @@ public sealed class IncomePayoutCollection : ViewModelBase2 {
                 var displayHolder =
                     session.GetCollection<PayoutObject>(unitOfWork =>
                         new XPQuery<PayoutObject>(unitOfWork).TransformExpression(
-                            payout => payout.IncomeBaseObject == GetWithUnitOfWork(unitOfWork, income)));
+                            payout => payout.IncomeBaseObject == GetObjectInSession(unitOfWork, income)));
                 displayHolder
                     .RegisterCollection(typeof(PayoutObject), createPayoutFactory(income));
                 // A payout whose source and target currency are equal is forced back to a rate of
@@ -33,7 +33,7 @@ public sealed class IncomePayoutCollection : ViewModelBase2 {
     private static ObjectFactory<PayoutObject> createPayoutFactory(IncomeBaseObject income) {
         return new ObjectFactory<PayoutObject>((unitOfWork, keys) => {
             var payout = new PayoutObject(unitOfWork);
-            var incomeInSession = GetWithUnitOfWork(unitOfWork, income);
+            var incomeInSession = GetObjectInSession(unitOfWork, income);
             payout.IncomeBaseObject = incomeInSession;
             // Each new payout gets its own rate object starting at the ticker's currency and a
             // rate of 1, until a target currency is set.

@@ -21,7 +21,7 @@ public sealed class InstrumentFormulaStore : ViewModelBase2
         // The loader must exist before any getter runs, because every accessor below goes through
         // it.
         formulas = CreateFormulasLoader(dataSession);
-        SubscribeToReload(ReloadTarget.ReloadInstrumentFormulas);
+        SubscribeReload(Views.MessageType.ReloadInstrumentFormulas);
     }
 
     private DeferredValue<IObjectCollection<InstrumentFormulaObject>> CreateFormulasLoader(IDataSession dataSession)
@@ -35,7 +35,7 @@ public sealed class InstrumentFormulaStore : ViewModelBase2
                 new ObjectFactory<InstrumentFormulaObject>((unitOfWork, args) => new InstrumentFormulaObject(unitOfWork)));
             // Tracking makes the loaded collection answer the same reload target the constructor
             // subscribes to.
-            TrackCollection(collection, new[] { ReloadTarget.ReloadInstrumentFormulas });
+            WatchCollection(collection, new[] { Views.MessageType.ReloadInstrumentFormulas });
             return collection;
         });
     }
@@ -111,6 +111,6 @@ public sealed class InstrumentFormulaStore : ViewModelBase2
             GetFormulas().Refresh();
         }
         // Raised on every refresh, loaded or not.
-        OnRefreshed(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

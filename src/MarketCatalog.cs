@@ -27,7 +27,7 @@ public sealed class MarketCatalog : ViewModelBase2
 
 		// The markets collection subscribes to this same reload kind when it is first built, so a
 		// ReloadMarkets signal reaches it.
-		RegisterReload(MessageType.ReloadMarkets);
+		SubscribeReload(Views.MessageType.ReloadMarkets);
 	}
 	private DeferredValue<IObjectCollection<MarketObject>> LoadMarketObjectCollectionBackingField(IDataSession session)
 	{
@@ -37,7 +37,7 @@ public sealed class MarketCatalog : ViewModelBase2
 			var coll = session.GetCollection<MarketObject>(uow => new XPQuery<MarketObject>(uow).TransformExpression(p => p.MarkedForDeletionRecord == null));
 			coll.RegisterCollection(typeof(MarketObject), new ObjectFactory<MarketObject>((uow, args) => new MarketObject(uow)));
 			coll.Sort(nameof(TickerBaseObject.Name), ListSortDirection.Ascending);
-			SubscribeAndForceUpdateDataContainer(coll, new[] { MessageType.ReloadMarkets });
+			WatchCollection(coll, new[] { Views.MessageType.ReloadMarkets });
 			return coll;
 		});
 	}
@@ -66,9 +66,9 @@ public sealed class MarketCatalog : ViewModelBase2
 	public ReadOnlyCustomBindingList<MarketObject> GetUserMarkets() { return _MarketObjectsBackingField.Value.GetFilteredView(); }
 	public ReadOnlyCustomBindingList<MarketObject> OrdinaryMarketObjects { get { return _OrdinaryMarketObjectsBackingField.Value.GetFilteredView(); } }
 	public ReadOnlyCustomBindingList<MarketObject> FxMarketObjects { get { return _FxMarketObjectsBackingField.Value.GetFilteredView(); } }
-	public IObjectSet<MarketObject> CreateMarketQuery() { return GetSession().CreateQuery<MarketObject>(GetAllMarkets()); }
-	public IReadOnlyModelCollection<MarketObject, MarketObject> ProjectMarket(MarketObject model) { return GetSession().GetChildCollection<MarketObject, MarketObject>(GetAllMarkets(), model); }
-	public IModelSource<MarketObject, MarketObject> ProjectMarketList(MarketObject model) { return GetSession().CreateModelSource<MarketObject, MarketObject>(GetAllMarkets(), model); }
+	public IObjectSet<MarketObject> CreateMarketQuery() { return GetDataSession().CreateQuery<MarketObject>(GetAllMarkets()); }
+	public IReadOnlyModelCollection<MarketObject, MarketObject> ProjectMarket(MarketObject model) { return GetDataSession().GetChildCollection<MarketObject, MarketObject>(GetAllMarkets(), model); }
+	public IModelSource<MarketObject, MarketObject> ProjectMarketList(MarketObject model) { return GetDataSession().CreateModelSource<MarketObject, MarketObject>(GetAllMarkets(), model); }
 	public static ModelChangeLogger<MarketObject> CreateMarketDataSet(UserObject user, IObjectEvents<MarketObject> events)
 	{
 		var validationConfig = new ModelChangeLogger<MarketObject>(user, true, nameof(GlobalSettingsResources.NameMustBeUniqueMessage), events);
@@ -138,7 +138,7 @@ public sealed class MarketCatalog : ViewModelBase2
 	{
 		return TryGetMarketByName(unitOfWork, noTracking, marketName, out var _);
 	}
-	public override void OnRefreshed()
+	public override void Refresh()
 	{
 		// The collection is refreshed only if it has been loaded already, so a refresh never
 		// forces the first load.
@@ -146,6 +146,6 @@ public sealed class MarketCatalog : ViewModelBase2
 		{
 			GetAllMarkets().Refresh();
 		}
-		RaiseModelUpdated(this, EventArgs.Empty);
+		RaiseRefreshed(this, EventArgs.Empty);
 	}
 }

@@ -71,7 +71,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
     /// Only lists already created are refreshed, so closing a view never forces a load just to
     /// release it.
     /// </summary>
-    public override void ReleaseResources()
+    public override void Refresh()
     {
         if (ProcessedOpenTrades.IsValueCreated())
             GetAllOpenTrades().Refresh();

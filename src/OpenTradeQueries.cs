@@ -126,7 +126,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2 {
 	private static void InitializeOpenTrade(UnitOfWork unitOfWork, UserObject userObject, OpenTradeBaseObject newObject) {
 		// The user is fetched through the given unit of work, so the new object and its user
 		// belong to the same session.
-		newObject.UserObject = GetObjectOrDefault<UserObject>(unitOfWork, userObject);
+		newObject.UserObject = GetObjectInSession<UserObject>(unitOfWork, userObject);
 		newObject.PositionType = PositionType.Long;
 		newObject.UpdateAccountBalance = true;
 

@@ -25,7 +25,7 @@ public sealed class WatchListDataSource : ViewModelBase2
 	public WatchListDataSource(IDataSession session, bool trackChanges) : base(session, trackChanges)
 	{
 		this.watchLists = this.CreateDeferredWatchLists(session);
-		this.SubscribeReload(Views.ReloadMessage.ReloadWatchLists);
+		this.SubscribeReload(Views.MessageType.ReloadWatchLists);
 	}
 
 	private static PortfolioManager.DatabaseModel.WatchListObject CreateWatchListObject(DevExpress.Xpo.UnitOfWork unitOfWork, object[] arguments)
@@ -41,19 +41,19 @@ public sealed class WatchListDataSource : ViewModelBase2
 		{
 			IObjectCollection<PortfolioManager.DatabaseModel.WatchListObject> collection = session.GetCollection<PortfolioManager.DatabaseModel.WatchListObject>();
 			collection.RegisterCollection(typeof(PortfolioManager.DatabaseModel.WatchListObject), new ObjectFactory<PortfolioManager.DatabaseModel.WatchListObject>(WatchListDataSource.CreateWatchListObject));
-			this.WatchCollection<PortfolioManager.DatabaseModel.WatchListObject>(collection, new Views.ReloadMessage[]
+			this.WatchCollection<PortfolioManager.DatabaseModel.WatchListObject>(collection, new Views.MessageType[]
 			{
-				Views.ReloadMessage.ReloadWatchLists
+				Views.MessageType.ReloadWatchLists
 			});
 			// Symbol reloads use an id-keyed partial update instead of a full reload, matching
 			// items by the key parts of their watch-list id.
 			this.WatchCollection<PortfolioManager.DatabaseModel.WatchListObject>(collection, delegate(ViewModelBase2.ChangeArgs<PortfolioManager.DatabaseModel.WatchListObject> args)
 			{
 				args.SetFullReload(false);
-				args.SetIdSelector((PortfolioManager.DatabaseModel.WatchListObject watchList) => watchList.TypeSafeWatchListObjectID.GetKeyParts());
-			}, new Views.ReloadMessage[]
+				args.SetIdSelector((PortfolioManager.DatabaseModel.WatchListObject watchList) => watchList.TypeSafeWatchListObjectID.ToStrings());
+			}, new Views.MessageType[]
 			{
-				Views.ReloadMessage.ReloadWatchListSymbols
+				Views.MessageType.ReloadWatchListSymbols
 			});
 			return collection;
 		}
@@ -67,20 +67,20 @@ public sealed class WatchListDataSource : ViewModelBase2
 
 	public IObjectSet<PortfolioManager.DatabaseModel.WatchListObject> CreateWatchListSource()
 	{
-		IDataSession session = this.GetSession();
+		IDataSession session = this.GetDataSession();
 		return session.CreateQuery<PortfolioManager.DatabaseModel.WatchListObject>(this.GetWatchLists());
 	}
 
 	public IReadOnlyModelCollection<PortfolioManager.DatabaseModel.WatchListObject, PortfolioManager.DatabaseModel.WatchListObject> SaveWatchList(PortfolioManager.DatabaseModel.WatchListObject watchList)
 	{
-		IDataSession session = this.GetSession();
+		IDataSession session = this.GetDataSession();
 		IObjectCollection<PortfolioManager.DatabaseModel.WatchListObject> collection = this.GetWatchLists();
 		return session.GetChildCollection<PortfolioManager.DatabaseModel.WatchListObject, PortfolioManager.DatabaseModel.WatchListObject>(collection, watchList);
 	}
 
 	public IModelSource<PortfolioManager.DatabaseModel.WatchListObject, PortfolioManager.DatabaseModel.WatchListObject> DeleteWatchList(PortfolioManager.DatabaseModel.WatchListObject watchList)
 	{
-		IDataSession session = this.GetSession();
+		IDataSession session = this.GetDataSession();
 		IObjectCollection<PortfolioManager.DatabaseModel.WatchListObject> collection = this.GetWatchLists();
 		return session.GetModelSource<PortfolioManager.DatabaseModel.WatchListObject, PortfolioManager.DatabaseModel.WatchListObject>(collection, watchList);
 	}

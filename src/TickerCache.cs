@@ -16,7 +16,7 @@ public sealed class TickerCache : ViewModelBase2
     {
         this.TickerBaseObjectCollection = CreateTickerBaseObjectCollection(p);
 
-        SubscribeEvent(EventIds.ReloadTickers);
+        SubscribeReload(Views.MessageType.ReloadTickers);
     }
 
     public TickerCache(IDataSession p, bool readOnlyMode, MarketObject Market)
@@ -24,7 +24,7 @@ public sealed class TickerCache : ViewModelBase2
     {
         this.TickerBaseObjectCollection = CreateTickerBaseObjectCollection(p, Market);
 
-        SubscribeEvent(EventIds.ReloadTickers);
+        SubscribeReload(Views.MessageType.ReloadTickers);
     }
 
     /// <summary>
@@ -39,7 +39,7 @@ public sealed class TickerCache : ViewModelBase2
                 XPQuery<TickerBaseObject> vQuery = new XPQuery<TickerBaseObject>(unitOfWork);
                 // The market is mapped into each unit of work because the passed-in object belongs
                 // to another session.
-                return vQuery.TransformExpression(d => d.MarketObject == GetMirroredObjectFrom(unitOfWork, market) && d.MarkedForDeletionRecord == null);
+                return vQuery.TransformExpression(d => d.MarketObject == GetObjectInSession(unitOfWork, market) && d.MarkedForDeletionRecord == null);
             });
 
             result.RegisterCollection(typeof(StockTickerObject), new ObjectFactory<TickerBaseObject>((u, parms) =>
@@ -47,25 +47,25 @@ public sealed class TickerCache : ViewModelBase2
                 var mStockTickerObject = CreateStockTicker(u);
                 // New tickers made through this collection are tied to its market, so they stay
                 // inside its filter.
-                mStockTickerObject.MarketObject = GetMirroredObjectFrom(u, market);
+                mStockTickerObject.MarketObject = GetObjectInSession(u, market);
                 return mStockTickerObject;
             }));
             result.RegisterCollection(typeof(CurrencyPairTickerObject), new ObjectFactory<TickerBaseObject>((u, parms) =>
             {
                 var mCurrencyPairTickerObject = CreateCurrencyPairTicker(u);
-                mCurrencyPairTickerObject.MarketObject = GetMirroredObjectFrom(u, market);
+                mCurrencyPairTickerObject.MarketObject = GetObjectInSession(u, market);
                 return mCurrencyPairTickerObject;
             }));
             result.RegisterCollection(typeof(FuturesTickerObject), new ObjectFactory<TickerBaseObject>((u, parms) =>
             {
                 var mFuturesTickerObject = CreateFuturesTicker(u);
-                mFuturesTickerObject.MarketObject = GetMirroredObjectFrom(u, market);
+                mFuturesTickerObject.MarketObject = GetObjectInSession(u, market);
                 return mFuturesTickerObject;
             }));
 
             result.AddCreatedHandler(OnTickerCreated);
 
-            SubscribeCollection(result, new[] { EventIds.ReloadTickers });
+            WatchCollection(result, new[] { Views.MessageType.ReloadTickers });
 
             return result;
         });
@@ -95,7 +95,7 @@ public sealed class TickerCache : ViewModelBase2
 
             result.AddCreatedHandler(OnTickerCreated);
 
-            SubscribeCollection(result, new[] { EventIds.ReloadTickers });
+            WatchCollection(result, new[] { Views.MessageType.ReloadTickers });
 
             return result;
         });
@@ -449,7 +449,7 @@ public sealed class TickerCache : ViewModelBase2
         return tickerBaseObject;
     }
 
-    public override void RefreshTickers()
+    public override void Refresh()
     {
         // Skips the refresh when the collection was never built, so refreshing does not force a
         // load; listeners are still told of the change.
@@ -457,7 +457,7 @@ public sealed class TickerCache : ViewModelBase2
         {
             GetTickers().Refresh();
         }
-        TriggerCollectionChanged(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 
 

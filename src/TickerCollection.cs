@@ -13,7 +13,7 @@ public sealed class TickerCollection<T0, T1> : ViewModelBase2 where T0 : T1 wher
 		_Create = create;
 		_Tickers = InitializeTickers(session);
 
-		ReloadOn(Views.ReloadScope.ReloadTickers);
+		SubscribeReload(Views.MessageType.ReloadTickers);
 	}
 
 	public TickerCollection(IDataSession session, bool isReadOnly, MarketObject marketObject, Func<UnitOfWork, T0> create) : base(session, isReadOnly)
@@ -21,7 +21,7 @@ public sealed class TickerCollection<T0, T1> : ViewModelBase2 where T0 : T1 wher
 		_Create = create;
 		_Tickers = InitializeTickers(session, marketObject);
 
-		ReloadOn(Views.ReloadScope.ReloadTickers);
+		SubscribeReload(Views.MessageType.ReloadTickers);
 	}
 
 	private DeferredValue<IObjectCollection<T1>> InitializeTickers(IDataSession session)
@@ -32,7 +32,7 @@ public sealed class TickerCollection<T0, T1> : ViewModelBase2 where T0 : T1 wher
 				unitOfWork => new XPQuery<T1>(unitOfWork).TransformExpression(x => x.MarkedForDeletionRecord == null && x is T0));
 			tickers.RegisterCollection(typeof(T0), new ObjectFactory<T1>((unitOfWork, keys) => _Create(unitOfWork)));
 			tickers.AddCreatedHandler(TickerCreated);
-			TrackCollection(tickers, new[] { Views.ReloadScope.ReloadTickers });
+			WatchCollection(tickers, new[] { Views.MessageType.ReloadTickers });
 
 			return tickers;
 		});
@@ -44,18 +44,18 @@ public sealed class TickerCollection<T0, T1> : ViewModelBase2 where T0 : T1 wher
 		{
 			var tickers = session.GetCollection<T1>(
 				unitOfWork => new XPQuery<T1>(unitOfWork).TransformExpression(x =>
-					x.MarketObject == InSession(unitOfWork, marketObject) &&
+					x.MarketObject == GetObjectInSession(unitOfWork, marketObject) &&
 					x.MarkedForDeletionRecord == null &&
 					x is T0));
 			tickers.RegisterCollection(typeof(T0), new ObjectFactory<T1>((unitOfWork, keys) =>
 			{
 				var ticker = _Create(unitOfWork);
 				// New tickers inherit the market of this collection, so they match its own filter.
-				ticker.MarketObject = InSession(unitOfWork, marketObject);
+				ticker.MarketObject = GetObjectInSession(unitOfWork, marketObject);
 				return ticker;
 			}));
 			tickers.AddCreatedHandler(TickerCreated);
-			TrackCollection(tickers, new[] { Views.ReloadScope.ReloadTickers });
+			WatchCollection(tickers, new[] { Views.MessageType.ReloadTickers });
 
 			return tickers;
 		});
@@ -74,17 +74,17 @@ public sealed class TickerCollection<T0, T1> : ViewModelBase2 where T0 : T1 wher
 
 	public IObjectSet<T1> GetTickerList()
 	{
-		return GetSession().CreateQuery<T1>(GetTickers());
+		return GetDataSession().CreateQuery<T1>(GetTickers());
 	}
 
 	public IReadOnlyModelCollection<T1, T1> LookupTicker(T1 ticker)
 	{
-		return GetSession().GetChildCollection<T1, T1>(GetTickers(), ticker);
+		return GetDataSession().GetChildCollection<T1, T1>(GetTickers(), ticker);
 	}
 
 	public IModelSource<T1, T1> LookupTickers(T1 ticker)
 	{
-		return GetSession().GetModelSource<T1, T1>(GetTickers(), ticker);
+		return GetDataSession().GetModelSource<T1, T1>(GetTickers(), ticker);
 	}
 
 	public void MarkForDeletion(IEnumerable<TickerBaseObject> tickers)
@@ -99,6 +99,6 @@ public sealed class TickerCollection<T0, T1> : ViewModelBase2 where T0 : T1 wher
 		// triggers loading. Listeners are still notified.
 		if (_Tickers.IsValueCreated()) GetTickers().Refresh();
 
-		RaiseChanged(this, EventArgs.Empty);
+		RaiseRefreshed(this, EventArgs.Empty);
 	}
 }

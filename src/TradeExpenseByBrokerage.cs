@@ -18,7 +18,7 @@ public sealed class TradeExpenseByBrokerage : ViewModelBase2 {
     private static ObjectListFactory<TradeExpenseFormulaObject> SortingCollection(BrokerageFormulaObject brokerageFormulaObject) {
         // Each new formula is tied to the same brokerage and gets the next order value from the
         // existing list, so it is placed after the current entries.
-        var sortingCollection = new ObjectListFactory<TradeExpenseFormulaObject>((_, list, keys) => new TradeExpenseFormulaObject(_) { BrokerageFormulaObject = dje_qGL8UG4BFX7JJM9UJU4DCCE7CW2_ejd(_, brokerageFormulaObject), Order = DisplayOrderHelper.GetNextOrder(list) });
+        var sortingCollection = new ObjectListFactory<TradeExpenseFormulaObject>((_, list, keys) => new TradeExpenseFormulaObject(_) { BrokerageFormulaObject = GetObjectInSession(_, brokerageFormulaObject), Order = DisplayOrderHelper.GetNextOrder(list) });
         return sortingCollection;
     }
 
@@ -26,7 +26,7 @@ public sealed class TradeExpenseByBrokerage : ViewModelBase2 {
         // The query is deferred, so no collection is loaded until GetTrades is first called.
         var lazy = new DeferredValue<IObjectCollection<TradeExpenseFormulaObject>>(() => {
             // Only formulas whose BrokerageFormulaObject matches this brokerage are fetched.
-            var dataSource = session.GetCollection<TradeExpenseFormulaObject>(unitOfWork => new XPQuery<TradeExpenseFormulaObject>(unitOfWork).TransformExpression(c => c.BrokerageFormulaObject == dje_qGL8UG4BFX7JJM9UJU4DCCE7CW2_ejd(unitOfWork, brokerageFormulaObject)));
+            var dataSource = session.GetCollection<TradeExpenseFormulaObject>(unitOfWork => new XPQuery<TradeExpenseFormulaObject>(unitOfWork).TransformExpression(c => c.BrokerageFormulaObject == GetObjectInSession(unitOfWork, brokerageFormulaObject)));
             dataSource.RegisterCollection(typeof(TradeExpenseFormulaObject), SortingCollection(brokerageFormulaObject));
             // Sorting ascending keeps the list in display order before it is shown.
             dataSource.Sort(ResourceStrings.Lookup(-467430495), ListSortDirection.Ascending);
@@ -41,20 +41,20 @@ public sealed class TradeExpenseByBrokerage : ViewModelBase2 {
     }
 
     public IObjectSet<TradeExpenseFormulaObject> GetTradeList() {
-        var unitOfWork = ysn();
+        var unitOfWork = GetDataSession();
         var withEvaluationParameters = unitOfWork.CreateQuery<TradeExpenseFormulaObject>(GetTrades());
         return withEvaluationParameters;
     }
 
     public IModelSource<TradeExpenseFormulaObject, TradeExpenseFormulaObject> LinkTradeExpense(TradeExpenseFormulaObject tradeExpenseFormulaObject) {
-        var unitOfWork = ysn();
+        var unitOfWork = GetDataSession();
         var withEvaluationParameters = GetTrades();
         var link = unitOfWork.__nccaab891f1fcc084734dd07a<TradeExpenseFormulaObject, TradeExpenseFormulaObject>(withEvaluationParameters, tradeExpenseFormulaObject);
         return link;
     }
 
     public IReadOnlyModelCollection<TradeExpenseFormulaObject, TradeExpenseFormulaObject> LinkTradeExpenseSeries(TradeExpenseFormulaObject tradeExpenseFormulaObject) {
-        var unitOfWork = ysn();
+        var unitOfWork = GetDataSession();
         var withEvaluationParameters = GetTrades();
         var series = unitOfWork.GetChildCollection<TradeExpenseFormulaObject, TradeExpenseFormulaObject>(withEvaluationParameters, tradeExpenseFormulaObject);
         return series;
@@ -75,10 +75,10 @@ public sealed class TradeExpenseByBrokerage : ViewModelBase2 {
         DisplayOrderHelper.MoveDown(GetTrades(), tradeExpenseFormulaObject);
     }
 
-    public override void OnReleased() {
+    public override void Refresh() {
         // The refresh runs only if the collection was already loaded, which avoids a query just to
         // discard it.
         if (tradeExpenseFormulaObjects.IsValueCreated()) GetTrades().Refresh();
-        yss(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

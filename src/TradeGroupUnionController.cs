@@ -26,14 +26,14 @@ public sealed class TradeGroupUnionController : ViewModelBase2
         _activeTradeGroupUnionList = CreateActiveDataSourceLazyLoader();
         _inactiveTradeGroupUnionList = CreateInactiveDataSourceLazyLoader();
 
-        WatchProperties(WatchedProperty.ReloadTradeGroupUnions);
+        SubscribeReload(Views.MessageType.ReloadTradeGroupUnions);
     }
 
     private static ObjectFactory<TradeGroupUnionObject> NewItemProvider(UserObject userObject)
     {
         // New objects are tied to the user as seen from the session that creates them, not the
         // instance passed to the constructor.
-        return new ObjectFactory<TradeGroupUnionObject>((s, a) => new TradeGroupUnionObject(s) { UserObject = ViewModelBase2.GetRemoteObject(s, userObject) });
+        return new ObjectFactory<TradeGroupUnionObject>((s, a) => new TradeGroupUnionObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, userObject) });
     }
 
     private DeferredValue<IObjectCollection<TradeGroupUnionObject>> CreateBackingDataSourceLazyLoader(IDataSession parent, UserObject userObject)
@@ -45,14 +45,14 @@ public sealed class TradeGroupUnionController : ViewModelBase2
             CriteriaOperator getCriteria(UnitOfWork u)
             {
                 var xpQuery = new XPQuery<TradeGroupUnionObject>(u);
-                return xpQuery.TransformExpression(t1 => t1.UserObject == ViewModelBase2.GetRemoteObject(u, userObject));
+                return xpQuery.TransformExpression(t1 => t1.UserObject == ViewModelBase2.GetObjectInSession(u, userObject));
             }
 
             var dataSource = parent.GetCollection<TradeGroupUnionObject>(getCriteria);
             // The newly created objects go to the user that created them
             dataSource.RegisterCollection(typeof(TradeGroupUnionObject), NewItemProvider(userObject));
             // Reloads this collection whenever the ReloadTradeGroupUnions property is raised.
-            CascadeLoad(dataSource, new[] { WatchedProperty.ReloadTradeGroupUnions });
+            WatchCollection(dataSource, new[] { Views.MessageType.ReloadTradeGroupUnions });
 
             return dataSource;
         });
@@ -140,7 +140,7 @@ public sealed class TradeGroupUnionController : ViewModelBase2
         return o != null;
     }
 
-    public override void RefreshData()
+    public override void Refresh()
     {
         // Skips the refresh when nothing has been loaded yet, so a refresh never forces the first
         // load.
@@ -150,6 +150,6 @@ public sealed class TradeGroupUnionController : ViewModelBase2
         }
 
         // The change event is raised even when no data was refreshed.
-        RaisedDataContainerChangedEvent(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

@@ -25,7 +25,7 @@ public sealed class UserDefaultsManager : ViewModelBase2
         _userObjectCollection = CreateUserObjectCollection(dataSession);
         // Subscribes to user reload notifications so that ReloadData runs when users change
         // elsewhere.
-        SubscribeChangeModel(ChangeModelEntry.ReloadUsers);
+        SubscribeReload(Views.MessageType.ReloadUsers);
     }
 
     DeferredValue<IObjectCollection<UserObject>> CreateUserObjectCollection(IDataSession dataSession)
@@ -43,7 +43,7 @@ public sealed class UserDefaultsManager : ViewModelBase2
         result.RegisterCollection(typeof(UserObject), new ObjectFactory<UserObject>((unitOfWork, objects) => new UserObject(unitOfWork)));
         // Ties changes in this collection to the same reload notification as the constructor
         // subscription.
-        SubscribeCollectionChangeModel(result, ChangeModelEntry.ReloadUsers);
+        WatchCollection(result, Views.MessageType.ReloadUsers);
         return result;
     }
 
@@ -444,13 +444,13 @@ public sealed class UserDefaultsManager : ViewModelBase2
     /// Skips the refresh when the collection was never loaded, so a reload does not force the first
     /// query, but listeners are always told of the reload.
     /// </summary>
-    public override void ReloadData()
+    public override void Refresh()
     {
         if (_userObjectCollection.IsValueCreated())
         {
             GetUsers().Refresh();
         }
 
-        OnReloaded(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

@@ -53,10 +53,10 @@ public sealed partial class UserLayoutManager : ViewModelBase2
     {
         // The factory ignores keys. Every category it creates is stamped with the manager's user,
         // LayoutType and Identifier.
-        ObjectFactory<LayoutCategoryObject> objectFactory = new ObjectFactory<LayoutCategoryObject>((UnitOfWork unitOfWork, object[] keys) => new LayoutCategoryObject(unitOfWork) { UserObject = GetSessionObject(unitOfWork, userObject), LayoutType = LayoutType, Identifier = Identifier });
+        ObjectFactory<LayoutCategoryObject> objectFactory = new ObjectFactory<LayoutCategoryObject>((UnitOfWork unitOfWork, object[] keys) => new LayoutCategoryObject(unitOfWork) { UserObject = GetObjectInSession(unitOfWork, userObject), LayoutType = LayoutType, Identifier = Identifier });
         // Categories marked for deletion drop out of this collection but stay in the database
         // until DeleteMarkedRecords runs.
-        Func<UnitOfWork, CriteriaOperator> criteria = unitOfWork => new XPQuery<LayoutCategoryObject>(unitOfWork).TransformExpression(category => category.UserObject == GetSessionObject(unitOfWork, userObject) && category.MarkedForDeletionRecord == null);
+        Func<UnitOfWork, CriteriaOperator> criteria = unitOfWork => new XPQuery<LayoutCategoryObject>(unitOfWork).TransformExpression(category => category.UserObject == GetObjectInSession(unitOfWork, userObject) && category.MarkedForDeletionRecord == null);
         IObjectCollection<LayoutCategoryObject> layoutCategoryCollection = dataSession.GetCollection<LayoutCategoryObject>(criteria);
         layoutCategoryCollection.RegisterCollection(typeof(LayoutCategoryObject), objectFactory);
 
@@ -74,9 +74,9 @@ public sealed partial class UserLayoutManager : ViewModelBase2
     /// </summary>
     private DeferredValue<IObjectCollection<LayoutObject>> GetLazyDatabaseModelObjectCollection(IDataSession dataSession, LayoutCategoryObject layoutCategoryObject) => new DeferredValue<IObjectCollection<LayoutObject>>(() =>
     {
-        ObjectFactory<LayoutObject> objectFactory = new ObjectFactory<LayoutObject>((UnitOfWork unitOfWork, object[] keys) => new LayoutObject(unitOfWork) { LayoutCategoryObject = GetSessionObject(unitOfWork, layoutCategoryObject) });
+        ObjectFactory<LayoutObject> objectFactory = new ObjectFactory<LayoutObject>((UnitOfWork unitOfWork, object[] keys) => new LayoutObject(unitOfWork) { LayoutCategoryObject = GetObjectInSession(unitOfWork, layoutCategoryObject) });
         // Layouts marked for deletion drop out here, so they can never be returned as the default.
-        Func<UnitOfWork, CriteriaOperator> criteria = unitOfWork => new XPQuery<LayoutObject>(unitOfWork).TransformExpression(layout => layout.LayoutCategoryObject == GetSessionObject(unitOfWork, layoutCategoryObject) && layout.MarkedForDeletionRecord == null);
+        Func<UnitOfWork, CriteriaOperator> criteria = unitOfWork => new XPQuery<LayoutObject>(unitOfWork).TransformExpression(layout => layout.LayoutCategoryObject == GetObjectInSession(unitOfWork, layoutCategoryObject) && layout.MarkedForDeletionRecord == null);
         IObjectCollection<LayoutObject> layoutObjectCollection = dataSession.GetCollection<LayoutObject>(criteria);
         layoutObjectCollection.RegisterCollection(typeof(LayoutObject), objectFactory);
 
