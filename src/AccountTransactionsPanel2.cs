@@ -51,7 +51,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		// Another panel can ask for a reload by sending the account ID as strings in the message
 		// data.
 		weakMessageListener = new WeakEventListener<MessageEventArgs>((sender, eventArgs) => {
-			if (eventArgs.Message == AccountMessage.ReloadAccountTransactions) {
+			if (eventArgs.Message == Views.MessageType.ReloadAccountTransactions) {
 				TypeSafeObjectID<AccountObject> reloadAccountObjectID = TypeSafeObjectID<AccountObject>.FromStrings(eventArgs.Data);
 				if (accountObjectID == reloadAccountObjectID) {
 					RefreshDataSource();
@@ -93,7 +93,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		MessageManager messageManager = MessageManager.GetInstance();
 		// Subscribed under this panel's unique key, so each open panel gets its own reload
 		// notification.
-		messageManager.Subscribe(AccountMessage.ReloadAccountTransactions, GetUniqueIntKey(), weakMessageListener, true);
+		messageManager.Subscribe(Views.MessageType.ReloadAccountTransactions, GetUniqueIntKey(), weakMessageListener, true);
 	}
 
 	private void InitializeRowCellMenuButtons() {

@@ -78,7 +78,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         {
             // Only the ReloadAccounts message triggers a reload; any other message on this channel
             // is ignored.
-            if (args.Message == MessageKeyWords.ReloadAccounts)
+            if (args.Message == Views.MessageType.ReloadAccounts)
             {
                 Load();
             }
@@ -225,7 +225,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
 
     private void SubscribeReloadAccountsMessageReceived()
     {
-        MessageManager.GetInstance().Subscribe(MessageKeyWords.ReloadAccounts, GetPanelKey(), _reloadAccountsMessageListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAccounts, GetPanelKey(), _reloadAccountsMessageListener, true);
     }
 
     #endregion

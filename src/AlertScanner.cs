@@ -24,7 +24,7 @@ public sealed class AlertScanner
         // the rescan to one ticker, and every other kind triggers a full rescan.
         _weakEventHandler = new WeakEventListener<MessageEventArgs>((sender, message) =>
         {
-            if (message.Message == MessageKind.ReloadTicker)
+            if (message.Message == Views.MessageType.ReloadTicker)
             {
                 var tickerKey = TickerKey.FromMessageData(message.Data);
                 ScheduleTickerScan(tickerKey);
@@ -42,19 +42,19 @@ public sealed class AlertScanner
     /// </summary>
     public void SubscribeToMessages()
     {
-        MessageManager.GetInstance().Subscribe(MessageKind.ReloadTrades, _weakEventHandler, true);
-        MessageManager.GetInstance().Subscribe(MessageKind.ReloadAlerts, _weakEventHandler, true);
-        MessageManager.GetInstance().Subscribe(MessageKind.ReloadAccounts, _weakEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTrades, _weakEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAlerts, _weakEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAccounts, _weakEventHandler, true);
 
-        MessageManager.GetInstance().Subscribe(MessageKind.ReloadTradeGroups, _weakEventHandler, true);
-        MessageManager.GetInstance().Subscribe(MessageKind.ReloadIncomes, _weakEventHandler, true);
-        MessageManager.GetInstance().Subscribe(MessageKind.ReloadAccountTransactions, _weakEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeGroups, _weakEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, _weakEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAccountTransactions, _weakEventHandler, true);
 
-        MessageManager.GetInstance().Subscribe(MessageKind.ReloadTickers, _weakEventHandler, true);
-        MessageManager.GetInstance().Subscribe(MessageKind.ReloadTicker, _weakEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, _weakEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, _weakEventHandler, true);
 
-        MessageManager.GetInstance().Subscribe(MessageKind.ReloadOpenTrades, _weakEventHandler, true);
-        MessageManager.GetInstance().Subscribe(MessageKind.ReloadClosedTrades, _weakEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadOpenTrades, _weakEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadClosedTrades, _weakEventHandler, true);
     }
 
     /// <summary>

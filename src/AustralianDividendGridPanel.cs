@@ -45,14 +45,14 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
 
     private void SubscribeToEvents()
     {
-        MessageManager.GetInstance().Subscribe(NavigationToken.ReloadIncomes, GetSession(), _applicationNavigationHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), _applicationNavigationHandler, true);
     }
 
     private void SetupEventHandling()
     {
         _applicationNavigationHandler = new WeakEventListener<MessageEventArgs>((o, e) =>
         {
-            if (e.Message == NavigationToken.ReloadIncomes)
+            if (e.Message == Views.MessageType.ReloadIncomes)
                 Refresh();
         });
 

@@ -84,14 +84,14 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// </summary>
   private void SetupSynchronizationOfPortfolioItemsWithDatabase() {
     var messageManager = MessageManager.GetInstance();
-    messageManager.Subscribe(DatabaseUpdateType.ReloadClosedTrades, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(DatabaseUpdateType.ReloadOpenTrades, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(DatabaseUpdateType.ReloadTradeExpenses, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(DatabaseUpdateType.ReloadIncomes, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(DatabaseUpdateType.ReloadTickers, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(DatabaseUpdateType.ReloadTicker, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(DatabaseUpdateType.ReloadBrokerageFormulas, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(DatabaseUpdateType.ReloadAccounts, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
+    messageManager.Subscribe(Views.MessageType.ReloadClosedTrades, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadOpenTrades, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadBrokerageFormulas, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAccounts, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
   }
   #endregion
 
@@ -100,7 +100,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
     // A single ticker message takes the cheaper path of refreshing conversion rates in place;
     // every other subscribed database message reloads all data.
     _reloadPortfolioItemCommandHandler = new WeakEventListener<MessageEventArgs>((sender, e) => {
-      if (e.Message == DatabaseUpdateType.ReloadTicker) {
+      if (e.Message == Views.MessageType.ReloadTicker) {
         UpdateIncomeAndCostBasisAmounts(e);
         return;
       }

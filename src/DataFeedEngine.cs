@@ -356,12 +356,12 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 			m_DataFeedEngineCommandProcessorTimer.Pause();
 		}
 
-		MessageManager.GetInstance().Subscribe(m_Dispatcher, MessageType.ReloadClosedTrades, GetSession(), AppClosedTradesReloadedEventHandler, true);
-		MessageManager.GetInstance().Subscribe(m_Dispatcher, MessageType.ReloadOpenTrades, GetSession(), AppOpenTradesReloadedEventHandler, true);
-		MessageManager.GetInstance().Subscribe(m_Dispatcher, MessageType.ReloadCurrencyConversionMaps, GetSession(), AppCurrencyConversionMapsReloadedEventHandler, true);
-		MessageManager.GetInstance().Subscribe(m_Dispatcher, MessageType.ReloadDataFeeds, GetSession(), AppDataFeedsReloadedEventHandler, true);
-		MessageManager.GetInstance().Subscribe(m_Dispatcher, MessageType.ReloadTickers, GetSession(), AppTickersReloadedEventHandler, true);
-		MessageManager.GetInstance().Subscribe(m_Dispatcher, MessageType.ReloadTickerData, GetSession(), AppTickerDataReloadedEventHandler, true);
+		MessageManager.GetInstance().Subscribe(m_Dispatcher, Views.MessageType.ReloadClosedTrades, GetSession(), AppClosedTradesReloadedEventHandler, true);
+		MessageManager.GetInstance().Subscribe(m_Dispatcher, Views.MessageType.ReloadOpenTrades, GetSession(), AppOpenTradesReloadedEventHandler, true);
+		MessageManager.GetInstance().Subscribe(m_Dispatcher, Views.MessageType.ReloadCurrencyConversionMaps, GetSession(), AppCurrencyConversionMapsReloadedEventHandler, true);
+		MessageManager.GetInstance().Subscribe(m_Dispatcher, Views.MessageType.ReloadDataFeeds, GetSession(), AppDataFeedsReloadedEventHandler, true);
+		MessageManager.GetInstance().Subscribe(m_Dispatcher, Views.MessageType.ReloadTickers, GetSession(), AppTickersReloadedEventHandler, true);
+		MessageManager.GetInstance().Subscribe(m_Dispatcher, Views.MessageType.ReloadTickerData, GetSession(), AppTickerDataReloadedEventHandler, true);
 	}
 
 	/// <summary>
@@ -510,7 +510,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								IEndOfDayQuote[] endOfDayQuotes=endOfDayDataFeedPlugin
 									.GetQuotes(inTickerData.CreateDescriptor(), lastQuote, inRequest.GetEndDate(), inRequest.GetStartDate());
 								inTickerData.GetEndOfDayQuotes().Set(endOfDayQuotes);
-								MessageManager.GetInstance().Publish(MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
+								MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
 							});
 							// The request, the instance and the plugin info are passed as an
 							// object array. The wrapper casts them back by index 0, 1 and 2, so
@@ -528,7 +528,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								Optional<ITickerSummary> tickerInfoData=tickerInfoDataDataFeedPlugin.GetTickerInfoData(inTickerData.CreateDescriptor());
 								if (tickerInfoData.HasValue()) {
 									inTickerData.CreateDescriptor().UpdateTickerInfo(tickerInfoData.Value);
-									MessageManager.GetInstance().Publish(MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
+									MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
 								}
 							});
 							Task currentTask=m_Factory.StartNew(launch, new object[]{
@@ -545,7 +545,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								IHistoricalDividend[] dividends=historicalDividendDataFeedPlugin
 									.GetDividends(inTickerData.CreateDescriptor(), tickerDividends.HistoricalDividends.Last(), inRequest.GetEndDate(), inRequest.GetStartDate());
 								tickerDividends.HistoricalDividends.Set(dividends);
-								MessageManager.GetInstance().Publish(MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
+								MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
 							});
 							Task currentTask=m_Factory.StartNew(launch, new object[]{
 								request, 
@@ -561,7 +561,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								IRealtimeQuote[] realtimeQuotes=realtimeDataFeedPlugin
 									.GetQuotes(inTickerData.CreateDescriptor(), lastQuote, inRequest.GetEndDate(), inRequest.GetStartDate());
 								inTickerData.GetRealtimeQuotes().Set(realtimeQuotes);
-								MessageManager.GetInstance().Publish(MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
+								MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
 							});
 							Task currentTask=m_Factory.StartNew(launch, new object[]{
 								request, 
@@ -577,7 +577,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								IQuoteSnapshot[] tickQuotes=tickDataFeedPlugin
 									.GetTicks(inTickerData.CreateDescriptor(), lastTick, inRequest.GetEndDate(), inRequest.GetStartDate());
 								inTickerData.GetTickQuotes().Set(tickQuotes);
-								MessageManager.GetInstance().Publish(MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
+								MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
 							});
 							Task currentTask=m_Factory.StartNew(launch, new object[]{
 								request, 
@@ -603,7 +603,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 	public void OnEndOfDayQuotesReceived(Object sender, TradeGroupQuotesEventArgs args) {
 		if (GetTickerData().TryGetValue(args.GetTickerKey(), out PortfolioContext tickerData)) {
 			tickerData.GetSelection().GetEndOfDayQuotes().Set(args.EndOfDayQuotes);
-			MessageManager.GetInstance().Publish(MessageType.ReloadTicker, args.GetTickerKey().ToStrings());
+			MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, args.GetTickerKey().ToStrings());
 		} else {
 			m_Log.LogError(ResourceStrings.Lookup(-467434972), ResourceStrings.Lookup(-467432097), ResourceStrings.Lookup(-467434622), 711);
 		}
@@ -612,7 +612,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 	public void OnTradeReceived(Object sender, RealtimeQuotesEventArgs args) {
 		if (GetTickerData().TryGetValue(args.GetTickerKey(), out PortfolioContext tickerData)) {
 			tickerData.GetSelection().GetRealtimeQuotes().Set(args.RealtimeQuotes);
-			MessageManager.GetInstance().Publish(MessageType.ReloadTicker, args.GetTickerKey().ToStrings());
+			MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, args.GetTickerKey().ToStrings());
 		} else {
 			m_Log.LogError(ResourceStrings.Lookup(-467434586), ResourceStrings.Lookup(-467432097), ResourceStrings.Lookup(-467434751), 731);
 		}
@@ -621,7 +621,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 	public void OnStatusReceived(Object sender, TickQuotesEventArgs args) {
 		if (GetTickerData().TryGetValue(args.GetTickerKey(), out PortfolioContext tickerData)) {
 			tickerData.GetSelection().GetTickQuotes().Set(args.TickQuotes);
-			MessageManager.GetInstance().Publish(MessageType.ReloadTicker, args.GetTickerKey().ToStrings());
+			MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, args.GetTickerKey().ToStrings());
 		} else {
 			m_Log.LogError(ResourceStrings.Lookup(-467434715), ResourceStrings.Lookup(-467432097), ResourceStrings.Lookup(-467435392), 751);
 		}

@@ -51,14 +51,14 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
         var messenger = MessageManager.GetInstance();
         // A key unique to this panel keeps its subscription apart from other open panels.
         var uniqueMessageToken = GetUniqueKey();
-        messenger.Subscribe(AppMessengerMessageType.ReloadIncomes, uniqueMessageToken, incomeReloadListener, true);
+        messenger.Subscribe(Views.MessageType.ReloadIncomes, uniqueMessageToken, incomeReloadListener, true);
     }
     
     private void SetupIncomeReloadListener()
     {
         incomeReloadListener = new WeakEventListener<MessageEventArgs>((sender, args) =>
         {
-            if (args.Message == AppMessengerMessageType.ReloadIncomes) ReloadViewModel();
+            if (args.Message == Views.MessageType.ReloadIncomes) ReloadViewModel();
         });
         // A click reloads without checking a message type, unlike the messenger listener.
         incomeReloadSetListener = new WeakEventListener<ItemClickEventArgs>((sender, args) => ReloadViewModel());

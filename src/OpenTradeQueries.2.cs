@@ -131,8 +131,8 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
         sessionCommitter.Refresh();
 
         //Reload open and closed trades
-        MessageManager.GetInstance().Publish(ViewCommand.ReloadOpenTrades);
-        MessageManager.GetInstance().Publish(ViewCommand.ReloadClosedTrades);
+        MessageManager.GetInstance().Publish(Views.MessageType.ReloadOpenTrades);
+        MessageManager.GetInstance().Publish(Views.MessageType.ReloadClosedTrades);
     }
 
     #endregion Quantity Adjustment
@@ -177,8 +177,8 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
         sessionCommitter.Refresh();
 
         //Reload open and closed trades
-        MessageManager.GetInstance().Publish(ViewCommand.ReloadOpenTrades);
-        MessageManager.GetInstance().Publish(ViewCommand.ReloadClosedTrades);
+        MessageManager.GetInstance().Publish(Views.MessageType.ReloadOpenTrades);
+        MessageManager.GetInstance().Publish(Views.MessageType.ReloadClosedTrades);
     }
 
     #endregion Split By Date
@@ -213,8 +213,8 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
         }
 
         //Reload open and closed trades
-        MessageManager.GetInstance().Publish(ViewCommand.ReloadOpenTrades);
-        MessageManager.GetInstance().Publish(ViewCommand.ReloadClosedTrades);
+        MessageManager.GetInstance().Publish(Views.MessageType.ReloadOpenTrades);
+        MessageManager.GetInstance().Publish(Views.MessageType.ReloadClosedTrades);
     }
 
     #endregion Delete Quantity Adjustment

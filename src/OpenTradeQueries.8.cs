@@ -152,7 +152,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
 
         internal void Reload()
         {
-            Parent.SendMessage(Views.ViewMessage.ReloadOpenTrades);
+            Parent.SendMessage(Views.MessageType.ReloadOpenTrades);
         }
     }
 

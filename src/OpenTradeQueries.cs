@@ -24,7 +24,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2 {
 		InitializeUser(currentUser);
 		BuildOpenTrades(unitOfWorkFactory, user);
 		BuildTradeSubCollections(unitOfWorkFactory, user);
-		AddTransactionOperationOnTableUpdatedUserObjects(DataOperationsConnectorTypes.ReloadOpenTrades);
+		AddTransactionOperationOnTableUpdatedUserObjects(Views.MessageType.ReloadOpenTrades);
 	}
 
 	/// <summary>
@@ -36,7 +36,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2 {
 		InitializeUser(currentUser);
 		BuildIncomeOpenTrades(unitOfWorkFactory, user, income);
 		BuildIncomeTradeSubCollections(unitOfWorkFactory, user, income);
-		AddTransactionOperationOnTableUpdatedUserObjects(DataOperationsConnectorTypes.ReloadOpenTrades);
+		AddTransactionOperationOnTableUpdatedUserObjects(Views.MessageType.ReloadOpenTrades);
 	}
 
 	private void InitializeUser(UserObject currentUser) {

@@ -107,7 +107,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                 new EventHandler<MessageEventArgs>(
                     delegate (object Sender, MessageEventArgs PortfolioEventArgs)
                     {
-                        if (PortfolioEventArgs.Message == AppMessage.ReloadTicker)
+                        if (PortfolioEventArgs.Message == Views.MessageType.ReloadTicker)
                         {
                             PriceQuoteUpdateEventSink(PortfolioEventArgs);
                         }
@@ -284,14 +284,14 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void SubscribeToMessages()
     {
-        MessageManager.GetInstance().Subscribe(AppMessage.ReloadOpenTrades, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(AppMessage.ReloadTrades, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(AppMessage.ReloadTradeExpenses, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(AppMessage.ReloadIncomes, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(AppMessage.ReloadTickers, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(AppMessage.ReloadTicker, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(AppMessage.ReloadBrokerageFormulas, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(AppMessage.ReloadAccounts, GetUniqueKey(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadOpenTrades, GetUniqueKey(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTrades, GetUniqueKey(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetUniqueKey(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetUniqueKey(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetUniqueKey(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetUniqueKey(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadBrokerageFormulas, GetUniqueKey(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAccounts, GetUniqueKey(), PortfolioEventSink, true);
     }
 
     /// <summary>

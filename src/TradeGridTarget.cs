@@ -53,12 +53,12 @@ public sealed partial class TradeGridTarget : BasicTradeGridViewPanel<TickerKey,
 		var manager = MessageManager.GetInstance();
 		const bool registerStrongly = true;
 
-		manager.Subscribe(NotificationType.ReloadOpenTrades, GetSession(), _MessageReceived, registerStrongly);
-		manager.Subscribe(NotificationType.ReloadClosedTrades, GetSession(), _MessageReceived, registerStrongly);
-		manager.Subscribe(NotificationType.ReloadTradeExpenses, GetSession(), _MessageReceived, registerStrongly);
-		manager.Subscribe(NotificationType.ReloadIncomes, GetSession(), _MessageReceived, registerStrongly);
-		manager.Subscribe(NotificationType.ReloadTickers, GetSession(), _MessageReceived, registerStrongly);
-		manager.Subscribe(NotificationType.ReloadTicker, GetSession(), _MessageReceived, registerStrongly);
+		manager.Subscribe(Views.MessageType.ReloadOpenTrades, GetSession(), _MessageReceived, registerStrongly);
+		manager.Subscribe(Views.MessageType.ReloadClosedTrades, GetSession(), _MessageReceived, registerStrongly);
+		manager.Subscribe(Views.MessageType.ReloadTradeExpenses, GetSession(), _MessageReceived, registerStrongly);
+		manager.Subscribe(Views.MessageType.ReloadIncomes, GetSession(), _MessageReceived, registerStrongly);
+		manager.Subscribe(Views.MessageType.ReloadTickers, GetSession(), _MessageReceived, registerStrongly);
+		manager.Subscribe(Views.MessageType.ReloadTicker, GetSession(), _MessageReceived, registerStrongly);
 	}
 
 
@@ -68,13 +68,13 @@ public sealed partial class TradeGridTarget : BasicTradeGridViewPanel<TickerKey,
 		{
 			// A bulk reload rebuilds every row. A single-ticker reload only recalculates the rows
 			// of that ticker.
-			if (m.Message == NotificationType.ReloadOpenTrades ||
-			    m.Message == NotificationType.ReloadClosedTrades ||
-			    m.Message == NotificationType.ReloadTickers)
+			if (m.Message == Views.MessageType.ReloadOpenTrades ||
+			    m.Message == Views.MessageType.ReloadClosedTrades ||
+			    m.Message == Views.MessageType.ReloadTickers)
 			{
 				Refresh();
 			}
-			else if (m.Message == NotificationType.ReloadTicker)
+			else if (m.Message == Views.MessageType.ReloadTicker)
 			{
 				ReloadBusinessObjects(m);
 			}

@@ -88,14 +88,14 @@ public sealed partial class TradeGroupUnionsPanel : GridViewPanelBase<TradeGroup
     {
         // One handler serves every event below, so a change to trade groups, trades, closed
         // trades, expenses or incomes all cause a full grid refresh.
-        MessageManager.GetInstance().Subscribe(Event.ReloadTradeGroupUnions, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
-        MessageManager.GetInstance().Subscribe(Event.ReloadTrades, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeGroupUnions, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTrades, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
         //register for posting of closedTrades refresh notification
-        MessageManager.GetInstance().Subscribe(Event.ReloadClosedTrades, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadClosedTrades, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
         //register for posting of tradeExpenses refresh notification
-        MessageManager.GetInstance().Subscribe(Event.ReloadTradeExpenses, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
         //register for posting of incomes refresh notification
-        MessageManager.GetInstance().Subscribe(Event.ReloadIncomes, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
     }
 
     private void InitializeGridMenus()

@@ -85,9 +85,9 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
     // incomes triggers a full reload, not an incremental update.
     MessageManager.GetInstance().Subscribe(Views.NotificationTopic.TradeGroups, InstanceKey, PropertyChangedMessageHandle, true);
     MessageManager.GetInstance().Subscribe(Views.NotificationTopic.Trades, InstanceKey, PropertyChangedMessageHandle, true);
-    MessageManager.GetInstance().Subscribe(Views.NotificationTopic.ReloadClosedTrades, InstanceKey, PropertyChangedMessageHandle, true);
-    MessageManager.GetInstance().Subscribe(Views.NotificationTopic.ReloadTradeExpenses, InstanceKey, PropertyChangedMessageHandle, true);
-    MessageManager.GetInstance().Subscribe(Views.NotificationTopic.ReloadIncomes, InstanceKey, PropertyChangedMessageHandle, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadClosedTrades, InstanceKey, PropertyChangedMessageHandle, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, InstanceKey, PropertyChangedMessageHandle, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, InstanceKey, PropertyChangedMessageHandle, true);
   }
 
   private void AddEditButton() {

@@ -73,10 +73,10 @@ public sealed class TransactionsViewModel : ViewModelBase {
     private void SubscribeMessages() {
         // All four message types share one listener, so a single handler covers transactions,
         // dividends, trade expenses and incomes.
-        MessageManager.GetInstance().Subscribe(MessageType.ReloadTransactions, GetSession(), mReloadListener, true);
-        MessageManager.GetInstance().Subscribe(MessageType.ReloadDividends, GetSession(), mReloadListener, true);
-        MessageManager.GetInstance().Subscribe(MessageType.ReloadTradeExpenses, GetSession(), mReloadListener, true);
-        MessageManager.GetInstance().Subscribe(MessageType.ReloadIncomes, GetSession(), mReloadListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTransactions, GetSession(), mReloadListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadDividends, GetSession(), mReloadListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetSession(), mReloadListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), mReloadListener, true);
     }
 
     private void OnRefreshItemClick(object sender, ItemClickEventArgs e) {

@@ -44,7 +44,7 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
 
     private void AddListeners()
     {
-        MessageManager.GetInstance().Subscribe(Message.ReloadIncomes, GetSession(), reloadListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), reloadListener, true);
     }
 
     private void InitializeWeakEventListeners()
@@ -52,7 +52,7 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
         reloadListener = new WeakEventListener<MessageEventArgs>((sender, e) => 
         {
             // Only ReloadIncomes triggers a refresh; other messages delivered here are ignored.
-            if (e.Message == Message.ReloadIncomes)
+            if (e.Message == Views.MessageType.ReloadIncomes)
             {
                 Refresh();
             }

@@ -58,11 +58,11 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
             {
                 // A full reload rebuilds the whole list, while ReloadTicker below refreshes one
                 // row in place.
-                case MessageCode.ReloadTickers:
+                case Views.MessageType.ReloadTickers:
                     ReloadContent();
                     break;
 
-                case MessageCode.ReloadTicker:
+                case Views.MessageType.ReloadTicker:
                     OnReloadTickerReceived(message);
                     break;
             }
@@ -86,9 +86,9 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
          */
         #region Global
 
-        MessageManager.GetInstance().Subscribe(MessageCode.ReloadTickers, GetSubscriptionKey(), TickerCacheUpdated, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetSubscriptionKey(), TickerCacheUpdated, true);
         // Both codes share one listener, and the switch above tells them apart.
-        MessageManager.GetInstance().Subscribe(MessageCode.ReloadTicker, GetSubscriptionKey(), TickerCacheUpdated, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetSubscriptionKey(), TickerCacheUpdated, true);
 
         #endregion
     }

@@ -41,15 +41,15 @@ public abstract class WatchListModelBase<T> :
         _PropertyChangedWeakEventListener = new WeakEventListener<MessageEventArgs>(
             delegate (object sender, MessageEventArgs e)
             {
-                if (e.Message == ViewMessage.ReloadTickers)
+                if (e.Message == Views.MessageType.ReloadTickers)
                 {
                     UpdateViewModel();
                 }
-                else if (e.Message == ViewMessage.ReloadWatchListSymbols)
+                else if (e.Message == Views.MessageType.ReloadWatchListSymbols)
                 {
                     _ReloadWatchListSymbols(e);
                 }
-                else if (e.Message == ViewMessage.ReloadTicker)
+                else if (e.Message == Views.MessageType.ReloadTicker)
                 {
                     _ReloadTicker(e);
                 }
@@ -65,9 +65,9 @@ public abstract class WatchListModelBase<T> :
 
     private void _AttachMessages()
     {
-        MessageManager.GetInstance().Subscribe(ViewMessage.ReloadTickers, GetPanelKey(), _PropertyChangedWeakEventListener, true);
-        MessageManager.GetInstance().Subscribe(ViewMessage.ReloadTicker, GetPanelKey(), _PropertyChangedWeakEventListener, true);
-        MessageManager.GetInstance().Subscribe(ViewMessage.ReloadWatchListSymbols, GetPanelKey(), _PropertyChangedWeakEventListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetPanelKey(), _PropertyChangedWeakEventListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetPanelKey(), _PropertyChangedWeakEventListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadWatchListSymbols, GetPanelKey(), _PropertyChangedWeakEventListener, true);
     }
 
     private void _InitializePropertyMap()

@@ -191,7 +191,7 @@ namespace Views
                         window.GetViewModel().SelectedTickerQuotesTypes);
                 }
 
-                MessageManager.GetInstance().Publish(AppMessage.ReloadTickers);
+                MessageManager.GetInstance().Publish(Views.MessageType.ReloadTickers);
             }
         }
 
