@@ -7,6 +7,7 @@ using PortfolioManager.DatabaseModel;
 using PortfolioManager.UI.ViewPanel.Grid.Basic.Account;
 using PortfolioManager.Util;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccountTransaction, DividendViewModel> {
 	/// <summary>

@@ -7,6 +7,7 @@ using PortfolioManager.DatabaseModel;
 using PortfolioManager.UI.ViewPanel.Grid.Basic.Account;
 using PortfolioManager.Util.PropertyChangedLinker;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendViewModel>
 {

@@ -5,6 +5,7 @@ using PortfolioManager.BusinessModel;
 using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 /// <summary>
 /// Rescans the current user's active alerts in the background whenever trades, groups, incomes,

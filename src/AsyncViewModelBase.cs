@@ -5,6 +5,7 @@ using PortfolioManager.Core;
 using PortfolioManager.Threading;
 using PortfolioManager.Util.PropertyChangedLinker;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 /// <summary>
 /// Runs loads on a background queue, one at a time, and reports progress through a single job

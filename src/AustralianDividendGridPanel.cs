@@ -5,6 +5,7 @@ using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 using PortfolioManager.UI.ViewPanel.Grid.Basic.Custom;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<AustralianDividend>
 {

@@ -7,6 +7,7 @@ using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 using PortfolioManager.UI.ViewPanel.Grid.Basic.Dividend;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 #pragma warning disable 1591
 
 public sealed partial class AustralianDividendsGridView : GridViewPanelBase<AustralianDividend, DividendViewModel>

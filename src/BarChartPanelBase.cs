@@ -6,6 +6,7 @@ using PortfolioManager.ObjectSetting;
 using PortfolioManager.UI.Chart.Bar;
 using PortfolioManager.UI.ViewPanel.Chart.Bar;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 /// <summary>
 /// The bar chart view panel base.

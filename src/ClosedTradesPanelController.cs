@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public sealed partial class ClosedTradesPanelController : GridViewPanelBase<TradeBase, TradeExpenseIndex> {
   //

@@ -14,6 +14,7 @@ using System.Collections.Generic;
 using DevExpress.Xpf.Printing;
 using PortfolioManager.Resource.Language.Culture;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 /// <summary>
 /// Displays dividends in a grid with user-defined columns

@@ -1,6 +1,7 @@
 using System;
 using PortfolioManager.Core;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 /// <summary>
 /// Holds either a message or an exception, selected by Kind; reading the accessor for the other

@@ -5,6 +5,7 @@ using PortfolioManager.ObjectSetting;
 using PortfolioManager.UI.Chart.Line;
 using PortfolioManager.UI.ViewPanel.Chart.Line;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 // ReSharper disable AccessToDisposedClosure
 

@@ -6,6 +6,7 @@ using PortfolioManager.Resources.Languages;
 using System;
 using System.Linq;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public sealed partial class OpenTradeQueries : ViewModelBase2
 {

@@ -14,6 +14,7 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Media;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, TickerTradeLookup>
 {

@@ -6,6 +6,7 @@ using DevExpress.Xpf.Bars;
 using PortfolioManager.BusinessModel;
 using PortfolioManager.Core;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public sealed partial class SummaryPanelCoordinator : SummaryView
 {

@@ -8,6 +8,7 @@ using PortfolioManager.DatabaseModel;
 using PortfolioManager.UI.ViewPanel.Grid.Basic.Custom;
 using PortfolioManager.UI.Window.SelectTradeFilter;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 
 public sealed partial class TradeGridTarget : BasicTradeGridViewPanel<TickerKey, TradeBase>

@@ -11,6 +11,7 @@ using PortfolioManager.DatabaseModel;
 using PortfolioManager.Util;
 using PortfolioManager.UI.ViewPanel.Grid.Basic.Custom;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<TrustDistribution>
 {

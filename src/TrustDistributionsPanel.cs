@@ -5,6 +5,7 @@ using PortfolioManager.BusinessModel;
 using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public sealed partial class TrustDistributionsPanel:
   GridViewPanelBase<TrustDistribution, DividendViewModel>

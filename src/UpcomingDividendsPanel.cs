@@ -7,6 +7,7 @@ using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 using PortfolioManager.UI.ViewPanel.Grid.Basic.Dividend;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IReadOnlyDictionary<TickerKey, StockTicker>>
 {

@@ -9,6 +9,7 @@ using System.Windows.Markup;
 using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
 {

@@ -8,6 +8,7 @@ using PortfolioManager.UI.ViewPanel.Grid.Basic.WatchList;
 using DevExpress.Xpf.Bars;
 using PortfolioManager.Core.Quote;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public abstract class WatchListModelBase<T> : 
     GridViewPanelBase<TickerQuote<T>, IReadOnlyDictionary<TickerKey, TickerQuote<T>>> where T : TickerBase

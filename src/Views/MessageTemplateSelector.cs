@@ -31,7 +31,7 @@ namespace Views
             set { warningTemplate = value; }
         }
 
-        protected abstract MessageType GetMessageType(object item);
+        protected abstract PortfolioManager.Core.MessageType GetMessageType(object item);
         protected abstract bool IsMessage(object item);
 
         public override DataTemplate SelectTemplate(object item, DependencyObject container)
@@ -42,14 +42,14 @@ namespace Views
             // template.
             if (item != null && IsMessage(item))
             {
-                MessageType messageType = GetMessageType(item);
+                PortfolioManager.Core.MessageType messageType = GetMessageType(item);
                 switch (messageType)
                 {
-                    case MessageType.Info:
+                    case PortfolioManager.Core.MessageType.Info:
                         return InfoTemplate;
-                    case MessageType.Error:
+                    case PortfolioManager.Core.MessageType.Error:
                         return ErrorTemplate;
-                    case MessageType.Warning:
+                    case PortfolioManager.Core.MessageType.Warning:
                         return WarningTemplate;
                     // Any MessageType besides Info, Error and Warning throws rather than yielding
                     // null. Adding a member to the enum therefore needs a matching case here.
