@@ -15,8 +15,8 @@ public abstract class PortfolioViewModelBase<TView> : ViewHolder<TView> where TV
     private readonly ICommand _newMarketCommand;
 
     /// <summary>
-    /// Private, so only nested types can derive from this base. The three commands are created once
-    /// here and are never re-created.
+    /// The protected constructors below build the user data holder and chain here. The three
+    /// commands are created once here and are never re-created.
     /// </summary>
     private PortfolioViewModelBase(TView view, UserSession userSession, UserDataHolder session) : base(view)
     {
@@ -25,6 +25,16 @@ public abstract class PortfolioViewModelBase<TView> : ViewHolder<TView> where TV
         _newFormulaCommand = new RelayCommand(new Action(OnNewFormula), false);
         _newCurrencyCommand = new RelayCommand(new Action(OnNewCurrency), false);
         _newMarketCommand = new RelayCommand(new Action(OnNewMarket), false);
+    }
+
+    protected PortfolioViewModelBase(TView view, UserSession userSession, IDataSession dataSession, bool option)
+        : this(view, userSession, CreateUserData(userSession, dataSession, option))
+    {
+    }
+
+    protected PortfolioViewModelBase(TView view, UserSession userSession, bool primaryOption, bool secondaryOption)
+        : this(view, userSession, CreateUserData(userSession, primaryOption, secondaryOption))
+    {
     }
 
     public UserSession PortfolioManagerState => _userSession;
