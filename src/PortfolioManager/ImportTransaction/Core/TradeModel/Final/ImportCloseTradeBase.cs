@@ -8,12 +8,12 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Final
   /// </summary>
   public abstract class ImportCloseTradeBase : ImportTradeBase, ICloseTrade, ITradeRecord
   {
-    private readonly CloseQuantityBinding<CloseTradeQuantity, ImportCloseTradeBase> _closeTradeQuantityRelation;
+    private readonly ListChangeBinder<CloseTradeQuantity, ImportCloseTradeBase> _closeTradeQuantityRelation;
 
     protected ImportCloseTradeBase()
     {
       // The setter links an item to this trade as it enters CloseTradeQuantities.
-      _closeTradeQuantityRelation = new CloseQuantityBinding<CloseTradeQuantity, ImportCloseTradeBase>(this, CloseTradeQuantities,
+      _closeTradeQuantityRelation = new ListChangeBinder<CloseTradeQuantity, ImportCloseTradeBase>(this, CloseTradeQuantities,
         (ct, p) => ct.ImportCloseTradeBase = p);
     }
   }

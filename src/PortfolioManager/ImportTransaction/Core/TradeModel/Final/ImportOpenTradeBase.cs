@@ -12,7 +12,7 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Final
   {
     #region Fields
 
-    private readonly CloseQuantityBinding<CloseTradeQuantity, ImportOpenTradeBase> _closeTradeQuantityRelation;
+    private readonly ListChangeBinder<CloseTradeQuantity, ImportOpenTradeBase> _closeTradeQuantityRelation;
     #endregion
 
     #region Constructor
@@ -25,7 +25,7 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Final
     {
       // Sets OpenTrade, whereas the close side sets ImportCloseTradeBase, so one quantity can join
       // both ends.
-      _closeTradeQuantityRelation = new CloseQuantityBinding<CloseTradeQuantity, ImportOpenTradeBase>(this, CloseTradeQuantities, (ct, p) => ct.OpenTrade = p);
+      _closeTradeQuantityRelation = new ListChangeBinder<CloseTradeQuantity, ImportOpenTradeBase>(this, CloseTradeQuantities, (ct, p) => ct.OpenTrade = p);
     }
 
     #endregion

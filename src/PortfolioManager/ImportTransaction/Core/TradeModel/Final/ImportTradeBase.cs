@@ -50,9 +50,9 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Final
 
         private readonly CustomBindingList<ImportTradingNote> _ImportTradingNotes;
 
-        private readonly CloseQuantityBinding<ImportTradeExpense, ImportTradeBase> _ImportTradeExpensesRelationship;
+        private readonly ListChangeBinder<ImportTradeExpense, ImportTradeBase> _ImportTradeExpensesRelationship;
 
-        private readonly CloseQuantityBinding<ImportTradingNote, ImportTradeBase> _ImportTradingNotesRelationship;
+        private readonly ListChangeBinder<ImportTradingNote, ImportTradeBase> _ImportTradingNotesRelationship;
 
         protected ImportTradeBase()
         {
@@ -63,8 +63,8 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Final
             _ImportTradingNotes = new CustomBindingList<ImportTradingNote>();
             // Setting an expense's ImportTradeBase to this trade as it joins the list keeps the
             // back-reference in step with the collection.
-            _ImportTradeExpensesRelationship = new CloseQuantityBinding<ImportTradeExpense, ImportTradeBase>(this, ImportTradeExpenses, (a, b) => a.ImportTradeBase = b);
-            _ImportTradingNotesRelationship = new CloseQuantityBinding<ImportTradingNote, ImportTradeBase>(this, ImportTradingNotes, (a, b) => a.ImportTradeBase = b);
+            _ImportTradeExpensesRelationship = new ListChangeBinder<ImportTradeExpense, ImportTradeBase>(this, ImportTradeExpenses, (a, b) => a.ImportTradeBase = b);
+            _ImportTradingNotesRelationship = new ListChangeBinder<ImportTradingNote, ImportTradeBase>(this, ImportTradingNotes, (a, b) => a.ImportTradeBase = b);
             PropertyChangedLinks links = GetPropertyChangedLinks();
             // QuantityUnassigned also depends on each close trade's Quantity, so a change to any
             // element of CloseTradeQuantities raises its change notification, not just a change to
