@@ -1,0 +1,75 @@
+using DevExpress.Data.Filtering;
+using DevExpress.Xpo;
+using PortfolioManager.Collection.BindingList;
+using PortfolioManager.DatabaseModel;
+using System;
+using System.Collections.Generic;
+using Views;
+
+/// <summary>
+/// Supplies trade expenses from one session: either all of a user's expenses, with the pending
+/// ones (imported but not yet confirmed) as a filtered view, or the expenses of one open or close
+/// trade, where a new expense is created already attached to that trade.
+/// </summary>
+public sealed class TradeExpenseRepository : ViewModelBase2
+{
+    private readonly DeferredValue<IObjectCollection<TradeExpenseObject>> _tradeExpenses;
+    private readonly DeferredValue<FilteredBindingList<TradeExpenseObject>> _pendingTradeExpenses;
+
+    public TradeExpenseRepository(IDataSession parent, bool readOnly, UserObject userObject) : base(parent, readOnly)
+    {
+        _tradeExpenses = new DeferredValue<IObjectCollection<TradeExpenseObject>>(() =>
+        {
+            var dataSource = parent.GetCollection<TradeExpenseObject>(u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.UserObject == ViewModelBase2.GetRemoteObject(u, userObject)));
+            CascadeLoad(dataSource, new[] { WatchedProperty.ReloadTradeExpenses });
+            return dataSource;
+        });
+        _pendingTradeExpenses = new DeferredValue<FilteredBindingList<TradeExpenseObject>>(() => new FilteredBindingList<TradeExpenseObject>(e => e.IsPending, TradeExpensesSession.DatabaseModelObjectCollection));
+
+        WatchProperties(WatchedProperty.ReloadTradeExpenses);
+    }
+
+    public TradeExpenseRepository(IDataSession parent, bool readOnly, OpenTradeBaseObject openTrade)
+        : this(parent, readOnly, u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.OpenTradeBaseObject == ViewModelBase2.GetRemoteObject(u, openTrade)),
+            (s, a) => new TradeExpenseObject(s) { UserObject = ViewModelBase2.GetRemoteObject(s, openTrade.UserObject), OpenTradeBaseObject = ViewModelBase2.GetRemoteObject(s, openTrade), TradeExpenseOwnerType = TradeExpenseOwnerType.OpenTrade })
+    {
+    }
+
+    public TradeExpenseRepository(IDataSession parent, bool readOnly, CloseTradeBaseObject closeTrade)
+        : this(parent, readOnly, u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.CloseTradeBaseObject == ViewModelBase2.GetRemoteObject(u, closeTrade)),
+            (s, a) => new TradeExpenseObject(s) { UserObject = ViewModelBase2.GetRemoteObject(s, closeTrade.UserObject), CloseTradeBaseObject = ViewModelBase2.GetRemoteObject(s, closeTrade), TradeExpenseOwnerType = TradeExpenseOwnerType.CloseTrade })
+    {
+    }
+
+    private TradeExpenseRepository(IDataSession parent, bool readOnly, Func<UnitOfWork, CriteriaOperator> criteria, Func<UnitOfWork, object[], TradeExpenseObject> create) : base(parent, readOnly)
+    {
+        _tradeExpenses = new DeferredValue<IObjectCollection<TradeExpenseObject>>(() =>
+        {
+            var dataSource = parent.GetCollection<TradeExpenseObject>(criteria);
+            // An expense added through this collection belongs to the trade it was opened for.
+            dataSource.RegisterCollection(typeof(TradeExpenseObject), new ObjectFactory<TradeExpenseObject>(create));
+            return dataSource;
+        });
+        _pendingTradeExpenses = new DeferredValue<FilteredBindingList<TradeExpenseObject>>(() => new FilteredBindingList<TradeExpenseObject>(e => e.IsPending, TradeExpensesSession.DatabaseModelObjectCollection));
+    }
+
+    public IObjectCollection<TradeExpenseObject> TradeExpensesSession => _tradeExpenses.Value;
+
+    /// <summary>
+    /// The expenses still waiting for confirmation.
+    /// </summary>
+    public ReadOnlyCustomBindingList<TradeExpenseObject> mqb() => _pendingTradeExpenses.Value.GetFilteredView();
+
+    public IEnumerable<TradeExpenseObject> GetItems() => mqb();
+
+    public override void RefreshData()
+    {
+        // A refresh never forces the first load.
+        if (_tradeExpenses.IsValueCreated())
+        {
+            TradeExpensesSession.Refresh();
+        }
+
+        RaisedDataContainerChangedEvent(this, EventArgs.Empty);
+    }
+}
