@@ -7,6 +7,9 @@ using System.ComponentModel;
 
 namespace PortfolioManager.Util.Xpo
 {
+  // The namespace PortfolioManager.Session would otherwise hide the XPO session type here.
+  using Session = DevExpress.Xpo.Session;
+
   /// <summary>
   /// XPO collection that also raises INotifyCollectionChanged, so WPF bindings see adds, removes
   /// and resets.
