@@ -71,6 +71,11 @@ public sealed class UndoableValue<T> : IEditableObject where T : struct
 public sealed class TableViewRowDataBehavior
   : DevExpress.Xpf.Grid.GridTableViewBehavior
 {
+    public TableViewRowDataBehavior(DevExpress.Xpf.Grid.TableView view)
+        : base(view)
+    {
+    }
+
     /// <summary>
     /// Every row the grid builds becomes a CmRowData and is built with both extra flags set to
     /// true.

@@ -2,6 +2,11 @@ using DevExpress.Xpf.Grid;
 
 public sealed class VisibleColumnGridCellData : EditGridCellData
 {
+	public VisibleColumnGridCellData(RowData rowData)
+		: base(rowData)
+	{
+	}
+
 	/// <summary>
 	/// Data changes for hidden columns are ignored, so only visible cells react.
 	/// </summary>
