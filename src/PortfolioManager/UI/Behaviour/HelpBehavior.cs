@@ -12,7 +12,7 @@ namespace PortfolioManager.UI.Behaviour
     /// Window behaviour that reads help items from an XML resource and attaches them as tooltips
     /// and help-bar text to elements carrying a HelpItemKey.
     /// </summary>
-    public class HelpBehavior : Behavior<Window>
+    public class HelpBehavior : Behavior<System.Windows.Window>
     {
         private Dictionary<string, HelpItem> _helpItems;
 
