@@ -122,6 +122,7 @@ namespace DevExpress.Xpf.Bars
         private readonly StackPanel _topBars = new StackPanel();
         private readonly StackPanel _bottomBars = new StackPanel();
         private readonly ContentPresenter _childHost = new ContentPresenter();
+        private readonly Dictionary<Bar, FrameworkElement> _barVisuals = new Dictionary<Bar, FrameworkElement>();
 
         public BarManager()
         {
@@ -181,13 +182,36 @@ namespace DevExpress.Xpf.Bars
         private void OnBarsChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             ChangeLogicalChildren(e);
+            if (e.OldItems != null)
+            {
+                foreach (Bar bar in e.OldItems)
+                {
+                    bar.LayoutChanged -= OnBarLayoutChanged;
+                    _barVisuals.Remove(bar);
+                }
+            }
             if (e.NewItems != null)
             {
                 foreach (Bar bar in e.NewItems)
                 {
-                    bar.LayoutChanged += (s, a) => RebuildBars();
+                    bar.LayoutChanged += OnBarLayoutChanged;
                 }
             }
+            if (e.Action == NotifyCollectionChangedAction.Reset)
+            {
+                foreach (Bar bar in _barVisuals.Keys.Where(b => !Bars.Contains(b)).ToList())
+                {
+                    bar.LayoutChanged -= OnBarLayoutChanged;
+                    _barVisuals.Remove(bar);
+                }
+            }
+            RebuildBars();
+        }
+
+        private void OnBarLayoutChanged(object sender, EventArgs e)
+        {
+            // The kind of bar or its caption may have changed, so its visual is made anew.
+            _barVisuals.Remove((Bar)sender);
             RebuildBars();
         }
 
@@ -220,7 +244,11 @@ namespace DevExpress.Xpf.Bars
             foreach (Bar bar in Bars.Where(b => b.Visible).OrderBy(b => b.DockInfo?.Row ?? 0))
             {
                 BarContainerType side = bar.DockInfo?.ContainerType ?? BarContainerType.Top;
-                FrameworkElement visual = CreateBarVisual(bar);
+                if (!_barVisuals.TryGetValue(bar, out FrameworkElement visual))
+                {
+                    visual = CreateBarVisual(bar);
+                    _barVisuals.Add(bar, visual);
+                }
                 if (side == BarContainerType.Bottom)
                 {
                     _bottomBars.Children.Add(visual);

@@ -56,26 +56,43 @@ namespace DevExpress.Xpf.Core
                 }
             }
 
+            Exception failure = null;
             using (var shown = new ManualResetEventSlim())
             {
                 var thread = new Thread(() =>
                 {
-                    var window = new T { WindowStartupLocation = startupLocation };
-                    // Closing the window ends this thread's dispatcher loop and so the thread.
-                    window.Closed += (sender, args) => Dispatcher.CurrentDispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
-                    lock (Sync)
+                    try
                     {
-                        _window = window;
-                        _dispatcher = Dispatcher.CurrentDispatcher;
+                        var window = new T { WindowStartupLocation = startupLocation };
+                        // Closing the window ends this thread's dispatcher loop and so the thread.
+                        window.Closed += (sender, args) => Dispatcher.CurrentDispatcher.BeginInvokeShutdown(DispatcherPriority.Background);
+                        window.Show();
+                        lock (Sync)
+                        {
+                            _window = window;
+                            _dispatcher = Dispatcher.CurrentDispatcher;
+                        }
                     }
-                    window.Show();
-                    shown.Set();
+                    catch (Exception e)
+                    {
+                        failure = e;
+                        return;
+                    }
+                    finally
+                    {
+                        shown.Set();
+                    }
                     Dispatcher.Run();
                 });
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.IsBackground = true;
                 thread.Start();
                 shown.Wait();
+            }
+            if (failure != null)
+            {
+                // The window could not be made or shown: the caller sees the same error.
+                throw new InvalidOperationException("The splash screen could not be shown.", failure);
             }
         }
 

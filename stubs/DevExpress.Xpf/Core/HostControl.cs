@@ -12,6 +12,12 @@ namespace DevExpress.Xpf.Core.Native
     {
         private UIElement _hostedChild;
 
+        static HostControl()
+        {
+            // A key no theme styles, so no theme template competes with the hosted element.
+            DefaultStyleKeyProperty.OverrideMetadata(typeof(HostControl), new FrameworkPropertyMetadata(typeof(HostControl)));
+        }
+
         /// <summary>The element shown in place of this control.</summary>
         protected UIElement HostedChild
         {

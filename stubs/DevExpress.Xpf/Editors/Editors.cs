@@ -229,11 +229,13 @@ namespace DevExpress.Xpf.Editors
             DependencyProperty.Register(nameof(ValueMember), typeof(string), typeof(ComboBoxEdit), new PropertyMetadata(null, OnValueMemberChanged));
 
         private bool _syncing;
+        private string _declinedText;
 
         public ComboBoxEdit()
         {
             IsEditable = true;
             IsTextSearchEnabled = false;
+            AddHandler(System.Windows.Controls.Primitives.TextBoxBase.TextChangedEvent, new TextChangedEventHandler(OnEditTextChanged));
         }
 
         public object EditValue
@@ -319,8 +321,15 @@ namespace DevExpress.Xpf.Editors
             {
                 return;
             }
+            // Text a handler has already turned down (Enter, then leaving the editor) is offered
+            // only once.
+            if (text == _declinedText)
+            {
+                return;
+            }
             var args = new ProcessNewValueEventArgs(text);
             ProcessNewValue?.Invoke(this, args);
+            _declinedText = args.Handled ? null : text;
             if (args.Handled)
             {
                 Items.Refresh();
@@ -329,6 +338,14 @@ namespace DevExpress.Xpf.Editors
                 {
                     SelectedItem = item;
                 }
+            }
+        }
+
+        private void OnEditTextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (Text != _declinedText)
+            {
+                _declinedText = null;
             }
         }
 

@@ -701,6 +701,12 @@ namespace DevExpress.Xpf.Grid
                 return null;
             }
             GridColumnData cellData = _grid.GetRowData(dataItem).GetCellData(Column);
+            if (Column.IsUnbound)
+            {
+                // Unbound values are not observed, so they are asked for again whenever the
+                // cell is drawn anew.
+                cellData.NotifyDataChanged();
+            }
             DataTemplate template = Column.CellDisplayTemplate ?? Column.CellTemplate;
             if (template != null)
             {

@@ -141,6 +141,11 @@ namespace DevExpress.Xpf.Grid
             UpdateValue();
         }
 
+        internal void NotifyDataChanged()
+        {
+            OnDataChanged();
+        }
+
         internal void UpdateValue()
         {
             BindingOperations.ClearBinding(this, ValueProperty);
