@@ -68,4 +68,9 @@ public sealed class DeferredValue<T>
             value = default(T);
         }
     }
+
+    /// <summary>
+    /// The same as Reset.
+    /// </summary>
+    public void Invalidate() => Reset();
 }

@@ -1241,3 +1241,13 @@ namespace PortfolioManager.ViewModels.Market
     {
     }
 }
+namespace PortfolioManager.Util.PropertyChangedLinker
+{
+    /// <summary>
+    /// Also declared by PropertyChangedLinks.cs; declared here too so that the global alias
+    /// PropertyChangedLinker (GlobalUsings.cs) always names a namespace.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}

@@ -10,9 +10,9 @@ namespace PortfolioManager.BusinessModel
     /// </summary>
     public sealed class StockTicker : TickerBase, IMutableStockInfo, IStockInfo, ITickerSummary, IStockInfo2
     {
-        private ObservableValue<HistoricalDividendList> historicalDividends;
-        private ObservableValue<HistoricalDividend> latestHistoricalDividend;
-        private ObservableValue<HistoricalDividend> oldestHistoricalDividend;
+        private DeferredValue<HistoricalDividendList> historicalDividends;
+        private DeferredValue<HistoricalDividend> latestHistoricalDividend;
+        private DeferredValue<HistoricalDividend> oldestHistoricalDividend;
 
         /// <summary>
         /// The base receives a fresh copy of the stock info from the database object; this instance
@@ -33,13 +33,13 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void CreateLazyResets()
         {
-            historicalDividends = new ObservableValue<HistoricalDividendList>(
+            historicalDividends = new DeferredValue<HistoricalDividendList>(
                 CreateHistoricalDividends
                 );
-            latestHistoricalDividend = new ObservableValue<HistoricalDividend>(
+            latestHistoricalDividend = new DeferredValue<HistoricalDividend>(
                 CreateLatestHistoricalDividend
                 );
-            oldestHistoricalDividend = new ObservableValue<HistoricalDividend>(
+            oldestHistoricalDividend = new DeferredValue<HistoricalDividend>(
                 () =>
                 {
                     // With no dividends the database object yields null; that null is passed on as

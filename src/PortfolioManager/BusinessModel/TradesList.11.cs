@@ -204,7 +204,7 @@ namespace PortfolioManager.BusinessModel
         /// Ranks trades by percent profit or loss and keeps the ten highest, each paired with its
         /// ticker.
         /// </summary>
-        private ReadOnlyRankingList<Tuple<TickerBase, TradeBase>> GetTenBestByPercentProfitLoss()
+        private ResultList<Tuple<TickerBase, TradeBase>> GetTenBestByPercentProfitLoss()
         {
             return TakeHighestTrades(10, _ => _.PercentProfitLoss);
         }
@@ -226,7 +226,7 @@ namespace PortfolioManager.BusinessModel
         /// <summary>
         /// Ranks trades by percent profit or loss and keeps the ten lowest.
         /// </summary>
-        private ReadOnlyRankingList<Tuple<TickerBase, TradeBase>> GetTenWorstByPercentProfitLoss()
+        private ResultList<Tuple<TickerBase, TradeBase>> GetTenWorstByPercentProfitLoss()
         {
             return TakeLowestTrades(10, _ => _.PercentProfitLoss);
         }
@@ -243,7 +243,7 @@ namespace PortfolioManager.BusinessModel
             ClosedTickerTrades.Invalidate();
         }
 
-        private ReadOnlyRankingList<Tuple<TickerBase, TradeBase>> GetTenBestByProfitLoss()
+        private ResultList<Tuple<TickerBase, TradeBase>> GetTenBestByProfitLoss()
         {
             // The cast to decimal? lets the amount share the nullable selector signature used by
             // the percent rankings.
@@ -267,7 +267,7 @@ namespace PortfolioManager.BusinessModel
         /// <summary>
         /// Ranks trades by profit or loss amount and keeps the ten lowest.
         /// </summary>
-        private ReadOnlyRankingList<Tuple<TickerBase, TradeBase>> GetTenWorstByProfitLoss()
+        private ResultList<Tuple<TickerBase, TradeBase>> GetTenWorstByProfitLoss()
         {
             return TakeLowestTrades(10, _ => (decimal?)_.ProfitLoss);
         }

@@ -20,7 +20,7 @@ namespace PortfolioManager.BusinessModel
       // Count follows BusinessModels.Count, so every statistic that divides by Count sees the
       // current number of trades.
       links.SubscribeLazy<TradesList, int, int>(this, t => t.BusinessModels.Count, () => Count);
-      TradeSummary = new ObservableValue<DateTimeRange>(() =>
+      TradeSummary = new DeferredValue<DateTimeRange>(() =>
       {
         // Each trade contributes its BuyDateTime; with no trades the set is never extended and the
         // range stays as a new DateRangeSet leaves it.
@@ -29,7 +29,7 @@ namespace PortfolioManager.BusinessModel
           range.ExtendRange(false, new DateTime[] { t.BuyDateTime });
         return range;
       });
-      sellDateTimeRange = new ObservableValue<DateTimeRange>(() =>
+      sellDateTimeRange = new DeferredValue<DateTimeRange>(() =>
       {
         // Uses SelectedSellDateTime rather than a fixed sell date, so the range moves when the
         // selected sell point of a trade changes.
@@ -38,8 +38,8 @@ namespace PortfolioManager.BusinessModel
           range.ExtendRange(false, new DateTime[] { t.SelectedSellDateTime });
         return range;
       }, null, RegisterSellDateRangeLink);
-      breakEvenTradesCount = new ObservableValue<int>(CountBreakEvenTrades, null, RegisterBreakEvenCountLink);
-      breakEvenWithIncomeTradesCount = new ObservableValue<int>(() =>
+      breakEvenTradesCount = new DeferredValue<int>(CountBreakEvenTrades, null, RegisterBreakEvenCountLink);
+      breakEvenWithIncomeTradesCount = new DeferredValue<int>(() =>
       {
         int ret = 0;
         foreach (TradeBase t in this.BusinessModels)
@@ -52,7 +52,7 @@ namespace PortfolioManager.BusinessModel
         }
         return ret;
       }, null, LinkBreakEvenWithIncomeTradesCount);
-      profitableTradesCount = new ObservableValue<int>(() =>
+      profitableTradesCount = new DeferredValue<int>(() =>
       {
         int ret = 0;
         foreach (TradeBase t in this.BusinessModels)
@@ -65,7 +65,7 @@ namespace PortfolioManager.BusinessModel
         }
         return ret;
       }, null, LinkProfitableTradesCount);
-      profitableWithIncomeTradesCount = new ObservableValue<int>(() =>
+      profitableWithIncomeTradesCount = new DeferredValue<int>(() =>
       {
         int ret = 0;
         foreach (TradeBase t in this.BusinessModels)
@@ -76,10 +76,10 @@ namespace PortfolioManager.BusinessModel
         }
         return ret;
       }, null, LinkProfitableWithIncomeTradesCount);
-      losingTradesCount = new ObservableValue<int>(CountLosingTrades, null, LinkLosingTradesCount);
-      losingWithIncomeTradesCount = new ObservableValue<int>(CountLosingWithIncomeTrades, null, LinkLosingWithIncomeTradesCount);
-      averageDaysHeld = new ObservableValue<decimal?>(ComputeAverageDaysHeld, null, LinkAverageDaysHeld);
-      breakEvenAverageDaysHeld = new ObservableValue<decimal?>(() =>
+      losingTradesCount = new DeferredValue<int>(CountLosingTrades, null, LinkLosingTradesCount);
+      losingWithIncomeTradesCount = new DeferredValue<int>(CountLosingWithIncomeTrades, null, LinkLosingWithIncomeTradesCount);
+      averageDaysHeld = new DeferredValue<decimal?>(ComputeAverageDaysHeld, null, LinkAverageDaysHeld);
+      breakEvenAverageDaysHeld = new DeferredValue<decimal?>(() =>
       {
         // Sums in int; a trade's DaysHeld is added once per matching trade, so the average is
         // total days over matching trades. Example: break-even trades held 4 and 10 days give 14 /
@@ -96,7 +96,7 @@ namespace PortfolioManager.BusinessModel
         // SafeDivide takes the zero count case, where no trade is break-even.
         return AverageCalculator.SafeDivide(Convert.ToDecimal(totalDaysHeld), Convert.ToDecimal(resultCount));
       }, null, LinkBreakEvenAverageDaysHeld);
-      breakEvenWithIncomeAverageDaysHeld = new ObservableValue<decimal?>(() =>
+      breakEvenWithIncomeAverageDaysHeld = new DeferredValue<decimal?>(() =>
       {
         int totalDaysHeld = 0, resultCount = 0;
         foreach (TradeBase bm in this.BusinessModels)
@@ -109,7 +109,7 @@ namespace PortfolioManager.BusinessModel
         }
         return AverageCalculator.SafeDivide(Convert.ToDecimal(totalDaysHeld), Convert.ToDecimal(resultCount));
       }, null, LinkBreakEvenWithIncomeAverageDaysHeld);
-      profitableAverageDaysHeld = new ObservableValue<decimal?>(() =>
+      profitableAverageDaysHeld = new DeferredValue<decimal?>(() =>
       {
         int totalDaysHeld = 0, resultCount = 0;
         foreach (TradeBase bm in this.BusinessModels)
@@ -124,7 +124,7 @@ namespace PortfolioManager.BusinessModel
         }
         return AverageCalculator.SafeDivide(Convert.ToDecimal(totalDaysHeld), Convert.ToDecimal(resultCount));
       }, null, LinkProfitableAverageDaysHeld);
-      profitableWithIncomeAverageDaysHeld = new ObservableValue<decimal?>(() =>
+      profitableWithIncomeAverageDaysHeld = new DeferredValue<decimal?>(() =>
       {
         int totalDaysHeld = 0, resultCount = 0;
         foreach (TradeBase bm in this.BusinessModels)
@@ -137,10 +137,10 @@ namespace PortfolioManager.BusinessModel
         }
         return AverageCalculator.SafeDivide(Convert.ToDecimal(totalDaysHeld), Convert.ToDecimal(resultCount));
       }, null, LinkProfitableWithIncomeAverageDaysHeld);
-      TotalDividends = new ObservableValue<decimal?>(ComputeLosingAverageDaysHeld, null, LinkLosingAverageDaysHeld);
-      losingWithIncomeAverageDaysHeld = new ObservableValue<decimal?>(ComputeLosingWithIncomeAverageDaysHeld, null, LinkLosingWithIncomeAverageDaysHeld);
-      MarketValue = new ObservableValue<Money>(ComputeNetLiquidationValue, null, LinkNetLiquidationValue);
-      stopLossNetLiquidationValue = new ObservableValue<Money>(() =>
+      TotalDividends = new DeferredValue<decimal?>(ComputeLosingAverageDaysHeld, null, LinkLosingAverageDaysHeld);
+      losingWithIncomeAverageDaysHeld = new DeferredValue<decimal?>(ComputeLosingWithIncomeAverageDaysHeld, null, LinkLosingWithIncomeAverageDaysHeld);
+      MarketValue = new DeferredValue<Money>(ComputeNetLiquidationValue, null, LinkNetLiquidationValue);
+      stopLossNetLiquidationValue = new DeferredValue<Money>(() =>
       {
         // Starts at zero in BaseCurrency so that each converted trade amount adds into one
         // currency.
@@ -165,10 +165,10 @@ namespace PortfolioManager.BusinessModel
         }
         return ret;
       }, null, LinkStopLossNetLiquidation);
-      targetNetLiquidationValue = new ObservableValue<Money>(CalculateNetLiquidationValue, null, LinkTargetNetLiquidation);
-      totalBuyNetAmount = new ObservableValue<Money>(CalculateTotalBuyNetAmount, null, LinkTotalBuyNetAmount);
-      totalSellNetAmount = new ObservableValue<Money>(CalculateTotalSellNetAmount, null, LinkTotalSellNetAmount);
-      totalInitialMarketExposure = new ObservableValue<Money>(() =>
+      targetNetLiquidationValue = new DeferredValue<Money>(CalculateNetLiquidationValue, null, LinkTargetNetLiquidation);
+      totalBuyNetAmount = new DeferredValue<Money>(CalculateTotalBuyNetAmount, null, LinkTotalBuyNetAmount);
+      totalSellNetAmount = new DeferredValue<Money>(CalculateTotalSellNetAmount, null, LinkTotalSellNetAmount);
+      totalInitialMarketExposure = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         // Exposure is taken as at entry, so it converts at BuyDateTime.
@@ -178,9 +178,9 @@ namespace PortfolioManager.BusinessModel
       }, null, LinkTotalInitialMarketExposure);
       // Divides by Count; with no trades this relies on the Money division operator for the zero
       // case.
-      averageInitialMarketExposure = new ObservableValue<Money>(() => this.TotalInitialMarketExposure / this.Count, null, LinkAverageInitialMarketExposure);
-      smallestInitialMarketExposure = new ObservableValue<Money>(CalculateSmallestInitialMarketExposure, null, LinkSmallestInitialMarketExposure);
-      largestInitialMarketExposure = new ObservableValue<Money>(() =>
+      averageInitialMarketExposure = new DeferredValue<Money>(() => this.TotalInitialMarketExposure / this.Count, null, LinkAverageInitialMarketExposure);
+      smallestInitialMarketExposure = new DeferredValue<Money>(CalculateSmallestInitialMarketExposure, null, LinkSmallestInitialMarketExposure);
+      largestInitialMarketExposure = new DeferredValue<Money>(() =>
       {
         // The seed is only kept when there are no trades; otherwise the first trade replaces it,
         // so a negative exposure can still be the largest.
@@ -199,12 +199,12 @@ namespace PortfolioManager.BusinessModel
         }
         return ret;
       }, null, BindLargestInitialMarketExposure);
-      totalFinalMarketExposure = new ObservableValue<Money>(ComputeTotalFinalMarketExposure, null, BindTotalFinalMarketExposure);
-      averageFinalMarketExposure = new ObservableValue<Money>(ComputeAverageFinalMarketExposure, null, BindAverageFinalMarketExposure);
-      TaxTotal = new ObservableValue<Money>(ComputeSmallestFinalMarketExposure, null, BindSmallestFinalMarketExposure);
-      AccruedInterest = new ObservableValue<Money>(ComputeLargestFinalMarketExposure, null, BindLargestFinalMarketExposure);
-      FxGain = new ObservableValue<Money>(ComputeTotalInitialMargin, null, BindTotalInitialMargin);
-      FxLoss = new ObservableValue<Money>(() =>
+      totalFinalMarketExposure = new DeferredValue<Money>(ComputeTotalFinalMarketExposure, null, BindTotalFinalMarketExposure);
+      averageFinalMarketExposure = new DeferredValue<Money>(ComputeAverageFinalMarketExposure, null, BindAverageFinalMarketExposure);
+      TaxTotal = new DeferredValue<Money>(ComputeSmallestFinalMarketExposure, null, BindSmallestFinalMarketExposure);
+      AccruedInterest = new DeferredValue<Money>(ComputeLargestFinalMarketExposure, null, BindLargestFinalMarketExposure);
+      FxGain = new DeferredValue<Money>(ComputeTotalInitialMargin, null, BindTotalInitialMargin);
+      FxLoss = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         // Margin with costs is an entry figure and converts at BuyDateTime like the other initial
@@ -213,24 +213,24 @@ namespace PortfolioManager.BusinessModel
           ret += BusinessModelState.CurrencyConverter.Convert(t.InitialMarginWithCosts, BaseCurrency, t.BuyDateTime);
         return ret;
       }, null, BindTotalInitialMarginWithCosts);
-      averageInitialMarginWithCosts = new ObservableValue<Money>(() => this.TotalInitialMarginWithCosts / this.Count, null, BindAverageInitialMarginWithCosts);
-      RealizedLoss = new ObservableValue<Money>(ComputeSmallestInitialMarginWithCosts, null, BindSmallestInitialMarginWithCosts);
-      UnrealizedProfit = new ObservableValue<Money>(ComputeLargestInitialMarginWithCosts, null, BindLargestInitialMarginWithCosts);
-      TotalProfitLossNotifier = new ObservableValue<Money>(() =>
+      averageInitialMarginWithCosts = new DeferredValue<Money>(() => this.TotalInitialMarginWithCosts / this.Count, null, BindAverageInitialMarginWithCosts);
+      RealizedLoss = new DeferredValue<Money>(ComputeSmallestInitialMarginWithCosts, null, BindSmallestInitialMarginWithCosts);
+      UnrealizedProfit = new DeferredValue<Money>(ComputeLargestInitialMarginWithCosts, null, BindLargestInitialMarginWithCosts);
+      TotalProfitLossNotifier = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         foreach (TradeBase t in this.BusinessModels)
           ret += BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
         return ret;
       }, null, LinkTotalProfitLoss);
-      OpenPositionValue = new ObservableValue<Money>(() =>
+      OpenPositionValue = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         foreach (TradeBase t in this.BusinessModels)
           ret += BusinessModelState.CurrencyConverter.Convert(t.ProfitLossWithIncome, BaseCurrency, t.SelectedSellDateTime);
         return ret;
       }, null, LinkTotalProfitLossWithIncome);
-      ClosedPositionValue = new ObservableValue<Money>(() =>
+      ClosedPositionValue = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         foreach (TradeBase t in this.BusinessModels)
@@ -238,7 +238,7 @@ namespace PortfolioManager.BusinessModel
             ret += BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
         return ret;
       }, null, LinkTotalProfit);
-      totalProfitWithIncome = new ObservableValue<Money>(() =>
+      totalProfitWithIncome = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         foreach (TradeBase t in this.BusinessModels)
@@ -246,7 +246,7 @@ namespace PortfolioManager.BusinessModel
             ret += BusinessModelState.CurrencyConverter.Convert(t.ProfitLossWithIncome, BaseCurrency, t.SelectedSellDateTime);
         return ret;
       }, null, LinkTotalProfitWithIncome);
-      AverageBuyPrice = new ObservableValue<Money>(() =>
+      AverageBuyPrice = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         foreach (TradeBase t in this.BusinessModels)
@@ -254,25 +254,25 @@ namespace PortfolioManager.BusinessModel
             ret += BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
         return ret;
       }, null, LinkTotalLoss);
-      AverageSellPrice = new ObservableValue<Money>(ComputeTotalLossWithIncome, null, LinkTotalLossWithIncome);
-      OpeningCost = new ObservableValue<Money>(() =>
+      AverageSellPrice = new DeferredValue<Money>(ComputeTotalLossWithIncome, null, LinkTotalLossWithIncome);
+      OpeningCost = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         foreach (TradeBase t in this.BusinessModels)
           ret += BusinessModelState.CurrencyConverter.Convert(t.TotalNetIncomeAmount, BaseCurrency, t.SelectedSellDateTime);
         return ret;
       }, null, LinkTotalNetIncomeAmount);
-      AverageProfitLossNotifier = new ObservableValue<Money>(ComputeAverageProfitLoss, null, LinkAverageProfitLoss);
-      AverageProfitLossWithIncomeNotifier = new ObservableValue<Money>(ComputeAverageProfitLossWithIncome, null, LinkAverageProfitLossWithIncome);
+      AverageProfitLossNotifier = new DeferredValue<Money>(ComputeAverageProfitLoss, null, LinkAverageProfitLoss);
+      AverageProfitLossWithIncomeNotifier = new DeferredValue<Money>(ComputeAverageProfitLossWithIncome, null, LinkAverageProfitLossWithIncome);
       // Divides by LosingTradesCount, which is zero when no trade lost.
-      AverageLossNotifier = new ObservableValue<Money>(() => this.TotalLoss / this.LosingTradesCount, null, LinkAverageLoss);
-      AverageLossWithIncomeNotifier = new ObservableValue<Money>(ComputeAverageLossWithIncome, null, LinkAverageLossWithIncome);
-      ExchangeCost = new ObservableValue<Money>(ComputeAverageProfit, null, LinkAverageProfit);
-      WithholdingTax = new ObservableValue<Money>(() => this.TotalProfitWithIncome / this.ProfitableWithIncomeTradesCount, null, LinkAverageProfitWithIncome);
-      ReturnOnCost = new ObservableValue<decimal?>(ComputeAveragePercentProfitLoss, null, LinkAveragePercentProfitLoss);
-      ReturnOnValue = new ObservableValue<decimal?>(ComputeAveragePercentProfitLossWithIncome, null, LinkAveragePercentProfitLossWithIncome);
-      DividendYield = new ObservableValue<decimal?>(ComputeAveragePercentLoss, null, LinkAveragePercentLoss);
-      CashYield = new ObservableValue<decimal?>(() =>
+      AverageLossNotifier = new DeferredValue<Money>(() => this.TotalLoss / this.LosingTradesCount, null, LinkAverageLoss);
+      AverageLossWithIncomeNotifier = new DeferredValue<Money>(ComputeAverageLossWithIncome, null, LinkAverageLossWithIncome);
+      ExchangeCost = new DeferredValue<Money>(ComputeAverageProfit, null, LinkAverageProfit);
+      WithholdingTax = new DeferredValue<Money>(() => this.TotalProfitWithIncome / this.ProfitableWithIncomeTradesCount, null, LinkAverageProfitWithIncome);
+      ReturnOnCost = new DeferredValue<decimal?>(ComputeAveragePercentProfitLoss, null, LinkAveragePercentProfitLoss);
+      ReturnOnValue = new DeferredValue<decimal?>(ComputeAveragePercentProfitLossWithIncome, null, LinkAveragePercentProfitLossWithIncome);
+      DividendYield = new DeferredValue<decimal?>(ComputeAveragePercentLoss, null, LinkAveragePercentLoss);
+      CashYield = new DeferredValue<decimal?>(() =>
       {
         // Starts at zero, not null, so the sum is a number while no null percent has been added; a
         // null percent fails the < 0 test and is skipped.
@@ -289,9 +289,9 @@ namespace PortfolioManager.BusinessModel
         // The count is zero when no trade lost with income, and SafeDivide handles it.
         return AverageCalculator.SafeDivide(val, count);
       }, null, LinkAveragePercentLossWithIncome);
-      TotalReturnRate = new ObservableValue<decimal?>(ComputeAveragePercentProfit, null, LinkAveragePercentProfit);
-      RealizedReturnRate = new ObservableValue<decimal?>(ComputeAveragePercentProfitWithIncome, null, LinkAveragePercentProfitWithIncome);
-      UnrealizedReturnRate = new ObservableValue<decimal?>(() =>
+      TotalReturnRate = new DeferredValue<decimal?>(ComputeAveragePercentProfit, null, LinkAveragePercentProfit);
+      RealizedReturnRate = new DeferredValue<decimal?>(ComputeAveragePercentProfitWithIncome, null, LinkAveragePercentProfitWithIncome);
+      UnrealizedReturnRate = new DeferredValue<decimal?>(() =>
       {
         // Needs both the earliest buy and the latest sell date; with either missing there is no
         // span to annualise over.
@@ -307,24 +307,24 @@ namespace PortfolioManager.BusinessModel
           }, null);
         return null;
       }, null, LinkAnnualizedPercentProfitLoss);
-      WeightedAverageCost = new ObservableValue<decimal?>(ComputeAnnualizedPercentProfitLossLazy, null, LinkAnnualizedPercentProfitLoss2);
-      WeightedAverageValue = new ObservableValue<decimal?>(ComputeTotalPercentProfitLoss, null, LinkTotalPercentProfitLoss);
+      WeightedAverageCost = new DeferredValue<decimal?>(ComputeAnnualizedPercentProfitLossLazy, null, LinkAnnualizedPercentProfitLoss2);
+      WeightedAverageValue = new DeferredValue<decimal?>(ComputeTotalPercentProfitLoss, null, LinkTotalPercentProfitLoss);
       // Return on money put in: total result with income divided by total margin with costs;
       // SafeDivide handles a zero margin.
-      MaxDrawdown = new ObservableValue<decimal?>(() => AverageCalculator.SafeDivide(this.TotalProfitLossWithIncome.Value, this.TotalInitialMarginWithCosts.Value), null, LinkPercentProfitLossWithIncome);
-      PeakValue = new ObservableValue<decimal?>(ComputePercentProfitable, null, LinkPercentProfitable);
+      MaxDrawdown = new DeferredValue<decimal?>(() => AverageCalculator.SafeDivide(this.TotalProfitLossWithIncome.Value, this.TotalInitialMarginWithCosts.Value), null, LinkPercentProfitLossWithIncome);
+      PeakValue = new DeferredValue<decimal?>(ComputePercentProfitable, null, LinkPercentProfitable);
       // Share of trades, as a fraction from 0 to 1. Example: 3 winners of 12 trades gives 0.25.
-      TroughValue = new ObservableValue<decimal?>(() => AverageCalculator.SafeDivide(Convert.ToDecimal(ProfitableWithIncomeTradesCount), Convert.ToDecimal(Count)), null, LinkPercentProfitableWithIncome);
-      BreakEvenPrice = new ObservableValue<decimal?>(() => AverageCalculator.SafeDivide(Convert.ToDecimal(LosingTradesCount), Convert.ToDecimal(Count)), null, LinkPercentLosing);
-      TargetPrice = new ObservableValue<decimal?>(ComputePercentLosingWithIncome, null, LinkPercentLosingWithIncome);
-      OpenTickerTrades = new ObservableValue<ReadOnlyRankingList<Tuple<TickerBase, TradeBase>>>(GetTenBestByPercentProfitLoss, null, LinkTenBestByPercentProfitLoss);
-      ClosedTickerTrades = new ObservableValue<ReadOnlyRankingList<Tuple<TickerBase, TradeBase>>>(GetTenWorstByPercentProfitLoss, null, LinkTenWorstByPercentProfitLoss);
+      TroughValue = new DeferredValue<decimal?>(() => AverageCalculator.SafeDivide(Convert.ToDecimal(ProfitableWithIncomeTradesCount), Convert.ToDecimal(Count)), null, LinkPercentProfitableWithIncome);
+      BreakEvenPrice = new DeferredValue<decimal?>(() => AverageCalculator.SafeDivide(Convert.ToDecimal(LosingTradesCount), Convert.ToDecimal(Count)), null, LinkPercentLosing);
+      TargetPrice = new DeferredValue<decimal?>(ComputePercentLosingWithIncome, null, LinkPercentLosingWithIncome);
+      OpenTickerTrades = new DeferredValue<ResultList<Tuple<TickerBase, TradeBase>>>(GetTenBestByPercentProfitLoss, null, LinkTenBestByPercentProfitLoss);
+      ClosedTickerTrades = new DeferredValue<ResultList<Tuple<TickerBase, TradeBase>>>(GetTenWorstByPercentProfitLoss, null, LinkTenWorstByPercentProfitLoss);
       // Ranks on ProfitLoss and keeps at most 10 trades; a list with fewer trades yields fewer.
-      tenBestByProfitLoss = new ObservableValue<ReadOnlyRankingList<Tuple<TickerBase, TradeBase>>>(() => TakeHighestTrades(10, t => (decimal?)t.ProfitLoss), null, LinkTenBestByProfitLoss);
-      PartialTickerTrades = new ObservableValue<ReadOnlyRankingList<Tuple<TickerBase, TradeBase>>>(() => TakeLowestTrades(10, t => (decimal?)t.ProfitLoss), null, LinkTenWorstByProfitLoss);
+      tenBestByProfitLoss = new DeferredValue<ResultList<Tuple<TickerBase, TradeBase>>>(() => TakeHighestTrades(10, t => (decimal?)t.ProfitLoss), null, LinkTenBestByProfitLoss);
+      PartialTickerTrades = new DeferredValue<ResultList<Tuple<TickerBase, TradeBase>>>(() => TakeLowestTrades(10, t => (decimal?)t.ProfitLoss), null, LinkTenWorstByProfitLoss);
 
-      TradesByInstrumentType = new ObservableValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, TradesList>>(GroupByInstrumentType, null, LinkTradesByInstrumentType);
-      TradesByCurrency = new ObservableValue<Dictionary<Currency, TradesList>>(() =>
+      TradesByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, TradesList>>(GroupByInstrumentType, null, LinkTradesByInstrumentType);
+      TradesByCurrency = new DeferredValue<Dictionary<Currency, TradesList>>(() =>
       {
         // Groups trades by the base currency of their buy conversion rate, collecting several
         // trades under one key.
@@ -336,21 +336,21 @@ namespace PortfolioManager.BusinessModel
           ret.Add(kvp.Key, new TradesList(this.BusinessModelState, kvp.Key, kvp.Value));
         return ret;
       }, null, LinkTradesByCurrency);
-      TradesByMarket = new ObservableValue<Dictionary<Market, TradesList>>(GroupByMarket, null, LinkTradesByMarket);
-      ReturnRateByInstrumentType = new ObservableValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, decimal?>>(() => RelativeInitialMarginWithCosts<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkRelativeInitialMarginWithCostsByInstrumentType);
-      ReturnRateByCurrency = new ObservableValue<Dictionary<Currency, decimal?>>(ComputeRelativeInitialMarginWithCostsByCurrency, null, LinkRelativeInitialMarginWithCostsByCurrency);
-      ReturnRateByMarket = new ObservableValue<Dictionary<Market, decimal?>>(ComputeRelativeInitialMarginWithCostsByMarket, null, LinkRelativeInitialMarginWithCostsByMarket);
-      CostByInstrumentType = new ObservableValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, decimal?>>(ComputeCostByInstrumentType, null, LinkCostByInstrumentType);
-      CostByCurrency = new ObservableValue<Dictionary<Currency, decimal?>>(ComputeCostByCurrency, null, LinkCostByCurrency);
-      CostByMarket = new ObservableValue<Dictionary<Market, decimal?>>(ComputeCostByMarket, null, LinkCostByMarket);
-      GainByInstrumentType = new ObservableValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, Money>>(() => InitialMarginWithCostsByKey<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkInitialMarginWithCostsByInstrumentType);
-      GainByCurrency = new ObservableValue<Dictionary<Currency, Money>>(() => InitialMarginWithCostsByKey<Currency>(GroupedByCurrency), null, LinkInitialMarginWithCostsByCurrency);
-      GainByMarket = new ObservableValue<Dictionary<Market, Money>>(() => InitialMarginWithCostsByKey<Market>(GroupedByMarket), null, LinkInitialMarginWithCostsByMarket);
-      marketExposureByInstrumentType = new ObservableValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, Money>>(() => SellNetAmountsByKey<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkMarketExposureByInstrumentType);
-      LossByCurrency = new ObservableValue<Dictionary<Currency, Money>>(CreateCurrencyMoneyMap, null, LinkMarketExposureByCurrency);
-      LossByMarket = new ObservableValue<Dictionary<Market, Money>>(CreateMarketExposureMap, null, LinkMarketExposureByMarket);
-      ProfitShare = new ObservableValue<Money>(GetAverageBuyTradeExpenseAmount, null, LinkAverageBuyTradeExpenseAmount);
-      LossShare = new ObservableValue<Money>(() =>
+      TradesByMarket = new DeferredValue<Dictionary<Market, TradesList>>(GroupByMarket, null, LinkTradesByMarket);
+      ReturnRateByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, decimal?>>(() => RelativeInitialMarginWithCosts<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkRelativeInitialMarginWithCostsByInstrumentType);
+      ReturnRateByCurrency = new DeferredValue<Dictionary<Currency, decimal?>>(ComputeRelativeInitialMarginWithCostsByCurrency, null, LinkRelativeInitialMarginWithCostsByCurrency);
+      ReturnRateByMarket = new DeferredValue<Dictionary<Market, decimal?>>(ComputeRelativeInitialMarginWithCostsByMarket, null, LinkRelativeInitialMarginWithCostsByMarket);
+      CostByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, decimal?>>(ComputeCostByInstrumentType, null, LinkCostByInstrumentType);
+      CostByCurrency = new DeferredValue<Dictionary<Currency, decimal?>>(ComputeCostByCurrency, null, LinkCostByCurrency);
+      CostByMarket = new DeferredValue<Dictionary<Market, decimal?>>(ComputeCostByMarket, null, LinkCostByMarket);
+      GainByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, Money>>(() => InitialMarginWithCostsByKey<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkInitialMarginWithCostsByInstrumentType);
+      GainByCurrency = new DeferredValue<Dictionary<Currency, Money>>(() => InitialMarginWithCostsByKey<Currency>(GroupedByCurrency), null, LinkInitialMarginWithCostsByCurrency);
+      GainByMarket = new DeferredValue<Dictionary<Market, Money>>(() => InitialMarginWithCostsByKey<Market>(GroupedByMarket), null, LinkInitialMarginWithCostsByMarket);
+      marketExposureByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, Money>>(() => SellNetAmountsByKey<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkMarketExposureByInstrumentType);
+      LossByCurrency = new DeferredValue<Dictionary<Currency, Money>>(CreateCurrencyMoneyMap, null, LinkMarketExposureByCurrency);
+      LossByMarket = new DeferredValue<Dictionary<Market, Money>>(CreateMarketExposureMap, null, LinkMarketExposureByMarket);
+      ProfitShare = new DeferredValue<Money>(GetAverageBuyTradeExpenseAmount, null, LinkAverageBuyTradeExpenseAmount);
+      LossShare = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         // Expenses are in the trade currency and are converted at the buy date because they arise
@@ -359,15 +359,15 @@ namespace PortfolioManager.BusinessModel
           ret += BusinessModelState.CurrencyConverter.Convert(t.BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime);
         return ret;
       }, null, LinkTotalBuyTradeExpenseAmount);
-      ReserveAmount = new ObservableValue<Money>(() =>
+      ReserveAmount = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         foreach (TradeBase t in this.BusinessModels)
           ret += BusinessModelState.CurrencyConverter.Convert(t.BuyTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime);
         return ret;
       }, null, LinkTotalBuyBrokerageTradeExpenseAmount);
-      PendingAmount = new ObservableValue<Money>(ComputeTotalBuyMarginTradeExpenseAmount, null, LinkTotalBuyMarginTradeExpenseAmount);
-      ReceivableAmount = new ObservableValue<Money>(() =>
+      PendingAmount = new DeferredValue<Money>(ComputeTotalBuyMarginTradeExpenseAmount, null, LinkTotalBuyMarginTradeExpenseAmount);
+      ReceivableAmount = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         foreach (TradeBase t in this.BusinessModels)
@@ -375,17 +375,17 @@ namespace PortfolioManager.BusinessModel
         return ret;
       }, null, LinkTotalBuyOtherTradeExpenseAmount);
       // Average sell expense per trade over all trades, including those without sell expenses.
-      PayableAmount = new ObservableValue<Money>(() => this.TotalSellTradeExpenseAmount / Count, null, LinkAverageSellTradeExpenseAmount);
-      AdjustedCost = new ObservableValue<Money>(ComputeTotalSellTradeExpenseAmount, null, LinkTotalSellTradeExpenseAmount);
-      AdjustedValue = new ObservableValue<Money>(CalculateSellBrokerageTradeExpense, null, LinkTotalSellBrokerageTradeExpenseAmount);
-      CarryForwardCost = new ObservableValue<Money>(() =>
+      PayableAmount = new DeferredValue<Money>(() => this.TotalSellTradeExpenseAmount / Count, null, LinkAverageSellTradeExpenseAmount);
+      AdjustedCost = new DeferredValue<Money>(ComputeTotalSellTradeExpenseAmount, null, LinkTotalSellTradeExpenseAmount);
+      AdjustedValue = new DeferredValue<Money>(CalculateSellBrokerageTradeExpense, null, LinkTotalSellBrokerageTradeExpenseAmount);
+      CarryForwardCost = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         foreach (TradeBase t in this.BusinessModels)
           ret += BusinessModelState.CurrencyConverter.Convert(t.SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, BaseCurrency, t.SelectedSellDateTime);
         return ret;
       }, null, LinkTotalSellMarginTradeExpenseAmount);
-      totalSellOtherTradeExpenseAmount = new ObservableValue<Money>(() =>
+      totalSellOtherTradeExpenseAmount = new DeferredValue<Money>(() =>
       {
         Money ret = new Money(BaseCurrency, decimal.Zero);
         foreach (TradeBase t in this.BusinessModels)
@@ -393,12 +393,12 @@ namespace PortfolioManager.BusinessModel
         return ret;
       }, null, LinkTotalSellOtherTradeExpenseAmount);
       // Adds the buy and sell parts; both are already in BaseCurrency.
-      ImpliedCost = new ObservableValue<Money>(() => TotalBuyBrokerageTradeExpenseAmount + TotalSellBrokerageTradeExpenseAmount, null, LinkTotalBrokerageTradeExpenseAmount);
-      ImpliedValue = new ObservableValue<Money>(() => TotalBuyMarginTradeExpenseAmount + TotalSellMarginTradeExpenseAmount, null, LinkTotalMarginTradeExpenseAmount);
-      SettledAmount = new ObservableValue<Money>(() => TotalBuyOtherTradeExpenseAmount + TotalSellOtherTradeExpenseAmount, null, LinkTotalOtherTradeExpenseAmount);
-      UnsettledAmount = new ObservableValue<Money>(SumTradeExpenseAmount, null, LinkTotalTradeExpenseAmount);
-      OpenPositionCount = new ObservableValue<int>(CountPositionsWithStopLoss, null, LinkNumberOfPositionsWithStopLoss);
-      ClosedPositionCount = new ObservableValue<int>(() =>
+      ImpliedCost = new DeferredValue<Money>(() => TotalBuyBrokerageTradeExpenseAmount + TotalSellBrokerageTradeExpenseAmount, null, LinkTotalBrokerageTradeExpenseAmount);
+      ImpliedValue = new DeferredValue<Money>(() => TotalBuyMarginTradeExpenseAmount + TotalSellMarginTradeExpenseAmount, null, LinkTotalMarginTradeExpenseAmount);
+      SettledAmount = new DeferredValue<Money>(() => TotalBuyOtherTradeExpenseAmount + TotalSellOtherTradeExpenseAmount, null, LinkTotalOtherTradeExpenseAmount);
+      UnsettledAmount = new DeferredValue<Money>(SumTradeExpenseAmount, null, LinkTotalTradeExpenseAmount);
+      OpenPositionCount = new DeferredValue<int>(CountPositionsWithStopLoss, null, LinkNumberOfPositionsWithStopLoss);
+      ClosedPositionCount = new DeferredValue<int>(() =>
       {
         int i = 0;
         foreach (TradeBase bm in this.BusinessModels)
@@ -406,8 +406,8 @@ namespace PortfolioManager.BusinessModel
             i++;
         return i;
       }, null, LinkNumberOfPositionsWithoutStopLoss);
-      PartialPositionCount = new ObservableValue<int>(CountPositionsWithTarget, null, LinkNumberOfPositionsWithTarget);
-      ActivePositionCount = new ObservableValue<int>(() =>
+      PartialPositionCount = new DeferredValue<int>(CountPositionsWithTarget, null, LinkNumberOfPositionsWithTarget);
+      ActivePositionCount = new DeferredValue<int>(() =>
       {
         int i = 0;
         foreach (TradeBase bm in this.BusinessModels)
@@ -415,12 +415,12 @@ namespace PortfolioManager.BusinessModel
             i++;
         return i;
       }, null, LinkNumberOfPositionsWithoutTarget);
-      ReserveTotal = new ObservableValue<Money>(CalculateTotalOriginalRisk, null, LinkTotalOriginalRisk);
-      PendingTotal = new ObservableValue<Money>(ComputeTotalValueAtRisk, null, LinkTotalValueAtRisk);
-      averageOriginalRisk = new ObservableValue<Money>(ComputeAverageOriginalRisk, null, LinkAverageOriginalRisk);
-      PayableTotal = new ObservableValue<Money>(ComputeAverageValueAtRisk, null, LinkAverageValueAtRisk);
-      NetCashFlow = new ObservableValue<decimal?>(ComputeAverageRiskToRewardRatio, null, LinkAverageRiskToRewardRatio);
-      expectancyRatio = new ObservableValue<decimal?>(ComputeExpectancyRatio, null, LinkExpectancyRatio);
+      ReserveTotal = new DeferredValue<Money>(CalculateTotalOriginalRisk, null, LinkTotalOriginalRisk);
+      PendingTotal = new DeferredValue<Money>(ComputeTotalValueAtRisk, null, LinkTotalValueAtRisk);
+      averageOriginalRisk = new DeferredValue<Money>(ComputeAverageOriginalRisk, null, LinkAverageOriginalRisk);
+      PayableTotal = new DeferredValue<Money>(ComputeAverageValueAtRisk, null, LinkAverageValueAtRisk);
+      NetCashFlow = new DeferredValue<decimal?>(ComputeAverageRiskToRewardRatio, null, LinkAverageRiskToRewardRatio);
+      expectancyRatio = new DeferredValue<decimal?>(ComputeExpectancyRatio, null, LinkExpectancyRatio);
     }
   }
 }

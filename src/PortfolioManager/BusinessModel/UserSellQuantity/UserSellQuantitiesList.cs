@@ -21,9 +21,9 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
         private readonly CloseTradeAssignmentStrategyType _closeTradeAssignmentStrategyType;
         private readonly PositionType _positionType;
 
-        private ObservableValue<decimal> _lazyEvaluateAvailableQuantity;
-        private ObservableValue<decimal> _lazyEvaluateTotalQuantity;
-        private ObservableValue<decimal> _lazyEvaluateTotalQuantitySold;
+        private DeferredValue<decimal> _lazyEvaluateAvailableQuantity;
+        private DeferredValue<decimal> _lazyEvaluateTotalQuantity;
+        private DeferredValue<decimal> _lazyEvaluateTotalQuantitySold;
 
 
 
@@ -106,7 +106,7 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
         private void InitializeLazyEvaluation()
         {
             // Despite the field name, this sums QuantityToSell and backs TotalQuantityToSell.
-            _lazyEvaluateAvailableQuantity = new ObservableValue<decimal>(() =>
+            _lazyEvaluateAvailableQuantity = new DeferredValue<decimal>(() =>
                 BusinessModels.Sum(x => x.QuantityToSell));
 
             // When any row's QuantityToSell changes, the cached sum is dropped and a change of
@@ -117,7 +117,7 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
                 () => TotalQuantityToSell);
 
 
-            _lazyEvaluateTotalQuantity = new ObservableValue<decimal>(() =>
+            _lazyEvaluateTotalQuantity = new DeferredValue<decimal>(() =>
                 BusinessModels.Sum(x => x.Quantity));
 
 
@@ -127,7 +127,7 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
                 () => TotalQuantity);
 
 
-            _lazyEvaluateTotalQuantitySold = new ObservableValue<decimal>(() =>
+            _lazyEvaluateTotalQuantitySold = new DeferredValue<decimal>(() =>
                 BusinessModels.Sum(x => x.QuantitySold));
 
 

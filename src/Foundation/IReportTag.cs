@@ -1,0 +1,6 @@
+/// <summary>
+/// An item that can be selected for a report.
+/// </summary>
+public interface IReportTag
+{
+}
