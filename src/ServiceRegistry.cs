@@ -2,5 +2,5 @@
 public sealed class ServiceRegistry
 {
  /// <summary>The shared registry.</summary>
- public static readonly Optional<IServiceLocator> Registry = (Optional<IServiceLocator>)OptionFactory.GetSharedInstance();
+ public static readonly Optional<PortfolioManager.Service.Gui.IMessageSender> Registry = (Optional<PortfolioManager.Service.Gui.IMessageSender>)OptionFactory.GetSharedInstance();
 }
