@@ -6,5 +6,5 @@ internal static class MigrationDirection
     /// <summary>
     /// Up applies a migration; ActivityLogger logs it as the recommended update.
     /// </summary>
-    public const GraphEdge Up = GraphEdge.UpdateIsRecommended;
+    public static readonly GraphEdge Up = GraphEdge.UpdateIsRecommended;
 }
