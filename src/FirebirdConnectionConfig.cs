@@ -17,7 +17,7 @@ public static class FirebirdConnectionConfig
             DataSource = ResourceStrings.GetMessage(-467416181),
             UserID = ResourceStrings.GetMessage(-467416165),
             Password = string.Empty,
-            Database = AppSettingsStore.Instance.DeveloperGeneralSettings.GetDatabasePath(),
+            Database = AppSettingsStore.Instance.DeveloperGeneralSettings.GetExpandedDatabaseFilePath(),
             ServerType = FbServerType.Embedded,
             Dialect = 3
         };

@@ -59,7 +59,7 @@ namespace Views
             StartupBootstrap.InitializeModules();
 
             DeveloperGeneralSettings databaseSettings = AppSettingsStore.Instance.DeveloperGeneralSettings;
-            string databaseName = databaseSettings.GetDatabaseName();
+            string databaseName = databaseSettings.GetExpandedDatabaseFilePath();
             string backupDirectory = AppSettingsStore.Instance.UserGeneralSettings.GetExpandedDatabaseBackupDirectoryPath();
             // The rotator is built before the database is touched, because a failed start needs it
             // to offer a rollback.

@@ -78,19 +78,19 @@ namespace PortfolioManager.AppSetting
         }
 
         /// <summary>
-        /// Expand environment variable and get the license file path.
+        /// Expand environment variable and get the database file path.
         /// </summary>
         public string GetExpandedDatabaseFilePath()
         {
-            return Environment.ExpandEnvironmentVariables(this.RawLicenseFilePath);
+            return Environment.ExpandEnvironmentVariables(this.RawDatabaseFilePath);
         }
 
         /// <summary>
-        /// Expand environment variable and get the database file path.
+        /// Expand environment variable and get the license file path.
         /// </summary>
         public string GetExpandedLicenseFilePath()
         {
-            return Environment.ExpandEnvironmentVariables(this.RawDatabaseFilePath);
+            return Environment.ExpandEnvironmentVariables(this.RawLicenseFilePath);
         }
     }
 }
