@@ -1,0 +1,6 @@
+/// <summary>
+/// The window that makes a new formula (FormulaEditorPage's view).
+/// </summary>
+public interface FormulaEditorModel : IFormulaWindow
+{
+}
