@@ -13,13 +13,14 @@ public static class FormulaTypeRegistry
         _context = new TypeMatchRules(true);
         GetRegistry().AddAssignableType(typeof(IFunction));
 
-        // Functions match by name and type: Name, Description and Inputs properties, plus a
-        // BuildPropertiesExpression delegate taking IBusinessModelState.
+        // Functions match by name and type: Name, Description and ParameterNames properties, plus
+        // a CreateEvaluateDelegate factory taking IBusinessModelState (the members every function
+        // class has and FunctionRegistry reads).
         GetRegistry().AddNameRule(false, @"Name", typeof(string));
         GetRegistry().AddNameRule(false, @"Description", typeof(string));
 
-        GetRegistry().AddNameRule(false, @"Inputs", typeof(string[]));
-        GetRegistry().AddSignatureRule(false, @"BuildPropertiesExpression", typeof(Delegate), new[] { typeof(IBusinessModelState) });
+        GetRegistry().AddNameRule(false, @"ParameterNames", typeof(string[]));
+        GetRegistry().AddSignatureRule(false, @"CreateEvaluateDelegate", typeof(Delegate), new[] { typeof(IBusinessModelState) });
     }
 
     public static TypeMatchRules GetRegistry()

@@ -23,7 +23,7 @@ public static class FunctionAttributes
 
     public static IReadOnlyList<string> GetParameterNames(Type function)
     {
-        return ReadStatic(function, "ParameterNames") as string[] ?? ReadStatic(function, "Inputs") as string[] ?? Array.Empty<string>();
+        return ReadStatic(function, "ParameterNames") as string[] ?? Array.Empty<string>();
     }
 
     private static object ReadStatic(Type type, string name)
