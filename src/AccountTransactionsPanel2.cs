@@ -44,7 +44,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		InitializeAccountGridViewPanelMenu();
 		InitializeBarItemEnabledStateManagerBindings();
 		UpdateShowAllCompatibleMenus();
-		GetBarManager().ViewContent = Grid.Grid;
+		CreateJob().ViewContent = Grid.Grid;
 		SubscribeToMessages();
 	}
 
@@ -55,7 +55,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 			if (eventArgs.Message == Views.MessageType.ReloadAccountTransactions) {
 				TypeSafeObjectID<AccountObject> reloadAccountObjectID = TypeSafeObjectID<AccountObject>.FromStrings(eventArgs.Data);
 				if (accountObjectID == reloadAccountObjectID) {
-					RefreshDataSource();
+					Refresh();
 				}
 			}
 		});
@@ -63,7 +63,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		weakEditMenuButtonClickListener = new WeakEventListener<ItemClickEventArgs>((sender, eventArgs) => {
 			// The null check runs first so the type check never sees an empty selection; only a
 			// TransactionItem carries the transaction ID needed to edit.
-			if (ValidationDialogs.ValidateNotNull(GetDocumentPanelManager().GetOwnerWindow(), Grid.SelectedItem) && ValidationDialogs.ValidateType<TransactionItem>(GetDocumentPanelManager().GetOwnerWindow(), Grid.SelectedItem, ResourceStrings.Lookup(-467571380), ResourceStrings.Lookup(-467571330))) {
+			if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), Grid.SelectedItem) && ValidationDialogs.ValidateType<TransactionItem>(GetHost().GetOwnerWindow(), Grid.SelectedItem, ResourceStrings.Lookup(-467571380), ResourceStrings.Lookup(-467571330))) {
 				TransactionItem transactionItem = (TransactionItem) (object) Grid.SelectedItem;
 				StartEditAccountTransaction(transactionItem.AccountTransactionObject.TypeSafeAccountTransactionObjectID);
 			}
@@ -71,13 +71,13 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		weakDeleteMenuButtonClickListener = new WeakEventListener<ItemClickEventArgs>((sender, eventArgs) => {
 			// The user confirms before the type check, so a wrong row type is reported only after
 			// confirmation.
-			if (ValidationDialogs.ValidateNotNull(GetDocumentPanelManager().GetOwnerWindow(), Grid.SelectedItem) && ValidationDialogs.ConfirmAction(GetDocumentPanelManager().GetOwnerWindow()) && ValidationDialogs.ValidateType<TransactionItem>(GetDocumentPanelManager().GetOwnerWindow(), Grid.SelectedItem, ResourceStrings.Lookup(-467571380), ResourceStrings.Lookup(-467571330))) {
+			if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), Grid.SelectedItem) && ValidationDialogs.ConfirmAction(GetHost().GetOwnerWindow()) && ValidationDialogs.ValidateType<TransactionItem>(GetHost().GetOwnerWindow(), Grid.SelectedItem, ResourceStrings.Lookup(-467571380), ResourceStrings.Lookup(-467571330))) {
 				TransactionItem transactionItem = (TransactionItem) (object) Grid.SelectedItem;
 				DeleteMenuButtonClickHandler(transactionItem.AccountTransactionObject.TypeSafeAccountTransactionObjectID);
 			}
 		});
 		weakRefreshMenuButtonClickListener = new WeakEventListener<ItemClickEventArgs>((sender, eventArgs) => {
-			RefreshDataSource();
+			Refresh();
 		});
 	}
 
@@ -94,7 +94,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		MessageManager messageManager = MessageManager.GetInstance();
 		// Subscribed under this panel's unique key, so each open panel gets its own reload
 		// notification.
-		messageManager.Subscribe(Views.MessageType.ReloadAccountTransactions, GetUniqueIntKey(), weakMessageListener, true);
+		messageManager.Subscribe(Views.MessageType.ReloadAccountTransactions, GetSession(), weakMessageListener, true);
 	}
 
 	private void InitializeRowCellMenuButtons() {
@@ -119,43 +119,43 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 	/// The snapshot is refreshed each time the owned window is created, so model changes made
 	/// earlier take effect then.
 	/// </summary>
-	protected override void OnCreateOwnedWindow() {
-		base.OnCreateOwnedWindow();
+	protected override void OnLoadingStarted() {
+		base.OnLoadingStarted();
 		accountGridViewPanelReloadInfo = accountGridViewPanelModel.MakeWorkingCopy();
 	}
 
 	/// <summary>
 	/// With ShowAll set, no date range is applied and every transaction of the account is read.
 	/// </summary>
-	protected override Optional<ListValuePair<IAccountTransaction, DividendViewModel>> DoBusinessModelGridRead() {
+	protected override Optional<ListValuePair<IAccountTransaction, DividendViewModel>> CreateLoadTask() {
 		BusinessModelStateImpl readSettings = new BusinessModelStateImpl(GetUserSession());
 		if (!accountGridViewPanelReloadInfo.GetShowAll()) {
 			if (accountGridViewPanelReloadInfo.GetDateTimeRange().IsDefaultDateInfo(false)) {
 				readSettings.DataRange.SetValue(true, accountGridViewPanelReloadInfo.GetDateTimeRange());
 			} else {
-				ShowMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
+				LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
 			}
 		}
 
 		// A missing account yields an empty optional after the error message, so the grid gets no
 		// rows rather than an exception.
 		if (!readSettings.BusinessModelCache.TryGetValue(readSettings, accountObjectID, out Account account)) {
-			ShowMessage(MessageType.Error, ResourceStrings.Lookup(-467571228));
+			LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571228));
 			return OptionFactory.GetSharedInstance();
 		}
 
 		account.AccountTransactions.DoNothing();
 		// Binds the account to the panel's dispatcher so later collection changes reach the grid
 		// on the UI thread.
-		account.BindDispatcher(GetDocumentPanelManager().GetDispatcher());
+		account.BindDispatcher(GetHost().GetDispatcher());
 		// Dividend data is not used by this panel, so an empty view model fills the pair.
 		return new ListValuePair<IAccountTransaction, DividendViewModel>(account.AccountTransactions.BusinessModels, DividendViewModel.CreateEmpty());
 	}
 
 	private void UpdateShowAllCompatibleMenus() {
 		// Date-range menus make no sense while ShowAll is on, so they are disabled then.
-		GetBarManager().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !accountGridViewPanelModel.ShowAll;
-		GetBarManager().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !accountGridViewPanelModel.ShowAll;
+		CreateJob().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !accountGridViewPanelModel.ShowAll;
+		CreateJob().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !accountGridViewPanelModel.ShowAll;
 	}
 
 	private void NewMenuButtonClickHandler(object sender, ItemClickEventArgs eventArgs) {
@@ -169,7 +169,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		}
 
 		AccountTransactionList accountTransactionList = new AccountTransactionList(sessionCommitter, false, accountObject);
-		DialogLauncher.ShowDialogSafely(() => new TransactionDetailsDialog(GetUserSession(), accountTransactionList.GetTransactions()), GetDocumentPanelManager().GetOwnerWindow());
+		DialogLauncher.ShowDialogSafely(() => new TransactionDetailsDialog(GetUserSession(), accountTransactionList.GetTransactions()), GetHost().GetOwnerWindow());
 	}
 
 	private void StartEditAccountTransaction(TypeSafeObjectID<AccountTransactionObject> accountTransactionObjectID) {
@@ -187,7 +187,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		// gets a collection holding that row.
 		accountTransactionList.GetTransactions().Load(accountTransactionObject);
 		IReadOnlyModelCollection<AccountTransactionObject, AccountTransactionObject> transactionCollection = accountTransactionList.ResolveTransactionKey(accountTransactionObject);
-		DialogLauncher.ShowDialogSafely(() => new EditAccountTransactionWindow(GetUserSession(), transactionCollection), GetDocumentPanelManager().GetOwnerWindow());
+		DialogLauncher.ShowDialogSafely(() => new EditAccountTransactionWindow(GetUserSession(), transactionCollection), GetHost().GetOwnerWindow());
 	}
 
 	private void DeleteMenuButtonClickHandler(TypeSafeObjectID<AccountTransactionObject> accountTransactionObjectID) {
@@ -212,14 +212,14 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		// Bar items and row buttons are switched together, so both ways to edit or delete always
 		// agree.
 		if (Grid.SelectedItem != null && Grid.SelectedItem is TransactionItem) {
-			GetBarManager().BarItems[ResourceStrings.Lookup(-467570716)].IsEnabled = true;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467570716)].IsEnabled = true;
 			Grid.RowCellMenuButtons[ResourceStrings.Lookup(-467570716)].IsEnabled = true;
-			GetBarManager().BarItems[ResourceStrings.Lookup(-467570767)].IsEnabled = true;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467570767)].IsEnabled = true;
 			Grid.RowCellMenuButtons[ResourceStrings.Lookup(-467570767)].IsEnabled = true;
 		} else {
-			GetBarManager().BarItems[ResourceStrings.Lookup(-467570716)].IsEnabled = false;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467570716)].IsEnabled = false;
 			Grid.RowCellMenuButtons[ResourceStrings.Lookup(-467570716)].IsEnabled = false;
-			GetBarManager().BarItems[ResourceStrings.Lookup(-467570767)].IsEnabled = false;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467570767)].IsEnabled = false;
 			Grid.RowCellMenuButtons[ResourceStrings.Lookup(-467570767)].IsEnabled = false;
 		}
 	}

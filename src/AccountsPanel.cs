@@ -58,7 +58,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         DefineGridViewPanelModelValueChangeEventHandlers();
         RegulateMenuBarButtons();
 
-        GetPanel().ViewContent = GetGrid().Grid;
+        CreateJob().ViewContent = GetGrid().Grid;
 
         // Subscribing last means a reload message cannot call Load before the grid, columns and
         // buttons are set up.
@@ -81,7 +81,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
             // is ignored.
             if (args.Message == Views.MessageType.ReloadAccounts)
             {
-                Load();
+                Refresh();
             }
         }));
 
@@ -93,18 +93,18 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         {
             // Every selection-based action checks for a selected row first, because the grid may
             // have none even when a button is reachable.
-            if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem))
+            if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
             {
                 // The dictionary starts empty and is filled by the serializer from the selected
                 // account before being passed to the launched action.
                 Dictionary<string, object> parameters = new Dictionary<string, object>();
 
                 AccountSerializer.Fill(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(parameters));
-                ActionLauncher.Launch(GetUserSession(), DomainCatalog.Current().GetAccountEntry(), parameters, GetPanelManager().GetOwnerWindow());
+                ActionLauncher.Launch(GetUserSession(), DomainCatalog.Current().GetAccountEntry(), parameters, GetHost().GetOwnerWindow());
             }
         }));
 
-        _reloadListener = new WeakEventListener<ItemClickEventArgs>(new EventHandler<ItemClickEventArgs>((sender, args) => Load()));
+        _reloadListener = new WeakEventListener<ItemClickEventArgs>(new EventHandler<ItemClickEventArgs>((sender, args) => Refresh()));
     }
 
     /// <summary>
@@ -130,12 +130,12 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         UserDataHolder dataHolder = new UserDataHolder(GetUserSession().GetUserId(), false, true);
 
         DialogLauncher.ShowDialogSafely(() => new AccountWindow(GetUserSession(), dataHolder.GetDividends().GetAccounts()),
-            GetPanelManager().GetOwnerWindow());
+            GetHost().GetOwnerWindow());
     }
 
     private void OpenAccountButton_ItemClick(object sender, ItemClickEventArgs e)
     {
-        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem))
+        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
         {
             Account account = GetGrid().SelectedItem;
 
@@ -162,15 +162,15 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
 
         IReadOnlyModelCollection<AccountObject, AccountObject> accountObjectRef = dataHolder.GetDividends().GetReadOnlyCollection(accountObject);
 
-        DialogLauncher.ShowDialogSafely(() => new EditAccountWindow(GetUserSession(), accountObjectRef), GetPanelManager().GetOwnerWindow());
+        DialogLauncher.ShowDialogSafely(() => new EditAccountWindow(GetUserSession(), accountObjectRef), GetHost().GetOwnerWindow());
     }
 
     private void UpdateAccountButton_ItemClick(object sender, ItemClickEventArgs e)
     {
         // Update asks for confirmation after the selection check, so the prompt never appears
         // without a row.
-        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem) &&
-            ValidationDialogs.ConfirmAction(GetPanelManager().GetOwnerWindow()))
+        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem) &&
+            ValidationDialogs.ConfirmAction(GetHost().GetOwnerWindow()))
         {
             Account account = GetGrid().SelectedItem;
 
@@ -226,7 +226,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
 
     private void SubscribeReloadAccountsMessageReceived()
     {
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAccounts, GetPanelKey(), _reloadAccountsMessageListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAccounts, GetSession(), _reloadAccountsMessageListener, true);
     }
 
     #endregion
@@ -237,16 +237,16 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
 
     #region Overidden Methods
 
-    protected override void CreateDataContext()
+    protected override void OnLoadingStarted()
     {
-        base.CreateDataContext();
+        base.OnLoadingStarted();
 
-        // The working copy is taken after the base context exists; CreateGridBusinessModels reads
+        // The working copy is taken after the base context exists; CreateLoadTask reads
         // it, so this must run first.
         _workingCopy = _gridViewPanelModel.MakeWorkingCopy();
     }
 
-    protected override Optional<ListValuePair<Account, DividendViewModel>> CreateGridBusinessModels()
+    protected override Optional<ListValuePair<Account, DividendViewModel>> CreateLoadTask()
     {
         BusinessModelStateImpl queryConfiguration = new BusinessModelStateImpl(GetUserSession());
 
@@ -261,7 +261,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
             }
             else
             {
-                ShowStatusMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
+                LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
             }
         }
 
@@ -271,7 +271,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         accountFilter.ApplyFilters();
         // The dispatcher is bound after filtering so updates to the business models are marshalled
         // to the UI thread.
-        accountFilter.BindDispatcher(GetPanelManager().GetDispatcher());
+        accountFilter.BindDispatcher(GetHost().GetDispatcher());
 
         return new ListValuePair<Account, DividendViewModel>(accountFilter.BusinessModels, DividendViewModel.GetPrototype());
     }
@@ -279,8 +279,8 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
     private void RegulateMenuBarButtons()
     {
         // Both bar items are disabled while ShowAll is on and enabled when it is off.
-        GetPanel().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !_gridViewPanelModel.ShowAll;
-        GetPanel().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !_gridViewPanelModel.ShowAll;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !_gridViewPanelModel.ShowAll;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !_gridViewPanelModel.ShowAll;
     }
 
     private void RegulateAccountRowCellMenuButtons()
@@ -289,17 +289,17 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         // export has no bar item here, only its row button.
         if (GetGrid().SelectedItem == null)
         {
-            GetPanel().BarItems[ResourceStrings.Lookup(-467574022)].IsEnabled = false;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467574022)].IsEnabled = false;
             GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574022)].IsEnabled = false;
-            GetPanel().BarItems[ResourceStrings.Lookup(-467574205)].IsEnabled = false;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467574205)].IsEnabled = false;
             GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574205)].IsEnabled = false;
             GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574238)].IsEnabled = false;
         }
         else
         {
-            GetPanel().BarItems[ResourceStrings.Lookup(-467574022)].IsEnabled = true;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467574022)].IsEnabled = true;
             GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574022)].IsEnabled = true;
-            GetPanel().BarItems[ResourceStrings.Lookup(-467574205)].IsEnabled = true;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467574205)].IsEnabled = true;
             GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574205)].IsEnabled = true;
             GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574238)].IsEnabled = true;
         }

@@ -65,9 +65,9 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
         GetPropertyChangedLinks().SubscribeLazy(_customGridViewPanelModel, x => x.ShowAll, UpdateGridOutputButtonsState);
     }
 
-    protected override void RefreshData()
+    protected override void OnLoadingStarted()
     {
-        base.RefreshData();
+        base.OnLoadingStarted();
 
         // Taken after the base refresh so that LoadSourceRecords reads this snapshot rather than
         // the live model.

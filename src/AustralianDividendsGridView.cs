@@ -42,7 +42,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 		// ShowAllPropertyChangedAction runs, because that method looks them up by caption. The
 		// message subscription comes last, so a refresh can only reach a panel that is fully
 		// built.
-		GetViewPanelContent().ViewContent = GetGrid().Grid;
+		CreateJob().ViewContent = GetGrid().Grid;
 		InitListenerActions();
 	}
 
@@ -57,7 +57,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 		_refreshMessageListener = new WeakEventListener<MessageEventArgs>(
 			(sender, e) =>
 			{
-				RefreshData();
+				Refresh();
 			});
 
 		_showReportListener = new WeakEventListener<ItemClickEventArgs>(ShowReportBarButton_ItemClick);
@@ -70,7 +70,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 		_refreshListener = new WeakEventListener<ItemClickEventArgs>(
 			(sender, e) =>
 			{
-				RefreshData();
+				Refresh();
 			});
 	}
 
@@ -86,7 +86,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 	{
 		// The subscription is keyed by this panel's unique key, so each open panel refreshes on
 		// its own when Australian dividends change.
-		MessageManager.GetInstance().Subscribe(NotificationKind.AustralianDividendsChanged, GetUniqueKey(), _refreshMessageListener, true);
+		MessageManager.GetInstance().Subscribe(NotificationKind.AustralianDividendsChanged, GetSession(), _refreshMessageListener, true);
 	}
 
 	/// <summary>
@@ -138,9 +138,9 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 	/// A working copy is taken so the data source sees one consistent filter state for the whole
 	/// edit.
 	/// </summary>
-	protected override void OnBeginEditing()
+	protected override void OnLoadingStarted()
 	{
-		base.OnBeginEditing();
+		base.OnLoadingStarted();
 		_workingContent = _modelContent.MakeWorkingCopy();
 	}
 
@@ -148,7 +148,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 	/// This reads _workingContent rather than _modelContent, so it depends on OnBeginEditing having
 	/// run first. Filter changes affect the data only after a new working copy is taken.
 	/// </summary>
-	protected override Optional<ListValuePair<AustralianDividend, DividendViewModel>> CreateDataSource()
+	protected override Optional<ListValuePair<AustralianDividend, DividendViewModel>> CreateLoadTask()
 	{
 		var modelState = new BusinessModelStateImpl(GetUserSession());
 		// A date range is applied only when Show All is off.
@@ -162,25 +162,25 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 			{
 				// When the range is invalid, the error is shown but the list below is still built,
 				// with no range applied, so every row is returned.
-				ShowMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
+				LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
 			}
 		}
 		var list = new AustralianDividendsList(modelState, modelState.Session.UserObject.CurrencyObject);
 		// The list is bound to the panel manager's dispatcher so its collection is tied to the UI
 		// thread of the grid that displays it.
-		list.BindDispatcher(GetPanelManager().GetDispatcher());
+		list.BindDispatcher(GetHost().GetDispatcher());
 		return new ListValuePair<AustralianDividend, DividendViewModel>(list.BusinessModels, DividendViewModel.CreateConverter());
 	}
 
 	/// <summary>
 	/// While Show All is set, the two bar items that depend on a date range are disabled, because
-	/// CreateDataSource ignores the range in that case.
+	/// CreateLoadTask ignores the range in that case.
 	/// </summary>
 	private void ShowAllPropertyChangedAction()
 	{
-		var bar = GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467572055)];
+		var bar = CreateJob().BarItems[ResourceStrings.Lookup(-467572055)];
 		bar.IsEnabled = !_modelContent.ShowAll;
-		GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !_modelContent.ShowAll;
+		CreateJob().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !_modelContent.ShowAll;
 	}
 
 	/// <summary>
@@ -192,29 +192,29 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 	{
 		if (GetGrid().SelectedItem != null)
 		{
-			GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467573289)].IsEnabled = true;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467573289)].IsEnabled = true;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467573289)].IsEnabled = true;
-			GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467573341)].IsEnabled = true;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467573341)].IsEnabled = true;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467573341)].IsEnabled = true;
-			GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467573488)].IsEnabled = true;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467573488)].IsEnabled = true;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467573488)].IsEnabled = true;
-			GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467576100)].IsEnabled = true;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467576100)].IsEnabled = true;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467576100)].IsEnabled = true;
-			GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467576160)].IsEnabled = true;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467576160)].IsEnabled = true;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467576160)].IsEnabled = true;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574238)].IsEnabled = true;
 		}
 		else
 		{
-			GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467573289)].IsEnabled = false;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467573289)].IsEnabled = false;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467573289)].IsEnabled = false;
-			GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467573341)].IsEnabled = false;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467573341)].IsEnabled = false;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467573341)].IsEnabled = false;
-			GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467573488)].IsEnabled = false;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467573488)].IsEnabled = false;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467573488)].IsEnabled = false;
-			GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467576100)].IsEnabled = false;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467576100)].IsEnabled = false;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467576100)].IsEnabled = false;
-			GetViewPanelContent().BarItems[ResourceStrings.Lookup(-467576160)].IsEnabled = false;
+			CreateJob().BarItems[ResourceStrings.Lookup(-467576160)].IsEnabled = false;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467576160)].IsEnabled = false;
 			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574238)].IsEnabled = false;
 		}
@@ -228,12 +228,12 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 		var dataHolder = new UserDataHolder(GetUserSession().GetUserId(), false, true);
 		DialogLauncher.ShowDialogSafely(
 			() => new AustralianDividendWindow2(GetUserSession(), dataHolder.GetSplits().GetAustralianDividendObjects()),
-			GetPanelManager().GetOwnerWindow());
+			GetHost().GetOwnerWindow());
 	}
 
 	private void EditDividendBarButton_ItemClick(object sender, ItemClickEventArgs e)
 	{
-		if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem))
+		if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
 		{
 			// A fresh data holder is created for each click, so the edit window works on objects
 			// loaded independently of the grid's list.
@@ -245,7 +245,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 			{
 				dataHolder.GetSplits().GetAustralianDividendObjects().Load(obj);
 				var dividendObjects = dataHolder.GetSplits().GetEditCollection(obj);
-				DialogLauncher.ShowDialogSafely(() => new DividendObjectWindow(GetUserSession(), dividendObjects), GetPanelManager().GetOwnerWindow());
+				DialogLauncher.ShowDialogSafely(() => new DividendObjectWindow(GetUserSession(), dividendObjects), GetHost().GetOwnerWindow());
 			}
 		}
 	}
@@ -254,8 +254,8 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 	{
 		// The selection check runs before the confirmation, so the user is never asked to confirm
 		// with no row selected.
-		if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem)
-			&& ValidationDialogs.ConfirmAction(GetPanelManager().GetOwnerWindow()))
+		if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)
+			&& ValidationDialogs.ConfirmAction(GetHost().GetOwnerWindow()))
 		{
 			var dataHolder = new UserDataHolder(GetUserSession().GetUserId(), false, true);
 			AustralianDividendObject obj;
@@ -271,34 +271,34 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 
 	private void ShowIncomeTransactionBarButton_ItemClick(object sender, ItemClickEventArgs e)
 	{
-		DividendActions.ShowIncomeTransaction(GetPanelManager().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
+		DividendActions.ShowIncomeTransaction(GetHost().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
 	}
 
 	private void ShowCashTransactionBarButton_ItemClick(object sender, ItemClickEventArgs e)
 	{
-		DividendActions.ShowCashTransaction(GetPanelManager().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
+		DividendActions.ShowCashTransaction(GetHost().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
 	}
 
 	private void ShowDividendDetailsBarButton_ItemClick(object sender, ItemClickEventArgs e)
 	{
-		if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem))
+		if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
 		{
 			// The ID is read before the window factory runs, so the window opens for the row that
 			// was selected at click time.
 			var objectId = GetGrid().SelectedItem.AustralianDividendObject.TypeSafeAustralianDividendObjectID;
-			DialogLauncher.ShowDialogSafely(() => new AustralianDividendWindow3(GetUserSession(), objectId), GetPanelManager().GetOwnerWindow());
+			DialogLauncher.ShowDialogSafely(() => new AustralianDividendWindow3(GetUserSession(), objectId), GetHost().GetOwnerWindow());
 		}
 	}
 
 	private void LaunchActionBarButton_ItemClick(object sender, ItemClickEventArgs e)
 	{
-		if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem))
+		if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
 		{
 			Dictionary<string, object> dic = new Dictionary<string, object>();
 			// The single dictionary is wrapped as a one-item sequence to match the mapping's
 			// signature. The mapping fills this dictionary, and it is then passed to the launcher.
 			AustralianDividendMapping.PopulateDictionaries(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(dic));
-			ActionLauncher.Launch(GetUserSession(), DomainCatalog.Current().GetAustralianDividendEntry(), dic, GetPanelManager().GetOwnerWindow());
+			ActionLauncher.Launch(GetUserSession(), DomainCatalog.Current().GetAustralianDividendEntry(), dic, GetHost().GetOwnerWindow());
 		}
 	}
 	#endregion Eventhandlers

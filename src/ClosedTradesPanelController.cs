@@ -63,7 +63,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
     UpdateMenuItemEnableStates();
 
     // The view is built from the grid only after all columns and menus are added to it.
-    GetPanelModel().ViewContent = TradeWindowHelper.CreateClosedTradesView(GetGrid());
+    CreateJob().ViewContent = TradeWindowHelper.CreateClosedTradesView(GetGrid());
     SetupSynchronizationOfPortfolioItemsWithDatabase();
   }
 
@@ -85,14 +85,14 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// </summary>
   private void SetupSynchronizationOfPortfolioItemsWithDatabase() {
     var messageManager = MessageManager.GetInstance();
-    messageManager.Subscribe(Views.MessageType.ReloadClosedTrades, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadOpenTrades, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadBrokerageFormulas, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
-    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAccounts, GetUniqueKey(), _reloadPortfolioItemCommandHandler, true);
+    messageManager.Subscribe(Views.MessageType.ReloadClosedTrades, GetSession(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadOpenTrades, GetSession(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetSession(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetSession(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetSession(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadBrokerageFormulas, GetSession(), _reloadPortfolioItemCommandHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAccounts, GetSession(), _reloadPortfolioItemCommandHandler, true);
   }
   #endregion
 
@@ -105,15 +105,15 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
         UpdateIncomeAndCostBasisAmounts(e);
         return;
       }
-      ReloadData();
+      Refresh();
     });
 
     _deleteOpenTradeListener = new WeakEventListener<ItemClickEventArgs>(OnDeleteOpenTradeClick);
 
     _showOpenTradeListener = new WeakEventListener<ItemClickEventArgs>((sender, e) => {
-      if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem)) {
+      if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
         var trade = GetGrid().SelectedItem;
-        TradeWindowHelper.ShowOpenTrade(GetPanelManager().GetOwnerWindow(), GetSession(), trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
+        TradeWindowHelper.ShowOpenTrade(GetHost().GetOwnerWindow(), GetUserSession(), trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
       }
     });
 
@@ -125,7 +125,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
     // The formula editor opened depends on the instrument type; the values dictionary is filled
     // from the selected trade first so the editor starts with that trade's figures.
     _instrumentFormulaListener = new WeakEventListener<ItemClickEventArgs>((sender, e) => {
-      if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem)) {
+      if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
         var values = new Dictionary<string, object>();
         TradeDictionaryWriter.WriteTrade(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(values));
 
@@ -149,7 +149,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
             throw new InvalidEnumException(GetGrid().SelectedItem.InstrumentType, ResourceStrings.Lookup(-467578686));
         }
 
-        ActionLauncher.OpenFormulaEditor(GetSession(), domainEntry, values, GetPanelManager().GetOwnerWindow());
+        ActionLauncher.OpenFormulaEditor(GetUserSession(), domainEntry, values, GetHost().GetOwnerWindow());
       }
     });
 
@@ -158,7 +158,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
     // Works like the instrument formula handler, but fills the values with the trade's fields by
     // type and opens the trade level formula entries.
     _tradeFormulaListener = new WeakEventListener<ItemClickEventArgs>((sender, e) => {
-      if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem)) {
+      if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
         var values = new Dictionary<string, object>();
         TradeRowWriter.AppendTradeFieldsByType(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(values));
 
@@ -180,12 +180,12 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
             throw new InvalidEnumException(GetGrid().SelectedItem.InstrumentType, ResourceStrings.Lookup(-467578711));
         }
 
-        ActionLauncher.OpenFormulaEditor(GetSession(), domainEntry, values, GetPanelManager().GetOwnerWindow());
+        ActionLauncher.OpenFormulaEditor(GetUserSession(), domainEntry, values, GetHost().GetOwnerWindow());
       }
     });
 
     _reloadListener = new WeakEventListener<ItemClickEventArgs>((sender, e) => {
-      ReloadData();
+      Refresh();
     });
 
     _selectTradeFilterListener = new WeakEventListener<ItemClickEventArgs>(OnSelectTradeFilterClick);
@@ -321,11 +321,11 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
 
   #region Load trades & trade related data
   /// <summary>
-  /// Snapshots of the filter settings are taken before the load starts, so CreateModelSource reads
+  /// Snapshots of the filter settings are taken before the load starts, so CreateLoadTask reads
   /// stable values while the user may still edit the originals.
   /// </summary>
-  protected override void OnLoadWorkingCopies() {
-    base.OnLoadWorkingCopies();
+  protected override void OnLoadingStarted() {
+    base.OnLoadingStarted();
 
     _closedTradesFilterWorkingCopy = _closedTradesGridViewModel.MakeWorkingCopy();
     _tradesFilterModelWorkingCopy = _tradesFilterModel.MakeWorkingCopy();
@@ -339,8 +339,8 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// the expenses whose rates depend on it. The index is returned alongside the list so the rates
   /// can be refreshed later without a reload.
   /// </summary>
-  protected override Optional<ListValuePair<TradeBase, TradeExpenseIndex>> CreateModelSource() {
-    var businessModelState = new BusinessModelStateImpl(GetSession());
+  protected override Optional<ListValuePair<TradeBase, TradeExpenseIndex>> CreateLoadTask() {
+    var businessModelState = new BusinessModelStateImpl(GetUserSession());
     // The base filter from the filter source, with the closed status criterion added in the
     // constructor, always applies, even when every trade is shown.
     businessModelState.TradeFilterList.AddItems(_openTradesFilter.GetItems());
@@ -352,7 +352,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
       if (_closedTradesFilterWorkingCopy.GetDateTimeRange().IsValid(false))
         businessModelState.TradeFilterList.AddItem(TradeFilterCriteria.ForDataRange(_closedTradesFilterWorkingCopy.GetDateTimeRange()));
       else
-        ShowAlert(MessageType.Error, ResourceStrings.Lookup(-467571948));
+        LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
 
       // The saved filters are applied to the working copy taken when loading began, so changes
       // made in the filter dialog during a load do not affect it.
@@ -405,7 +405,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
     var saveBCs = new TradeExpenseIndex(tickerAccountCurrencyConversionRateToUpdate);
     // The list is bound to the panel's dispatcher so that later changes to it reach the grid on
     // the UI thread.
-    tradesListFilteredAndSorted.BindDispatcher(GetPanelManager().GetDispatcher());
+    tradesListFilteredAndSorted.BindDispatcher(GetHost().GetDispatcher());
     return (Optional<ListValuePair<TradeBase, TradeExpenseIndex>>)new ListValuePair<TradeBase, TradeExpenseIndex>(tradesListFilteredAndSorted.BusinessModels, saveBCs);
   }
 
@@ -413,8 +413,8 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// The base class applies the list first; the conversion index is kept only when a value was
   /// produced, otherwise the field stays null from OnLoadWorkingCopies.
   /// </summary>
-  protected override void ApplyModelSource(Optional<ListValuePair<TradeBase, TradeExpenseIndex>> obj) {
-    base.ApplyModelSource(obj);
+  protected override void OnLoadingCompleted(Optional<ListValuePair<TradeBase, TradeExpenseIndex>> obj) {
+    base.OnLoadingCompleted(obj);
 
     if (!obj.HasValue())
       return;
@@ -455,7 +455,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// to are ignored when every trade is shown.
   /// </summary>
   private void UpdateMenuItemEnableStates() {
-    var barItems = GetPanelModel().BarItems;
+    var barItems = CreateJob().BarItems;
 
     barItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !_closedTradesGridViewModel.ShowAll;
     barItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !_closedTradesGridViewModel.ShowAll;
@@ -467,7 +467,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// together. The three formula entries exist only as row buttons.
   /// </summary>
   private void SetGridRowsMenuItemEnabled() {
-    var barItems = GetPanelModel().BarItems;
+    var barItems = CreateJob().BarItems;
     var rowButtons = GetGrid().RowCellMenuButtons;
 
     if (GetGrid().SelectedItem != null) {
@@ -527,7 +527,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// the position level formula entries.
   /// </summary>
   private void OnPositionFormulaClick(object sender, ItemClickEventArgs e) {
-    if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem)) {
+    if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
       var values = new Dictionary<string, object>();
       TradeRowExporter.WriteTrade(GetGrid().SelectedItem, true, SequenceExtensions.ToSingleEnumerable(values));
 
@@ -549,7 +549,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
           throw new InvalidEnumException(GetGrid().SelectedItem.InstrumentType, ResourceStrings.Lookup(-467578628));
       }
 
-      ActionLauncher.OpenFormulaEditor(GetSession(), domainEntry, values, GetPanelManager().GetOwnerWindow());
+      ActionLauncher.OpenFormulaEditor(GetUserSession(), domainEntry, values, GetHost().GetOwnerWindow());
     }
   }
 
@@ -558,22 +558,22 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// on the next load, when a new working copy is taken.
   /// </summary>
   private void OnSelectTradeFilterClick(object sender, ItemClickEventArgs e) {
-    DialogLauncher.ShowDialogSafely(() => new SelectTradeFilterWindow(GetSession().GetUserId(), _tradesFilterModel),
-                                    GetPanelManager().GetOwnerWindow());
+    DialogLauncher.ShowDialogSafely(() => new SelectTradeFilterWindow(GetUserSession().GetUserId(), _tradesFilterModel),
+                                    GetHost().GetOwnerWindow());
   }
 
   /// <summary>
   /// Deletion happens only after a row is selected and the user answers Yes.
   /// </summary>
   private void OnDeleteOpenTradeClick(object sender, ItemClickEventArgs e) {
-    if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem) &&
-        DXMessageBox.Show((FrameworkElement)GetPanelManager().GetOwnerWindow(),
+    if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem) &&
+        DXMessageBox.Show((FrameworkElement)GetHost().GetOwnerWindow(),
                           ResourceStrings.Lookup(-467578801),
                           ResourceStrings.Lookup(-467578859),
                           MessageBoxButton.YesNo,
                           MessageBoxImage.Question) == MessageBoxResult.Yes) {
       var trade = GetGrid().SelectedItem;
-      TradeWindowHelper.DeleteOpenTrade(GetSession(), trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
+      TradeWindowHelper.DeleteOpenTrade(GetUserSession(), trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
     }
   }
 
@@ -581,14 +581,14 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// A trade that is not sold has no close trade to show, so the user gets a message instead.
   /// </summary>
   private void OnShowCloseTradeClick(object sender, ItemClickEventArgs e) {
-    if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem)) {
+    if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
       var trade = GetGrid().SelectedItem;
       if (trade.IsSold) {
-        TradeWindowHelper.ShowCloseTrade(GetPanelManager().GetOwnerWindow(), GetSession(), trade.CloseTradeBaseObject.TypeSafeCloseTradeBaseObjectID);
+        TradeWindowHelper.ShowCloseTrade(GetHost().GetOwnerWindow(), GetUserSession(), trade.CloseTradeBaseObject.TypeSafeCloseTradeBaseObjectID);
         return;
       }
 
-      DXMessageBox.Show((FrameworkElement)GetPanelManager().GetOwnerWindow(),
+      DXMessageBox.Show((FrameworkElement)GetHost().GetOwnerWindow(),
                         ResourceStrings.Lookup(-467578823),
                         ResourceStrings.Lookup(-467578396),
                         MessageBoxButton.OK,
@@ -601,10 +601,10 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// so the removed trade disappears.
   /// </summary>
   private void OnDeleteCloseTradeClick(object sender, ItemClickEventArgs e) {
-    if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem)) {
+    if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
       var trade = GetGrid().SelectedItem;
       if (!trade.IsSold) {
-        DXMessageBox.Show((FrameworkElement)GetPanelManager().GetOwnerWindow(),
+        DXMessageBox.Show((FrameworkElement)GetHost().GetOwnerWindow(),
                           ResourceStrings.Lookup(-467578490),
                           ResourceStrings.Lookup(-467578552),
                           MessageBoxButton.OK,
@@ -612,13 +612,13 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
         return;
       }
 
-      if (DXMessageBox.Show((FrameworkElement)GetPanelManager().GetOwnerWindow(),
+      if (DXMessageBox.Show((FrameworkElement)GetHost().GetOwnerWindow(),
                             ResourceStrings.Lookup(-467578801),
                             ResourceStrings.Lookup(-467578859),
                             MessageBoxButton.YesNo,
                             MessageBoxImage.Question) == MessageBoxResult.Yes) {
-        TradeWindowHelper.DeleteCloseTrade(GetSession(), trade.CloseTradeBaseObject.TypeSafeCloseTradeBaseObjectID);
-        ReloadData();
+        TradeWindowHelper.DeleteCloseTrade(GetUserSession(), trade.CloseTradeBaseObject.TypeSafeCloseTradeBaseObjectID);
+        Refresh();
       }
     }
   }
@@ -627,7 +627,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// The open trade behind the selected closed trade is recalculated, not the closed trade itself.
   /// </summary>
   private void OnRecalculateTradeClick(object sender, ItemClickEventArgs e) {
-    if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem)) {
+    if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
       OpenTradeQueries.RecalculateOpenTrade(GetGrid().SelectedItem.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
     }
   }

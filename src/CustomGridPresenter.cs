@@ -8,7 +8,7 @@ using PortfolioManager.DatabaseModel;
 /// Grid presenter whose columns come from a stored custom grid definition; each source row's values
 /// are checked against those columns before it is shown.
 /// </summary>
-public abstract class CustomGridPresenter< T> : GridDataModel< RecordView< T>, DividendViewModel> {
+public abstract class CustomGridPresenter< T> : GridViewPanelBase< RecordView< T>, DividendViewModel> {
 	private ColumnDescriptor[] _columnData;
 	private readonly ItemCollection2< RecordView< T>> _items;
 	private readonly TypeSafeObjectID< CustomGridObject> _customGridObjectID;
@@ -19,7 +19,7 @@ public abstract class CustomGridPresenter< T> : GridDataModel< RecordView< T>, D
 		_items = new ItemCollection2< RecordView< T>>();
 		_customGridObjectID = customGridObjectID;
 		
-		GetGridViewModel().SetItemsSource( _items);
+		GetGrid().SetItemsSource( _items);
 	}
 	////////////////////////////////////////////////////////////////////////////////////////////
 	protected TypeSafeObjectID< CustomGridObject> GetGridObjectId() { return _customGridObjectID; }
@@ -29,7 +29,7 @@ public abstract class CustomGridPresenter< T> : GridDataModel< RecordView< T>, D
 			CustomGridObject customGridObject;
 			// If the stored grid object cannot be found, the error is shown and _columnData keeps
 			// its previous contents, or stays null on the first refresh.
-			if ( !UserDataHolder.TryGetObjectInUnitOfWork( unitOfWork, GetGridObjectId(), out customGridObject)) { ShowMessage( MessageType.Error, ResourceStrings.Lookup( -467574733)); return; }
+			if ( !UserDataHolder.TryGetObjectInUnitOfWork( unitOfWork, GetGridObjectId(), out customGridObject)) { LogMessage( MessageType.Error, ResourceStrings.Lookup( -467574733)); return; }
 			// Columns are laid out by their stored Order, and the value at position i of every row
 			// is matched to the column at position i of this sorted list.
 			var sortedCustomGridColumnObjects = EnumerableExtensions.ToBufferedList( customGridObject.CustomGridColumnObjects.OrderBy( customGridColumnObject => { return customGridColumnObject.Order; }));
@@ -50,19 +50,19 @@ public abstract class CustomGridPresenter< T> : GridDataModel< RecordView< T>, D
 				
 				switch ( columnFormatType) {
 				case ColumnFormatType.Standard:
-					GetGridViewModel().AddStandardColumn( binding, fieldName, null);
+					GetGrid().AddStandardColumn( binding, fieldName, null);
 					break;
 				case ColumnFormatType.Html:
-					GetGridViewModel().AddHtmlColumn( binding, fieldName, null);
+					GetGrid().AddHtmlColumn( binding, fieldName, null);
 					break;
 				case ColumnFormatType.Decimal:
-					GetGridViewModel().AddDecimalColumn( binding, fieldName, false, null);
+					GetGrid().AddDecimalColumn( binding, fieldName, false, null);
 					break;
 				case ColumnFormatType.Integer:
-					GetGridViewModel().AddIntegerColumn( binding, fieldName, false, null);
+					GetGrid().AddIntegerColumn( binding, fieldName, false, null);
 					break;
 				case ColumnFormatType.Percent:
-					GetGridViewModel().AddPercentColumn( binding, fieldName, false, null);
+					GetGrid().AddPercentColumn( binding, fieldName, false, null);
 					break;
 				default:
 					// Any new ColumnFormatType must get a case here, or the refresh throws part
@@ -73,23 +73,23 @@ public abstract class CustomGridPresenter< T> : GridDataModel< RecordView< T>, D
 		}
 	}
 	////////////////////////////////////////////////////////////////////////////////////////////
-	protected override void RefreshData() {
-		base.RefreshData();
+	protected override void OnLoadingStarted() {
+		base.OnLoadingStarted();
 		
 		// Clearing the items and rebuilding the columns inside one Begin/EndDataUpdate pair stops
 		// the grid from redrawing between the steps.
-		GetGridViewModel().Grid.BeginDataUpdate();
+		GetGrid().Grid.BeginDataUpdate();
 		
 		_items.Clear();				// remove all currently displayed records
-		GetGridViewModel().RemoveColumns();
+		GetGrid().RemoveColumns();
 		// Must run after RemoveColumns, or the grid would hold both the old and the new column
 		// sets.
 		initializeColumnData();
 		
-		GetGridViewModel().Grid.EndDataUpdate();
+		GetGrid().Grid.EndDataUpdate();
 	}
 	////////////////////////////////////////////////////////////////////////////////////////////
-	protected override sealed Optional< ListValuePair< RecordView< T>, DividendViewModel>> ConvertSourceRows() {
+	protected override sealed Optional< ListValuePair< RecordView< T>, DividendViewModel>> CreateLoadTask() {
 		var xMaybe = LoadSourceRecords();
 		if ( xMaybe.HasValue()) {
 			var records = new ResultList< RecordView< T>>( xMaybe.Value.GetItems().Count);
@@ -103,21 +103,21 @@ public abstract class CustomGridPresenter< T> : GridDataModel< RecordView< T>, D
 			}
 			return OptionFactory.Some( new ListValuePair< RecordView< T>, DividendViewModel>( records, DividendViewModel.GetDefault()));
 		}
-		// Returned when the source yields nothing, so ApplyResult adds no rows.
+		// Returned when the source yields nothing, so OnLoadingCompleted adds no rows.
 		return OptionFactory.GetSharedInstance();
 	}
 	////////////////////////////////////////////////////////////////////////////////////////////
-	protected override void ApplyResult( Optional< ListValuePair< RecordView< T>, DividendViewModel>> result) {
-		base.ApplyResult( result);
+	protected override void OnLoadingCompleted( Optional< ListValuePair< RecordView< T>, DividendViewModel>> result) {
+		base.OnLoadingCompleted( result);
 		
 		// Rows are added on the dispatcher at Background priority, so the grid is only touched on
 		// its own thread and only after pending higher priority work.
-		GetPanelManager().GetDispatcher().BeginInvoke( new Action(() => {
-			GetGridViewModel().Grid.BeginDataUpdate();
+		GetHost().GetDispatcher().BeginInvoke( new Action(() => {
+			GetGrid().Grid.BeginDataUpdate();
 			if ( result.HasValue()) {
 				_items.AddRange( result.Value.GetItems());
 			}
-			GetGridViewModel().Grid.EndDataUpdate();
+			GetGrid().Grid.EndDataUpdate();
 		}), DispatcherPriority.Background);
 	}
 	////////////////////////////////////////////////////////////////////////////////////////////

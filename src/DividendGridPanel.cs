@@ -51,7 +51,7 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
     {
         var messenger = MessageManager.GetInstance();
         // A key unique to this panel keeps its subscription apart from other open panels.
-        var uniqueMessageToken = GetUniqueKey();
+        var uniqueMessageToken = GetSession();
         messenger.Subscribe(Views.MessageType.ReloadIncomes, uniqueMessageToken, incomeReloadListener, true);
     }
     
@@ -59,10 +59,10 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
     {
         incomeReloadListener = new WeakEventListener<MessageEventArgs>((sender, args) =>
         {
-            if (args.Message == Views.MessageType.ReloadIncomes) ReloadViewModel();
+            if (args.Message == Views.MessageType.ReloadIncomes) Refresh();
         });
         // A click reloads without checking a message type, unlike the messenger listener.
-        incomeReloadSetListener = new WeakEventListener<ItemClickEventArgs>((sender, args) => ReloadViewModel());
+        incomeReloadSetListener = new WeakEventListener<ItemClickEventArgs>((sender, args) => Refresh());
     }
     
     private void SetupPropertyChangedListeners()
@@ -72,9 +72,9 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
     }
     
     /// <inheritdoc />
-    protected override void RefreshData()
+    protected override void OnLoadingStarted()
     {
-        base.RefreshData();
+        base.OnLoadingStarted();
         // Loading reads this working copy instead of originalModel, so ShowAll and the date range
         // stay fixed for one refresh.
         customViewModel = originalModel.MakeWorkingCopy();
@@ -91,14 +91,14 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
             // load.
             if (customViewModel.GetDateTimeRange().IsDebugModelValid(false))
                 dataSourceRange.DataRange.SetUpdateVisibilityFilter(true, customViewModel.GetDateTimeRange());
-            else ShowMessage(MessageType.Error, indicators.Caption_Filter_IsInvalid);
+            else LogMessage(MessageType.Error, indicators.Caption_Filter_IsInvalid);
         }
 
         // If the grid object cannot be resolved, the error is shown and an empty result is
         // returned instead of rows.
         if (!dataSourceRange.Session.TryCast(customGridObjectID, out CustomGridObject dbGridObject))
         {
-            ShowMessage(MessageType.Error, indicators.Caption_Darvas_NoBoxRangeIdMatch);
+            LogMessage(MessageType.Error, indicators.Caption_Darvas_NoBoxRangeIdMatch);
             return OptionFactory.GetSharedInstance();
         }
 

@@ -79,7 +79,7 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
         // to later changes of ShowAll.
         _UpdateShowAllBarButtons();
 
-        GetPanel().ViewContent = GetGridBuilder().Grid;
+        CreateJob().ViewContent = GetGrid().Grid;
 
         // This subscribes last, so a DividendsChanged message can only trigger ReloadData after
         // the grid, buttons and view content are in place.
@@ -93,11 +93,11 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     /// <summary>
     /// Make working copy
     /// </summary>
-    protected override void BeginEdit()
+    protected override void OnLoadingStarted()
     {
-        // The base edit runs first, then the working copy is taken. CreateDataSource reads the
+        // The base edit runs first, then the working copy is taken. CreateLoadTask reads the
         // copy, so it depends on BeginEdit having run, or the field is still null.
-        base.BeginEdit();
+        base.OnLoadingStarted();
 
         _gridViewPanelModelWorkingCopy = _gridViewPanelModel.MakeWorkingCopy();
     }
@@ -106,9 +106,9 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     /// Gets the business models.
     /// </summary>
     /// <returns>The data source of the grid</returns>
-    protected override Optional<ListValuePair<Dividend, DividendViewModel>> CreateDataSource()
+    protected override Optional<ListValuePair<Dividend, DividendViewModel>> CreateLoadTask()
     {
-        BusinessModelStateImpl dataState = new BusinessModelStateImpl(GetSession());
+        BusinessModelStateImpl dataState = new BusinessModelStateImpl(GetUserSession());
         // A query range is applied only when the panel is not itself working on a working copy.
         if (!_gridViewPanelModelWorkingCopy.IsWorkingCopy())
         {
@@ -117,13 +117,13 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
             if (_gridViewPanelModelWorkingCopy.GetSelectedGQLQueryModel().IsSaved(false))
                 dataState.DataRange.SetGQLQueryModelForLoad(true, (IDateRange)_gridViewPanelModelWorkingCopy.GetSelectedGQLQueryModel());
             else
-                DisplayStatusMessage(PortfolioManager.Core.MessageType.Error, ResourceStrings.Lookup(-467571948));
+                LogMessage(PortfolioManager.Core.MessageType.Error, ResourceStrings.Lookup(-467571948));
         }
 
         var modelLoader = new BusinessModelLoader(dataState, dataState.Session.UserObject.CurrencyObject);
         // The loader is bound to the panel manager's dispatcher, so the loaded models belong to
         // the UI thread that owns the grid.
-        modelLoader.BindDispatcher(GetPanelManager().GetDispatcher());
+        modelLoader.BindDispatcher(GetHost().GetDispatcher());
         return new ListValuePair<Dividend, DividendViewModel>(modelLoader.BusinessModels, DividendViewModel.GetConverter());
     }
 
@@ -134,8 +134,8 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     {
         // When ShowAll is on, these two bar items are disabled. The state is the inverse of the
         // flag.
-        GetPanel().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !_gridViewPanelModel.ShowAll;
-        GetPanel().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !_gridViewPanelModel.ShowAll;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !_gridViewPanelModel.ShowAll;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !_gridViewPanelModel.ShowAll;
     }
 
     /// <summary>
@@ -144,7 +144,7 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     private void SetEventHandlers()
     {
         // Any dividend change anywhere reloads the whole list. The message contents are ignored.
-        _DividendsChangedListener = new WeakEventListener<MessageEventArgs>((o, e) => ReloadData());
+        _DividendsChangedListener = new WeakEventListener<MessageEventArgs>((o, e) => Refresh());
 
         _EditDividendBarButtonListener = new WeakEventListener<ItemClickEventArgs>(_EditDividendBarButtonClicked);
         _DeleteDividendBarButtonListener = new WeakEventListener<ItemClickEventArgs>(_DeleteDividendBarButtonClicked);
@@ -155,14 +155,14 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
         {
             // Nothing is launched without a selected row. The validation reports the missing
             // selection against the owner window.
-            if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem))
+            if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
             {
                 var values = new Dictionary<string, object>();
                 // The writer fills the fields of the selected dividend into a single dictionary,
                 // which is passed as a one-element sequence. The launcher receives those values
                 // together with the dividend entry from the catalog.
-                DividendRecordWriter.WriteDividendFields(GetGridBuilder().SelectedItem, SequenceExtensions.ToSingleEnumerable(values));
-                ActionLauncher.Launch(GetSession(), DomainCatalog.Current().GetDividendEntry(), values, GetPanelManager().GetOwnerWindow());
+                DividendRecordWriter.WriteDividendFields(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(values));
+                ActionLauncher.Launch(GetUserSession(), DomainCatalog.Current().GetDividendEntry(), values, GetHost().GetOwnerWindow());
             }
         });
     }
@@ -172,7 +172,7 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     /// </summary>
     private void _SetDataBinding()
     {
-        MessageManager.GetInstance().Subscribe(NotificationKind.DividendsChanged, GetMessageKey(), _DividendsChangedListener, true);
+        MessageManager.GetInstance().Subscribe(NotificationKind.DividendsChanged, GetSession(), _DividendsChangedListener, true);
     }
 
     /// <summary>
@@ -180,12 +180,12 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     /// </summary>
     private void _ConfigureBarButtons()
     {
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(EditDividendButtonNameId), ResourceStrings.Lookup(-467478749), ResourceStrings.Lookup(-467573257), _EditDividendBarButtonListener, _InitializeBarButtonContent);
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(DeleteDividendButtonNameId), ResourceStrings.Lookup(-467576744), ResourceStrings.Lookup(-467573402), _DeleteDividendBarButtonListener, _InitializeBarButtonContent);
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(AddDocumentButtonNameId), ResourceStrings.Lookup(-467479103), ResourceStrings.Lookup(-467573465), _AddDocumentBarButtonListener, _InitializeBarButtonContent);
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(ShowDocumentButtonNameId), ResourceStrings.Lookup(-467576091), ResourceStrings.Lookup(-467576180), _ShowDocumentBarButtonListener, _InitializeBarButtonContent);
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(DistributionsButtonNameId), ResourceStrings.Lookup(-467576245), ResourceStrings.Lookup(-467576225), _DistributionsBarButtonListener, _InitializeBarButtonContent);
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(LaunchActionButtonNameId), ResourceStrings.Lookup(-467573812), ResourceStrings.Lookup(-467573778), _LaunchActionBarButtonListener, _InitializeBarButtonContent);
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(EditDividendButtonNameId), ResourceStrings.Lookup(-467478749), ResourceStrings.Lookup(-467573257), _EditDividendBarButtonListener, _InitializeBarButtonContent);
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(DeleteDividendButtonNameId), ResourceStrings.Lookup(-467576744), ResourceStrings.Lookup(-467573402), _DeleteDividendBarButtonListener, _InitializeBarButtonContent);
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(AddDocumentButtonNameId), ResourceStrings.Lookup(-467479103), ResourceStrings.Lookup(-467573465), _AddDocumentBarButtonListener, _InitializeBarButtonContent);
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(ShowDocumentButtonNameId), ResourceStrings.Lookup(-467576091), ResourceStrings.Lookup(-467576180), _ShowDocumentBarButtonListener, _InitializeBarButtonContent);
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(DistributionsButtonNameId), ResourceStrings.Lookup(-467576245), ResourceStrings.Lookup(-467576225), _DistributionsBarButtonListener, _InitializeBarButtonContent);
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(LaunchActionButtonNameId), ResourceStrings.Lookup(-467573812), ResourceStrings.Lookup(-467573778), _LaunchActionBarButtonListener, _InitializeBarButtonContent);
     }
 
     /// <summary>
@@ -195,8 +195,8 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     {
         // Changes to ShowAll and to the grid selection keep the button states in sync after
         // construction.
-        GetPropertyLinks().SubscribeLazy(_gridViewPanelModel, model => model.ShowAll, _UpdateShowAllBarButtons);
-        GetPropertyLinks().SubscribeLazy(GetGridBuilder(), grid => grid.SelectedItem, _SetControlsBasedOnSelection);
+        GetPropertyChangedLinks().SubscribeLazy(_gridViewPanelModel, model => model.ShowAll, _UpdateShowAllBarButtons);
+        GetPropertyChangedLinks().SubscribeLazy(GetGrid(), grid => grid.SelectedItem, _SetControlsBasedOnSelection);
     }
     #endregion BaseClass Overrides
 
@@ -218,22 +218,22 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     /// </summary>
     private void _SetControlsBasedOnSelection()
     {
-        bool hasSelection = GetGridBuilder().SelectedItem != null;
+        bool hasSelection = GetGrid().SelectedItem != null;
 
         // Each action exists both as a panel bar item and as a row-cell menu button, and both must
         // be toggled together.
-        GetPanel().BarItems[ResourceStrings.Lookup(EditDividendButtonNameId)].IsEnabled = hasSelection;
-        GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(EditDividendButtonNameId)].IsEnabled = hasSelection;
-        GetPanel().BarItems[ResourceStrings.Lookup(DeleteDividendButtonNameId)].IsEnabled = hasSelection;
-        GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(DeleteDividendButtonNameId)].IsEnabled = hasSelection;
-        GetPanel().BarItems[ResourceStrings.Lookup(AddDocumentButtonNameId)].IsEnabled = hasSelection;
-        GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(AddDocumentButtonNameId)].IsEnabled = hasSelection;
-        GetPanel().BarItems[ResourceStrings.Lookup(ShowDocumentButtonNameId)].IsEnabled = hasSelection;
-        GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(ShowDocumentButtonNameId)].IsEnabled = hasSelection;
-        GetPanel().BarItems[ResourceStrings.Lookup(DistributionsButtonNameId)].IsEnabled = hasSelection;
-        GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(DistributionsButtonNameId)].IsEnabled = hasSelection;
+        CreateJob().BarItems[ResourceStrings.Lookup(EditDividendButtonNameId)].IsEnabled = hasSelection;
+        GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(EditDividendButtonNameId)].IsEnabled = hasSelection;
+        CreateJob().BarItems[ResourceStrings.Lookup(DeleteDividendButtonNameId)].IsEnabled = hasSelection;
+        GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(DeleteDividendButtonNameId)].IsEnabled = hasSelection;
+        CreateJob().BarItems[ResourceStrings.Lookup(AddDocumentButtonNameId)].IsEnabled = hasSelection;
+        GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(AddDocumentButtonNameId)].IsEnabled = hasSelection;
+        CreateJob().BarItems[ResourceStrings.Lookup(ShowDocumentButtonNameId)].IsEnabled = hasSelection;
+        GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(ShowDocumentButtonNameId)].IsEnabled = hasSelection;
+        CreateJob().BarItems[ResourceStrings.Lookup(DistributionsButtonNameId)].IsEnabled = hasSelection;
+        GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(DistributionsButtonNameId)].IsEnabled = hasSelection;
         // Launch Action is toggled only in the row-cell menu and has no bar item entry here.
-        GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(LaunchActionButtonNameId)].IsEnabled = hasSelection;
+        GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(LaunchActionButtonNameId)].IsEnabled = hasSelection;
     }
 
     #endregion Event Handlers
@@ -245,20 +245,20 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     /// </summary>
     private void _SetColumnContent()
     {
-        GetGridBuilder().AddMarketColumn(x => x.Market, ResourceStrings.Lookup(-467429710), column => column.SetVisible(true));
-        GetGridBuilder().AddTickerColumn(x => x.StockTicker, ResourceStrings.Lookup(-467433451), column => column.SetVisible(true));
+        GetGrid().AddMarketColumn(x => x.Market, ResourceStrings.Lookup(-467429710), column => column.SetVisible(true));
+        GetGrid().AddTickerColumn(x => x.StockTicker, ResourceStrings.Lookup(-467433451), column => column.SetVisible(true));
         // Both date columns share the same format string.
-        GetGridBuilder().AddTypeColumn(x => x.ExIncomeDate, ResourceStrings.Lookup(-467575838), ResourceStrings.Lookup(-467574621), null);
-        GetGridBuilder().AddTypeColumn(x => x.IncomePaymentDate, ResourceStrings.Lookup(-467575812), ResourceStrings.Lookup(-467574621), null);
-        GetGridBuilder().AddConverterColumn(x => x.IsPayedOut, ResourceStrings.Lookup(-467575933), null);
-        GetGridBuilder().AddConverterColumn(x => x.IsReinvested, ResourceStrings.Lookup(-467575914), null);
-        GetGridBuilder().AddTypeColumn(x => x.Quantity, ResourceStrings.Lookup(-467415430), AppSettingsStore.Instance.UserGeneralSettings.GetIncomeQuantityValueDisplayFormatString(0), null);
-        GetGridBuilder().AddMoneyColumn(x => x.RatePerUnit, ResourceStrings.Lookup(-467575878), false, null);
-        GetGridBuilder().AddObjectColumn(x => x.TaxCredit, ResourceStrings.Lookup(-467576806), false, null);
-        GetGridBuilder().AddObjectColumn(x => x.TaxDeducted, ResourceStrings.Lookup(-467576789), false, null);
-        GetGridBuilder().AddMoneyColumn(x => x.ForeignTaxDeducted, ResourceStrings.Lookup(-467576770), false, null);
-        GetGridBuilder().AddMoneyColumn(x => x.NetIncomeAmount, ResourceStrings.Lookup(-467576621), false, null);
-        GetGridBuilder().AddObjectColumn(x => x.AverageYieldOnCost, ResourceStrings.Lookup(-467576608), false, null);
+        GetGrid().AddTypeColumn(x => x.ExIncomeDate, ResourceStrings.Lookup(-467575838), ResourceStrings.Lookup(-467574621), null);
+        GetGrid().AddTypeColumn(x => x.IncomePaymentDate, ResourceStrings.Lookup(-467575812), ResourceStrings.Lookup(-467574621), null);
+        GetGrid().AddConverterColumn(x => x.IsPayedOut, ResourceStrings.Lookup(-467575933), null);
+        GetGrid().AddConverterColumn(x => x.IsReinvested, ResourceStrings.Lookup(-467575914), null);
+        GetGrid().AddTypeColumn(x => x.Quantity, ResourceStrings.Lookup(-467415430), AppSettingsStore.Instance.UserGeneralSettings.GetIncomeQuantityValueDisplayFormatString(0), null);
+        GetGrid().AddMoneyColumn(x => x.RatePerUnit, ResourceStrings.Lookup(-467575878), false, null);
+        GetGrid().AddObjectColumn(x => x.TaxCredit, ResourceStrings.Lookup(-467576806), false, null);
+        GetGrid().AddObjectColumn(x => x.TaxDeducted, ResourceStrings.Lookup(-467576789), false, null);
+        GetGrid().AddMoneyColumn(x => x.ForeignTaxDeducted, ResourceStrings.Lookup(-467576770), false, null);
+        GetGrid().AddMoneyColumn(x => x.NetIncomeAmount, ResourceStrings.Lookup(-467576621), false, null);
+        GetGrid().AddObjectColumn(x => x.AverageYieldOnCost, ResourceStrings.Lookup(-467576608), false, null);
     }
 
     #endregion Formatting
@@ -272,21 +272,21 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     /// <param name="e">The <see cref="ItemClickEventArgs"/> instance containing the event data.</param>
     private void _EditDividendBarButtonClicked(object sender, ItemClickEventArgs e)
     {
-        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem))
+        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
         {
             // Each click uses its own data holder, so the edit works on a fresh copy of the record
             // rather than on the grid's model.
-            UserDataHolder dataHolder = new UserDataHolder(GetSession().GetUserId(), false, true);
+            UserDataHolder dataHolder = new UserDataHolder(GetUserSession().GetUserId(), false, true);
             DividendObject dividendObject;
             // If the record can no longer be found, for example after it was deleted elsewhere,
             // the click silently does nothing.
-            if (dataHolder.TryGetObject<DividendObject>(GetGridBuilder().SelectedItem.DividendObject.TypeSafeDividendObjectID, out dividendObject))
+            if (dataHolder.TryGetObject<DividendObject>(GetGrid().SelectedItem.DividendObject.TypeSafeDividendObjectID, out dividendObject))
             {
                 // The object is attached to the dividend set before its details are requested from
                 // the same options.
                 dataHolder.GetOptions().GetDividendSet().Attach(dividendObject);
                 var details = dataHolder.GetOptions().GetDividendDetails(dividendObject);
-                DialogLauncher.ShowDialogSafely(() => new DividendDetailsView(GetSession(), details), GetPanelManager().GetOwnerWindow());
+                DialogLauncher.ShowDialogSafely(() => new DividendDetailsView(GetUserSession(), details), GetHost().GetOwnerWindow());
             }
         }
     }
@@ -300,11 +300,11 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     {
         // Deletion needs both a selected row and the user's confirmation. The check on the
         // selection runs first, so no confirmation is asked without a row.
-        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem) && ValidationDialogs.ConfirmAction(GetPanelManager().GetOwnerWindow()))
+        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem) && ValidationDialogs.ConfirmAction(GetHost().GetOwnerWindow()))
         {
-            UserDataHolder dataHolder = new UserDataHolder(GetSession().GetUserId(), false, true);
+            UserDataHolder dataHolder = new UserDataHolder(GetUserSession().GetUserId(), false, true);
             DividendObject dividendObject;
-            if (dataHolder.TryGetObject<DividendObject>(GetGridBuilder().SelectedItem.DividendObject.TypeSafeDividendObjectID, out dividendObject))
+            if (dataHolder.TryGetObject<DividendObject>(GetGrid().SelectedItem.DividendObject.TypeSafeDividendObjectID, out dividendObject))
             {
                 // The object is attached first, so the set tracks it and can mark it deleted.
                 // Nothing is persisted until CommitChanges.
@@ -322,7 +322,7 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     /// <param name="e">The <see cref="ItemClickEventArgs"/> instance containing the event data.</param>
     private void _AddDocumentForDividendBarButtonClicked(object sender, ItemClickEventArgs e)
     {
-        DividendActions.AddDocument(GetPanelManager().GetOwnerWindow(), GetSession(), GetGridBuilder().SelectedItem);
+        DividendActions.AddDocument(GetHost().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
     }
 
     /// <summary>
@@ -332,7 +332,7 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     /// <param name="e">The <see cref="ItemClickEventArgs"/> instance containing the event data.</param>
     private void _ShowDocumentForDividendBarButtonClicked(object sender, ItemClickEventArgs e)
     {
-        DividendActions.ShowDocument(GetPanelManager().GetOwnerWindow(), GetSession(), GetGridBuilder().SelectedItem);
+        DividendActions.ShowDocument(GetHost().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
     }
 
     /// <summary>
@@ -342,12 +342,12 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     /// <param name="e">The <see cref="ItemClickEventArgs"/> instance containing the event data.</param>
     private void _DistributionsBarButtonClicked(object sender, ItemClickEventArgs e)
     {
-        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem))
+        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
         {
             // The ID is captured before the dialog factory runs, so the window opens for the row
             // that was selected at click time.
-            var dividendObjectId = GetGridBuilder().SelectedItem.DividendObject.TypeSafeDividendObjectID;
-            DialogLauncher.ShowDialogSafely(() => new DividendDistributionsWindow(GetSession(), dividendObjectId), GetPanelManager().GetOwnerWindow());
+            var dividendObjectId = GetGrid().SelectedItem.DividendObject.TypeSafeDividendObjectID;
+            DialogLauncher.ShowDialogSafely(() => new DividendDistributionsWindow(GetUserSession(), dividendObjectId), GetHost().GetOwnerWindow());
         }
     }
 

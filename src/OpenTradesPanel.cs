@@ -40,7 +40,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         : base(PanelManager, Session, InitialOpen ? ResourceStrings.Lookup(-467576976) : ResourceStrings.Lookup(-467577020))
     {
         // The status criterion is added to the settings returned by the filter source. Every later
-        // load in LoadTradesData includes it.
+        // load in CreateLoadTask includes it.
         PortfolioFilter = FilterSource.GetSettings();
 
         if (InitialOpen)
@@ -69,7 +69,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         // Sets the initial enabled state. SubscribeLazy below only reacts to later changes.
         UpdateShowAllButtons();
 
-        GetDocumentPanel().ViewContent = TradeWindowHelper.CreateViewContent(GetGridBuilder());
+        CreateJob().ViewContent = TradeWindowHelper.CreateViewContent(GetGrid());
 
         // Subscribing last means no message can reach a handler before the panel's listeners and
         // grid exist.
@@ -114,7 +114,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                         }
                         else
                         {
-                            ReloadData();
+                            Refresh();
                         }
                     }
                 )
@@ -132,11 +132,11 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                         // Each selection action checks for a selected row first. When
                         // ValidationDialogs finds nothing selected, the action does nothing
                         // further.
-                        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem))
+                        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
                         {
-                            TradeBase Trade = GetGridBuilder().SelectedItem;
+                            TradeBase Trade = GetGrid().SelectedItem;
 
-                            TradeWindowHelper.EditOpenTrade(GetPanelManager().GetOwnerWindow(), GetSession(),
+                            TradeWindowHelper.EditOpenTrade(GetHost().GetOwnerWindow(), GetUserSession(),
                                 Trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
                         }
                     }
@@ -188,17 +188,17 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                 new EventHandler<ItemClickEventArgs>(
                     delegate (object a, ItemClickEventArgs b)
                     {
-                        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem))
+                        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
                         {
                             // The formula actions fill one parameter dictionary from the selected
                             // trade and pick a catalog entry by instrument type. An instrument
                             // type outside the four handled here throws instead of launching.
                             Dictionary<string, object> Parameters = new Dictionary<string, object>();
-                            TradeDictionaryWriter.WriteTrade(GetGridBuilder().SelectedItem,
+                            TradeDictionaryWriter.WriteTrade(GetGrid().SelectedItem,
                                 SequenceExtensions.ToSingleEnumerable<Dictionary<string, object>>(Parameters));
 
                             DomainEntryBase Entry;
-                            switch (GetGridBuilder().SelectedItem.InstrumentType)
+                            switch (GetGrid().SelectedItem.InstrumentType)
                             {
                                 case InstrumentType.Forex:
                                     Entry = DomainCatalog.Current().GetCommissionChildEntry();
@@ -213,11 +213,11 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                                     Entry = DomainCatalog.Current().GetPriceChildEntry();
                                     break;
                                 default:
-                                    throw new InvalidEnumException(GetGridBuilder().SelectedItem.InstrumentType,
+                                    throw new InvalidEnumException(GetGrid().SelectedItem.InstrumentType,
                                         ResourceStrings.Lookup(-467578686));
                             }
 
-                            ActionLauncher.Launch(GetSession(), Entry, Parameters, GetPanelManager().GetOwnerWindow());
+                            ActionLauncher.Launch(GetUserSession(), Entry, Parameters, GetHost().GetOwnerWindow());
                         }
                     }
                 )
@@ -232,14 +232,14 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                 new EventHandler<ItemClickEventArgs>(
                     delegate (object a, ItemClickEventArgs b)
                     {
-                        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem))
+                        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
                         {
                             Dictionary<string, object> Parameters = new Dictionary<string, object>();
-                            TradeRowWriter.AppendTradeFieldsByType(GetGridBuilder().SelectedItem,
+                            TradeRowWriter.AppendTradeFieldsByType(GetGrid().SelectedItem,
                                 SequenceExtensions.ToSingleEnumerable<Dictionary<string, object>>(Parameters));
 
                             DomainEntryBase Entry;
-                            switch (GetGridBuilder().SelectedItem.InstrumentType)
+                            switch (GetGrid().SelectedItem.InstrumentType)
                             {
                                 case InstrumentType.Forex:
                                     Entry = DomainCatalog.Current().GetTradeCommissionEntry();
@@ -254,11 +254,11 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                                     Entry = DomainCatalog.Current().GetTradePriceEntry();
                                     break;
                                 default:
-                                    throw new InvalidEnumException(GetGridBuilder().SelectedItem.InstrumentType,
+                                    throw new InvalidEnumException(GetGrid().SelectedItem.InstrumentType,
                                         ResourceStrings.Lookup(-467578711));
                             }
 
-                            ActionLauncher.Launch(GetSession(), Entry, Parameters, GetPanelManager().GetOwnerWindow());
+                            ActionLauncher.Launch(GetUserSession(), Entry, Parameters, GetHost().GetOwnerWindow());
                         }
                     }
                 )
@@ -269,7 +269,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                 new EventHandler<ItemClickEventArgs>(
                     delegate (object a, ItemClickEventArgs b)
                     {
-                        ReloadData();
+                        Refresh();
                     }
                 )
             );
@@ -285,14 +285,14 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void SubscribeToMessages()
     {
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadOpenTrades, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTrades, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadBrokerageFormulas, GetUniqueKey(), PortfolioEventSink, true);
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAccounts, GetUniqueKey(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadOpenTrades, GetSession(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTrades, GetSession(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetSession(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetSession(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetSession(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadBrokerageFormulas, GetSession(), PortfolioEventSink, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadAccounts, GetSession(), PortfolioEventSink, true);
     }
 
     /// <summary>
@@ -305,7 +305,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         GetPropertyChangedLinks().SubscribeLazy(SettingsModel, Model => Model.TickerQuotesType, TargetQuoteTypeChanged);
         // Button enablement follows the grid selection, so row actions are greyed out when no
         // trade is selected.
-        GetPropertyChangedLinks().SubscribeLazy(GetGridBuilder(), Grid => Grid.SelectedItem, UpdateSelectedTradeButtons);
+        GetPropertyChangedLinks().SubscribeLazy(GetGrid(), Grid => Grid.SelectedItem, UpdateSelectedTradeButtons);
     }
     #endregion
     #region Trade Action Framework
@@ -315,9 +315,9 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// cannot change its criteria half-way. The old lookup is cleared so stale trades are not
     /// updated in the meantime.
     /// </summary>
-    protected override void ResetWorkingCopies()
+    protected override void OnLoadingStarted()
     {
-        base.ResetWorkingCopies();
+        base.OnLoadingStarted();
 
         SettingsSnapshot = SettingsModel.MakeWorkingCopy();
         TradeListFilterSnapshot = TradeListFilter.MakeWorkingCopy();
@@ -329,9 +329,9 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// expenses that use it. PriceQuoteUpdateEventSink uses these so that one quote message updates
     /// only the rows that depend on that ticker.
     /// </summary>
-    protected override Optional<ListValuePair<TradeBase, TickerTradeLookup>> LoadTradesData()
+    protected override Optional<ListValuePair<TradeBase, TickerTradeLookup>> CreateLoadTask()
     {
-        BusinessModelStateImpl TradeLoader = new BusinessModelStateImpl(GetSession(), ApplyTradeOptions);
+        BusinessModelStateImpl TradeLoader = new BusinessModelStateImpl(GetUserSession(), ApplyTradeOptions);
 
         // The status criterion (initial open or currently open) added in the constructor always
         // applies, even with ShowAll set.
@@ -351,7 +351,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
             }
             else
             {
-                SetMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
+                LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
             }
 
             TradeListFilterSnapshot.ApplyFilters(TradeLoader.TradeFilterList);
@@ -423,15 +423,15 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
 
         // Binding the dispatcher lets later property changes on these models reach the grid on the
         // UI thread.
-        TradeList.BindDispatcher(GetPanelManager().GetDispatcher());
+        TradeList.BindDispatcher(GetHost().GetDispatcher());
         return (Optional<ListValuePair<TradeBase, TickerTradeLookup>>)new ListValuePair<TradeBase, TickerTradeLookup>(TradeList.BusinessModels, Lookup);
     }
 
-    protected override void OnTradesLoaded(Optional<ListValuePair<TradeBase, TickerTradeLookup>> DataLayerResult)
+    protected override void OnLoadingCompleted(Optional<ListValuePair<TradeBase, TickerTradeLookup>> DataLayerResult)
     {
         // The base class runs first. If the load produced nothing, TradeLookup stays null from the
         // reset, and quote updates are ignored until a successful load.
-        base.OnTradesLoaded(DataLayerResult);
+        base.OnLoadingCompleted(DataLayerResult);
 
         if (DataLayerResult.HasValue() == false)
             return;
@@ -455,7 +455,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void PriceQuoteUpdateEventSink(MessageEventArgs MessageEventArgs)
     {
-        // TradeLookup is null between ResetWorkingCopies and OnTradesLoaded, so quote messages
+        // TradeLookup is null between OnLoadingStarted and OnLoadingCompleted, so quote messages
         // that arrive while trades are loading are dropped here. The next load picks up current
         // quotes anyway.
         TickerTradeLookup tradeLookup = TradeLookup;
@@ -466,7 +466,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
 
             // The live SettingsModel value is used here, not the snapshot. A quote-type change
             // made since the last load still applies to incoming quotes.
-            TickerQuoteUpdater.UpdateListQuotesForKey(GetSession().GetNotifier(), tradeLookup.GetTradesByTicker(), SettingsModel.TickerQuotesType, key);
+            TickerQuoteUpdater.UpdateListQuotesForKey(GetUserSession().GetNotifier(), tradeLookup.GetTradesByTicker(), SettingsModel.TickerQuotesType, key);
 
             // One timestamp is taken for the whole batch, so every trade priced off this ticker
             // gets the same conversion time.
@@ -504,14 +504,14 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     }
 
     /// <summary>
-    /// These three toolbar items are the filter controls that ShowAll bypasses in LoadTradesData.
+    /// These three toolbar items are the filter controls that ShowAll bypasses in CreateLoadTask.
     /// They are disabled so they cannot look effective.
     /// </summary>
     private void UpdateShowAllButtons()
     {
-        GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !SettingsModel.ShowAll;
-        GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !SettingsModel.ShowAll;
-        GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467572281)].IsEnabled = !SettingsModel.ShowAll;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !SettingsModel.ShowAll;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !SettingsModel.ShowAll;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467572281)].IsEnabled = !SettingsModel.ShowAll;
     }
 
     /// <summary>
@@ -521,15 +521,15 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void TargetQuoteTypeChanged()
     {
-        ((DataControlBase)GetGridBuilder().Grid).BeginDataUpdate();
+        ((DataControlBase)GetGrid().Grid).BeginDataUpdate();
 
         var tradeLookup = TradeLookup;
         if (tradeLookup != null)
         {
-            TickerQuoteUpdater.UpdateAllListQuotes(GetSession().GetNotifier(), tradeLookup.GetTradesByTicker(), SettingsModel.TickerQuotesType);
+            TickerQuoteUpdater.UpdateAllListQuotes(GetUserSession().GetNotifier(), tradeLookup.GetTradesByTicker(), SettingsModel.TickerQuotesType);
         }
 
-        ((DataControlBase)GetGridBuilder().Grid).EndDataUpdate();
+        ((DataControlBase)GetGrid().Grid).EndDataUpdate();
     }
 
     /// <summary>
@@ -538,55 +538,55 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void UpdateSelectedTradeButtons()
     {
-        if (GetGridBuilder().SelectedItem != null)
+        if (GetGrid().SelectedItem != null)
         {
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467574804)].IsEnabled = true;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467574804)].IsEnabled = true;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467574804)].IsEnabled = true;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574804)].IsEnabled = true;
             // Recalculate is enabled only for trades that have been adjusted, and only when a row
             // is selected.
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467574976)].IsEnabled = GetGridBuilder().SelectedItem.HasBeenAdjusted;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467574976)].IsEnabled = GetGridBuilder().SelectedItem.HasBeenAdjusted;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467577042)].IsEnabled = true;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467577042)].IsEnabled = true;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467575653)].IsEnabled = true;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467575653)].IsEnabled = true;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467577618)].IsEnabled = true;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467577618)].IsEnabled = true;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467576300)].IsEnabled = true;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467576300)].IsEnabled = true;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467576719)].IsEnabled = true;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467576719)].IsEnabled = true;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467577614)].IsEnabled = true;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467577614)].IsEnabled = true;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467577788)].IsEnabled = true;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467577788)].IsEnabled = true;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467575330)].IsEnabled = true;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467575392)].IsEnabled = true;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467575436)].IsEnabled = true;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467574976)].IsEnabled = GetGrid().SelectedItem.HasBeenAdjusted;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574976)].IsEnabled = GetGrid().SelectedItem.HasBeenAdjusted;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467577042)].IsEnabled = true;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467577042)].IsEnabled = true;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467575653)].IsEnabled = true;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467575653)].IsEnabled = true;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467577618)].IsEnabled = true;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467577618)].IsEnabled = true;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467576300)].IsEnabled = true;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467576300)].IsEnabled = true;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467576719)].IsEnabled = true;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467576719)].IsEnabled = true;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467577614)].IsEnabled = true;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467577614)].IsEnabled = true;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467577788)].IsEnabled = true;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467577788)].IsEnabled = true;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467575330)].IsEnabled = true;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467575392)].IsEnabled = true;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467575436)].IsEnabled = true;
         }
         else
         {
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467574804)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467574804)].IsEnabled = false;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467574976)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467574976)].IsEnabled = false;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467577042)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467577042)].IsEnabled = false;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467575653)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467575653)].IsEnabled = false;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467577618)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467577618)].IsEnabled = false;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467576300)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467576300)].IsEnabled = false;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467576719)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467576719)].IsEnabled = false;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467577614)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467577614)].IsEnabled = false;
-            GetDocumentPanel().BarItems[ResourceStrings.Lookup(-467577788)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467577788)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467575330)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467575392)].IsEnabled = false;
-            GetGridBuilder().RowCellMenuButtons[ResourceStrings.Lookup(-467575436)].IsEnabled = false;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467574804)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574804)].IsEnabled = false;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467574976)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574976)].IsEnabled = false;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467577042)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467577042)].IsEnabled = false;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467575653)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467575653)].IsEnabled = false;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467577618)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467577618)].IsEnabled = false;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467576300)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467576300)].IsEnabled = false;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467576719)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467576719)].IsEnabled = false;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467577614)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467577614)].IsEnabled = false;
+            CreateJob().BarItems[ResourceStrings.Lookup(-467577788)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467577788)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467575330)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467575392)].IsEnabled = false;
+            GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467575436)].IsEnabled = false;
         }
     }
     #endregion
@@ -598,31 +598,31 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void HandleRemoveTradeActionInterface(object sender, ItemClickEventArgs e)
     {
-        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem) &&
-            DXMessageBox.Show(GetPanelManager().GetOwnerWindow(), ResourceStrings.Lookup(-467578801),
+        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem) &&
+            DXMessageBox.Show(GetHost().GetOwnerWindow(), ResourceStrings.Lookup(-467578801),
                 ResourceStrings.Lookup(-467578859), MessageBoxButton.YesNo, MessageBoxImage.Question) ==
             MessageBoxResult.Yes)
         {
-            TradeBase Trade = GetGridBuilder().SelectedItem;
+            TradeBase Trade = GetGrid().SelectedItem;
 
-            TradeWindowHelper.RemoveOpenTrade(GetSession(), Trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
+            TradeWindowHelper.RemoveOpenTrade(GetUserSession(), Trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
         }
     }
 
     private void HandleRecalculateTradeActionInterface(object sender, ItemClickEventArgs e)
     {
-        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem))
+        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
         {
             // Recalculation runs directly on the stored trade with no confirmation.
-            OpenTradeQueries.RecalculateOpenTrade(GetGridBuilder().SelectedItem.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
+            OpenTradeQueries.RecalculateOpenTrade(GetGrid().SelectedItem.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
         }
     }
 
     private void HandleCloseTradeActionInterface(object sender, ItemClickEventArgs e)
     {
-        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem))
+        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
         {
-            TradeBase Trade = GetGridBuilder().SelectedItem;
+            TradeBase Trade = GetGrid().SelectedItem;
 
             CloseOpenTrade(Trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
         }
@@ -635,7 +635,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void CloseOpenTrade(TypeSafeObjectID<OpenTradeBaseObject> OpenTradeId)
     {
-        UserDataHolder UserData = new UserDataHolder(GetSession().GetUserId(), false, false);
+        UserDataHolder UserData = new UserDataHolder(GetUserSession().GetUserId(), false, false);
         OpenTradeBaseObject OpenTrade;
 
         if (UserDataHolder.TryGetObjectInUnitOfWork(UserData.GetSession().GetUnitOfWork(), OpenTradeId, out OpenTrade) == false)
@@ -648,32 +648,32 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         if (OpenTrade is OpenShareTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new CloseShareTradeWindow(GetSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenShareTradeObject)OpenTrade),
-                GetPanelManager().GetOwnerWindow());
+                () => new CloseShareTradeWindow(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenShareTradeObject)OpenTrade),
+                GetHost().GetOwnerWindow());
             return;
         }
 
         if (OpenTrade is OpenShareMarginTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new CloseShareMarginTradeWindow(GetSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenShareMarginTradeObject)OpenTrade),
-                GetPanelManager().GetOwnerWindow());
+                () => new CloseShareMarginTradeWindow(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenShareMarginTradeObject)OpenTrade),
+                GetHost().GetOwnerWindow());
             return;
         }
 
         if (OpenTrade is OpenFuturesTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new CloseFuturesTradeWindow(GetSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenFuturesTradeObject)OpenTrade),
-                GetPanelManager().GetOwnerWindow());
+                () => new CloseFuturesTradeWindow(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenFuturesTradeObject)OpenTrade),
+                GetHost().GetOwnerWindow());
             return;
         }
 
         if (OpenTrade is OpenForexTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new CloseForexTradeWindow2(GetSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenForexTradeObject)OpenTrade),
-                GetPanelManager().GetOwnerWindow());
+                () => new CloseForexTradeWindow2(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenForexTradeObject)OpenTrade),
+                GetHost().GetOwnerWindow());
             return;
         }
 
@@ -692,11 +692,11 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void WithSelectedStockTicker(Action<UserDataHolder, StockTickerObject> TickerAction)
     {
-        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem) &&
-            GetGridBuilder().SelectedItem.Ticker is StockTicker)
+        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem) &&
+            GetGrid().SelectedItem.Ticker is StockTicker)
         {
-            StockTicker StockTicker = (StockTicker)GetGridBuilder().SelectedItem.Ticker;
-            UserDataHolder UserData = new UserDataHolder(GetSession().GetUserId(), false, false);
+            StockTicker StockTicker = (StockTicker)GetGrid().SelectedItem.Ticker;
+            UserDataHolder UserData = new UserDataHolder(GetUserSession().GetUserId(), false, false);
 
             if (UserData.TryGetObject(StockTicker.StockTickerObject.TypeSafeStockTickerObjectID, out StockTickerObject StockTickerObject))
             {
@@ -704,7 +704,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                 return;
             }
 
-            DXMessageBox.Show(GetPanelManager().GetOwnerWindow(), ResourceStrings.Lookup(-467575295),
+            DXMessageBox.Show(GetHost().GetOwnerWindow(), ResourceStrings.Lookup(-467575295),
                 ResourceStrings.Lookup(-467439702), MessageBoxButton.OK, MessageBoxImage.Hand);
         }
     }
@@ -713,35 +713,35 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     {
         DialogLauncher.ShowDialogSafely(() =>
         {
-            AustralianDividendWindow2 Window = new AustralianDividendWindow2(GetSession(), UserData.GetSplits().GetCollection());
+            AustralianDividendWindow2 Window = new AustralianDividendWindow2(GetUserSession(), UserData.GetSplits().GetCollection());
             // The market is set before the ticker so the window's first page opens on the ticker's
             // own market.
             Window.ViewModel().IncomeWindowPageOneModel.SelectedMarketObject = StockTicker.MarketObject;
             Window.ViewModel().AustralianDividendObject.StockTickerObject = StockTicker;
             return Window;
-        }, GetPanelManager().GetOwnerWindow());
+        }, GetHost().GetOwnerWindow());
     }
 
     private void ShowDividendWindow(UserDataHolder UserData, StockTickerObject StockTicker)
     {
         DialogLauncher.ShowDialogSafely(() =>
         {
-            NewDividendWindow Window = new NewDividendWindow(GetSession(), UserData.GetOptions().GetCollection());
+            NewDividendWindow Window = new NewDividendWindow(GetUserSession(), UserData.GetOptions().GetCollection());
             Window.GetViewModel().IncomeWindowPageOneModel.SelectedMarketObject = StockTicker.MarketObject;
             Window.GetViewModel().DividendObject.StockTickerObject = StockTicker;
             return Window;
-        }, GetPanelManager().GetOwnerWindow());
+        }, GetHost().GetOwnerWindow());
     }
 
     private void ShowTrustDistributionWindow(UserDataHolder UserData, StockTickerObject StockTicker)
     {
         DialogLauncher.ShowDialogSafely(() =>
         {
-            TrustDistributionWindow Window = new TrustDistributionWindow(GetSession(), UserData.GetCashFlows().GetCollection());
+            TrustDistributionWindow Window = new TrustDistributionWindow(GetUserSession(), UserData.GetCashFlows().GetCollection());
             Window.GetViewModel().IncomeWindowPageOneModel.SelectedMarketObject = StockTicker.MarketObject;
             Window.GetViewModel().TrustDistributionObject.StockTickerObject = StockTicker;
             return Window;
-        }, GetPanelManager().GetOwnerWindow());
+        }, GetHost().GetOwnerWindow());
     }
 
     /// <summary>
@@ -749,20 +749,20 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void HandleShowTradeDetailsActionInterface(object sender, ItemClickEventArgs e)
     {
-        TradeWindowHelper.ShowOpenTradeDetails(GetPanelManager().GetOwnerWindow(), GetSession(),
-            GetGridBuilder().SelectedItem.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
+        TradeWindowHelper.ShowOpenTradeDetails(GetHost().GetOwnerWindow(), GetUserSession(),
+            GetGrid().SelectedItem.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
     }
 
     private void HandlePositionFormulaActionInterface(object sender, ItemClickEventArgs e)
     {
-        if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem))
+        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
         {
             Dictionary<string, object> Parameters = new Dictionary<string, object>();
-            TradeRowExporter.WriteTrade(GetGridBuilder().SelectedItem, false,
+            TradeRowExporter.WriteTrade(GetGrid().SelectedItem, false,
                 SequenceExtensions.ToSingleEnumerable<Dictionary<string, object>>(Parameters));
 
             DomainEntryBase Entry;
-            switch (GetGridBuilder().SelectedItem.InstrumentType)
+            switch (GetGrid().SelectedItem.InstrumentType)
             {
                 case InstrumentType.Forex:
                     Entry = DomainCatalog.Current().GetPositionCommissionEntry();
@@ -777,23 +777,23 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                     Entry = DomainCatalog.Current().GetPositionPriceEntry();
                     break;
                 default:
-                    throw new InvalidEnumException(GetGridBuilder().SelectedItem.InstrumentType,
+                    throw new InvalidEnumException(GetGrid().SelectedItem.InstrumentType,
                         ResourceStrings.Lookup(-467578628));
             }
 
-            ActionLauncher.Launch(GetSession(), Entry, Parameters, GetPanelManager().GetOwnerWindow());
+            ActionLauncher.Launch(GetUserSession(), Entry, Parameters, GetHost().GetOwnerWindow());
         }
     }
 
     /// <summary>
     /// The filter window edits TradeListFilter directly. The change takes effect at the next load,
-    /// when ResetWorkingCopies takes a fresh snapshot.
+    /// when OnLoadingStarted takes a fresh snapshot.
     /// </summary>
     private void HandleSelectFilterActionInterface(object sender, ItemClickEventArgs e)
     {
         DialogLauncher.ShowDialogSafely(
-            () => new TradesFilterWindow(GetSession().GetUserId(), TradeListFilter),
-            GetPanelManager().GetOwnerWindow());
+            () => new TradesFilterWindow(GetUserSession().GetUserId(), TradeListFilter),
+            GetHost().GetOwnerWindow());
     }
     #endregion
     #region Grid Layout
@@ -813,44 +813,44 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void SetupRowCellMenu()
     {
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(-467574804), ResourceStrings.Lookup(-467574795),
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467574804), ResourceStrings.Lookup(-467574795),
             ResourceStrings.Lookup(-467569130), RemoveTradeActionInterface, DisableItem);
 
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(-467574976), ResourceStrings.Lookup(-467574932),
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467574976), ResourceStrings.Lookup(-467574932),
             ResourceStrings.Lookup(-467575029), RecalculateTradeActionInterface, DisableItem);
 
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(-467577042), ResourceStrings.Lookup(-467577650),
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467577042), ResourceStrings.Lookup(-467577650),
             ResourceStrings.Lookup(-467575581), TradeActionInterface, DisableItem);
 
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(-467575653), ResourceStrings.Lookup(-467575646),
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467575653), ResourceStrings.Lookup(-467575646),
             ResourceStrings.Lookup(-467576180), EditTradeActionInterface, DisableItem);
 
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(-467577618), ResourceStrings.Lookup(-467428033),
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467577618), ResourceStrings.Lookup(-467428033),
             ResourceStrings.Lookup(-467575705), CloseTradeActionInterface, DisableItem);
 
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(-467576300), ResourceStrings.Lookup(-467479536),
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467576300), ResourceStrings.Lookup(-467479536),
             ResourceStrings.Lookup(-467576265), AddAustralianDividendActionInterface, DisableItem);
 
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(-467576719), ResourceStrings.Lookup(-467479502),
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467576719), ResourceStrings.Lookup(-467479502),
             ResourceStrings.Lookup(-467576265), AddDividendActionInterface, DisableItem);
 
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(-467577614), ResourceStrings.Lookup(-467479082),
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467577614), ResourceStrings.Lookup(-467479082),
             ResourceStrings.Lookup(-467577700), AddTrustDistributionActionInterface, DisableItem);
 
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(-467577788), ResourceStrings.Lookup(-467577755),
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467577788), ResourceStrings.Lookup(-467577755),
             ResourceStrings.Lookup(-467577829), ShowTradeDetailsActionInterface, DisableItem);
 
         // The submenu must be added before the buttons that name it as their parent.
-        GetGridBuilder().AddSubMenu(ResourceStrings.Lookup(-467575783), ResourceStrings.Lookup(-467575772),
+        GetGrid().AddSubMenu(ResourceStrings.Lookup(-467575783), ResourceStrings.Lookup(-467575772),
             ResourceStrings.Lookup(-467573778));
 
-        GetGridBuilder().AddSubMenuButton(ResourceStrings.Lookup(-467575783), ResourceStrings.Lookup(-467575330),
+        GetGrid().AddSubMenuButton(ResourceStrings.Lookup(-467575783), ResourceStrings.Lookup(-467575330),
             ResourceStrings.Lookup(-467575415), ResourceStrings.Lookup(-467573778), InstrumentFormulaActionInterface, DisableItem);
 
-        GetGridBuilder().AddSubMenuButton(ResourceStrings.Lookup(-467575783), ResourceStrings.Lookup(-467575392),
+        GetGrid().AddSubMenuButton(ResourceStrings.Lookup(-467575783), ResourceStrings.Lookup(-467575392),
             ResourceStrings.Lookup(-467575470), ResourceStrings.Lookup(-467573778), PositionFormulaActionInterface, DisableItem);
 
-        GetGridBuilder().AddSubMenuButton(ResourceStrings.Lookup(-467575783), ResourceStrings.Lookup(-467575436),
+        GetGrid().AddSubMenuButton(ResourceStrings.Lookup(-467575783), ResourceStrings.Lookup(-467575436),
             ResourceStrings.Lookup(-467575509), ResourceStrings.Lookup(-467573778), TradeFormulaActionInterface, DisableItem);
     }
 
@@ -861,7 +861,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void SetupGridFieldLayout()
     {
-        GridBuilder<TradeBase> Grid = GetGridBuilder();
+        GridBuilder<TradeBase> Grid = GetGrid();
 
         Grid.AddTickerColumn(Trade => Trade.Ticker, ResourceStrings.Lookup(-467433451),
             Column => Column.SetFixed(true));

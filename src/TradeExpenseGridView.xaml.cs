@@ -23,7 +23,7 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
         tradeExpenseChangeGridEventHandler = new WeakEventListener<MessageEventArgs>(
             (sender, e) =>
             {
-                Reload();
+                Refresh();
             });
 
         editTradeExpenseClickedEventHandler = new WeakEventListener<DevExpress.Xpf.Bars.ItemClickEventArgs>(
@@ -31,7 +31,7 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
             {
                 // Edit proceeds only with a selected row; otherwise the validation dialog is shown
                 // against the owner window and nothing launches.
-                if(ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem))
+                if(ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
                 {
                     var arguments = new Dictionary<string, object>();
 
@@ -39,13 +39,13 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
                     // sequence so the entry action opens prefilled with this row.
                     TradeExpenseExporter.WriteExpenseFields(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(arguments));
 
-                    ActionLauncher.Launch(GetSession(), DomainCatalog.Current().GetTradeExpenseEntry(), arguments, GetPanelManager().GetOwnerWindow());
+                    ActionLauncher.Launch(GetUserSession(), DomainCatalog.Current().GetTradeExpenseEntry(), arguments, GetHost().GetOwnerWindow());
                 }
             });
         addTradeExpenseClickedEventHandler = new WeakEventListener<DevExpress.Xpf.Bars.ItemClickEventArgs>(
             (sender, e) =>
             {
-                Reload();
+                Refresh();
             });
 
         AddColumns();
@@ -56,10 +56,10 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
 
         // Toggling ShowAll must re-evaluate the date-range bar items, which are meaningless when
         // every expense is shown.
-        GetPropertyLinks().SubscribeLazy(tradeExpensesGridViewPanelModel, model => model.ShowAll, UpdateBarItemStates);
+        GetPropertyChangedLinks().SubscribeLazy(tradeExpensesGridViewPanelModel, model => model.ShowAll, UpdateBarItemStates);
         // Keeps the edit row button in step with selection; it starts disabled in
         // AddRowCellMenuButtons.
-        GetPropertyLinks().SubscribeLazy(GetGrid(), grid => grid.SelectedItem,
+        GetPropertyChangedLinks().SubscribeLazy(GetGrid(), grid => grid.SelectedItem,
             () =>
             {
                 if (GetGrid().SelectedItem == null)
@@ -76,11 +76,11 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
         // the value changes.
         UpdateBarItemStates();
 
-        GetView().ViewContent = GetGrid().Grid;
+        CreateJob().ViewContent = GetGrid().Grid;
 
         // Subscribed last so a reload cannot arrive before the columns, buttons and view content
         // exist.
-        MessageManager.GetInstance().Subscribe(Views.NotificationType.TradeExpensesChanged, GetUniqueKey(), tradeExpenseChangeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.NotificationType.TradeExpensesChanged, GetSession(), tradeExpenseChangeGridEventHandler, true);
     }
 
     private void AddRowCellMenuButtons()
@@ -97,8 +97,8 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
     {
         // Both bar items are enabled only while ShowAll is off, so date filtering can be changed
         // only when it applies.
-        GetView().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !tradeExpensesGridViewPanelModel.ShowAll;
-        GetView().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !tradeExpensesGridViewPanelModel.ShowAll;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !tradeExpensesGridViewPanelModel.ShowAll;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !tradeExpensesGridViewPanelModel.ShowAll;
     }
 
     private void EnableDisableTopMenuButton()
@@ -113,17 +113,17 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
         }
     }
 
-    protected override void InitializeWorkingCopy()
+    protected override void OnLoadingStarted()
     {
-        base.InitializeWorkingCopy();
+        base.OnLoadingStarted();
         // Data loading reads the filter from this working copy, so it must be taken after the base
-        // copy is initialised and before CreateDataSource.
+        // copy is initialised and before CreateLoadTask.
         viewState = tradeExpensesGridViewPanelModel.MakeWorkingCopy();
     }
 
-    protected override Optional<ListValuePair<PortfolioManager.BusinessModel.ITradeExpense, DividendViewModel>> CreateDataSource()
+    protected override Optional<ListValuePair<PortfolioManager.BusinessModel.ITradeExpense, DividendViewModel>> CreateLoadTask()
     {
-        var controller = new BusinessModelStateImpl(GetSession());
+        var controller = new BusinessModelStateImpl(GetUserSession());
 
         // With ShowAll off and an invalid range, the error is shown and the search range is left
         // unset, so the query runs without the date restriction.
@@ -135,14 +135,14 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
             }
             else
             {
-                ShowMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
+                LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
             }
         }
 
         var dataAccessFacade = new TradeExpenseProvider(controller);
 
         // Bound to the panel dispatcher so provider updates reach the grid on the UI thread.
-        dataAccessFacade.BindDispatcher(GetPanelManager().GetDispatcher());
+        dataAccessFacade.BindDispatcher(GetHost().GetDispatcher());
 
         return new ListValuePair<PortfolioManager.BusinessModel.ITradeExpense, DividendViewModel>(dataAccessFacade.BusinessModels,
                                                  DividendViewModel.GetInstance());

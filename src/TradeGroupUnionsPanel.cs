@@ -31,7 +31,7 @@ public sealed partial class TradeGroupUnionsPanel : GridViewPanelBase<TradeGroup
         InitializeLinks();
         ToggleLoadParametersControlGroup();
 
-        GetDocument().ViewContent = GetGrid().Grid;
+        CreateJob().ViewContent = GetGrid().Grid;
         SubscribeToRefreshEvents();
     }
 
@@ -40,23 +40,23 @@ public sealed partial class TradeGroupUnionsPanel : GridViewPanelBase<TradeGroup
         // Each handler is kept in a field because a weak listener holds its target only weakly; a
         // lambda stored nowhere else could be collected and stop firing. These fields must be set
         // before InitializeGridMenus and SubscribeToRefreshEvents use them.
-        _refreshTradeGridEventHandler = new WeakEventListener<MessageEventArgs>((s, e) => RefreshGrid());
+        _refreshTradeGridEventHandler = new WeakEventListener<MessageEventArgs>((s, e) => Refresh());
         _viewDetailsMenuClickHandler = new WeakEventListener<ItemClickEventArgs>((s, e) =>
                                                                                  {
                                                                                      // Nothing is launched when no row is selected;
                                                                                      // ValidateNotNull decides this, with the owner
                                                                                      // window passed in for its dialog.
-                                                                                     if (ValidationDialogs.ValidateNotNull(GetDocumentPanelManager().GetOwnerWindow(), GetGrid().SelectedItem))
+                                                                                     if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
                                                                                      {
                                                                                          var parameters = new Dictionary<string, object>();
                                                                                          // The selected union is written into the parameter
                                                                                          // dictionary, and the same dictionary is then passed
                                                                                          // to the launched action.
                                                                                          TradeGroupUnionSerializer.Serialize(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(parameters));
-                                                                                         ActionLauncher.Launch(GetUserSession(), DomainCatalog.Current().GetTradeGroupUnionEntry(), parameters, GetDocumentPanelManager().GetOwnerWindow());
+                                                                                         ActionLauncher.Launch(GetUserSession(), DomainCatalog.Current().GetTradeGroupUnionEntry(), parameters, GetHost().GetOwnerWindow());
                                                                                      }
                                                                                  });
-        _refreshTradeGridMenuClickHandler = new WeakEventListener<ItemClickEventArgs>((s, e) => RefreshGrid());
+        _refreshTradeGridMenuClickHandler = new WeakEventListener<ItemClickEventArgs>((s, e) => Refresh());
     }
 
     private void InitializeLinks()
@@ -88,14 +88,14 @@ public sealed partial class TradeGroupUnionsPanel : GridViewPanelBase<TradeGroup
     {
         // One handler serves every event below, so a change to trade groups, trades, closed
         // trades, expenses or incomes all cause a full grid refresh.
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeGroupUnions, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTrades, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeGroupUnions, GetSession(), _refreshTradeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTrades, GetSession(), _refreshTradeGridEventHandler, true);
         //register for posting of closedTrades refresh notification
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadClosedTrades, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadClosedTrades, GetSession(), _refreshTradeGridEventHandler, true);
         //register for posting of tradeExpenses refresh notification
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetSession(), _refreshTradeGridEventHandler, true);
         //register for posting of incomes refresh notification
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetWorkspaceController(), _refreshTradeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), _refreshTradeGridEventHandler, true);
     }
 
     private void InitializeGridMenus()
@@ -184,16 +184,16 @@ public sealed partial class TradeGroupUnionsPanel : GridViewPanelBase<TradeGroup
         GetGrid().AddCheckColumn(tgu => tgu.Trades.ExpectancyRatio, ResourceStrings.Lookup(-467582303), false, hideColumn);
     }
 
-    protected override void BeginEditing()
+    protected override void OnLoadingStarted()
     {
-        base.BeginEditing();
+        base.OnLoadingStarted();
 
         // The working copy fixes the filter state for this load, so edits to the live model during
         // loading do not change the query that is already running.
         _tradeUnionsGridViewPanelModelWorkingCopy = _tradeUnionsGridViewPanelModel.MakeWorkingCopy();
     }
 
-    protected override Optional<ListValuePair<TradeGroupUnion, DividendViewModel>> CreateItemsSource()
+    protected override Optional<ListValuePair<TradeGroupUnion, DividendViewModel>> CreateLoadTask()
     {
         var businessModelState = new BusinessModelStateImpl(GetUserSession());
 
@@ -211,7 +211,7 @@ public sealed partial class TradeGroupUnionsPanel : GridViewPanelBase<TradeGroup
             }
             else
             {
-                PostWarning(PortfolioManager.Core.MessageType.Error, ResourceStrings.Lookup(-467571948));
+                LogMessage(PortfolioManager.Core.MessageType.Error, ResourceStrings.Lookup(-467571948));
             }
         }
 
@@ -220,17 +220,17 @@ public sealed partial class TradeGroupUnionsPanel : GridViewPanelBase<TradeGroup
         filter.ApplyFilters();
         // The dispatcher is bound after ApplyFilters, so the business models are already filtered
         // when they are tied to the UI thread.
-        filter.BindDispatcher(GetDocumentPanelManager().GetDispatcher());
+        filter.BindDispatcher(GetHost().GetDispatcher());
 
         return new ListValuePair<TradeGroupUnion, DividendViewModel>(filter.BusinessModels, DividendViewModel.Create());
     }
 
     private void ToggleLoadParametersControlGroup()
     {
-        BarItem rootGroup = GetDocument().BarItems[ResourceStrings.Lookup(-467572055)];
+        BarItem rootGroup = CreateJob().BarItems[ResourceStrings.Lookup(-467572055)];
         // The date-range controls are enabled only when ShowAll is off, because the date range is
         // ignored when ShowAll is on.
         rootGroup.IsEnabled = !_tradeUnionsGridViewPanelModel.ShowAll;
-        GetDocument().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !_tradeUnionsGridViewPanelModel.ShowAll;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !_tradeUnionsGridViewPanelModel.ShowAll;
     }
 }

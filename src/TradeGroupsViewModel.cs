@@ -46,7 +46,7 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
   private void InstantiateMessageHandles() {
     PropertyChangedMessageHandle = new WeakEventListener<MessageEventArgs>(
         delegate (object sender, MessageEventArgs e) {
-          ReloadModel();
+          Refresh();
         }
     );
 
@@ -67,13 +67,13 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
     // This handle does not open an editor. It only rebuilds the grid from the current model.
     EditTradeGroupByTearSheetDefinitionHandle = new WeakEventListener<ItemClickEventArgs>(
         delegate (object sender, ItemClickEventArgs e) {
-          ReloadModel();
+          Refresh();
         }
     );
   }
 
   private void ConfigureSelectedItemBehavior() {
-    // While ShowAll is on, the date-range ribbon items are disabled, because GetDataViewModel
+    // While ShowAll is on, the date-range ribbon items are disabled, because CreateLoadTask
     // ignores the range in that case.
     PropertyChangedLinks.SubscribeLazy(contentBasePanelModel, x => x.ShowAll, UpdateRibbonItems);
     // Keeps the edit button in step with the selection, so a cleared selection disables it again.
@@ -96,14 +96,14 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
     Grid.AddRowCellMenuButton(ResourceStrings.Lookup(-467574238), ResourceStrings.Lookup(-467573812), ResourceStrings.Lookup(-467573778), EditSelectedTradeGroupHandle, button => button.IsEnabled = false);
   }
 
-  protected override void BeforeRegisterPropertyChangeHandles() {
-    base.BeforeRegisterPropertyChangeHandles();
+  protected override void OnLoadingStarted() {
+    base.OnLoadingStarted();
     // The working copy is taken here, before the base class registers its handlers.
-    // GetDataViewModel reads ShowAll from this copy but reads DateTimeRange from the live model.
+    // CreateLoadTask reads ShowAll from this copy but reads DateTimeRange from the live model.
     contentBasePanelModelWorkingCopy = contentBasePanelModel.MakeWorkingCopy();
   }
 
-  protected override Optional<ListValuePair<TradeGroup, DividendViewModel>> GetDataViewModel() {
+  protected override Optional<ListValuePair<TradeGroup, DividendViewModel>> CreateLoadTask() {
     // A fresh state object is built on every load, so filters never pile up across reloads.
     var irrelvantFilters = new BusinessModelStateImpl(ApplicationState);
 
@@ -115,7 +115,7 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
       if (contentBasePanelModel.DateTimeRange.ValidDateTimeRange(false))
         irrelvantFilters.TradeFilterList.Add(TradeFilterCriteria.ForDataRange(contentBasePanelModel.DateTimeRange));
       else
-        PostMessage(MessageType.Error, "Unable to create filter from date range");
+        LogMessage(MessageType.Error, "Unable to create filter from date range");
     }
 
     var viewModel = new TradeGroupCollection(irrelvantFilters);

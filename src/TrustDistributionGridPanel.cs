@@ -71,9 +71,9 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
         GetPropertyChangedLinks().SubscribeLazy(model, model => model.ShowAll, UpdateCaption);
     }
 
-    protected override void RefreshData()
+    protected override void OnLoadingStarted()
     {
-        base.RefreshData();
+        base.OnLoadingStarted();
         // The snapshot is taken after the base refresh. LoadSourceRecords reads cw, so it sees
         // ShowAll and the date range as they were at refresh time.
         cw = model.MakeWorkingCopy();

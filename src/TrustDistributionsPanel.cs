@@ -44,7 +44,7 @@ public sealed partial class TrustDistributionsPanel:
     // date-range bar items would otherwise keep their default state.
     DoGridViewMenuOptionsSettingsChangedEvent();
 
-    GetViewport().ViewContent = GetGrid().Grid;
+    CreateJob().ViewContent = GetGrid().Grid;
 
     ConnectEventHandlers();
   }
@@ -55,7 +55,7 @@ public sealed partial class TrustDistributionsPanel:
     // panel's own delete or edit.
     _messageReceivedEventHandler = new WeakEventListener<MessageEventArgs>((sender, e) =>
     {
-      RefreshData();
+      Refresh();
     });
 
     _showReportItemClickEventHandler = new WeakEventListener<ItemClickEventArgs>(OnShowReportItemClick);
@@ -74,17 +74,17 @@ public sealed partial class TrustDistributionsPanel:
     {
       // The selected row is exported into a single dictionary of field values, and that dictionary
       // seeds the clone editor. The selected record itself is left as it is.
-      if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem))
+      if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
       {
         Dictionary<string, object> values = new Dictionary<string, object>();
         TrustDistributionExporter.ExportTrustDistributions(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(values));
-        ActionLauncher.LaunchClone(GetUserSession(), DomainCatalog.Current().GetTrustDistributionEntry(), values, GetPanelManager().GetOwnerWindow());
+        ActionLauncher.LaunchClone(GetUserSession(), DomainCatalog.Current().GetTrustDistributionEntry(), values, GetHost().GetOwnerWindow());
       }
     });
 
     _refreshItemClickEventHandler = new WeakEventListener<ItemClickEventArgs>((sender, e) =>
     {
-      RefreshData();
+      Refresh();
     });
   }
 
@@ -97,7 +97,7 @@ public sealed partial class TrustDistributionsPanel:
 
   private void ConnectEventHandlers()
   {
-    MessageManager.GetInstance().Subscribe(AppMessage.TrustDistributionsChanged, GetInstanceKey(), _messageReceivedEventHandler, true);
+    MessageManager.GetInstance().Subscribe(AppMessage.TrustDistributionsChanged, GetSession(), _messageReceivedEventHandler, true);
   }
 
   private void AddRowCellMenuButtons()
@@ -143,15 +143,15 @@ public sealed partial class TrustDistributionsPanel:
   {
     bool isEnabled = GetGrid().SelectedItem != null;
 
-    GetViewport().BarItems[ResourceStrings.Lookup(-467582422)].IsEnabled = isEnabled;
+    CreateJob().BarItems[ResourceStrings.Lookup(-467582422)].IsEnabled = isEnabled;
     GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467582422)].IsEnabled = isEnabled;
-    GetViewport().BarItems[ResourceStrings.Lookup(-467581966)].IsEnabled = isEnabled;
+    CreateJob().BarItems[ResourceStrings.Lookup(-467581966)].IsEnabled = isEnabled;
     GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467581966)].IsEnabled = isEnabled;
-    GetViewport().BarItems[ResourceStrings.Lookup(-467573488)].IsEnabled = isEnabled;
+    CreateJob().BarItems[ResourceStrings.Lookup(-467573488)].IsEnabled = isEnabled;
     GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467573488)].IsEnabled = isEnabled;
-    GetViewport().BarItems[ResourceStrings.Lookup(-467576100)].IsEnabled = isEnabled;
+    CreateJob().BarItems[ResourceStrings.Lookup(-467576100)].IsEnabled = isEnabled;
     GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467576100)].IsEnabled = isEnabled;
-    GetViewport().BarItems[ResourceStrings.Lookup(-467576160)].IsEnabled = isEnabled;
+    CreateJob().BarItems[ResourceStrings.Lookup(-467576160)].IsEnabled = isEnabled;
     GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467576160)].IsEnabled = isEnabled;
     GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574238)].IsEnabled = isEnabled;
   }
@@ -211,9 +211,9 @@ public sealed partial class TrustDistributionsPanel:
     GetGrid().AddObjectColumn(p => p.AverageYieldOnCost, ResourceStrings.Lookup(-467576608), false, null);
   }
 
-  protected override void PrepareWorkingCopy()
+  protected override void OnLoadingStarted()
   {
-    base.PrepareWorkingCopy();
+    base.OnLoadingStarted();
     // The base preparation runs first, then the menu settings are snapshotted for the coming load.
     _gridViewMenuWorkingCopy = _gridViewMenuOptions.MakeWorkingCopy();
   }
@@ -223,7 +223,7 @@ public sealed partial class TrustDistributionsPanel:
   /// on with no range set, so the list is built from the unfiltered state rather than returning
   /// empty.
   /// </summary>
-  protected override Optional<ListValuePair<TrustDistribution, DividendViewModel>> LoadTrustDistributions()
+  protected override Optional<ListValuePair<TrustDistribution, DividendViewModel>> CreateLoadTask()
   {
     BusinessModelStateImpl state = new BusinessModelStateImpl(GetUserSession());
     // The range is read from the working copy taken in PrepareWorkingCopy, not from the live
@@ -236,14 +236,14 @@ public sealed partial class TrustDistributionsPanel:
       }
       else
       {
-        ShowMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
+        LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
       }
     }
 
     TrustDistributionsList matchingTrustDistributions = new TrustDistributionsList(state, state.Session.UserObject.CurrencyObject);
     // The list is bound to the panel dispatcher so that changes it raises reach the grid on the UI
     // thread.
-    matchingTrustDistributions.BindDispatcher(GetPanelManager().GetDispatcher());
+    matchingTrustDistributions.BindDispatcher(GetHost().GetDispatcher());
 
     return new ListValuePair<TrustDistribution, DividendViewModel>(matchingTrustDistributions.BusinessModels, DividendViewModel.GetDefault());
   }
@@ -254,8 +254,8 @@ public sealed partial class TrustDistributionsPanel:
   /// </summary>
   private void DoGridViewMenuOptionsSettingsChangedEvent()
   {
-    GetViewport().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !_gridViewMenuOptions.ShowAll;
-    GetViewport().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !_gridViewMenuOptions.ShowAll;
+    CreateJob().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !_gridViewMenuOptions.ShowAll;
+    CreateJob().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !_gridViewMenuOptions.ShowAll;
   }
 
   private void OnShowReportItemClick(object sender, ItemClickEventArgs e)
@@ -263,12 +263,12 @@ public sealed partial class TrustDistributionsPanel:
     // A fresh data holder is built on each click so the summary window sees the current stored
     // distributions rather than the grid's cached rows.
     UserDataHolder userData = new UserDataHolder(GetUserSession().GetUserId(), false, true);
-    DialogLauncher.ShowDialogSafely(() => new TrustDistributionWindow(GetUserSession(), userData.GetCashFlows().GetTrustDistributions()), GetPanelManager().GetOwnerWindow());
+    DialogLauncher.ShowDialogSafely(() => new TrustDistributionWindow(GetUserSession(), userData.GetCashFlows().GetTrustDistributions()), GetHost().GetOwnerWindow());
   }
 
   private void OnShowDetailItemClick(object sender, ItemClickEventArgs e)
   {
-    if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem))
+    if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
     {
       UserDataHolder userData = new UserDataHolder(GetUserSession().GetUserId(), false, true);
       TrustDistributionObject distributionObject;
@@ -280,7 +280,7 @@ public sealed partial class TrustDistributionsPanel:
         // looked up or before it is deleted, so those operations work on a tracked member.
         userData.GetCashFlows().GetTrustDistributions().Include(distributionObject);
         IReadOnlyModelCollection<TrustDistributionObject, TrustDistributionObject> distributions = userData.GetCashFlows().GetRelatedDistributions(distributionObject);
-        DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow2(GetUserSession(), distributions), GetPanelManager().GetOwnerWindow());
+        DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow2(GetUserSession(), distributions), GetHost().GetOwnerWindow());
       }
     }
   }
@@ -289,7 +289,7 @@ public sealed partial class TrustDistributionsPanel:
   {
     // Deletion needs both a selected row and user confirmation. Declining the confirmation leaves
     // the data untouched.
-    if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem) && ValidationDialogs.ConfirmAction(GetPanelManager().GetOwnerWindow()))
+    if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem) && ValidationDialogs.ConfirmAction(GetHost().GetOwnerWindow()))
     {
       UserDataHolder userData = new UserDataHolder(GetUserSession().GetUserId(), false, true);
       TrustDistributionObject distributionObject;
@@ -308,22 +308,22 @@ public sealed partial class TrustDistributionsPanel:
   {
     // Unlike edit and delete, no null check is made here; these actions depend on the button being
     // disabled while no row is selected.
-    DividendActions.ViewInPortfolioGrid(GetPanelManager().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
+    DividendActions.ViewInPortfolioGrid(GetHost().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
   }
 
   private void OnCopyAssetNameToClipBoardMenuItemClick(object sender, ItemClickEventArgs e)
   {
-    DividendActions.CopyAssetNameToClipboard(GetPanelManager().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
+    DividendActions.CopyAssetNameToClipboard(GetHost().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
   }
 
   private void OnEditItemClick(object sender, ItemClickEventArgs e)
   {
-    if (ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGrid().SelectedItem))
+    if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
     {
       // The ID is captured before the dialog factory runs, so a later change of selection cannot
       // alter which record is edited.
       TypeSafeObjectID<TrustDistributionObject> trustDistributionID = GetGrid().SelectedItem.TrustDistributionObject.TypeSafeTrustDistributionObjectID;
-      DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow(GetUserSession(), trustDistributionID), GetPanelManager().GetOwnerWindow());
+      DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow(GetUserSession(), trustDistributionID), GetHost().GetOwnerWindow());
     }
   }
 }

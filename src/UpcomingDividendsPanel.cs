@@ -39,7 +39,7 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
         /*
          * Update grid control content..
          */
-        GetBarMenuView().ViewContent = GetGridBuilder().Grid;
+        CreateJob().ViewContent = GetGrid().Grid;
         // Subscribing comes last, so a reload message can only arrive once the grid content is in
         // place.
         SubscribeToEvents();
@@ -60,7 +60,7 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
                 // A full reload rebuilds the whole list, while ReloadTicker below refreshes one
                 // row in place.
                 case Views.MessageType.ReloadTickers:
-                    ReloadContent();
+                    Refresh();
                     break;
 
                 case Views.MessageType.ReloadTicker:
@@ -87,9 +87,9 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
          */
         #region Global
 
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetSubscriptionKey(), TickerCacheUpdated, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetSession(), TickerCacheUpdated, true);
         // Both codes share one listener, and the switch above tells them apart.
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetSubscriptionKey(), TickerCacheUpdated, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetSession(), TickerCacheUpdated, true);
 
         #endregion
     }
@@ -99,7 +99,7 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
     /// </summary>
     private void SetupRowCellMenu()
     {
-        GetGridBuilder().AddRowCellMenuButton(ResourceStrings.Lookup(-467576719), ResourceStrings.Lookup(-467479502), ResourceStrings.Lookup(-467576265), EditTickerButtonClickEventHandler);
+        GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467576719), ResourceStrings.Lookup(-467479502), ResourceStrings.Lookup(-467576265), EditTickerButtonClickEventHandler);
     }
 
     /// <summary>
@@ -109,22 +109,22 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
     {
         #region Add Bars
 
-        GetBarMenuView().AddBar(ResourceStrings.Lookup(-467576333), ResourceStrings.Lookup(-467576423), 0);
-        GetBarMenuView().AddBar(ResourceStrings.Lookup(-467576415), ResourceStrings.Lookup(-467576511), 0);
-        GetBarMenuView().AddBar(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571580), 0);
+        CreateJob().AddBar(ResourceStrings.Lookup(-467576333), ResourceStrings.Lookup(-467576423), 0);
+        CreateJob().AddBar(ResourceStrings.Lookup(-467576415), ResourceStrings.Lookup(-467576511), 0);
+        CreateJob().AddBar(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571580), 0);
 
         #endregion
 
         #region Add Buttons
 
-        GetBarMenuView().AddButton(ResourceStrings.Lookup(-467576333), ResourceStrings.Lookup(-467576719), ResourceStrings.Lookup(-467479502), ResourceStrings.Lookup(-467576423),
+        CreateJob().AddButton(ResourceStrings.Lookup(-467576333), ResourceStrings.Lookup(-467576719), ResourceStrings.Lookup(-467479502), ResourceStrings.Lookup(-467576423),
             ResourceStrings.Lookup(-467576265), EditTickerButtonClickEventHandler, null);
 
         // CheckEdit
-        GetBarMenuView().AddCheckEdit<UpcomingDividendsGridViewPanelModel>(ResourceStrings.Lookup(-467576415), ResourceStrings.Lookup(-467576480), ResourceStrings.Lookup(-467576564),
+        CreateJob().AddCheckEdit<UpcomingDividendsGridViewPanelModel>(ResourceStrings.Lookup(-467576415), ResourceStrings.Lookup(-467576480), ResourceStrings.Lookup(-467576564),
             ResourceStrings.Lookup(-467576511), _model, model => model.ShowOnlyApplicable, null);
 
-        GetBarMenuView().AddButton(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571668), ResourceStrings.Lookup(-467571580), ResourceStrings.Lookup(-467571580),
+        CreateJob().AddButton(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571668), ResourceStrings.Lookup(-467571580), ResourceStrings.Lookup(-467571580),
             ResourceStrings.Lookup(-467572202), ReloadTickersButtonClickEventHandler, null);
 
         #endregion
@@ -140,17 +140,17 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
          */
         #region BASIC Columns
 
-        GetGridBuilder().AddConverterColumn(_ => _.Market.Name, ResourceStrings.Lookup(-467429710), options => options.SetSortAscending(true));
-        GetGridBuilder().AddConverterColumn(_ => _.Symbol, ResourceStrings.Lookup(-467431587), options => options.SetSortAscending(true));
-        GetGridBuilder().AddConverterColumn(_ => _.Description, ResourceStrings.Lookup(-467417051), null);
-        GetGridBuilder().AddConverterColumn(_ => _.Currency.Code, ResourceStrings.Lookup(-467532118), null);
-        GetGridBuilder().AddTypeColumn(_ => _.LatestHistoricalDividendOrDefault.ExDividendDate, ResourceStrings.Lookup(-467576544), ResourceStrings.Lookup(-467574621), null);
-        GetGridBuilder().AddTypeColumn(_ => _.LatestHistoricalDividendOrDefault.DividendPayDate, ResourceStrings.Lookup(-467575093), ResourceStrings.Lookup(-467574621), null);
-        GetGridBuilder().AddCheckColumn(_ => _.LatestHistoricalDividendOrDefault.DividendRatePerUnit, ResourceStrings.Lookup(-467575074), false, null);
-        GetGridBuilder().AddCheckColumn(_ => _.TrailingAnnualDividendRatePerUnit, ResourceStrings.Lookup(-467575063), false, null);
-        GetGridBuilder().AddObjectColumn(_ => _.TrailingAnnualDividendYield, ResourceStrings.Lookup(-467575160), false, null);
-        GetGridBuilder().AddCheckColumn(_ => _.ForwardAnnualDividendRatePerUnit, ResourceStrings.Lookup(-467575151), false, null);
-        GetGridBuilder().AddObjectColumn(_ => _.ForwardAnnualDividendYield, ResourceStrings.Lookup(-467575105), false, null);
+        GetGrid().AddConverterColumn(_ => _.Market.Name, ResourceStrings.Lookup(-467429710), options => options.SetSortAscending(true));
+        GetGrid().AddConverterColumn(_ => _.Symbol, ResourceStrings.Lookup(-467431587), options => options.SetSortAscending(true));
+        GetGrid().AddConverterColumn(_ => _.Description, ResourceStrings.Lookup(-467417051), null);
+        GetGrid().AddConverterColumn(_ => _.Currency.Code, ResourceStrings.Lookup(-467532118), null);
+        GetGrid().AddTypeColumn(_ => _.LatestHistoricalDividendOrDefault.ExDividendDate, ResourceStrings.Lookup(-467576544), ResourceStrings.Lookup(-467574621), null);
+        GetGrid().AddTypeColumn(_ => _.LatestHistoricalDividendOrDefault.DividendPayDate, ResourceStrings.Lookup(-467575093), ResourceStrings.Lookup(-467574621), null);
+        GetGrid().AddCheckColumn(_ => _.LatestHistoricalDividendOrDefault.DividendRatePerUnit, ResourceStrings.Lookup(-467575074), false, null);
+        GetGrid().AddCheckColumn(_ => _.TrailingAnnualDividendRatePerUnit, ResourceStrings.Lookup(-467575063), false, null);
+        GetGrid().AddObjectColumn(_ => _.TrailingAnnualDividendYield, ResourceStrings.Lookup(-467575160), false, null);
+        GetGrid().AddCheckColumn(_ => _.ForwardAnnualDividendRatePerUnit, ResourceStrings.Lookup(-467575151), false, null);
+        GetGrid().AddObjectColumn(_ => _.ForwardAnnualDividendYield, ResourceStrings.Lookup(-467575105), false, null);
 
         #endregion
     }
@@ -162,7 +162,7 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
     /// <param name="e"></param>
     private void ReloadTickersButtonClickEvent(object sender, ItemClickEventArgs e)
     {
-        ReloadContent();
+        Refresh();
     }
 
     /// <summary>
@@ -198,9 +198,9 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
     /// <summary>
     ///     This method is responsible for clearing the loaded content and taking a working copy of the model..
     /// </summary>
-    protected override void BeginWorkingCopy()
+    protected override void OnLoadingStarted()
     {
-        base.BeginWorkingCopy();
+        base.OnLoadingStarted();
         // Clearing the dictionary first stops OnReloadTickerReceived from updating tickers that
         // belong to the previous result while new data is loading.
         _StockTickerDictionary = null;
@@ -215,9 +215,9 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
     ///     provided..
     /// </summary>
     /// <param name="result"></param>
-    protected override void ApplyLoadedData(Optional<ListValuePair<StockTicker, IReadOnlyDictionary<TickerKey, StockTicker>>> result)
+    protected override void OnLoadingCompleted(Optional<ListValuePair<StockTicker, IReadOnlyDictionary<TickerKey, StockTicker>>> result)
     {
-        base.ApplyLoadedData(result);
+        base.OnLoadingCompleted(result);
         // When there is no result, the dictionary stays null from BeginWorkingCopy, and
         // single-ticker updates stay disabled until a load succeeds.
         if (!result.HasValue())
@@ -233,7 +233,7 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
     /// <summary>
     ///     This method is responsible for loading the stock tickers that have dividend information..
     /// </summary>
-    protected override Optional<ListValuePair<StockTicker, IReadOnlyDictionary<TickerKey, StockTicker>>> LoadData()
+    protected override Optional<ListValuePair<StockTicker, IReadOnlyDictionary<TickerKey, StockTicker>>> CreateLoadTask()
     {
         var state = new BusinessModelStateImpl(GetUserSession());
 
@@ -270,7 +270,7 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
             else
             {
                 var text = string.Format(ResourceStrings.Lookup(-467575206), stockTicker.Symbol);
-                OnMessagePosted(MessageType.Warning, text);
+                LogMessage(MessageType.Warning, text);
             }
         }
 
@@ -289,10 +289,10 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
         /*
          * Check that the object is valid..
          */
-        if (!ValidationDialogs.ValidateNotNull(GetPanelManager().GetOwnerWindow(), GetGridBuilder().SelectedItem))
+        if (!ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
             return;
 
-        var stockTicker = GetGridBuilder().SelectedItem;
+        var stockTicker = GetGrid().SelectedItem;
 
         /*
          * Create session and resolve ticker..
@@ -311,7 +311,7 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
             return;
         }
 
-        DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)GetPanelManager().GetOwnerWindow(), ResourceStrings.Lookup(-467575295), ResourceStrings.Lookup(-467439702),
+        DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)GetHost().GetOwnerWindow(), ResourceStrings.Lookup(-467575295), ResourceStrings.Lookup(-467439702),
             MessageBoxButton.OK, MessageBoxImage.Hand);
     }
 
@@ -336,7 +336,7 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
             window.ViewModel().AustralianDividendObject.RatePerUnit = ChainExtensions.SelectOrFallback(dividend, rate => rate.Value, decimal.Zero);
 
             return window;
-        }, GetPanelManager().GetOwnerWindow());
+        }, GetHost().GetOwnerWindow());
     }
 
     #endregion

@@ -31,7 +31,7 @@ public abstract class WatchListModelBase<T> :
         _SubscribeToEvents();            
         _InitializePropertyMap();
         
-        GetBarMenuView().ViewContent = GetViewPanelModel().Grid;                        
+        CreateJob().ViewContent = GetGrid().Grid;                        
         _AttachMessages();
     }
 
@@ -44,7 +44,7 @@ public abstract class WatchListModelBase<T> :
             {
                 if (e.Message == Views.MessageType.ReloadTickers)
                 {
-                    UpdateViewModel();
+                    Refresh();
                 }
                 else if (e.Message == Views.MessageType.ReloadWatchListSymbols)
                 {
@@ -60,30 +60,30 @@ public abstract class WatchListModelBase<T> :
         _ItemClickWeakEventListener = new WeakEventListener<ItemClickEventArgs>(
             delegate (object sender, ItemClickEventArgs e)
             {
-                UpdateViewModel();
+                Refresh();
             });                        
     }
 
     private void _AttachMessages()
     {
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetPanelKey(), _PropertyChangedWeakEventListener, true);
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetPanelKey(), _PropertyChangedWeakEventListener, true);
-        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadWatchListSymbols, GetPanelKey(), _PropertyChangedWeakEventListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTickers, GetSession(), _PropertyChangedWeakEventListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTicker, GetSession(), _PropertyChangedWeakEventListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadWatchListSymbols, GetSession(), _PropertyChangedWeakEventListener, true);
     }
 
     private void _InitializePropertyMap()
     {
-        GetBarMenuView().AddBar(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569458), 0);
-        GetBarMenuView().AddBar(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571580), 0);
-        GetBarMenuView().AddComboBoxEdit<WatchListGridViewPanelModel>(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569549), ResourceStrings.Lookup(-467569640), ResourceStrings.Lookup(-467569458),
+        CreateJob().AddBar(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569458), 0);
+        CreateJob().AddBar(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571580), 0);
+        CreateJob().AddComboBoxEdit<WatchListGridViewPanelModel>(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569549), ResourceStrings.Lookup(-467569640), ResourceStrings.Lookup(-467569458),
             typeof(TickerQuotesType), _workingViewModel, model => model.TickerQuotesType, null);
-        GetBarMenuView().AddButton(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571668), ResourceStrings.Lookup(-467571580), ResourceStrings.Lookup(-467571580),
+        CreateJob().AddButton(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571668), ResourceStrings.Lookup(-467571580), ResourceStrings.Lookup(-467571580),
             ResourceStrings.Lookup(-467572202), _ItemClickWeakEventListener, null);
     }
 
-    protected override void DataWillLoad()
+    protected override void OnLoadingStarted()
     {
-        base.DataWillLoad();
+        base.OnLoadingStarted();
         // Cleared so reload messages that arrive while loading skip the old data.
         _dataToLoad = null;
         // The settings are copied once per load so a combo box change during the load does not mix
@@ -91,14 +91,14 @@ public abstract class WatchListModelBase<T> :
         _lastWorkingViewModel = _workingViewModel.MakeWorkingCopy();            
     }
 
-    protected override Optional<ListValuePair<TickerQuote<T>, IReadOnlyDictionary<TickerKey, TickerQuote<T>>>> Load()
+    protected override Optional<ListValuePair<TickerQuote<T>, IReadOnlyDictionary<TickerKey, TickerQuote<T>>>> CreateLoadTask()
     {
-        BusinessModelStateImpl request = new BusinessModelStateImpl(GetSession(), _ApplyTradeOptions);
+        BusinessModelStateImpl request = new BusinessModelStateImpl(GetUserSession(), _ApplyTradeOptions);
         // If the watch list cannot be found, an error is shown and an empty result is returned,
         // leaving no rows.
         if(!request.BusinessModelCache.TryGet(request, _watchListId, out WatchListViewModel results))
         {
-            AlertDataModelRetrieval(MessageType.Error, ResourceStrings.Lookup(-467581267));
+            LogMessage(MessageType.Error, ResourceStrings.Lookup(-467581267));
             return OptionFactory.GetSharedInstance();
         }
 
@@ -108,7 +108,7 @@ public abstract class WatchListModelBase<T> :
         {
             if(_lastWorkingViewModel.GetTickerQuotesType() == TickerQuotesType.Realtime || _lastWorkingViewModel.GetTickerQuotesType() == TickerQuotesType.Tick)
             {
-                AlertDataModelRetrieval(MessageType.Warning, ResourceStrings.Lookup(-467581351));
+                LogMessage(MessageType.Warning, ResourceStrings.Lookup(-467581351));
             }
         }
 
@@ -119,7 +119,7 @@ public abstract class WatchListModelBase<T> :
         {
             // Tickers without a quote of the chosen kind are left out of the grid and each one
             // gets its own warning instead.
-            if (QuoteSeriesLoader.TryGetQuote(GetSession().GetNotifier(), ticker1.TickerKey, _lastWorkingViewModel.GetTickerQuotesType(), out IReadOnlyQuote quote))
+            if (QuoteSeriesLoader.TryGetQuote(GetUserSession().GetNotifier(), ticker1.TickerKey, _lastWorkingViewModel.GetTickerQuotesType(), out IReadOnlyQuote quote))
             {
                 TickerQuote<T> pair = new TickerQuote<T>(ticker1, quote);
                 tickers.Add(pair);
@@ -130,16 +130,16 @@ public abstract class WatchListModelBase<T> :
             {
                 string errorMessage = string.Format(ResourceStrings.Lookup(-467581013), 
                     EnumDisplayCache.GetDisplay(_lastWorkingViewModel.GetTickerQuotesType()).Display, ticker1.Symbol);
-                AlertDataModelRetrieval(MessageType.Warning, errorMessage);
+                LogMessage(MessageType.Warning, errorMessage);
             }
         }
 
         return new ListValuePair<TickerQuote<T>, IReadOnlyDictionary<TickerKey, TickerQuote<T>>>(tickers, dict);
     }
 
-    protected override void DataDidLoad(Optional<ListValuePair<TickerQuote<T>, IReadOnlyDictionary<TickerKey, TickerQuote<T>>>> result)
+    protected override void OnLoadingCompleted(Optional<ListValuePair<TickerQuote<T>, IReadOnlyDictionary<TickerKey, TickerQuote<T>>>> result)
     {
-        base.DataDidLoad(result);
+        base.OnLoadingCompleted(result);
 
         // After a failed load the previous data stays null, so ReloadTicker messages are ignored.
         if(!result.HasValue())
@@ -155,7 +155,7 @@ public abstract class WatchListModelBase<T> :
         // Symbol reloads for other watch lists are ignored.
         if(TypeSafeObjectID<WatchListObject>.FromStrings(message.Data) == _watchListId)
         {                
-            UpdateViewModel();
+            Refresh();
         }
     }
 
@@ -166,7 +166,7 @@ public abstract class WatchListModelBase<T> :
         if(_dataToLoad != null)
         {                
             if(_dataToLoad.TryGetValue(tickerKey, out TickerQuote<T> pair) &&
-                QuoteSeriesLoader.TryGetQuote(GetSession().GetNotifier(), tickerKey, _workingViewModel.TickerQuotesType, out IReadOnlyQuote quote))
+                QuoteSeriesLoader.TryGetQuote(GetUserSession().GetNotifier(), tickerKey, _workingViewModel.TickerQuotesType, out IReadOnlyQuote quote))
             {
                 // Only rows already loaded are updated in place; a ticker that was not shown is
                 // not added.
