@@ -1,7 +1,5 @@
 using System.Windows;
 using PortfolioManager.ImportTransaction.Core.TradeModel.Final;
-using PortfolioManager.InputView.InputControl.Account;
-using PortfolioManager.UI.ViewPanel.Trade.Tree;
 
 public sealed class TradeValidationHelper
 {
@@ -13,10 +11,10 @@ public sealed class TradeValidationHelper
 		return ValidationDialogs.ValidateNotNull(element, trade, "AddOrRemoveGroup", "AddOrRemoveMultipleAttribute");
 	}
 
-	public static bool IsTradeValid(FrameworkElement element, AccountModel account)
+	public static bool IsTradeValid(FrameworkElement element, ICloseTrade trade)
 	{
-		// The same null check for an account, with its captions taken from the resource string
+		// The same null check for a close trade, with its captions taken from the resource string
 		// table.
-		return ValidationDialogs.ValidateNotNull(element, account, ResourceStrings.Lookup(-467541489), ResourceStrings.Lookup(-467541459));
+		return ValidationDialogs.ValidateNotNull(element, trade, ResourceStrings.Lookup(-467541489), ResourceStrings.Lookup(-467541459));
 	}
 }

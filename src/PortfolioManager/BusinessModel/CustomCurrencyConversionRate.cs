@@ -38,7 +38,7 @@ namespace PortfolioManager.BusinessModel
         #endregion
 
         #region Constructor
-        public CustomCurrencyConversionRate(IBusinessModelState businessModelState, CustomCurrencyConversionRateObject currencyObject)
+        public CustomCurrencyConversionRate(IBusinessModelState businessModelState, CurrencyConversionRateObject currencyObject)
             : base(businessModelState)
         {
             // Sets the field directly, so loading a stored rate raises no change notification.

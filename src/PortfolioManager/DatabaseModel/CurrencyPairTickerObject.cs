@@ -7,7 +7,7 @@ namespace PortfolioManager.DatabaseModel
     /// <summary>
     /// Represents a ticker for a currency pair, consisting of a base currency and a term currency.
     /// </summary>
-    public class CurrencyPairTickerObject : TickerBaseObject, ICurrencyPairInfoData, ITickerInfoData, IReadOnlyTickerInfoData, IReadOnlyCurrencyPairInfoData
+    public class CurrencyPairTickerObject : TickerBaseObject, IEditableCurrencyPairInfo, ITickerInfoData, IReadOnlyTickerInfoData, ICurrencyPairInfo
     {
         /// <summary>
         /// Holds the type-safe ID, built on first read. It is not stored in the database.
@@ -82,16 +82,16 @@ namespace PortfolioManager.DatabaseModel
         /// <inheritdoc/>
         public override void Update(IReadOnlyTickerInfoData readOnlyTickerInfoData)
         {
-            // The argument must implement IReadOnlyCurrencyPairInfoData. Plain ticker data makes
+            // The argument must implement ICurrencyPairInfo. Plain ticker data makes
             // this cast throw an InvalidCastException.
-            Update((IReadOnlyCurrencyPairInfoData)readOnlyTickerInfoData);
+            Update((ICurrencyPairInfo)readOnlyTickerInfoData);
         }
 
         /// <summary>
-        /// Updates the CurrencyPairTicker with the provided <see cref="IReadOnlyCurrencyPairInfoData"/>.
+        /// Updates the CurrencyPairTicker with the provided <see cref="ICurrencyPairInfo"/>.
         /// </summary>
-        /// <param name="readOnlyCurrencyPairInfoData">The <see cref="IReadOnlyCurrencyPairInfoData"/> used for the update.</param>
-        public void Update(IReadOnlyCurrencyPairInfoData readOnlyCurrencyPairInfoData)
+        /// <param name="readOnlyCurrencyPairInfoData">The <see cref="ICurrencyPairInfo"/> used for the update.</param>
+        public void Update(ICurrencyPairInfo readOnlyCurrencyPairInfoData)
         {
             // Copies the state from the given data into this ticker.
             CurrencyPairInfoData.CopyState(this, readOnlyCurrencyPairInfoData);
@@ -106,14 +106,14 @@ namespace PortfolioManager.DatabaseModel
         /// <summary>
         /// Liefert eine Kopie der im CurrencyPair-Ticker gehaltenen Info-Daten zurueck.
         /// </summary>
-        public ICurrencyPairInfoData CreateCurrencyPairInfoDataCopy()
+        public IEditableCurrencyPairInfo CreateCurrencyPairInfoDataCopy()
         {
             // Returns a new data object, not this ticker, so changes made by the caller do not
             // touch the stored ticker.
             CurrencyPairInfoData result = new CurrencyPairInfoData();
-            // AutoMapper copies the ICurrencyPairInfoData members from this ticker into the new
+            // AutoMapper copies the IEditableCurrencyPairInfo members from this ticker into the new
             // object.
-            MapperProvider.GetMapper().Map<ICurrencyPairInfoData, CurrencyPairInfoData>(this, result);
+            MapperProvider.GetMapper().Map<IEditableCurrencyPairInfo, CurrencyPairInfoData>(this, result);
             return result;
         }
     }
