@@ -5,6 +5,7 @@ using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 using PortfolioManager.UI.ViewPanel.Grid.Basic.Custom;
 using Views;
+using MessageType = PortfolioManager.Core.MessageType;
 
 public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<AustralianDividend>
 {
@@ -45,14 +46,14 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
 
     private void SubscribeToEvents()
     {
-        MessageManager.GetInstance().Subscribe(NavigationToken.ReloadIncomes, GetSession(), _applicationNavigationHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), _applicationNavigationHandler, true);
     }
 
     private void SetupEventHandling()
     {
         _applicationNavigationHandler = new WeakEventListener<MessageEventArgs>((o, e) =>
         {
-            if (e.Message == NavigationToken.ReloadIncomes)
+            if (e.Message == Views.MessageType.ReloadIncomes)
                 Refresh();
         });
 
