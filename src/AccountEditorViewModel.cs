@@ -27,7 +27,7 @@ public abstract class AccountEditorViewModel<T0> : PortfolioViewModelBase<T0>
             }
 
             // Errors are shown with the owner window as parent.
-            EntityValidator.ShowValidationErrors(View.GetOwner(), validator.Errors);
+            EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors);
         }, false);
 
         cancelCommand = new GalaSoft.MvvmLight.CommandWpf.RelayCommand(() =>

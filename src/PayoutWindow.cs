@@ -1,7 +1,7 @@
 using System;
 using PortfolioManager.DatabaseModel;
 
-public sealed class PayoutWindow : PayoutViewModelBase<PayoutWindowContext>
+public sealed class PayoutWindow : PayoutViewModelBase<INewPayoutView>
 {
     private readonly IObjectCollection<PayoutObject> payouts;
     private readonly ModelChangeLogger<PayoutObject> changeLogger;
@@ -10,12 +10,12 @@ public sealed class PayoutWindow : PayoutViewModelBase<PayoutWindowContext>
     /// The base receives the payout looked up with an empty key list. The amount is computed last,
     /// after the default account is applied.
     /// </summary>
-    public PayoutWindow(PayoutWindowContext context, UserSession session, IObjectCollection<PayoutObject> payouts)
+    public PayoutWindow(INewPayoutView context, UserSession session, IObjectCollection<PayoutObject> payouts)
         : base(context, session, payouts.GetDataSource(), GetFirstPayout(payouts))
     {
         this.payouts = payouts;
         changeLogger = IncomePayoutCollection.CreateUserPayoutSet(Session.UserObject, payouts);
-        PayoutLinkHelper.ApplyDefaultAccount<PayoutWindowContext>(this);
+        PayoutLinkHelper.ApplyDefaultAccount<INewPayoutView>(this);
         ComputeAmount();
     }
 

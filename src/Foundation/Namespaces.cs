@@ -472,15 +472,6 @@ namespace PortfolioManager.Extensions
     }
 }
 
-namespace PortfolioManager.Formula.Core.IFunction
-{
-    /// <summary>
-    /// Named by the using lines of CombineSeriesFunction.cs, QuoteSeriesFunction.cs.
-    /// </summary>
-    internal static class NamespaceDoc
-    {
-    }
-}
 
 namespace PortfolioManager.Framework.Utility
 {

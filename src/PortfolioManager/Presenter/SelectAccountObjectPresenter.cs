@@ -82,7 +82,7 @@ namespace PortfolioManager.Presenter
         {
             if (this.SelectedAccountObject == null)
             {
-                View.ReturnWindow().ShowMessage(Resources.SelectAccountObjectPresenterDescription,
+                View.GetDialogService().ShowMessage(Resources.SelectAccountObjectPresenterDescription,
                                                 Resources.SelectAccountObjectNothingselectedMessage,
                                                 MessageBoxButton.OK,
                                                 MessageBoxImage.Hand,

@@ -54,7 +54,7 @@ namespace PortfolioManager.Presenter.Income
                 // together. Nothing is persisted while the loop runs.
                 Session.GetUnitOfWork().Commit();
 
-                this.View.GetMessageDialogService().ShowMessage(
+                this.View.GetDialogService().ShowMessage(
                     $"{selectedHistoricalDividends.Count} dividends successfully added to portfolio",
                     "Add Missing Dividends to Portfolio",
                     MessageBoxButton.OK,

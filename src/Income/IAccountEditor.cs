@@ -1,0 +1,6 @@
+/// <summary>
+/// The new-account window.
+/// </summary>
+public interface IAccountEditor : IAccountCommands
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The edit-account window.
+/// </summary>
+public interface IAccountView : IAccountCommands
+{
+}
