@@ -142,6 +142,12 @@ namespace PortfolioManager.Tests.Persistence
                 // The aggregated position went with its portfolio; the moved one stayed with the new owner.
                 var left = new XPQuery<Position>(unitOfWork).ToList();
                 Assert.Equal("Income", Assert.Single(left).Portfolio.Name);
+                // A position without a portfolio does not break a query that reads through the reference.
+                new Position(unitOfWork) { Quantity = 7m };
+                unitOfWork.CommitChanges();
+                var query = new XPQuery<Position>(unitOfWork);
+                Assert.Equal(1, query.Count(p => p.Portfolio.Name.ToUpper() == "INCOME"));
+                Assert.Equal(7m, query.Where(p => p.Portfolio == null).Select(p => p.Quantity).Single());
             }
         }
 
