@@ -11,6 +11,6 @@ namespace PortfolioManager.BusinessModel
         ICurrencyConverter CurrencyConverter { get; }
         IQuoteTypeProvider Options { get; }
         PortfolioFilter TradeFilterList { get; }
-        DateRangeSet DataRange { get; }
+        DateRange DataRange { get; }
     }
 }

@@ -20,20 +20,20 @@ namespace PortfolioManager.BusinessModel
       // Count follows BusinessModels.Count, so every statistic that divides by Count sees the
       // current number of trades.
       links.SubscribeLazy<TradesList, int, int>(this, t => t.BusinessModels.Count, () => Count);
-      TradeSummary = new DeferredValue<DateTimeRange>(() =>
+      TradeSummary = new DeferredValue<IDateRange>(() =>
       {
         // Each trade contributes its BuyDateTime; with no trades the set is never extended and the
         // range stays as a new DateRangeSet leaves it.
-        DateRangeSet range = new DateRangeSet();
+        DateRange range = new DateRange(null, null);
         foreach (TradeBase t in this.BusinessModels)
           range.ExtendRange(false, new DateTime[] { t.BuyDateTime });
         return range;
       });
-      sellDateTimeRange = new DeferredValue<DateTimeRange>(() =>
+      sellDateTimeRange = new DeferredValue<IDateRange>(() =>
       {
         // Uses SelectedSellDateTime rather than a fixed sell date, so the range moves when the
         // selected sell point of a trade changes.
-        DateRangeSet range = new DateRangeSet();
+        DateRange range = new DateRange(null, null);
         foreach (TradeBase t in this.BusinessModels)
           range.ExtendRange(false, new DateTime[] { t.SelectedSellDateTime });
         return range;
