@@ -144,6 +144,7 @@ namespace DevExpress.Xpo.Metadata
     {
         private readonly List<Attribute> addedAttributes = new List<Attribute>();
         private List<XPMemberInfo> members;
+        private Dictionary<string, XPMemberInfo> membersByName;
         private readonly object sync = new object();
 
         internal XPClassInfo(XPDictionary dictionary, Type classType)
@@ -221,7 +222,8 @@ namespace DevExpress.Xpo.Metadata
 
         public XPMemberInfo FindMember(string memberName)
         {
-            return EnsureMembers().FirstOrDefault(m => m.Name == memberName);
+            EnsureMembers();
+            return memberName != null && membersByName.TryGetValue(memberName, out var member) ? member : null;
         }
 
         public object CreateNewObject(Session session)
@@ -265,6 +267,7 @@ namespace DevExpress.Xpo.Metadata
                     list.Add(new ServiceField(this, ServiceField.GCRecordName, typeof(int?)));
                 }
                 list.Add(new ServiceField(this, ServiceField.OptimisticLockFieldName, typeof(int)));
+                membersByName = list.GroupBy(m => m.Name).ToDictionary(g => g.Key, g => g.First());
                 members = list;
                 return members;
             }
@@ -362,7 +365,11 @@ namespace DevExpress.Xpo.Metadata
 
         /// <summary>The class referenced by a persistent reference member; null for other members.</summary>
         public XPClassInfo ReferenceType =>
-            IsPersistent && XPDictionary.IsPersistentType(MemberType) ? Owner.Dictionary.GetClassInfo(MemberType) : null;
+            referenceType ??= IsPersistent && XPDictionary.IsPersistentType(MemberType) ? Owner.Dictionary.GetClassInfo(MemberType) : null;
+
+        private XPClassInfo referenceType;
+        private XPMemberInfo associatedMember;
+        private bool associatedMemberKnown;
 
         public XPClassInfo CollectionElementType =>
             collectionElementType == null ? null : Owner.Dictionary.GetClassInfo(collectionElementType);
@@ -370,13 +377,29 @@ namespace DevExpress.Xpo.Metadata
         /// <summary>The other end of the association: the reference for a list, the list for a reference.</summary>
         public XPMemberInfo GetAssociatedMember()
         {
+            if (!associatedMemberKnown)
+            {
+                associatedMember = FindAssociatedMember();
+                associatedMemberKnown = true;
+            }
+            return associatedMember;
+        }
+
+        private XPMemberInfo FindAssociatedMember()
+        {
             if (AssociationName == null)
             {
                 return null;
             }
             var other = IsAssociationList ? CollectionElementType : ReferenceType;
-            return other?.Members.FirstOrDefault(m => m.AssociationName == AssociationName && m.IsAssociationList != IsAssociationList);
+            var members = other?.Members.Where(m => m.AssociationName == AssociationName && m != this).ToList();
+            // A list pairs with a reference (one-to-many) or, failing that, with another list (many-to-many).
+            return members?.FirstOrDefault(m => m.IsAssociationList != IsAssociationList)
+                   ?? (IsAssociationList ? members?.FirstOrDefault(m => m.IsAssociationList) : null);
         }
+
+        /// <summary>A list whose other end is a list too: the pairs are kept in a link table.</summary>
+        public bool IsManyToMany => IsAssociationList && (GetAssociatedMember()?.IsAssociationList ?? false);
 
         public virtual object GetValue(object theObject) => property.GetValue(theObject);
 
