@@ -13,7 +13,7 @@ using System.Windows.Controls;
 namespace Views {
     [ViewName("EditMarketTradingHoursTemplate")]
     public sealed partial class EditMarketTradingHoursTemplateWindow
-        : ManagerWindowBase, Common.IMarketTradingHoursTemplateWindow, INotifyPropertyChanged {
+        : ManagerWindowBase, PortfolioManager.UI.Window.MarketTradingHoursTemplate.Common.IMarketTradingHoursTemplateWindow, INotifyPropertyChanged {
 
         private MarketTradingHoursPeriodObject selectedMarketTradingHoursPeriodObject;
         private TimeZoneInfo selectedTimeZoneInfo;

@@ -42,7 +42,7 @@ namespace Views
         /// ImportTradeBase is a plain getter with no property of its own, so its change
         /// notifications come only from this dependency on ImportOpenForexTrade.
         /// </summary>
-        public override void InitializePropertyDependencyTree(DependencyMap<string, string> d)
+        public override void InitializePropertyDependencyTree(PropertyDependencyTree<string, string> d)
         {
             base.InitializePropertyDependencyTree(d);
 
