@@ -46,6 +46,19 @@ namespace PortfolioManager.Tests.Formula
         }
 
         [Fact]
+        public void BrokerageFormulaGivesTheExpenseOfATrade()
+        {
+            // A brokerage formula as a trade expense formula has it: a rate on the trade's value
+            // with a minimum fee, evaluated with the trade's values as the expense editor passes them.
+            var script = CsvServices.CreateFormulaScript("Math.max(Quantity * Price * Rate, MinimumFee)");
+            script.AddVariable("Rate", 0.0011m);
+            script.AddVariable("MinimumFee", 19.95m);
+
+            Assert.Equal(19.95m, script.Evaluate(Values(("Quantity", 1000), ("Price", 12.34m))).Value.GetDecimal());
+            Assert.Equal(135.740m, script.Evaluate(Values(("Quantity", 10000), ("Price", 12.34m))).Value.GetDecimal());
+        }
+
+        [Fact]
         public void SyntaxErrorIsReportedWithItsPosition()
         {
             bool valid = CsvServices.GetInstance().VerifyClassIntegrity("var x = 1;\nvar y = (x + ;", out Exception exception);
