@@ -1,0 +1,6 @@
+/// <summary>
+/// Host of a trade expense window.
+/// </summary>
+public interface IBusyHost : IReferenceDataListener
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Window from which a testing data set is picked.
+/// </summary>
+public interface IDataWindow : IReferenceDataListener
+{
+    IMessageDialogService GetWindow() => GetDialogService();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Host of a testing data set editor.
+/// </summary>
+public interface IEditorBase : IReferenceDataListener
+{
+}

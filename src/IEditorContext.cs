@@ -1,0 +1,6 @@
+/// <summary>
+/// Host of the trust distribution editor.
+/// </summary>
+public interface IEditorContext : ISortOrderProvider, IReferenceDataListener
+{
+}

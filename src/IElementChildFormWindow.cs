@@ -1,0 +1,6 @@
+/// <summary>
+/// Window that creates a trade expense formula.
+/// </summary>
+public interface IElementChildFormWindow : IReferenceDataListener
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Form window that edits an existing alert.
+/// </summary>
+public interface IFormView : IViewComponent
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Window that creates a currency.
+/// </summary>
+public interface INewView : IEditableEntity
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Window that shows the saved parameter values of an object as a tree.
+/// </summary>
+public interface IObjectTreeHost : IReferenceDataListener, IBindableView
+{
+    IMessageDialogService GetFrameworkElement() => GetDialogService();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Window that creates a trade group union.
+/// </summary>
+public interface IViewContract : IReferenceDataListener
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Picker window for output fields.
+/// </summary>
+public interface IViewElement : IReferenceDataListener
+{
+}

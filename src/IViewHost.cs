@@ -1,0 +1,6 @@
+/// <summary>
+/// Host of the new trade group page.
+/// </summary>
+public interface IViewHost : IComponentHost
+{
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Parameter editor host: the parameter view models close it through Refresh and show validation
+/// errors through its dialog service.
+/// </summary>
+public interface IViewHost3 : IReferenceDataListener
+{
+    IMessageDialogService GetDataContext() => GetDialogService();
+}

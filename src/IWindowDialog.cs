@@ -1,0 +1,7 @@
+/// <summary>
+/// Host of the quantity and cost-basis adjustment dialog.
+/// </summary>
+public interface IWindowDialog : IReferenceDataListener
+{
+    IMessageDialogService GetWindow() => GetDialogService();
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Host of an edit page that lives in its own window.
+/// </summary>
+public interface IWindowView : IComponentHost
+{
+}

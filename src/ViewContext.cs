@@ -1,0 +1,6 @@
+/// <summary>
+/// Host of the currency conversion map editor.
+/// </summary>
+public interface ViewContext : IEditorView
+{
+}
