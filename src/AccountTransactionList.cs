@@ -94,7 +94,7 @@ public sealed partial class AccountTransactionList : ViewModelBase2
 
 	public IModelSource<AccountTransactionObject, AccountTransactionObject> ResolveTransactionItem(AccountTransactionObject accountTransaction)
 	{
-		return GetDataSession().GetModelSource<AccountTransactionObject, AccountTransactionObject>(GetTransactions(), accountTransaction);
+		return GetDataSession().GetChildSource<AccountTransactionObject, AccountTransactionObject>(GetTransactions(), accountTransaction);
 	}
 
 	public IReadOnlyModelCollection<AccountTransactionObject, AccountTransactionObject> ResolveTransactionKey(AccountTransactionObject accountTransaction)

@@ -94,7 +94,7 @@ public sealed class AlertManager : ViewModelBase2
     {
         var dataSession = GetDataSession();
         var alertObjects = GetAlertObjects();
-        var returnValue = dataSession.CreateModelSource<AlertObject, AlertObject>(alertObjects, alertObject);
+        var returnValue = dataSession.GetChildSource<AlertObject, AlertObject>(alertObjects, alertObject);
 
         return returnValue;
     }

@@ -69,7 +69,7 @@ public sealed class BrokerageFormulaCache : ViewModelBase2
 
 	public IModelSource<BrokerageFormulaObject, BrokerageFormulaObject> TransformFormula(BrokerageFormulaObject formula)
 	{
-		return GetDataSession().CreateModelSource<BrokerageFormulaObject, BrokerageFormulaObject>(GetBrokerageFormulas(), formula);
+		return GetDataSession().GetChildSource<BrokerageFormulaObject, BrokerageFormulaObject>(GetBrokerageFormulas(), formula);
 	}
 
 	public static ModelChangeLogger<BrokerageFormulaObject> CreateFormulaEntry(UserObject userObject, IObjectEvents<BrokerageFormulaObject> objectEvents)

@@ -60,7 +60,7 @@ public sealed class CsvDataTemplateCache : ViewModelBase2
 
     public IModelSource<CsvDataTemplateObject, CsvDataTemplateObject> CreateTemplateRemoval(CsvDataTemplateObject csvDataTemplateObject)
     {
-        return GetDataSession().CreateModelSource<CsvDataTemplateObject, CsvDataTemplateObject>(GetTemplateCache(), csvDataTemplateObject);
+        return GetDataSession().GetChildSource<CsvDataTemplateObject, CsvDataTemplateObject>(GetTemplateCache(), csvDataTemplateObject);
     }
     public static ModelChangeLogger<CsvDataTemplateObject> CreateImportTemplate(UserObject userObject, IObjectEvents<CsvDataTemplateObject> objectEvents)
     {

@@ -50,7 +50,7 @@ public sealed class CurrencyCatalog : ViewModelBase2
     public IModelSource<PortfolioManager.DatabaseModel.CurrencyObject, PortfolioManager.DatabaseModel.CurrencyObject> CreateCurrencyIndex(PortfolioManager.DatabaseModel.CurrencyObject X)
     {
         var S = GetDataSession();
-        return S.CreateModelSource<PortfolioManager.DatabaseModel.CurrencyObject, PortfolioManager.DatabaseModel.CurrencyObject>(GetCurrencyList(), X);
+        return S.GetChildSource<PortfolioManager.DatabaseModel.CurrencyObject, PortfolioManager.DatabaseModel.CurrencyObject>(GetCurrencyList(), X);
     }
     public IObjectCollection<PortfolioManager.DatabaseModel.CurrencyObject> GetCurrencyList()
     {

@@ -80,7 +80,7 @@ public sealed class FormulaListViewModel : ViewModelBase2 {
     }
 
     public IModelSource<FormulaObject, FormulaObject> GetFormulaLink(FormulaObject formula) {
-        return GetDataSession().CreateModelSource<FormulaObject, FormulaObject>(GetFormulaStore(), formula);
+        return GetDataSession().GetChildSource<FormulaObject, FormulaObject>(GetFormulaStore(), formula);
     }
 
     public static ModelChangeLogger<FormulaObject> CreateFormulaForUser(UserObject user, IObjectEvents<FormulaObject> events) {

@@ -149,7 +149,7 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
     public IObjectSet<TIncomeType> CreateIncomeStore() => GetDataSession().CreateQuery(Incomes());
     public IReadOnlyModelCollection<TIncomeType, TIncomeType> GetIncomeByKey(TIncomeType objectToFind) => GetDataSession().GetChildCollection(Incomes(), objectToFind);
 
-    public IModelSource<TIncomeType, TIncomeType> GetIncomeLookup(TIncomeType objectToCopy) => GetDataSession().__nccaab891f1fcc084734dd07a(Incomes(), objectToCopy);
+    public IModelSource<TIncomeType, TIncomeType> GetIncomeLookup(TIncomeType objectToCopy) => GetDataSession().GetChildSource(Incomes(), objectToCopy);
     
     public IEnumerable<TIncomeType> FilterIncomes(bool isDataRoot, IDateRange periodObject) => FindIntersectingObjects(isDataRoot, GetUser(), periodObject);
 

@@ -53,13 +53,13 @@ public sealed class IncomePayoutCollection : ViewModelBase2 {
 
     public IObjectCollection<PayoutObject> Payouts() => dataSource_.Value;
 
-    public IObjectSet<PayoutObject> QueryPayouts() => businessState().CreateQuery<PayoutObject>(Payouts());
+    public IObjectSet<PayoutObject> QueryPayouts() => GetDataSession().CreateQuery<PayoutObject>(Payouts());
 
     public IModelSource<PayoutObject, PayoutObject> CreateSortableView(PayoutObject payoutObject) =>
-        businessState().CreateModelSource<PayoutObject, PayoutObject>(Payouts(), payoutObject);
+        GetDataSession().GetChildSource<PayoutObject, PayoutObject>(Payouts(), payoutObject);
 
     public IReadOnlyModelCollection<PayoutObject, PayoutObject> CreateBindingView(PayoutObject payoutObject) =>
-        businessState().GetChildCollection<PayoutObject, PayoutObject>(Payouts(), payoutObject);
+        GetDataSession().GetChildCollection<PayoutObject, PayoutObject>(Payouts(), payoutObject);
 
     public static ModelChangeLogger<PayoutObject> CreateUserPayoutSet(UserObject userObject, IObjectEvents<PayoutObject> events) {
         const bool priority = false;

@@ -58,7 +58,7 @@ public sealed class InstrumentFormulaStore : ViewModelBase2
 
     public IModelSource<InstrumentFormulaObject, InstrumentFormulaObject> UpdateFormula(InstrumentFormulaObject formula)
     {
-        return GetDataSession().CreateModelSource<InstrumentFormulaObject, InstrumentFormulaObject>(GetFormulas(), formula);
+        return GetDataSession().GetChildSource<InstrumentFormulaObject, InstrumentFormulaObject>(GetFormulas(), formula);
     }
 
     public static ModelChangeLogger<InstrumentFormulaObject> CreateFormulaRecord(UserObject user,

@@ -68,7 +68,7 @@ public sealed class MarketCatalog : ViewModelBase2
 	public ReadOnlyCustomBindingList<MarketObject> FxMarketObjects { get { return _FxMarketObjectsBackingField.Value.GetFilteredView(); } }
 	public IObjectSet<MarketObject> CreateMarketQuery() { return GetDataSession().CreateQuery<MarketObject>(GetAllMarkets()); }
 	public IReadOnlyModelCollection<MarketObject, MarketObject> ProjectMarket(MarketObject model) { return GetDataSession().GetChildCollection<MarketObject, MarketObject>(GetAllMarkets(), model); }
-	public IModelSource<MarketObject, MarketObject> ProjectMarketList(MarketObject model) { return GetDataSession().CreateModelSource<MarketObject, MarketObject>(GetAllMarkets(), model); }
+	public IModelSource<MarketObject, MarketObject> ProjectMarketList(MarketObject model) { return GetDataSession().GetChildSource<MarketObject, MarketObject>(GetAllMarkets(), model); }
 	public static ModelChangeLogger<MarketObject> CreateMarketDataSet(UserObject user, IObjectEvents<MarketObject> events)
 	{
 		var validationConfig = new ModelChangeLogger<MarketObject>(user, true, nameof(GlobalSettingsResources.NameMustBeUniqueMessage), events);

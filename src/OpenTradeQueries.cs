@@ -248,7 +248,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2 {
 	}
 
 	public IModelSource<OpenTradeBaseObject, T> GetTradeQuery<T>(T obj) where T : OpenTradeBaseObject {
-		return GetDataSession().GetModelSource<OpenTradeBaseObject, T>(GetAllOpenTrades(), obj);
+		return GetDataSession().GetChildSource<OpenTradeBaseObject, T>(GetAllOpenTrades(), obj);
 	}
 
 	public IReadOnlyModelCollection<OpenTradeBaseObject, T> GetTradeCollectionQuery<T>(T obj) where T : OpenTradeBaseObject {

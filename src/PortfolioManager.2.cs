@@ -82,7 +82,7 @@ public sealed class WatchListDataSource : ViewModelBase2
 	{
 		IDataSession session = this.GetDataSession();
 		IObjectCollection<PortfolioManager.DatabaseModel.WatchListObject> collection = this.GetWatchLists();
-		return session.GetModelSource<PortfolioManager.DatabaseModel.WatchListObject, PortfolioManager.DatabaseModel.WatchListObject>(collection, watchList);
+		return session.GetChildSource<PortfolioManager.DatabaseModel.WatchListObject, PortfolioManager.DatabaseModel.WatchListObject>(collection, watchList);
 	}
 
 	public override void Refresh()

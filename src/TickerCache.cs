@@ -185,7 +185,7 @@ public sealed class TickerCache : ViewModelBase2
 
     public IModelSource<TickerBaseObject, T> GetTickerSelection<T>(T newObject) where T : TickerBaseObject
     {
-        return GetDataSession().GetModelSource<TickerBaseObject, T>(GetTickers(), newObject);
+        return GetDataSession().GetChildSource<TickerBaseObject, T>(GetTickers(), newObject);
     }
 
     public static ModelChangeLogger<T> CreateUserTickerCriteria<T>(UserObject user, IObjectEvents<T> query) where T : TickerBaseObject

@@ -84,7 +84,7 @@ public sealed class TickerCollection<T0, T1> : ViewModelBase2 where T0 : T1 wher
 
 	public IModelSource<T1, T1> LookupTickers(T1 ticker)
 	{
-		return GetDataSession().GetModelSource<T1, T1>(GetTickers(), ticker);
+		return GetDataSession().GetChildSource<T1, T1>(GetTickers(), ticker);
 	}
 
 	public void MarkForDeletion(IEnumerable<TickerBaseObject> tickers)

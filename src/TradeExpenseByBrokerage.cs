@@ -49,7 +49,7 @@ public sealed class TradeExpenseByBrokerage : ViewModelBase2 {
     public IModelSource<TradeExpenseFormulaObject, TradeExpenseFormulaObject> LinkTradeExpense(TradeExpenseFormulaObject tradeExpenseFormulaObject) {
         var unitOfWork = GetDataSession();
         var withEvaluationParameters = GetTrades();
-        var link = unitOfWork.__nccaab891f1fcc084734dd07a<TradeExpenseFormulaObject, TradeExpenseFormulaObject>(withEvaluationParameters, tradeExpenseFormulaObject);
+        var link = unitOfWork.GetChildSource<TradeExpenseFormulaObject, TradeExpenseFormulaObject>(withEvaluationParameters, tradeExpenseFormulaObject);
         return link;
     }
 

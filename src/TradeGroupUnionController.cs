@@ -110,7 +110,7 @@ public sealed class TradeGroupUnionController : ViewModelBase2
 
     public IModelSource<TradeGroupUnionObject, TradeGroupUnionObject> CreateTradeGroupUnionSearch(TradeGroupUnionObject tradeGroupUnionObject)
     {
-        return GetDataSession().CreateModelSource<TradeGroupUnionObject, TradeGroupUnionObject>(GetTradeGroupUnions(), tradeGroupUnionObject);
+        return GetDataSession().GetChildSource<TradeGroupUnionObject, TradeGroupUnionObject>(GetTradeGroupUnions(), tradeGroupUnionObject);
     }
 
     public static ModelChangeLogger<TradeGroupUnionObject> CreateTradeGroupUnionList(UserObject userObject, IObjectEvents<TradeGroupUnionObject> objectEvents)

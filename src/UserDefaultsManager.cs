@@ -84,7 +84,7 @@ public sealed class UserDefaultsManager : ViewModelBase2
 
     public IModelSource<UserObject, UserObject> GetUserIndex(UserObject userObject)
     {
-        return GetDataSession().GetModelSource<UserObject, UserObject>(GetUsers(), userObject);
+        return GetDataSession().GetChildSource<UserObject, UserObject>(GetUsers(), userObject);
     }
 
     public IObjectCollection<UserObject> GetUsers()
