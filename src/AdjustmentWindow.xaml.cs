@@ -44,7 +44,7 @@ public sealed class AdjustmentDialogViewModel : PortfolioViewModelBase<IWindowDi
       else
       {
          // On errors nothing is written and the dialog stays open showing them.
-         EntityValidator.ShowValidationErrors(View.GetWindow(), adjustmentmodelvalidator.Errors);
+         EntityValidator.ShowValidationErrors(View.GetDialogService(), adjustmentmodelvalidator.Errors);
       }
    }
 }

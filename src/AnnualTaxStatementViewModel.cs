@@ -46,7 +46,7 @@ public sealed class AnnualTaxStatementViewModel : PortfolioViewModelBase<IFramew
                 if (validator.Errors.HasErrors)
                 {
                     isValid = false;
-                    View.GetMessageService().ShowMessageBox("Error", @"There is an error in your input. Please correct the highlighted areas and try again.", MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.None);
+                    View.GetDialogService().ShowMessageBox("Error", @"There is an error in your input. Please correct the highlighted areas and try again.", MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.None);
                 }
             }
 
@@ -55,7 +55,7 @@ public sealed class AnnualTaxStatementViewModel : PortfolioViewModelBase<IFramew
                 // Saves the whole session data model, not just these distributions, then closes
                 // only after a successful pass.
                 Session.GetDataModel().SaveToDatabase();
-                View.RequestClose();
+                View.Refresh();
             }
         });
 
@@ -63,7 +63,7 @@ public sealed class AnnualTaxStatementViewModel : PortfolioViewModelBase<IFramew
         {
             // Closing does not roll back the split values already written to the distribution
             // objects.
-            View.RequestClose();
+            View.Refresh();
         });
 
         // Totals must be filled before the handlers are registered, otherwise setting them here

@@ -31,7 +31,7 @@ public abstract class EditViewModelBase<TView> : PortfolioViewModelBase<TView> w
                 View.Close();
             }
             else
-                EntityValidator.ShowValidationErrors(View.GetParentWindow(), validator.Errors);
+                EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors);
         });
         _cancelCommand = new RelayCommand(() => { View.Close(); });
     }

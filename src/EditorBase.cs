@@ -26,7 +26,7 @@ public abstract class EditorBase<TView> : PortfolioViewModelBase<TView> where TV
             var validator = new BrokerageFormulaObjectValidator(BrokerageFormulaObject, true);
             if (validator.Errors.HasErrors)
             {
-                EntityValidator.ShowValidationErrors(View.GetOwnerWindow(), validator.Errors);
+                EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors);
             }
             else
             {

@@ -5,6 +5,4 @@
 public interface EditorContext : IExpenseFormulaObserver
 {
     void Close();
-
-    IMessageDialogService GetOwnerWindow() => GetDialogService();
 }

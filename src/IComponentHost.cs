@@ -5,6 +5,4 @@
 public interface IComponentHost : IReferenceDataListener
 {
     void Close();
-
-    IMessageDialogService GetParentWindow() => GetDialogService();
 }

@@ -3,5 +3,4 @@
 /// </summary>
 public interface IDataWindow : IReferenceDataListener
 {
-    IMessageDialogService GetWindow() => GetDialogService();
 }

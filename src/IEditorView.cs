@@ -5,6 +5,4 @@
 public interface IEditorView : IReferenceDataListener
 {
     void Close();
-
-    IMessageDialogService GetOwnerWindow() => GetDialogService();
 }

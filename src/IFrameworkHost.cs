@@ -3,10 +3,4 @@
 /// </summary>
 public interface IFrameworkHost : IReferenceDataListener
 {
-    IMessageDialogService GetMessageService() => GetDialogService();
-
-    /// <summary>
-    /// A view host closes itself when refreshed.
-    /// </summary>
-    void RequestClose() => Refresh();
 }

@@ -3,5 +3,4 @@
 /// </summary>
 public interface IObjectTreeHost : IReferenceDataListener, IBindableView
 {
-    IMessageDialogService GetFrameworkElement() => GetDialogService();
 }

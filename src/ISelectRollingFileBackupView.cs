@@ -3,5 +3,4 @@
 /// </summary>
 public interface ISelectRollingFileBackupView : IViewHost2
 {
-    IMessageDialogService GetMessageDialogService() => GetDialogService();
 }

@@ -3,10 +3,4 @@
 /// </summary>
 public interface IUserSettingsOptionView : IViewHost2
 {
-    /// <summary>
-    /// Refreshing a settings host closes it, as for every other view host.
-    /// </summary>
-    void DialogClose() => Refresh();
-
-    IMessageDialogService Self() => GetDialogService();
 }

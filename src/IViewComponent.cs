@@ -5,6 +5,4 @@
 public interface IViewComponent : IReferenceDataListener
 {
     void Close();
-
-    IMessageDialogService GetOwnerWindow() => GetDialogService();
 }

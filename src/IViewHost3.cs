@@ -4,5 +4,4 @@
 /// </summary>
 public interface IViewHost3 : IReferenceDataListener
 {
-    IMessageDialogService GetDataContext() => GetDialogService();
 }

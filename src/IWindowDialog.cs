@@ -3,5 +3,4 @@
 /// </summary>
 public interface IWindowDialog : IReferenceDataListener
 {
-    IMessageDialogService GetWindow() => GetDialogService();
 }

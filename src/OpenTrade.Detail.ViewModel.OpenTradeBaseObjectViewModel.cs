@@ -27,7 +27,7 @@ public sealed class OpenTradeEditViewModel : PortfolioViewModelBase<ViewContext2
 				View.Close();
 			}
 			else {
-				EntityValidator.ShowValidationErrors(View.GetViewModelView(), validator.Errors);
+				EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors);
 			}
 		}, false);
 

@@ -34,7 +34,7 @@ public abstract class ParameterEditorBase<T0, T1> : PortfolioViewModelBase<T0> w
             }
             else
             {
-                EntityValidator.ShowValidationErrors(View.GetDataContext(), validator.Errors);
+                EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors);
             }
         }, false);
         _cancelCommand = new RelayCommand(() =>

@@ -28,18 +28,18 @@ public abstract class PayoutViewModelBase<T> : PortfolioViewModelBase<T>, IPayou
             PayoutObjectValidator validator = new PayoutObjectValidator(PayoutObject);
             if (validator.Errors.HasErrors == true)
             {
-                EntityValidator.ShowValidationErrors(View.GetWindow(), validator.Errors);
+                EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors);
                 return;
             }
 
             // The data session is refreshed only after validation passes, just before the window
             // closes.
             Session.GetDataSession().Refresh();
-            View.CloseWindow();
+            View.Refresh();
         });
 
         // Cancel closes the window without validating or refreshing the data session.
-        CancelCommand = new RelayCommand(() => { View.CloseWindow(); });
+        CancelCommand = new RelayCommand(() => { View.Refresh(); });
 
         ComputeAmountCommand = new RelayCommand(ComputeAmount);
     }

@@ -128,7 +128,7 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
             View.CloseWindow();
         }
         else
-            EntityValidator.ShowValidationErrors(View.GetFrameworkElement(), validator.Errors);
+            EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors);
     }
 
     /// <summary>

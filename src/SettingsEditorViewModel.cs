@@ -37,15 +37,15 @@ public sealed class SettingsEditorViewModel : ViewHolder<IUserSettingsOptionView
 
 					AppSettingsStore.Instance.SaveSettings();
 
-					this.View.DialogClose();
+					this.View.Refresh();
 				}
 				else
 				{
-					EntityValidator.ShowValidationErrors(this.View.Self(), (IReadOnlyErrors)errors);
+					EntityValidator.ShowValidationErrors(this.View.GetDialogService(), (IReadOnlyErrors)errors);
 				}
 			});
 
-		this.cancelCommand = new RelayCommand(() => this.View.DialogClose());
+		this.cancelCommand = new RelayCommand(() => this.View.Refresh());
 	}
 
 	public System.Windows.Input.ICommand SaveCommand => this.saveCommand;

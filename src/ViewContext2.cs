@@ -4,6 +4,4 @@
 public interface ViewContext2 : IReferenceDataListener
 {
     void Close();
-
-    IMessageDialogService GetViewModelView() => GetDialogService();
 }

@@ -176,7 +176,7 @@ public abstract class PortfolioEditorBase<TView> : PortfolioViewModelBase<TView>
 		                                	// On errors the editor stays open with the map
 		                                	// unchanged. Only a valid map refreshes the data
 		                                	// session before closing.
-		                                	if (validator.Errors.HasErrors) EntityValidator.ShowValidationErrors(View.GetOwnerWindow(), validator.Errors); else { Session.GetDataSession().Refresh(); View.Close(); } }, false);
+		                                	if (validator.Errors.HasErrors) EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors); else { Session.GetDataSession().Refresh(); View.Close(); } }, false);
 		cancelCommand_ = new RelayCommand(() => {
 		                                  	// Cancel closes without refreshing the data session.
 		                                  	View.Close(); }, false);
@@ -361,7 +361,7 @@ public abstract class AlertEditorBase<TView> : PortfolioViewModelBase<TView> whe
 		alertObject_ = alertObject;
 		saveCommand_ = new RelayCommand(() => {
 		                                	var validator = new AlertObjectValidator(AlertObject, true);
-		                                	if (validator.Errors.HasErrors) EntityValidator.ShowValidationErrors(View.GetOwnerWindow(), validator.Errors); else { Session.GetDataSession().Refresh(); View.Close(); } }, false);
+		                                	if (validator.Errors.HasErrors) EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors); else { Session.GetDataSession().Refresh(); View.Close(); } }, false);
 		cancelCommand_ = new RelayCommand(() => {
 		                                  	View.Close(); }, false);
 		formulaObjects_ = new DeferredValue<ObservableReadOnlyCollection<FormulaObject>>(() => { return CreateFormulaObjects();

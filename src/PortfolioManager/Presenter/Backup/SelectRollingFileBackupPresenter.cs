@@ -89,7 +89,7 @@ namespace PortfolioManager.Presenter.Backup
             }
             else
             {
-                View.GetMessageDialogService().ShowMessage(ResourceStrings.Lookup(-467473780), ResourceStrings.Lookup(-467439702), MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None);
+                View.GetDialogService().ShowMessage(ResourceStrings.Lookup(-467473780), ResourceStrings.Lookup(-467439702), MessageBoxButton.OK, MessageBoxImage.Error, MessageBoxResult.None);
             }
         }
         

@@ -27,7 +27,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
             // invalid or missing selection leaves the dialog reporting a cancel.
             okCommand = new RelayCommand(() =>
             {
-                if (EntityValidator.ValidateEntity(View.GetWindow(), SelectedTestingDataSetObject))
+                if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedTestingDataSetObject))
                 {
                     CancelClicked = false;
                     View.Refresh();
