@@ -1,0 +1,6 @@
+/// <summary>
+/// Host of the quantity and cost-basis adjustment dialog.
+/// </summary>
+public interface IWindowDialog : IReferenceDataListener
+{
+}
