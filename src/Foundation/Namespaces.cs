@@ -503,16 +503,6 @@ namespace PortfolioManager.ImportTransaction.Base
     }
 }
 
-namespace PortfolioManager.ImportTransaction.Core.TradeModel.Final.ImportCloseMarginTradeBase
-{
-    /// <summary>
-    /// Named by the using lines of CloseTradeAssigner.cs.
-    /// </summary>
-    internal static class NamespaceDoc
-    {
-    }
-}
-
 namespace PortfolioManager.ImportTransaction.Core.Validator
 {
     /// <summary>
@@ -1007,16 +997,6 @@ namespace PortfolioManager.Util.Logging
 {
     /// <summary>
     /// Named by the using lines of view_bigCloseTradeDetailUserControl_forManual.xaml.cs.
-    /// </summary>
-    internal static class NamespaceDoc
-    {
-    }
-}
-
-namespace PortfolioManager.Util.Money
-{
-    /// <summary>
-    /// Named by the using lines of TradesList.14.cs.
     /// </summary>
     internal static class NamespaceDoc
     {

@@ -4,13 +4,13 @@ namespace PortfolioManager.BusinessModel {
             // The source path reaches into every item's selected sell expenses, so editing any one
             // trade's total sell expense marks TotalSellTradeExpenseAmount for recalculation, not
             // only adding or removing trades.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, () => TotalSellTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, () => TotalSellTradeExpenseAmount);
         }
-        private PortfolioManager.Util.Money CalculateSellBrokerageTradeExpense() {
+        private Money CalculateSellBrokerageTradeExpense() {
             // The total starts at a zero Money in BaseCurrency, so an empty list yields zero in
             // the base currency rather than no value, and every added term must already be in
             // BaseCurrency.
-            PortfolioManager.Util.Money totalSellBrokerageTradeExpenseAmount = new PortfolioManager.Util.Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
+            Money totalSellBrokerageTradeExpenseAmount = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
             foreach (var temp in BusinessModels) {
                 // Each trade's brokerage is held in trade currency and is converted at that
                 // trade's selected sell date, so two trades with equal amounts can add different
@@ -20,69 +20,69 @@ namespace PortfolioManager.BusinessModel {
             return totalSellBrokerageTradeExpenseAmount;
         }
         private void LinkTotalSellBrokerageTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, () => TotalSellBrokerageTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, () => TotalSellBrokerageTradeExpenseAmount);
         }
-        private PortfolioManager.Util.Money CalculateSellMarginTradeExpense() {
-            PortfolioManager.Util.Money totalSellMarginTradeExpenseAmount = new PortfolioManager.Util.Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
+        private Money CalculateSellMarginTradeExpense() {
+            Money totalSellMarginTradeExpenseAmount = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
             foreach (var temp in BusinessModels) {
                 totalSellMarginTradeExpenseAmount = totalSellMarginTradeExpenseAmount + BusinessModelState.CurrencyConverter.ConvertAmount(temp.SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
             }
             return totalSellMarginTradeExpenseAmount;
         }
         private void LinkTotalSellMarginTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, () => TotalSellMarginTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, () => TotalSellMarginTradeExpenseAmount);
         }
-        private PortfolioManager.Util.Money CalculateSellOtherTradeExpense() {
-            PortfolioManager.Util.Money totalSellOtherTradeExpenseAmount = new PortfolioManager.Util.Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
+        private Money CalculateSellOtherTradeExpense() {
+            Money totalSellOtherTradeExpenseAmount = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
             foreach (var temp in BusinessModels) {
                 totalSellOtherTradeExpenseAmount = totalSellOtherTradeExpenseAmount + BusinessModelState.CurrencyConverter.ConvertAmount(temp.SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
             }
             return totalSellOtherTradeExpenseAmount;
         }
         private void LinkTotalSellOtherTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, () => TotalSellOtherTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, () => TotalSellOtherTradeExpenseAmount);
         }
-        private PortfolioManager.Util.Money SumBrokerageTradeExpenseAmount() {
+        private Money SumBrokerageTradeExpenseAmount() {
             // Both operands are already base-currency totals, so this adds like currencies; for
             // example, buy brokerage 12 plus sell brokerage 8 gives 20 in base currency.
-            PortfolioManager.Util.Money totalBrokerageTradeExpenseAmount = TotalBuyBrokerageTradeExpenseAmount + TotalSellBrokerageTradeExpenseAmount;
+            Money totalBrokerageTradeExpenseAmount = TotalBuyBrokerageTradeExpenseAmount + TotalSellBrokerageTradeExpenseAmount;
             return totalBrokerageTradeExpenseAmount;
         }
         private void LinkTotalBrokerageTradeExpenseAmount() {
             // The combined total depends on two inputs, so it needs two subscriptions; dropping
             // either one would leave the sum stale when only that side changes.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => o.TotalBuyBrokerageTradeExpenseAmount, () => TotalBrokerageTradeExpenseAmount);
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => o.TotalSellBrokerageTradeExpenseAmount, () => TotalBrokerageTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyBrokerageTradeExpenseAmount, () => TotalBrokerageTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellBrokerageTradeExpenseAmount, () => TotalBrokerageTradeExpenseAmount);
         }
-        private PortfolioManager.Util.Money SumMarginTradeExpenseAmount() {
-            PortfolioManager.Util.Money totalMarginTradeExpenseAmount = TotalBuyMarginTradeExpenseAmount + TotalSellMarginTradeExpenseAmount;
+        private Money SumMarginTradeExpenseAmount() {
+            Money totalMarginTradeExpenseAmount = TotalBuyMarginTradeExpenseAmount + TotalSellMarginTradeExpenseAmount;
             return totalMarginTradeExpenseAmount;
         }
         private void LinkTotalMarginTradeExpenseAmount() {
             // As with brokerage, the buy and sell margin totals each get their own link to the
             // combined margin total.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => o.TotalBuyMarginTradeExpenseAmount, () => TotalMarginTradeExpenseAmount);
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => o.TotalSellMarginTradeExpenseAmount, () => TotalMarginTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyMarginTradeExpenseAmount, () => TotalMarginTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellMarginTradeExpenseAmount, () => TotalMarginTradeExpenseAmount);
         }
-        private PortfolioManager.Util.Money SumOtherTradeExpenseAmount() {
-            PortfolioManager.Util.Money totalOtherTradeExpenseAmount = TotalBuyOtherTradeExpenseAmount + TotalSellOtherTradeExpenseAmount;
+        private Money SumOtherTradeExpenseAmount() {
+            Money totalOtherTradeExpenseAmount = TotalBuyOtherTradeExpenseAmount + TotalSellOtherTradeExpenseAmount;
             return totalOtherTradeExpenseAmount;
         }
         private void LinkTotalOtherTradeExpenseAmount() {
             // Buy and sell other-expense totals are subscribed separately so a change to either
             // side refreshes the combined amount.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => o.TotalBuyOtherTradeExpenseAmount, () => TotalOtherTradeExpenseAmount);
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => o.TotalSellOtherTradeExpenseAmount, () => TotalOtherTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyOtherTradeExpenseAmount, () => TotalOtherTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellOtherTradeExpenseAmount, () => TotalOtherTradeExpenseAmount);
         }
-        private PortfolioManager.Util.Money SumTradeExpenseAmount() {
-            PortfolioManager.Util.Money totalTradeExpenseAmount = TotalBuyTradeExpenseAmount + TotalSellTradeExpenseAmount;
+        private Money SumTradeExpenseAmount() {
+            Money totalTradeExpenseAmount = TotalBuyTradeExpenseAmount + TotalSellTradeExpenseAmount;
             return totalTradeExpenseAmount;
         }
         private void LinkTotalTradeExpenseAmount() {
             // The grand total is built from the buy and sell grand totals, not from the brokerage,
             // margin and other sums, so it refreshes only through these two links.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => o.TotalBuyTradeExpenseAmount, () => TotalTradeExpenseAmount);
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.Util.Money, PortfolioManager.Util.Money>(this, (TradesList o) => o.TotalSellTradeExpenseAmount, () => TotalTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyTradeExpenseAmount, () => TotalTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellTradeExpenseAmount, () => TotalTradeExpenseAmount);
         }
         private System.Int32 CountPositionsWithStopLoss() {
             int totalNoOfPositionsWithStopLoss = 0;
@@ -145,8 +145,8 @@ namespace PortfolioManager.BusinessModel {
         private void LinkNumberOfPositionsWithoutTarget() {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).TargetType, () => NumberOfPositionsWithoutTarget);
         }
-        private PortfolioManager.Util.Money CalculateTotalOriginalRisk() {
-            PortfolioManager.Util.Money totalRisk = new PortfolioManager.Util.Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
+        private Money CalculateTotalOriginalRisk() {
+            Money totalRisk = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
             foreach (var temp in BusinessModels) {
                 // Original risk is converted at the selected sell date rather than the entry date,
                 // so the same trade's risk in base currency can shift when the selected sell
