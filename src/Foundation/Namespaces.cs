@@ -472,7 +472,6 @@ namespace PortfolioManager.Extensions
     }
 }
 
-
 namespace PortfolioManager.Framework.Utility
 {
     /// <summary>
@@ -1207,6 +1206,16 @@ namespace PortfolioManager.ViewModels.Market
 {
     /// <summary>
     /// Named by the using lines of DividendDistributions.xaml.cs, NewDialogue.xaml.cs, NewTestingDataSet.xaml.cs.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
+namespace PortfolioManager.Util.PropertyChangedLinker
+{
+    /// <summary>
+    /// Also declared by PropertyChangedLinks.cs; declared here too so that the global alias
+    /// PropertyChangedLinker (GlobalUsings.cs) always names a namespace.
     /// </summary>
     internal static class NamespaceDoc
     {
