@@ -16,7 +16,7 @@ namespace Views
     public sealed partial class ImportOpenFuturesTradeControl : ObservableViewBase, IFinalImportTradeBaseDetailViewControl, INotifyPropertyChanged
     {
         private readonly PropertyChangedLinks _changedLinks;
-        private readonly CurrencyViewState _currencyState;
+        private readonly TradeViewModel _currencyState;
         private readonly TradeStateHolder _userInterfaceState;
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace Views
         /// </summary>
         public ImportOpenFuturesTradeControl()
         {
-            _currencyState = new CurrencyViewState();
+            _currencyState = new TradeViewModel();
             _userInterfaceState = new TradeStateHolder();
 
             // Change notices from linked properties are raised through RaisePropertyChanged, which
@@ -112,7 +112,7 @@ namespace Views
         /// Created once in the constructor; the same instance is returned for the whole life of the
         /// control.
         /// </summary>
-        public CurrencyViewState CurrencyState
+        public TradeViewModel CurrencyState
         {
             get { return _currencyState; }
         }

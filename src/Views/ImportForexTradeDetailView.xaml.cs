@@ -66,8 +66,8 @@ namespace Views
         /// Created once per view and never replaced, so bindings to it stay valid for the life of
         /// the control.
         /// </summary>
-        public CurrencyViewState CurrencyState { get; } =
-            new CurrencyViewState();
+        public TradeViewModel CurrencyState { get; } =
+            new TradeViewModel();
         public TradeStateHolder UserInterfaceState { get; } =
             new TradeStateHolder();
     }

@@ -13,7 +13,7 @@ namespace Views
     public sealed partial class ImportOpenForexTradeView : ObservableViewBase, IFinalImportTradeBaseDetailViewControl
     {
         private readonly PropertyChangedLinks _propertyChangedLinks;
-        private readonly CurrencyViewState _currencyState;
+        private readonly TradeViewModel _currencyState;
         private readonly TradeStateHolder _userInterfaceState;
 
         /// <summary>
@@ -22,7 +22,7 @@ namespace Views
         /// </summary>
         public ImportOpenForexTradeView()
         {
-            _currencyState = new CurrencyViewState();
+            _currencyState = new TradeViewModel();
             _userInterfaceState = new TradeStateHolder();
 
             _propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
@@ -110,7 +110,7 @@ namespace Views
         /// Both state objects are created once in the constructor and never replaced, so these
         /// getters need no change notification.
         /// </summary>
-        public CurrencyViewState CurrencyState => _currencyState;
+        public TradeViewModel CurrencyState => _currencyState;
 
         public TradeStateHolder UserInterfaceState => _userInterfaceState;
     }

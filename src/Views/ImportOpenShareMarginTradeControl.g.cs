@@ -28,7 +28,7 @@ namespace Views
         /// </summary>
         public ImportOpenShareMarginTradeControl()
         {
-            this.CurrencyState = new CurrencyViewState();
+            this.CurrencyState = new TradeViewModel();
             this.UserInterfaceState = new TradeStateHolder();
             this._propertyChangedLinker = new PortfolioManager.Util.PropertyChangedLinker.PropertyChangedLinks( this.RaisePropertyChanged );
             ImportTradeViewBinder.BindTradeBaseView( _propertyChangedLinker, this );
@@ -83,7 +83,7 @@ namespace Views
         /// <summary>
         /// Gets the currency state.
         /// </summary>
-        public CurrencyViewState CurrencyState { get; }
+        public TradeViewModel CurrencyState { get; }
 
         /// <summary>
         /// Gets the user interface state.

@@ -20,7 +20,7 @@ namespace Views
 		private readonly PropertyChangedLinks propertyChangedLinks;
 		private readonly IBusinessModelState businessModelState;
 		private readonly TradeStateHolder userInterfaceState;
-		private readonly CurrencyViewState currencyState;
+		private readonly TradeViewModel currencyState;
 		private TickerCollection<CurrencyPairTickerObject, TickerBaseObject> currencyPairTickers;
 		private readonly OpenForexTradeObject openForexTradeObject;
 		private OutputFieldFormulasList outputFieldFormulas;
@@ -44,7 +44,7 @@ namespace Views
 			// sessions.
 			changeLogger = OpenTradeQueries.CreateOpenTradeWithRecords<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)records, OpenTradeBaseObject, tradeExpenseRepository.TradeExpensesSession, tradingNotesDataSource.TradingNotesSession);
 			userInterfaceState = new TradeStateHolder();
-			currencyState = new CurrencyViewState();
+			currencyState = new TradeViewModel();
 			// The trade's account and currency are applied to the currency state before any
 			// property links are registered.
 			TradeWindowHelpers.ApplyTradeAccountAndCurrency(CurrencyState.TradeState, TradeObject);
@@ -192,7 +192,7 @@ namespace Views
 			get { return userInterfaceState; }
 		}
 
-		public CurrencyViewState CurrencyState
+		public TradeViewModel CurrencyState
 		{
 			get { return currencyState; }
 		}

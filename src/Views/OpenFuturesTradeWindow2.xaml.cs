@@ -22,7 +22,7 @@ namespace Views
 		private readonly PropertyChangedLinks _propertyChangedLinks;
 		private readonly IBusinessModelState _backingBusinessModelState;
 		private readonly TradeStateHolder _backingUserInterfaceState;
-		private readonly CurrencyViewState _backingCurrencyState;
+		private readonly TradeViewModel _backingCurrencyState;
 		private TickerCollection<FuturesTickerObject, TickerBaseObject> _tickerBaseObject;
 		private readonly OpenFuturesTradeObject _openFuturesTradeObject;
 		private OutputFieldFormulasList _outputFieldFormulas;
@@ -53,7 +53,7 @@ namespace Views
 			// InvalidCastException.
 			_tradingNoteToBaseTradeGroup = OpenTradeQueries.CreateOpenTradeWithRecords(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)xoSessionable, OpenTradeBaseObject, _openTradeBaseObjectSession.TradeExpensesSession, _tradingNoteSession.TradingNotesSession);
 			_backingUserInterfaceState = new TradeStateHolder();
-			_backingCurrencyState = new CurrencyViewState();
+			_backingCurrencyState = new TradeViewModel();
 			TradeWindowHelpers.ApplyTradeAccountAndCurrency(CurrencyState.TradeState, TradeObject);
 			TradeWindowHelpers.LinkTradeWindowProperties(_propertyChangedLinks, this);
 			TradeWindowBindings.LinkOpenTradeProperties(_propertyChangedLinks, this);
@@ -213,7 +213,7 @@ namespace Views
 
 		public IBusinessModelState       BusinessModelState => _backingBusinessModelState;
 		public TradeStateHolder    UserInterfaceState => _backingUserInterfaceState;
-		public CurrencyViewState         CurrencyState      => _backingCurrencyState;
+		public TradeViewModel         CurrencyState      => _backingCurrencyState;
 		public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaObjectsDataAccess().GetResult().DatabaseModelObjectCollection;
 		public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetPortfolioManagerData().ActiveAccountObjects;
 		public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketObjectDataAccess().OrdinaryMarketObjects;

@@ -58,8 +58,8 @@ namespace Views
 
         #region EXTENDED CONTROL STATES
 
-        readonly CurrencyViewState _currencyState = new CurrencyViewState();
-        public CurrencyViewState CurrencyState { get { return _currencyState; } }
+        readonly TradeViewModel _currencyState = new TradeViewModel();
+        public TradeViewModel CurrencyState { get { return _currencyState; } }
 
 
         readonly TradeStateHolder _userInterfaceState = new TradeStateHolder();
