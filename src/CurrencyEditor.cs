@@ -5,11 +5,11 @@ using PortfolioManager.DatabaseModel;
 /// <summary>
 /// Currency editor whose initial selection is the currency found with an empty key set.
 /// </summary>
-public sealed class CurrencyEditor : CurrencyEditorBase<CurrencyEditorData>
+public sealed class CurrencyEditor : CurrencyEditorBase<IEditableEntity>
 {
    private readonly IObjectCollection<CurrencyObject> _currency;
 
-   public CurrencyEditor(CurrencyEditorData priceHistoryData, IObjectCollection<CurrencyObject> currency) : base(priceHistoryData, currency.GetSession(), GetFirstPair(currency)) { _currency = currency; }
+   public CurrencyEditor(IEditableEntity priceHistoryData, IObjectCollection<CurrencyObject> currency) : base(priceHistoryData, currency.GetSession(), GetFirstPair(currency)) { _currency = currency; }
 
    public override string Title { get { return ResourceStrings.Lookup(-467477434); } }
 

@@ -1,10 +1,10 @@
 using PortfolioManager.DatabaseModel;
 
-public sealed class CurrencyPage : CurrencyEditorBase<ICurrencyView>
+public sealed class CurrencyPage : CurrencyEditorBase<IEditableEntity>
 {
     private readonly IPersistentObjectSet<CurrencyObject> currencies;
 
-    public CurrencyPage(ICurrencyView view, IPersistentObjectSet<CurrencyObject> currencies)
+    public CurrencyPage(IEditableEntity view, IPersistentObjectSet<CurrencyObject> currencies)
         : base(view, currencies.GetSession(), currencies.Current())
     {
         this.currencies = currencies;

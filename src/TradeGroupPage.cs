@@ -6,14 +6,14 @@ using DevExpress.Xpf.Docking;
 /// Page over the user's trade groups; the base is built from the navigable set's selected view type
 /// and current object.
 /// </summary>
-public sealed class TradeGroupPage : EditViewModelBase<TradeGroupObjectQuery>
+public sealed class TradeGroupPage : EditViewModelBase<IComponentHost>
 {
 
     private readonly IPersistentObjectSet<TradeGroupObject> NavigatableTradeGroupObjects;
 
     private readonly ModelChangeLogger<TradeGroupObject> TradeGroupChanges;
 
-    public TradeGroupPage(TradeGroupObjectQuery This, UserSession BusinessModelState, IPersistentObjectSet<TradeGroupObject> NavigatableTradeGroupObjects)
+    public TradeGroupPage(IComponentHost This, UserSession BusinessModelState, IPersistentObjectSet<TradeGroupObject> NavigatableTradeGroupObjects)
         : base(This, BusinessModelState, NavigatableTradeGroupObjects.SelectedViewType(), NavigatableTradeGroupObjects.Current())
     {
         this.NavigatableTradeGroupObjects = NavigatableTradeGroupObjects;

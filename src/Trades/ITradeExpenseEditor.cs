@@ -1,0 +1,6 @@
+/// <summary>
+/// The edit-trade-expense-formula window.
+/// </summary>
+public interface ITradeExpenseEditor : IReferenceDataListener
+{
+}
