@@ -26,7 +26,7 @@ public sealed class AccountManager : ViewModelBase2
         _activeAccountList = new DeferredValue<FilteredBindingList<AccountObject>>(() => new FilteredBindingList<AccountObject>(a => a.Status == AccountStatusType.Open, GetAccounts().DatabaseModelObjectCollection));
         _inactiveAccountList = new DeferredValue<FilteredBindingList<AccountObject>>(() => new FilteredBindingList<AccountObject>(a => a.Status == AccountStatusType.Closed, GetAccounts().DatabaseModelObjectCollection));
 
-        WatchProperties(WatchedProperty.ReloadAccounts);
+        SubscribeReload(Views.MessageType.ReloadAccounts);
     }
 
     private DeferredValue<IObjectCollection<AccountObject>> CreateBackingDataSourceLazyLoader(IDataSession parent, UserObject userObject)
@@ -37,13 +37,13 @@ public sealed class AccountManager : ViewModelBase2
             CriteriaOperator getCriteria(UnitOfWork u)
             {
                 var xpQuery = new XPQuery<AccountObject>(u);
-                return xpQuery.TransformExpression(a => a.UserObject == ViewModelBase2.GetRemoteObject(u, userObject));
+                return xpQuery.TransformExpression(a => a.UserObject == ViewModelBase2.GetObjectInSession(u, userObject));
             }
 
             var dataSource = parent.GetCollection<AccountObject>(getCriteria);
             // A new account belongs to the user as seen from the session that creates it.
-            dataSource.RegisterCollection(typeof(AccountObject), new ObjectFactory<AccountObject>((s, a) => new AccountObject(s) { UserObject = ViewModelBase2.GetRemoteObject(s, userObject) }));
-            CascadeLoad(dataSource, new[] { WatchedProperty.ReloadAccounts });
+            dataSource.RegisterCollection(typeof(AccountObject), new ObjectFactory<AccountObject>((s, a) => new AccountObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, userObject) }));
+            WatchCollection(dataSource, new[] { Views.MessageType.ReloadAccounts });
 
             return dataSource;
         });
@@ -76,7 +76,7 @@ public sealed class AccountManager : ViewModelBase2
 
     public IModelSource<AccountObject, AccountObject> CreateAccountRelation(AccountObject accountObject)
     {
-        return GetDataSession().CreateModelSource<AccountObject, AccountObject>(GetAccounts(), accountObject);
+        return GetDataSession().GetChildSource<AccountObject, AccountObject>(GetAccounts(), accountObject);
     }
 
     public static ModelChangeLogger<AccountObject> CreateAccountFilter(UserObject userObject, IObjectEvents<AccountObject> objectEvents)
@@ -94,7 +94,7 @@ public sealed class AccountManager : ViewModelBase2
         return xpQuery.Where(a => a.UserObject.Oid == userId.Oid && a.Name == accountName).OrderBy(a => a.CreatedAt);
     }
 
-    public override void RefreshData()
+    public override void Refresh()
     {
         // A refresh never forces the first load.
         if (_backingDataSource.IsValueCreated())
@@ -102,6 +102,6 @@ public sealed class AccountManager : ViewModelBase2
             GetAccounts().Refresh();
         }
 
-        RaisedDataContainerChangedEvent(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

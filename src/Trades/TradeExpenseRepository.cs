@@ -20,24 +20,24 @@ public sealed class TradeExpenseRepository : ViewModelBase2
     {
         _tradeExpenses = new DeferredValue<IObjectCollection<TradeExpenseObject>>(() =>
         {
-            var dataSource = parent.GetCollection<TradeExpenseObject>(u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.UserObject == ViewModelBase2.GetRemoteObject(u, userObject)));
-            CascadeLoad(dataSource, new[] { WatchedProperty.ReloadTradeExpenses });
+            var dataSource = parent.GetCollection<TradeExpenseObject>(u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.UserObject == ViewModelBase2.GetObjectInSession(u, userObject)));
+            WatchCollection(dataSource, new[] { Views.MessageType.ReloadTradeExpenses });
             return dataSource;
         });
         _pendingTradeExpenses = new DeferredValue<FilteredBindingList<TradeExpenseObject>>(() => new FilteredBindingList<TradeExpenseObject>(e => e.IsPending, TradeExpensesSession.DatabaseModelObjectCollection));
 
-        WatchProperties(WatchedProperty.ReloadTradeExpenses);
+        SubscribeReload(Views.MessageType.ReloadTradeExpenses);
     }
 
     public TradeExpenseRepository(IDataSession parent, bool readOnly, OpenTradeBaseObject openTrade)
-        : this(parent, readOnly, u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.OpenTradeBaseObject == ViewModelBase2.GetRemoteObject(u, openTrade)),
-            (s, a) => new TradeExpenseObject(s) { UserObject = ViewModelBase2.GetRemoteObject(s, openTrade.UserObject), OpenTradeBaseObject = ViewModelBase2.GetRemoteObject(s, openTrade), TradeExpenseOwnerType = TradeExpenseOwnerType.OpenTrade })
+        : this(parent, readOnly, u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.OpenTradeBaseObject == ViewModelBase2.GetObjectInSession(u, openTrade)),
+            (s, a) => new TradeExpenseObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, openTrade.UserObject), OpenTradeBaseObject = ViewModelBase2.GetObjectInSession(s, openTrade), TradeExpenseOwnerType = TradeExpenseOwnerType.OpenTrade })
     {
     }
 
     public TradeExpenseRepository(IDataSession parent, bool readOnly, CloseTradeBaseObject closeTrade)
-        : this(parent, readOnly, u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.CloseTradeBaseObject == ViewModelBase2.GetRemoteObject(u, closeTrade)),
-            (s, a) => new TradeExpenseObject(s) { UserObject = ViewModelBase2.GetRemoteObject(s, closeTrade.UserObject), CloseTradeBaseObject = ViewModelBase2.GetRemoteObject(s, closeTrade), TradeExpenseOwnerType = TradeExpenseOwnerType.CloseTrade })
+        : this(parent, readOnly, u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.CloseTradeBaseObject == ViewModelBase2.GetObjectInSession(u, closeTrade)),
+            (s, a) => new TradeExpenseObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, closeTrade.UserObject), CloseTradeBaseObject = ViewModelBase2.GetObjectInSession(s, closeTrade), TradeExpenseOwnerType = TradeExpenseOwnerType.CloseTrade })
     {
     }
 
@@ -62,7 +62,7 @@ public sealed class TradeExpenseRepository : ViewModelBase2
 
     public IEnumerable<TradeExpenseObject> GetItems() => mqb();
 
-    public override void RefreshData()
+    public override void Refresh()
     {
         // A refresh never forces the first load.
         if (_tradeExpenses.IsValueCreated())
@@ -70,6 +70,6 @@ public sealed class TradeExpenseRepository : ViewModelBase2
             TradeExpensesSession.Refresh();
         }
 
-        RaisedDataContainerChangedEvent(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

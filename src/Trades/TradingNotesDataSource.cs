@@ -13,14 +13,14 @@ public sealed class TradingNotesDataSource : ViewModelBase2
     private readonly DeferredValue<IObjectCollection<TradingNoteObject>> _tradingNotes;
 
     public TradingNotesDataSource(IDataSession parent, bool readOnly, OpenTradeBaseObject openTrade)
-        : this(parent, readOnly, u => new XPQuery<TradingNoteObject>(u).TransformExpression(n => n.OpenTradeBaseObject == ViewModelBase2.GetRemoteObject(u, openTrade)),
-            (s, a) => new TradingNoteObject(s) { UserObject = ViewModelBase2.GetRemoteObject(s, openTrade.UserObject), OpenTradeBaseObject = ViewModelBase2.GetRemoteObject(s, openTrade), TradingNoteOwnerType = TradingNoteOwnerType.OpenTrade })
+        : this(parent, readOnly, u => new XPQuery<TradingNoteObject>(u).TransformExpression(n => n.OpenTradeBaseObject == ViewModelBase2.GetObjectInSession(u, openTrade)),
+            (s, a) => new TradingNoteObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, openTrade.UserObject), OpenTradeBaseObject = ViewModelBase2.GetObjectInSession(s, openTrade), TradingNoteOwnerType = TradingNoteOwnerType.OpenTrade })
     {
     }
 
     public TradingNotesDataSource(IDataSession parent, bool readOnly, CloseTradeBaseObject closeTrade)
-        : this(parent, readOnly, u => new XPQuery<TradingNoteObject>(u).TransformExpression(n => n.CloseTradeBaseObject == ViewModelBase2.GetRemoteObject(u, closeTrade)),
-            (s, a) => new TradingNoteObject(s) { UserObject = ViewModelBase2.GetRemoteObject(s, closeTrade.UserObject), CloseTradeBaseObject = ViewModelBase2.GetRemoteObject(s, closeTrade), TradingNoteOwnerType = TradingNoteOwnerType.CloseTrade })
+        : this(parent, readOnly, u => new XPQuery<TradingNoteObject>(u).TransformExpression(n => n.CloseTradeBaseObject == ViewModelBase2.GetObjectInSession(u, closeTrade)),
+            (s, a) => new TradingNoteObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, closeTrade.UserObject), CloseTradeBaseObject = ViewModelBase2.GetObjectInSession(s, closeTrade), TradingNoteOwnerType = TradingNoteOwnerType.CloseTrade })
     {
     }
 
@@ -49,7 +49,7 @@ public sealed class TradingNotesDataSource : ViewModelBase2
     /// </summary>
     public IModelSource<TradingNoteObject, TradingNoteObject> BuildTradingNoteSelection(TradingNoteObject tradingNoteObject)
     {
-        return GetDataSession().CreateModelSource<TradingNoteObject, TradingNoteObject>(TradingNotesSession, tradingNoteObject);
+        return GetDataSession().GetChildSource<TradingNoteObject, TradingNoteObject>(TradingNotesSession, tradingNoteObject);
     }
 
     public static ModelChangeLogger<TradingNoteObject> CreateUserTradingNoteSource(UserObject userObject, IObjectEvents<TradingNoteObject> objectEvents)
@@ -57,13 +57,13 @@ public sealed class TradingNotesDataSource : ViewModelBase2
         return new ModelChangeLogger<TradingNoteObject>(userObject, false, nameof(TradingNoteObject), objectEvents);
     }
 
-    public override void RefreshData()
+    public override void Refresh()
     {
         if (_tradingNotes.IsValueCreated())
         {
             TradingNotesSession.Refresh();
         }
 
-        RaisedDataContainerChangedEvent(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

@@ -25,7 +25,7 @@ public sealed class UserTradeGroupsModel : ViewModelBase2
         _activeTradeGroupList = new DeferredValue<FilteredBindingList<TradeGroupObject>>(() => new FilteredBindingList<TradeGroupObject>(t => t.Status == TradeGroupStatusType.Open, GetTradeGroupObjects().DatabaseModelObjectCollection));
         _inactiveTradeGroupList = new DeferredValue<FilteredBindingList<TradeGroupObject>>(() => new FilteredBindingList<TradeGroupObject>(t => t.Status == TradeGroupStatusType.Closed, GetTradeGroupObjects().DatabaseModelObjectCollection));
 
-        WatchProperties(WatchedProperty.ReloadTradeGroups);
+        SubscribeReload(Views.MessageType.ReloadTradeGroups);
     }
 
     private DeferredValue<IObjectCollection<TradeGroupObject>> CreateBackingDataSourceLazyLoader(IDataSession parent, UserObject userObject)
@@ -36,13 +36,13 @@ public sealed class UserTradeGroupsModel : ViewModelBase2
             CriteriaOperator getCriteria(UnitOfWork u)
             {
                 var xpQuery = new XPQuery<TradeGroupObject>(u);
-                return xpQuery.TransformExpression(t => t.UserObject == ViewModelBase2.GetRemoteObject(u, userObject));
+                return xpQuery.TransformExpression(t => t.UserObject == ViewModelBase2.GetObjectInSession(u, userObject));
             }
 
             var dataSource = parent.GetCollection<TradeGroupObject>(getCriteria);
             // A new trade group belongs to the user as seen from the session that creates it.
-            dataSource.RegisterCollection(typeof(TradeGroupObject), new ObjectFactory<TradeGroupObject>((s, a) => new TradeGroupObject(s) { UserObject = ViewModelBase2.GetRemoteObject(s, userObject) }));
-            CascadeLoad(dataSource, new[] { WatchedProperty.ReloadTradeGroups });
+            dataSource.RegisterCollection(typeof(TradeGroupObject), new ObjectFactory<TradeGroupObject>((s, a) => new TradeGroupObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, userObject) }));
+            WatchCollection(dataSource, new[] { Views.MessageType.ReloadTradeGroups });
 
             return dataSource;
         });
@@ -72,7 +72,7 @@ public sealed class UserTradeGroupsModel : ViewModelBase2
         return xpQuery.Where(t => t.UserObject == userObject && t.Name == tradeGroupName).OrderBy(t => t.CreatedAt);
     }
 
-    public override void RefreshData()
+    public override void Refresh()
     {
         // A refresh never forces the first load.
         if (_backingDataSource.IsValueCreated())
@@ -80,6 +80,6 @@ public sealed class UserTradeGroupsModel : ViewModelBase2
             GetTradeGroupObjects().Refresh();
         }
 
-        RaisedDataContainerChangedEvent(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }
