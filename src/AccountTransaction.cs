@@ -29,6 +29,45 @@ public sealed class AccountTransaction : BusinessModelMember, IAccountTransactio
 
     private readonly string _description;
 
+    public AccountTransaction(IBusinessModelState state, TypeSafeObjectID<PayoutObject> payoutId, AccountObject account, DateTime transactionDate, ICurrencyConversion currencyConversionRate, decimal amount, string category, string description)
+        : this(state, payoutId.Oid, account, transactionDate, currencyConversionRate, amount, category, description)
+    {
+    }
+
+    public AccountTransaction(IBusinessModelState state, TypeSafeObjectID<OpenTradeBaseObject> openTradeId, AccountObject account, DateTime transactionDate, ICurrencyConversion currencyConversionRate, decimal amount, string category, string description)
+        : this(state, openTradeId.Oid, account, transactionDate, currencyConversionRate, amount, category, description)
+    {
+    }
+
+    public AccountTransaction(IBusinessModelState state, TypeSafeObjectID<CloseTradeBaseObject> closeTradeId, AccountObject account, DateTime transactionDate, ICurrencyConversion currencyConversionRate, decimal amount, string category, string description)
+        : this(state, closeTradeId.Oid, account, transactionDate, currencyConversionRate, amount, category, description)
+    {
+    }
+
+    public AccountTransaction(IBusinessModelState state, TypeSafeObjectID<TradeExpenseObject> tradeExpenseId, AccountObject account, DateTime transactionDate, ICurrencyConversion currencyConversionRate, decimal amount, string category, string description)
+        : this(state, tradeExpenseId.Oid, account, transactionDate, currencyConversionRate, amount, category, description)
+    {
+    }
+
+    /// <summary>
+    /// The amount is signed as booked (money out is negative) and given in the rate's base
+    /// currency; the account-currency amount is it times the rate, e.g. -100 at 0.75 gives -75.
+    /// </summary>
+    private AccountTransaction(IBusinessModelState state, long objectIndex, AccountObject account, DateTime transactionDate, ICurrencyConversion currencyConversionRate, decimal amount, string category, string description)
+        : base(state)
+    {
+        _accountObject = account;
+        _accountKey = new AccountKey(account.Oid);
+        _objectIndex = objectIndex;
+        _lazyAccount = new DeferredValue<Account>(() => BusinessModelState.BusinessModelCache.GetAccount(BusinessModelState, _accountObject));
+        _transactionDate = transactionDate;
+        _currencyConversionRate = currencyConversionRate;
+        _amount = new Money(currencyConversionRate.BaseCurrency, amount);
+        _amountInAccountCurrency = new Money(currencyConversionRate.QuoteCurrency, amount * currencyConversionRate.ConversionRate);
+        _category = category;
+        _description = description;
+    }
+
     /// <summary>
     /// Gets the Account for the AccountTransaction.
     /// </summary>
