@@ -16,10 +16,10 @@ public sealed class AustralianDividendValidator : AbstractValidator<AustralianDi
 			       RuleFor(e => e.IncomePaymentDate).GreaterThanOrEqualTo(e => e.ExIncomeDate).WithMessage("Child.IncomePaymentDate must be >= the ex-income date.");
 			       RuleFor(e => e.Quantity).GreaterThan(0).WithName("Quantity");
 			       RuleFor(e => e.RatePerUnit).GreaterThan(0).WithName("Rate per Unit");
-			       // Both percentages are whole-number scale, so 30 means 30% and 0.3 passes as
-			       // well.
-			       RuleFor(e => e.PercentFranked).InclusiveBetween(0, 100).WithName("Percent Franked");
-			       RuleFor(e => e.CompanyTaxPercentRate).InclusiveBetween(0, 100).WithName("Company Tax Percent Rate");
+			       // Both percentages are fractions, as stored and computed (0.3 is 30%), so a
+			       // value above 1 is refused.
+			       RuleFor(e => e.PercentFranked).InclusiveBetween(0, 1).WithName("Percent Franked");
+			       RuleFor(e => e.CompanyTaxPercentRate).InclusiveBetween(0, 1).WithName("Company Tax Percent Rate");
 			       RuleFor(e => e.LicCapitalGain).GreaterThanOrEqualTo(0).WithName("LIC Capital Gain");
 			       RuleFor(e => e.NetIncomeAmount).GreaterThanOrEqualTo(0).WithName("Net Income Amount");
 			       RuleFor(e => e.TotalIncomeAmount).GreaterThanOrEqualTo(0).WithName("Total Income Amount");
