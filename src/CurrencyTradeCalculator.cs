@@ -30,13 +30,13 @@ public abstract class CurrencyTradeCalculator<TOrder> : TradePerformanceCalculat
 
    protected override double ComputeTickerValue(TradeBase trade)
    {
-      Money currency = __nd90585d7afcada417339cfa3(trade);
-      return System.Convert.ToDouble(GetBusinessModelState().CurrencyConverter.__n1847cd107006cd60556c8a76(currency, GetCurrency(), trade.SelectedSellDateTime).Value);
+      Money currency = SelectTradeValue(trade);
+      return System.Convert.ToDouble(GetBusinessModelState().CurrencyConverter.Convert(currency, GetCurrency(), trade.SelectedSellDateTime).Value);
    }
 
    protected override double ComputeRealValue(TradeBase trade)
    {
-      Money currency = __nd90585d7afcada417339cfa3(trade);
-      return System.Convert.ToDouble(GetBusinessModelState().CurrencyConverter.__n1847cd107006cd60556c8a76(currency, GetCurrency(), trade.SelectedSellDateTime).Value);
+      Money currency = SelectTradeValue(trade);
+      return System.Convert.ToDouble(GetBusinessModelState().CurrencyConverter.Convert(currency, GetCurrency(), trade.SelectedSellDateTime).Value);
    }
 }

@@ -15,7 +15,7 @@ public sealed class ProfitLossAggregator
     /// Creates the view model.
     /// </summary>
     /// <returns>The <see cref="DividendViewModel"/>.</returns>
-    protected override DividendViewModel CreateViewModel()
+    protected override DividendViewModel CreateContext()
     {
         return DividendViewModel.Create();
     }
@@ -38,7 +38,7 @@ public sealed class ProfitLossAggregator
     /// </summary>
     /// <param name="tradeBase">The trade base.</param>
     /// <returns>The <see cref="Money"/>.</returns>
-    protected override Money GetTradeData(TradeBase tradeBase)
+    protected override Money SelectTradeValue(TradeBase tradeBase)
     {
         // The aggregated figure for each trade is its profit and loss, not any other amount.
         return tradeBase.ProfitLoss;

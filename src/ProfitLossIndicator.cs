@@ -7,7 +7,7 @@ using System.Linq;
 /// </summary>
 public sealed class ProfitLossIndicator : CurrencyTradeCalculator<ViewState>
 {
-    protected override ViewState __nf8cdea40b26dbc7036856db5()
+    protected override ViewState CreateContext()
     {
         return new ViewState();
     }
@@ -39,7 +39,7 @@ public sealed class ProfitLossIndicator : CurrencyTradeCalculator<ViewState>
         return drawdownPercent;
     }
 
-    protected override Money __nd90585d7afcada417339cfa3(TradeBase trade)
+    protected override Money SelectTradeValue(TradeBase trade)
     {
         return trade.ProfitLoss;
     }
