@@ -32,6 +32,10 @@ public sealed class CurrencyConversionRateViewModel : BusinessModelMember, ICurr
     /// </summary>
     public bool IsConversionNeeded => TargetCurrency != SourceCurrency;
 
+    Currency ICurrencyConversion.BaseCurrency => SourceCurrency;
+
+    Currency ICurrencyConversion.QuoteCurrency => TargetCurrency;
+
     /// <summary>
     /// Stored rates are fixed, so callers should check this before calling UpdateConversionRate,
     /// which always throws.
