@@ -49,6 +49,11 @@ namespace PortfolioManager.DatabaseModel {
 
         [NonPersistent]
         public HistoricalDividendStatus HistoricalDividendStatus { get { if (IsOidValid) return HistoricalDividendStatus.InDatabase; else return HistoricalDividendStatus.New; } }
+        /// <summary>
+        /// A stored dividend's status is whether its row is saved, so a status handed in through the
+        /// interface (as a feed copy carries one) leaves it unchanged.
+        /// </summary>
+        HistoricalDividendStatus IHistoricalDividend.HistoricalDividendStatus { get { return HistoricalDividendStatus; } set { } }
 
         /// <summary>
         /// Returns a detached plain record; changing it does not change this persistent object.
