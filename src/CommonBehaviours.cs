@@ -27,7 +27,7 @@ public static class QueryableExtensions {
 }
 
 /// <summary>
-/// Implements a function operator "ThisUser". This operator returns an ID of the currently logged user and makes it
+/// Implements the function operator "CurrentUserObjectId" that the aliases call. This operator returns an ID of the currently logged user and makes it
 /// possible to use it in data layer query filters.
 /// </summary>
 public sealed class CurrentUserOperator : ICustomFunctionOperatorFormattable {
