@@ -69,7 +69,7 @@ namespace DevExpress.Xpo
         {
             Session = session ?? XpoDefault.Session;
             ClassInfo = Session.GetClassInfo(GetType());
-            if (Session.IsConstructingLoadedObject)
+            if (Session.TakeLoadingConstruction())
             {
                 IsLoading = true;
                 return;

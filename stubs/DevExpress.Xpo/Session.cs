@@ -47,7 +47,7 @@ namespace DevExpress.Xpo
         private readonly HashSet<PersistentBase> modifiedSet = new HashSet<PersistentBase>(ReferenceEqualityComparer.Instance);
         private readonly List<PersistentBase> deleted = new List<PersistentBase>();
         private readonly List<LinkChange> linkChanges = new List<LinkChange>();
-        private int constructingLoaded;
+        private bool constructingLoaded;
 
         public Session()
             : this(XpoDefault.GetDataLayer())
@@ -88,7 +88,16 @@ namespace DevExpress.Xpo
 
         public event ObjectManipulationEventHandler ObjectDeleted;
 
-        internal bool IsConstructingLoadedObject => constructingLoaded > 0;
+        /// <summary>True once for the object being constructed to receive stored values; objects its constructor creates are new.</summary>
+        internal bool TakeLoadingConstruction()
+        {
+            if (!constructingLoaded)
+            {
+                return false;
+            }
+            constructingLoaded = false;
+            return true;
+        }
 
         internal FirebirdDataStore Store => ((BaseDataLayer)DataLayer).Store;
 
@@ -459,14 +468,14 @@ namespace DevExpress.Xpo
         /// <summary>Creates an object that is about to receive stored values: no AfterConstruction, not new.</summary>
         internal PersistentBase ConstructLoaded(XPClassInfo classInfo)
         {
-            constructingLoaded++;
+            constructingLoaded = true;
             try
             {
                 return (PersistentBase)Construct(classInfo, this);
             }
             finally
             {
-                constructingLoaded--;
+                constructingLoaded = false;
             }
         }
 
