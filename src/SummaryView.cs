@@ -199,7 +199,7 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
         if (ReflectionExtensions.IsSameGenericDefinition(type, typeof(MoneyValue<>)))
         {
             valueControl = createValueControl(viewElement.Description);
-            BindingHelper.BindProperty(valueControl, MoneyView.AmountProperty, data, viewElement.GetText(), binding => binding.Mode = BindingMode.OneWay);
+            BindingHelper.BindProperty(valueControl, MoneyDisplay.MoneyProperty, data, viewElement.GetText(), binding => binding.Mode = BindingMode.OneWay);
 
         }
         else if (ReflectionExtensions.IsSameGenericDefinition(type, typeof(PercentValue<,>)))
@@ -215,7 +215,7 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
         else if (ReflectionExtensions.IsSameGenericDefinition(type, typeof(CurrencyValue<>)))
         {
             valueControl = createCurrencyValueControl();
-            BindingHelper.BindProperty(valueControl, CurrencyView.CurrencyProperty, data, viewElement.GetText(), binding => binding.Mode = BindingMode.OneWay);
+            BindingHelper.BindProperty(valueControl, MoneyOnTextBlock.CurrencyProperty, data, viewElement.GetText(), binding => binding.Mode = BindingMode.OneWay);
         }
         else if (ReflectionExtensions.IsSameGenericDefinition(type, typeof(StandardValue<,>)))
         {
@@ -254,13 +254,13 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
     {
         return new PortfolioManager.UI.PrintableControl.DisplayEnumValueTextEditControl { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center, FontWeight = FontWeights.Normal, };
     }
-    private static CurrencyView createCurrencyValueControl()
+    private static MoneyOnTextBlock createCurrencyValueControl()
     {
-        return new CurrencyView { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center, FontWeight = FontWeights.Normal, };
+        return new MoneyOnTextBlock { HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center, FontWeight = FontWeights.Normal, };
     }
-    private static MoneyView createValueControl(string description)
+    private static MoneyDisplay createValueControl(string description)
     {
-        return new MoneyView
+        return new MoneyDisplay
         {
             HorizontalAlignment = HorizontalAlignment.Center,
             VerticalAlignment = VerticalAlignment.Center,

@@ -58,8 +58,8 @@ public abstract class BasicTradeGridViewPanel<TKey, T> : CustomGridPresenter<T>
     }
 
     /// <summary>
-    /// Puts recomputed values into a shown row; a value that does not fit its column is reported
-    /// and the row keeps its old one.
+    /// Puts recomputed values into a shown row, column by column; a value that does not fit its
+    /// column is reported.
     /// </summary>
     protected void UpdateBusinessObject(RecordView<T> record, Result<object>[] values)
     {
