@@ -17,5 +17,5 @@ public sealed class EditAccountPresenter : AccountEditorViewModel<IAccountView>
         accountChangeLogger = AccountManager.CreateAccountFilter(Session.UserObject, accountObjects);
     }
 
-    public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.lua().wzu().DatabaseModelObjectCollection;
+    public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 }
