@@ -1,3 +1,4 @@
+using System.Linq;
 using System;
 using System.Collections.Generic;
 using DevExpress.Xpo;
@@ -123,5 +124,17 @@ public sealed partial class AccountTransactionList : ViewModelBase2
 
 		// Listeners are notified even when nothing was loaded.
 		RaiseRefreshed(this, EventArgs.Empty);
+	}
+
+	/// <summary>
+	/// The account's own deposits and withdrawals within the date range, as the account history lists
+	/// them.
+	/// </summary>
+	public static IEnumerable<AccountTransactionObject> GetAccountTransactionObjectsFromAccountByDate(bool inTransaction, AccountObject account, IDateRange dateRange)
+	{
+		return new XPQuery<AccountTransactionObject>(account.Session, inTransaction)
+			.Where(t => t.AccountObject == account)
+			.AsEnumerable()
+			.Where(t => dateRange.IsDateAllowed(t.TransactionDate));
 	}
 }

@@ -358,4 +358,16 @@ public sealed class ClosedTradesProvider : ViewModelBase2
         // ever loaded.
         RaiseRefreshed(this, EventArgs.Empty);
     }
+
+    /// <summary>
+    /// The closings paid into the account within the date range, as the account history lists them;
+    /// a pending closing is not booked yet.
+    /// </summary>
+    public static IEnumerable<CloseTradeBaseObject> GetCloseTradeObjectsFromAccountByDate(bool inTransaction, AccountObject account, IDateRange dateRange)
+    {
+        return new XPQuery<CloseTradeBaseObject>(account.Session, inTransaction)
+            .Where(t => t.AccountObject == account && t.IsPending == false)
+            .AsEnumerable()
+            .Where(t => dateRange.IsDateAllowed(t.TransactionDateTime));
+    }
 }

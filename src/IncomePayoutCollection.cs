@@ -92,4 +92,16 @@ public sealed class IncomePayoutCollection : ViewModelBase2 {
         if (dataSource_.IsValueCreated()) Payouts().Refresh();
         objectLoadedForDisplayAvailableEvent(this, EventArgs.Empty);
     }
+
+    /// <summary>
+    /// The payouts paid into the account whose income is paid within the date range, as the account
+    /// history lists them (on the income's payment date).
+    /// </summary>
+    public static IEnumerable<PayoutObject> GetPayoutObjectsFromAccountByDate(bool inTransaction, AccountObject account, IDateRange dateRange)
+    {
+        return new XPQuery<PayoutObject>(account.Session, inTransaction)
+            .Where(p => p.AccountObject == account)
+            .AsEnumerable()
+            .Where(p => dateRange.IsDateAllowed(p.IncomeBaseObject.IncomePaymentDate));
+    }
 }

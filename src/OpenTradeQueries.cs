@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System;
 using System.Linq;
 using DevExpress.Data.Filtering;
@@ -253,5 +254,16 @@ public sealed partial class OpenTradeQueries : ViewModelBase2 {
 
 	public IReadOnlyModelCollection<OpenTradeBaseObject, T> GetTradeCollectionQuery<T>(T obj) where T : OpenTradeBaseObject {
 		return GetDataSession().GetChildCollection<OpenTradeBaseObject, T>(GetAllOpenTrades(), obj);
+	}
+
+	/// <summary>
+	/// The opened trades paid from the account within the date range, as the account history lists
+	/// them; a pending trade is not booked yet.
+	/// </summary>
+	public static IEnumerable<OpenTradeBaseObject> GetOpenTradeObjectsFromAccountByDate(bool inTransaction, AccountObject account, IDateRange dateRange) {
+		return new XPQuery<OpenTradeBaseObject>(account.Session, inTransaction)
+			.Where(t => t.AccountObject == account && t.IsPending == false)
+			.AsEnumerable()
+			.Where(t => dateRange.IsDateAllowed(t.TransactionDateTime));
 	}
 }

@@ -4,6 +4,7 @@ using PortfolioManager.Collection.BindingList;
 using PortfolioManager.DatabaseModel;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Views;
 
 /// <summary>
@@ -61,6 +62,18 @@ public sealed class TradeExpenseRepository : ViewModelBase2
     public ReadOnlyCustomBindingList<TradeExpenseObject> mqb() => _pendingTradeExpenses.Value.GetFilteredView();
 
     public IEnumerable<TradeExpenseObject> GetItems() => mqb();
+
+    /// <summary>
+    /// The confirmed expenses booked on the account within the date range, as the account history
+    /// lists them; a pending expense is not booked yet.
+    /// </summary>
+    public static IEnumerable<TradeExpenseObject> GetTradeExpenseObjectsFromAccountByDate(bool inTransaction, AccountObject account, IDateRange dateRange)
+    {
+        return new XPQuery<TradeExpenseObject>(account.Session, inTransaction)
+            .Where(e => e.AccountObject == account && e.IsPending == false)
+            .AsEnumerable()
+            .Where(e => dateRange.IsDateAllowed(e.TransactionDateTime));
+    }
 
     public override void Refresh()
     {
