@@ -11,7 +11,7 @@ public sealed class AustralianDividendMapper : IncomeCollection<AustralianDivide
     /// until it is confirmed elsewhere.
     /// </summary>
     public AustralianDividendObject ToDividendObject(PortfolioManager.BusinessModel.HistoricalAustralianDividend dividend) {
-        AustralianDividendObject australianDividendObject = Incomes().__n311597b8aff7c0897625e1d6<AustralianDividendObject>();
+        AustralianDividendObject australianDividendObject = Incomes().GetByKeys<AustralianDividendObject>(System.Array.Empty<object>());
         australianDividendObject.StockTickerObject = dividend.StockTicker.StockTickerObject;
         australianDividendObject.ExIncomeDate = dividend.ExDividendDate;
         australianDividendObject.IncomePaymentDate = dividend.DividendPayDate;

@@ -53,7 +53,7 @@ public sealed class CurrencyConverter4 : ICurrencyConverter
         {
             TickerKey tickerKey = rate.CurrencyPairTicker.TickerKey;
 
-            if (QuoteSeriesLoader.TryGetQuoteSeries(businessModelState.PortfolioManagerState.nip(), tickerKey, quotesType, out QuoteTimeSeries series))
+            if (QuoteSeriesLoader.TryGetQuoteSeries(businessModelState.PortfolioManagerState.GetNotifier(), tickerKey, quotesType, out QuoteTimeSeries series))
             {
                 // Uses the point at the date, or the nearest one if there is none.
                 if (series.TryFindDataPointOrNearest(date, out DataPoint<IReadOnlyQuote> point, null, null))
@@ -79,9 +79,9 @@ public sealed class CurrencyConverter4 : ICurrencyConverter
         if (!exchangeRates.TryGetValue(key, out rate))
         {
             CurrencyConversionMapObject map;
-            if (CurrencyConversionMapCache.TryFindCurrencyMap(businessModelState.Session.ltl().__n74ddc993e2ef108ae181dc8f(), false, sourceCurrency.Code, targetCurrency.Code, out map))
+            if (CurrencyConversionMapCache.TryFindCurrencyMap(businessModelState.Session.GetSession().CreateUnitOfWork(), false, sourceCurrency.Code, targetCurrency.Code, out map))
             {
-                rate = businessModelState.BusinessModelCache.txs(businessModelState, map);
+                rate = businessModelState.BusinessModelCache.GetCurrencyConversionMap(businessModelState, map);
                 exchangeRates.Add(key, rate);
                 return true;
             }

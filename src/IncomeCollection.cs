@@ -29,7 +29,7 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
         // The pending and settled lists are set up here but are not loaded until they are first
         // read.
         InitializeLazyLoadFields(unitOfWork, userObject);
-        ysv(CommandSet.dje_qZZSWDW2S6JQHGY6GKEQ5VERUTMKCNETN7RKMJ4K8TRAERHTJKZKY8GH6T8TMTEMA6GK2QL8QHY2EW_ejd.ReloadIncomes);
+        SubscribeReload(Views.MessageType.ReloadIncomes);
     }
 
     private DeferredValue<IObjectCollection<TIncomeType>> CreateRootDataCollection(IDataSession unitOfWork, UserObject userObject) => new DeferredValue<IObjectCollection<TIncomeType>>(() =>

@@ -90,7 +90,7 @@ public sealed class IncomePayoutCollection : ViewModelBase2 {
         // Only reloads the payouts once they are loaded, so Refresh never forces the deferred
         // query.
         if (dataSource_.IsValueCreated()) Payouts().Refresh();
-        objectLoadedForDisplayAvailableEvent(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 
     /// <summary>
