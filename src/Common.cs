@@ -50,11 +50,6 @@ public interface IBusinessModelMember : IDispatcherBinding
     int BusinessModelListMembershipCount { get; set; }
 }
 
-public interface IMessageSubscriber
-{
-    void Subscribe( Action<string> handler );
-}
-
 public interface IPropertyPathSource : IDescribable
 {
     string PropertyPath { get; }
@@ -77,17 +72,6 @@ public interface ISettingItem : IEditableObject
     OptionalString ValidateSettings( IReadOnlyDictionary<string, object> settings );
     void ApplyValue( object value );
     void ValidateValue( object value );
-}
-
-internal interface ITestingValue
-{
-    TypeSafeObjectID<TestingValueBaseObject> TypeSafeTestingValueBaseObjectID { get; }
-    TestingDataSetObject TestingDataSetObject { get; set; }
-    string Name { get; set; }
-    /// <summary>
-    /// Values are exposed boxed as object, so callers must cast to the concrete testing value type.
-    /// </summary>
-    object ValueAsObject { get; }
 }
 
 public interface IDataGroup : ILabeledValue
@@ -131,13 +115,4 @@ public interface IDescribedValue
 {
     string GetText();
     string Description { get; }
-}
-
-public interface IFormulaParameter
-{
-    TypeSafeObjectID<ParameterBaseObject> TypeSafeParameterBaseObjectID { get; }
-    FormulaObject FormulaObject { get; set; }
-    string Name { get; set; }
-    string Description { get; set; }
-    object DefaultValueAsObject { get; }
 }

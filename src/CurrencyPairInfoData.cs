@@ -12,7 +12,7 @@ public sealed class CurrencyPairInfoData : TickerInfoBase, IEditableCurrencyPair
     {
         var currencyPairInfoData = new CurrencyPairInfoData();
         // AutoMapper copies the IEditableCurrencyPairInfo members into the new object.
-        AutoMapperSetup.GetMapper().Map<IEditableCurrencyPairInfo, CurrencyPairInfoData>(this, currencyPairInfoData);
+        MapperProvider.GetMapper().Map<IEditableCurrencyPairInfo, CurrencyPairInfoData>(this, currencyPairInfoData);
         return currencyPairInfoData;
     }
 

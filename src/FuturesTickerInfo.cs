@@ -14,7 +14,7 @@ public sealed class FuturesTickerInfo : TickerInfoBase, IFuturesInfo, IStockInfo
 	public IFuturesInfo CreateFuturesInfoDataCopy()
 	{
 		FuturesTickerInfo futuresInfo = new FuturesTickerInfo();
-		AutoMapperSetup.GetMapper().Map<IFuturesInfo, FuturesTickerInfo>(this, futuresInfo);
+		MapperProvider.GetMapper().Map<IFuturesInfo, FuturesTickerInfo>(this, futuresInfo);
 		return futuresInfo;
 	}
 

@@ -21,48 +21,6 @@ public interface IQuoteSnapshot : IReadOnlyQuote
     TickQuote CloneTo( DateTime dateTime );
 }
 
-public interface ICurrencyPairInfo : ITickerSummary
-{
-    IEditableCurrencyPairInfo CreateCurrencyPairInfoDataCopy();
-}
-
-/// <summary>
-/// Inherits ICurrencyPairInfo, so an editable copy can itself create another copy; Update copies
-/// values back from a read-only instance.
-/// </summary>
-public interface IEditableCurrencyPairInfo : IStockInfo, ITickerSummary, ICurrencyPairInfo
-{
-    void Update( ICurrencyPairInfo currencyPairInfo );
-}
-
-public interface IDividendInfo : IHistoricalDividend
-{
-    DateTime DividendPayDate { get; set; }
-    decimal DividendRatePerUnit { get; set; }
-    DateTime ExDividendDate { get; set; }
-    void Update( IHistoricalDividend historicalDividend );
-}
-
-public interface IFuturesInfo2 : ITickerSummary
-{
-    /// <summary>
-    /// Nullable, so either value may be absent for a contract.
-    /// </summary>
-    decimal? TickSize { get; }
-    decimal? TickValue { get; }
-    IFuturesInfo CreateFuturesInfoDataCopy();
-}
-
-public interface IStockInfo : ITickerSummary
-{
-    string Description { get; set; }
-    double? FiftyTwoWeekLow { get; set; }
-    double? FiftyTwoWeekHigh { get; set; }
-    double? FiftyDayAverage { get; set; }
-    double? TwoHundredDayAverage { get; set; }
-    void Update( ITickerSummary tickerSummary );
-}
-
 public interface ITimeSeriesSource : IChartHost
 {
     /// <summary>

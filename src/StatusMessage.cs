@@ -20,7 +20,7 @@ public sealed class StatusMessage
 
     public static StatusMessage CreateInfo(string message)
     {
-        var messageEvent = new StatusMessage(MessageSeverity.Information, message);
+        var messageEvent = new StatusMessage(MessageSeverity.Info, message);
         return messageEvent;
     }
 

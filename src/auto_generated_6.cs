@@ -213,25 +213,6 @@ public abstract class PortfolioEditorBase<TView> : PortfolioViewModelBase<TView>
 	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetDefaultAmountEntry(); return Session.GetFormulaRepository().GetFormulasForDomain(domainEntry);}
 }
 
-public sealed class CounterWithItems {
-	private int counter_;
-
-	private readonly HashSet<EnumerableCache> items_;
-
-	public CounterWithItems() {
-		items_ = new HashSet<EnumerableCache>();
-	}
-
-	public int GetCounter() {return counter_;}
-
-	public void SetCounter(int value) {counter_ = value;}
-
-	/// <summary>
-	/// This returns the live set, so callers that change it change this object.
-	/// </summary>
-	public HashSet<EnumerableCache> GetItems() {return items_;}
-}
-
 public sealed class CategorizedValue<T> {
 	private readonly string category_;
 

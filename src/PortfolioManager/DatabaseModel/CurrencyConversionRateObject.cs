@@ -62,7 +62,7 @@ namespace PortfolioManager.DatabaseModel
                     // The old value must be read first, because SetAssociation gets the field by
                     // ref and can overwrite it before OnChanged reports both values.
                     OpenTradeBaseObject oldValue = orderBaseObject;
-                    PropertyChangeSetter.SetAssociation(this, ref orderBaseObject, LookupTable.Lookup(-467416598), value);
+                    AssociationHelper.SetAssociation(this, ref orderBaseObject, ResourceStrings.Lookup(-467416598), value);
                     OnChanged(nameof(OpenTradeBaseObject), oldValue, value);
                 }
             }
@@ -79,7 +79,7 @@ namespace PortfolioManager.DatabaseModel
                 if (!EqualityComparer<CloseTradeBaseObject>.Default.Equals(closeTradeBaseObject, value))
                 {
                     CloseTradeBaseObject oldValue = closeTradeBaseObject;
-                    PropertyChangeSetter.SetAssociation(this, ref closeTradeBaseObject, LookupTable.Lookup(-467416598), value);
+                    AssociationHelper.SetAssociation(this, ref closeTradeBaseObject, ResourceStrings.Lookup(-467416598), value);
                     OnChanged(nameof(CloseTradeBaseObject), oldValue, value);
                 }
             }
@@ -96,7 +96,7 @@ namespace PortfolioManager.DatabaseModel
                 if (!EqualityComparer<AccountTransactionObject>.Default.Equals(accountTransactionObject, value))
                 {
                     AccountTransactionObject oldValue = accountTransactionObject;
-                    PropertyChangeSetter.SetAssociation(this, ref accountTransactionObject, LookupTable.Lookup(-467416598), value);
+                    AssociationHelper.SetAssociation(this, ref accountTransactionObject, ResourceStrings.Lookup(-467416598), value);
                     OnChanged(nameof(AccountTransactionObject), oldValue, value);
                 }
             }
@@ -113,7 +113,7 @@ namespace PortfolioManager.DatabaseModel
                 if (!EqualityComparer<PayoutObject>.Default.Equals(payoutObject, value))
                 {
                     PayoutObject oldValue = payoutObject;
-                    PropertyChangeSetter.SetAssociation(this, ref payoutObject, LookupTable.Lookup(-467416598), value);
+                    AssociationHelper.SetAssociation(this, ref payoutObject, ResourceStrings.Lookup(-467416598), value);
                     OnChanged(nameof(PayoutObject), oldValue, value);
                 }
             }
@@ -132,7 +132,7 @@ namespace PortfolioManager.DatabaseModel
                     TradeExpenseObject oldValue = toTradeCurrencyTradeExpenseObject;
                     // This expense link passes its own lookup key, separate from the one used for
                     // the other expense link.
-                    PropertyChangeSetter.SetAssociation(this, ref toTradeCurrencyTradeExpenseObject, LookupTable.Lookup(-467415614), value);
+                    AssociationHelper.SetAssociation(this, ref toTradeCurrencyTradeExpenseObject, ResourceStrings.Lookup(-467415614), value);
                     OnChanged(nameof(ToTradeCurrencyTradeExpenseObject), oldValue, value);
                 }
             }
@@ -149,7 +149,7 @@ namespace PortfolioManager.DatabaseModel
                 if (!EqualityComparer<TradeExpenseObject>.Default.Equals(toAccountCurrencyTradeExpenseObject, value))
                 {
                     TradeExpenseObject oldValue = toAccountCurrencyTradeExpenseObject;
-                    PropertyChangeSetter.SetAssociation(this, ref toAccountCurrencyTradeExpenseObject, LookupTable.Lookup(-467415640), value);
+                    AssociationHelper.SetAssociation(this, ref toAccountCurrencyTradeExpenseObject, ResourceStrings.Lookup(-467415640), value);
                     OnChanged(nameof(ToAccountCurrencyTradeExpenseObject), oldValue, value);
                 }
             }

@@ -233,7 +233,7 @@ namespace PortfolioManager.DatabaseModel
         public IMutableStockInfo CreateStockInfoDataCopy()
         {
             var stockInfo = new StockFundamentals();
-            AutoMapperSetup.GetMapper().Map<IMutableStockInfo, StockFundamentals>(this, stockInfo);
+            MapperProvider.GetMapper().Map<IMutableStockInfo, StockFundamentals>(this, stockInfo);
             return stockInfo;
         }
 

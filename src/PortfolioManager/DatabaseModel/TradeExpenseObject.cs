@@ -62,7 +62,7 @@ namespace PortfolioManager.DatabaseModel {
         /// other value returns CloseTradeBaseObject. The other reference is ignored, and the result
         /// is null if the chosen side is unset.
         /// </summary>
-        public ITradeObject TradeObject => ((TradeExpenseOwnerType == TradeExpenseOwnerType.Open) ? (ITradeObject)OpenTradeBaseObject : CloseTradeBaseObject);
+        public ITradeObject TradeObject => ((TradeExpenseOwnerType == TradeExpenseOwnerType.OpenTrade) ? (ITradeObject)OpenTradeBaseObject : CloseTradeBaseObject);
 
         [Size(64)]
         public string Name {

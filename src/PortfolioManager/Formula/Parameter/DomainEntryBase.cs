@@ -8,6 +8,10 @@ namespace PortfolioManager.Formula.Parameter
     public abstract class DomainEntryBase :
         TypeSafeIntKeyBase
     {
+        protected DomainEntryBase(int key) : base(key)
+        {
+        }
+
         public abstract string DomainName { get; }
 
         public abstract string FullDomainName { get; }

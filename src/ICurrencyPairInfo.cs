@@ -1,0 +1,4 @@
+public interface ICurrencyPairInfo : ITickerSummary
+{
+    IEditableCurrencyPairInfo CreateCurrencyPairInfoDataCopy();
+}

@@ -1,0 +1,6 @@
+using System;
+
+public interface IMessageSubscriber
+{
+    void Subscribe( Action<string> handler );
+}
