@@ -21,7 +21,7 @@ public static class LogFileTail
 			if (System.IO.File.Exists(fileAppender.File))
 			{
 				// Take stops early, so only the first lineCount lines are read.
-				IEnumerable<string> value = System.Linq.Enumerable.Take((IEnumerable<string>)new cjr(fileAppender.File), lineCount);
+				IEnumerable<string> value = System.Linq.Enumerable.Take((IEnumerable<string>)new SharedFileLines(fileAppender.File), lineCount);
 				return string.Join(System.Environment.NewLine, value);
 			}
 		}
