@@ -53,13 +53,13 @@ public sealed class IncomePayoutCollection : ViewModelBase2 {
 
     public IObjectCollection<PayoutObject> Payouts() => dataSource_.Value;
 
-    public IObjectSet<PayoutObject> QueryPayouts() => businessState().CreateQuery<PayoutObject>(Payouts());
+    public IObjectSet<PayoutObject> QueryPayouts() => GetDataSession().CreateQuery<PayoutObject>(Payouts());
 
     public IModelSource<PayoutObject, PayoutObject> CreateSortableView(PayoutObject payoutObject) =>
-        businessState().CreateModelSource<PayoutObject, PayoutObject>(Payouts(), payoutObject);
+        GetDataSession().GetChildSource<PayoutObject, PayoutObject>(Payouts(), payoutObject);
 
     public IReadOnlyModelCollection<PayoutObject, PayoutObject> CreateBindingView(PayoutObject payoutObject) =>
-        businessState().GetChildCollection<PayoutObject, PayoutObject>(Payouts(), payoutObject);
+        GetDataSession().GetChildCollection<PayoutObject, PayoutObject>(Payouts(), payoutObject);
 
     public static ModelChangeLogger<PayoutObject> CreateUserPayoutSet(UserObject userObject, IObjectEvents<PayoutObject> events) {
         const bool priority = false;
@@ -90,6 +90,18 @@ public sealed class IncomePayoutCollection : ViewModelBase2 {
         // Only reloads the payouts once they are loaded, so Refresh never forces the deferred
         // query.
         if (dataSource_.IsValueCreated()) Payouts().Refresh();
-        objectLoadedForDisplayAvailableEvent(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
+    }
+
+    /// <summary>
+    /// The payouts paid into the account whose income is paid within the date range, as the account
+    /// history lists them (on the income's payment date).
+    /// </summary>
+    public static IEnumerable<PayoutObject> GetPayoutObjectsFromAccountByDate(bool inTransaction, AccountObject account, IDateRange dateRange)
+    {
+        return new XPQuery<PayoutObject>(account.Session, inTransaction)
+            .Where(p => p.AccountObject == account)
+            .AsEnumerable()
+            .Where(p => dateRange.IsDateAllowed(p.IncomeBaseObject.IncomePaymentDate));
     }
 }

@@ -1,0 +1,6 @@
+/// <summary>
+/// Host of the annual tax statement (trust batch) editor.
+/// </summary>
+public interface IFrameworkHost : IReferenceDataListener
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Host of the open trade editor.
+/// </summary>
+public interface ViewContext2 : IReferenceDataListener
+{
+    void Close();
+}
