@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -104,39 +103,6 @@ internal sealed class FormulaProgram
             throw new FormulaRuntimeException("'break' or 'continue' outside of a loop", 0, 0);
         }
         return completion.Value ?? FormulaValue.Undefined;
-    }
-
-    /// <summary>
-    /// Every node of the program, depth first, for checks that look at the whole text.
-    /// </summary>
-    public IEnumerable<FormulaCall> Calls()
-    {
-        return FormulaSyntaxWalker.Walk(Body).OfType<FormulaCall>();
-    }
-
-    public IEnumerable<string> DeclaredNames()
-    {
-        foreach (var node in FormulaSyntaxWalker.Walk(Body))
-        {
-            if (node is FormulaFunctionDeclaration function)
-            {
-                yield return function.Name;
-            }
-            else if (node is FormulaDeclaration declaration)
-            {
-                foreach (var name in declaration.Names)
-                {
-                    yield return name;
-                }
-            }
-            else if (node is FormulaFunctionLiteral literal)
-            {
-                foreach (var name in literal.Function.Parameters)
-                {
-                    yield return name;
-                }
-            }
-        }
     }
 }
 
@@ -727,51 +693,6 @@ internal sealed class FormulaScriptFunction : FormulaExpression, IFunctionInvoke
     public override string ToString()
     {
         return "function " + function.Name + "(" + string.Join(", ", function.Parameters) + ")";
-    }
-}
-
-internal static class FormulaSyntaxWalker
-{
-    public static IEnumerable<object> Walk(IEnumerable<FormulaStatement> statements)
-    {
-        var stack = new Stack<object>(statements.Reverse());
-        while (stack.Count > 0)
-        {
-            var node = stack.Pop();
-            if (node == null)
-            {
-                continue;
-            }
-            yield return node;
-            foreach (var child in Children(node).Reverse())
-            {
-                stack.Push(child);
-            }
-        }
-    }
-
-    private static IEnumerable<object> Children(object node)
-    {
-        switch (node)
-        {
-            case FormulaBlock block: return block.Body;
-            case FormulaExpressionStatement statement: return new object[] { statement.Expression };
-            case FormulaDeclaration declaration: return declaration.Values;
-            case FormulaFunctionDeclaration function: return function.Function.Body;
-            case FormulaFunctionLiteral literal: return literal.Function.Body;
-            case FormulaIf branch: return new object[] { branch.Condition, branch.WhenTrue, branch.WhenFalse };
-            case FormulaLoop loop: return new object[] { loop.Init, loop.Condition, loop.Update, loop.Body };
-            case FormulaJump jump: return new object[] { jump.Value };
-            case FormulaArrayLiteral array: return array.Items;
-            case FormulaMember member: return new object[] { member.Target, member.Key };
-            case FormulaCall call: return new object[] { call.Callee }.Concat(call.Arguments);
-            case FormulaUnary unary: return new object[] { unary.Operand };
-            case FormulaBinary binary: return new object[] { binary.Left, binary.Right };
-            case FormulaConditional conditional: return new object[] { conditional.Condition, conditional.WhenTrue, conditional.WhenFalse };
-            case FormulaAssignment assignment: return new object[] { assignment.Target, assignment.Value };
-            case FormulaUpdate update: return new object[] { update.Target };
-            default: return Array.Empty<object>();
-        }
     }
 }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Globalization;
 
 /// <summary>
@@ -325,11 +324,6 @@ public sealed class FormulaValue
         }
     }
 
-    public static FormulaValue FromNumber(double value)
-    {
-        return new FormulaValue(ValueKind.Double, value);
-    }
-
     public static implicit operator FormulaValue(bool value) => value ? True : False;
 
     public static implicit operator FormulaValue(decimal value) => new FormulaValue(ValueKind.Decimal, value);
@@ -379,9 +373,4 @@ public sealed class FormulaValue
     public bool ShouldAlert => IsBool() && GetBool();
 
     public string GetText() => ToString();
-
-    /// <summary>
-    /// Lists and arrays formulas can index and count.
-    /// </summary>
-    internal IList AsList() => value as IList;
 }
