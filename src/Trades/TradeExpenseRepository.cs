@@ -59,9 +59,9 @@ public sealed class TradeExpenseRepository : ViewModelBase2
     /// <summary>
     /// The expenses still waiting for confirmation.
     /// </summary>
-    public ReadOnlyCustomBindingList<TradeExpenseObject> mqb() => _pendingTradeExpenses.Value.GetFilteredView();
+    public ReadOnlyCustomBindingList<TradeExpenseObject> GetPendingTradeExpenses() => _pendingTradeExpenses.Value.GetFilteredView();
 
-    public IEnumerable<TradeExpenseObject> GetItems() => mqb();
+    public IEnumerable<TradeExpenseObject> GetItems() => GetPendingTradeExpenses();
 
     /// <summary>
     /// The confirmed expenses booked on the account within the date range, as the account history

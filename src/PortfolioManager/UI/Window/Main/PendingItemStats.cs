@@ -48,7 +48,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 			() => Count);
 
 		PropertyChangedLinks expenseLinks = GetPropertyChangedLinks();
-		ReadOnlyCustomBindingList<TradeExpenseObject> expenses = this.session.GetGoals().mqb();
+		ReadOnlyCustomBindingList<TradeExpenseObject> expenses = this.session.GetGoals().GetPendingTradeExpenses();
 		ParameterExpression expenseList = Expression.Parameter(
 			typeof(ReadOnlyCustomBindingList<TradeExpenseObject>),
 			ResourceStrings.GetMessage(-467423972));
@@ -110,7 +110,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 			var showOpenTrades = this.session.GetEvents().xkw().Count;
 			// Adding a seventh list here also needs a matching subscription in the constructor, or
 			// screens will not refresh when that list changes.
-			return showCloseTrades + showOpenTrades + session.GetGoals().mqb().Count +
+			return showCloseTrades + showOpenTrades + session.GetGoals().GetPendingTradeExpenses().Count +
 				session.GetCashFlows().nmk().Count + session.GetSplits().nmk().Count + session.GetOptions().nmk().Count;
 		}
 	}
