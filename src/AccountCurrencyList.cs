@@ -8,14 +8,14 @@ using System;
 public sealed class AccountCurrencyList : AccountEditorViewModel<IAccountEditor> {
     readonly IObjectCollection<AccountObject> accountObjects;
     readonly ModelChangeLogger<AccountObject> accountChangeLogger;
-    public AccountCurrencyList(IAccountEditor accountEditor, UserSession userSession, IObjectCollection<AccountObject> accountObjects) : base(accountEditor, userSession, accountObjects.__nb9f0c75f487ecdfe15580ad1(), GetDefaultAccount(accountObjects)) {
+    public AccountCurrencyList(IAccountEditor accountEditor, UserSession userSession, IObjectCollection<AccountObject> accountObjects) : base(accountEditor, userSession, accountObjects.GetSession(), GetDefaultAccount(accountObjects)) {
         this.accountObjects = accountObjects;
         // The change logger is created after the field is set, because it needs the stored
         // collection.
         accountChangeLogger = AccountManager.CreateAccountFilter(Session.UserObject, this.accountObjects);
     }
 
-    public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.lua().wzu().DatabaseModelObjectCollection;
+    public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
     private static AccountObject GetDefaultAccount(IObjectCollection<AccountObject> accountObjects) {
         // With an empty key array, this lookup is the one used as the editor's default account.

@@ -160,7 +160,7 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
 
         // Trades are taken in the order this query returns them, and the earlier trades are filled
         // first.
-        foreach (var openTradeBaseObject in OpenTradeQueries.xll(false, GetUser(), incomeBaseObject.StockTickerObject, incomeBaseObject.ExIncomeDate, false))
+        foreach (var openTradeBaseObject in OpenTradeQueries.GetOpenTradesForTicker(false, GetUser(), incomeBaseObject.StockTickerObject, incomeBaseObject.ExIncomeDate, false))
         {
             lastOpenTradeBaseObject = openTradeBaseObject;
 

@@ -101,7 +101,7 @@ public abstract class DividendIncomeWizard<T0>
         {
             // Setting Cancel makes the caller stop the page change, so the user stays on the page
             // and can fix the errors.
-            EntityValidator.ShowValidationErrors(this.View.__n204b6e968bced88edbf3d5cc(), modelValidator.Errors);
+            EntityValidator.ShowValidationErrors(this.View.GetDialogService(), modelValidator.Errors);
             arg.Cancel = true;
         }
         else
@@ -124,28 +124,28 @@ public abstract class DividendIncomeWizard<T0>
         // On errors nothing is saved and the view is not refreshed, so the wizard stays open.
         if (modelValidator.Errors.HasErrors)
         {
-            EntityValidator.ShowValidationErrors(this.View.__n204b6e968bced88edbf3d5cc(), modelValidator.Errors);
+            EntityValidator.ShowValidationErrors(this.View.GetDialogService(), modelValidator.Errors);
         }
         else
         {
             // A dividend that is not yet stored gets new quantities. A stored one has its existing
             // quantities synced with the cache.
-            if (this.Session.ltl().CreateUnitOfWork().IsNewObject(this.DividendObject))
+            if (this.Session.GetSession().CreateUnitOfWork().IsNewObject(this.DividendObject))
             {
                 IncomeCollection<DividendObject, DividendObject>
-                    .CreateAssignedQuantities(this.Session.ltl().CreateUnitOfWork(), 
+                    .CreateAssignedQuantities(this.Session.GetSession().CreateUnitOfWork(), 
                     this.DividendObject, this.IncomeWindowPageTwoModel.AssignedIncomeQuantityModelsCache.Values);
             }
             else
             {
                 IncomeCollection<DividendObject, DividendObject>
-                    .SyncAssignedQuantities(this.Session.ltl().CreateUnitOfWork(), 
+                    .SyncAssignedQuantities(this.Session.GetSession().CreateUnitOfWork(), 
                     this.DividendObject, this.IncomeWindowPageTwoModel.AssignedIncomeQuantityModelsCache.Values);
             }
 
             // The session is refreshed before the view so that the view reads the saved
             // quantities.
-            this.Session.ltl().Refresh();
+            this.Session.GetSession().Refresh();
 
             this.View.Refresh();
         }

@@ -73,14 +73,14 @@ namespace PortfolioManager.BusinessModel
             }
             // Divides by the full item count, so every trade contributes even if its value is
             // zero.
-            return AverageCalculator.zpv(total, Count);
+            return AverageCalculator.SafeDivide(total, Count);
         }
 
         private void LinkAveragePercentProfitLoss()
         {
             // The link watches the PercentProfitLoss of the items in BusinessModels, so any
             // trade's percentage change invalidates the cached average.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.zek(trades.BusinessModels).PercentProfitLoss, OnAveragePercentProfitLossChanged, () => AveragePercentProfitLoss);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLoss, OnAveragePercentProfitLossChanged, () => AveragePercentProfitLoss);
         }
 
         private void OnAveragePercentProfitLossChanged()
@@ -99,14 +99,14 @@ namespace PortfolioManager.BusinessModel
                 total = total + item.PercentProfitLossWithIncome;
             }
             // As with the plain average, a single null percentage turns the whole total null.
-            return AverageCalculator.zpv(total, Count);
+            return AverageCalculator.SafeDivide(total, Count);
         }
 
         private void LinkAveragePercentProfitLossWithIncome()
         {
             // Tracks PercentProfitLossWithIncome, the income-inclusive counterpart of the plain
             // percentage.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.zek(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentProfitLossWithIncomeChanged, () => AveragePercentProfitLossWithIncome);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentProfitLossWithIncomeChanged, () => AveragePercentProfitLossWithIncome);
         }
 
         private void OnAveragePercentProfitLossWithIncomeChanged()
@@ -135,14 +135,14 @@ namespace PortfolioManager.BusinessModel
             }
             // The divisor is the number of losing trades, not the list size, so this is the mean
             // over losses only.
-            return AverageCalculator.zpv(total, counter);
+            return AverageCalculator.SafeDivide(total, counter);
         }
 
         private void LinkAveragePercentLoss()
         {
             // The loss average hangs on the same per-item property as the overall average and is
             // invalidated by the same changes.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.zek(trades.BusinessModels).PercentProfitLoss, OnAveragePercentLossChanged, () => AveragePercentLoss);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLoss, OnAveragePercentLossChanged, () => AveragePercentLoss);
         }
 
         private void OnAveragePercentLossChanged()
@@ -167,12 +167,12 @@ namespace PortfolioManager.BusinessModel
                     counter = counter + 1;
                 }
             }
-            return AverageCalculator.zpv(total, counter);
+            return AverageCalculator.SafeDivide(total, counter);
         }
 
         private void LinkAveragePercentLossWithIncome()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.zek(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentLossWithIncomeChanged, () => AveragePercentLossWithIncome);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentLossWithIncomeChanged, () => AveragePercentLossWithIncome);
         }
 
         private void OnAveragePercentLossWithIncomeChanged()
@@ -198,12 +198,12 @@ namespace PortfolioManager.BusinessModel
                     counter = counter + 1;
                 }
             }
-            return AverageCalculator.zpv(total, counter);
+            return AverageCalculator.SafeDivide(total, counter);
         }
 
         private void LinkAveragePercentProfit()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.zek(trades.BusinessModels).PercentProfitLoss, OnAveragePercentProfitChanged, () => AveragePercentProfit);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLoss, OnAveragePercentProfitChanged, () => AveragePercentProfit);
         }
 
         private void OnAveragePercentProfitChanged()
@@ -228,12 +228,12 @@ namespace PortfolioManager.BusinessModel
                     counter = counter + 1;
                 }
             }
-            return AverageCalculator.zpv(total, counter);
+            return AverageCalculator.SafeDivide(total, counter);
         }
 
         private void LinkAveragePercentProfitWithIncome()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.zek(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentProfitWithIncomeChanged, () => AveragePercentProfitWithIncome);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentProfitWithIncomeChanged, () => AveragePercentProfitWithIncome);
         }
 
         private void OnAveragePercentProfitWithIncomeChanged()
@@ -267,7 +267,7 @@ namespace PortfolioManager.BusinessModel
                         // Annualizes by compounding the whole-period return to a 365-day year: (1
                         // + total)^(365 / days) - 1. Example: a total of 0.21 over 730 days gives
                         // 1.21^0.5 - 1 = 0.10.
-                        return AverageCalculator.zpz(1 + TotalPercentProfitLoss.Value, (decimal)365 / Convert.ToDecimal(totalDays)) - 1;
+                        return AverageCalculator.SafePow(1 + TotalPercentProfitLoss.Value, (decimal)365 / Convert.ToDecimal(totalDays)) - 1;
                     }
                     else
                     {

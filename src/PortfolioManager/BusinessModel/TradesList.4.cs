@@ -427,13 +427,13 @@ namespace PortfolioManager.BusinessModel {
         }
 
         private void RegisterSellDateRangeLink() {
-            // The lambda names the property path to watch on the trades, through zek. When
+            // The lambda names the property path to watch on the trades, through EachItem. When
             // SelectedSellDateTime changes on any of them, the cached range is reset and
             // SellDateTimeRange is raised. The range is rebuilt only on the next read, not at the
             // moment of the change.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, DateTime, IDateRange>(
                 this,
-                x => EnumerableExtensions.zek(x.BusinessModels).SelectedSellDateTime,
+                x => GenericMethodHost.EachItem(x.BusinessModels).SelectedSellDateTime,
                 () => sellDateTimeRange.Reset(),
                 () => SellDateTimeRange);
         }
@@ -470,7 +470,7 @@ namespace PortfolioManager.BusinessModel {
             // BreakEvenTradesCount.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(
                 this,
-                x => EnumerableExtensions.zek(x.BusinessModels).ProfitLoss,
+                x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
                 () => breakEvenTradesCount.Reset(),
                 () => BreakEvenTradesCount);
         }

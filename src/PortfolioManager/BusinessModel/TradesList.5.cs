@@ -21,7 +21,7 @@ namespace PortfolioManager.BusinessModel
             // Any change to a trade's ProfitLossWithIncome resets the cached count, so the next
             // read of BreakEvenWithIncomeTradesCount recomputes it.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLossWithIncome,
+                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
                          () => breakEvenWithIncomeTradesCount.Reset(),
                          () => BreakEvenWithIncomeTradesCount);
         }
@@ -57,7 +57,7 @@ namespace PortfolioManager.BusinessModel
             // The profitable count depends only on ProfitLoss, so only that property triggers the
             // reset.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLoss,
+                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
                          NotifyProfitableTradesCountChanged,
                          () => ProfitableTradesCount);
         }
@@ -91,7 +91,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkProfitableWithIncomeTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLossWithIncome,
+                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
                          NotifyProfitableWithIncomeTradesCountChanged,
                          () => ProfitableWithIncomeTradesCount);
         }
@@ -125,7 +125,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkLosingTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLoss,
+                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
                          () => afua.Reset(),
                          () => LosingTradesCount);
         }
@@ -159,7 +159,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkLosingWithIncomeTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLossWithIncome,
+                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
                          () => afub.Reset(),
                          () => LosingWithIncomeTradesCount);
         }
@@ -181,7 +181,7 @@ namespace PortfolioManager.BusinessModel
 
             // The divisor is the whole list's Count, with no filter. For example, trades held 2, 4
             // and 9 days give 15 and 3.
-            return DecimalMath.zpu(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(Count));
+            return DecimalMath.SafeDivide(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(Count));
         }
 
         private void LinkAverageDaysHeld()
@@ -189,7 +189,7 @@ namespace PortfolioManager.BusinessModel
             // Only DaysHeld changes reset this average. Profit/loss does not affect which trades
             // are included.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).DaysHeld,
+                         x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
                          NotifyAverageDaysHeldChanged,
                          () => AverageDaysHeld);
         }
@@ -201,7 +201,7 @@ namespace PortfolioManager.BusinessModel
 
         /// <summary>
         /// Only trades whose ProfitLoss is exactly zero take part. If none match, both arguments to
-        /// zpu are zero.
+        /// SafeDivide are zero.
         /// </summary>
         private decimal? ComputeBreakEvenAverageDaysHeld()
         {
@@ -219,7 +219,7 @@ namespace PortfolioManager.BusinessModel
                 }
             }
 
-            return DecimalMath.zpu(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
+            return DecimalMath.SafeDivide(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
         }
 
         /// <summary>
@@ -229,13 +229,13 @@ namespace PortfolioManager.BusinessModel
         private void LinkBreakEvenAverageDaysHeld()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).DaysHeld,
+                         x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
                          () => afud.Reset(),
                          () => BreakEvenAverageDaysHeld);
             // This subscription drops the cached value when a trade moves into or out of
             // break-even, even if its DaysHeld is unchanged.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, decimal?>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLoss,
+                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
                          NotifyBreakEvenAverageDaysHeldLinked,
                          () => BreakEvenAverageDaysHeld);
         }
@@ -266,7 +266,7 @@ namespace PortfolioManager.BusinessModel
                 }
             }
 
-            return DecimalMath.zpu(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
+            return DecimalMath.SafeDivide(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
         }
 
         /// <summary>
@@ -276,11 +276,11 @@ namespace PortfolioManager.BusinessModel
         private void LinkBreakEvenWithIncomeAverageDaysHeld()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).DaysHeld,
+                         x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
                          NotifyBreakEvenWithIncomeAverageDaysHeldChanged,
                          () => BreakEvenWithIncomeAverageDaysHeld);
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, decimal?>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLossWithIncome,
+                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
                          () => afue.Reset(),
                          () => BreakEvenWithIncomeAverageDaysHeld);
         }
@@ -313,7 +313,7 @@ namespace PortfolioManager.BusinessModel
                 }
             }
 
-            return DecimalMath.zpu(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
+            return DecimalMath.SafeDivide(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
         }
     }
 }
