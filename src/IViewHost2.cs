@@ -6,6 +6,8 @@ using System.Windows.Input;
 public interface IViewHost2 {
     System.Windows.Threading.Dispatcher Dispatcher { get; }
     IMessageDialogService GetDialogService();
+    // The presenters ask for the same service under this name.
+    IMessageDialogService GetMessageDialogService() => GetDialogService();
     void Refresh();
     void SetCursor(Cursor cursor);
 }

@@ -309,7 +309,7 @@ namespace Views
 
 		private void ShowNewBrokerageStep(Window owner)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewBrokerageWindow(this.PortfolioManagerState), owner);
+			DialogLauncher.ShowDialogSafely(() => new BrokerageFormulasDialog(this.PortfolioManagerState), owner);
 		}
 
 		private void ShowNewAccountStep(Window owner)
@@ -366,11 +366,11 @@ namespace Views
 			splashScreenHost.OnStartup(this);
 			splashScreenHost.SetLoadingMessage(ResourceStrings.Lookup(-467547485));
 			await Task.Run(() => this.ShutDownServices());
-			LoginWindow loginWindow;
+			UsersWindow loginWindow;
 			// The login window is created before this window closes, and it becomes
 			// Application.Current.MainWindow. Closing the last main window therefore does not end
 			// the application.
-			if (DialogLauncher.TryShowWindow<LoginWindow>(() => new LoginWindow(this.PortfolioManagerState.LicenseState), out loginWindow, null))
+			if (DialogLauncher.TryShowWindow<UsersWindow>(() => new UsersWindow(this.PortfolioManagerState.LicenseState), out loginWindow, null))
 			{
 				Application.Current.MainWindow = loginWindow;
 				base.Close();
@@ -493,12 +493,12 @@ namespace Views
 
 		private void OnNewBrokerageClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewBrokerageWindow(this.PortfolioManagerState), this);
+			DialogLauncher.ShowDialogSafely(() => new BrokerageFormulasDialog(this.PortfolioManagerState), this);
 		}
 
 		private void OnNewTradeClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewTradeWindow(this.PortfolioManagerState), this);
+			DialogLauncher.ShowDialogSafely(() => new SelectInstrumentType(this.PortfolioManagerState), this);
 		}
 
 		private void OnDiagnosticsClick(object sender, ItemClickEventArgs e)
@@ -553,12 +553,13 @@ namespace Views
 
 		private void OnImportClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new ImportWindow(this.PortfolioManagerState), this);
+			DialogLauncher.ShowDialogSafely(() => new ImportTransaction(this.PortfolioManagerState), this);
 		}
 
 		private void OnBackupClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new BackupWindow(this.PortfolioManagerState), this);
+			PortfolioFileRotator rotator = new PortfolioFileRotator(AppSettingsStore.Instance.DeveloperGeneralSettings.GetExpandedDatabaseFilePath(), AppSettingsStore.Instance.UserGeneralSettings.GetExpandedDatabaseBackupDirectoryPath(), AppSettingsStore.Instance.DeveloperGeneralSettings.MaximumDatabaseRollingBackups);
+			DialogLauncher.ShowDialogSafely(() => new SelectRollingFileBackupWindow(rotator), this);
 		}
 
 		private void OnDashboardClick(object sender, ItemClickEventArgs e)
@@ -812,7 +813,7 @@ namespace Views
 		}
 
 		/// <summary>
-		/// The DataContext comes from the Line charts node, whose items must implement IPluginInfo.
+		/// The DataContext comes from the Custom grids node, whose items implement IPluginInfo.
 		/// The manager receives the factory the plugin creates, not a lambda.
 		/// </summary>
 		private void OnPluginInfoClick(object sender, RoutedEventArgs e)
@@ -822,8 +823,8 @@ namespace Views
 		}
 
 		/// <summary>
-		/// This handler is shared by the Bar charts and Custom grids nodes. Items from both
-		/// registries must implement IPluginDescriptor.
+		/// This handler is shared by the Line charts and Bar charts nodes. Items from both
+		/// registries implement IPluginDescriptor.
 		/// </summary>
 		private void OnPluginClick(object sender, RoutedEventArgs e)
 		{

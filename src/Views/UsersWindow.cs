@@ -65,18 +65,30 @@ namespace Views
 
 		public bool TryShowUserPortfolio(TypeSafeObjectID<UserObject> currentUserID, ContentModel currentUser)
 		{
-			Func<PortfolioWindow> func = delegate
+			Func<Main> func = delegate
 			{
 				TypeSafeObjectID<UserObject> val = currentUserID;
-				return new PortfolioWindow(val, currentUser);
+				return new Main(val, currentUser);
 			};
-			PortfolioWindow value;
-			if (new WindowLoader<PortfolioWindow>(func).TryLoadWindowLogged(out value, null))
+			Main value;
+			if (new WindowLoader<Main>(func).TryLoadWindowLogged(out value, null))
 			{
 				Application.Current.MainWindow = value;
 				return true;
 			}
 			return false;
+		}
+
+		public void OnUsersReset()
+		{
+			DialogLauncher.ShowDialogSafely(() => new CurrenciesWindow(), this);
+		}
+
+		// The chosen user's main window opens under the licence state, whose demo-mode checks the
+		// user's session makes; the chooser closes only when it opened.
+		bool IUserObjectObserver.IsUserContentAllowed(TypeSafeObjectID<UserObject> userId, ContentModel content)
+		{
+			return TryShowUserPortfolio(userId, content);
 		}
 
 		private void OnDashboardItemClick(object sender, ItemClickEventArgs e)

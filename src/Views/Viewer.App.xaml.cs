@@ -28,6 +28,13 @@ namespace Views
         /// <param name="e">Event args</param>
         private void Application_Startup(object sender, StartupEventArgs e)
         {
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+            DispatcherUnhandledException += OnUnhandledException;
+            System.Threading.Tasks.TaskScheduler.UnobservedTaskException += OnUnhandledException;
+            InitializeApplication();
+            // The licence state comes from the hidden licence code; the user chooser hands it on
+            // to the main window of the user it opens.
+            new UsersWindow(ApplicationServices.ResolveService(this)).Show();
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace PortfolioManager.Presenter.User
 
 			this.currenciesCommand = new RelayCommand(() =>
 			{
-				this.View.OpenCurrenciesSettings();
+				this.View.OnUsersReset();
 			}, false);
 
 			this.mainCommand = new RelayCommand(this.CreateNewMainCommand, false);
@@ -100,7 +100,7 @@ namespace PortfolioManager.Presenter.User
 		{
 			if (EntityValidator.ValidateEntity(View.GetMessageDialogService(), SelectedUserObject))
 			{
-				if (View.CheckNotDemoModeKey(SelectedUserObject.TypeSafeUserObjectID, this.licenseState))
+				if (View.IsUserContentAllowed(SelectedUserObject.TypeSafeUserObjectID, this.licenseState))
 				{
 					this.View.Refresh();
 				}
