@@ -50,19 +50,19 @@ public abstract class CustomGridPresenter< T> : GridViewPanelBase< RecordView< T
 				
 				switch ( columnFormatType) {
 				case ColumnFormatType.Standard:
-					GetGrid().AddStandardColumn( binding, fieldName, null);
+					GetGrid().AddPlainColumn( binding, fieldName, null);
 					break;
 				case ColumnFormatType.Html:
 					GetGrid().AddHtmlColumn( binding, fieldName, null);
 					break;
 				case ColumnFormatType.Decimal:
-					GetGrid().AddDecimalColumn( binding, fieldName, false, null);
+					GetGrid().AddBoolColumnA( binding, fieldName, false, null);
 					break;
 				case ColumnFormatType.Integer:
-					GetGrid().AddIntegerColumn( binding, fieldName, false, null);
+					GetGrid().AddLinkColumn( binding, fieldName, false, null);
 					break;
 				case ColumnFormatType.Percent:
-					GetGrid().AddPercentColumn( binding, fieldName, false, null);
+					GetGrid().AddObjectColumn( binding, fieldName, false, null);
 					break;
 				default:
 					// Any new ColumnFormatType must get a case here, or the refresh throws part
@@ -81,8 +81,8 @@ public abstract class CustomGridPresenter< T> : GridViewPanelBase< RecordView< T
 		GetGrid().Grid.BeginDataUpdate();
 		
 		_items.Clear();				// remove all currently displayed records
-		GetGrid().RemoveColumns();
-		// Must run after RemoveColumns, or the grid would hold both the old and the new column
+		GetGrid().ClearColumns();
+		// Must run after ClearColumns, or the grid would hold both the old and the new column
 		// sets.
 		initializeColumnData();
 		

@@ -77,11 +77,11 @@ public sealed class TableViewRowDataBehavior
     }
 
     /// <summary>
-    /// Every row the grid builds becomes a CmRowData and is built with both extra flags set to
+    /// Every row the grid builds becomes a GridRowData and is built with both extra flags set to
     /// true.
     /// </summary>
     protected override DevExpress.Xpf.Grid.RowData CreateRowDataCore(DevExpress.Xpf.Grid.Native.DataTreeBuilder builder, bool allowMRUCache)
     {
-        return new CmRowData(builder, allowMRUCache, true, true);
+        return new GridRowData(builder, allowMRUCache, true, true);
     }
 }

@@ -424,7 +424,7 @@ namespace Views
 
 		private void OnSettingsClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new SettingsWindow(), this);
+			DialogLauncher.ShowDialogSafely(() => new SettingsEditorWindow(), this);
 		}
 
 		private void OnTickerChangeClick(object sender, ItemClickEventArgs e)
@@ -549,6 +549,51 @@ namespace Views
 		private void OnMarketsClick(object sender, ItemClickEventArgs e)
 		{
 			DialogLauncher.ShowDialogSafely(() => new MarketsWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnTickersClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new TickerManagerView(this.PortfolioManagerState), this);
+		}
+
+		private void OnWatchListsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new EditWatchListWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnAlertsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new AlertsView(this.PortfolioManagerState), this);
+		}
+
+		private void OnCustomGridsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new CustomGridsWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnCurrencyConversionMapsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new CurrencyConversionMapsView(this.PortfolioManagerState), this);
+		}
+
+		private void OnFormulasClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new FormulasWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnTestingDataSetsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new TestingDataSetsControl(this.PortfolioManagerState), this);
+		}
+
+		private void OnCsvDataTemplatesClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new CsvDataTemplatesWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnTradingHoursTemplatesClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new MarketTradingHoursTemplatesView(this.PortfolioManagerState), this);
 		}
 
 		private void OnImportClick(object sender, ItemClickEventArgs e)

@@ -254,9 +254,9 @@ namespace Views {
 
         private void OnReportClick(object sender, System.Windows.RoutedEventArgs e) {
             ErrorReport report = new ErrorReport(this.exception);
-            ExceptionReportDialog dialog = new ExceptionReportDialog(report, this);
+            CrashReportWindow dialog = new CrashReportWindow(report, this);
             // The screenshot tab is turned off when the report dialog is opened from this window.
-            dialog.GetViewModel().IsScreenshotTabEnabled = false;
+            dialog.GetPresenter().IsScreenshotTabEnabled = false;
             dialog.ShowDialog();
         }
     }

@@ -60,7 +60,7 @@ namespace PortfolioManager.UI.ViewPanel.Grid
         /// <param name="portfolioManagerState"> The user session. </param>
         /// <param name="layoutType"> The layout type. </param>
         /// <param name="uniqueIdentifier"> The unique identifier. </param>
-        public LayoutModule(Window ownerWindow, BarMenuView viewPanel, UserSession portfolioManagerState,
+        public LayoutModule(System.Windows.Window ownerWindow, BarMenuView viewPanel, UserSession portfolioManagerState,
             LayoutType layoutType, string uniqueIdentifier, Action<byte[]> loadLayoutFunc, Func<byte[]> saveLayoutFunc)
             : base(ownerWindow, viewPanel, portfolioManagerState.GetUserId())
         {
