@@ -129,7 +129,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         // grid's loaded data.
         UserDataHolder dataHolder = new UserDataHolder(GetUserSession().GetUserId(), false, true);
 
-        DialogLauncher.ShowDialogSafely(() => new AccountWindow(GetUserSession(), dataHolder.GetDividends().GetAccounts()),
+        DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(GetUserSession(), dataHolder.GetDividends().GetAccounts()),
             GetHost().GetOwnerWindow());
     }
 

@@ -303,7 +303,7 @@ namespace Views
 		{
 			UserDataHolder dataHolder = new UserDataHolder(this.PortfolioManagerState.GetUserId(), false, true);
 			IObjectSet<AccountObject> accounts = dataHolder.GetDividends().GetAccountSet();
-			DialogLauncher.ShowDialogSafely(() => new AccountSetupWindow(this.PortfolioManagerState, accounts), owner);
+			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState, accounts), owner);
 			dataHolder.GetSession().Terminate();
 		}
 
@@ -314,7 +314,7 @@ namespace Views
 
 		private void ShowNewAccountStep(Window owner)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState), owner);
+			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState, this.Session.GetDividends().GetAccounts()), owner);
 		}
 
 		/// <summary>
@@ -508,7 +508,7 @@ namespace Views
 
 		private void OnNewAccountClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState), this);
+			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState, this.Session.GetDividends().GetAccounts()), this);
 		}
 
 		private void OnInstrumentFormulasClick(object sender, ItemClickEventArgs e)
