@@ -6,7 +6,7 @@ public sealed class ScheduledJobFactory : IPluginDescriptor
     {
         get
         {
-            return ScheduledJobViewModel.EncodedLookupKeyOne;
+            return IncomeChartViewPanel.EncodedLookupKeyOne;
         }
     }
 
@@ -14,7 +14,7 @@ public sealed class ScheduledJobFactory : IPluginDescriptor
     {
         get
         {
-            return ScheduledJobViewModel.EncodedLookupKeyTwo;
+            return IncomeChartViewPanel.EncodedLookupKeyTwo;
         }
     }
 
@@ -26,7 +26,7 @@ public sealed class ScheduledJobFactory : IPluginDescriptor
     {
         return () =>
         {
-            var job = new ScheduledJobViewModel(documentPanelManager, userSession);
+            var job = new IncomeChartViewPanel(documentPanelManager, userSession);
             job.Refresh();
             return job;
         };
