@@ -31,7 +31,10 @@ namespace Views
             AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
             DispatcherUnhandledException += OnUnhandledException;
             System.Threading.Tasks.TaskScheduler.UnobservedTaskException += OnUnhandledException;
-            InitializeApplication();
+            if (!InitializeApplication())
+            {
+                return;
+            }
             // The licence state comes from the hidden licence code; the user chooser hands it on
             // to the main window of the user it opens.
             new UsersWindow(ApplicationServices.ResolveService(this)).Show();
@@ -47,9 +50,10 @@ namespace Views
         }
 
         /// <summary>
-        /// Initializes the portfolio manager.
+        /// Initializes the portfolio manager; false when a step failed and the application is
+        /// shutting down.
         /// </summary>
-        private void InitializeApplication()
+        private bool InitializeApplication()
         {
             // set application theme
             ApplicationThemeHelper.ApplicationThemeName = CommonConstants.THEME_WASHINGTON;
@@ -78,10 +82,10 @@ namespace Views
             }
             catch (Exception ex)
             {
-                // DisplayStartupError always ends by calling Shutdown, but this method keeps
-                // running afterwards, so the later startup steps still execute after a failure
-                // here.
+                // DisplayStartupError always ends by calling Shutdown, so no later startup step
+                // runs after a failure here.
                 DisplayStartupError(databaseBackupManager, ex, L.Caption(CommonStringKeys.SPLASHSCREEN_LOADINGCREATINGDATABASE));
+                return false;
             }
 
             // Each step has its own try block, so the caption passed on tells the user which stage
@@ -93,6 +97,7 @@ namespace Views
             catch (Exception ex)
             {
                 DisplayStartupError(databaseBackupManager, ex, L.Caption(CommonStringKeys.SPLASHSCREEN_LOADINGSETLANGUAGE));
+                return false;
             }
 
             // backup data in specified directory (if checked to)
@@ -112,6 +117,7 @@ namespace Views
             MarketTradingHoursTemplateSource.DeleteMarkedTemplates();
             OpenTradeQueries.DeleteOrphanedOpenTrades();
             ClosedTradesProvider.DeleteEmptyCloseTrades();
+            return true;
         }
 
         /// <summary>

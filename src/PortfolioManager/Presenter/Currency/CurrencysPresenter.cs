@@ -38,7 +38,7 @@ namespace PortfolioManager.Presenter.Currency
                 if (EntityValidator.ValidateEntity(View.GetMessageDialogService(), SelectedCurrencyObject)
                     && EntityValidator.ConfirmAction(View.GetMessageDialogService()))
                 {
-                   currencyCatalog.GetCurrencyList().Add(SelectedCurrencyObject);
+                   currencyCatalog.GetCurrencyList().Remove(SelectedCurrencyObject);
                    currencyCatalog.GetPersistenceService().Refresh();
                 }
             });
