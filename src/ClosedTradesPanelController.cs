@@ -63,7 +63,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
     UpdateMenuItemEnableStates();
 
     // The view is built from the grid only after all columns and menus are added to it.
-    CreateJob().ViewContent = TradeWindowHelper.CreateClosedTradesView(GetGrid());
+    CreateJob().ViewContent = TradeWindowHelper.SelectedElement(GetGrid());
     SetupSynchronizationOfPortfolioItemsWithDatabase();
   }
 
@@ -113,7 +113,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
     _showOpenTradeListener = new WeakEventListener<ItemClickEventArgs>((sender, e) => {
       if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
         var trade = GetGrid().SelectedItem;
-        TradeWindowHelper.ShowOpenTrade(GetHost().GetOwnerWindow(), GetUserSession(), trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
+        TradeWindowHelper.EditOpenPortfolioEntry(GetHost().GetOwnerWindow(), GetUserSession(), trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
       }
     });
 
@@ -573,7 +573,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
                           MessageBoxButton.YesNo,
                           MessageBoxImage.Question) == MessageBoxResult.Yes) {
       var trade = GetGrid().SelectedItem;
-      TradeWindowHelper.DeleteOpenTrade(GetUserSession(), trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
+      TradeWindowHelper.EditOpenPortfolioEntryWithDeleting(GetUserSession(), trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
     }
   }
 
@@ -584,7 +584,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
     if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
       var trade = GetGrid().SelectedItem;
       if (trade.IsSold) {
-        TradeWindowHelper.ShowCloseTrade(GetHost().GetOwnerWindow(), GetUserSession(), trade.CloseTradeBaseObject.TypeSafeCloseTradeBaseObjectID);
+        TradeWindowHelper.EditClosePortfolioEntry(GetHost().GetOwnerWindow(), GetUserSession(), trade.CloseTradeBaseObject.TypeSafeCloseTradeBaseObjectID);
         return;
       }
 
@@ -617,7 +617,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
                             ResourceStrings.Lookup(-467578859),
                             MessageBoxButton.YesNo,
                             MessageBoxImage.Question) == MessageBoxResult.Yes) {
-        TradeWindowHelper.DeleteCloseTrade(GetUserSession(), trade.CloseTradeBaseObject.TypeSafeCloseTradeBaseObjectID);
+        TradeWindowHelper.EditCloseePortfolioEntryWithDeleting(GetUserSession(), trade.CloseTradeBaseObject.TypeSafeCloseTradeBaseObjectID);
         Refresh();
       }
     }

@@ -69,7 +69,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         // Sets the initial enabled state. SubscribeLazy below only reacts to later changes.
         UpdateShowAllButtons();
 
-        CreateJob().ViewContent = TradeWindowHelper.CreateViewContent(GetGrid());
+        CreateJob().ViewContent = TradeWindowHelper.SelectedElement(GetGrid());
 
         // Subscribing last means no message can reach a handler before the panel's listeners and
         // grid exist.
@@ -136,7 +136,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                         {
                             TradeBase Trade = GetGrid().SelectedItem;
 
-                            TradeWindowHelper.EditOpenTrade(GetHost().GetOwnerWindow(), GetUserSession(),
+                            TradeWindowHelper.EditOpenPortfolioEntry(GetHost().GetOwnerWindow(), GetUserSession(),
                                 Trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
                         }
                     }
@@ -605,7 +605,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         {
             TradeBase Trade = GetGrid().SelectedItem;
 
-            TradeWindowHelper.RemoveOpenTrade(GetUserSession(), Trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
+            TradeWindowHelper.EditOpenPortfolioEntryWithDeleting(GetUserSession(), Trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
         }
     }
 
@@ -749,7 +749,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void HandleShowTradeDetailsActionInterface(object sender, ItemClickEventArgs e)
     {
-        TradeWindowHelper.ShowOpenTradeDetails(GetHost().GetOwnerWindow(), GetUserSession(),
+        TradeWindowHelper.EditOpenPortfolioEntryForHistoric(GetHost().GetOwnerWindow(), GetUserSession(),
             GetGrid().SelectedItem.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
     }
 
