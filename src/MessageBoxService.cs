@@ -40,7 +40,7 @@ public sealed class MessageBoxService : IMessageDialogService
     {
         // The owner is passed even when null. ShowDialog blocks until the exception window is
         // closed.
-        Views.ExceptionWindow window = new Views.ExceptionWindow(exception, _owner);
+        Views.ExceptionViewer window = new Views.ExceptionViewer(exception.Message, exception, _owner);
         window.ShowDialog();
     }
 }

@@ -792,7 +792,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     private void HandleSelectFilterActionInterface(object sender, ItemClickEventArgs e)
     {
         DialogLauncher.ShowDialogSafely(
-            () => new TradesFilterWindow(GetUserSession().GetUserId(), TradeListFilter),
+            () => new SelectTradeFilterWindow(GetUserSession().GetUserId(), TradeListFilter),
             GetHost().GetOwnerWindow());
     }
     #endregion
