@@ -551,6 +551,11 @@ namespace Views
 			DialogLauncher.ShowDialogSafely(() => new MarketsWindow(this.PortfolioManagerState), this);
 		}
 
+		private void OnAccountsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new AccountsWindow(this.PortfolioManagerState), this);
+		}
+
 		private void OnTickersClick(object sender, ItemClickEventArgs e)
 		{
 			DialogLauncher.ShowDialogSafely(() => new TickerManagerView(this.PortfolioManagerState), this);

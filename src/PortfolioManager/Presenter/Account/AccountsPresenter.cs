@@ -100,7 +100,7 @@ namespace PortfolioManager.Presenter.Account
                     // The filter is built for the current user against the same collection that
                     // the next line modifies, and that order is kept here.
                     AccountManager.CreateAccountFilter(Session.UserObject, Session.GetAccountManager().GetAccountCollection());
-                    Session.GetAccountManager().GetAccountCollection().Add(SelectedAccountObject);
+                    Session.GetAccountManager().GetAccountCollection().Remove(SelectedAccountObject);
                     Session.GetDatabaseTransaction().OnNewDatabaseModelObjectToken();
                 }
             }
