@@ -3,7 +3,7 @@ using System;
 namespace Views
 {
     [ViewName("EditAppSettings")]
-    public sealed class SettingsEditorWindow : LoggedDxWindow, col, IViewHost2, System.Windows.Markup.IComponentConnector
+    public sealed class SettingsEditorWindow : LoggedDxWindow, IUserSettingsOptionView, IViewHost2, System.Windows.Markup.IComponentConnector
     {
         private readonly SettingsEditorViewModel viewModel;
         private bool _contentLoaded;
