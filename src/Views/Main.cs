@@ -303,7 +303,7 @@ namespace Views
 		{
 			UserDataHolder dataHolder = new UserDataHolder(this.PortfolioManagerState.GetUserId(), false, true);
 			IObjectSet<AccountObject> accounts = dataHolder.GetDividends().GetAccountSet();
-			DialogLauncher.ShowDialogSafely(() => new AccountSetupWindow(this.PortfolioManagerState, accounts), owner);
+			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState, accounts), owner);
 			dataHolder.GetSession().Terminate();
 		}
 
@@ -314,7 +314,7 @@ namespace Views
 
 		private void ShowNewAccountStep(Window owner)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState), owner);
+			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState, this.Session.GetDividends().GetAccounts()), owner);
 		}
 
 		/// <summary>
@@ -424,7 +424,7 @@ namespace Views
 
 		private void OnSettingsClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new SettingsWindow(), this);
+			DialogLauncher.ShowDialogSafely(() => new SettingsEditorWindow(), this);
 		}
 
 		private void OnTickerChangeClick(object sender, ItemClickEventArgs e)
@@ -508,7 +508,7 @@ namespace Views
 
 		private void OnNewAccountClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState), this);
+			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState, this.Session.GetDividends().GetAccounts()), this);
 		}
 
 		private void OnInstrumentFormulasClick(object sender, ItemClickEventArgs e)
@@ -549,6 +549,56 @@ namespace Views
 		private void OnMarketsClick(object sender, ItemClickEventArgs e)
 		{
 			DialogLauncher.ShowDialogSafely(() => new MarketsWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnAccountsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new AccountsWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnTickersClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new TickerManagerView(this.PortfolioManagerState), this);
+		}
+
+		private void OnWatchListsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new EditWatchListWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnAlertsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new AlertsView(this.PortfolioManagerState), this);
+		}
+
+		private void OnCustomGridsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new CustomGridsWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnCurrencyConversionMapsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new CurrencyConversionMapsView(this.PortfolioManagerState), this);
+		}
+
+		private void OnFormulasClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new FormulasWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnTestingDataSetsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new TestingDataSetsControl(this.PortfolioManagerState), this);
+		}
+
+		private void OnCsvDataTemplatesClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new CsvDataTemplatesWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnTradingHoursTemplatesClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new MarketTradingHoursTemplatesView(this.PortfolioManagerState), this);
 		}
 
 		private void OnImportClick(object sender, ItemClickEventArgs e)
