@@ -8,7 +8,7 @@ using PortfolioManager.DatabaseModel;
 /// Publishes events.
 /// </summary>
 /// <seealso cref="System.IDisposable" />
-public sealed class DataFeedSession : IDisposable
+public sealed partial class DataFeedSession : IDisposable
 {
     #region Private members
     

@@ -13,11 +13,11 @@ public sealed class MessageKey : IEqualityComparer<MessageKey>, IComparable<Mess
 
    private readonly string[] tags;
 
-   private readonly ImportStatementType messageKind;
+   private readonly MessageType messageKind;
 
    private bool initialized;
 
-   public MessageKey(UniqueIntKey data, ImportStatementType messageType, string[] parameters)
+   public MessageKey(UniqueIntKey data, MessageType messageType, string[] parameters)
    {
       identity = data;
       tags = parameters;
@@ -35,7 +35,7 @@ public sealed class MessageKey : IEqualityComparer<MessageKey>, IComparable<Mess
       return tags;
    }
 
-   public ImportStatementType MessageType
+   public MessageType MessageType
    {
       get
       {

@@ -312,7 +312,8 @@ public sealed class YahooEndOfDayFeed : EndOfDayDataFeedBase
 		// cannot exceed 3 mails.
 		lock (mailLock)
 		{
-			if (mailSent < 3)
+			// No recipient set in the data feed settings: nothing is sent.
+			if (mailSent < 3 && !string.IsNullOrEmpty(Resources.TestMailRecipient))
 			{
 				mailSent++;
 				var from = new MailboxAddress(string.Empty, Resources.TestMailSender);

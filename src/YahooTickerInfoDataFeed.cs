@@ -394,13 +394,14 @@ public sealed class YahooTickerInfoDataFeed : TickerInfoDataDataFeedBase
         lock (_lockObject)
         {
             // At most 3 mails per process lifetime. A failed send still uses up one of the three.
-            if (_sendMailTryCount < 3)
+            // No recipient set in the data feed settings: nothing is sent.
+            if (_sendMailTryCount < 3 && !string.IsNullOrEmpty(AppSettingsStore.Instance.DeveloperDataFeedSettings.DiagnosticMailRecipient))
             {
                 _sendMailTryCount++;
 
                 string emailSubject = "Another message from " + Name + " to PortfolioManager developer.";
-                var from = new MailboxAddress(string.Empty, "developer@mail.example");
-                var to = new MailboxAddress(string.Empty, "errors@mail.example");
+                var from = new MailboxAddress(string.Empty, AppSettingsStore.Instance.DeveloperDataFeedSettings.DiagnosticMailSender ?? string.Empty);
+                var to = new MailboxAddress(string.Empty, AppSettingsStore.Instance.DeveloperDataFeedSettings.DiagnosticMailRecipient);
 
                 var message = new MimeMessage();
                 var bodyBuilder = new BodyBuilder();

@@ -18,7 +18,7 @@ namespace Views
         private readonly CsvDataTemplatesPresenter _presenter;
         private bool _contentLoaded;
 
-        public CsvDataTemplatesWindow(IAlertSource source)
+        public CsvDataTemplatesWindow(UserSession source)
         {
             // The XAML must be loaded first so the presenter, which receives this window, finds
             // the component tree already built.
@@ -34,7 +34,7 @@ namespace Views
             return this._presenter;
         }
 
-        public void OpenTemplateWindow(IAlertSource owner, IAlertList<CsvDataTemplateObject> template)
+        public void OpenTemplateWindow(UserSession owner, IAlertList<CsvDataTemplateObject> template)
         {
             // The closure holds the arguments so the factory delegate can build the dialog later,
             // when ShowDialogSafely asks for it, with this window passed alongside.
@@ -44,7 +44,7 @@ namespace Views
             WindowService.ShowDialogSafely(closure.CreateTemplateWindow, this);
         }
 
-        public void OpenImportWindow(IAlertSource owner, IAlertGroup<CsvDataTemplateObject> templates)
+        public void OpenImportWindow(UserSession owner, IAlertGroup<CsvDataTemplateObject> templates)
         {
             var closure = new ImportClosure();
             closure.Owner = owner;
@@ -176,7 +176,7 @@ namespace Views
 
         private sealed class ImportClosure
         {
-            public IAlertSource Owner;
+            public UserSession Owner;
             public IAlertGroup<CsvDataTemplateObject> Templates;
 
             internal Window CreateImportWindow() =>
@@ -185,7 +185,7 @@ namespace Views
 
         private sealed class TemplateClosure
         {
-            public IAlertSource Owner;
+            public UserSession Owner;
             public IAlertList<CsvDataTemplateObject> Template;
 
             internal Window CreateTemplateWindow() =>

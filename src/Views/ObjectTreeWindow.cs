@@ -10,35 +10,35 @@ namespace Views
 	[CommandName("SetupParameters")]
 	public sealed class ObjectTreeWindow : TradingDialogs, IObjectTreeHost, IBindableView, IDispatcherHost, System.Windows.Markup.IComponentConnector
 	{
-		public ObjectTreeWindow(IAlertSource globalItemType, TypeSafeObjectID<AlertObject> objectId)
+		public ObjectTreeWindow(UserSession globalItemType, TypeSafeObjectID<AlertObject> objectId)
 		{
 			this.InitializeComponent();
 			this.viewModel = new SavedValueEditor(this, globalItemType, objectId);
 			base.DataContext = this.GetViewModel();
 		}
 
-		public ObjectTreeWindow(IAlertSource globalItemType, TypeSafeObjectID<CurrencyConversionMapObject> objectId)
+		public ObjectTreeWindow(UserSession globalItemType, TypeSafeObjectID<CurrencyConversionMapObject> objectId)
 		{
 			this.InitializeComponent();
 			this.viewModel = new SavedValueEditor(this, globalItemType, objectId);
 			base.DataContext = this.GetViewModel();
 		}
 
-		public ObjectTreeWindow(IAlertSource globalItemType, TypeSafeObjectID<CustomGridObject> objectId)
+		public ObjectTreeWindow(UserSession globalItemType, TypeSafeObjectID<CustomGridObject> objectId)
 		{
 			this.InitializeComponent();
 			this.viewModel = new SavedValueEditor(this, globalItemType, objectId);
 			base.DataContext = this.GetViewModel();
 		}
 
-		public ObjectTreeWindow(IAlertSource globalItemType, TypeSafeObjectID<InstrumentFormulaObject> objectId)
+		public ObjectTreeWindow(UserSession globalItemType, TypeSafeObjectID<InstrumentFormulaObject> objectId)
 		{
 			this.InitializeComponent();
 			this.viewModel = new SavedValueEditor(this, globalItemType, objectId);
 			base.DataContext = this.GetViewModel();
 		}
 
-		public ObjectTreeWindow(IAlertSource globalItemType, TypeSafeObjectID<BrokerageFormulaObject> objectId)
+		public ObjectTreeWindow(UserSession globalItemType, TypeSafeObjectID<BrokerageFormulaObject> objectId)
 		{
 			this.InitializeComponent();
 			this.viewModel = new SavedValueEditor(this, globalItemType, objectId);

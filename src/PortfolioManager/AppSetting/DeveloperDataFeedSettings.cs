@@ -32,6 +32,18 @@ namespace PortfolioManager.AppSetting
         [XmlElement(ElementName = "DataFeedEngineSaveDataToDatabaseInterval")]
         public int DataFeedEngineSaveDataToDatabaseInterval { get; set; }
 
+        /// <summary>
+        /// Sender address of the feeds' diagnostic mails about responses they could not read.
+        /// </summary>
+        [XmlElement(ElementName = "DiagnosticMailSender")]
+        public string DiagnosticMailSender { get; set; }
+
+        /// <summary>
+        /// Where the feeds' diagnostic mails go; empty (the default) sends none.
+        /// </summary>
+        [XmlElement(ElementName = "DiagnosticMailRecipient")]
+        public string DiagnosticMailRecipient { get; set; }
+
         public DeveloperDataFeedSettings()
         {
             // Defaults are in milliseconds: 100 ms is 0.1 s, 6000 ms is 6 s and 30000 ms is 30 s.

@@ -8,5 +8,7 @@ namespace PortfolioManager.AppSetting
         int DataFeedCommandExecutionInterval { get; }
         int DataFeedEngineCommandExecutionInterval { get; }
         int DataFeedEngineSaveDataToDatabaseInterval { get; }
+        string DiagnosticMailSender { get; }
+        string DiagnosticMailRecipient { get; }
     }
 }

@@ -7,7 +7,7 @@ namespace PortfolioManager.DatabaseModel
     /// <summary>
     /// Represents a ticker for a currency pair, consisting of a base currency and a term currency.
     /// </summary>
-    public class CurrencyPairTickerObject : TickerBaseObject, IEditableCurrencyPairInfo, ITickerInfoData, IReadOnlyTickerInfoData, ICurrencyPairInfo
+    public class CurrencyPairTickerObject : TickerBaseObject, IEditableCurrencyPairInfo, IStockInfo, ITickerSummary, ICurrencyPairInfo
     {
         public CurrencyPairTickerObject(UnitOfWork unitOfWork) : base(unitOfWork)
         {
@@ -84,7 +84,7 @@ namespace PortfolioManager.DatabaseModel
         }
 
         /// <inheritdoc/>
-        public override void Update(IReadOnlyTickerInfoData readOnlyTickerInfoData)
+        public override void Update(ITickerSummary readOnlyTickerInfoData)
         {
             // The argument must implement ICurrencyPairInfo. Plain ticker data makes
             // this cast throw an InvalidCastException.
@@ -102,7 +102,7 @@ namespace PortfolioManager.DatabaseModel
         }
 
         /// <inheritdoc/>
-        public override ITickerInfoData CreateTickerInfoDataCopy()
+        public override IStockInfo CreateTickerInfoDataCopy()
         {
             return CreateCurrencyPairInfoDataCopy();
         }

@@ -6,7 +6,7 @@ namespace PortfolioManager.DatabaseModel {
     /// <summary>
     /// Futures ticker whose currency can differ from its market's currency.
     /// </summary>
-    public class FuturesTickerObject : TickerBaseObject, IFuturesInfo, ITickerInfoData, IReadOnlyTickerInfoData, IFuturesInfo2 {
+    public class FuturesTickerObject : TickerBaseObject, IFuturesInfo, IStockInfo, ITickerSummary, IFuturesInfo2 {
         public FuturesTickerObject(UnitOfWork unitOfWork) : base(unitOfWork)
         {
         }
@@ -71,7 +71,7 @@ namespace PortfolioManager.DatabaseModel {
             set { SetPropertyValue("TickSize", ref _TickSize, value); }
         }
 
-        public override ITickerInfoData CreateTickerInfoDataCopy() { return CreateFuturesInfoDataCopy(); }
+        public override IStockInfo CreateTickerInfoDataCopy() { return CreateFuturesInfoDataCopy(); }
         public IFuturesInfo CreateFuturesInfoDataCopy() {
             var futuresInfoData = new FuturesTickerInfo();
             // Only the members declared on IFuturesInfo are mapped into the new plain object.
@@ -82,7 +82,7 @@ namespace PortfolioManager.DatabaseModel {
         /// <summary>
         /// Throws InvalidCastException unless the data implements IFuturesInfo2.
         /// </summary>
-        public override void Update(IReadOnlyTickerInfoData readOnlyTickerInfoData) { Update((IFuturesInfo2)readOnlyTickerInfoData); }
+        public override void Update(ITickerSummary readOnlyTickerInfoData) { Update((IFuturesInfo2)readOnlyTickerInfoData); }
         public void Update(IFuturesInfo2 readOnlyFuturesInfoData) { FuturesTickerInfo.CopyTickerInfo(this, readOnlyFuturesInfoData); }
     }
 }

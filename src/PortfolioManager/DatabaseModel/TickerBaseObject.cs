@@ -10,7 +10,7 @@ namespace PortfolioManager.DatabaseModel
   /// Base for persisted securities; concrete types supply the currency, copying and update logic.
   /// </summary>
   [Indices("Symbol")]
-  public abstract class TickerBaseObject : ModelObjectBase, ITickerInfoData, IReadOnlyTickerInfoData
+  public abstract class TickerBaseObject : ModelObjectBase, IStockInfo, ITickerSummary
   {
     protected TickerBaseObject(UnitOfWork unitOfWork) : base(unitOfWork)
     {
@@ -29,7 +29,7 @@ namespace PortfolioManager.DatabaseModel
     public TickerKey TickerKey
       => m_TickerKey ?? (m_TickerKey = this);
 
-    #region IReadOnlyTickerInfoData
+    #region ITickerSummary
 
     /// <summary>
     /// Nullable marker that is part of the unique symbol index, so it changes which rows may share
@@ -161,12 +161,12 @@ namespace PortfolioManager.DatabaseModel
     /// <summary>
     /// Returns a separate data object, so changes to it do not alter this persisted record.
     /// </summary>
-    public abstract ITickerInfoData CreateTickerInfoDataCopy();
+    public abstract IStockInfo CreateTickerInfoDataCopy();
 
     /// <summary>
     /// Copies the given values onto this record; each concrete type decides which fields it takes.
     /// </summary>
-    public abstract void Update(IReadOnlyTickerInfoData readOnlyTickerInfoData);
+    public abstract void Update(ITickerSummary readOnlyTickerInfoData);
 
     #endregion
 

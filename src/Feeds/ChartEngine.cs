@@ -1,0 +1,7 @@
+/// <summary>
+/// Identifies whose saved plug-in settings are meant: a chart engine (line or bar), a data feed,
+/// or a CSV source plug-in. Each kind builds its own key text from what it identifies.
+/// </summary>
+public abstract class ChartEngine
+{
+}
