@@ -373,12 +373,12 @@ public sealed class ForexTradeView : OpenMarginTradeWrapper
 
 	public decimal LotSize => OpenForexTradeObject.LotSize;
 }
-public sealed class DependencyPropertyRegistrar : ObservableBase
+public sealed class DependencyPropertyRegistrar : TradeGroupSelectionControl
 {
-	private static readonly BindingPreserver bindingPreserver = new BindingPreserver(typeof(DependencyPropertyRegistrar), aest, new DependencyProperty[2]
+	private static readonly BindingPreserver bindingPreserver = new BindingPreserver(typeof(DependencyPropertyRegistrar), TradeGroupUnionObjectsProperty, new DependencyProperty[2]
 	{
-		aesu,
-		aesw
+		IntermediateSelectedTradeGroupUnionObjectsProperty,
+		SelectedTradeGroupUnionObjectsProperty
 	});
 }
 public sealed class QuoteSeriesLoader
