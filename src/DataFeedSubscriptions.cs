@@ -187,7 +187,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
         // the options code reads all of them for every trade.
         var openTradeBaseObjectReadOnlyCustomBindingList = userDataHolder.GetEvents().xku().DatabaseModelObjectCollection;
 
-        PrefetchExtensions.PrefetchCollection<OpenTradeBaseObject>(userDataHolder.GetSession().__n74ddc993e2ef108ae181dc8f(), openTradeBaseObjectReadOnlyCustomBindingList, openTrade => openTrade.TickerBaseObject, openTrade => openTrade.OpenTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.zek().CloseTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.zek().CloseTradeQuantityObjects.zek().CloseTradeBaseObject);
+        PrefetchExtensions.PrefetchCollection<OpenTradeBaseObject>(userDataHolder.GetSession().__n74ddc993e2ef108ae181dc8f(), openTradeBaseObjectReadOnlyCustomBindingList, openTrade => openTrade.TickerBaseObject, openTrade => openTrade.OpenTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects.Reduce().CloseTradeBaseObject);
 
         foreach (var openTradeBaseObject in openTradeBaseObjectReadOnlyCustomBindingList)
         {

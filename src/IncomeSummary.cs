@@ -74,7 +74,7 @@ public abstract class IncomeSummary<T> : FilterableBusinessModelList<T> where T 
     {
         // Subscribes to the net income of every item, so a change to any single payment
         // invalidates the cached total.
-        this.GetPropertyChangedLinks().SubscribeLazy(this, i => i.BusinessModels.Each().NetIncomeAmount, this.SetChangedTotalNetIncomeAmount, () => TotalNetIncomeAmount);
+        this.GetPropertyChangedLinks().SubscribeLazy(this, i => i.BusinessModels.Reduce().NetIncomeAmount, this.SetChangedTotalNetIncomeAmount, () => TotalNetIncomeAmount);
     }
 
     private void SetChangedTotalNetIncomeAmount()
@@ -103,7 +103,7 @@ public abstract class IncomeSummary<T> : FilterableBusinessModelList<T> where T 
 
     private void SetupTotalReinvestedChangedTriggers()
     {
-        this.GetPropertyChangedLinks().SubscribeLazy(this, i => i.BusinessModels.Each().Trades.TotalBuyNetAmount, this.SetChangedTotalReinvested, () => TotalReinvested);
+        this.GetPropertyChangedLinks().SubscribeLazy(this, i => i.BusinessModels.Reduce().Trades.TotalBuyNetAmount, this.SetChangedTotalReinvested, () => TotalReinvested);
     }
 
     private void SetChangedTotalReinvested()
@@ -129,7 +129,7 @@ public abstract class IncomeSummary<T> : FilterableBusinessModelList<T> where T 
 
     private void SetupTotalReinvestedProfitLossChangedTriggers()
     {
-        this.GetPropertyChangedLinks().SubscribeLazy(this, i => i.BusinessModels.Each().Trades.TotalProfitLoss, this.SetChangedTotalReinvestedProfitLoss, () => TotalReinvestedProfitLoss);
+        this.GetPropertyChangedLinks().SubscribeLazy(this, i => i.BusinessModels.Reduce().Trades.TotalProfitLoss, this.SetChangedTotalReinvestedProfitLoss, () => TotalReinvestedProfitLoss);
     }
 
     private void SetChangedTotalReinvestedProfitLoss()
@@ -156,7 +156,7 @@ public abstract class IncomeSummary<T> : FilterableBusinessModelList<T> where T 
 
     private void SetupTotalPayedOutChangedTriggers()
     {
-        this.GetPropertyChangedLinks().SubscribeLazy(this, i => i.BusinessModels.Each().Payouts.TotalAmount, this.SetChangedTotalPayedOut, () => TotalPayedOut);
+        this.GetPropertyChangedLinks().SubscribeLazy(this, i => i.BusinessModels.Reduce().Payouts.TotalAmount, this.SetChangedTotalPayedOut, () => TotalPayedOut);
     }
 
     private void SetChangedTotalPayedOut()
@@ -203,7 +203,7 @@ public abstract class IncomeSummary<T> : FilterableBusinessModelList<T> where T 
         PrefetchExtensions.PrefetchCollection(unitOfWork, incomeBaseObjects, new Expression<Func<IncomeBaseObject, object>>[]
         {
             i => i.AssignedIncomeQuantityObjects,
-            i => i.AssignedIncomeQuantityObjects.Each().OpenTradeBaseObject
+            i => i.AssignedIncomeQuantityObjects.Reduce().OpenTradeBaseObject
         });
     }
 
@@ -211,7 +211,7 @@ public abstract class IncomeSummary<T> : FilterableBusinessModelList<T> where T 
     {
         // Watches only each item's yield; changes to a ticker or an ex-income date are not listed
         // here.
-        this.GetPropertyChangedLinks().SubscribeLazy(this, i => i.BusinessModels.Each().AverageYieldOnCost, this.SetChangedAverageYieldOnCostByYear, () => AverageYieldOnCostByYear);
+        this.GetPropertyChangedLinks().SubscribeLazy(this, i => i.BusinessModels.Reduce().AverageYieldOnCost, this.SetChangedAverageYieldOnCostByYear, () => AverageYieldOnCostByYear);
     }
 
     private void SetChangedAverageYieldOnCostByYear()

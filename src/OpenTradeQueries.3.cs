@@ -48,8 +48,8 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
         // does not query per trade.
         PrefetchExtensions.PrefetchCollection(tickerBaseObject.UnitOfWork, openTradeBaseObjects,
                  trade => trade.OpenTradeQuantityObjects,
-                 trade => GenericMethodHost.EachItem(trade.OpenTradeQuantityObjects).CloseTradeQuantityObjects,
-                 trade => GenericMethodHost.EachItem(GenericMethodHost.EachItem(trade.OpenTradeQuantityObjects).CloseTradeQuantityObjects).CloseTradeBaseObject
+                 trade => EnumerableExtensions.Reduce(trade.OpenTradeQuantityObjects).CloseTradeQuantityObjects,
+                 trade => EnumerableExtensions.Reduce(EnumerableExtensions.Reduce(trade.OpenTradeQuantityObjects).CloseTradeQuantityObjects).CloseTradeBaseObject
                  );
 
         decimal remainingQuantity = 0;

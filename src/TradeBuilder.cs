@@ -42,10 +42,10 @@ public sealed class TradeBuilder
             v => v.TradeExpenseObjects,
             v => v.AssignedIncomeQuantityObjects,
             v => v.OpenTradeQuantityObjects,
-            v => v.OpenTradeQuantityObjects.Each().CloseTradeQuantityObjects,
-            v => v.OpenTradeQuantityObjects.Each().CloseTradeQuantityObjects.Each().CloseTradeBaseObject,
-            v => v.OpenTradeQuantityObjects.Each().CloseTradeQuantityObjects.Each().CloseTradeBaseObject.TradeExpenseObjects,
-            v => v.OpenTradeQuantityObjects.Each().CloseTradeQuantityObjects.Each().CloseTradeBaseObject.CloseTradeQuantityObjects
+            v => v.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects,
+            v => v.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects.Reduce().CloseTradeBaseObject,
+            v => v.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects.Reduce().CloseTradeBaseObject.TradeExpenseObjects,
+            v => v.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects.Reduce().CloseTradeBaseObject.CloseTradeQuantityObjects
         };
         uow.PrefetchCollection(openTradeBaseObjects, loadedArrays);
 
@@ -74,7 +74,7 @@ public sealed class TradeBuilder
                     var loadedArrays3 = new System.Linq.Expressions.Expression<Func<OpenTradeBaseObject, object>>[]
                     {
                         v => v.TradeGroupObjects,
-                        v => v.TradeGroupObjects.Each().TradeGroupUnionObjects,
+                        v => v.TradeGroupObjects.Reduce().TradeGroupUnionObjects,
                     };
                     uow3.PrefetchCollection(openTradeBaseObjects3, loadedArrays3);
                     break;

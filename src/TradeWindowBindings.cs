@@ -81,7 +81,7 @@ public sealed class TradeWindowBindings
     public static void LinkTradeExpenseProperties(PropertyChangedLinks links, IOpenTradeWindow that)
     {
         // TradeExpensesSession items -> OutputFieldFormulas parameters
-        links.Subscribe(that.TradeExpensesSession, x => EnumerableExtensions.EachItem(x.DatabaseModelObjectCollection)
+        links.Subscribe(that.TradeExpensesSession, x => EnumerableExtensions.Reduce(x.DatabaseModelObjectCollection)
             , () => that.OutputFieldFormulas != null
             , () =>
             {
@@ -127,7 +127,7 @@ public sealed class TradeWindowBindings
         );
 
         // TradeObject.TradeGroupObjects -> OutputFieldFormula.Parameters["tradeGroups"]
-        links.Subscribe(that.OpenTradeBaseObject, x => EnumerableExtensions.EachItem(x.TradeGroupObjects)
+        links.Subscribe(that.OpenTradeBaseObject, x => EnumerableExtensions.Reduce(x.TradeGroupObjects)
             , () => that.OutputFieldFormulas != null
             , () =>
             {

@@ -57,13 +57,13 @@ namespace Views
         {
             PropertyChangedLinks.Subscribe(
                 this,
-                x => x.SelectedTradeGroupObjects.AnyItem(),
+                x => x.SelectedTradeGroupObjects.Reduce(),
                 () => SelectedTradeGroupObjects != null,
                 () => TradesFilterModel.SelectedTradeGroupObjectIDs = SelectedTradeGroupObjects.Select(so => so.TypeSafeTradeGroupObjectID).ToBufferedList());
 
             PropertyChangedLinks.Subscribe(
                 this,
-                x => x.SelectedTradeGroupUnionObjects.AnyItem(),
+                x => x.SelectedTradeGroupUnionObjects.Reduce(),
                 () => SelectedTradeGroupUnionObjects != null,
                 () => TradesFilterModel.SelectedTradeGroupUnionObjectIDs = SelectedTradeGroupUnionObjects.Select(so => so.TypeSafeTradeGroupUnionObjectID).ToBufferedList());
 

@@ -91,7 +91,7 @@ namespace PortfolioManager.BusinessModel
 				null,
 				() =>
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).AmountInAccountCurrency,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).AmountInAccountCurrency,
 						() => _totalTradeExpenseAmountInAccountCurrencyLazy.Reset(),
 						() => TotalTradeExpenseAmountInAccountCurrency)
 			);
@@ -113,13 +113,13 @@ namespace PortfolioManager.BusinessModel
 				    // Per-type totals also link to TradeExpenseType. If an expense moves into or
 				    // out of this type, the cached sum must be reset as well.
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).TradeExpenseType,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).TradeExpenseType,
 						() => _totalBrokerageTradeExpenseAmountInAccountCurrencyLazy.Reset(),
 						() => TotalBrokerageTradeExpenseAmountInAccountCurrency);
 				    // Amount changes reset this total even when the changed expense has a
 				    // different type. The sum is simply recomputed on the next read.
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).AmountInAccountCurrency,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).AmountInAccountCurrency,
 						() => _totalBrokerageTradeExpenseAmountInAccountCurrencyLazy.Reset(),
 						() => TotalBrokerageTradeExpenseAmountInAccountCurrency);
 				}
@@ -140,11 +140,11 @@ namespace PortfolioManager.BusinessModel
 				() =>
 				{
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).TradeExpenseType,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).TradeExpenseType,
 						() => _totalMarginTradeExpenseAmountInAccountCurrencyLazy.Reset(),
 						() => TotalMarginTradeExpenseAmountInAccountCurrency);
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).AmountInAccountCurrency,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).AmountInAccountCurrency,
 						() => _totalMarginTradeExpenseAmountInAccountCurrencyLazy.Reset(),
 						() => TotalMarginTradeExpenseAmountInAccountCurrency);
 				}
@@ -165,11 +165,11 @@ namespace PortfolioManager.BusinessModel
 				() =>
 				{
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).TradeExpenseType,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).TradeExpenseType,
 						() => _totalOtherTradeExpenseAmountInAccountCurrencyLazy.Reset(),
 						() => TotalOtherTradeExpenseAmountInAccountCurrency);
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).AmountInAccountCurrency,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).AmountInAccountCurrency,
 						() => _totalOtherTradeExpenseAmountInAccountCurrencyLazy.Reset(),
 						() => TotalOtherTradeExpenseAmountInAccountCurrency);
 				}
@@ -191,7 +191,7 @@ namespace PortfolioManager.BusinessModel
 				null,
 				() =>
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).AmountInAccountCurrency,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).AmountInAccountCurrency,
 						() => _totalTradeExpenseAmountInTradeCurrencyLazy.Reset(),
 						() => TotalTradeExpenseAmountInTradeCurrency)
 			);
@@ -211,11 +211,11 @@ namespace PortfolioManager.BusinessModel
 				() =>
 				{
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).TradeExpenseType,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).TradeExpenseType,
 						() => _totalBrokerageTradeExpenseAmountInTradeCurrencyLazy.Reset(),
 						() => TotalBrokerageTradeExpenseAmountInTradeCurrency);
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).AmountInAccountCurrency,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).AmountInAccountCurrency,
 						() => _totalBrokerageTradeExpenseAmountInTradeCurrencyLazy.Reset(),
 						() => TotalBrokerageTradeExpenseAmountInTradeCurrency);
 				}
@@ -236,11 +236,11 @@ namespace PortfolioManager.BusinessModel
 				() =>
 				{
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).TradeExpenseType,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).TradeExpenseType,
 						() => _totalMarginTradeExpenseAmountInTradeCurrencyLazy.Reset(),
 						() => TotalMarginTradeExpenseAmountInTradeCurrency);
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).AmountInAccountCurrency,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).AmountInAccountCurrency,
 						() => _totalMarginTradeExpenseAmountInTradeCurrencyLazy.Reset(),
 						() => TotalMarginTradeExpenseAmountInTradeCurrency);
 				}
@@ -261,11 +261,11 @@ namespace PortfolioManager.BusinessModel
 				() =>
 				{
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).TradeExpenseType,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).TradeExpenseType,
 						() => _totalOtherTradeExpenseAmountInTradeCurrencyLazy.Reset(),
 						() => TotalOtherTradeExpenseAmountInTradeCurrency);
 				    GetPropertyChangedLinks().SubscribeLazy(this,
-				        m => GenericMethodHost.EachItem(m.BusinessModels).AmountInAccountCurrency,
+				        m => EnumerableExtensions.Reduce(m.BusinessModels).AmountInAccountCurrency,
 						() => _totalOtherTradeExpenseAmountInTradeCurrencyLazy.Reset(),
 						() => TotalOtherTradeExpenseAmountInTradeCurrency);
 				}

@@ -80,7 +80,7 @@ namespace PortfolioManager.BusinessModel
         {
             // The link watches the PercentProfitLoss of the items in BusinessModels, so any
             // trade's percentage change invalidates the cached average.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLoss, OnAveragePercentProfitLossChanged, () => AveragePercentProfitLoss);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => EnumerableExtensions.Reduce(trades.BusinessModels).PercentProfitLoss, OnAveragePercentProfitLossChanged, () => AveragePercentProfitLoss);
         }
 
         private void OnAveragePercentProfitLossChanged()
@@ -106,7 +106,7 @@ namespace PortfolioManager.BusinessModel
         {
             // Tracks PercentProfitLossWithIncome, the income-inclusive counterpart of the plain
             // percentage.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentProfitLossWithIncomeChanged, () => AveragePercentProfitLossWithIncome);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => EnumerableExtensions.Reduce(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentProfitLossWithIncomeChanged, () => AveragePercentProfitLossWithIncome);
         }
 
         private void OnAveragePercentProfitLossWithIncomeChanged()
@@ -142,7 +142,7 @@ namespace PortfolioManager.BusinessModel
         {
             // The loss average hangs on the same per-item property as the overall average and is
             // invalidated by the same changes.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLoss, OnAveragePercentLossChanged, () => AveragePercentLoss);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => EnumerableExtensions.Reduce(trades.BusinessModels).PercentProfitLoss, OnAveragePercentLossChanged, () => AveragePercentLoss);
         }
 
         private void OnAveragePercentLossChanged()
@@ -172,7 +172,7 @@ namespace PortfolioManager.BusinessModel
 
         private void LinkAveragePercentLossWithIncome()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentLossWithIncomeChanged, () => AveragePercentLossWithIncome);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => EnumerableExtensions.Reduce(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentLossWithIncomeChanged, () => AveragePercentLossWithIncome);
         }
 
         private void OnAveragePercentLossWithIncomeChanged()
@@ -203,7 +203,7 @@ namespace PortfolioManager.BusinessModel
 
         private void LinkAveragePercentProfit()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLoss, OnAveragePercentProfitChanged, () => AveragePercentProfit);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => EnumerableExtensions.Reduce(trades.BusinessModels).PercentProfitLoss, OnAveragePercentProfitChanged, () => AveragePercentProfit);
         }
 
         private void OnAveragePercentProfitChanged()
@@ -233,7 +233,7 @@ namespace PortfolioManager.BusinessModel
 
         private void LinkAveragePercentProfitWithIncome()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => GenericMethodHost.EachItem(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentProfitWithIncomeChanged, () => AveragePercentProfitWithIncome);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => EnumerableExtensions.Reduce(trades.BusinessModels).PercentProfitLossWithIncome, OnAveragePercentProfitWithIncomeChanged, () => AveragePercentProfitWithIncome);
         }
 
         private void OnAveragePercentProfitWithIncomeChanged()

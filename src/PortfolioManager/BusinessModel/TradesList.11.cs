@@ -211,10 +211,10 @@ namespace PortfolioManager.BusinessModel
 
         private void LinkTenBestByPercentProfitLoss()
         {
-            // EachItem watches the property on every trade in the list, so a change to any one
+            // Reduce names the property on every trade in the list, so a change to any one
             // trade marks the ranking stale.
             GetPropertyChangedLinks()
-                .SubscribeLazy(this, _ => GenericMethodHost.EachItem(_.BusinessModels).PercentProfitLoss,
+                .SubscribeLazy(this, _ => EnumerableExtensions.Reduce(_.BusinessModels).PercentProfitLoss,
                     NotifyTenBestByPercentChanged, () => TenBestPerformingByPercentProfitLoss);
         }
 
@@ -234,7 +234,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTenWorstByPercentProfitLoss()
         {
             GetPropertyChangedLinks()
-                .SubscribeLazy(this, _ => GenericMethodHost.EachItem(_.BusinessModels).PercentProfitLoss,
+                .SubscribeLazy(this, _ => EnumerableExtensions.Reduce(_.BusinessModels).PercentProfitLoss,
                     NotifyTenWorstByPercentChanged, () => TenWorstPerformingByPercentProfitLoss);
         }
 
@@ -253,7 +253,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTenBestByProfitLoss()
         {
             GetPropertyChangedLinks()
-                .SubscribeLazy(this, _ => GenericMethodHost.EachItem(_.BusinessModels).ProfitLoss, () =>
+                .SubscribeLazy(this, _ => EnumerableExtensions.Reduce(_.BusinessModels).ProfitLoss, () =>
                 {
                     ExpiredTickerTrades.Invalidate();
                 }, () => TenBestPerformingByProfitLoss);
@@ -275,7 +275,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTenWorstByProfitLoss()
         {
             GetPropertyChangedLinks()
-                .SubscribeLazy(this, _ => GenericMethodHost.EachItem(_.BusinessModels).ProfitLoss, () =>
+                .SubscribeLazy(this, _ => EnumerableExtensions.Reduce(_.BusinessModels).ProfitLoss, () =>
                 {
                     PartialTickerTrades.Invalidate();
                 }, () => TenWorstPerformingByProfitLoss);

@@ -173,28 +173,28 @@ namespace PortfolioManager.BusinessModel
         private void LinkTotalBuyTradeExpenseAmount()
         {
             GetPropertyChangedLinks()
-                .SubscribeLazy(this, t => GenericMethodHost.Each(t.BusinessModels).BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency,
+                .SubscribeLazy(this, t => EnumerableExtensions.Reduce(t.BusinessModels).BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency,
                     () => TotalBuyTradeExpenseAmount
                 );
         }
         private void LinkTotalBuyBrokerageTradeExpenseAmount()
         {
             GetPropertyChangedLinks()
-                .SubscribeLazy(this, t => GenericMethodHost.Each(t.BusinessModels).BuyTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency,
+                .SubscribeLazy(this, t => EnumerableExtensions.Reduce(t.BusinessModels).BuyTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency,
                     () => TotalBuyBrokerageTradeExpenseAmount
                 );
         }
         private void LinkTotalBuyMarginTradeExpenseAmount()
         {
             GetPropertyChangedLinks()
-                .SubscribeLazy(this, t => GenericMethodHost.Each(t.BusinessModels).BuyTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency,
+                .SubscribeLazy(this, t => EnumerableExtensions.Reduce(t.BusinessModels).BuyTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency,
                     () => TotalBuyMarginTradeExpenseAmount
                 );
         }
         private void LinkTotalBuyOtherTradeExpenseAmount()
         {
             GetPropertyChangedLinks()
-                .SubscribeLazy(this, t => GenericMethodHost.Each(t.BusinessModels).BuyTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency,
+                .SubscribeLazy(this, t => EnumerableExtensions.Reduce(t.BusinessModels).BuyTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency,
                     () => TotalBuyOtherTradeExpenseAmount
                 );
         }

@@ -4,7 +4,7 @@ namespace PortfolioManager.BusinessModel {
             // The source path reaches into every item's selected sell expenses, so editing any one
             // trade's total sell expense marks TotalSellTradeExpenseAmount for recalculation, not
             // only adding or removing trades.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, () => TotalSellTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, () => TotalSellTradeExpenseAmount);
         }
         private Money CalculateSellBrokerageTradeExpense() {
             // The total starts at a zero Money in BaseCurrency, so an empty list yields zero in
@@ -20,7 +20,7 @@ namespace PortfolioManager.BusinessModel {
             return totalSellBrokerageTradeExpenseAmount;
         }
         private void LinkTotalSellBrokerageTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, () => TotalSellBrokerageTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, () => TotalSellBrokerageTradeExpenseAmount);
         }
         private Money CalculateSellMarginTradeExpense() {
             Money totalSellMarginTradeExpenseAmount = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
@@ -30,7 +30,7 @@ namespace PortfolioManager.BusinessModel {
             return totalSellMarginTradeExpenseAmount;
         }
         private void LinkTotalSellMarginTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, () => TotalSellMarginTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, () => TotalSellMarginTradeExpenseAmount);
         }
         private Money CalculateSellOtherTradeExpense() {
             Money totalSellOtherTradeExpenseAmount = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
@@ -40,7 +40,7 @@ namespace PortfolioManager.BusinessModel {
             return totalSellOtherTradeExpenseAmount;
         }
         private void LinkTotalSellOtherTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, () => TotalSellOtherTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, () => TotalSellOtherTradeExpenseAmount);
         }
         private Money SumBrokerageTradeExpenseAmount() {
             // Both operands are already base-currency totals, so this adds like currencies; for
@@ -99,7 +99,7 @@ namespace PortfolioManager.BusinessModel {
             // Both this count and the count without stop loss depend on each item's
             // InitialStopLossType, so one change to that property must refresh both; each link is
             // subscribed separately.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).InitialStopLossType, () => NumberOfPositionsWithStopLoss);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).InitialStopLossType, () => NumberOfPositionsWithStopLoss);
         }
         private System.Int32 CountPositionsWithoutStopLoss() {
             int totalNoOfPositionsWithoutStopLoss = 0;
@@ -113,7 +113,7 @@ namespace PortfolioManager.BusinessModel {
             return totalNoOfPositionsWithoutStopLoss;
         }
         private void LinkNumberOfPositionsWithoutStopLoss() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).InitialStopLossType, () => NumberOfPositionsWithoutStopLoss);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).InitialStopLossType, () => NumberOfPositionsWithoutStopLoss);
         }
         private System.Int32 CountPositionsWithTarget() {
             int totalNoOfPositionsWithTarget = 0;
@@ -129,7 +129,7 @@ namespace PortfolioManager.BusinessModel {
         private void LinkNumberOfPositionsWithTarget() {
             // Target counts listen to TargetType, not InitialStopLossType, so changing a stop loss
             // never refreshes these counts.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).TargetType, () => NumberOfPositionsWithTarget);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).TargetType, () => NumberOfPositionsWithTarget);
         }
         private System.Int32 CountPositionsWithoutTarget() {
             int totalNoOfPositionsWithoutTarget = 0;
@@ -143,7 +143,7 @@ namespace PortfolioManager.BusinessModel {
             return totalNoOfPositionsWithoutTarget;
         }
         private void LinkNumberOfPositionsWithoutTarget() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).TargetType, () => NumberOfPositionsWithoutTarget);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).TargetType, () => NumberOfPositionsWithoutTarget);
         }
         private Money CalculateTotalOriginalRisk() {
             Money totalRisk = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));

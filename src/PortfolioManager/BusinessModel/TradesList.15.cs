@@ -15,7 +15,7 @@ namespace PortfolioManager.BusinessModel {
             // The link follows OriginalRisk on every trade, so a change on any trade marks
             // TotalOriginalRisk for lazy recomputation.
             links.SubscribeLazy<TradesList, Money, Money>(this,
-                model => GenericMethodHost.Each(model.BusinessModels).OriginalRisk,
+                model => EnumerableExtensions.Reduce(model.BusinessModels).OriginalRisk,
                 () => ReserveTotal.Reset(),
                 () => TotalOriginalRisk);
         }
@@ -39,7 +39,7 @@ namespace PortfolioManager.BusinessModel {
         private void LinkTotalValueAtRisk() {
             PropertyChangedLinks links = GetPropertyChangedLinks();
             links.SubscribeLazy<TradesList, Money, Money>(this,
-                model => GenericMethodHost.Each(model.BusinessModels).ValueAtRisk,
+                model => EnumerableExtensions.Reduce(model.BusinessModels).ValueAtRisk,
                 new Action(NotifyValueAtRiskChanged),
                 () => TotalValueAtRisk);
         }
@@ -87,7 +87,7 @@ namespace PortfolioManager.BusinessModel {
         private void LinkAverageRiskToRewardRatio() {
             PropertyChangedLinks links = GetPropertyChangedLinks();
             links.SubscribeLazy<TradesList, decimal?, decimal?>(this,
-                m => GenericMethodHost.Each(m.BusinessModels).RiskToRewardRatio,
+                m => EnumerableExtensions.Reduce(m.BusinessModels).RiskToRewardRatio,
                 () => AverageRiskToRewardRatio);
             PropertyChangedLinks countLinks = GetPropertyChangedLinks();
             countLinks.SubscribeLazy<TradesList, int, decimal?>(this, m => m.Count, () => AverageRiskToRewardRatio);

@@ -427,13 +427,13 @@ namespace PortfolioManager.BusinessModel {
         }
 
         private void RegisterSellDateRangeLink() {
-            // The lambda names the property path to watch on the trades, through EachItem. When
+            // The lambda names the property path to watch on the trades, through Reduce. When
             // SelectedSellDateTime changes on any of them, the cached range is reset and
             // SellDateTimeRange is raised. The range is rebuilt only on the next read, not at the
             // moment of the change.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, DateTime, IDateRange>(
                 this,
-                x => GenericMethodHost.EachItem(x.BusinessModels).SelectedSellDateTime,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).SelectedSellDateTime,
                 () => sellDateTimeRange.Reset(),
                 () => SellDateTimeRange);
         }
@@ -470,7 +470,7 @@ namespace PortfolioManager.BusinessModel {
             // BreakEvenTradesCount.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(
                 this,
-                x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 () => breakEvenTradesCount.Reset(),
                 () => BreakEvenTradesCount);
         }

@@ -21,7 +21,7 @@ namespace PortfolioManager.BusinessModel
             // Any change to a trade's ProfitLossWithIncome resets the cached count, so the next
             // read of BreakEvenWithIncomeTradesCount recomputes it.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                          () => breakEvenWithIncomeTradesCount.Reset(),
                          () => BreakEvenWithIncomeTradesCount);
         }
@@ -57,7 +57,7 @@ namespace PortfolioManager.BusinessModel
             // The profitable count depends only on ProfitLoss, so only that property triggers the
             // reset.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                          NotifyProfitableTradesCountChanged,
                          () => ProfitableTradesCount);
         }
@@ -91,7 +91,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkProfitableWithIncomeTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                          NotifyProfitableWithIncomeTradesCountChanged,
                          () => ProfitableWithIncomeTradesCount);
         }
@@ -125,7 +125,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkLosingTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                          () => afua.Reset(),
                          () => LosingTradesCount);
         }
@@ -159,7 +159,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkLosingWithIncomeTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                          () => afub.Reset(),
                          () => LosingWithIncomeTradesCount);
         }
@@ -189,7 +189,7 @@ namespace PortfolioManager.BusinessModel
             // Only DaysHeld changes reset this average. Profit/loss does not affect which trades
             // are included.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                          NotifyAverageDaysHeldChanged,
                          () => AverageDaysHeld);
         }
@@ -229,13 +229,13 @@ namespace PortfolioManager.BusinessModel
         private void LinkBreakEvenAverageDaysHeld()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                          () => afud.Reset(),
                          () => BreakEvenAverageDaysHeld);
             // This subscription drops the cached value when a trade moves into or out of
             // break-even, even if its DaysHeld is unchanged.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, decimal?>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                          NotifyBreakEvenAverageDaysHeldLinked,
                          () => BreakEvenAverageDaysHeld);
         }
@@ -276,11 +276,11 @@ namespace PortfolioManager.BusinessModel
         private void LinkBreakEvenWithIncomeAverageDaysHeld()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                          NotifyBreakEvenWithIncomeAverageDaysHeldChanged,
                          () => BreakEvenWithIncomeAverageDaysHeld);
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, decimal?>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                          () => afue.Reset(),
                          () => BreakEvenWithIncomeAverageDaysHeld);
         }

@@ -19,10 +19,10 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void LinkProfitableAverageDaysHeld()
         {
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                 RefreshProfitableAverageDaysHeld, () => ProfitableAverageDaysHeld);
 
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 () => afuf.Reset(), () => ProfitableAverageDaysHeld);
         }
 
@@ -70,10 +70,10 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void LinkProfitableWithIncomeAverageDaysHeld()
         {
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                 RefreshProfitableWithIncomeAverageDaysHeld, () => ProfitableWithIncomeAverageDaysHeld);
 
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                 () => afug.Reset(), () => ProfitableWithIncomeAverageDaysHeld);
         }
 
@@ -109,10 +109,10 @@ namespace PortfolioManager.BusinessModel
 
         private void LinkLosingAverageDaysHeld()
         {
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                 () => TotalDividends.Reset(), () => LosingAverageDaysHeld);
 
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 () => TotalDividends.Reset(), () => LosingAverageDaysHeld);
         }
 
@@ -150,10 +150,10 @@ namespace PortfolioManager.BusinessModel
 
         private void LinkLosingWithIncomeAverageDaysHeld()
         {
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                 () => afui.Reset(), () => LosingWithIncomeAverageDaysHeld);
 
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                 RefreshLosingWithIncomeAverageDaysHeldAgain, () => LosingWithIncomeAverageDaysHeld);
         }
 
@@ -174,10 +174,10 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void LinkNetLiquidationValue()
         {
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).InitialMargin,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).InitialMargin,
                 RefreshNetLiquidationValue, () => NetLiquidationValue);
 
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 RefreshNetLiquidationValueAgain, () => NetLiquidationValue);
         }
 

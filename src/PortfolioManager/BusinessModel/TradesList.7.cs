@@ -9,11 +9,11 @@ namespace PortfolioManager.BusinessModel
   {
     private void LinkStopLossNetLiquidation()
     {
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Each().InitialMargin, OnStopLossInitialMarginChanged,
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().InitialMargin, OnStopLossInitialMarginChanged,
         () => NetLiquidationValueAtStopLoss);
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Each().ProfitLossAtStopLoss, OnStopLossProfitLossChanged,
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().ProfitLossAtStopLoss, OnStopLossProfitLossChanged,
         () => NetLiquidationValueAtStopLoss);
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Each().ProfitLoss, OnStopLossProfitChanged,
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().ProfitLoss, OnStopLossProfitChanged,
         () => NetLiquidationValueAtStopLoss);
     }
 
@@ -56,11 +56,11 @@ namespace PortfolioManager.BusinessModel
 
     private void LinkTargetNetLiquidation()
     {
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Each().InitialMargin, OnTargetInitialMarginChanged,
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().InitialMargin, OnTargetInitialMarginChanged,
         () => NetLiquidationValueAtTarget);
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Each().ProfitLossAtTarget, () => MarketValue.Reset(),
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().ProfitLossAtTarget, () => MarketValue.Reset(),
         () => NetLiquidationValueAtTarget);
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Each().ProfitLoss, OnTargetProfitLossChanged,
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().ProfitLoss, OnTargetProfitLossChanged,
         () => NetLiquidationValueAtTarget);
     }
 
@@ -91,7 +91,7 @@ namespace PortfolioManager.BusinessModel
 
     private void LinkTotalBuyNetAmount()
     {
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Each().BuyNetAmount, () => afum.Reset(),
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().BuyNetAmount, () => afum.Reset(),
         () => TotalBuyNetAmount);
     }
 
@@ -112,7 +112,7 @@ namespace PortfolioManager.BusinessModel
 
     private void LinkTotalSellNetAmount()
     {
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Each().SellNetAmount, () => afun.Reset(),
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().SellNetAmount, () => afun.Reset(),
         () => TotalSellNetAmount);
     }
 
@@ -132,7 +132,7 @@ namespace PortfolioManager.BusinessModel
 
     private void LinkTotalInitialMarketExposure()
     {
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Each().InitialMarketExposure, () => totalInitialMarketExposure.Reset(),
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().InitialMarketExposure, () => totalInitialMarketExposure.Reset(),
         () => TotalInitialMarketExposure);
     }
 
@@ -180,7 +180,7 @@ namespace PortfolioManager.BusinessModel
 
     private void LinkSmallestInitialMarketExposure()
     {
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Each().InitialMarketExposure, () => smallestInitialMarketExposure.Reset(),
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().InitialMarketExposure, () => smallestInitialMarketExposure.Reset(),
         () => SmallestInitialMarketExposure);
     }
 

@@ -12,7 +12,7 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void BindLargestInitialMarketExposure()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().InitialMarketExposure, () => afur.Reset(), () => LargestInitialMarketExposure);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMarketExposure, () => afur.Reset(), () => LargestInitialMarketExposure);
         }
 
         private void NotifyLargestInitialMarketExposureChanged()
@@ -34,7 +34,7 @@ namespace PortfolioManager.BusinessModel
 
         private void BindTotalFinalMarketExposure()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().FinalMarketExposure, NotifyTotalFinalMarketExposureChanged, () => TotalFinalMarketExposure);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().FinalMarketExposure, NotifyTotalFinalMarketExposureChanged, () => TotalFinalMarketExposure);
         }
 
         private void NotifyTotalFinalMarketExposureChanged()
@@ -100,7 +100,7 @@ namespace PortfolioManager.BusinessModel
 
         private void BindSmallestFinalMarketExposure()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().FinalMarketExposure, () => TaxTotal.Reset(), () => SmallestFinalMarketExposure);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().FinalMarketExposure, () => TaxTotal.Reset(), () => SmallestFinalMarketExposure);
         }
 
         private void NotifySmallestFinalMarketExposureChanged()
@@ -133,7 +133,7 @@ namespace PortfolioManager.BusinessModel
 
         private void BindLargestFinalMarketExposure()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().FinalMarketExposure, NotifyLargestFinalMarketExposureChanged, () => LargestFinalMarketExposure);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().FinalMarketExposure, NotifyLargestFinalMarketExposureChanged, () => LargestFinalMarketExposure);
         }
 
         private void NotifyLargestFinalMarketExposureChanged()
@@ -155,7 +155,7 @@ namespace PortfolioManager.BusinessModel
 
         private void BindTotalInitialMargin()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().InitialMargin, () => FxGain.Reset(), () => TotalInitialMargin);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMargin, () => FxGain.Reset(), () => TotalInitialMargin);
         }
 
         private void NotifyTotalInitialMarginChanged()
@@ -173,7 +173,7 @@ namespace PortfolioManager.BusinessModel
 
         private void BindTotalInitialMarginWithCosts()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().InitialMarginWithCosts, () => FxLoss.Reset(), () => TotalInitialMarginWithCosts);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMarginWithCosts, () => FxLoss.Reset(), () => TotalInitialMarginWithCosts);
         }
 
         private void NotifyTotalInitialMarginWithCostsChanged()
@@ -235,7 +235,7 @@ namespace PortfolioManager.BusinessModel
 
         private void BindSmallestInitialMarginWithCosts()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().InitialMarginWithCosts, NotifySmallestInitialMarginWithCostsChanged, () => SmallestInitialMarginWithCosts);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMarginWithCosts, NotifySmallestInitialMarginWithCostsChanged, () => SmallestInitialMarginWithCosts);
         }
 
         private void NotifySmallestInitialMarginWithCostsChanged()
@@ -267,7 +267,7 @@ namespace PortfolioManager.BusinessModel
 
         private void BindLargestInitialMarginWithCosts()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().InitialMarginWithCosts, NotifyLargestInitialMarginWithCostsChanged, () => LargestInitialMarginWithCosts);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMarginWithCosts, NotifyLargestInitialMarginWithCostsChanged, () => LargestInitialMarginWithCosts);
         }
 
         private void NotifyLargestInitialMarginWithCostsChanged()

@@ -16,10 +16,10 @@ namespace PortfolioManager.BusinessModel
     {
         private void LinkTotalProfitLoss()
         {
-            // Linking through AnyItem lets a change on any single trade's ProfitLoss clear the
+            // Linking through Reduce lets a change on any single trade's ProfitLoss clear the
             // lazy total, which is recomputed on next read instead of eagerly.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLoss,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 NotifyTotalProfitLossChanged, () => TotalProfitLoss);
         }
 
@@ -48,7 +48,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTotalProfitLossWithIncome()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLossWithIncome,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                 NotifyTotalProfitLossWithIncomeChanged, () => TotalProfitLossWithIncome);
         }
 
@@ -78,7 +78,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTotalProfit()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLoss,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 NotifyTotalProfitChanged, () => TotalProfit);
         }
 
@@ -108,7 +108,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTotalProfitWithIncome()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLossWithIncome,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                 NotifyTotalProfitWithIncomeChanged, () => TotalProfitWithIncome);
         }
 
@@ -138,7 +138,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTotalLoss()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLoss,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 NotifyTotalLossChanged, () => TotalLoss);
         }
 
@@ -168,7 +168,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTotalLossWithIncome()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLossWithIncome,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                 NotifyTotalLossWithIncomeChanged, () => TotalLossWithIncome);
         }
 
@@ -197,7 +197,7 @@ namespace PortfolioManager.BusinessModel
         {
             // Any trade's TotalNetIncomeAmount change clears the lazy net income total.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).TotalNetIncomeAmount,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).TotalNetIncomeAmount,
                 NotifyTotalNetIncomeAmountChanged, () => TotalNetIncomeAmount);
         }
 

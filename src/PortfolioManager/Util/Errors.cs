@@ -44,7 +44,7 @@ namespace PortfolioManager.Util
             PropertyChangedLinks links02 = GetPropertyChangedLinks();
             // ErrorMessage depends on every error in every category, so the link watches each
             // value collection's items, not just the key count.
-            links02.SubscribeLazy(ErrorsByCategory, t => t.Each().Value.Each(), () => ErrorMessage);
+            links02.SubscribeLazy(ErrorsByCategory, t => t.Reduce().Value.Reduce(), () => ErrorMessage);
         }
 
         public void AddError(string category, ErrorResult error)

@@ -112,7 +112,7 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
             // When any row's QuantityToSell changes, the cached sum is dropped and a change of
             // TotalQuantityToSell is raised. The sum is then recomputed on the next read.
             GetPropertyChangedLinks().SubscribeLazy(this,
-                x => GenericMethodHost.Each(x.BusinessModels).QuantityToSell,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).QuantityToSell,
                 () => _lazyEvaluateAvailableQuantity.Reset(),
                 () => TotalQuantityToSell);
 
@@ -122,7 +122,7 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
 
 
             GetPropertyChangedLinks().SubscribeLazy(this,
-                x => GenericMethodHost.Each(x.BusinessModels).Quantity,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).Quantity,
                 () => _lazyEvaluateTotalQuantity.Reset(),
                 () => TotalQuantity);
 
@@ -132,7 +132,7 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
 
 
             GetPropertyChangedLinks().SubscribeLazy(this,
-                x => GenericMethodHost.Each(x.BusinessModels).QuantitySold,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).QuantitySold,
                 () => _lazyEvaluateTotalQuantitySold.Reset(),
                 () => TotalQuantitySold);
         }

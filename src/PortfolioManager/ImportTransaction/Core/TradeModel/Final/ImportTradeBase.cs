@@ -69,7 +69,7 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Final
             // QuantityUnassigned also depends on each close trade's Quantity, so a change to any
             // element of CloseTradeQuantities raises its change notification, not just a change to
             // this trade's own Quantity.
-            links.SubscribeLazy<ImportTradeBase, decimal, decimal>(this, x => x.CloseTradeQuantities.Each().Quantity, () => QuantityUnassigned);
+            links.SubscribeLazy<ImportTradeBase, decimal, decimal>(this, x => x.CloseTradeQuantities.Reduce().Quantity, () => QuantityUnassigned);
         }
 
         /// <summary>
