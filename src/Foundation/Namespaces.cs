@@ -672,7 +672,7 @@ namespace PortfolioManager.Parameters
     }
 }
 
-namespace PortfolioManager.Presentation.Pages
+namespace PortfolioManager.Presentation.Pages.Asset
 {
     /// <summary>
     /// Named by the using lines of TradesList.4.cs.

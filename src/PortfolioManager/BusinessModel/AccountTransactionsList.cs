@@ -79,7 +79,7 @@ namespace PortfolioManager.BusinessModel
                 () =>
                     GetPropertyChangedLinks().SubscribeLazy<AccountTransactionsList, Money, Money>(
                         this,
-                        accountTransactionsList => EnumerableExtensions.Each(accountTransactionsList.BusinessModels).AmountInAccountCurrency,
+                        accountTransactionsList => EnumerableExtensions.Reduce(accountTransactionsList.BusinessModels).AmountInAccountCurrency,
                         () => { _totalCredits.Reset(); },
                         () => TotalCredits
                     )
@@ -107,7 +107,7 @@ namespace PortfolioManager.BusinessModel
                 () =>
                     GetPropertyChangedLinks().SubscribeLazy<AccountTransactionsList, Money, Money>(
                         this,
-                        accountTransactionsList => EnumerableExtensions.Each(accountTransactionsList.BusinessModels).AmountInAccountCurrency,
+                        accountTransactionsList => EnumerableExtensions.Reduce(accountTransactionsList.BusinessModels).AmountInAccountCurrency,
                         () => { _totalDebits.Reset(); },
                         () => TotalDebits
                     )
@@ -135,7 +135,7 @@ namespace PortfolioManager.BusinessModel
                 () =>
                     GetPropertyChangedLinks().SubscribeLazy<AccountTransactionsList, Money, Money>(
                         this,
-                        accountTransactionsList => EnumerableExtensions.Each(accountTransactionsList.BusinessModels).AmountInAccountCurrency,
+                        accountTransactionsList => EnumerableExtensions.Reduce(accountTransactionsList.BusinessModels).AmountInAccountCurrency,
                         () => { _balance.Reset(); },
                         () => Balance
                     )
@@ -179,7 +179,7 @@ namespace PortfolioManager.BusinessModel
                 () =>
                     GetPropertyChangedLinks().SubscribeLazy<AccountTransactionsList, string, Dictionary<string, AccountTransactionsList>>(
                         this,
-                        accountTransactionsList => EnumerableExtensions.Each(accountTransactionsList.BusinessModels).Category,
+                        accountTransactionsList => EnumerableExtensions.Reduce(accountTransactionsList.BusinessModels).Category,
                         () => { _groupedByCategory.Reset(); },
                         () => GroupedByCategory
                     )
