@@ -22,7 +22,7 @@ namespace PortfolioManager.BusinessModel {
         private void Initialize() {
             // Margin per contract is held in the buy conversion's source currency, the same
             // currency the zero results below use.
-            marginPerContract = new Money(BuyCurrencyConversionRate.FromCurrency, OpenMarginTradeBaseObject.LeverageOrMarginPerContract);
+            marginPerContract = new Money(BuyCurrencyConversionRate.BaseCurrency, OpenMarginTradeBaseObject.LeverageOrMarginPerContract);
             // Each expense subscription is wired once, on the first read of the matching property,
             // so trades whose figures are never read subscribe to nothing.
             sellNetAmountLink = new OnceAction(LinkSellNetAmount);
@@ -76,33 +76,33 @@ namespace PortfolioManager.BusinessModel {
         /// A short position gains when it is bought back for less, so the sign is reversed: bought
         /// at 1000 net, sold at 900 net, gives 1000 - 900 = 100.
         /// </summary>
-        public override Money ProfitLoss { get => PositionType == PositionType.LONG ? SellNetAmount - BuyNetAmount : BuyNetAmount - SellNetAmount; }
+        public override Money ProfitLoss { get => PositionType == PositionType.Long ? SellNetAmount - BuyNetAmount : BuyNetAmount - SellNetAmount; }
         public override Money ProfitLossWithIncome { get => ProfitLoss + TotalNetIncomeAmount; }
 
         public override Money ProfitLossAtStopLoss {
             get {
                 // With no stop loss there is no stop price to value, so a zero amount in the buy
                 // source currency is returned and no subscription is made.
-                if (InitialStopLossType != StopLossType.NONE) {
+                if (InitialStopLossType != InitialStopLossOrTargetType.None) {
                     profitLossAtStopLossLink.RunOnce();
                     // Net proceeds if the trade were closed at the current stop price, after the
                     // expenses computed for that exit.
                     Money mailTo = ComputeMarketExposure(CurrentStopLossPrice) - ComputedSellAtStopLossTradeExpenses.TotalTradeExpenseAmountInTradeCurrency;
-                    return PositionType == PositionType.LONG ? mailTo - BuyNetAmount : BuyNetAmount - mailTo;
+                    return PositionType == PositionType.Long ? mailTo - BuyNetAmount : BuyNetAmount - mailTo;
                 } else {
-                    return new Money(BuyCurrencyConversionRate.FromCurrency);
+                    return new Money(BuyCurrencyConversionRate.BaseCurrency);
                 }
             }
         }
 
         public override Money ProfitLossAtTarget {
             get {
-                if (TargetType != TargetType.NONE) {
+                if (TargetType != InitialStopLossOrTargetType.None) {
                     profitLossAtTargetLink.RunOnce();
                     Money mailTo = ComputeMarketExposure(TargetPrice) - ComputedSellAtTargetTradeExpenses.TotalTradeExpenseAmountInTradeCurrency;
-                    return PositionType == PositionType.LONG ? mailTo - BuyNetAmount : BuyNetAmount - mailTo;
+                    return PositionType == PositionType.Long ? mailTo - BuyNetAmount : BuyNetAmount - mailTo;
                 } else {
-                    return new Money(BuyCurrencyConversionRate.FromCurrency);
+                    return new Money(BuyCurrencyConversionRate.BaseCurrency);
                 }
             }
         }
@@ -115,10 +115,10 @@ namespace PortfolioManager.BusinessModel {
 
         public override Money OriginalRisk {
             get {
-                if (InitialStopLossType != StopLossType.NONE) {
+                if (InitialStopLossType != InitialStopLossOrTargetType.None) {
                     // Risk is measured against the initial stop price; with no stop the whole
                     // initial exposure counts as at risk.
-                    return PositionType == PositionType.LONG ? InitialMarketExposure - ComputeMarketExposure(InitialStopLossPrice) : ComputeMarketExposure(InitialStopLossPrice) - InitialMarketExposure;
+                    return PositionType == PositionType.Long ? InitialMarketExposure - ComputeMarketExposure(InitialStopLossPrice) : ComputeMarketExposure(InitialStopLossPrice) - InitialMarketExposure;
                 } else {
                     return InitialMarketExposure;
                 }
@@ -126,10 +126,10 @@ namespace PortfolioManager.BusinessModel {
         }
         public override Money ValueAtRisk {
             get {
-                if (InitialStopLossType != StopLossType.NONE) {
+                if (InitialStopLossType != InitialStopLossOrTargetType.None) {
                     // Uses the current stop and the selected sell price, so the figure moves as
                     // prices change.
-                    Money mailTo = PositionType == PositionType.LONG ? FinalMarketExposure - ComputeMarketExposure(CurrentStopLossPrice) : ComputeMarketExposure(CurrentStopLossPrice) - FinalMarketExposure;
+                    Money mailTo = PositionType == PositionType.Long ? FinalMarketExposure - ComputeMarketExposure(CurrentStopLossPrice) : ComputeMarketExposure(CurrentStopLossPrice) - FinalMarketExposure;
                     // Once the stop has moved past the price, closing at the stop would lose
                     // nothing, so the risk is held at zero rather than going negative.
                     return mailTo.Value < 0 ? new Money(mailTo.Currency, decimal.Zero) : mailTo;

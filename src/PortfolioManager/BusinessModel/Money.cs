@@ -33,6 +33,13 @@ namespace PortfolioManager.BusinessModel
             this.value = value;
         }
 
+        /// <summary>
+        /// An empty amount in the currency: Value is null (IsNaN), as where no figure exists yet.
+        /// </summary>
+        public Money(Currency currency) : this(currency, null)
+        {
+        }
+
         public Currency Currency
         {
             get

@@ -90,7 +90,7 @@ namespace PortfolioManager.BusinessModel
         {
             get
             {
-                if (InitialStopLossType != StopLossType.NotSet)
+                if (InitialStopLossType != InitialStopLossOrTargetType.None)
                 {
                     _subscribeProfitLossAtStopLoss.RunOnce();
 
@@ -106,7 +106,7 @@ namespace PortfolioManager.BusinessModel
 
                 // With no stop loss set the result is a Money built from the default conversion
                 // rate, not a computed profit.
-                return new Money(BuyCurrencyConversionRate.DefaultConversionRate);
+                return new Money(BuyCurrencyConversionRate.BaseCurrency);
             }
         }
 
@@ -114,7 +114,7 @@ namespace PortfolioManager.BusinessModel
         {
             get
             {
-                if (TargetType != TargetType.NotSet)
+                if (TargetType != InitialStopLossOrTargetType.None)
                 {
                     _subscribeProfitLossAtTarget.RunOnce();
 
@@ -126,7 +126,7 @@ namespace PortfolioManager.BusinessModel
                         : BuyNetAmount - targetTradeExpenseTotal;
                 }
 
-                return new Money(BuyCurrencyConversionRate.DefaultConversionRate);
+                return new Money(BuyCurrencyConversionRate.BaseCurrency);
             }
         }
 
@@ -152,7 +152,7 @@ namespace PortfolioManager.BusinessModel
             {
                 // Without a stop loss the whole initial exposure counts as risk. Example: 100
                 // shares at 10 bought, stop 9, long risk is 1,000 - 900 = 100.
-                if (InitialStopLossType == StopLossType.NotSet)
+                if (InitialStopLossType == InitialStopLossOrTargetType.None)
                     return InitialMarketExposure;
 
                 if (PositionType == PositionType.Long)
@@ -166,7 +166,7 @@ namespace PortfolioManager.BusinessModel
         {
             get
             {
-                if (InitialStopLossType != StopLossType.NotSet)
+                if (InitialStopLossType != InitialStopLossOrTargetType.None)
                 {
                     Money valueAtRiskResult;
 

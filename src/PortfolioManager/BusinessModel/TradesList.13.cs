@@ -51,7 +51,7 @@ namespace PortfolioManager.BusinessModel
             return BusinessModels
                 .Aggregate(
                     new Money(BaseCurrency, decimal.Zero),
-                    (current, t) => current + BusinessModelState.CurrencyConverter.ConvertTo(t.BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime)
+                    (current, t) => current + BusinessModelState.CurrencyConverter.Convert(t.BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime)
                 );
         }
 
@@ -60,7 +60,7 @@ namespace PortfolioManager.BusinessModel
             return BusinessModels
                 .Aggregate(
                     new Money(BaseCurrency, decimal.Zero),
-                    (current, t) => current + BusinessModelState.CurrencyConverter.ConvertTo(t.BuyTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime)
+                    (current, t) => current + BusinessModelState.CurrencyConverter.Convert(t.BuyTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime)
                 );
         }
 
@@ -69,7 +69,7 @@ namespace PortfolioManager.BusinessModel
             return BusinessModels
                 .Aggregate(
                     new Money(BaseCurrency, decimal.Zero),
-                    (current, t) => current + BusinessModelState.CurrencyConverter.ConvertTo(t.BuyTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime)
+                    (current, t) => current + BusinessModelState.CurrencyConverter.Convert(t.BuyTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime)
                 );
         }
 
@@ -78,7 +78,7 @@ namespace PortfolioManager.BusinessModel
             return BusinessModels
                 .Aggregate(
                     new Money(BaseCurrency, decimal.Zero),
-                    (current, t) => current + BusinessModelState.CurrencyConverter.ConvertTo(t.BuyTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime)
+                    (current, t) => current + BusinessModelState.CurrencyConverter.Convert(t.BuyTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, BaseCurrency, t.BuyDateTime)
                 );
         }
 
@@ -99,7 +99,7 @@ namespace PortfolioManager.BusinessModel
             return BusinessModels
                 .Aggregate(
                     new Money(BaseCurrency, decimal.Zero),
-                    (current, t) => current + BusinessModelState.CurrencyConverter.ConvertTo(t.SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, BaseCurrency, t.SelectedSellDateTime)
+                    (current, t) => current + BusinessModelState.CurrencyConverter.Convert(t.SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, BaseCurrency, t.SelectedSellDateTime)
                 );
         }
 

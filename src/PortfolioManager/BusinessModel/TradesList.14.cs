@@ -15,7 +15,7 @@ namespace PortfolioManager.BusinessModel {
                 // Each trade's brokerage is held in trade currency and is converted at that
                 // trade's selected sell date, so two trades with equal amounts can add different
                 // base amounts if their sell dates differ.
-                totalSellBrokerageTradeExpenseAmount = totalSellBrokerageTradeExpenseAmount + BusinessModelState.CurrencyConverter.ConvertAmount(temp.SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
+                totalSellBrokerageTradeExpenseAmount = totalSellBrokerageTradeExpenseAmount + BusinessModelState.CurrencyConverter.Convert(temp.SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
             }
             return totalSellBrokerageTradeExpenseAmount;
         }
@@ -25,7 +25,7 @@ namespace PortfolioManager.BusinessModel {
         private Money CalculateSellMarginTradeExpense() {
             Money totalSellMarginTradeExpenseAmount = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
             foreach (var temp in BusinessModels) {
-                totalSellMarginTradeExpenseAmount = totalSellMarginTradeExpenseAmount + BusinessModelState.CurrencyConverter.ConvertAmount(temp.SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
+                totalSellMarginTradeExpenseAmount = totalSellMarginTradeExpenseAmount + BusinessModelState.CurrencyConverter.Convert(temp.SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
             }
             return totalSellMarginTradeExpenseAmount;
         }
@@ -35,7 +35,7 @@ namespace PortfolioManager.BusinessModel {
         private Money CalculateSellOtherTradeExpense() {
             Money totalSellOtherTradeExpenseAmount = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
             foreach (var temp in BusinessModels) {
-                totalSellOtherTradeExpenseAmount = totalSellOtherTradeExpenseAmount + BusinessModelState.CurrencyConverter.ConvertAmount(temp.SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
+                totalSellOtherTradeExpenseAmount = totalSellOtherTradeExpenseAmount + BusinessModelState.CurrencyConverter.Convert(temp.SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
             }
             return totalSellOtherTradeExpenseAmount;
         }
@@ -89,7 +89,7 @@ namespace PortfolioManager.BusinessModel {
             foreach (var temp in BusinessModels) {
                 // Any type other than NotSet counts as having a stop loss, so this count plus the
                 // count without stop loss always equals the number of trades.
-                if (temp.InitialStopLossType != PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.NotSet) {
+                if (temp.InitialStopLossType != PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.None) {
                     totalNoOfPositionsWithStopLoss++;
                 }
             }
@@ -106,7 +106,7 @@ namespace PortfolioManager.BusinessModel {
             foreach (var temp in BusinessModels) {
                 // This is the exact complement of the count with stop loss above; both tests must
                 // change together if the meaning of NotSet changes.
-                if (temp.InitialStopLossType == PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.NotSet) {
+                if (temp.InitialStopLossType == PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.None) {
                     totalNoOfPositionsWithoutStopLoss++;
                 }
             }
@@ -120,7 +120,7 @@ namespace PortfolioManager.BusinessModel {
             foreach (var temp in BusinessModels) {
                 // Targets use the same enum as stop losses, and any value other than NotSet counts
                 // as a target being set.
-                if (temp.TargetType != PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.NotSet) {
+                if (temp.TargetType != PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.None) {
                     totalNoOfPositionsWithTarget++;
                 }
             }
@@ -136,7 +136,7 @@ namespace PortfolioManager.BusinessModel {
             foreach (var temp in BusinessModels) {
                 // This is the complement of the count with target, so the two counts together
                 // cover every trade exactly once.
-                if (temp.TargetType == PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.NotSet) {
+                if (temp.TargetType == PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.None) {
                     totalNoOfPositionsWithoutTarget++;
                 }
             }
@@ -151,7 +151,7 @@ namespace PortfolioManager.BusinessModel {
                 // Original risk is converted at the selected sell date rather than the entry date,
                 // so the same trade's risk in base currency can shift when the selected sell
                 // changes, although this method has no subscription of its own here.
-                totalRisk = totalRisk + BusinessModelState.CurrencyConverter.ConvertAmount(temp.OriginalRisk, BaseCurrency, temp.SelectedSellDateTime);
+                totalRisk = totalRisk + BusinessModelState.CurrencyConverter.Convert(temp.OriginalRisk, BaseCurrency, temp.SelectedSellDateTime);
             }
             return totalRisk;
         }

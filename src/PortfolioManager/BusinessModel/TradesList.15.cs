@@ -31,7 +31,7 @@ namespace PortfolioManager.BusinessModel {
             foreach (TradeBase tradeBase in BusinessModels) {
                 // Each trade's value at risk is converted at the rate for its own selected sell
                 // date before summing, so the total is in the base currency.
-                cumulativeValueAtRisk += BusinessModelState.CurrencyConverter.ConvertTo(tradeBase.ValueAtRisk, BaseCurrency, tradeBase.SelectedSellDateTime);
+                cumulativeValueAtRisk += BusinessModelState.CurrencyConverter.Convert(tradeBase.ValueAtRisk, BaseCurrency, tradeBase.SelectedSellDateTime);
             }
             return cumulativeValueAtRisk;
         }

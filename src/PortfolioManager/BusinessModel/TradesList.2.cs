@@ -152,7 +152,7 @@ namespace PortfolioManager.BusinessModel
           Money margin = BusinessModelState.CurrencyConverter.Convert(t.InitialMargin, BaseCurrency, t.BuyDateTime);
           // A trade with no initial stop loss has no stop-loss result, so its actual ProfitLoss is
           // used in its place. Example: margin 1000 and ProfitLoss -50 adds 950.
-          if (t.InitialStopLossType == TradeStopLossType.None)
+          if (t.InitialStopLossType == InitialStopLossOrTargetType.None)
           {
             Money profitLoss = BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
             ret += margin + profitLoss;
@@ -402,7 +402,7 @@ namespace PortfolioManager.BusinessModel
       {
         int i = 0;
         foreach (TradeBase bm in this.BusinessModels)
-          if (bm.InitialStopLossType == TradeStopLossType.None)
+          if (bm.InitialStopLossType == InitialStopLossOrTargetType.None)
             i++;
         return i;
       }, null, LinkNumberOfPositionsWithoutStopLoss);
@@ -411,7 +411,7 @@ namespace PortfolioManager.BusinessModel
       {
         int i = 0;
         foreach (TradeBase bm in this.BusinessModels)
-          if (bm.TargetType == TradeStopLossType.None)
+          if (bm.TargetType == InitialStopLossOrTargetType.None)
             i++;
         return i;
       }, null, LinkNumberOfPositionsWithoutTarget);

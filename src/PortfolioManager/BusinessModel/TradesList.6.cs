@@ -201,8 +201,8 @@ namespace PortfolioManager.BusinessModel
                 // Margin is converted at the buy date while profit/loss is converted at the
                 // selected sell date, so the two parts of one trade can use different exchange
                 // rates.
-                var initMarging = BusinessModelState.CurrencyConverter.ToBase(t.InitialMargin, BaseCurrency, t.BuyDateTime);
-                var pl = BusinessModelState.CurrencyConverter.ToBase(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
+                var initMarging = BusinessModelState.CurrencyConverter.Convert(t.InitialMargin, BaseCurrency, t.BuyDateTime);
+                var pl = BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
               
 
                 // Net liquidation is the sum over trades of initial margin plus profit/loss, all
@@ -217,12 +217,12 @@ namespace PortfolioManager.BusinessModel
             var tradesPerCurrency = new Money(BaseCurrency, 0);
             foreach (TradeBase t in BusinessModels)
             {
-                var initMarging = BusinessModelState.CurrencyConverter.ToBase(t.InitialMargin, BaseCurrency, t.BuyDateTime);
+                var initMarging = BusinessModelState.CurrencyConverter.Convert(t.InitialMargin, BaseCurrency, t.BuyDateTime);
                 // Trades with no initial stop loss keep their current profit/loss; every other
                 // trade is valued as if it were closed at its stop loss.
-                var pl = t.InitialStopLossType == StopLossType.None
-                    ? BusinessModelState.CurrencyConverter.ToBase(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime)
-                    : BusinessModelState.CurrencyConverter.ToBase(t.ProfitLossAtStopLoss, BaseCurrency, t.SelectedSellDateTime);
+                var pl = t.InitialStopLossType == PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.None
+                    ? BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime)
+                    : BusinessModelState.CurrencyConverter.Convert(t.ProfitLossAtStopLoss, BaseCurrency, t.SelectedSellDateTime);
 
                 tradesPerCurrency += initMarging + pl;
             }

@@ -45,7 +45,7 @@ namespace PortfolioManager.BusinessModel
         var initialMargin = BusinessModelState.CurrencyConverter.Convert(tradeBase.InitialMargin, BaseCurrency, tradeBase.BuyDateTime);
         // A trade with a target uses its profit or loss at target; otherwise it uses the current
         // profit or loss. For example, a margin of 1000 with a profit or loss of -150 adds 850.
-        var profitLoss = tradeBase.TargetType == TargetType.None
+        var profitLoss = tradeBase.TargetType == PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.None
           ? BusinessModelState.CurrencyConverter.Convert(tradeBase.ProfitLoss, BaseCurrency, tradeBase.SelectedSellDateTime)
           : BusinessModelState.CurrencyConverter.Convert(tradeBase.ProfitLossAtTarget, BaseCurrency, tradeBase.SelectedSellDateTime);
         netLiquidationValue += initialMargin + profitLoss;

@@ -28,7 +28,7 @@ namespace PortfolioManager.BusinessModel
         {
             var sum = new Money(BaseCurrency, 0);
             foreach (var item in BusinessModels)
-                sum += BusinessModelState.CurrencyConverter.ConvertToCurrency(item.FinalMarketExposure, BaseCurrency, item.SelectedSellDateTime);
+                sum += BusinessModelState.CurrencyConverter.Convert(item.FinalMarketExposure, BaseCurrency, item.SelectedSellDateTime);
             return sum;
         }
 
@@ -86,7 +86,7 @@ namespace PortfolioManager.BusinessModel
             {
                 // Each value is converted to the base currency at that trade's buy date before
                 // comparing, so amounts in different currencies are ranked on one scale.
-                exp = BusinessModelState.CurrencyConverter.ConvertToCurrency(item.FinalMarketExposure, BaseCurrency, item.BuyDateTime);
+                exp = BusinessModelState.CurrencyConverter.Convert(item.FinalMarketExposure, BaseCurrency, item.BuyDateTime);
                 if (first)
                 {
                     min = exp;
@@ -119,7 +119,7 @@ namespace PortfolioManager.BusinessModel
             Money exp;
             foreach (var item in BusinessModels)
             {
-                exp = BusinessModelState.CurrencyConverter.ConvertToCurrency(item.FinalMarketExposure, BaseCurrency, item.BuyDateTime);
+                exp = BusinessModelState.CurrencyConverter.Convert(item.FinalMarketExposure, BaseCurrency, item.BuyDateTime);
                 if (first)
                 {
                     max = exp;
@@ -149,7 +149,7 @@ namespace PortfolioManager.BusinessModel
         {
             var sum = new Money(BaseCurrency, 0);
             foreach (var item in BusinessModels)
-                sum += BusinessModelState.CurrencyConverter.ConvertToCurrency(item.InitialMargin, BaseCurrency, item.BuyDateTime);
+                sum += BusinessModelState.CurrencyConverter.Convert(item.InitialMargin, BaseCurrency, item.BuyDateTime);
             return sum;
         }
 
@@ -167,7 +167,7 @@ namespace PortfolioManager.BusinessModel
         {
             var sum = new Money(BaseCurrency, 0);
             foreach (var item in BusinessModels)
-                sum += BusinessModelState.CurrencyConverter.ConvertToCurrency(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
+                sum += BusinessModelState.CurrencyConverter.Convert(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
             return sum;
         }
 
@@ -221,7 +221,7 @@ namespace PortfolioManager.BusinessModel
             Money exp;
             foreach (var item in BusinessModels)
             {
-                exp = BusinessModelState.CurrencyConverter.ConvertToCurrency(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
+                exp = BusinessModelState.CurrencyConverter.Convert(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
                 if (first)
                 {
                     min = exp;
@@ -253,7 +253,7 @@ namespace PortfolioManager.BusinessModel
             Money exp;
             foreach (var item in BusinessModels)
             {
-                exp = BusinessModelState.CurrencyConverter.ConvertToCurrency(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
+                exp = BusinessModelState.CurrencyConverter.Convert(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
                 if (first)
                 {
                     max = exp;
@@ -283,7 +283,7 @@ namespace PortfolioManager.BusinessModel
         {
             var sum = new Money(BaseCurrency, 0);
             foreach (var item in BusinessModels)
-                sum += BusinessModelState.CurrencyConverter.ConvertToCurrency(item.ProfitLoss, BaseCurrency, item.SelectedSellDateTime);
+                sum += BusinessModelState.CurrencyConverter.Convert(item.ProfitLoss, BaseCurrency, item.SelectedSellDateTime);
             return sum;
         }
     }

@@ -38,7 +38,7 @@ namespace PortfolioManager.BusinessModel
             {
                 // Each trade is converted at its own sell date rather than one common rate. This
                 // means the same amount can add up differently across trades.
-                profitLoss += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.ProfitLossWithIncome, BaseCurrency,
+                profitLoss += BusinessModelState.CurrencyConverter.Convert(entry.ProfitLossWithIncome, BaseCurrency,
                     entry.SelectedSellDateTime);
             }
 
@@ -67,7 +67,7 @@ namespace PortfolioManager.BusinessModel
                 // the loss total.
                 if (entry.ProfitLoss.Value > 0)
                 {
-                    profit += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.ProfitLoss,
+                    profit += BusinessModelState.CurrencyConverter.Convert(entry.ProfitLoss,
                         BaseCurrency, entry.SelectedSellDateTime);
                 }
             }
@@ -97,7 +97,7 @@ namespace PortfolioManager.BusinessModel
                 // different side than in ComputeTotalProfit.
                 if (entry.ProfitLossWithIncome.Value > 0)
                 {
-                    profit += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.ProfitLossWithIncome,
+                    profit += BusinessModelState.CurrencyConverter.Convert(entry.ProfitLossWithIncome,
                         BaseCurrency, entry.SelectedSellDateTime);
                 }
             }
@@ -126,7 +126,7 @@ namespace PortfolioManager.BusinessModel
                 // Losses keep their negative sign, so TotalLoss is zero or below.
                 if (entry.ProfitLoss.Value < 0)
                 {
-                    loss += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.ProfitLoss,
+                    loss += BusinessModelState.CurrencyConverter.Convert(entry.ProfitLoss,
                         BaseCurrency,
                         entry.SelectedSellDateTime);
                 }
@@ -157,7 +157,7 @@ namespace PortfolioManager.BusinessModel
             {
                 if (entry.ProfitLossWithIncome.Value < 0)
                 {
-                    loss += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.ProfitLossWithIncome,
+                    loss += BusinessModelState.CurrencyConverter.Convert(entry.ProfitLossWithIncome,
                         BaseCurrency, entry.SelectedSellDateTime);
                 }
             }
@@ -185,7 +185,7 @@ namespace PortfolioManager.BusinessModel
             {
                 // Net income is summed for every trade, whatever its sign, each at its own
                 // sell-date rate.
-                tna += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.TotalNetIncomeAmount,
+                tna += BusinessModelState.CurrencyConverter.Convert(entry.TotalNetIncomeAmount,
                     BaseCurrency,
                     entry.SelectedSellDateTime);
             }
