@@ -236,7 +236,7 @@ namespace PortfolioManager.BusinessModel
 
         #region Properties
 
-        public Currency BaseCurrency => aftt;
+        public Currency BaseCurrency => baseCurrency;
 
         /// <summary>
         /// Counts the filtered business models directly, without a cached value.
@@ -251,23 +251,23 @@ namespace PortfolioManager.BusinessModel
 
         public int BreakEvenWithIncomeTradesCount => breakEvenWithIncomeTradesCount.Value;
 
-        public int ProfitableTradesCount => afty.Value;
+        public int ProfitableTradesCount => profitableTradesCount.Value;
 
         public int ProfitableWithIncomeTradesCount => profitableWithIncomeTradesCount.Value;
 
-        public int LosingTradesCount => afua.Value;
+        public int LosingTradesCount => losingTradesCount.Value;
 
-        public int LosingWithIncomeTradesCount => afub.Value;
+        public int LosingWithIncomeTradesCount => losingWithIncomeTradesCount.Value;
 
-        public decimal? AverageDaysHeld => afuc.Value;
+        public decimal? AverageDaysHeld => averageDaysHeld.Value;
 
-        public decimal? BreakEvenAverageDaysHeld => afud.Value;
+        public decimal? BreakEvenAverageDaysHeld => breakEvenAverageDaysHeld.Value;
 
-        public decimal? BreakEvenWithIncomeAverageDaysHeld => afue.Value;
+        public decimal? BreakEvenWithIncomeAverageDaysHeld => breakEvenWithIncomeAverageDaysHeld.Value;
 
-        public decimal? ProfitableAverageDaysHeld => afuf.Value;
+        public decimal? ProfitableAverageDaysHeld => profitableAverageDaysHeld.Value;
 
-        public decimal? ProfitableWithIncomeAverageDaysHeld => afug.Value;
+        public decimal? ProfitableWithIncomeAverageDaysHeld => profitableWithIncomeAverageDaysHeld.Value;
 
         public decimal? LosingAverageDaysHeld => TotalDividends.Value;
 
@@ -275,25 +275,25 @@ namespace PortfolioManager.BusinessModel
 
         public Money NetLiquidationValue => MarketValue.Value;
 
-        public Money NetLiquidationValueAtStopLoss => afuk.Value;
+        public Money NetLiquidationValueAtStopLoss => stopLossNetLiquidationValue.Value;
 
-        public Money NetLiquidationValueAtTarget => aful.Value;
+        public Money NetLiquidationValueAtTarget => targetNetLiquidationValue.Value;
 
-        public Money TotalBuyNetAmount => afum.Value;
+        public Money TotalBuyNetAmount => totalBuyNetAmount.Value;
 
-        public Money TotalSellNetAmount => afun.Value;
+        public Money TotalSellNetAmount => totalSellNetAmount.Value;
 
         public Money TotalInitialMarketExposure => totalInitialMarketExposure.Value;
 
-        public Money AverageInitialMarketExposure => afup.Value;
+        public Money AverageInitialMarketExposure => averageInitialMarketExposure.Value;
 
         public Money SmallestInitialMarketExposure => smallestInitialMarketExposure.Value;
 
-        public Money LargestInitialMarketExposure => afur.Value;
+        public Money LargestInitialMarketExposure => largestInitialMarketExposure.Value;
 
-        public Money TotalFinalMarketExposure => afus.Value;
+        public Money TotalFinalMarketExposure => totalFinalMarketExposure.Value;
 
-        public Money AverageFinalMarketExposure => afut.Value;
+        public Money AverageFinalMarketExposure => averageFinalMarketExposure.Value;
 
         public Money SmallestFinalMarketExposure => TaxTotal.Value;
 
@@ -303,7 +303,7 @@ namespace PortfolioManager.BusinessModel
 
         public Money TotalInitialMarginWithCosts => FxLoss.Value;
 
-        public Money AverageInitialMarginWithCosts => afuy.Value;
+        public Money AverageInitialMarginWithCosts => averageInitialMarginWithCosts.Value;
 
         public Money SmallestInitialMarginWithCosts => RealizedLoss.Value;
 
@@ -315,7 +315,7 @@ namespace PortfolioManager.BusinessModel
 
         public Money TotalProfit => ClosedPositionValue.Value;
 
-        public Money TotalProfitWithIncome => afve.Value;
+        public Money TotalProfitWithIncome => totalProfitWithIncome.Value;
 
         public Money TotalLoss => AverageBuyPrice.Value;
 

@@ -145,7 +145,7 @@ namespace PortfolioManager.BusinessModel {
 
         public System.Collections.Generic.IReadOnlyList<System.Tuple<TickerBase, TradeBase>> TenBestPerformingByProfitLoss {
             get {
-                return afwe.Value;
+                return tenBestByProfitLoss.Value;
             }
         }
 
@@ -237,7 +237,7 @@ namespace PortfolioManager.BusinessModel {
 
         public System.Collections.Generic.IReadOnlyDictionary<PortfolioManager.DatabaseModel.InstrumentType, Money> AssetMarketExposureAllocationAmountByInstrumentType {
             get {
-                return afws.Value;
+                return marketExposureByInstrumentType.Value;
             }
         }
 
@@ -309,7 +309,7 @@ namespace PortfolioManager.BusinessModel {
 
         public Money TotalSellOtherTradeExpenseAmount {
             get {
-                return afxe.Value;
+                return totalSellOtherTradeExpenseAmount.Value;
             }
         }
 
@@ -378,7 +378,7 @@ namespace PortfolioManager.BusinessModel {
 
         public Money AverageOriginalRisk {
             get {
-                return afxp.Value;
+                return averageOriginalRisk.Value;
             }
         }
 
@@ -396,7 +396,7 @@ namespace PortfolioManager.BusinessModel {
 
         public System.Nullable<decimal> ExpectancyRatio {
             get {
-                return afxs.Value;
+                return expectancyRatio.Value;
             }
         }
 

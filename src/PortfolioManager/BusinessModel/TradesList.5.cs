@@ -64,7 +64,7 @@ namespace PortfolioManager.BusinessModel
 
         private void NotifyProfitableTradesCountChanged()
         {
-            afty.Reset();
+            profitableTradesCount.Reset();
         }
 
         private int CountProfitableWithIncomeTrades()
@@ -126,13 +126,13 @@ namespace PortfolioManager.BusinessModel
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
                          x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
-                         () => afua.Reset(),
+                         () => losingTradesCount.Reset(),
                          () => LosingTradesCount);
         }
 
         private void NotifyLosingTradesCountChanged()
         {
-            afua.Reset();
+            losingTradesCount.Reset();
         }
 
         private int CountLosingWithIncomeTrades()
@@ -160,13 +160,13 @@ namespace PortfolioManager.BusinessModel
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
                          x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
-                         () => afub.Reset(),
+                         () => losingWithIncomeTradesCount.Reset(),
                          () => LosingWithIncomeTradesCount);
         }
 
         private void NotifyLosingWithIncomeTradesCountChanged()
         {
-            afub.Reset();
+            losingWithIncomeTradesCount.Reset();
         }
 
         private decimal? ComputeAverageDaysHeld()
@@ -196,7 +196,7 @@ namespace PortfolioManager.BusinessModel
 
         private void NotifyAverageDaysHeldChanged()
         {
-            afuc.Reset();
+            averageDaysHeld.Reset();
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ namespace PortfolioManager.BusinessModel
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
                          x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
-                         () => afud.Reset(),
+                         () => breakEvenAverageDaysHeld.Reset(),
                          () => BreakEvenAverageDaysHeld);
             // This subscription drops the cached value when a trade moves into or out of
             // break-even, even if its DaysHeld is unchanged.
@@ -242,12 +242,12 @@ namespace PortfolioManager.BusinessModel
 
         private void NotifyBreakEvenAverageDaysHeldChanged()
         {
-            afud.Reset();
+            breakEvenAverageDaysHeld.Reset();
         }
 
         private void NotifyBreakEvenAverageDaysHeldLinked()
         {
-            afud.Reset();
+            breakEvenAverageDaysHeld.Reset();
         }
 
         private decimal? ComputeBreakEvenWithIncomeAverageDaysHeld()
@@ -281,18 +281,18 @@ namespace PortfolioManager.BusinessModel
                          () => BreakEvenWithIncomeAverageDaysHeld);
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, decimal?>(this,
                          x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
-                         () => afue.Reset(),
+                         () => breakEvenWithIncomeAverageDaysHeld.Reset(),
                          () => BreakEvenWithIncomeAverageDaysHeld);
         }
 
         private void NotifyBreakEvenWithIncomeAverageDaysHeldChanged()
         {
-            afue.Reset();
+            breakEvenWithIncomeAverageDaysHeld.Reset();
         }
 
         private void NotifyBreakEvenWithIncomeAverageDaysHeldLinked()
         {
-            afue.Reset();
+            breakEvenWithIncomeAverageDaysHeld.Reset();
         }
 
         /// <summary>

@@ -23,17 +23,17 @@ namespace PortfolioManager.BusinessModel
                 RefreshProfitableAverageDaysHeld, () => ProfitableAverageDaysHeld);
 
             GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
-                () => afuf.Reset(), () => ProfitableAverageDaysHeld);
+                () => profitableAverageDaysHeld.Reset(), () => ProfitableAverageDaysHeld);
         }
 
         private void RefreshProfitableAverageDaysHeld()
         {
-            afuf.Reset();
+            profitableAverageDaysHeld.Reset();
         }
 
         private void RefreshProfitableAverageDaysHeldAgain()
         {
-            afuf.Reset();
+            profitableAverageDaysHeld.Reset();
         }
 
         /// <summary>
@@ -74,17 +74,17 @@ namespace PortfolioManager.BusinessModel
                 RefreshProfitableWithIncomeAverageDaysHeld, () => ProfitableWithIncomeAverageDaysHeld);
 
             GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
-                () => afug.Reset(), () => ProfitableWithIncomeAverageDaysHeld);
+                () => profitableWithIncomeAverageDaysHeld.Reset(), () => ProfitableWithIncomeAverageDaysHeld);
         }
 
         private void RefreshProfitableWithIncomeAverageDaysHeld()
         {
-            afug.Reset();
+            profitableWithIncomeAverageDaysHeld.Reset();
         }
 
         private void RefreshProfitableWithIncomeAverageDaysHeldAgain()
         {
-            afug.Reset();
+            profitableWithIncomeAverageDaysHeld.Reset();
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkLosingWithIncomeAverageDaysHeld()
         {
             GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
-                () => afui.Reset(), () => LosingWithIncomeAverageDaysHeld);
+                () => losingWithIncomeAverageDaysHeld.Reset(), () => LosingWithIncomeAverageDaysHeld);
 
             GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                 RefreshLosingWithIncomeAverageDaysHeldAgain, () => LosingWithIncomeAverageDaysHeld);
@@ -159,12 +159,12 @@ namespace PortfolioManager.BusinessModel
 
         private void RefreshLosingWithIncomeAverageDaysHeld()
         {
-            afui.Reset();
+            losingWithIncomeAverageDaysHeld.Reset();
         }
 
         private void RefreshLosingWithIncomeAverageDaysHeldAgain()
         {
-            afui.Reset();
+            losingWithIncomeAverageDaysHeld.Reset();
         }
 
 

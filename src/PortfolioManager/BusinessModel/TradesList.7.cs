@@ -91,7 +91,7 @@ namespace PortfolioManager.BusinessModel
 
     private void LinkTotalBuyNetAmount()
     {
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().BuyNetAmount, () => afum.Reset(),
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().BuyNetAmount, () => totalBuyNetAmount.Reset(),
         () => TotalBuyNetAmount);
     }
 
@@ -112,7 +112,7 @@ namespace PortfolioManager.BusinessModel
 
     private void LinkTotalSellNetAmount()
     {
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().SellNetAmount, () => afun.Reset(),
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().SellNetAmount, () => totalSellNetAmount.Reset(),
         () => TotalSellNetAmount);
     }
 
@@ -147,9 +147,9 @@ namespace PortfolioManager.BusinessModel
     /// </summary>
     private void LinkAverageInitialMarketExposure()
     {
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.TotalInitialMarketExposure, () => afup.Reset(),
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.TotalInitialMarketExposure, () => averageInitialMarketExposure.Reset(),
         () => AverageInitialMarketExposure);
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.Count, () => afup.Reset(),
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.Count, () => averageInitialMarketExposure.Reset(),
         () => AverageInitialMarketExposure);
     }
 

@@ -12,12 +12,12 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void BindLargestInitialMarketExposure()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMarketExposure, () => afur.Reset(), () => LargestInitialMarketExposure);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMarketExposure, () => largestInitialMarketExposure.Reset(), () => LargestInitialMarketExposure);
         }
 
         private void NotifyLargestInitialMarketExposureChanged()
         {
-            afur.Reset();
+            largestInitialMarketExposure.Reset();
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace PortfolioManager.BusinessModel
 
         private void NotifyTotalFinalMarketExposureChanged()
         {
-            afus.Reset();
+            totalFinalMarketExposure.Reset();
         }
 
         /// <summary>
@@ -58,18 +58,18 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void BindAverageFinalMarketExposure()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.TotalFinalMarketExposure, () => afut.Reset(), () => AverageFinalMarketExposure);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.TotalFinalMarketExposure, () => averageFinalMarketExposure.Reset(), () => AverageFinalMarketExposure);
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, Money>(this, t => t.Count, NotifyAverageFinalMarketExposureOnCountChanged, () => AverageFinalMarketExposure);
         }
 
         private void NotifyAverageFinalMarketExposureChanged()
         {
-            afut.Reset();
+            averageFinalMarketExposure.Reset();
         }
 
         private void NotifyAverageFinalMarketExposureOnCountChanged()
         {
-            afut.Reset();
+            averageFinalMarketExposure.Reset();
         }
 
         /// <summary>
@@ -202,12 +202,12 @@ namespace PortfolioManager.BusinessModel
 
         private void NotifyAverageInitialMarginWithCostsChanged()
         {
-            afuy.Reset();
+            averageInitialMarginWithCosts.Reset();
         }
 
         private void NotifyAverageInitialMarginWithCostsOnCountChanged()
         {
-            afuy.Reset();
+            averageInitialMarginWithCosts.Reset();
         }
 
         /// <summary>

@@ -114,7 +114,7 @@ namespace PortfolioManager.BusinessModel
 
         private void NotifyTotalProfitWithIncomeChanged()
         {
-            afve.Reset();
+            totalProfitWithIncome.Reset();
         }
 
         private Money ComputeTotalLoss()

@@ -134,6 +134,27 @@ namespace PortfolioManager.BusinessModel
         private DeferredValue<decimal?> NetCashFlow;
         private DeferredValue<decimal?> NetCashFlowRate;
 
+        // The cached figures the pieces of this class compute and read under these names.
+        private DeferredValue<decimal?> averageDaysHeld;
+        private DeferredValue<decimal?> breakEvenAverageDaysHeld;
+        private DeferredValue<decimal?> breakEvenWithIncomeAverageDaysHeld;
+        private DeferredValue<decimal?> profitableAverageDaysHeld;
+        private DeferredValue<decimal?> profitableWithIncomeAverageDaysHeld;
+        private DeferredValue<decimal?> losingWithIncomeAverageDaysHeld;
+        private DeferredValue<Money> stopLossNetLiquidationValue;
+        private DeferredValue<Money> targetNetLiquidationValue;
+        private DeferredValue<Money> totalBuyNetAmount;
+        private DeferredValue<Money> totalSellNetAmount;
+        private DeferredValue<Money> totalFinalMarketExposure;
+        private DeferredValue<Money> averageFinalMarketExposure;
+        private DeferredValue<Money> averageInitialMarginWithCosts;
+        private DeferredValue<Money> totalProfitWithIncome;
+        private DeferredValue<ResultList<Tuple<TickerBase, TradeBase>>> tenBestByProfitLoss;
+        private DeferredValue<Dictionary<InstrumentType, Money>> marketExposureByInstrumentType;
+        private DeferredValue<Money> totalSellOtherTradeExpenseAmount;
+        private DeferredValue<Money> averageOriginalRisk;
+        private DeferredValue<decimal?> expectancyRatio;
+
         /// <summary>
         /// Builds the list from positions the caller has already fetched, filtering expenses with
         /// the state's own TradeFilterList rather than an explicit filter source.
