@@ -15,6 +15,13 @@ public class DateRange : IDateRange
 
     #endregion Field(s)
 
+    /// <summary>
+    /// A range with neither end set yet; ExtendRange sets them from the first dates given.
+    /// </summary>
+    public DateRange() : this(null, null)
+    {
+    }
+
     public DateRange(
         DateTime? startDate,
         DateTime? endDate)

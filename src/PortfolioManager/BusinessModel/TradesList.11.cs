@@ -255,13 +255,13 @@ namespace PortfolioManager.BusinessModel
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, _ => EnumerableExtensions.Reduce(_.BusinessModels).ProfitLoss, () =>
                 {
-                    ExpiredTickerTrades.Invalidate();
+                    tenBestByProfitLoss.Invalidate();
                 }, () => TenBestPerformingByProfitLoss);
         }
 
         private void NotifyTenBestByProfitChanged()
         {
-            ExpiredTickerTrades.Invalidate();
+            tenBestByProfitLoss.Invalidate();
         }
 
         /// <summary>

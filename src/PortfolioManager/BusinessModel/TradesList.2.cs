@@ -323,7 +323,7 @@ namespace PortfolioManager.BusinessModel
       tenBestByProfitLoss = new DeferredValue<ResultList<Tuple<TickerBase, TradeBase>>>(() => TakeHighestTrades(10, t => (decimal?)t.ProfitLoss), null, LinkTenBestByProfitLoss);
       PartialTickerTrades = new DeferredValue<ResultList<Tuple<TickerBase, TradeBase>>>(() => TakeLowestTrades(10, t => (decimal?)t.ProfitLoss), null, LinkTenWorstByProfitLoss);
 
-      TradesByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, TradesList>>(GroupByInstrumentType, null, LinkTradesByInstrumentType);
+      TradesByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, TradesList>>(GetGroupedByInstrumentType, null, LinkGroupedByInstrumentType);
       TradesByCurrency = new DeferredValue<Dictionary<Currency, TradesList>>(() =>
       {
         // Groups trades by the base currency of their buy conversion rate, collecting several
@@ -335,15 +335,15 @@ namespace PortfolioManager.BusinessModel
         foreach (KeyValuePair<Currency, IReadOnlyCollection<TradeBase>> kvp in caching)
           ret.Add(kvp.Key, new TradesList(this.BusinessModelState, kvp.Key, kvp.Value));
         return ret;
-      }, null, LinkTradesByCurrency);
-      TradesByMarket = new DeferredValue<Dictionary<Market, TradesList>>(GroupByMarket, null, LinkTradesByMarket);
-      ReturnRateByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, decimal?>>(() => RelativeInitialMarginWithCosts<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkRelativeInitialMarginWithCostsByInstrumentType);
-      ReturnRateByCurrency = new DeferredValue<Dictionary<Currency, decimal?>>(ComputeRelativeInitialMarginWithCostsByCurrency, null, LinkRelativeInitialMarginWithCostsByCurrency);
-      ReturnRateByMarket = new DeferredValue<Dictionary<Market, decimal?>>(ComputeRelativeInitialMarginWithCostsByMarket, null, LinkRelativeInitialMarginWithCostsByMarket);
-      CostByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, decimal?>>(ComputeCostByInstrumentType, null, LinkCostByInstrumentType);
-      CostByCurrency = new DeferredValue<Dictionary<Currency, decimal?>>(ComputeCostByCurrency, null, LinkCostByCurrency);
-      CostByMarket = new DeferredValue<Dictionary<Market, decimal?>>(ComputeCostByMarket, null, LinkCostByMarket);
-      GainByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, Money>>(() => InitialMarginWithCostsByKey<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkInitialMarginWithCostsByInstrumentType);
+      }, null, LinkGroupedByCurrency);
+      TradesByMarket = new DeferredValue<Dictionary<Market, TradesList>>(GetGroupedByMarket, null, LinkGroupedByMarket);
+      ReturnRateByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, decimal?>>(() => RelativeInitialMarginWithCosts<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkAssetInitialMarginWithCostsAllocationPercentByInstrumentType);
+      ReturnRateByCurrency = new DeferredValue<Dictionary<Currency, decimal?>>(GetAssetInitialMarginWithCostsAllocationPercentByCurrency, null, LinkAssetInitialMarginWithCostsAllocationPercentByCurrency);
+      ReturnRateByMarket = new DeferredValue<Dictionary<Market, decimal?>>(GetAssetInitialMarginWithCostsAllocationPercentByMarket, null, LinkAssetInitialMarginWithCostsAllocationPercentByMarket);
+      CostByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, decimal?>>(GetAssetMarketExposureAllocationPercentByInstrumentType, null, LinkAssetMarketExposureAllocationPercentByInstrumentType);
+      CostByCurrency = new DeferredValue<Dictionary<Currency, decimal?>>(GetAssetMarketExposureAllocationPercentByCurrency, null, LinkAssetMarketExposureAllocationPercentByCurrency);
+      CostByMarket = new DeferredValue<Dictionary<Market, decimal?>>(GetAssetMarketExposureAllocationPercentByMarket, null, LinkAssetMarketExposureAllocationPercentByMarket);
+      GainByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, Money>>(() => InitialMarginWithCostsByKey<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkAssetInitialMarginWithCostsAllocationAmountByInstrumentType);
       GainByCurrency = new DeferredValue<Dictionary<Currency, Money>>(() => InitialMarginWithCostsByKey<Currency>(GroupedByCurrency), null, LinkInitialMarginWithCostsByCurrency);
       GainByMarket = new DeferredValue<Dictionary<Market, Money>>(() => InitialMarginWithCostsByKey<Market>(GroupedByMarket), null, LinkInitialMarginWithCostsByMarket);
       marketExposureByInstrumentType = new DeferredValue<Dictionary<PortfolioManager.DatabaseModel.InstrumentType, Money>>(() => SellNetAmountsByKey<PortfolioManager.DatabaseModel.InstrumentType>(GroupedByInstrumentType), null, LinkMarketExposureByInstrumentType);
