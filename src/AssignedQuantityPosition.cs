@@ -10,6 +10,20 @@ public sealed class AssignedQuantityPosition : FilterableBusinessModelList<Assig
     private readonly Currency m_Currency;
     private DeferredValue<decimal> m_TotalQuantityAssigned;
     public DeferredValue<Money> WeightedAverageCostBasisPriceValue;
+
+    /// <summary>
+    /// The income's assigned quantities, each through the cache's view model, in the currency of
+    /// the income's ticker.
+    /// </summary>
+    public AssignedQuantityPosition(IBusinessModelState businessModelState,
+        System.Collections.Generic.IEnumerable<PortfolioManager.DatabaseModel.AssignedIncomeQuantityObject> assignedIncomeQuantityObjects,
+        PortfolioManager.DatabaseModel.CurrencyObject currencyObject)
+        : base(businessModelState)
+    {
+        m_Currency = new Currency(currencyObject);
+        AddBusinessModelRange(assignedIncomeQuantityObjects.Select(a => businessModelState.BusinessModelCache.GetAssignedIncomeQuantity(businessModelState, a)));
+        InitializeLazyValues();
+    }
     /// <summary>
     /// This must be called before TotalQuantityAssigned or WeightedAverageCostBasisPrice is read,
     /// because both read deferred fields set here.

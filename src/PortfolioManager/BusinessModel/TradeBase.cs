@@ -619,6 +619,12 @@ namespace PortfolioManager.BusinessModel
 
 		public bool IsSold => _hasBeenSold;
 
+		/// <summary>
+		/// The sale date of a sold trade; null while the trade is open, so date filters on it leave
+		/// open trades out.
+		/// </summary>
+		public DateTime? SellDate => IsSold ? SellDateTime : (DateTime?)null;
+
 		public Money TotalExpenses => _totalExpenses.Value;
 
 		public Money TotalNetIncomeAmount => _totalNetIncomeAmount.Value;

@@ -102,22 +102,22 @@ namespace PortfolioManager.BusinessModel
 
         public void AddWhereBuyDateLessThenEqualToFilter(DateTime buyDate)
         {
-            AddFilter(trade => trade.BuyDate <= buyDate);
+            AddFilter(trade => trade.BuyDateTime <= buyDate);
         }
 
         public void AddWhereBuyDateLessThenFilter(DateTime buyDate)
         {
-            AddFilter(trade => trade.BuyDate < buyDate);
+            AddFilter(trade => trade.BuyDateTime < buyDate);
         }
 
         public void AddWhereBuyDateGreaterThenFilter(DateTime buyDate)
         {
-            AddFilter(trade => trade.BuyDate > buyDate);
+            AddFilter(trade => trade.BuyDateTime > buyDate);
         }
 
         public void AddWhereBuyDateGreaterThenEqualToFilter(DateTime buyDate)
         {
-            AddFilter(trade => trade.BuyDate >= buyDate);
+            AddFilter(trade => trade.BuyDateTime >= buyDate);
         }
 
         public void AddWhereSellDateLessThenEqualToFilter(DateTime sellDate)
@@ -205,7 +205,7 @@ namespace PortfolioManager.BusinessModel
         {
             AddFilter(
                 trade =>
-                    (trade.BuyDate < end && trade.SellDate.HasValue && trade.SellDate.Value >= start) ||
+                    (trade.BuyDateTime < end && trade.SellDate.HasValue && trade.SellDate.Value >= start) ||
                     !trade.SellDate.HasValue);
         }
 
@@ -213,7 +213,7 @@ namespace PortfolioManager.BusinessModel
         {
             AddFilter(
                 trade =>
-                    (trade.BuyDate < end && trade.SellDate.HasValue && trade.SellDate.Value > start) ||
+                    (trade.BuyDateTime < end && trade.SellDate.HasValue && trade.SellDate.Value > start) ||
                     !trade.SellDate.HasValue);
         }
 
