@@ -4,7 +4,7 @@ namespace PortfolioManager.BusinessModel {
             // The source path reaches into every item's selected sell expenses, so editing any one
             // trade's total sell expense marks TotalSellTradeExpenseAmount for recalculation, not
             // only adding or removing trades.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, () => TotalSellTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, () => TotalSellTradeExpenseAmount);
         }
         private Money CalculateSellBrokerageTradeExpense() {
             // The total starts at a zero Money in BaseCurrency, so an empty list yields zero in
@@ -15,32 +15,32 @@ namespace PortfolioManager.BusinessModel {
                 // Each trade's brokerage is held in trade currency and is converted at that
                 // trade's selected sell date, so two trades with equal amounts can add different
                 // base amounts if their sell dates differ.
-                totalSellBrokerageTradeExpenseAmount = totalSellBrokerageTradeExpenseAmount + BusinessModelState.CurrencyConverter.ConvertAmount(temp.SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
+                totalSellBrokerageTradeExpenseAmount = totalSellBrokerageTradeExpenseAmount + BusinessModelState.CurrencyConverter.Convert(temp.SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
             }
             return totalSellBrokerageTradeExpenseAmount;
         }
         private void LinkTotalSellBrokerageTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, () => TotalSellBrokerageTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, () => TotalSellBrokerageTradeExpenseAmount);
         }
         private Money CalculateSellMarginTradeExpense() {
             Money totalSellMarginTradeExpenseAmount = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
             foreach (var temp in BusinessModels) {
-                totalSellMarginTradeExpenseAmount = totalSellMarginTradeExpenseAmount + BusinessModelState.CurrencyConverter.ConvertAmount(temp.SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
+                totalSellMarginTradeExpenseAmount = totalSellMarginTradeExpenseAmount + BusinessModelState.CurrencyConverter.Convert(temp.SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
             }
             return totalSellMarginTradeExpenseAmount;
         }
         private void LinkTotalSellMarginTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, () => TotalSellMarginTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, () => TotalSellMarginTradeExpenseAmount);
         }
         private Money CalculateSellOtherTradeExpense() {
             Money totalSellOtherTradeExpenseAmount = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
             foreach (var temp in BusinessModels) {
-                totalSellOtherTradeExpenseAmount = totalSellOtherTradeExpenseAmount + BusinessModelState.CurrencyConverter.ConvertAmount(temp.SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
+                totalSellOtherTradeExpenseAmount = totalSellOtherTradeExpenseAmount + BusinessModelState.CurrencyConverter.Convert(temp.SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, BaseCurrency, temp.SelectedSellDateTime);
             }
             return totalSellOtherTradeExpenseAmount;
         }
         private void LinkTotalSellOtherTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, () => TotalSellOtherTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, () => TotalSellOtherTradeExpenseAmount);
         }
         private Money SumBrokerageTradeExpenseAmount() {
             // Both operands are already base-currency totals, so this adds like currencies; for
@@ -89,7 +89,7 @@ namespace PortfolioManager.BusinessModel {
             foreach (var temp in BusinessModels) {
                 // Any type other than NotSet counts as having a stop loss, so this count plus the
                 // count without stop loss always equals the number of trades.
-                if (temp.InitialStopLossType != PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.NotSet) {
+                if (temp.InitialStopLossType != PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.None) {
                     totalNoOfPositionsWithStopLoss++;
                 }
             }
@@ -99,28 +99,28 @@ namespace PortfolioManager.BusinessModel {
             // Both this count and the count without stop loss depend on each item's
             // InitialStopLossType, so one change to that property must refresh both; each link is
             // subscribed separately.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).InitialStopLossType, () => NumberOfPositionsWithStopLoss);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).InitialStopLossType, () => NumberOfPositionsWithStopLoss);
         }
         private System.Int32 CountPositionsWithoutStopLoss() {
             int totalNoOfPositionsWithoutStopLoss = 0;
             foreach (var temp in BusinessModels) {
                 // This is the exact complement of the count with stop loss above; both tests must
                 // change together if the meaning of NotSet changes.
-                if (temp.InitialStopLossType == PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.NotSet) {
+                if (temp.InitialStopLossType == PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.None) {
                     totalNoOfPositionsWithoutStopLoss++;
                 }
             }
             return totalNoOfPositionsWithoutStopLoss;
         }
         private void LinkNumberOfPositionsWithoutStopLoss() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).InitialStopLossType, () => NumberOfPositionsWithoutStopLoss);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).InitialStopLossType, () => NumberOfPositionsWithoutStopLoss);
         }
         private System.Int32 CountPositionsWithTarget() {
             int totalNoOfPositionsWithTarget = 0;
             foreach (var temp in BusinessModels) {
                 // Targets use the same enum as stop losses, and any value other than NotSet counts
                 // as a target being set.
-                if (temp.TargetType != PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.NotSet) {
+                if (temp.TargetType != PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.None) {
                     totalNoOfPositionsWithTarget++;
                 }
             }
@@ -129,21 +129,21 @@ namespace PortfolioManager.BusinessModel {
         private void LinkNumberOfPositionsWithTarget() {
             // Target counts listen to TargetType, not InitialStopLossType, so changing a stop loss
             // never refreshes these counts.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).TargetType, () => NumberOfPositionsWithTarget);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).TargetType, () => NumberOfPositionsWithTarget);
         }
         private System.Int32 CountPositionsWithoutTarget() {
             int totalNoOfPositionsWithoutTarget = 0;
             foreach (var temp in BusinessModels) {
                 // This is the complement of the count with target, so the two counts together
                 // cover every trade exactly once.
-                if (temp.TargetType == PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.NotSet) {
+                if (temp.TargetType == PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.None) {
                     totalNoOfPositionsWithoutTarget++;
                 }
             }
             return totalNoOfPositionsWithoutTarget;
         }
         private void LinkNumberOfPositionsWithoutTarget() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => GenericMethodHost.EachItem(o.BusinessModels).TargetType, () => NumberOfPositionsWithoutTarget);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).TargetType, () => NumberOfPositionsWithoutTarget);
         }
         private Money CalculateTotalOriginalRisk() {
             Money totalRisk = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
@@ -151,7 +151,7 @@ namespace PortfolioManager.BusinessModel {
                 // Original risk is converted at the selected sell date rather than the entry date,
                 // so the same trade's risk in base currency can shift when the selected sell
                 // changes, although this method has no subscription of its own here.
-                totalRisk = totalRisk + BusinessModelState.CurrencyConverter.ConvertAmount(temp.OriginalRisk, BaseCurrency, temp.SelectedSellDateTime);
+                totalRisk = totalRisk + BusinessModelState.CurrencyConverter.Convert(temp.OriginalRisk, BaseCurrency, temp.SelectedSellDateTime);
             }
             return totalRisk;
         }

@@ -21,7 +21,7 @@ namespace PortfolioManager.BusinessModel
             // Any change to a trade's ProfitLossWithIncome resets the cached count, so the next
             // read of BreakEvenWithIncomeTradesCount recomputes it.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                          () => breakEvenWithIncomeTradesCount.Reset(),
                          () => BreakEvenWithIncomeTradesCount);
         }
@@ -57,14 +57,14 @@ namespace PortfolioManager.BusinessModel
             // The profitable count depends only on ProfitLoss, so only that property triggers the
             // reset.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                          NotifyProfitableTradesCountChanged,
                          () => ProfitableTradesCount);
         }
 
         private void NotifyProfitableTradesCountChanged()
         {
-            afty.Reset();
+            profitableTradesCount.Reset();
         }
 
         private int CountProfitableWithIncomeTrades()
@@ -91,7 +91,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkProfitableWithIncomeTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                          NotifyProfitableWithIncomeTradesCountChanged,
                          () => ProfitableWithIncomeTradesCount);
         }
@@ -125,14 +125,14 @@ namespace PortfolioManager.BusinessModel
         private void LinkLosingTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
-                         () => afua.Reset(),
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
+                         () => losingTradesCount.Reset(),
                          () => LosingTradesCount);
         }
 
         private void NotifyLosingTradesCountChanged()
         {
-            afua.Reset();
+            losingTradesCount.Reset();
         }
 
         private int CountLosingWithIncomeTrades()
@@ -159,14 +159,14 @@ namespace PortfolioManager.BusinessModel
         private void LinkLosingWithIncomeTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
-                         () => afub.Reset(),
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
+                         () => losingWithIncomeTradesCount.Reset(),
                          () => LosingWithIncomeTradesCount);
         }
 
         private void NotifyLosingWithIncomeTradesCountChanged()
         {
-            afub.Reset();
+            losingWithIncomeTradesCount.Reset();
         }
 
         private decimal? ComputeAverageDaysHeld()
@@ -189,14 +189,14 @@ namespace PortfolioManager.BusinessModel
             // Only DaysHeld changes reset this average. Profit/loss does not affect which trades
             // are included.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                          NotifyAverageDaysHeldChanged,
                          () => AverageDaysHeld);
         }
 
         private void NotifyAverageDaysHeldChanged()
         {
-            afuc.Reset();
+            averageDaysHeld.Reset();
         }
 
         /// <summary>
@@ -229,25 +229,25 @@ namespace PortfolioManager.BusinessModel
         private void LinkBreakEvenAverageDaysHeld()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
-                         () => afud.Reset(),
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
+                         () => breakEvenAverageDaysHeld.Reset(),
                          () => BreakEvenAverageDaysHeld);
             // This subscription drops the cached value when a trade moves into or out of
             // break-even, even if its DaysHeld is unchanged.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, decimal?>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                          NotifyBreakEvenAverageDaysHeldLinked,
                          () => BreakEvenAverageDaysHeld);
         }
 
         private void NotifyBreakEvenAverageDaysHeldChanged()
         {
-            afud.Reset();
+            breakEvenAverageDaysHeld.Reset();
         }
 
         private void NotifyBreakEvenAverageDaysHeldLinked()
         {
-            afud.Reset();
+            breakEvenAverageDaysHeld.Reset();
         }
 
         private decimal? ComputeBreakEvenWithIncomeAverageDaysHeld()
@@ -276,23 +276,23 @@ namespace PortfolioManager.BusinessModel
         private void LinkBreakEvenWithIncomeAverageDaysHeld()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                          NotifyBreakEvenWithIncomeAverageDaysHeldChanged,
                          () => BreakEvenWithIncomeAverageDaysHeld);
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, decimal?>(this,
-                         x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
-                         () => afue.Reset(),
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
+                         () => breakEvenWithIncomeAverageDaysHeld.Reset(),
                          () => BreakEvenWithIncomeAverageDaysHeld);
         }
 
         private void NotifyBreakEvenWithIncomeAverageDaysHeldChanged()
         {
-            afue.Reset();
+            breakEvenWithIncomeAverageDaysHeld.Reset();
         }
 
         private void NotifyBreakEvenWithIncomeAverageDaysHeldLinked()
         {
-            afue.Reset();
+            breakEvenWithIncomeAverageDaysHeld.Reset();
         }
 
         /// <summary>

@@ -12,12 +12,12 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void BindLargestInitialMarketExposure()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().InitialMarketExposure, () => afur.Reset(), () => LargestInitialMarketExposure);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMarketExposure, () => largestInitialMarketExposure.Reset(), () => LargestInitialMarketExposure);
         }
 
         private void NotifyLargestInitialMarketExposureChanged()
         {
-            afur.Reset();
+            largestInitialMarketExposure.Reset();
         }
 
         /// <summary>
@@ -28,18 +28,18 @@ namespace PortfolioManager.BusinessModel
         {
             var sum = new Money(BaseCurrency, 0);
             foreach (var item in BusinessModels)
-                sum += BusinessModelState.CurrencyConverter.ConvertToCurrency(item.FinalMarketExposure, BaseCurrency, item.SelectedSellDateTime);
+                sum += BusinessModelState.CurrencyConverter.Convert(item.FinalMarketExposure, BaseCurrency, item.SelectedSellDateTime);
             return sum;
         }
 
         private void BindTotalFinalMarketExposure()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().FinalMarketExposure, NotifyTotalFinalMarketExposureChanged, () => TotalFinalMarketExposure);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().FinalMarketExposure, NotifyTotalFinalMarketExposureChanged, () => TotalFinalMarketExposure);
         }
 
         private void NotifyTotalFinalMarketExposureChanged()
         {
-            afus.Reset();
+            totalFinalMarketExposure.Reset();
         }
 
         /// <summary>
@@ -58,18 +58,18 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void BindAverageFinalMarketExposure()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.TotalFinalMarketExposure, () => afut.Reset(), () => AverageFinalMarketExposure);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.TotalFinalMarketExposure, () => averageFinalMarketExposure.Reset(), () => AverageFinalMarketExposure);
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, Money>(this, t => t.Count, NotifyAverageFinalMarketExposureOnCountChanged, () => AverageFinalMarketExposure);
         }
 
         private void NotifyAverageFinalMarketExposureChanged()
         {
-            afut.Reset();
+            averageFinalMarketExposure.Reset();
         }
 
         private void NotifyAverageFinalMarketExposureOnCountChanged()
         {
-            afut.Reset();
+            averageFinalMarketExposure.Reset();
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace PortfolioManager.BusinessModel
             {
                 // Each value is converted to the base currency at that trade's buy date before
                 // comparing, so amounts in different currencies are ranked on one scale.
-                exp = BusinessModelState.CurrencyConverter.ConvertToCurrency(item.FinalMarketExposure, BaseCurrency, item.BuyDateTime);
+                exp = BusinessModelState.CurrencyConverter.Convert(item.FinalMarketExposure, BaseCurrency, item.BuyDateTime);
                 if (first)
                 {
                     min = exp;
@@ -100,7 +100,7 @@ namespace PortfolioManager.BusinessModel
 
         private void BindSmallestFinalMarketExposure()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().FinalMarketExposure, () => TaxTotal.Reset(), () => SmallestFinalMarketExposure);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().FinalMarketExposure, () => TaxTotal.Reset(), () => SmallestFinalMarketExposure);
         }
 
         private void NotifySmallestFinalMarketExposureChanged()
@@ -119,7 +119,7 @@ namespace PortfolioManager.BusinessModel
             Money exp;
             foreach (var item in BusinessModels)
             {
-                exp = BusinessModelState.CurrencyConverter.ConvertToCurrency(item.FinalMarketExposure, BaseCurrency, item.BuyDateTime);
+                exp = BusinessModelState.CurrencyConverter.Convert(item.FinalMarketExposure, BaseCurrency, item.BuyDateTime);
                 if (first)
                 {
                     max = exp;
@@ -133,7 +133,7 @@ namespace PortfolioManager.BusinessModel
 
         private void BindLargestFinalMarketExposure()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().FinalMarketExposure, NotifyLargestFinalMarketExposureChanged, () => LargestFinalMarketExposure);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().FinalMarketExposure, NotifyLargestFinalMarketExposureChanged, () => LargestFinalMarketExposure);
         }
 
         private void NotifyLargestFinalMarketExposureChanged()
@@ -149,13 +149,13 @@ namespace PortfolioManager.BusinessModel
         {
             var sum = new Money(BaseCurrency, 0);
             foreach (var item in BusinessModels)
-                sum += BusinessModelState.CurrencyConverter.ConvertToCurrency(item.InitialMargin, BaseCurrency, item.BuyDateTime);
+                sum += BusinessModelState.CurrencyConverter.Convert(item.InitialMargin, BaseCurrency, item.BuyDateTime);
             return sum;
         }
 
         private void BindTotalInitialMargin()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().InitialMargin, () => FxGain.Reset(), () => TotalInitialMargin);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMargin, () => FxGain.Reset(), () => TotalInitialMargin);
         }
 
         private void NotifyTotalInitialMarginChanged()
@@ -167,13 +167,13 @@ namespace PortfolioManager.BusinessModel
         {
             var sum = new Money(BaseCurrency, 0);
             foreach (var item in BusinessModels)
-                sum += BusinessModelState.CurrencyConverter.ConvertToCurrency(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
+                sum += BusinessModelState.CurrencyConverter.Convert(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
             return sum;
         }
 
         private void BindTotalInitialMarginWithCosts()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().InitialMarginWithCosts, () => FxLoss.Reset(), () => TotalInitialMarginWithCosts);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMarginWithCosts, () => FxLoss.Reset(), () => TotalInitialMarginWithCosts);
         }
 
         private void NotifyTotalInitialMarginWithCostsChanged()
@@ -202,12 +202,12 @@ namespace PortfolioManager.BusinessModel
 
         private void NotifyAverageInitialMarginWithCostsChanged()
         {
-            afuy.Reset();
+            averageInitialMarginWithCosts.Reset();
         }
 
         private void NotifyAverageInitialMarginWithCostsOnCountChanged()
         {
-            afuy.Reset();
+            averageInitialMarginWithCosts.Reset();
         }
 
         /// <summary>
@@ -221,7 +221,7 @@ namespace PortfolioManager.BusinessModel
             Money exp;
             foreach (var item in BusinessModels)
             {
-                exp = BusinessModelState.CurrencyConverter.ConvertToCurrency(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
+                exp = BusinessModelState.CurrencyConverter.Convert(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
                 if (first)
                 {
                     min = exp;
@@ -235,7 +235,7 @@ namespace PortfolioManager.BusinessModel
 
         private void BindSmallestInitialMarginWithCosts()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().InitialMarginWithCosts, NotifySmallestInitialMarginWithCostsChanged, () => SmallestInitialMarginWithCosts);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMarginWithCosts, NotifySmallestInitialMarginWithCostsChanged, () => SmallestInitialMarginWithCosts);
         }
 
         private void NotifySmallestInitialMarginWithCostsChanged()
@@ -253,7 +253,7 @@ namespace PortfolioManager.BusinessModel
             Money exp;
             foreach (var item in BusinessModels)
             {
-                exp = BusinessModelState.CurrencyConverter.ConvertToCurrency(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
+                exp = BusinessModelState.CurrencyConverter.Convert(item.InitialMarginWithCosts, BaseCurrency, item.BuyDateTime);
                 if (first)
                 {
                     max = exp;
@@ -267,7 +267,7 @@ namespace PortfolioManager.BusinessModel
 
         private void BindLargestInitialMarginWithCosts()
         {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Each().InitialMarginWithCosts, NotifyLargestInitialMarginWithCostsChanged, () => LargestInitialMarginWithCosts);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, t => t.BusinessModels.Reduce().InitialMarginWithCosts, NotifyLargestInitialMarginWithCostsChanged, () => LargestInitialMarginWithCosts);
         }
 
         private void NotifyLargestInitialMarginWithCostsChanged()
@@ -283,7 +283,7 @@ namespace PortfolioManager.BusinessModel
         {
             var sum = new Money(BaseCurrency, 0);
             foreach (var item in BusinessModels)
-                sum += BusinessModelState.CurrencyConverter.ConvertToCurrency(item.ProfitLoss, BaseCurrency, item.SelectedSellDateTime);
+                sum += BusinessModelState.CurrencyConverter.Convert(item.ProfitLoss, BaseCurrency, item.SelectedSellDateTime);
             return sum;
         }
     }

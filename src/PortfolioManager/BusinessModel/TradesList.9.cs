@@ -16,10 +16,10 @@ namespace PortfolioManager.BusinessModel
     {
         private void LinkTotalProfitLoss()
         {
-            // Linking through AnyItem lets a change on any single trade's ProfitLoss clear the
+            // Linking through Reduce lets a change on any single trade's ProfitLoss clear the
             // lazy total, which is recomputed on next read instead of eagerly.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLoss,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 NotifyTotalProfitLossChanged, () => TotalProfitLoss);
         }
 
@@ -38,7 +38,7 @@ namespace PortfolioManager.BusinessModel
             {
                 // Each trade is converted at its own sell date rather than one common rate. This
                 // means the same amount can add up differently across trades.
-                profitLoss += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.ProfitLossWithIncome, BaseCurrency,
+                profitLoss += BusinessModelState.CurrencyConverter.Convert(entry.ProfitLossWithIncome, BaseCurrency,
                     entry.SelectedSellDateTime);
             }
 
@@ -48,7 +48,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTotalProfitLossWithIncome()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLossWithIncome,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                 NotifyTotalProfitLossWithIncomeChanged, () => TotalProfitLossWithIncome);
         }
 
@@ -67,7 +67,7 @@ namespace PortfolioManager.BusinessModel
                 // the loss total.
                 if (entry.ProfitLoss.Value > 0)
                 {
-                    profit += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.ProfitLoss,
+                    profit += BusinessModelState.CurrencyConverter.Convert(entry.ProfitLoss,
                         BaseCurrency, entry.SelectedSellDateTime);
                 }
             }
@@ -78,7 +78,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTotalProfit()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLoss,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 NotifyTotalProfitChanged, () => TotalProfit);
         }
 
@@ -97,7 +97,7 @@ namespace PortfolioManager.BusinessModel
                 // different side than in ComputeTotalProfit.
                 if (entry.ProfitLossWithIncome.Value > 0)
                 {
-                    profit += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.ProfitLossWithIncome,
+                    profit += BusinessModelState.CurrencyConverter.Convert(entry.ProfitLossWithIncome,
                         BaseCurrency, entry.SelectedSellDateTime);
                 }
             }
@@ -108,13 +108,13 @@ namespace PortfolioManager.BusinessModel
         private void LinkTotalProfitWithIncome()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLossWithIncome,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                 NotifyTotalProfitWithIncomeChanged, () => TotalProfitWithIncome);
         }
 
         private void NotifyTotalProfitWithIncomeChanged()
         {
-            afve.Reset();
+            totalProfitWithIncome.Reset();
         }
 
         private Money ComputeTotalLoss()
@@ -126,7 +126,7 @@ namespace PortfolioManager.BusinessModel
                 // Losses keep their negative sign, so TotalLoss is zero or below.
                 if (entry.ProfitLoss.Value < 0)
                 {
-                    loss += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.ProfitLoss,
+                    loss += BusinessModelState.CurrencyConverter.Convert(entry.ProfitLoss,
                         BaseCurrency,
                         entry.SelectedSellDateTime);
                 }
@@ -138,7 +138,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTotalLoss()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLoss,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 NotifyTotalLossChanged, () => TotalLoss);
         }
 
@@ -157,7 +157,7 @@ namespace PortfolioManager.BusinessModel
             {
                 if (entry.ProfitLossWithIncome.Value < 0)
                 {
-                    loss += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.ProfitLossWithIncome,
+                    loss += BusinessModelState.CurrencyConverter.Convert(entry.ProfitLossWithIncome,
                         BaseCurrency, entry.SelectedSellDateTime);
                 }
             }
@@ -168,7 +168,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkTotalLossWithIncome()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).ProfitLossWithIncome,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                 NotifyTotalLossWithIncomeChanged, () => TotalLossWithIncome);
         }
 
@@ -185,7 +185,7 @@ namespace PortfolioManager.BusinessModel
             {
                 // Net income is summed for every trade, whatever its sign, each at its own
                 // sell-date rate.
-                tna += BusinessModelState.CurrencyConverter.ToBaseCurrency(entry.TotalNetIncomeAmount,
+                tna += BusinessModelState.CurrencyConverter.Convert(entry.TotalNetIncomeAmount,
                     BaseCurrency,
                     entry.SelectedSellDateTime);
             }
@@ -197,7 +197,7 @@ namespace PortfolioManager.BusinessModel
         {
             // Any trade's TotalNetIncomeAmount change clears the lazy net income total.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
-                x => GenericMethodHost.AnyItem(x.BusinessModels).TotalNetIncomeAmount,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).TotalNetIncomeAmount,
                 NotifyTotalNetIncomeAmountChanged, () => TotalNetIncomeAmount);
         }
 
