@@ -303,18 +303,18 @@ namespace Views
 		{
 			UserDataHolder dataHolder = new UserDataHolder(this.PortfolioManagerState.GetUserId(), false, true);
 			IObjectSet<AccountObject> accounts = dataHolder.GetDividends().GetAccountSet();
-			DialogLauncher.ShowDialogSafely(() => new AccountSetupWindow(this.PortfolioManagerState, accounts), owner);
+			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState, accounts), owner);
 			dataHolder.GetSession().Terminate();
 		}
 
 		private void ShowNewBrokerageStep(Window owner)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewBrokerageWindow(this.PortfolioManagerState), owner);
+			DialogLauncher.ShowDialogSafely(() => new BrokerageFormulasDialog(this.PortfolioManagerState), owner);
 		}
 
 		private void ShowNewAccountStep(Window owner)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState), owner);
+			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState, this.Session.GetDividends().GetAccounts()), owner);
 		}
 
 		/// <summary>
@@ -366,11 +366,11 @@ namespace Views
 			splashScreenHost.OnStartup(this);
 			splashScreenHost.SetLoadingMessage(ResourceStrings.Lookup(-467547485));
 			await Task.Run(() => this.ShutDownServices());
-			LoginWindow loginWindow;
+			UsersWindow loginWindow;
 			// The login window is created before this window closes, and it becomes
 			// Application.Current.MainWindow. Closing the last main window therefore does not end
 			// the application.
-			if (DialogLauncher.TryShowWindow<LoginWindow>(() => new LoginWindow(this.PortfolioManagerState.LicenseState), out loginWindow, null))
+			if (DialogLauncher.TryShowWindow<UsersWindow>(() => new UsersWindow(this.PortfolioManagerState.LicenseState), out loginWindow, null))
 			{
 				Application.Current.MainWindow = loginWindow;
 				base.Close();
@@ -424,7 +424,7 @@ namespace Views
 
 		private void OnSettingsClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new SettingsWindow(), this);
+			DialogLauncher.ShowDialogSafely(() => new SettingsEditorWindow(), this);
 		}
 
 		private void OnTickerChangeClick(object sender, ItemClickEventArgs e)
@@ -493,12 +493,12 @@ namespace Views
 
 		private void OnNewBrokerageClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewBrokerageWindow(this.PortfolioManagerState), this);
+			DialogLauncher.ShowDialogSafely(() => new BrokerageFormulasDialog(this.PortfolioManagerState), this);
 		}
 
 		private void OnNewTradeClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewTradeWindow(this.PortfolioManagerState), this);
+			DialogLauncher.ShowDialogSafely(() => new SelectInstrumentType(this.PortfolioManagerState), this);
 		}
 
 		private void OnDiagnosticsClick(object sender, ItemClickEventArgs e)
@@ -508,7 +508,7 @@ namespace Views
 
 		private void OnNewAccountClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState), this);
+			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState, this.Session.GetDividends().GetAccounts()), this);
 		}
 
 		private void OnInstrumentFormulasClick(object sender, ItemClickEventArgs e)
@@ -551,14 +551,65 @@ namespace Views
 			DialogLauncher.ShowDialogSafely(() => new MarketsWindow(this.PortfolioManagerState), this);
 		}
 
+		private void OnAccountsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new AccountsWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnTickersClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new TickerManagerView(this.PortfolioManagerState), this);
+		}
+
+		private void OnWatchListsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new EditWatchListWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnAlertsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new AlertsView(this.PortfolioManagerState), this);
+		}
+
+		private void OnCustomGridsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new CustomGridsWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnCurrencyConversionMapsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new CurrencyConversionMapsView(this.PortfolioManagerState), this);
+		}
+
+		private void OnFormulasClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new FormulasWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnTestingDataSetsClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new TestingDataSetsControl(this.PortfolioManagerState), this);
+		}
+
+		private void OnCsvDataTemplatesClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new CsvDataTemplatesWindow(this.PortfolioManagerState), this);
+		}
+
+		private void OnTradingHoursTemplatesClick(object sender, ItemClickEventArgs e)
+		{
+			DialogLauncher.ShowDialogSafely(() => new MarketTradingHoursTemplatesView(this.PortfolioManagerState), this);
+		}
+
 		private void OnImportClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new ImportWindow(this.PortfolioManagerState), this);
+			DialogLauncher.ShowDialogSafely(() => new ImportTransaction(this.PortfolioManagerState), this);
 		}
 
 		private void OnBackupClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new BackupWindow(this.PortfolioManagerState), this);
+			PortfolioFileRotator rotator = new PortfolioFileRotator(AppSettingsStore.Instance.DeveloperGeneralSettings.GetExpandedDatabaseFilePath(), AppSettingsStore.Instance.UserGeneralSettings.GetExpandedDatabaseBackupDirectoryPath(), AppSettingsStore.Instance.DeveloperGeneralSettings.MaximumDatabaseRollingBackups);
+			DialogLauncher.ShowDialogSafely(() => new SelectRollingFileBackupWindow(rotator), this);
 		}
 
 		private void OnDashboardClick(object sender, ItemClickEventArgs e)
@@ -812,7 +863,7 @@ namespace Views
 		}
 
 		/// <summary>
-		/// The DataContext comes from the Line charts node, whose items must implement IPluginInfo.
+		/// The DataContext comes from the Custom grids node, whose items implement IPluginInfo.
 		/// The manager receives the factory the plugin creates, not a lambda.
 		/// </summary>
 		private void OnPluginInfoClick(object sender, RoutedEventArgs e)
@@ -822,8 +873,8 @@ namespace Views
 		}
 
 		/// <summary>
-		/// This handler is shared by the Bar charts and Custom grids nodes. Items from both
-		/// registries must implement IPluginDescriptor.
+		/// This handler is shared by the Line charts and Bar charts nodes. Items from both
+		/// registries implement IPluginDescriptor.
 		/// </summary>
 		private void OnPluginClick(object sender, RoutedEventArgs e)
 		{

@@ -28,6 +28,16 @@ namespace Views
         /// <param name="e">Event args</param>
         private void Application_Startup(object sender, StartupEventArgs e)
         {
+            AppDomain.CurrentDomain.UnhandledException += OnUnhandledException;
+            DispatcherUnhandledException += OnUnhandledException;
+            System.Threading.Tasks.TaskScheduler.UnobservedTaskException += OnUnhandledException;
+            if (!InitializeApplication())
+            {
+                return;
+            }
+            // The licence state comes from the hidden licence code; the user chooser hands it on
+            // to the main window of the user it opens.
+            new UsersWindow(ApplicationServices.ResolveService(this)).Show();
         }
 
         /// <summary>
@@ -40,9 +50,10 @@ namespace Views
         }
 
         /// <summary>
-        /// Initializes the portfolio manager.
+        /// Initializes the portfolio manager; false when a step failed and the application is
+        /// shutting down.
         /// </summary>
-        private void InitializeApplication()
+        private bool InitializeApplication()
         {
             // set application theme
             ApplicationThemeHelper.ApplicationThemeName = CommonConstants.THEME_WASHINGTON;
@@ -71,10 +82,10 @@ namespace Views
             }
             catch (Exception ex)
             {
-                // DisplayStartupError always ends by calling Shutdown, but this method keeps
-                // running afterwards, so the later startup steps still execute after a failure
-                // here.
+                // DisplayStartupError always ends by calling Shutdown, so no later startup step
+                // runs after a failure here.
                 DisplayStartupError(databaseBackupManager, ex, L.Caption(CommonStringKeys.SPLASHSCREEN_LOADINGCREATINGDATABASE));
+                return false;
             }
 
             // Each step has its own try block, so the caption passed on tells the user which stage
@@ -86,6 +97,7 @@ namespace Views
             catch (Exception ex)
             {
                 DisplayStartupError(databaseBackupManager, ex, L.Caption(CommonStringKeys.SPLASHSCREEN_LOADINGSETLANGUAGE));
+                return false;
             }
 
             // backup data in specified directory (if checked to)
@@ -105,6 +117,7 @@ namespace Views
             MarketTradingHoursTemplateSource.DeleteMarkedTemplates();
             OpenTradeQueries.DeleteOrphanedOpenTrades();
             ClosedTradesProvider.DeleteEmptyCloseTrades();
+            return true;
         }
 
         /// <summary>

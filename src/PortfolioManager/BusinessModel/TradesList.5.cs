@@ -21,7 +21,7 @@ namespace PortfolioManager.BusinessModel
             // Any change to a trade's ProfitLossWithIncome resets the cached count, so the next
             // read of BreakEvenWithIncomeTradesCount recomputes it.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLossWithIncome,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                          () => breakEvenWithIncomeTradesCount.Reset(),
                          () => BreakEvenWithIncomeTradesCount);
         }
@@ -57,14 +57,14 @@ namespace PortfolioManager.BusinessModel
             // The profitable count depends only on ProfitLoss, so only that property triggers the
             // reset.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLoss,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                          NotifyProfitableTradesCountChanged,
                          () => ProfitableTradesCount);
         }
 
         private void NotifyProfitableTradesCountChanged()
         {
-            afty.Reset();
+            profitableTradesCount.Reset();
         }
 
         private int CountProfitableWithIncomeTrades()
@@ -91,7 +91,7 @@ namespace PortfolioManager.BusinessModel
         private void LinkProfitableWithIncomeTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLossWithIncome,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                          NotifyProfitableWithIncomeTradesCountChanged,
                          () => ProfitableWithIncomeTradesCount);
         }
@@ -125,14 +125,14 @@ namespace PortfolioManager.BusinessModel
         private void LinkLosingTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLoss,
-                         () => afua.Reset(),
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
+                         () => losingTradesCount.Reset(),
                          () => LosingTradesCount);
         }
 
         private void NotifyLosingTradesCountChanged()
         {
-            afua.Reset();
+            losingTradesCount.Reset();
         }
 
         private int CountLosingWithIncomeTrades()
@@ -159,14 +159,14 @@ namespace PortfolioManager.BusinessModel
         private void LinkLosingWithIncomeTradesCount()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLossWithIncome,
-                         () => afub.Reset(),
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
+                         () => losingWithIncomeTradesCount.Reset(),
                          () => LosingWithIncomeTradesCount);
         }
 
         private void NotifyLosingWithIncomeTradesCountChanged()
         {
-            afub.Reset();
+            losingWithIncomeTradesCount.Reset();
         }
 
         private decimal? ComputeAverageDaysHeld()
@@ -181,7 +181,7 @@ namespace PortfolioManager.BusinessModel
 
             // The divisor is the whole list's Count, with no filter. For example, trades held 2, 4
             // and 9 days give 15 and 3.
-            return DecimalMath.zpu(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(Count));
+            return DecimalMath.SafeDivide(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(Count));
         }
 
         private void LinkAverageDaysHeld()
@@ -189,19 +189,19 @@ namespace PortfolioManager.BusinessModel
             // Only DaysHeld changes reset this average. Profit/loss does not affect which trades
             // are included.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).DaysHeld,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                          NotifyAverageDaysHeldChanged,
                          () => AverageDaysHeld);
         }
 
         private void NotifyAverageDaysHeldChanged()
         {
-            afuc.Reset();
+            averageDaysHeld.Reset();
         }
 
         /// <summary>
         /// Only trades whose ProfitLoss is exactly zero take part. If none match, both arguments to
-        /// zpu are zero.
+        /// SafeDivide are zero.
         /// </summary>
         private decimal? ComputeBreakEvenAverageDaysHeld()
         {
@@ -219,7 +219,7 @@ namespace PortfolioManager.BusinessModel
                 }
             }
 
-            return DecimalMath.zpu(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
+            return DecimalMath.SafeDivide(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
         }
 
         /// <summary>
@@ -229,25 +229,25 @@ namespace PortfolioManager.BusinessModel
         private void LinkBreakEvenAverageDaysHeld()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).DaysHeld,
-                         () => afud.Reset(),
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
+                         () => breakEvenAverageDaysHeld.Reset(),
                          () => BreakEvenAverageDaysHeld);
             // This subscription drops the cached value when a trade moves into or out of
             // break-even, even if its DaysHeld is unchanged.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, decimal?>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLoss,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                          NotifyBreakEvenAverageDaysHeldLinked,
                          () => BreakEvenAverageDaysHeld);
         }
 
         private void NotifyBreakEvenAverageDaysHeldChanged()
         {
-            afud.Reset();
+            breakEvenAverageDaysHeld.Reset();
         }
 
         private void NotifyBreakEvenAverageDaysHeldLinked()
         {
-            afud.Reset();
+            breakEvenAverageDaysHeld.Reset();
         }
 
         private decimal? ComputeBreakEvenWithIncomeAverageDaysHeld()
@@ -266,7 +266,7 @@ namespace PortfolioManager.BusinessModel
                 }
             }
 
-            return DecimalMath.zpu(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
+            return DecimalMath.SafeDivide(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
         }
 
         /// <summary>
@@ -276,23 +276,23 @@ namespace PortfolioManager.BusinessModel
         private void LinkBreakEvenWithIncomeAverageDaysHeld()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, decimal?>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).DaysHeld,
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                          NotifyBreakEvenWithIncomeAverageDaysHeldChanged,
                          () => BreakEvenWithIncomeAverageDaysHeld);
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, decimal?>(this,
-                         x => EnumerableExtensions.zek(x.BusinessModels).ProfitLossWithIncome,
-                         () => afue.Reset(),
+                         x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
+                         () => breakEvenWithIncomeAverageDaysHeld.Reset(),
                          () => BreakEvenWithIncomeAverageDaysHeld);
         }
 
         private void NotifyBreakEvenWithIncomeAverageDaysHeldChanged()
         {
-            afue.Reset();
+            breakEvenWithIncomeAverageDaysHeld.Reset();
         }
 
         private void NotifyBreakEvenWithIncomeAverageDaysHeldLinked()
         {
-            afue.Reset();
+            breakEvenWithIncomeAverageDaysHeld.Reset();
         }
 
         /// <summary>
@@ -313,7 +313,7 @@ namespace PortfolioManager.BusinessModel
                 }
             }
 
-            return DecimalMath.zpu(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
+            return DecimalMath.SafeDivide(Convert.ToDecimal(daysHeldSum), Convert.ToDecimal(count));
         }
     }
 }
