@@ -145,7 +145,7 @@ namespace PortfolioManager.BusinessModel {
 
         public System.Collections.Generic.IReadOnlyList<System.Tuple<TickerBase, TradeBase>> TenBestPerformingByProfitLoss {
             get {
-                return afwe.Value;
+                return tenBestByProfitLoss.Value;
             }
         }
 
@@ -237,7 +237,7 @@ namespace PortfolioManager.BusinessModel {
 
         public System.Collections.Generic.IReadOnlyDictionary<PortfolioManager.DatabaseModel.InstrumentType, Money> AssetMarketExposureAllocationAmountByInstrumentType {
             get {
-                return afws.Value;
+                return marketExposureByInstrumentType.Value;
             }
         }
 
@@ -309,7 +309,7 @@ namespace PortfolioManager.BusinessModel {
 
         public Money TotalSellOtherTradeExpenseAmount {
             get {
-                return afxe.Value;
+                return totalSellOtherTradeExpenseAmount.Value;
             }
         }
 
@@ -378,7 +378,7 @@ namespace PortfolioManager.BusinessModel {
 
         public Money AverageOriginalRisk {
             get {
-                return afxp.Value;
+                return averageOriginalRisk.Value;
             }
         }
 
@@ -396,7 +396,7 @@ namespace PortfolioManager.BusinessModel {
 
         public System.Nullable<decimal> ExpectancyRatio {
             get {
-                return afxs.Value;
+                return expectancyRatio.Value;
             }
         }
 
@@ -427,13 +427,13 @@ namespace PortfolioManager.BusinessModel {
         }
 
         private void RegisterSellDateRangeLink() {
-            // The lambda names the property path to watch on the trades, through EachItem. When
+            // The lambda names the property path to watch on the trades, through Reduce. When
             // SelectedSellDateTime changes on any of them, the cached range is reset and
             // SellDateTimeRange is raised. The range is rebuilt only on the next read, not at the
             // moment of the change.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, DateTime, IDateRange>(
                 this,
-                x => GenericMethodHost.EachItem(x.BusinessModels).SelectedSellDateTime,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).SelectedSellDateTime,
                 () => sellDateTimeRange.Reset(),
                 () => SellDateTimeRange);
         }
@@ -470,7 +470,7 @@ namespace PortfolioManager.BusinessModel {
             // BreakEvenTradesCount.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, int>(
                 this,
-                x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+                x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 () => breakEvenTradesCount.Reset(),
                 () => BreakEvenTradesCount);
         }

@@ -19,21 +19,21 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void LinkProfitableAverageDaysHeld()
         {
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                 RefreshProfitableAverageDaysHeld, () => ProfitableAverageDaysHeld);
 
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
-                () => afuf.Reset(), () => ProfitableAverageDaysHeld);
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
+                () => profitableAverageDaysHeld.Reset(), () => ProfitableAverageDaysHeld);
         }
 
         private void RefreshProfitableAverageDaysHeld()
         {
-            afuf.Reset();
+            profitableAverageDaysHeld.Reset();
         }
 
         private void RefreshProfitableAverageDaysHeldAgain()
         {
-            afuf.Reset();
+            profitableAverageDaysHeld.Reset();
         }
 
         /// <summary>
@@ -70,21 +70,21 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void LinkProfitableWithIncomeAverageDaysHeld()
         {
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                 RefreshProfitableWithIncomeAverageDaysHeld, () => ProfitableWithIncomeAverageDaysHeld);
 
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
-                () => afug.Reset(), () => ProfitableWithIncomeAverageDaysHeld);
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
+                () => profitableWithIncomeAverageDaysHeld.Reset(), () => ProfitableWithIncomeAverageDaysHeld);
         }
 
         private void RefreshProfitableWithIncomeAverageDaysHeld()
         {
-            afug.Reset();
+            profitableWithIncomeAverageDaysHeld.Reset();
         }
 
         private void RefreshProfitableWithIncomeAverageDaysHeldAgain()
         {
-            afug.Reset();
+            profitableWithIncomeAverageDaysHeld.Reset();
         }
 
         /// <summary>
@@ -109,10 +109,10 @@ namespace PortfolioManager.BusinessModel
 
         private void LinkLosingAverageDaysHeld()
         {
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
                 () => TotalDividends.Reset(), () => LosingAverageDaysHeld);
 
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 () => TotalDividends.Reset(), () => LosingAverageDaysHeld);
         }
 
@@ -150,21 +150,21 @@ namespace PortfolioManager.BusinessModel
 
         private void LinkLosingWithIncomeAverageDaysHeld()
         {
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).DaysHeld,
-                () => afui.Reset(), () => LosingWithIncomeAverageDaysHeld);
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).DaysHeld,
+                () => losingWithIncomeAverageDaysHeld.Reset(), () => LosingWithIncomeAverageDaysHeld);
 
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLossWithIncome,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLossWithIncome,
                 RefreshLosingWithIncomeAverageDaysHeldAgain, () => LosingWithIncomeAverageDaysHeld);
         }
 
         private void RefreshLosingWithIncomeAverageDaysHeld()
         {
-            afui.Reset();
+            losingWithIncomeAverageDaysHeld.Reset();
         }
 
         private void RefreshLosingWithIncomeAverageDaysHeldAgain()
         {
-            afui.Reset();
+            losingWithIncomeAverageDaysHeld.Reset();
         }
 
 
@@ -174,10 +174,10 @@ namespace PortfolioManager.BusinessModel
         /// </summary>
         private void LinkNetLiquidationValue()
         {
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).InitialMargin,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).InitialMargin,
                 RefreshNetLiquidationValue, () => NetLiquidationValue);
 
-            GetPropertyChangedLinks().SubscribeLazy(this, x => GenericMethodHost.EachItem(x.BusinessModels).ProfitLoss,
+            GetPropertyChangedLinks().SubscribeLazy(this, x => EnumerableExtensions.Reduce(x.BusinessModels).ProfitLoss,
                 RefreshNetLiquidationValueAgain, () => NetLiquidationValue);
         }
 
@@ -201,8 +201,8 @@ namespace PortfolioManager.BusinessModel
                 // Margin is converted at the buy date while profit/loss is converted at the
                 // selected sell date, so the two parts of one trade can use different exchange
                 // rates.
-                var initMarging = BusinessModelState.CurrencyConverter.ToBase(t.InitialMargin, BaseCurrency, t.BuyDateTime);
-                var pl = BusinessModelState.CurrencyConverter.ToBase(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
+                var initMarging = BusinessModelState.CurrencyConverter.Convert(t.InitialMargin, BaseCurrency, t.BuyDateTime);
+                var pl = BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime);
               
 
                 // Net liquidation is the sum over trades of initial margin plus profit/loss, all
@@ -217,12 +217,12 @@ namespace PortfolioManager.BusinessModel
             var tradesPerCurrency = new Money(BaseCurrency, 0);
             foreach (TradeBase t in BusinessModels)
             {
-                var initMarging = BusinessModelState.CurrencyConverter.ToBase(t.InitialMargin, BaseCurrency, t.BuyDateTime);
+                var initMarging = BusinessModelState.CurrencyConverter.Convert(t.InitialMargin, BaseCurrency, t.BuyDateTime);
                 // Trades with no initial stop loss keep their current profit/loss; every other
                 // trade is valued as if it were closed at its stop loss.
-                var pl = t.InitialStopLossType == StopLossType.None
-                    ? BusinessModelState.CurrencyConverter.ToBase(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime)
-                    : BusinessModelState.CurrencyConverter.ToBase(t.ProfitLossAtStopLoss, BaseCurrency, t.SelectedSellDateTime);
+                var pl = t.InitialStopLossType == PortfolioManager.DatabaseModel.InitialStopLossOrTargetType.None
+                    ? BusinessModelState.CurrencyConverter.Convert(t.ProfitLoss, BaseCurrency, t.SelectedSellDateTime)
+                    : BusinessModelState.CurrencyConverter.Convert(t.ProfitLossAtStopLoss, BaseCurrency, t.SelectedSellDateTime);
 
                 tradesPerCurrency += initMarging + pl;
             }
