@@ -54,7 +54,7 @@ namespace PortfolioManager.Validation.Validator
         /// default rules; otherwise only the named rule sets run. Failures are recorded under
         /// propertyPath, and the return value is the result's IsValid.
         /// </summary>
-        protected bool ValidateObject<ObjectT, ValidatorT>( string propertyPath, ObjectT o, string[] ruleSetStrings ) where ValidatorT : IValidator<ObjectT>, new()
+        protected bool ValidateObject<ObjectT, ValidatorT>( string propertyPath, ObjectT o, params string[] ruleSetStrings ) where ValidatorT : IValidator<ObjectT>, new()
         {
             IValidator<ObjectT> v = ValidatorFind<ObjectT, ValidatorT>();
 

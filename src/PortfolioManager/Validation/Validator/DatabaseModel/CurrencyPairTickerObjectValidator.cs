@@ -4,6 +4,11 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel
 {
   public sealed class CurrencyPairTickerObjectValidator : TickerBaseObjectValidator<CurrencyPairTickerObject, CurrencyPairValidator>
   {
+    public CurrencyPairTickerObjectValidator(CurrencyPairTickerObject dataObject, bool checkIfDuplicate)
+      : base(GetErrorPrefix(dataObject), dataObject, checkIfDuplicate)
+    {
+    }
+
     /// <summary>
     /// Uses the symbol when non-blank, falling back to the generic label.
     /// </summary>

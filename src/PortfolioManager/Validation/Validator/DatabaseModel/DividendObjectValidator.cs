@@ -8,6 +8,14 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel
     public sealed partial class DividendObjectValidator : ValidatorBase
     {
         /// <summary>
+        /// The base dividend checks: the field rules of the "ValidData" rule set.
+        /// </summary>
+        public DividendObjectValidator(DividendObject dividendObject)
+        {
+            ValidateObject<DividendObject, DividendValidator>("Dividend", dividendObject, "ValidData");
+        }
+
+        /// <summary>
         /// Runs the base dividend checks first, then compares the assigned quantities against the
         /// dividend's own quantity.
         /// </summary>

@@ -8,6 +8,11 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel;
 /// </summary>
 public sealed class StockTickerObjectValidator : TickerBaseObjectValidator<StockTickerObject, StockTickerValidator>
 {
+    public StockTickerObjectValidator(StockTickerObject item, bool checkIfDuplicate)
+        : base(GetValidationName(item), item, checkIfDuplicate)
+    {
+    }
+
     /// <summary>
     /// Builds the label used in messages, falling back to a fixed label when the symbol is blank or
     /// whitespace.

@@ -14,7 +14,7 @@ public sealed class TradeGroupUnionObjectValidator : ValidatorBase
         if (ValidateObject<TradeGroupUnionObject, TradeGroupUnionValidator>(name, item, ResourceStrings.Lookup(-467416225)))
         {
             bool checkIfDuplicate2 = checkIfDuplicate;
-            if (checkIfDuplicate2 && TradeGroupUnionController.QueryTradeGroupUnions(item.UnitOfWork, includeGettingDeleted: true, item.UserObject, item.Name).Any((TradeGroupUnionObject other) => other != item))
+            if (checkIfDuplicate2 && TradeGroupUnionController.QueryTradeGroupUnions(item.UnitOfWork, true, item.UserObject, item.Name).Any((TradeGroupUnionObject other) => other != item))
             {
                 AddError(name, ResourceStrings.Lookup(-467643551));
             }

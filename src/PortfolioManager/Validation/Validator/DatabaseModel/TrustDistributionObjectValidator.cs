@@ -8,6 +8,14 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel;
 public sealed partial class TrustDistributionObjectValidator : ValidatorBase
 {
     /// <summary>
+    /// The base checks: the field rules of the "All" rule set.
+    /// </summary>
+    public TrustDistributionObjectValidator(TrustDistributionObject item)
+    {
+        ValidateObject<TrustDistributionObject, TrustDistributionValidator>(ResourceStrings.Lookup(-467433201), item, "All");
+    }
+
+    /// <summary>
     /// After the base checks, the quantities assigned to income may not exceed the distribution
     /// quantity, e.g. 60 + 50 = 110 against 100 fails while 100 passes; an empty list sums to 0 and
     /// passes.
