@@ -25,12 +25,17 @@ namespace PortfolioManager.BusinessModel
 
 
         #region Constructors
+        public AccountTransactionsList(IBusinessModelState businessModelState, AccountObject accountObject, Boolean isAccountTransactionsTemplate)
+            : this(businessModelState, accountObject, AccountTransactionBuilder.CreateAccountTransactions(businessModelState, new DateRange(), accountObject), isAccountTransactionsTemplate)
+        {
+        }
+
         private AccountTransactionsList(IBusinessModelState businessModelState, AccountObject accountObject, IEnumerable<IAccountTransaction> regularOperations, Boolean isAccountTransactionsTemplate)
             : base(businessModelState)
         {
             // Sorting is set before the transactions are added, so the initial range already
             // arrives in ascending date order.
-            SortBy(nameof(IDateByRange.TransactionDate), ListSortDirection.Ascending);
+            SortBy(nameof(IAccountTransaction.TransactionDate), ListSortDirection.Ascending);
             _accountObject = accountObject;
             _isAccountTransactionsTemplate = isAccountTransactionsTemplate;
             AddBusinessModelRange(regularOperations);

@@ -68,9 +68,9 @@ namespace PortfolioManager.BusinessModel
     }
 
     private Currency CreateCurrency() {
-      // Only CFD markets carry their own currency; every other market type reports
+      // Only ordinary markets carry their own currency; every other market type reports
       // Currency.Undefined.
-      return MarketObject.MarketType == MarketType.CFD ? BusinessModelState.BusinessModelCache.GetCurrency(MarketObject.CurrencyObject) : Currency.Undefined;
+      return MarketObject.MarketType == MarketType.Ordinary ? BusinessModelState.BusinessModelCache.GetCurrency(MarketObject.CurrencyObject) : Currency.Undefined;
     }
 
     private MarketTradingHoursViewModel CreateMarketTradingHoursTemplate() {

@@ -1,5 +1,6 @@
 using PortfolioManager.Core.Quote;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 
 namespace PortfolioManager.TimeSeries
@@ -9,6 +10,10 @@ namespace PortfolioManager.TimeSeries
     /// </summary>
     public class QuoteTimeSeries : TimeSeriesDataList<IReadOnlyQuote>
     {
+        public QuoteTimeSeries() : base(0) { }
+
+        public QuoteTimeSeries(IEnumerable<IReadOnlyQuote> data, Func<IReadOnlyQuote, DateTime> getDateTime) : base(data, getDateTime) { }
+
         public ValueTimeSeries SelectField(Func<IReadOnlyQuote, double> selectFieldFunc)
         {
             // Keeps each point's timestamp. For example, selecting the close price turns each

@@ -1,9 +1,16 @@
 using System;
+using System.Collections.Generic;
 
 namespace PortfolioManager.TimeSeries
 {
     public partial class ValueTimeSeries : TimeSeriesDataList<double>
     {
+        public ValueTimeSeries() : base(0) { }
+
+        public ValueTimeSeries(int capacity) : base(capacity) { }
+
+        public ValueTimeSeries(IEnumerable<DataPoint<double>> data) : base(data) { }
+
         /// <summary>
         /// Each operation returns a new series with the same timestamps and leaves this one
         /// unchanged. An empty series yields an empty series.
