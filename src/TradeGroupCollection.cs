@@ -6,6 +6,12 @@ using PortfolioManager.DatabaseModel;
 
 public sealed class TradeGroupCollection : FilterableBusinessModelList<TradeGroup>
 {
+    public TradeGroupCollection(IBusinessModelState businessModelState, System.Collections.Generic.IEnumerable<TradeGroupObject> tradeGroupObjects)
+        : base(businessModelState)
+    {
+        AddBusinessModelRange(tradeGroupObjects.Select(o => businessModelState.BusinessModelCache.GetTradeGroup(businessModelState, o)));
+    }
+
     #region Methods
 
     /// <summary>

@@ -18,6 +18,11 @@ namespace PortfolioManager.BusinessModel
 		/// </summary>
 		private IFuturesInfo FuturesInfoData => (IFuturesInfo) TickerInfoData;
 
+		public FuturesTicker(IBusinessModelState businessModelState, FuturesTickerObject futuresTickerObject)
+			: base(businessModelState, futuresTickerObject, futuresTickerObject.CreateFuturesInfoDataCopy())
+		{
+		}
+
 		#region Published properties
 
 		public FuturesTickerObject FuturesTickerObject => (FuturesTickerObject) TickerBaseObject;

@@ -1,3 +1,4 @@
+using System.Linq;
 using FluentValidation;
 using FluentValidation.Results;
 using PortfolioManager.DatabaseModel;
@@ -10,6 +11,13 @@ namespace PortfolioManager.BusinessModel
     public class OutputFieldFormulasList : FilterableBusinessModelList<OutputFieldFormula>
     {
         private readonly InstrumentFormulaObject _instrumentFormulaObject;
+
+        public OutputFieldFormulasList(IBusinessModelState businessModelState, InstrumentFormulaObject instrumentFormulaObject)
+            : base(businessModelState)
+        {
+            _instrumentFormulaObject = instrumentFormulaObject;
+            AddBusinessModelRange(instrumentFormulaObject.OutputFieldFormulaObjects.Select(o => businessModelState.BusinessModelCache.GetOutputFieldFormula(businessModelState, o)));
+        }
 
         /// <summary>
         /// Suspends recalculation on every formula so that SetParameterInAllOutputFieldFormulas can
