@@ -76,6 +76,10 @@ public class DateRange : IDateRange
         return this.IsValid(processNull, processNull);
     }
 
+    public Boolean IsEnabled(Boolean processNull) => this.IsValid(processNull);
+
+    public Boolean ValidateDateRange(Boolean processNull) => this.IsValid(processNull);
+
     public Boolean IsValid(Boolean processStartNull, Boolean processEndNull)
     {
         // Both ends must be present; with processNull false, MinValue or MaxValue counts as

@@ -13,4 +13,9 @@ public interface IDateRange {
     bool SetMinimum(bool isRelative);
     bool SetMinimum(bool isRelative, bool retainTimeFrame);
     bool IsDateAllowed(DateTime date);
+    /// <summary>
+    /// True when the range is set and usable as a filter (both ends present, end not before start).
+    /// </summary>
+    bool IsEnabled(bool processNull);
+    bool ValidateDateRange(bool processNull);
 }

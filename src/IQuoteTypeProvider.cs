@@ -8,4 +8,9 @@ public interface IQuoteTypeProvider {
 
 	bool IsDelayed();
 	bool IsRealtime();
+
+	/// <summary>
+	/// Whether conversion rates are refreshed for the transaction date when they are created.
+	/// </summary>
+	bool AlwaysUpdateConversionRates();
 }

@@ -6,6 +6,15 @@ using PortfolioManager.DatabaseModel;
 
 public sealed class TradeGroupCollection : FilterableBusinessModelList<TradeGroup>
 {
+    /// <summary>
+    /// Holds the cached business models of the given trade group objects.
+    /// </summary>
+    public TradeGroupCollection(IBusinessModelState businessModelState, System.Collections.Generic.IEnumerable<TradeGroupObject> tradeGroupObjects)
+        : base(businessModelState)
+    {
+        AddBusinessModelRange(tradeGroupObjects.Select(o => businessModelState.BusinessModelCache.GetTradeGroup(businessModelState, o)).ToList());
+    }
+
     #region Methods
 
     /// <summary>

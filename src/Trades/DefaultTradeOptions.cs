@@ -7,6 +7,7 @@ using PortfolioManager.Core;
 public sealed class DefaultTradeOptions : IQuoteTypeProvider
 {
     private TickerQuotesType quotesType = TickerQuotesType.EndOfDay;
+    private bool alwaysUpdateConversionRates;
 
     public void SetTickerQuotesType(TickerQuotesType type)
     {
@@ -29,5 +30,15 @@ public sealed class DefaultTradeOptions : IQuoteTypeProvider
     public bool IsRealtime()
     {
         return !IsDelayed();
+    }
+
+    public void SetAlwaysUpdateConversionRates(bool value)
+    {
+        alwaysUpdateConversionRates = value;
+    }
+
+    public bool AlwaysUpdateConversionRates()
+    {
+        return alwaysUpdateConversionRates;
     }
 }

@@ -25,6 +25,28 @@ namespace PortfolioManager.BusinessModel
         {
         }
 
+        private bool _filtersEnabled = true;
+
+        /// <summary>
+        /// With filtering switched off, date filters are not added, so the next ApplyFilters keeps
+        /// every expense.
+        /// </summary>
+        public void SetFiltersEnabled(bool enabled)
+        {
+            _filtersEnabled = enabled;
+        }
+
+        /// <summary>
+        /// Keeps, on the next ApplyFilters, only the expenses on or before the given date.
+        /// </summary>
+        public void SetFilterEndDate(System.DateTime endDate)
+        {
+            if (_filtersEnabled)
+            {
+                FilterByTransactionDateBefore(endDate);
+            }
+        }
+
         /// <summary>
         /// An unscaled expense is the cached business model of its object; a scaled one is a new
         /// expense of its own, since its amount differs from the stored one. Materialised once,

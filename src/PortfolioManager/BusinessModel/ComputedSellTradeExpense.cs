@@ -177,6 +177,37 @@ namespace PortfolioManager.BusinessModel
             links.SubscribeLazy(_tradeBase, x => x.SelectedSellDateTime, () => TransactionDateTime);
         }
 
+        private void SubscribeCurrencyLinks()
+        {
+            GetPropertyChangedLinks().SubscribeLazy(_tradeBase, x => x.SelectedSellCurrencyConversionRate, () => _currencyCache.Reset(), () => Currency);
+        }
+
+        private void SubscribeToAccountCurrencyConversionRateLinks()
+        {
+            GetPropertyChangedLinks().SubscribeLazy(this, x => x.Currency, () => _toAccountCurrencyConversionRateCache.Reset(), () => ToAccountCurrencyCurrencyConversionRate);
+            GetPropertyChangedLinks().SubscribeLazy(_tradeBase, x => x.SelectedSellCurrencyConversionRate, () => _toAccountCurrencyConversionRateCache.Reset(), () => ToAccountCurrencyCurrencyConversionRate);
+            GetPropertyChangedLinks().SubscribeLazy(_tradeBase, x => x.SelectedSellDateTime, () => _toAccountCurrencyConversionRateCache.Reset(), () => ToAccountCurrencyCurrencyConversionRate);
+        }
+
+        private void SubscribeToTradeCurrencyConversionRateLinks()
+        {
+            GetPropertyChangedLinks().SubscribeLazy(this, x => x.Currency, () => _toTradeCurrencyConversionRateCache.Reset(), () => ToTradeCurrencyCurrencyConversionRate);
+            GetPropertyChangedLinks().SubscribeLazy(_tradeBase, x => x.SelectedSellCurrencyConversionRate, () => _toTradeCurrencyConversionRateCache.Reset(), () => ToTradeCurrencyCurrencyConversionRate);
+            GetPropertyChangedLinks().SubscribeLazy(_tradeBase, x => x.SelectedSellDateTime, () => _toTradeCurrencyConversionRateCache.Reset(), () => ToTradeCurrencyCurrencyConversionRate);
+        }
+
+        private void SubscribeAmountInAccountCurrencyLinks()
+        {
+            GetPropertyChangedLinks().SubscribeLazy(this, x => x.Amount, () => _amountInAccountCurrencyCache.Reset(), () => AmountInAccountCurrency);
+            GetPropertyChangedLinks().SubscribeLazy(this, x => x.ToAccountCurrencyCurrencyConversionRate.ConversionRate, () => _amountInAccountCurrencyCache.Reset(), () => AmountInAccountCurrency);
+        }
+
+        private void SubscribeAmountInTradeCurrencyLinks()
+        {
+            GetPropertyChangedLinks().SubscribeLazy(this, x => x.Amount, () => _amountInTradeCurrencyCache.Reset(), () => AmountInTradeCurrency);
+            GetPropertyChangedLinks().SubscribeLazy(this, x => x.ToTradeCurrencyCurrencyConversionRate.ConversionRate, () => _amountInTradeCurrencyCache.Reset(), () => AmountInTradeCurrency);
+        }
+
         private void SubscribeAmountLinks()
         {
             GetPropertyChangedLinks().SubscribeLazy(this, x => x.Currency, () => _amountCache.Reset(), () => Amount);
@@ -196,7 +227,7 @@ namespace PortfolioManager.BusinessModel
             GetPropertyChangedLinks().SubscribeLazy(_tradeBase, _sellPriceExpression,
                       () =>
                           {
-                              _variables[nameof(TradeBase.TransactionPrice)] = _sellPriceFunc(_tradeBase).ValueOrDefault;
+                              _variables["TransactionPrice"] = _sellPriceFunc(_tradeBase).ValueOrDefault;
                               _amountCache.Reset();
                           }, () => Amount);
             GetPropertyChangedLinks().SubscribeLazy(_tradeBase, x => x.SelectedSellCurrencyConversionRate, () =>
@@ -204,7 +235,7 @@ namespace PortfolioManager.BusinessModel
                 // The formula sees the sale conversion rate and both currency codes, so any change
                 // to the selected rate forces a re-evaluation even when the expense currency stays
                 // the same.
-                _variables[nameof(TradeBase.ConversionRate)] = _tradeBase.SelectedSellCurrencyConversionRate.ConversionRate;
+                _variables["ConversionRate"] = _tradeBase.SelectedSellCurrencyConversionRate.ConversionRate;
                 _variables["fromCurrency"] = _tradeBase.SelectedSellCurrencyConversionRate.BaseCurrency.Code;
                 _variables["toCurrency"] = _tradeBase.SelectedSellCurrencyConversionRate.QuoteCurrency.Code;
                 _amountCache.Reset();

@@ -232,7 +232,7 @@ namespace PortfolioManager.BusinessModel
 		/// </summary>
 		private void PrefetchAssignedIncomeObjects()
 		{
-			DevExpress.Xpo.UnitOfWork unitOfWork = BusinessModelState.Session.GetSessionProvider().GetUnitOfWork();
+			DevExpress.Xpo.UnitOfWork unitOfWork = BusinessModelState.Session.GetSession().CreateUnitOfWork();
 			PrefetchExtensions.PrefetchCollection(unitOfWork, OpenTradeBaseObject.AssignedIncomeQuantityObjects, new Expression<Func<AssignedIncomeQuantityObject, object>>[] { a => a.IncomeBaseObject });
 		}
 

@@ -69,7 +69,7 @@ namespace PortfolioManager.BusinessModel {
 		/// </summary>
 		private void LinkGroupedByMarket() {
 			var markets = this.BusinessModels.Select(a => a.Ticker.TickerBaseObject);
-			var d = this.BusinessModelState.Session.GetUnitOfWork();
+			var d = this.BusinessModelState.Session.GetSession().CreateUnitOfWork();
 			PrefetchExtensions.PrefetchCollection(d, markets, new Expression<Func<TickerBaseObject, object>>[] { a => a.MarketObject });
 			GetPropertyChangedLinks().SubscribeLazy(this, a => a.BusinessModels.Count, () => this.GroupedByMarket);
 		}

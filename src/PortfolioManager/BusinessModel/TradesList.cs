@@ -217,7 +217,7 @@ namespace PortfolioManager.BusinessModel
             IFilterSource tradeFilterList)
         {
             IEnumerable<OpenTradeBaseObject> openTradeBaseObjects =
-                businessModelState.Session.GetOpenTradeBaseList().FetchStandaloneTradeList(false, tradeFilterList);
+                businessModelState.Session.GetEvents().GetFilteredOpenTrades(false, tradeFilterList);
             var tradeList = TradeBuilder.CreateTrades(businessModelState, tradeFilterList,
                 openTradeBaseObjects);
             return tradeList;
