@@ -33,6 +33,25 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
     }
 
     /// <summary>
+    /// The still open trades a close trade can sell from: same user, ticker, instrument and
+    /// position type as the trades it already closes, read in the close trade's unit of work.
+    /// </summary>
+    public static IEnumerable<OpenTradeBaseObject> GetOpenTrades(bool inTransaction, CloseTradeBaseObject closeTradeBaseObject)
+    {
+        return GetOpenTrades((UnitOfWork)closeTradeBaseObject.Session, inTransaction, closeTradeBaseObject.UserObject, closeTradeBaseObject.InstrumentType,
+            closeTradeBaseObject.FirstOpenTradeBaseObject.PositionType, closeTradeBaseObject.TickerBaseObject);
+    }
+
+    /// <summary>
+    /// The still open trades of the same user, ticker, instrument and position type as the given trade.
+    /// </summary>
+    public static IEnumerable<OpenTradeBaseObject> GetOpenTrades(bool inTransaction, OpenTradeBaseObject openTradeBaseObject)
+    {
+        return GetOpenTrades((UnitOfWork)openTradeBaseObject.Session, inTransaction, openTradeBaseObject.UserObject, openTradeBaseObject.InstrumentType,
+            openTradeBaseObject.PositionType, openTradeBaseObject.TickerBaseObject);
+    }
+
+    /// <summary>
     /// Sums, over the user's trades in this ticker, the latest opening quantity on or before
     /// tradeDate minus what was closed from it by then. Trades with no opening quantity by the
     /// cutoff add nothing; an empty set returns 0.

@@ -166,13 +166,13 @@ namespace PortfolioManager.BusinessModel
 
         public void AddWhereOpenTradeIDFilter(TypeSafeObjectID<OpenTradeBaseObject> openTradeBaseObjectID)
         {
-            // Only InstanceID is compared, not the whole typed ID.
-            AddFilter(trade => trade.OpenTradeObjectID.InstanceID == openTradeBaseObjectID.InstanceID);
+            // Only the Oid is compared, not the whole typed ID.
+            AddFilter(trade => trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID.Oid == openTradeBaseObjectID.Oid);
         }
 
         public void AddWhereTradeGroupIDFilter(TypeSafeObjectID<TradeGroupObject> tradeGroupObjectID)
         {
-            AddFilter(trade => trade.TradeGroupObjectID.InstanceID == tradeGroupObjectID.InstanceID);
+            AddFilter(trade => trade.TradeGroups.ContainsTradeGroup(tradeGroupObjectID));
         }
 
         public void AddWhereTradeGroupUnionIDFilter(TypeSafeObjectID<TradeGroupUnionObject> tradeGroupUnionObjectID)
@@ -185,20 +185,19 @@ namespace PortfolioManager.BusinessModel
 
             // A trade passes when its group is any of the union's groups; a union with no groups
             // matches nothing.
-            AddFilter(trade => tgu.TradeGroups.Any(tg => tg.ObjectID == trade.TradeGroupObjectID));
+            AddFilter(trade => trade.TradeGroups.IntersectsWith(tgu.TradeGroups));
         }
 
         public void AddWhereTickerInWatchListFilter(TypeSafeObjectID<WatchListObject> watchListObjectID)
         {
             // An unknown watch list fails here, when the filter is added, rather than later while
             // filtering.
-            if (!BusinessModelState.BusinessModelCache.TryGetWatchListObject(BusinessModelState, watchListObjectID,
+            if (!BusinessModelState.BusinessModelCache.TryGetWatchList(BusinessModelState, watchListObjectID,
                     out var watchListObject))
                 throw new BusinessException(ResourceStrings.Lookup(-467425917));
 
             AddFilter(trade =>
-                watchListObject.HasTickerInList(TickerBase.GetTickerName(trade.Ticker.TickerType,
-                    trade.Ticker.Name)));
+                watchListObject.Tickers.BusinessModels.Contains(trade.Ticker));
         }
 
         public void AddWhereActiveBetweenInclusiveFilter(DateTime start, DateTime end)
@@ -219,7 +218,7 @@ namespace PortfolioManager.BusinessModel
 
         public void AddWhereInstrumentTypeFilter(InstrumentType instrumentType)
         {
-            AddFilter(trade => trade.Ticker.Instrument.InstrumentType == instrumentType);
+            AddFilter(trade => trade.InstrumentType == instrumentType);
         }
 
         public void AddWherePositionTypeFilter(PositionType positionType)

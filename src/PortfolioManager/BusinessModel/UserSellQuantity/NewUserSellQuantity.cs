@@ -15,6 +15,13 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
         }
 
         /// <summary>
+        /// A new sale row starts with nothing to sell until the user enters a quantity.
+        /// </summary>
+        public NewUserSellQuantity(IBusinessModelState businessModelState, OpenTradeQuantityObject openTradeQuantityObject) : this(businessModelState, openTradeQuantityObject, 0m)
+        {
+        }
+
+        /// <summary>
         /// For a new sale, every sold and pending quantity counts against the open position. Unlike
         /// an edit, nothing is excluded here.
         /// </summary>

@@ -81,7 +81,7 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
 
             // Lots already linked to this close trade were added above as edit rows. They are
             // excluded by Oid here so each open trade appears only once.
-            foreach (var openTradeBaseObject in ComparerExtensions.ExceptBy(
+            foreach (var openTradeBaseObject in MoreLinq.MoreEnumerable.ExceptBy(
                          OpenTradeQueries.GetOpenTrades(false, closeTradeBaseObject),
                          closeTradeBaseObject.CloseTradeQuantityObjects
                              .Select(x => x.OpenTradeQuantityObject.OpenTradeBaseObject),
@@ -199,7 +199,7 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
             CloseTradeAssignmentStrategyType closeTradeAssignmentStrategyType, PositionType positionType,
             IEnumerable<UserSellQuantityBase> userSellQuantityBaseEnumerable)
         {
-            if (closeTradeAssignmentStrategyType == CloseTradeAssignmentStrategyType.LatestFirst)
+            if (closeTradeAssignmentStrategyType == CloseTradeAssignmentStrategyType.NewestFirst)
             {
                 return userSellQuantityBaseEnumerable.OrderByDescending(x =>
                     x.OpenTradeQuantityObject.OpenTradeBaseObject.TransactionDateTime);
