@@ -24,30 +24,30 @@ public sealed class ParentChangeRelay<TKey, T> : ChangeTracker<T>, IObjectListSo
     {
     }
 
-    protected override void __n6c6d095becd04e9462c35390(object publisher, ValueEventArgs<T> args)
+    protected override void OnObjectDeleted(object publisher, ValueEventArgs<T> args)
     {
-        base.__n6c6d095becd04e9462c35390(publisher, args);
-        this.mainModelReplayModel.__n2c7dbce71125cc2931ec2a66(this.mainModel);
+        base.OnObjectDeleted(publisher, args);
+        this.mainModelReplayModel.Register(this.mainModel);
     }
 
-    protected override void __nfea1de134845766c4aba5582(object publisher, ValueEventArgs<T> args)
+    protected override void OnObjectSaved(object publisher, ValueEventArgs<T> args)
     {
-        base.__nfea1de134845766c4aba5582(publisher, args);
-        this.mainModelReplayModel.__n2c7dbce71125cc2931ec2a66(this.mainModel);
+        base.OnObjectSaved(publisher, args);
+        this.mainModelReplayModel.Register(this.mainModel);
     }
 
     protected override void OnObjectUpdated(object publisher, ValueEventArgs<T> args)
     {
         base.OnObjectUpdated(publisher, args);
-        this.mainModelReplayModel.__n2c7dbce71125cc2931ec2a66(this.mainModel);
+        this.mainModelReplayModel.Register(this.mainModel);
     }
 
     /// <summary>
     /// Does not call base, so the child itself is not recorded here; only the parent is marked.
     /// </summary>
-    public override void __n2c7dbce71125cc2931ec2a66(T state)
+    public override void Register(T state)
     {
-        this.mainModelReplayModel.__n2c7dbce71125cc2931ec2a66(this.mainModel);
+        this.mainModelReplayModel.Register(this.mainModel);
     }
 
     /// <summary>
@@ -59,20 +59,20 @@ public sealed class ParentChangeRelay<TKey, T> : ChangeTracker<T>, IObjectListSo
         ChangeRecord<T> action = default(ChangeRecord<T>);
         ResultList<object> result = new ResultList<object>();
 
-        IEnumerable<ChangeRecord<T>> enumerable = this.GetPendingChanges().Values.Where(a => a.qgn() != SaveState.None);
+        IEnumerable<ChangeRecord<T>> enumerable = this.GetPendingChanges().Values.Where(a => a.GetState() != SaveState.None);
 
         foreach (ChangeRecord<T> businessModel in enumerable)
         {
             action = businessModel;
 
             // A record with no display name gets an empty name instead of failing.
-            string realName = this.TryGetDisplayName((ModelObjectBase)action.qgm(), out string typeName) ? typeName : string.Empty;
+            string realName = this.TryGetDisplayName((ModelObjectBase)action.GetObject(), out string typeName) ? typeName : string.Empty;
 
-            if (action.qgn() == SaveState.Deleted)
+            if (action.GetState() == SaveState.Deleted)
             {
                 result.Add(this.GetCollectionName() + ResourceStrings.Lookup(-467521568) + realName + ResourceStrings.Lookup(-467521721));
             }
-            else if (action.qgn() == SaveState.Saved)
+            else if (action.GetState() == SaveState.Saved)
             {
                 // For a saved record only current values are shown, while an updated record
                 // further down shows before and after pairs.
@@ -80,27 +80,27 @@ public sealed class ParentChangeRelay<TKey, T> : ChangeTracker<T>, IObjectListSo
                     new ChangeRecord2(this.GetCollectionName() + ResourceStrings.Lookup(-467521568) + realName +
                                       ResourceStrings.Lookup(-467521632));
 
-                this.PreviousOrCurrentValues(action.qgr(), businessModelAction.PropertyChanges);
-                this.PreviousControllers(action.qgt(), businessModelAction.PropertyChanges);
-                this.PreviousOrCurrentControllerDictionaries(action.qgs(), businessModelAction.PropertyChanges);
+                this.PreviousOrCurrentValues(action.GetOldValues(), businessModelAction.PropertyChanges);
+                this.PreviousControllers(action.GetAssociations(), businessModelAction.PropertyChanges);
+                this.PreviousOrCurrentControllerDictionaries(action.GetNewValues(), businessModelAction.PropertyChanges);
 
                 result.Add(businessModelAction);
             }
-            else if (action.qgn() == SaveState.Updated)
+            else if (action.GetState() == SaveState.Updated)
             {
                 ChangeRecord2 businessModelAction =
                     new ChangeRecord2(this.GetCollectionName() + ResourceStrings.Lookup(-467521568) + realName +
                                       ResourceStrings.Lookup(-467521651));
 
-                this.PreviousValues(action.qgr(), businessModelAction.PropertyChanges);
-                this.PreviousControllers(action.qgt(), businessModelAction.PropertyChanges);
-                this.PreviousControllerDictionaries(action.qgs(), businessModelAction.PropertyChanges);
+                this.PreviousValues(action.GetOldValues(), businessModelAction.PropertyChanges);
+                this.PreviousControllers(action.GetAssociations(), businessModelAction.PropertyChanges);
+                this.PreviousControllerDictionaries(action.GetNewValues(), businessModelAction.PropertyChanges);
 
                 result.Add(businessModelAction);
             }
             else
             {
-                throw new UnknownStateException(action.qgn(), ResourceStrings.Lookup(-467521708));
+                throw new UnknownStateException(action.GetState(), ResourceStrings.Lookup(-467521708));
             }
         }
 
