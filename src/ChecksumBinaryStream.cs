@@ -200,6 +200,8 @@ public class ChecksumBinaryStream : IBinaryStream, IStreamResource
         }
     }
 
+    void IBinaryStore.WriteBytes(byte[] bytes) => WriteSection(bytes);
+
     protected virtual void EnsureNotDisposed()
     {
         if (_disposed)

@@ -58,6 +58,12 @@ public class DateRange : IDateRange
         get { return End; }
     }
 
+    TimeSpan? IDateRange.GetMaximumTimeFrame() => GetDuration();
+
+    Boolean IDateRange.SetMinimum(Boolean isRelative) => IsValid(isRelative);
+
+    Boolean IDateRange.SetMinimum(Boolean isRelative, Boolean retainTimeFrame) => IsValid(isRelative, retainTimeFrame);
+
     #endregion IDateRange Member(s)
 
     #region Public Method(s)

@@ -16,11 +16,15 @@ public abstract class ModelEventSourceBase<TModel, TItem> : IReadOnlyModelCollec
 
     public abstract void Refresh();
 
-    public abstract TItem Current { get; }
+    public abstract TItem Current();
 
-    public abstract IDataSession Session { get; }
+    public abstract IDataSession GetDataSession();
 
-    public abstract ReadOnlyCollection<TModel> Items { get; }
+    public abstract ReadOnlyCollection<TModel> GetItems();
+
+    public IDataSession GetSession() => GetDataSession();
+
+    public ReadOnlyCollection<TModel> GetModels() => GetItems();
 
     public void AddCreatedHandler(EventHandler<ValueEventArgs<TItem>> handler)
     {
