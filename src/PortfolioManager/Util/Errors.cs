@@ -16,6 +16,11 @@ namespace PortfolioManager.Util
         private readonly ObservableMultiValueDictionary<string, ErrorResult> m_Errors;
         //--------------------------------------------------------------
 
+        public Errors()
+            : this(new ObservableMultiValueDictionary<string, ErrorResult>())
+        {
+        }
+
         private Errors(ObservableMultiValueDictionary<string, ErrorResult> errors)
         {
             m_Errors = errors;
