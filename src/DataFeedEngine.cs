@@ -227,6 +227,10 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 		return m_TickerData;
 	}
 
+	public ConcurrentDictionary<TickerKey, PortfolioContext> GetTickData() {
+		return m_TickerData;
+	}
+
 	public ConcurrentQueue<PriceQuery> GetPendingUpdates() {
 		return m_RequestQueue;
 	}
@@ -600,7 +604,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 	/// Pushed quotes replace the stored quotes for tracked tickers only. Unknown tickers are logged
 	/// and ignored.
 	/// </summary>
-	public void OnEndOfDayQuotesReceived(Object sender, TradeGroupQuotesEventArgs args) {
+	public void OnQuotesReceived(Object sender, TradeGroupQuotesEventArgs args) {
 		if (GetTickerData().TryGetValue(args.GetTickerKey(), out PortfolioContext tickerData)) {
 			tickerData.GetSelection().GetEndOfDayQuotes().Set(args.EndOfDayQuotes);
 			MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, args.GetTickerKey().ToStrings());
