@@ -94,6 +94,11 @@ namespace PortfolioManager.Util.Binding
                 propertyName);
         }
 
+        public bool SetProperty<T>(ref T field, T value, Expression<Func<T>> propertyExpression)
+        {
+            return SetProperty<T>(ref field, value, Get(propertyExpression));
+        }
+
         public bool SetProperty<PropertyT, AnonymousT>(ref PropertyT field,
             PropertyT value, Func<string> propertyNameGenerator, AnonymousT anonymousTypeInstance)
         {
