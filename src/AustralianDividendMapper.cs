@@ -1,7 +1,9 @@
 using PortfolioManager.DatabaseModel;
 
 public sealed class AustralianDividendMapper : IncomeCollection<AustralianDividendObject, AustralianDividendObject>
-{    public static ModelChangeLogger<AustralianDividendObject> CreateDividendQuery (
+{    public AustralianDividendMapper(IDataSession session, bool editMode, UserObject user) : base(session, editMode, user, u => new AustralianDividendObject(u)) { }
+
+    public static ModelChangeLogger<AustralianDividendObject> CreateDividendQuery (
         UserObject userObject, IObjectEvents<AustralianDividendObject> objectEvents)
     {        return new ModelChangeLogger<AustralianDividendObject>(userObject, false, "Dividend", objectEvents);
     }

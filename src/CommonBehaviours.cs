@@ -78,6 +78,8 @@ public sealed class CurrentUserOperator : ICustomFunctionOperatorFormattable {
 /// Creates dividend records.
 /// </summary>
 public sealed class DividendMapper : IncomeCollection<DividendObject, DividendObject> {
+	public DividendMapper(IDataSession session, bool editMode, UserObject user) : base(session, editMode, user, u => new DividendObject(u)) { }
+
 	public static ModelChangeLogger<DividendObject> CreateDividendRequest(UserObject currentUser, IObjectEvents<DividendObject> objectEvents) {
 		return new ModelChangeLogger<DividendObject>(
 			currentUser,

@@ -1,7 +1,10 @@
 using System;
+using DevExpress.Xpo;
 
 public sealed class XpoSessionCommitter : PersistenceContextBase
 {
+  public XpoSessionCommitter(bool trackPropertiesModifications) : base(new UnitOfWork { TrackPropertiesModifications = trackPropertiesModifications }) { }
+
   /// <summary>
   /// Always reports no changes.
   /// </summary>
