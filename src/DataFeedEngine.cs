@@ -494,7 +494,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 			if (commonSettings.ThrottleRequests) {
 				// Over the throttle limit the request goes back to the tail of the queue, so other
 				// groups' requests can still run in this pass.
-				if (!usedDataFeedGroupInfo.GetThrottle().IsRequestAllowed(commonSettings.ThrottleTimeSpanInSeconds, commonSettings.MaximumNumberOfRequests)) {
+				if (!usedDataFeedGroupInfo.GetThrottle().TryAcquire(commonSettings.ThrottleTimeSpanInSeconds, commonSettings.MaximumNumberOfRequests)) {
 					GetPendingUpdates().Enqueue(request);
 					continue;
 				}
@@ -531,7 +531,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								TickerInfoDataDataFeedBase tickerInfoDataDataFeedPlugin=(TickerInfoDataDataFeedBase)inDataFeedPlugin;
 								Optional<ITickerSummary> tickerInfoData=tickerInfoDataDataFeedPlugin.GetTickerInfoData(inTickerData.CreateDescriptor());
 								if (tickerInfoData.HasValue()) {
-									inTickerData.CreateDescriptor().UpdateTickerInfo(tickerInfoData.Value);
+									inTickerData.CreateDescriptor().Add(tickerInfoData.Value);
 									MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
 								}
 							});
@@ -547,8 +547,8 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								HistoricalDividendDataFeedBase historicalDividendDataFeedPlugin=(HistoricalDividendDataFeedBase)inDataFeedPlugin;
 								TickerDividendsModel tickerDividends=(TickerDividendsModel)inTickerData;
 								IHistoricalDividend[] dividends=historicalDividendDataFeedPlugin
-									.GetDividends(inTickerData.CreateDescriptor(), tickerDividends.HistoricalDividends.Last(), inRequest.GetEndDate(), inRequest.GetStartDate());
-								tickerDividends.HistoricalDividends.Set(dividends);
+									.GetDividends(inTickerData.CreateDescriptor(), tickerDividends.HistoricalDividends.GetLatestDividend(), inRequest.GetEndDate(), inRequest.GetStartDate());
+								tickerDividends.HistoricalDividends.AddDividends(dividends);
 								MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
 							});
 							Task currentTask=m_Factory.StartNew(launch, new object[]{

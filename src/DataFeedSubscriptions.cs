@@ -16,6 +16,11 @@ using System.Linq;
 
 public sealed class DataFeedSubscriptions : DispatcherViewModelBase
 {
+    public DataFeedSubscriptions(System.Windows.Threading.Dispatcher invoker, DataSource dataSource, TypeSafeObjectID<UserObject> userID, IDataFeedEngine engine)
+        : base(invoker, dataSource, userID, engine)
+    {
+    }
+
     #region Private Methods
 
     /// <summary>

@@ -24,6 +24,11 @@ public sealed class TimerScheduler : IDisposable
         this.CreateTimer(aBackupTimerEventHandler, k2Object, refreshIntervallInMs);
     }
 
+    public TimerScheduler(TimerCallback aBackupTimerEventHandler, Object k2Object, long refreshIntervallInMs)
+        : this(aBackupTimerEventHandler, k2Object, refreshIntervallInMs, TimeZoneInfo.Local, new TradingWindow[0])
+    {
+    }
+
     private void CreateTimer(TimerCallback aBackupTimerEventHandler, Object k2Object, long refreshIntervallInMs)
     {
         var timerEventHandler = new TimerCallback((obj) =>

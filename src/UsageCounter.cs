@@ -92,4 +92,12 @@ public sealed class UsageCounter
 
         m_latch.Release();
     }
+
+    /// <summary>
+    /// Ends the use of a finished request; a failed one keeps the latch where allowed.
+    /// </summary>
+    public void SetCompleted(bool succeeded)
+    {
+        Exit(!succeeded);
+    }
 }

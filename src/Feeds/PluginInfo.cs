@@ -18,6 +18,7 @@ public sealed class PluginInfo
     private int _exceptionCounter;
     private int _busy;
     private volatile bool _disabled;
+    private readonly RateLimiter _throttle = new RateLimiter();
 
     public PluginInfo(DataFeedPluginInfo dataFeedPluginInfo, IDataFeedSettings dataFeedSettings)
     {
@@ -70,4 +71,6 @@ public sealed class PluginInfo
     public void MarkBusy() => Interlocked.Exchange(ref _busy, 1);
 
     public void MarkIdle() => Interlocked.Exchange(ref _busy, 0);
+
+    public RateLimiter GetThrottle() => _throttle;
 }
