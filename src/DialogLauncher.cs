@@ -75,7 +75,7 @@ public sealed class DialogLauncher {
         string title = ResourceStrings.GetMessage(-467659158);
         Exception exception1 = a;
         Window owner = b;
-        DialogBox dialogBox = new DialogBox(title, exception1, owner);
+        ExceptionViewer dialogBox = new ExceptionViewer(title, exception1, owner);
         dialogBox.ShowDialog();
     }
 }

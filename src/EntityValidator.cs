@@ -343,13 +343,13 @@ public sealed class EntityValidator
 	}
 
 	/// <summary>
-	/// Reports a failed save result. A NotValidError shows its message in a "Save Error" box, an
+	/// Reports a failed save result. An ErrorMessage shows its message in a "Save Error" box, an
 	/// Exception goes to view.ShowError, and any other ErrorType throws InvalidEnumException, so
 	/// adding a new ErrorReportKind value needs a branch here or callers will get that exception.
 	/// </summary>
 	public static void ShowFailure(IMessageDialogService view, ErrorResult newElement)
 	{
-		if (newElement.ErrorType == ErrorReportKind.NotValidError)
+		if (newElement.ErrorType == ErrorReportKind.ErrorMessage)
 		{
 			_ = MessageBoxExtensions.ShowMessageBox(view, newElement.ErrorMessage, "Save Error", MessageBoxButton.OK, MessageBoxImage.Hand);
 		}

@@ -190,14 +190,14 @@ public sealed class ValidationDialogs {
         // MessageBox reports show only the text. Exception reports open a modal window that can
         // show the full exception.
         switch (message.ErrorType) {
-            case ErrorReportKind.MessageBox:
+            case ErrorReportKind.ErrorMessage:
                 DXMessageBox.Show(window, message.ErrorMessage, ResourceStrings.Lookup(-467439702), MessageBoxButton.OK, MessageBoxImage.Stop);
                 break;
             case ErrorReportKind.Exception:
                 // GetWindow finds the window that hosts the element so the exception window has
                 // that window as its owner.
                 Window ownerWindow = Window.GetWindow(window);
-                var win = new ExceptionMessageWindow(message.Exception, ownerWindow);
+                var win = new ExceptionViewer(null, message.Exception, ownerWindow);
                 win.ShowDialog();
                 break;
             // Any ErrorReportKind not handled above throws here instead of dropping the error

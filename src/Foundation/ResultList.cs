@@ -18,4 +18,9 @@ public class ResultList<T> : List<T>
         : base(items)
     {
     }
+
+    public List<T>.Enumerator CreateEnumerator()
+    {
+        return GetEnumerator();
+    }
 }
