@@ -57,7 +57,7 @@ public sealed class CurrencyConversionMapCache : ViewModelBase2
 
     public IModelSource<CurrencyConversionMapObject, CurrencyConversionMapObject> CreateCurrencyMapRemover(CurrencyConversionMapObject currencyConversionMap)
     {
-        return GetDataSession().CreateRemover<CurrencyConversionMapObject, CurrencyConversionMapObject>(GetCurrencyMaps(), currencyConversionMap);
+        return GetDataSession().GetChildSource<CurrencyConversionMapObject, CurrencyConversionMapObject>(GetCurrencyMaps(), currencyConversionMap);
     }
 
     public static ModelChangeLogger<CurrencyConversionMapObject> CreateCurrencyMapSession(UserObject user, IObjectEvents<CurrencyConversionMapObject> objectEvents)

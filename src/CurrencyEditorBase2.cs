@@ -28,7 +28,7 @@ public abstract class CurrencyEditorBase2<T0> : ViewHolder<T0> where T0 : ICurre
             }
             else
             {
-                EntityValidator.ShowValidationErrors(View.GetWindow(), validator.Errors);
+                EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors);
             }
         });
 

@@ -8,12 +8,12 @@ using System.Collections.Generic;
 public sealed class DateRangeFilter : DateSelectionHostBase {
     public bool Overlaps(IDateRange data) {
         // With a date selected, a period that has no dates cannot match it.
-        if (GetDateSelection().HasDate(true) && !data.HasDate(false)) {
+        if (GetDateSelection().IsValid(true) && !data.IsValid(false)) {
             return false;
         }
 
         // With no date selected, every period passes.
-        if (!GetDateSelection().HasDate(true)) {
+        if (!GetDateSelection().IsValid(true)) {
             return true;
         }
 
@@ -40,7 +40,7 @@ public sealed class DateRangeFilter : DateSelectionHostBase {
     public IEnumerable<IDateRange>
         Split(IDateRange data) {
         var list = new ResultList<IDateRange>();
-        if (!data.HasDate(false)) {
+        if (!data.IsValid(false)) {
             // A period without dates misses all of it, so the whole selection is returned.
             list.Add(GetDateSelection());
             return list;

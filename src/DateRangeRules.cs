@@ -8,10 +8,10 @@ public sealed class DateRangeRules : DateSelectionHostBase {
     /// does not. Without a selection every range passes.
     /// </summary>
     public bool IsValidPeriod(IDateRange range) {
-        if (GetDateSelection().HasDates(true) && !range.HasDates(false)) {
+        if (GetDateSelection().IsValid(true) && !range.IsValid(false)) {
             return false;
         }
-        if (!GetDateSelection().HasDates(true)) {
+        if (!GetDateSelection().IsValid(true)) {
             return true;
         }
         if (range.StartDate.Value.Date > GetDateSelection().StartDate.Value.Date) {
@@ -34,7 +34,7 @@ public sealed class DateRangeRules : DateSelectionHostBase {
     /// </summary>
     public IEnumerable<IDateRange> SplitPeriod(IDateRange range) {
         ResultList<IDateRange> result = new ResultList<IDateRange>();
-        if (!range.HasDates(false)) {
+        if (!range.IsValid(false)) {
             result.Add(GetDateSelection());
             return result;
         }

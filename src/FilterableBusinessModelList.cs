@@ -156,7 +156,7 @@ public abstract class FilterableBusinessModelList<TBusinessModel> : BindableObje
             m_businessModels.ReplaceAll(snapshot.BusinessModels);
             m_filters.Clear();
             // Filters that were pending at backup time become pending again.
-            m_filters.gze(snapshot.GetSnapshotFilters());
+            m_filters.AddRange(snapshot.GetSnapshotFilters());
         }
     }
 

@@ -6,4 +6,6 @@ using PortfolioManager.Util;
 /// </summary>
 public interface ICurrencyListener : IViewHost2 {
     void OnCurrenciesLoaded(IObjectCollection<CurrencyObject> objs);
+    // The currency editors close their window when done; the listeners are windows.
+    void Close();
 }

@@ -17,5 +17,6 @@ public interface IDateRange {
     /// True when the range is set and usable as a filter (both ends present, end not before start).
     /// </summary>
     bool IsEnabled(bool processNull);
+    bool IsValid(bool processNull);
     bool ValidateDateRange(bool processNull);
 }

@@ -51,7 +51,9 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
             return createdInstance;
         });
 
-        return new ObjectFactory<TIncomeType>(criteriaOperatorFactory, instanceCreator);
+        var collection = unitOfWork.GetCollection<TIncomeType>(criteriaOperatorFactory);
+        collection.RegisterCollection(typeof(TDataType), new ObjectFactory<TIncomeType>(instanceCreator));
+        return collection;
     });
 
     /// <summary>
@@ -134,9 +136,9 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
         // The three rules below decide how an income's change is handled. Each one reads
         // IsPending, HasIsPendingChanged and whether any of the income's open share trades is
         // settled.
-        changeArgs.ytm(r => !(r.IsPending || r.HasIsPendingChanged) || (r.IsPending && r.HasIsPendingChanged && r.OpenShareTradeObjects.Any(s => !s.IsPending)));
-        changeArgs.yto(r => !r.IsPending && r.OpenShareTradeObjects.Any(s => !s.IsPending));
-        changeArgs.ytq(r => r.HasIsPendingChanged && r.OpenShareTradeObjects.Any(s => !s.IsPending));
+        changeArgs.AddReloadRule(r => !(r.IsPending || r.HasIsPendingChanged) || (r.IsPending && r.HasIsPendingChanged && r.OpenShareTradeObjects.Any(s => !s.IsPending)));
+        changeArgs.AddReloadRule(r => !r.IsPending && r.OpenShareTradeObjects.Any(s => !s.IsPending));
+        changeArgs.AddReloadRule(r => r.HasIsPendingChanged && r.OpenShareTradeObjects.Any(s => !s.IsPending));
     }
 
     protected UserObject GetUser() => m_UserObject;

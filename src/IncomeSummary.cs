@@ -25,7 +25,7 @@ public abstract class IncomeSummary<T> : FilterableBusinessModelList<T> where T 
     {
         // Must be set before any total is read, because every calculation converts into this
         // currency.
-        this._currency = state.BusinessModelCache.Lookup(currencyObject);
+        this._currency = state.BusinessModelCache.GetCurrency(currencyObject);
 
         AddBusinessModelRange(tradeObjects);
 
@@ -95,7 +95,7 @@ public abstract class IncomeSummary<T> : FilterableBusinessModelList<T> where T 
     private void PrefetchTotalReinvested()
     {
         IEnumerable<IncomeBaseObject> incomeBaseObjects = this.BusinessModels.Select(i => i.IncomeBaseObject);
-        UnitOfWork unitOfWork = this.BusinessModelState.Session.GetSession().AsUnitOfWork();
+        UnitOfWork unitOfWork = this.BusinessModelState.Session.GetSession().CreateUnitOfWork();
         // Loads the open share trades of all items in one batch so the per-item trade totals do
         // not load them one by one.
         PrefetchExtensions.PrefetchCollection(unitOfWork, incomeBaseObjects, new Expression<Func<IncomeBaseObject, object>>[] { i => i.OpenShareTradeObjects });
@@ -123,7 +123,7 @@ public abstract class IncomeSummary<T> : FilterableBusinessModelList<T> where T 
     private void PrefetchTotalReinvestedProfitLoss()
     {
         IEnumerable<IncomeBaseObject> incomeBaseObjects = this.BusinessModels.Select(i => i.IncomeBaseObject);
-        UnitOfWork unitOfWork = this.BusinessModelState.Session.GetSession().AsUnitOfWork();
+        UnitOfWork unitOfWork = this.BusinessModelState.Session.GetSession().CreateUnitOfWork();
         PrefetchExtensions.PrefetchCollection(unitOfWork, incomeBaseObjects, new Expression<Func<IncomeBaseObject, object>>[] { i => i.OpenShareTradeObjects });
     }
 
@@ -149,7 +149,7 @@ public abstract class IncomeSummary<T> : FilterableBusinessModelList<T> where T 
     private void PrefetchTotalPayedOut()
     {
         IEnumerable<IncomeBaseObject> incomeBaseObjects = this.BusinessModels.Select(i => i.IncomeBaseObject);
-        UnitOfWork unitOfWork = this.BusinessModelState.Session.GetSession().AsUnitOfWork();
+        UnitOfWork unitOfWork = this.BusinessModelState.Session.GetSession().CreateUnitOfWork();
         // Loads the payouts of all items in one batch before the payout total is summed.
         PrefetchExtensions.PrefetchCollection(unitOfWork, incomeBaseObjects, new Expression<Func<IncomeBaseObject, object>>[] { i => i.PayoutObjects });
     }
@@ -197,7 +197,7 @@ public abstract class IncomeSummary<T> : FilterableBusinessModelList<T> where T 
     private void PrefetchAverageYieldOnCostByYear()
     {
         IEnumerable<IncomeBaseObject> incomeBaseObjects = this.BusinessModels.Select(i => i.IncomeBaseObject);
-        UnitOfWork unitOfWork = this.BusinessModelState.Session.GetSession().AsUnitOfWork();
+        UnitOfWork unitOfWork = this.BusinessModelState.Session.GetSession().CreateUnitOfWork();
         // The yield needs the assigned quantities and their open trades, so both levels are loaded
         // together.
         PrefetchExtensions.PrefetchCollection(unitOfWork, incomeBaseObjects, new Expression<Func<IncomeBaseObject, object>>[]

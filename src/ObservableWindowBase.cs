@@ -33,7 +33,7 @@ INotifyPropertyChanged
 
         // If no name is resolved for the runtime type, a fixed resource string is used, so
         // windowName is never left unassigned.
-        if (!ArgumentValidator.vrc(GetType(), out name))
+        if (!ArgumentValidator.TryExtractClassName(GetType(), out name))
         {
             name = ResourceStrings.Lookup(-467589512);
         }

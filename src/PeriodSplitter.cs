@@ -14,11 +14,11 @@ public sealed class PeriodSplitter : DateSelectionHostBase
     public bool Overlaps(IDateRange range)
     {
         // An unset range never covers a set selection.
-        if (GetDateSelection().__ndadf6ac63e0fc3993af8ad13(true) && !range.__ndadf6ac63e0fc3993af8ad13(false))
+        if (GetDateSelection().IsValid(true) && !range.IsValid(false))
             return false;
 
         // With no selection set, any range counts as covering it.
-        if (!GetDateSelection().__ndadf6ac63e0fc3993af8ad13(true))
+        if (!GetDateSelection().IsValid(true))
             return true;
 
         // Both ends are cut to whole seconds, so sub-second differences never change the result.
@@ -59,7 +59,7 @@ public sealed class PeriodSplitter : DateSelectionHostBase
         ResultList<IDateRange> parts = new ResultList<IDateRange>();
 
         // An unset range removes nothing, so the whole selection is returned as the only part.
-        if (!range.__ndadf6ac63e0fc3993af8ad13(false))
+        if (!range.IsValid(false))
         {
             parts.Add(GetDateSelection());
             return parts;
@@ -89,7 +89,7 @@ public sealed class PeriodSplitter : DateSelectionHostBase
     /// <returns>True, if such a part exists. False otherwise.</returns>
     public bool TryGetBefore(IDateRange range, out IDateRange part)
     {
-        if (range.__ndadf6ac63e0fc3993af8ad13(false))
+        if (range.IsValid(false))
         {
             // Despite the name, this yields the selection tail after the range's end, starting one
             // offset later so the two never share an instant.
@@ -100,7 +100,7 @@ public sealed class PeriodSplitter : DateSelectionHostBase
             {
                 // Example: with a one-second offset, a range ending 10:00:00 and a selection
                 // ending 12:00:00 give 10:00:01 to 12:00:00.
-                part = new DateRange(end.Add(DateOffsets.yxh()), selectionEnd);
+                part = new DateRange(end.Add(DateOffsets.OneSecond()), selectionEnd);
                 return true;
             }
         }
@@ -118,7 +118,7 @@ public sealed class PeriodSplitter : DateSelectionHostBase
     public bool TryGetAfter(IDateRange range, out IDateRange part)
     {
         // Despite the name, this yields the selection head before the range's start.
-        if (range.__ndadf6ac63e0fc3993af8ad13(false))
+        if (range.IsValid(false))
         {
             DateTime start = Truncate(range.StartDate.Value),
                 selectionStart = Truncate(GetDateSelection().StartDate.Value);
@@ -127,7 +127,7 @@ public sealed class PeriodSplitter : DateSelectionHostBase
             {
                 // The part ends one offset before the range starts, so the two never share an
                 // instant.
-                part = new DateRange(selectionStart, start.Subtract(DateOffsets.yxh()));
+                part = new DateRange(selectionStart, start.Subtract(DateOffsets.OneSecond()));
                 return true;
             }
         }

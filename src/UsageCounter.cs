@@ -31,7 +31,7 @@ public sealed class UsageCounter
     /// <param name="allowKeepLatched">Whether a leaving use may keep the latch.</param>
     public UsageCounter(bool allowKeepLatched)
     {
-        m_latch = new OneTimeLatch();
+        m_latch = new OneTimeLatch(false);
         m_activeCount = 0;
         m_allowKeepLatched = allowKeepLatched;
     }

@@ -129,6 +129,7 @@ public abstract class ViewModelBase2
     {
         private bool fullReload = true;
         private Func<T, string[]> idSelector;
+        private readonly List<Func<T, bool>> reloadRules = new List<Func<T, bool>>();
 
         public void SetFullReload(bool value)
         {
@@ -140,11 +141,24 @@ public abstract class ViewModelBase2
             idSelector = selector;
         }
 
+        /// <summary>
+        /// Adds a rule for the objects whose change calls for a reload; once rules are given, a
+        /// message reloads a non-empty collection only when one of its objects meets one of them.
+        /// </summary>
+        public void AddReloadRule(Func<T, bool> rule)
+        {
+            reloadRules.Add(rule);
+        }
+
         internal void Apply(IObjectCollection<T> collection, string[] data)
         {
             // A keyed message reloads the collection only when one of its objects carries the key;
             // a message without key parts, or an empty collection, is always reloaded.
             var items = collection.DatabaseModelObjectCollection;
+            if (reloadRules.Count > 0 && items.Count > 0 && !items.Any(item => reloadRules.Any(rule => rule(item))))
+            {
+                return;
+            }
             if (fullReload || idSelector == null || data == null || data.Length == 0 || items.Count == 0
                 || items.Any(item => idSelector(item).SequenceEqual(data)))
             {

@@ -19,6 +19,14 @@ namespace PortfolioManager.BusinessModel
 		private IDividendInfo _historicalDividend;
 		private DeferredValue<StockTicker> _stockTicker;
 
+		/// <summary>
+		/// A plain historical dividend: the database object is both the record and its dividend data.
+		/// </summary>
+		public HistoricalDividend(IBusinessModelState businessModelState, HistoricalDividendObject historicalDividendObject)
+			: this(businessModelState, historicalDividendObject, historicalDividendObject)
+		{
+		}
+
 		protected HistoricalDividend(IBusinessModelState businessModelState, HistoricalDividendObject historicalDividendObject, IDividendInfo historicalDividend)
 			: base(businessModelState)
 		{

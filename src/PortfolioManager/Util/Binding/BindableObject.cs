@@ -57,7 +57,7 @@ namespace PortfolioManager.Util.Binding
 
         protected BindableObject()
         {
-            _propertyChangedLinks = new PropertyChangedLinks(this);
+            _propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
             _propertyChangedEventHandlerData = new ConcurrentDictionary<PropertyChangedEventHandler, Dispatcher>();
 
             Type type = GetType();

@@ -34,7 +34,7 @@ namespace PortfolioManager.Util.Binding
             // Dependencies are set up in the base constructor, before any derived constructor
             // runs, so overrides of InitializePropertyDependencyTree see no derived fields yet.
             _propertyChangeNotifier.InitializeDependencies();
-            _propertyChangedLinks = new PropertyChangedLinks(this);
+            _propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
         }
 
         #endregion Constructors
