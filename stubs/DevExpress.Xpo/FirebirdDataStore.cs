@@ -529,6 +529,40 @@ namespace DevExpress.Xpo
 
         private static object ToDbKey(XPMemberInfo reference, object key) => key;
 
+        /// <summary>
+        /// Removes, in one transaction, the rows that deferred deletion only marked (GCRecord set) from the tables
+        /// of the given classes; tables not created yet are skipped.
+        /// </summary>
+        internal void PurgeDeleted(IEnumerable<XPClassInfo> classes)
+        {
+            lock (sync)
+            {
+                var marked = classes.Where(c => c.FindMember(ServiceField.GCRecordName) != null)
+                    .Where(c => EnsureTable(c, false)?.Contains(ServiceField.GCRecordName) == true)
+                    .Select(TableOf).Distinct().ToList();
+                if (marked.Count == 0)
+                {
+                    return;
+                }
+                using (var transaction = Connection.BeginTransaction())
+                {
+                    try
+                    {
+                        foreach (var table in marked)
+                        {
+                            Run(transaction, $"DELETE FROM {table} WHERE {Quote(ServiceField.GCRecordName)} IS NOT NULL", new object[0], null);
+                        }
+                        transaction.Commit();
+                    }
+                    catch
+                    {
+                        transaction.Rollback();
+                        throw;
+                    }
+                }
+            }
+        }
+
         // ---- writing ------------------------------------------------------------------------------------------
 
         /// <summary>

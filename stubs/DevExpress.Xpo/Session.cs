@@ -88,6 +88,12 @@ namespace DevExpress.Xpo
 
         public event ObjectManipulationEventHandler ObjectDeleted;
 
+        /// <summary>Raised after a commit once for every object it inserted or updated.</summary>
+        public event ObjectManipulationEventHandler ObjectSaved;
+
+        /// <summary>A unit of work always collects its changes in a transaction of its own; a plain session writes at once.</summary>
+        public bool InTransaction => this is UnitOfWork;
+
         /// <summary>True once for the object being constructed to receive stored values; objects its constructor creates are new.</summary>
         internal bool TakeLoadingConstruction()
         {
@@ -375,6 +381,7 @@ namespace DevExpress.Xpo
             foreach (var o in toInsert.Concat(toUpdate))
             {
                 o.OnSaved();
+                ObjectSaved?.Invoke(this, new ObjectManipulationEventArgs(this, o));
             }
             AfterCommitTransaction?.Invoke(this, new SessionManipulationEventArgs(this));
         }
@@ -419,6 +426,12 @@ namespace DevExpress.Xpo
         }
 
         public NestedUnitOfWork BeginNestedUnitOfWork() => new NestedUnitOfWork(this);
+
+        /// <summary>Removes for good the rows of stored classes that deferred deletion only marked as deleted.</summary>
+        public void PurgeDeletedObjects()
+        {
+            Store.PurgeDeleted(Dictionary.Classes.Cast<XPClassInfo>().Where(c => c.HasTable));
+        }
 
         // ---- schema -------------------------------------------------------------------------------------------
 
