@@ -46,7 +46,7 @@ public sealed class ObservedModelObject<ParentObjectT, ObjectT> : ModelEventSour
     }
 
     public override IDataSession GetDataSession() {
-        return mCollection.GetDataSession();
+        return mCollection.GetSession();
     }
     #endregion
 

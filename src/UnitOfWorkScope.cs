@@ -6,6 +6,10 @@ using System;
 /// </summary>
 public sealed class UnitOfWorkScope : PersistenceContextBase, INestedSession, IDataSession, IDisposable
 {
+    public UnitOfWorkScope(IDataSession parent) : base(BeginTrackedNestedUnitOfWork(parent.CreateUnitOfWork()))
+    {
+    }
+
     public override bool HasChanges()
     {
         // Always reports pending changes, whatever was actually changed.

@@ -88,7 +88,7 @@ namespace DevExpress.Xpo
 
         public event ObjectManipulationEventHandler ObjectDeleted;
 
-        /// <summary>Raised after a commit once for every object it inserted or updated.</summary>
+        /// <summary>Raised in a commit once for every object it inserted or updated, after the rows are written.</summary>
         public event ObjectManipulationEventHandler ObjectSaved;
 
         /// <summary>A unit of work always collects its changes in a transaction of its own; a plain session writes at once.</summary>
@@ -368,6 +368,11 @@ namespace DevExpress.Xpo
             {
                 o.IsInvalidated = true;
             }
+            // Raised while the commit's lists still stand, so IsNewObject tells inserted objects from updated ones.
+            foreach (var o in toInsert.Concat(toUpdate))
+            {
+                ObjectSaved?.Invoke(this, new ObjectManipulationEventArgs(this, o));
+            }
             newObjects.Clear();
             newSet.Clear();
             modified.Clear();
@@ -381,7 +386,6 @@ namespace DevExpress.Xpo
             foreach (var o in toInsert.Concat(toUpdate))
             {
                 o.OnSaved();
-                ObjectSaved?.Invoke(this, new ObjectManipulationEventArgs(this, o));
             }
             AfterCommitTransaction?.Invoke(this, new SessionManipulationEventArgs(this));
         }
