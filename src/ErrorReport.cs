@@ -74,6 +74,11 @@ public sealed class ErrorReport
 		}
 	}
 
+	/// <summary>
+	/// The name the report gives the application in its mail subject and body: its caption.
+	/// </summary>
+	public string ApplicationName => Caption;
+
 	public string ProductName
 	{
 		get

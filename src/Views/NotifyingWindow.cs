@@ -71,6 +71,14 @@ namespace Views
             return notifier.SetProperty(ref storage, value, propertyName);
         }
 
+        /// <summary>
+        /// The property is named by an expression such as () => Name.
+        /// </summary>
+        public bool SetProperty<T>(ref T storage, T value, Expression<Func<T>> property)
+        {
+            return notifier.SetProperty(ref storage, value, notifier.GetPropertyName(property));
+        }
+
         /// <inheritdoc />
         public bool SetProperty<PropertyT, AnonymousT>(ref PropertyT storage, PropertyT value, Func<string> propertyFunc, AnonymousT anonymousObject)
         {

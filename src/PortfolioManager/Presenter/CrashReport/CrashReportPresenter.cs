@@ -87,7 +87,7 @@ namespace PortfolioManager.Presenter.CrashReport
                }
                catch (Exception exception)
                {
-                  (new LogFileNameFormatter()).LogError(App.Name, exception, "Failed to delete screenshot file.");
+                  (new LogFileNameFormatter()).LogError(Views.ProductInfo.Name, exception, "Failed to delete screenshot file.");
                }
             }
          });
@@ -162,12 +162,12 @@ namespace PortfolioManager.Presenter.CrashReport
 
             if (exception.HasValue())
             {
-               View.GetOwner().ShowMessageBox(exception.Value.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+               View.GetDialogService().ShowMessageBox(exception.Value.Message, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
             else
             {
                var msg = $"{CrashReportDetails.ApplicationName} {CrashReportDetails.ProductName} error report has been successfully sent.";
-               View.GetOwner().ShowMessageBox(msg, "Message", MessageBoxButton.OK, MessageBoxImage.Information);
+               View.GetDialogService().ShowMessageBox(msg, "Message", MessageBoxButton.OK, MessageBoxImage.Information);
             }
          });
       }
