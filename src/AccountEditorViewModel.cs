@@ -21,7 +21,7 @@ public abstract class AccountEditorViewModel<T0> : PortfolioViewModelBase<T0>
             {
                 // Refresh and close happen only when validation reports no errors; otherwise the
                 // editor stays open and shows the errors over its owner window.
-                Session.GetDataSession().Refresh();
+                Session.GetSession().Refresh();
                 View.Close();
                 return;
             }

@@ -8,7 +8,7 @@ public sealed class AccountParameterItem : FormulaParameterBase
 
     public AccountParameterItem(UserDataHolder userDataHolder) : base(userDataHolder)
     {
-        _accountParameterObject = new AccountParameterObject(userDataHolder.GetSession().GetUnitOfWork());
+        _accountParameterObject = new AccountParameterObject(userDataHolder.GetSession().CreateUnitOfWork());
     }
 
     public AccountParameterItem(UserDataHolder userDataHolder, AccountParameterObject accountParameterObject) : base(userDataHolder)

@@ -151,7 +151,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         // The account is looked up again by ID in the new unit of work; the grid row belongs to
         // another session and cannot be edited there. If it is gone, a BusinessException is
         // thrown.
-        if (!UserDataHolder.TryGetObjectInUnitOfWork(dataHolder.GetSession().GetUnitOfWork(), accountObjectID, out accountObject))
+        if (!UserDataHolder.TryGetObjectInUnitOfWork(dataHolder.GetSession().CreateUnitOfWork(), accountObjectID, out accountObject))
         {
             throw new BusinessException(ResourceStrings.Lookup(-467571299));
         }
@@ -183,7 +183,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         UserDataHolder dataHolder = new UserDataHolder(GetUserSession().GetUserId(), false, true);
 
         AccountObject accountObject;
-        if (!UserDataHolder.TryGetObjectInUnitOfWork(dataHolder.GetSession().GetUnitOfWork(), accountObjectID, out accountObject))
+        if (!UserDataHolder.TryGetObjectInUnitOfWork(dataHolder.GetSession().CreateUnitOfWork(), accountObjectID, out accountObject))
         {
             throw new BusinessException(ResourceStrings.Lookup(-467571299));
         }
@@ -192,7 +192,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         // account back; the order stays remove, add, commit.
         dataHolder.GetDividends().GetAccounts().Remove(accountObject);
         dataHolder.GetDividends().GetAccounts().Add(accountObject);
-        dataHolder.GetSession().CommitChanges();
+        dataHolder.GetSession().Refresh();
     }
 
     #endregion

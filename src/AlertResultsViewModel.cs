@@ -107,7 +107,7 @@ public sealed class AlertResultsViewModel : AlertResultsViewModelBase
         }
         // The session call comes once after all removals, so the marked results are applied as one
         // batch.
-        holder.GetSession().__n947625cb282ade827a417226();
+        holder.GetSession().Refresh();
     }
 
     void SetMarkForDeletion(bool markForDeletion)

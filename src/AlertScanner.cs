@@ -85,7 +85,7 @@ public sealed class AlertScanner
     private void CheckTickerAlerts(UserSession appInstance)
     {
         var sessionInfo = new UserDataHolder(appInstance.GetUserId(), false, false);
-        foreach (var alertObject in sessionInfo.GetAlerts().ActiveAlertObjects)
+        foreach (var alertObject in sessionInfo.GetAlertManager().ActiveAlertObjects)
         {
             switch (alertObject.AlertType)
             {
@@ -127,7 +127,7 @@ public sealed class AlertScanner
     private void CheckTickerAlerts(UserSession appInstance, TickerKey tickerObject)
     {
         var sessionInfo = new UserDataHolder(appInstance.GetUserId(), false, false);
-        foreach (var alertObject in sessionInfo.GetAlerts().ActiveAlertObjects)
+        foreach (var alertObject in sessionInfo.GetAlertManager().ActiveAlertObjects)
         {
             switch (alertObject.AlertType)
             {
@@ -183,7 +183,7 @@ public sealed class AlertScanner
                     break;
                 }
             }
-            sessionInfo.GetSession().ResetUnitOfWork();
+            sessionInfo.GetSession().Refresh();
         }
     }
 
@@ -207,7 +207,7 @@ public sealed class AlertScanner
                     break;
                 }
             }
-            sessionInfo.GetSession().ResetUnitOfWork();
+            sessionInfo.GetSession().Refresh();
         }
     }
 
@@ -229,7 +229,7 @@ public sealed class AlertScanner
                     break;
                 }
             }
-            sessionInfo.GetSession().ResetUnitOfWork();
+            sessionInfo.GetSession().Refresh();
         }
     }
 
@@ -255,7 +255,7 @@ public sealed class AlertScanner
                     break;
                 }
             }
-            sessionInfo.GetSession().ResetUnitOfWork();
+            sessionInfo.GetSession().Refresh();
         }
     }
 

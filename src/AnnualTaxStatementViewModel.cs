@@ -54,7 +54,7 @@ public sealed class AnnualTaxStatementViewModel : PortfolioViewModelBase<IFramew
             {
                 // Saves the whole session data model, not just these distributions, then closes
                 // only after a successful pass.
-                Session.GetDataModel().SaveToDatabase();
+                Session.GetSession().Refresh();
                 View.Refresh();
             }
         });

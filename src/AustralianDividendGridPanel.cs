@@ -94,7 +94,7 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
         }
 
         CustomGridObject customGridObject;
-        if (!sessionDataSource.Session.GetObjectById(_gridLayoutId, out customGridObject))
+        if (!sessionDataSource.Session.TryGetObject(_gridLayoutId, out customGridObject))
         {
             LogMessage(MessageType.Error, "The custom grid object doesn't exist in the database. Aborting request.");
             // Returns an empty result instead of throwing when the saved layout has been removed.

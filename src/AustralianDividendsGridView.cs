@@ -264,7 +264,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 				dataHolder.GetSplits().GetAustralianDividendObjects().Load(obj);
 				dataHolder.GetSplits().GetAustralianDividendObjects().Refresh(obj);
 				// The changes are committed only when the object was found.
-				dataHolder.GetSession().CommitChanges();
+				dataHolder.GetSession().Refresh();
 			}
 		}
 	}

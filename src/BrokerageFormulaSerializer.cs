@@ -19,7 +19,7 @@ public sealed class BrokerageFormulaSerializer : ObjectXmlSerializer
     public BrokerageFormulaSerializer(UserDataHolder userData)
         : base(userData)
     {
-        brokerageFormulaObject = new PortfolioManager.DatabaseModel.BrokerageFormulaObject(userData.GetSession().GetUnitOfWork());
+        brokerageFormulaObject = new PortfolioManager.DatabaseModel.BrokerageFormulaObject(userData.GetSession().CreateUnitOfWork());
     }
 
     public BrokerageFormulaSerializer(UserDataHolder userData, PortfolioManager.DatabaseModel.BrokerageFormulaObject brokerageFormulaObject)

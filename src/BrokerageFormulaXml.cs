@@ -87,14 +87,14 @@ public sealed class BrokerageFormulaXml
 				List<ImportedFormula> imported = new List<ImportedFormula>();
 				// Formulas are imported before currencies, and both go into the same unit of work
 				// before the single commit.
-				ResultFactory.ImportFormulas<TradeExpenseFormulaObject>(userData.GetSession().UnitOfWork, imported,
+				ResultFactory.ImportFormulas<TradeExpenseFormulaObject>(userData.GetSession().CreateUnitOfWork(), imported,
 					brokerageFormula.TradeExpenseFormulaObjects, l => l.FormulaObject, (l, f) => l.FormulaObject = f);
 
-				ResultFactory.ImportCurrencies<TradeExpenseFormulaObject>(userData.GetSession().UnitOfWork, imported,
+				ResultFactory.ImportCurrencies<TradeExpenseFormulaObject>(userData.GetSession().CreateUnitOfWork(), imported,
 					brokerageFormula.TradeExpenseFormulaObjects.Where(oid => oid.IsCurrencyDifferent),
 					l => l.CurrencyObject, (l, c) => l.CurrencyObject = c);
 
-				userData.GetSession().CommitTransactions();
+				userData.GetSession().Refresh();
 
 				ImportedFormula message = new ImportedFormula(MessageType.Info, "Formula object imported into database");
 				imported.Add(message);

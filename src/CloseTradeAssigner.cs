@@ -68,7 +68,7 @@ public sealed class CloseTradeAssigner
                     // The close-quantity link has to refer to the open trade's current quantity
                     // object. It only takes effect once SaveSellQuantities stores the close
                     // object, so it must be created before that call.
-                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().NewConcurrentSession())
+                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().CreateUnitOfWork())
                     {
                         OpenTradeQuantityObject = openShareTradeAdapter.OpenShareTradeObject.CurrentOpenTradeQuantityObject,
                         CloseTradeBaseObject = closeShareTradeObject,
@@ -91,7 +91,7 @@ public sealed class CloseTradeAssigner
 
                     Set(applicationModel, existingCloseTradeBaseObjects, iClosetradeBase, closeShareMarginTradeObject);
 
-                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().NewConcurrentSession())
+                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().CreateUnitOfWork())
                     {
                         OpenTradeQuantityObject = openShareMarginTradeItem.OpenShareMarginTradeObject.CurrentOpenTradeQuantityObject,
                         CloseTradeBaseObject = closeShareMarginTradeObject,
@@ -111,7 +111,7 @@ public sealed class CloseTradeAssigner
 
                     Set(applicationModel, existingCloseTradeBaseObjects, iClosetradeBase, closeFuturesTradeObject);
 
-                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().NewConcurrentSession())
+                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().CreateUnitOfWork())
                     {
                         OpenTradeQuantityObject = openFuturesTradeView.OpenFuturesTradeObject.CurrentOpenTradeQuantityObject,
                         CloseTradeBaseObject = closeFuturesTradeObject,
@@ -131,7 +131,7 @@ public sealed class CloseTradeAssigner
 
                     Set(applicationModel, existingCloseTradeBaseObjects, iClosetradeBase, closeForexTradeObject);
 
-                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().NewConcurrentSession())
+                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().CreateUnitOfWork())
                     {
                         OpenTradeQuantityObject = forexTradeView.OpenForexTradeObject.CurrentOpenTradeQuantityObject,
                         CloseTradeBaseObject = closeForexTradeObject,
@@ -157,7 +157,7 @@ public sealed class CloseTradeAssigner
 
                     Set(applicationModel, existingCloseTradeBaseObjects, iClosetradeBase, closeShareTradeObject);
 
-                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().NewConcurrentSession())
+                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().CreateUnitOfWork())
                     {
                         OpenTradeQuantityObject = openShareTradeObject.CurrentOpenTradeQuantityObject,
                         CloseTradeBaseObject = closeShareTradeObject,
@@ -181,7 +181,7 @@ public sealed class CloseTradeAssigner
 
                     Set(applicationModel, existingCloseTradeBaseObjects, iClosetradeBase, closeShareMarginTradeObject);
 
-                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().NewConcurrentSession())
+                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().CreateUnitOfWork())
                     {
                         OpenTradeQuantityObject = openShareMarginTradeObject.CurrentOpenTradeQuantityObject,
                         CloseTradeBaseObject = closeShareMarginTradeObject,
@@ -205,7 +205,7 @@ public sealed class CloseTradeAssigner
 
                     Set(applicationModel, existingCloseTradeBaseObjects, iClosetradeBase, closeFuturesTradeObject);
 
-                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().NewConcurrentSession())
+                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().CreateUnitOfWork())
                     {
                         OpenTradeQuantityObject = openFuturesTradeObject.CurrentOpenTradeQuantityObject,
                         CloseTradeBaseObject = closeFuturesTradeObject,
@@ -229,7 +229,7 @@ public sealed class CloseTradeAssigner
 
                     Set(applicationModel, existingCloseTradeBaseObjects, iClosetradeBase, closeForexTradeObject);
 
-                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().NewConcurrentSession())
+                    _ = new CloseTradeQuantityObject(applicationModel.GetSession().CreateUnitOfWork())
                     {
                         OpenTradeQuantityObject = openForexTradeObject.CurrentOpenTradeQuantityObject,
                         CloseTradeBaseObject = closeForexTradeObject,
@@ -510,7 +510,7 @@ public sealed class CloseTradeAssigner
             // Only open trades of the same user, instrument type, position type and ticker that
             // were opened no later than the closing are candidates. A closing can never be
             // assigned to a position opened after it.
-            var existingOpenTrades = OpenTradeQueries.GetOpenTrades(applicationModel.GetSession().NewConcurrentSession(), true, applicationModel.UserObject, importTradeBase.InstrumentType, importTradeBase.PositionType, importTradeBase.TickerBaseObject).Where(obj => obj.TransactionDateTime <= importTradeBase.TransactionDateTime);
+            var existingOpenTrades = OpenTradeQueries.GetOpenTrades(applicationModel.GetSession().CreateUnitOfWork(), true, applicationModel.UserObject, importTradeBase.InstrumentType, importTradeBase.PositionType, importTradeBase.TickerBaseObject).Where(obj => obj.TransactionDateTime <= importTradeBase.TransactionDateTime);
 
             // A closing with no candidate open trade is skipped with no error and stays unstored.
             // No close object is created for it.
@@ -593,7 +593,7 @@ public sealed class CloseTradeAssigner
             // The link object is created in a new concurrent session, and nothing here saves it
             // explicitly. It is picked up when SaveSellQuantities runs for the close object after
             // this method returns.
-            var closeTradeQuantityObject = new CloseTradeQuantityObject(applicationModel.GetSession().NewConcurrentSession())
+            var closeTradeQuantityObject = new CloseTradeQuantityObject(applicationModel.GetSession().CreateUnitOfWork())
             {
                 OpenTradeQuantityObject = openTradeBaseObject.CurrentOpenTradeQuantityObject,
                 CloseTradeBaseObject = closeTradeBaseObject,

@@ -310,7 +310,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
 
     public IModelSource<CloseTradeBaseObject, T> GetClosedTradeAsyncResult<T>(T dataContext) where T : CloseTradeBaseObject
     {
-        return GetDataSession().GetAsyncChildCollection<CloseTradeBaseObject, T>(GetClosedTrades(), dataContext);
+        return GetDataSession().GetChildSource<CloseTradeBaseObject, T>(GetClosedTrades(), dataContext);
     }
 
     public static ModelChangeLogger<T> CreateCloseTrade<T>(UserObject user, IObjectEvents<T> objectEvents) where T : CloseTradeBaseObject

@@ -110,7 +110,7 @@ public abstract class ColumnEditorBase<T> : PortfolioViewModelBase<T> where T : 
         // CustomGridObject property.
         _CustomGridObject = customGridObject;
         _CustomGridColumns =
-            new CustomGridColumns(Session.GetDataSession(), false, CustomGridObject);
+            new CustomGridColumns(Session.GetSession(), false, CustomGridObject);
 
         // Errors are gathered without a dialog at this point and then shown together through
         // ShowValidationErrors on the owner window.
@@ -123,7 +123,7 @@ public abstract class ColumnEditorBase<T> : PortfolioViewModelBase<T> where T : 
             {
                 // The data session is refreshed before the view, so the view reloads from the
                 // refreshed session.
-                Session.GetDataSession().Refresh();
+                Session.GetSession().Refresh();
                 View.Refresh();
             }
             else

@@ -64,7 +64,7 @@ public abstract class CsvColumnViewModelBase<TView> : PortfolioViewModelBase<TVi
                 EntityValidator.ShowValidationErrors(view2.GetDialogService(), validator.Errors);
                 return;
             }
-            Session.GetDataSession().Refresh();
+            Session.GetSession().Refresh();
             currentView = base.View;
             currentView.Refresh();
         }, false);
@@ -124,7 +124,7 @@ public abstract class CsvColumnViewModelBase<TView> : PortfolioViewModelBase<TVi
     {
         get
         {
-            return Session.GetModelCache().GetCurrencyObjects().DatabaseModelObjectCollection;
+            return Session.GetTags().GetCurrencyObjects().DatabaseModelObjectCollection;
         }
     }
 

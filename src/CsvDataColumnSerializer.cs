@@ -12,7 +12,7 @@ public sealed class CsvDataColumnSerializer : ObjectXmlSerializer
     /// </summary>
     public CsvDataColumnSerializer(UserDataHolder holder) : base(holder)
     {
-        csvDataColumnObject = new CsvDataColumnObject(holder.GetSession().GetXpoSession());
+        csvDataColumnObject = new CsvDataColumnObject(holder.GetSession().CreateUnitOfWork());
     }
 
     public CsvDataColumnSerializer(UserDataHolder holder, CsvDataColumnObject columnObject) : base(holder)

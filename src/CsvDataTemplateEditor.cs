@@ -26,7 +26,7 @@ public abstract class CsvDataTemplateEditor<TView> : PortfolioViewModelBase<TVie
 
     // Columns are edited through a controller bound to the template passed in, so column changes
     // belong to that template.
-    _csvDataColumnController = new CsvDataColumnController(Session.GetDefaultSession(), false, CsvDataTemplateObject);
+    _csvDataColumnController = new CsvDataColumnController(Session.GetSession(), false, CsvDataTemplateObject);
 
     /* Setup our commands. */
     // Save command.
@@ -39,7 +39,7 @@ public abstract class CsvDataTemplateEditor<TView> : PortfolioViewModelBase<TVie
       {
         // Session refresh comes before the view refresh so the view reloads from the updated
         // session state.
-        Session.GetDefaultSession().Refresh();
+        Session.GetSession().Refresh();
         View.Refresh();
       }
       else

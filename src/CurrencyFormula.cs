@@ -69,7 +69,7 @@ public sealed class CurrencyFormula : IFunction
     CurrencyObject currencyObject;
     // Searches the workspace unit of work by name; a symbol that is not found throws, and no
     // default currency is returned.
-    if (CurrencyCatalog.TryFindByName(businessModelState.Session.GetWorkspace().GetUnitOfWork(), false, currencySymbol, out currencyObject))
+    if (CurrencyCatalog.TryFindByName(businessModelState.Session.GetSession().CreateUnitOfWork(), false, currencySymbol, out currencyObject))
     {
       // The Currency comes from the business model cache, not built from currencyObject.
       return businessModelState.BusinessModelCache.GetCurrency(currencyObject);

@@ -31,7 +31,7 @@ public sealed class CurrencyFunction : IFunction
             throw new ArgumentException(ResourceStrings.Lookup(-467523870), ResourceStrings.Lookup(-467523961));
 
         // Each call creates a new unit of work from the session's source.
-        if (CurrencyCatalog.TryFindByCode(state.Session.GetUnitOfWorkSource().CreateUnitOfWork(), false, currency, out var currencyAsset))
+        if (CurrencyCatalog.TryFindByCode(state.Session.GetSession().CreateUnitOfWork(), false, currency, out var currencyAsset))
         {
             return state.BusinessModelCache.GetOrCreateCurrency(currencyAsset);
         }

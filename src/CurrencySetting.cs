@@ -11,7 +11,7 @@ public sealed class CurrencySetting : ObjectXmlSerializer {
     public static Version SchemaVersion = new Version(1, 0);
 
     public CurrencySetting(UserDataHolder uow) : base(uow) {
-        CurrencyObject = new PortfolioManager.DatabaseModel.CurrencyObject(uow.GetSession().GetCurrencyObjectSession());
+        CurrencyObject = new PortfolioManager.DatabaseModel.CurrencyObject(uow.GetSession().CreateUnitOfWork());
     }
     public CurrencySetting(UserDataHolder uow, PortfolioManager.DatabaseModel.CurrencyObject currencyObject) : base(uow) {
         CurrencyObject = currencyObject;

@@ -33,7 +33,7 @@ public abstract class CustomGridColumnEditorBase<T> : PortfolioViewModelBase<T>
             // are shown over the editor window.
             if (!validator.Errors.HasErrors)
             {
-                this.Session.GetDataSession().Refresh();
+                this.Session.GetSession().Refresh();
                 this.View.Refresh();
             }
             else
@@ -47,7 +47,7 @@ public abstract class CustomGridColumnEditorBase<T> : PortfolioViewModelBase<T>
         this.formulaObjects = new DeferredValue<ObservableReadOnlyCollection<FormulaObject>>(() =>
         {
             var aBaseDomainEntry = DomainCatalog.Current().GetEntryForGridTarget(this.column.CustomGridObject.CustomGridTargetType);
-            return this.Session.GetFormulaEngine().GetAllBySubject(aBaseDomainEntry);
+            return this.Session.TransactionScopeContext().GetAllBySubject(aBaseDomainEntry);
         });
     }
 

@@ -13,7 +13,7 @@ public sealed class CustomGridObjectXmlSerializer : ObjectXmlSerializer
 	/// </summary>
 	public CustomGridObjectXmlSerializer(UserDataHolder userData) : base(userData)
 	{
-		customGridObject = new CustomGridObject(userData.GetSession().UnitOfWork);
+		customGridObject = new CustomGridObject(userData.GetSession().CreateUnitOfWork());
 	}
 
 	public CustomGridObjectXmlSerializer(UserDataHolder userData, CustomGridObject gridObject) : base(userData)

@@ -17,7 +17,7 @@ public sealed class CustomGridRowsBinder
     /// <param name="userDataHolder">User data holder.</param>
     public CustomGridRowsBinder(UserDataHolder userDataHolder)
     {
-        this._customGridListController = userDataHolder.GetFilters();
+        this._customGridListController = userDataHolder.GetCustomGridController();
         // The handler is held in a field so the weak listener stays alive as long as this binder.
         this._eventHandler = new WeakEventListener<EventArgs>(new EventHandler<EventArgs>(EventHandler));
         this._selectableCustomGridObjects = new ItemCollection2<IPluginInfo>();

@@ -58,7 +58,7 @@ public sealed class CustomGridXml {
 
                     List<ImportedFormula> messages = new List<ImportedFormula>();
 
-                    ResultFactory.UpdateFormulaResults<CustomGridColumnObject>(holder.GetSession().ToXpObjectSpace(),
+                    ResultFactory.UpdateFormulaResults<CustomGridColumnObject>(holder.GetSession().CreateUnitOfWork(),
                         messages,
                         gridObject.CustomGridColumnObjects,
                         key => key.FormulaObject,
@@ -66,7 +66,7 @@ public sealed class CustomGridXml {
 
                     // The commit comes after formula results are written back to the columns. The
                     // closing info message is always added last.
-                    holder.GetSession().CommitUnitOfWork();
+                    holder.GetSession().Refresh();
                     ImportedFormula message = new ImportedFormula(MessageType.Info, ResourceStrings.Lookup(-467531925));
                     messages.Add(message);
 

@@ -192,7 +192,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
         // the options code reads all of them for every trade.
         var openTradeBaseObjectReadOnlyCustomBindingList = userDataHolder.GetEvents().xku().DatabaseModelObjectCollection;
 
-        PrefetchExtensions.PrefetchCollection<OpenTradeBaseObject>(userDataHolder.GetSession().__n74ddc993e2ef108ae181dc8f(), openTradeBaseObjectReadOnlyCustomBindingList, openTrade => openTrade.TickerBaseObject, openTrade => openTrade.OpenTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects.Reduce().CloseTradeBaseObject);
+        PrefetchExtensions.PrefetchCollection<OpenTradeBaseObject>(userDataHolder.GetSession().CreateUnitOfWork(), openTradeBaseObjectReadOnlyCustomBindingList, openTrade => openTrade.TickerBaseObject, openTrade => openTrade.OpenTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects.Reduce().CloseTradeBaseObject);
 
         foreach (var openTradeBaseObject in openTradeBaseObjectReadOnlyCustomBindingList)
         {
@@ -218,9 +218,9 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             result.Add(tickerKey);
         }
 
-        var currencyConversionMapObjectReadOnlyCustomBindingList = userDataHolder.GetAccounts().tok().DatabaseModelObjectCollection;
+        var currencyConversionMapObjectReadOnlyCustomBindingList = userDataHolder.GetCurrencyConversionMapsDao().tok().DatabaseModelObjectCollection;
 
-        PrefetchExtensions.PrefetchCollection<CurrencyConversionMapObject>(userDataHolder.GetSession().__n74ddc993e2ef108ae181dc8f(), currencyConversionMapObjectReadOnlyCustomBindingList, currencyConversionMap => currencyConversionMap.CurrencyPairTickerObject);
+        PrefetchExtensions.PrefetchCollection<CurrencyConversionMapObject>(userDataHolder.GetSession().CreateUnitOfWork(), currencyConversionMapObjectReadOnlyCustomBindingList, currencyConversionMap => currencyConversionMap.CurrencyPairTickerObject);
 
         foreach (var currencyConversionMapObject in currencyConversionMapObjectReadOnlyCustomBindingList)
         {
@@ -241,7 +241,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
 
         // Tickers already added above through a trade or a currency map keep their richer options,
         // because GetOrAdd leaves an existing entry unchanged.
-        foreach (var tickerBaseObject in userDataHolder.GetTickers().GetTickers().DatabaseModelObjectCollection)
+        foreach (var tickerBaseObject in userDataHolder.GetTickerCache().GetTickers().DatabaseModelObjectCollection)
         {
             var tickerKey = (TickerKey)tickerBaseObject;
 
@@ -265,7 +265,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
         var result = new HashSet<TickerKey>();
         var userDataHolder = new UserDataHolder(GetObjectId(), false, false);
 
-        foreach (var tickerBaseObject in userDataHolder.GetTickers().GetTickers().DatabaseModelObjectCollection)
+        foreach (var tickerBaseObject in userDataHolder.GetTickerCache().GetTickers().DatabaseModelObjectCollection)
         {
             var tickerKey = (TickerKey)tickerBaseObject;
 

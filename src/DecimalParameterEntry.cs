@@ -13,7 +13,7 @@ public sealed class DecimalParameterEntry : FormulaParameterBase
     public static Version SchemaVersion = new Version(1, 0);
     public DecimalParameterEntry(UserDataHolder userDataHolder) : base(userDataHolder)
     {
-        decimalParameterObject = new DecimalParameterObject(userDataHolder.GetSession().GetDatabaseSession());
+        decimalParameterObject = new DecimalParameterObject(userDataHolder.GetSession().CreateUnitOfWork());
     }
     public DecimalParameterEntry(UserDataHolder userDataHolder, DecimalParameterObject copyObject) : base(userDataHolder)
     {

@@ -96,7 +96,7 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
 
         // If the grid object cannot be resolved, the error is shown and an empty result is
         // returned instead of rows.
-        if (!dataSourceRange.Session.TryCast(customGridObjectID, out CustomGridObject dbGridObject))
+        if (!dataSourceRange.Session.TryGetObject(customGridObjectID, out CustomGridObject dbGridObject))
         {
             LogMessage(MessageType.Error, indicators.Caption_Darvas_NoBoxRangeIdMatch);
             return OptionFactory.GetSharedInstance();

@@ -31,13 +31,13 @@ public sealed class DividendListViewModel : PortfolioViewModelBase<IAustralianDi
                     if (EntityValidator.ConfirmItemCount(View.GetDialogService(),
                         (IEnumerable<AustralianDividendObject>) SelectedAustralianDividendObjects))
                     {
-                        AustralianDividendMapper.CreateDividendQuery(Session.UserObject, Session.GetIncomeCollection().Incomes());
-                        Session.GetIncomeCollection().Incomes()
+                        AustralianDividendMapper.CreateDividendQuery(Session.UserObject, Session.GetSplits().Incomes());
+                        Session.GetSplits().Incomes()
                             .Add(EnumerableExtensions
                                 .ToBufferedList<AustralianDividendObject>(SelectedAustralianDividendObjects));
                         // The change only reaches the database after this commit; without it the
                         // edit stays pending in the unit of work.
-                        Session.GetUnitOfWork().CommitChanges();
+                        Session.GetSession().Refresh();
                     }
                 }
             }, false);
@@ -68,7 +68,7 @@ public sealed class DividendListViewModel : PortfolioViewModelBase<IAustralianDi
                 {
                     // Payouts are generated only when the view supplies an account; cancelling
                     // leaves the selection untouched.
-                    if (View.TryGetAccount(PortfolioManagerState, Session.GetUnitOfWork(),
+                    if (View.TryGetAccount(PortfolioManagerState, Session.GetSession(),
                         out AccountObject AccountObject))
                     {
                         IncomePayoutCollection.GeneratePayouts(Session, AccountObject, SelectedAustralianDividendObjects);
@@ -85,7 +85,7 @@ public sealed class DividendListViewModel : PortfolioViewModelBase<IAustralianDi
     }
 
     public ReadOnlyCustomBindingList<AustralianDividendObject> AustralianDividendObjects =>
-        Session.GetIncomeCollection().Incomes().DatabaseModelObjectCollection;
+        Session.GetSplits().Incomes().DatabaseModelObjectCollection;
 
     /// <summary>
     /// Null when nothing is selected; callers guard with ValidateSingleItem first.
@@ -113,9 +113,9 @@ public sealed class DividendListViewModel : PortfolioViewModelBase<IAustralianDi
     {
         // The new store is handed to the view, and whatever it records is committed straight
         // after.
-        IObjectSet<AustralianDividendObject> instance = Session.GetIncomeCollection().CreateIncomeStore();
+        IObjectSet<AustralianDividendObject> instance = Session.GetSplits().CreateIncomeStore();
         View.OnAustralianDividendsLoaded(PortfolioManagerState, instance);
-        Session.GetUnitOfWork().CommitChanges();
+        Session.GetSession().Refresh();
     }
 
     private void Edit()
@@ -124,9 +124,9 @@ public sealed class DividendListViewModel : PortfolioViewModelBase<IAustralianDi
         {
             // Edits go through a lookup for the single selected record, then are committed.
             IModelSource<AustralianDividendObject, AustralianDividendObject> instance =
-                Session.GetIncomeCollection().GetIncomeLookup(SelectedAustralianDividendObject);
+                Session.GetSplits().GetIncomeLookup(SelectedAustralianDividendObject);
             View.OnAustralianDividendsUpdated(PortfolioManagerState, instance);
-            Session.GetUnitOfWork().CommitChanges();
+            Session.GetSession().Refresh();
         }
     }
 

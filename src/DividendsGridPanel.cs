@@ -310,7 +310,7 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
                 // Nothing is persisted until CommitChanges.
                 dataHolder.GetOptions().GetDividendSet().Attach(dividendObject);
                 dataHolder.GetOptions().GetDividendSet().Delete(dividendObject);
-                dataHolder.GetSession().CommitChanges();
+                dataHolder.GetSession().Refresh();
             }
         }
     }

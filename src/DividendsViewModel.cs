@@ -40,12 +40,12 @@ public sealed class DividendsViewModel : PortfolioViewModelBase<IDividendObserve
       if (EntityValidator.ValidateHasItems(View.GetDialogService(), SelectedDividendObjects) &&
           EntityValidator.ConfirmItemCount(View.GetDialogService(), SelectedDividendObjects))
       {
-        DividendMapper.CreateDividendRequest(Session.UserObject, Session.GetIncomeCollection().Incomes());
+        DividendMapper.CreateDividendRequest(Session.UserObject, Session.GetOptions().Incomes());
         // The selection is buffered first, so the list passed to Add does not change while it is
         // being enumerated.
-        Session.GetIncomeCollection().Incomes().Add(EnumerableExtensions.ToBufferedList(SelectedDividendObjects));
+        Session.GetOptions().Incomes().Add(EnumerableExtensions.ToBufferedList(SelectedDividendObjects));
         // The workspace is notified only after the income collection has been changed.
-        Session.GetWorkspace().NotifyChanged();
+        Session.GetSession().Refresh();
       }
     });
 
@@ -76,7 +76,7 @@ public sealed class DividendsViewModel : PortfolioViewModelBase<IDividendObserve
       // Stops when nothing is selected or no cash account is obtained; TryGetAccount is called
       // only when the first check passes.
       if (EntityValidator.ValidateHasItems(View.GetDialogService(), SelectedDividendObjects) &&
-          View.TryGetAccount(PortfolioManagerState, Session.GetWorkspace(), out cashAccountObject))
+          View.TryGetAccount(PortfolioManagerState, Session.GetSession(), out cashAccountObject))
       {
         IncomePayoutCollection.GeneratePayouts(Session, cashAccountObject, SelectedDividendObjects);
 
@@ -98,7 +98,7 @@ public sealed class DividendsViewModel : PortfolioViewModelBase<IDividendObserve
   public ReadOnlyCustomBindingList<DividendObject> DividendObjects
   {
     // Reads from the session's income collection on every get; _dividends is only the selection.
-    get { return Session.GetIncomeCollection().Incomes().DatabaseModelObjectCollection; }
+    get { return Session.GetOptions().Incomes().DatabaseModelObjectCollection; }
   }
 
   /// <summary>
@@ -170,18 +170,18 @@ public sealed class DividendsViewModel : PortfolioViewModelBase<IDividendObserve
   private void AddNewDividend()
   {
     // A new income store is created and passed to the view; the workspace is notified afterwards.
-    var dividends = Session.GetIncomeCollection().CreateIncomeStore();
+    var dividends = Session.GetOptions().CreateIncomeStore();
     View.OnDividendsAdded(PortfolioManagerState, dividends);
-    Session.GetWorkspace().NotifyChanged();
+    Session.GetSession().Refresh();
   }
 
   private void EditDividend()
   {
     if (EntityValidator.ValidateSingleItem(View.GetDialogService(), SelectedDividendObjects))
     {
-      var dividend = Session.GetIncomeCollection().GetIncomeLookup(SelectedDividendObject);
+      var dividend = Session.GetOptions().GetIncomeLookup(SelectedDividendObject);
       View.OnDividendsRemoved(PortfolioManagerState, dividend);
-      Session.GetWorkspace().NotifyChanged();
+      Session.GetSession().Refresh();
     }
   }
 

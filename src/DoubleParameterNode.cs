@@ -15,7 +15,7 @@ public sealed class DoubleParameterNode : FormulaParameterBase
     /// </summary>
     public DoubleParameterNode(UserDataHolder userData) : base(userData)
     {
-        doubleParameterObject = new DoubleParameterObject(userData.GetSession().GetUnitOfWork());
+        doubleParameterObject = new DoubleParameterObject(userData.GetSession().CreateUnitOfWork());
     }
 
     /// <summary>

@@ -30,7 +30,7 @@ public abstract class EditorBase<TView> : PortfolioViewModelBase<TView> where TV
             }
             else
             {
-                Session.GetDataSession().Refresh();
+                Session.GetSession().Refresh();
                 View.Close();
             }
         }, false);

@@ -149,7 +149,7 @@ public sealed partial class EquityChartPanel : LineChartPanelBase
             });
             // The currency is looked up again in the task's own session, so the aggregator works
             // with an object from that session rather than the panel's.
-            if (!task.Session.TryGet<CurrencyObject>(currencyID, out CurrencyObject outCurrency))
+            if (!task.Session.TryGetObject<CurrencyObject>(currencyID, out CurrencyObject outCurrency))
             {
                 LogMessage(MessageType.Error, $"Failed to retrieve currency object => {m_WorkingCopy.GetBaseCurrency().Name}");
                 return OptionFactory.GetSharedInstance();

@@ -45,7 +45,7 @@ public sealed class ForexTradeBindings
 			NewCurrencyPairTickerWindow dialog;
 			DialogLauncher.TryShowDialog<NewCurrencyPairTickerWindow>(() =>
 			{
-				var newDialog = new NewCurrencyPairTickerWindow(window.This.PortfolioManagerState, userData.GetTickers().GetTickers(), e.DisplayText);
+				var newDialog = new NewCurrencyPairTickerWindow(window.This.PortfolioManagerState, userData.GetTickerCache().GetTickers(), e.DisplayText);
 				if (window.SelectedMarketObject != null)
 				{
 					// The market is fetched into the dialog's own unit of work, since an object

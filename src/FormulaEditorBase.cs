@@ -40,8 +40,8 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
     {
         formulaObject = obj;
 
-        client = new FormulaParameterController(Session.Load(), false, FormulaObject);
-        includeClient = new IncludeObjectList(Session.Load(), false, FormulaObject);
+        client = new FormulaParameterController(Session.GetSession(), false, FormulaObject);
+        includeClient = new IncludeObjectList(Session.GetSession(), false, FormulaObject);
 
         // Any add, edit or removal in either list rebuilds the completion words, so the editor
         // offers new names without a reload. Both lists share one handler because the work is the
@@ -365,7 +365,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
 
         // The session is refreshed only after the formula passes validation; with errors the user
         // stays in the editor with a message.
-        Session.Load().Refresh();
+        Session.GetSession().Refresh();
         View.Refresh();
     }
 
@@ -479,7 +479,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
     /// </summary>
     private FormulaQuery CreateBaseFormula(string code)
     {
-        var state = new BusinessModelStateImpl(PortfolioManagerState, Session.Load());
+        var state = new BusinessModelStateImpl(PortfolioManagerState, Session.GetSession());
 
         return new FormulaQuery
         (

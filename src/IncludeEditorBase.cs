@@ -35,7 +35,7 @@ public abstract class IncludeEditorBase<TView> : PortfolioViewModelBase<TView> w
                 if (!validator.Errors.HasErrors) {
                     // Without errors, the data session and view are refreshed; otherwise the
                     // errors are shown and the view is left as it is.
-                    Session.GetDataSession().Refresh();
+                    Session.GetSession().Refresh();
                     View.Refresh();
                     return;
                 }

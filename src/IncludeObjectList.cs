@@ -55,7 +55,7 @@ public sealed class IncludeObjectList : ViewModelBase2
     public IModelSource<IncludeObject, IncludeObject> FindItem(IncludeObject databaseModelObject)
     {
         var dataSession = GetDataSession();
-        return dataSession.DetachDatabaseModelObject<IncludeObject, IncludeObject>(GetObjects(), databaseModelObject);
+        return dataSession.GetChildSource<IncludeObject, IncludeObject>(GetObjects(), databaseModelObject);
     }
 
     public IReadOnlyModelCollection<IncludeObject, IncludeObject> MatchItem(IncludeObject databaseModelObject)

@@ -37,8 +37,8 @@ public abstract class IncomePayoutEditorBase<T0> : PortfolioViewModelBase<T0> wh
         }
         // Trades and payouts each get their own data session, so refreshing one leaves the other
         // untouched.
-        openTradeQueries = new OpenTradeQueries(Session.CreateDataSession(), false, Session.UserObject, incomeObject);
-        incomePayoutCollection = new IncomePayoutCollection(Session.CreateDataSession(), false, incomeObject);
+        openTradeQueries = new OpenTradeQueries(Session.GetSession(), false, Session.UserObject, incomeObject);
+        incomePayoutCollection = new IncomePayoutCollection(Session.GetSession(), false, incomeObject);
         newIncomePayoutCommand = new RelayCommand(() =>
         {
             var payouts = incomePayoutCollection.QueryPayouts();

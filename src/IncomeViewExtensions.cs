@@ -7,13 +7,13 @@ public static class IncomeViewExtensions
     /// </summary>
     public static void ShowPayouts<ViewT>(IEditorHost<ViewT> controllor, IncomeBaseObject incomeObject) where ViewT : ITradeAccountListener
     {
-        IncomePayoutCollection model = new IncomePayoutCollection(controllor.This.Session.GetDataLayer(), false, incomeObject);
+        IncomePayoutCollection model = new IncomePayoutCollection(controllor.This.Session.GetSession(), false, incomeObject);
 
         IObjectSet<PayoutObject> payoutObject = model.QueryPayouts();
         controllor.This.View.OnPayoutsLoaded(controllor.This.PortfolioManagerState, payoutObject);
         // Submit comes after the view callback, so anything the callback changes in the data layer
         // goes in this submit.
-        controllor.This.Session.GetDataLayer().SubmitChanges();
+        controllor.This.Session.GetSession().Refresh();
     }
 
     /// <summary>
@@ -21,9 +21,9 @@ public static class IncomeViewExtensions
     /// </summary>
     public static void ShowOpenTrades<ViewT>(IEditorHost<ViewT> controllor, IncomeBaseObject incomeObject) where ViewT : ITradeAccountListener
     {
-        OpenTradeQueries model = new OpenTradeQueries(controllor.This.Session.GetDataLayer(), false, controllor.This.Session.UserObject, incomeObject);
+        OpenTradeQueries model = new OpenTradeQueries(controllor.This.Session.GetSession(), false, controllor.This.Session.UserObject, incomeObject);
         IObjectSet<OpenTradeBaseObject> openTradeObject = model.CreateOpenTradeQuery();
         controllor.This.View.OnOpenTradesLoaded(controllor.This.PortfolioManagerState, openTradeObject);
-        controllor.This.Session.GetDataLayer().SubmitChanges();
+        controllor.This.Session.GetSession().Refresh();
     }
 }

@@ -15,7 +15,7 @@ public sealed class InstrumentFormulaXml : ObjectXmlSerializer {
 	/// Creates a new formula object in the user's current data session for reading into.
 	/// </summary>
 	public InstrumentFormulaXml(UserDataHolder userDataHolder) : base(userDataHolder) {
-		_instrumentFormulaObject = new InstrumentFormulaObject(userDataHolder.GetSession().GetDataSession());
+		_instrumentFormulaObject = new InstrumentFormulaObject(userDataHolder.GetSession().CreateUnitOfWork());
 	}
 
 	public InstrumentFormulaXml(UserDataHolder userDataHolder, InstrumentFormulaObject instrumentFormulaObject) : base(userDataHolder) {

@@ -115,7 +115,7 @@ public sealed class OpenFuturesTradeBindings
                             DialogLauncher.TryShowDialog<FuturesTickerEditWindow>(
                                 () =>
                                 {
-                                    var editWindow = new FuturesTickerEditWindow(This.This.PortfolioManagerState, tickerHolder.GetTickers().GetTickers(), e.DisplayText);
+                                    var editWindow = new FuturesTickerEditWindow(This.This.PortfolioManagerState, tickerHolder.GetTickerCache().GetTickers(), e.DisplayText);
 
                                     if (ReferenceEquals(This.SelectedMarketObject, null) == false)
                                     {

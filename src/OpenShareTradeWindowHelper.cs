@@ -66,7 +66,7 @@ public sealed class OpenShareTradeWindowHelper
 
             DialogLauncher.TryShowDialog<StockTickerWindow>(() =>
             {
-                StockTickerWindow newTickerWindow = new StockTickerWindow(window.This.PortfolioManagerState, userDataHolder.GetTickers().GetTickers(), e.DisplayText);
+                StockTickerWindow newTickerWindow = new StockTickerWindow(window.This.PortfolioManagerState, userDataHolder.GetTickerCache().GetTickers(), e.DisplayText);
 
                 // The market is copied into a nested unit of work so the ticker window edits its
                 // own copy, not the parent session's object.

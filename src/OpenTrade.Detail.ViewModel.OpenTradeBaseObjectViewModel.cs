@@ -23,7 +23,7 @@ public sealed class OpenTradeEditViewModel : PortfolioViewModelBase<ViewContext2
 
 			// On errors nothing is committed and the view stays open to show them.
 			if (!validator.Errors.HasErrors) {
-				Session.GetSession().CommitChanges();
+				Session.GetSession().Refresh();
 				View.Close();
 			}
 			else {

@@ -638,7 +638,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         UserDataHolder UserData = new UserDataHolder(GetUserSession().GetUserId(), false, false);
         OpenTradeBaseObject OpenTrade;
 
-        if (UserDataHolder.TryGetObjectInUnitOfWork(UserData.GetSession().GetUnitOfWork(), OpenTradeId, out OpenTrade) == false)
+        if (UserDataHolder.TryGetObjectInUnitOfWork(UserData.GetSession().CreateUnitOfWork(), OpenTradeId, out OpenTrade) == false)
         {
             throw new BusinessException(ResourceStrings.Lookup(-467429963));
         }

@@ -29,14 +29,14 @@ public sealed class PageOneModel<TListener> : SimpleBindableObject where TListen
             model => model.SelectedMarketObject,
             () => this.SelectedMarketObject != null,
             () => this.stockTickers = new TickerCollection<StockTickerObject, StockTickerObject>(
-                window.This.Session.ltl(), false, this.SelectedMarketObject,
+                window.This.Session.GetSession(), false, this.SelectedMarketObject,
                 new Func<DevExpress.Xpo.UnitOfWork, StockTickerObject>(TickerCache.CreateStockTicker)),
             () => this.StockTickerObjects);
     }
 
     public ReadOnlyCustomBindingList<MarketObject> MarketObjects
     {
-        get { return this.window.This.Session.lub().rqa().DatabaseModelObjectCollection; }
+        get { return this.window.This.Session.GetMarketCatalog().rqa().DatabaseModelObjectCollection; }
     }
 
     public MarketObject SelectedMarketObject
@@ -62,7 +62,7 @@ public sealed class PageOneModel<TListener> : SimpleBindableObject where TListen
                 ReadOnlyCustomBindingList<StockTickerObject>>(
                 this.stockTickers,
                 tickers => tickers.GetTickers().DatabaseModelObjectCollection,
-                this.window.This.Session.lue().GetTickers().DatabaseModelObjectCollection);
+                this.window.This.Session.GetStockTickers().GetTickers().DatabaseModelObjectCollection);
         }
     }
 

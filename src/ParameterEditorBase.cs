@@ -29,7 +29,7 @@ public abstract class ParameterEditorBase<T0, T1> : PortfolioViewModelBase<T0> w
             {
                 // The data session is refreshed and the dialog closed only when validation has no
                 // errors; otherwise it stays open showing them.
-                Session.GetDataSession().Refresh();
+                Session.GetSession().Refresh();
                 View.Refresh();
             }
             else

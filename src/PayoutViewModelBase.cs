@@ -34,7 +34,7 @@ public abstract class PayoutViewModelBase<T> : PortfolioViewModelBase<T>, IPayou
 
             // The data session is refreshed only after validation passes, just before the window
             // closes.
-            Session.GetDataSession().Refresh();
+            Session.GetSession().Refresh();
             View.Refresh();
         });
 
@@ -51,7 +51,7 @@ public abstract class PayoutViewModelBase<T> : PortfolioViewModelBase<T>, IPayou
 
     public ReadOnlyCustomBindingList<AccountObject> AccountObjects
     {
-        get { return Session.GetApplicationSession().ActiveAccountObjects; }
+        get { return Session.GetDividends().ActiveAccountObjects; }
     }
 
     public PayoutObject PayoutObject { get; }

@@ -111,7 +111,7 @@ public abstract class PersistenceContextBase : IDisposable, IDataSession {
         return new FilteredCollection<T>(new UnitOfWorkScope(this), collection);
     }
 
-    public IModelSource<ParentObjectT, ObjectT> CreateModelSource<ParentObjectT, ObjectT>(
+    public IModelSource<ParentObjectT, ObjectT> GetChildSource<ParentObjectT, ObjectT>(
         IObjectCollection<ParentObjectT> parentCollection,
         ObjectT parentObject)
         where ParentObjectT : ModelObjectBase

@@ -62,10 +62,10 @@ public abstract class PortfolioViewModelBase<TView> : ViewHolder<TView> where TV
         // A fresh holder built with both options off loads the current list, so the view sees data
         // not held in the session cache.
         UserDataHolder data = new UserDataHolder(PortfolioManagerState.GetUserId(), false, false);
-        View.OnFormulasLoaded(PortfolioManagerState, data.GetWatchlists().LoadAll());
+        View.OnFormulasLoaded(PortfolioManagerState, data.TransactionScopeContext().LoadAll());
         // The session's own watchlists are reloaded after the view is told, so the shared cache
         // catches up with the new entry.
-        Session.GetWatchlists().Reload();
+        Session.TransactionScopeContext().Reload();
     }
 
     protected virtual void OnNewCurrency()
@@ -82,7 +82,7 @@ public abstract class PortfolioViewModelBase<TView> : ViewHolder<TView> where TV
         UserDataHolder data = new UserDataHolder(PortfolioManagerState.GetUserId(), false, false);
         // Same pattern again. A fresh broker list goes to the view, and then the session cache is
         // reloaded.
-        View.OnMarketsLoaded(data.GetBrokers().LoadAll());
-        Session.GetBrokers().Reload();
+        View.OnMarketsLoaded(data.GetMarketCatalog().LoadAll());
+        Session.GetMarketCatalog().Reload();
     }
 }

@@ -39,7 +39,7 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
         AlertObject alert;
         // The object must already be loaded in the session; otherwise construction throws
         // BusinessException.
-        if (!Session.FindInSession(objectId, out alert))
+        if (!Session.TryGetObject(objectId, out alert))
             throw new BusinessException(ResourceStrings.Lookup(-467480294));
 
         categorisedSavedValues = CreateSavedValues(Session.UserObject, alert);
@@ -48,7 +48,7 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
     public SavedValueEditor(IObjectTreeHost host, UserSession session, TypeSafeObjectID<CurrencyConversionMapObject> objectId) : this(host, session)
     {
         CurrencyConversionMapObject conversionMap;
-        if (!Session.FindInSession(objectId, out conversionMap))
+        if (!Session.TryGetObject(objectId, out conversionMap))
             throw new BusinessException(ResourceStrings.Lookup(-467480265));
 
         categorisedSavedValues = CreateSavedValues(Session.UserObject, conversionMap);
@@ -57,7 +57,7 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
     public SavedValueEditor(IObjectTreeHost host, UserSession session, TypeSafeObjectID<CustomGridObject> objectId) : this(host, session)
     {
         CustomGridObject customGrid;
-        if (!Session.FindInSession(objectId, out customGrid))
+        if (!Session.TryGetObject(objectId, out customGrid))
             throw new BusinessException(ResourceStrings.Lookup(-467478800));
 
         categorisedSavedValues = CreateSavedValues(Session.UserObject, customGrid);
@@ -66,7 +66,7 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
     public SavedValueEditor(IObjectTreeHost host, UserSession session, TypeSafeObjectID<InstrumentFormulaObject> objectId) : this(host, session)
     {
         InstrumentFormulaObject instrumentFormula;
-        if (!Session.FindInSession(objectId, out instrumentFormula))
+        if (!Session.TryGetObject(objectId, out instrumentFormula))
             throw new BusinessException(ResourceStrings.Lookup(-467478874));
 
         categorisedSavedValues = CreateSavedValues(Session.UserObject, instrumentFormula);
@@ -75,7 +75,7 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
     public SavedValueEditor(IObjectTreeHost host, UserSession session, TypeSafeObjectID<BrokerageFormulaObject> objectId) : this(host, session)
     {
         BrokerageFormulaObject brokerageFormula;
-        if (!Session.FindInSession(objectId, out brokerageFormula))
+        if (!Session.TryGetObject(objectId, out brokerageFormula))
             throw new BusinessException(ResourceStrings.Lookup(-467478929));
 
         categorisedSavedValues = CreateSavedValues(Session.UserObject, brokerageFormula);
@@ -94,17 +94,17 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
     /// The lookup lists below are read from their session providers on every get and are not cached
     /// here.
     /// </summary>
-    public ReadOnlyCustomBindingList<AccountObject> AccountObjects => Session.GetAccountProvider().ActiveAccountObjects;
+    public ReadOnlyCustomBindingList<AccountObject> AccountObjects => Session.GetDividends().ActiveAccountObjects;
 
-    public ReadOnlyCustomBindingList<WatchListObject> WatchListObjects => Session.GetWatchListProvider().GetWatchLists().DatabaseModelObjectCollection;
+    public ReadOnlyCustomBindingList<WatchListObject> WatchListObjects => Session.GetCurrencies().GetWatchLists().DatabaseModelObjectCollection;
 
-    public ReadOnlyCustomBindingList<TradeGroupObject> TradeGroupObjects => Session.GetTradeGroupProvider().ActiveTradeGroupObjects;
+    public ReadOnlyCustomBindingList<TradeGroupObject> TradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
 
-    public ReadOnlyCustomBindingList<TradeGroupUnionObject> TradeGroupUnionObjects => Session.GetTradeGroupUnionProvider().ActiveTradeGroupUnionObjects;
+    public ReadOnlyCustomBindingList<TradeGroupUnionObject> TradeGroupUnionObjects => Session.GetTradeGroupUnionController().ActiveTradeGroupUnionObjects;
 
-    public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetCurrencyProvider().GetCurrencies().DatabaseModelObjectCollection;
+    public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencies().DatabaseModelObjectCollection;
 
-    public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => Session.GetTickerProvider().GetTickerBases().DatabaseModelObjectCollection;
+    public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => Session.GetTickerCache().GetTickerBases().DatabaseModelObjectCollection;
 
     public ICommand OkCommand => okCommand;
 
@@ -124,7 +124,7 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
         if (!validator.Errors.HasErrors)
         {
             // Commit runs before close, so an exception from Commit leaves the window open.
-            Session.GetUnitOfWork().Commit();
+            Session.GetSession().Refresh();
             View.CloseWindow();
         }
         else

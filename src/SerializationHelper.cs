@@ -81,13 +81,13 @@ public sealed class SerializationHelper
 
                 // Condition and message formulas are processed one after the other into the same
                 // message list.
-                ResultFactory.wrz<AlertObject>(unitOfCalculation.GetSession().__n74ddc993e2ef108ae181dc8f(),
+                ResultFactory.wrz<AlertObject>(unitOfCalculation.GetSession().CreateUnitOfWork(),
                                                resultMessages,
                                                SequenceExtensions.ToSingleEnumerable(alert),
                                                a => a.ConditionFormulaObject,
                                                (a, formula) => a.ConditionFormulaObject = formula);
 
-                ResultFactory.wrz<AlertObject>(unitOfCalculation.GetSession().__n74ddc993e2ef108ae181dc8f(),
+                ResultFactory.wrz<AlertObject>(unitOfCalculation.GetSession().CreateUnitOfWork(),
                                                resultMessages,
                                                SequenceExtensions.ToSingleEnumerable(alert),
                                                a => a.MessageFormulaObject,
@@ -95,7 +95,7 @@ public sealed class SerializationHelper
 
                 // This session call follows both formula passes; the info message is added only
                 // after it returns.
-                unitOfCalculation.GetSession().__n947625cb282ade827a417226();
+                unitOfCalculation.GetSession().Refresh();
 
                 var message = new ImportedFormula(messageType: MessageType.Info,
                                                   text: "Die Routine wurde gespeichert");

@@ -12,7 +12,7 @@ public sealed class StringParameterItem : FormulaParameterBase
   /// <summary>
   /// Without a target object, a new one is created in the holder's XPO session.
   /// </summary>
-  public StringParameterItem(UserDataHolder holder) : base(holder) { this.stringParameterObject = new StringParameterObject(holder.GetSession().GetXpoSession()); }
+  public StringParameterItem(UserDataHolder holder) : base(holder) { this.stringParameterObject = new StringParameterObject(holder.GetSession().CreateUnitOfWork()); }
   public StringParameterItem(UserDataHolder holder, StringParameterObject targetStringParameterObject) : base(holder) { this.stringParameterObject = targetStringParameterObject; }
 
   public static Version FormatVersion = new Version(1, 0);

@@ -25,17 +25,17 @@ public abstract class TestingDataSetEditor<TModel> : PortfolioViewModelBase<TMod
 
 	public TestingDataSetObject TestingDataSetObject => testingDataSetObject;
 
-	public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.lub().rqa().DatabaseModelObjectCollection;
+	public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().rqa().DatabaseModelObjectCollection;
 
-	public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => Session.lud().ycf().DatabaseModelObjectCollection;
+	public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => Session.GetTickerCache().ycf().DatabaseModelObjectCollection;
 
-	public ReadOnlyCustomBindingList<AccountObject> AccountObjects => Session.ltu().ActiveAccountObjects;
+	public ReadOnlyCustomBindingList<AccountObject> AccountObjects => Session.GetDividends().ActiveAccountObjects;
 
-	public ReadOnlyCustomBindingList<TradeGroupObject> TradeGroupObjects => Session.ltx().ActiveTradeGroupObjects;
+	public ReadOnlyCustomBindingList<TradeGroupObject> TradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
 
-	public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.lua().wzu().DatabaseModelObjectCollection;
+	public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().wzu().DatabaseModelObjectCollection;
 
-	public ReadOnlyCustomBindingList<WatchListObject> WatchListObjects => Session.luc().xam().DatabaseModelObjectCollection;
+	public ReadOnlyCustomBindingList<WatchListObject> WatchListObjects => Session.GetCurrencies().xam().DatabaseModelObjectCollection;
 
 	protected TestingDataSetEditor(TModel modelObject, UserSession session, IDataSession viewCallback, TestingDataSetObject testingDataSetObject)
 		: base(modelObject, session, viewCallback, false)
@@ -55,7 +55,7 @@ public abstract class TestingDataSetEditor<TModel> : PortfolioViewModelBase<TMod
 			{
 				// Refresh runs before the view is closed, so lists bound elsewhere see the saved
 				// data.
-				Session.ltl().Refresh();
+				Session.GetSession().Refresh();
 				View.__n0e47650f353b277f456c9f81();
 			}
 		});

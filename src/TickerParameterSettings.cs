@@ -9,7 +9,7 @@ public sealed class TickerParameterSettings : FormulaParameterBase {
     /// Creates a new parameter object bound to the user session's unit of work.
     /// </summary>
     public TickerParameterSettings(UserDataHolder userDataHolder) : base(userDataHolder) {
-        _tickerCalculationParams = new TickerParameterObject(userDataHolder.GetSession().GetUnitOfWork());
+        _tickerCalculationParams = new TickerParameterObject(userDataHolder.GetSession().CreateUnitOfWork());
     }
     public TickerParameterSettings(UserDataHolder userDataHolder, TickerParameterObject tickerParameterObject) : base(userDataHolder) {
         _tickerCalculationParams = tickerParameterObject;

@@ -21,7 +21,7 @@ public sealed class TradeBuilder
     {
         PreloadTrades(a, o, t);
 
-        var u = new TradeFilter(a.Session.GetDataSession().GetUnitOfWork(), o);
+        var u = new TradeFilter(a.Session.GetSession().CreateUnitOfWork(), o);
         var tradeContainsExpenseJudgments = new Dictionary<TypeSafeObjectID<CloseTradeBaseObject>, bool>();
         var reportedPositions = new HashSet<TypeSafeObjectID<OpenTradeBaseObject>>();
         var filteredOpenTrades = t.Where(v => !v.IsPending && !v.IsIncomePending);
@@ -34,7 +34,7 @@ public sealed class TradeBuilder
 
     static void PreloadTrades(IBusinessModelState a, IFilterSource o, IEnumerable<OpenTradeBaseObject> t)
     {
-        var uow = a.Session.GetDataSession().GetUnitOfWork();
+        var uow = a.Session.GetSession().CreateUnitOfWork();
         var openTradeBaseObjects = t;
 
         var loadedArrays = new System.Linq.Expressions.Expression<Func<OpenTradeBaseObject, object>>[]
@@ -58,7 +58,7 @@ public sealed class TradeBuilder
             switch (a2)
             {
                 case TradeFilterCriteria.FilterKind.TradeGroup:
-                    var uow2 = a.Session.GetDataSession().GetUnitOfWork();
+                    var uow2 = a.Session.GetSession().CreateUnitOfWork();
                     var openTradeBaseObjects2 = t;
 
                     var loadedArrays2 = new System.Linq.Expressions.Expression<Func<OpenTradeBaseObject, object>>[]
@@ -68,7 +68,7 @@ public sealed class TradeBuilder
                     uow2.PrefetchCollection(openTradeBaseObjects2, loadedArrays2);
                     break;
                 case TradeFilterCriteria.FilterKind.TradeGroupUnion:
-                    var uow3 = a.Session.GetDataSession().GetUnitOfWork();
+                    var uow3 = a.Session.GetSession().CreateUnitOfWork();
                     var openTradeBaseObjects3 = t;
 
                     var loadedArrays3 = new System.Linq.Expressions.Expression<Func<OpenTradeBaseObject, object>>[]
@@ -79,7 +79,7 @@ public sealed class TradeBuilder
                     uow3.PrefetchCollection(openTradeBaseObjects3, loadedArrays3);
                     break;
                 case TradeFilterCriteria.FilterKind.WatchList:
-                    var uow4 = a.Session.GetDataSession().GetUnitOfWork();
+                    var uow4 = a.Session.GetSession().CreateUnitOfWork();
                     var openTradeBaseObjects4 = t;
 
                     var loadedArrays4 = new System.Linq.Expressions.Expression<Func<OpenTradeBaseObject, object>>[]

@@ -50,7 +50,7 @@ public abstract class TradeExpenseEditor<TEntity> : PortfolioViewModelBase<TEnti
             {
                 // On success the data session and view are refreshed; nothing is written here
                 // directly.
-                Session.GetDataSession().Refresh();
+                Session.GetSession().Refresh();
                 View.Refresh();
             }
             else
@@ -71,7 +71,7 @@ public abstract class TradeExpenseEditor<TEntity> : PortfolioViewModelBase<TEnti
         {
             BaseDomainEntry scalarBaseDomainEntry = DomainCatalog.Current().GetDefaultPositionEntry();
 
-            return Session.GetFormulaRepository().GetFormulaObjects(scalarBaseDomainEntry);
+            return Session.TransactionScopeContext().GetFormulaObjects(scalarBaseDomainEntry);
         });
     }
 
@@ -93,7 +93,7 @@ public abstract class TradeExpenseEditor<TEntity> : PortfolioViewModelBase<TEnti
     public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects
     {
         // Fetched from the repository on every get.
-        get { return Session.GetCurrencyRepository().GetCurrencies().DatabaseModelObjectCollection; }
+        get { return Session.GetTags().GetCurrencies().DatabaseModelObjectCollection; }
     }
 
     public TradeExpenseFormulaObject TradeExpenseFormulaObject

@@ -21,7 +21,7 @@ public sealed class TradeExpenseFormulaSerializer : ObjectXmlSerializer
     public TradeExpenseFormulaSerializer(UserDataHolder userDataHolder)
         : base(userDataHolder)
     {
-        this._traderExpenseFormulaObject = new TradeExpenseFormulaObject(userDataHolder.GetSession().GetUnitOfWork());
+        this._traderExpenseFormulaObject = new TradeExpenseFormulaObject(userDataHolder.GetSession().CreateUnitOfWork());
     }
 
     /// <summary>

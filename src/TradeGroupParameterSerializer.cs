@@ -9,7 +9,7 @@ public sealed class TradeGroupParameterSerializer : FormulaParameterBase
 
     public TradeGroupParameterSerializer(UserDataHolder s) : base(s)
     {
-        TradeGroupParameterObject = new TradeGroupParameterObject(s.GetSession().GetXpoSession());
+        TradeGroupParameterObject = new TradeGroupParameterObject(s.GetSession().CreateUnitOfWork());
     }
 
     public TradeGroupParameterSerializer(UserDataHolder session, TradeGroupParameterObject parameter) : base(session)

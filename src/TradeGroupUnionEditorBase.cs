@@ -46,7 +46,7 @@ public abstract class TradeGroupUnionEditorBase<T> : PortfolioViewModelBase<T> w
             {
                 // Only when validation passes is the data session refreshed, and the view closes
                 // after the refresh.
-                Session.GetDataSession().Refresh();
+                Session.GetSession().Refresh();
                 View.Close();
                 return;
             }
@@ -89,7 +89,7 @@ public abstract class TradeGroupUnionEditorBase<T> : PortfolioViewModelBase<T> w
     {
         // The currency list is read through the session on every access. The list is read-only, so
         // it cannot be changed through this view model.
-        get { return Session.GetCurrencyModel().GetCurrencyCollection().DatabaseModelObjectCollection; }
+        get { return Session.GetTags().GetCurrencyCollection().DatabaseModelObjectCollection; }
     }
 
     /// <summary>
@@ -99,6 +99,6 @@ public abstract class TradeGroupUnionEditorBase<T> : PortfolioViewModelBase<T> w
     {
         // The trade groups come through the session's trade model on each read, as a read-only
         // list.
-        get { return Session.GetTradeModel().GetTradeGroupCollection().DatabaseModelObjectCollection; }
+        get { return Session.GetTaxLots().GetTradeGroupCollection().DatabaseModelObjectCollection; }
     }
 }

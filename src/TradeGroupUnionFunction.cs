@@ -52,7 +52,7 @@ public sealed class TradeGroupUnionFunction : IFunction
 		if (!tradeGroupUnionID.IsValid) throw new Exception("Unable to find Trade Group Union with ID");
 
 		TradeGroupUnionObject tradeGroupUnionObject;
-		if (businessModel.Session.TryGetValidObjectByType(tradeGroupUnionID, out tradeGroupUnionObject))
+		if (businessModel.Session.TryGetObject(tradeGroupUnionID, out tradeGroupUnionObject))
 		{
 			return businessModel.BusinessModelCache.TradeGroupUnion(businessModel, tradeGroupUnionObject);
 		}

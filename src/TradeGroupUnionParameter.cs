@@ -11,7 +11,7 @@ public sealed class TradeGroupUnionParameter : FormulaParameterBase {
 	public TradeGroupUnionParameter( UserDataHolder userData) : base( userData) {
 		// The new parameter object belongs to the session's unit of work, so it is saved only when
 		// that unit of work commits.
-		_parameterObject = new TradeGroupUnionParameterObject( userData.GetSession().GetUnitOfWork());
+		_parameterObject = new TradeGroupUnionParameterObject( userData.GetSession().CreateUnitOfWork());
 	}
 	////////////////////////////////////////////////////////////////////////////////////////////
 	public TradeGroupUnionParameter( UserDataHolder userData, TradeGroupUnionParameterObject parameterObject) : base( userData) {

@@ -9,7 +9,7 @@ public sealed class TradeGroupUnionsParameter : FormulaParameterBase
 
 	public TradeGroupUnionsParameter(UserDataHolder userDataHolder) : base(userDataHolder)
 	{
-		this._tradeGroupUnionsParameterObject = new TradeGroupUnionsParameterObject(userDataHolder.GetSession().GetDatabaseSession());
+		this._tradeGroupUnionsParameterObject = new TradeGroupUnionsParameterObject(userDataHolder.GetSession().CreateUnitOfWork());
 	}
 
     public TradeGroupUnionsParameter(UserDataHolder userDataHolder, TradeGroupUnionsParameterObject parameterBaseObject) : base(userDataHolder)

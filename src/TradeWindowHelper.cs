@@ -194,7 +194,7 @@ public static class TradeWindowHelper
             holder.GetEvents().GetAllOpenTrades().Refresh(open);
             // Without this commit the created and refreshed state stays in the holder's session
             // and is lost with it.
-            holder.GetSession().CommitChanges();
+            holder.GetSession().Refresh();
             return;
         }
         new LogFileNameFormatter().LogError("!!! Open trade no longer exists");
@@ -210,7 +210,7 @@ public static class TradeWindowHelper
             ClosedTradesProvider.CreateCloseTrade<CloseTradeBaseObject>(holder.UserObject, holder.GetGroups().GetClosedTrades());
             holder.GetGroups().GetClosedTrades().Reload(close);
             holder.GetGroups().GetClosedTrades().Refresh(close);
-            holder.GetSession().CommitChanges();
+            holder.GetSession().Refresh();
             return;
         }
         new LogFileNameFormatter().LogError("!!! Close trade no longer exists");

@@ -34,7 +34,7 @@ public abstract class TradingNoteViewModelBase<T> : PortfolioViewModelBase<T>
                 // and shows its errors.
                 if (!validator.Errors.HasErrors)
                 {
-                    this.Session.GetDataSession().Refresh();
+                    this.Session.GetSession().Refresh();
                     this.View.Refresh();
                     return;
                 }

@@ -29,12 +29,12 @@ public sealed class TrustDistributionViewModel : PortfolioViewModelBase<ITrustDi
             // otherwise nothing is changed.
             if (EntityValidator.ValidateHasItems(View.GetDialogService(), SelectedTrustDistributionObjects)
                 && EntityValidator.ConfirmItemCount(View.GetDialogService(), SelectedTrustDistributionObjects)) {
-                TrustDistributionLoader.CreateQuery(Session.UserObject, Session.GetTrustDistributions().Incomes());
+                TrustDistributionLoader.CreateQuery(Session.UserObject, Session.GetCashFlows().Incomes());
                 // Buffers the selection into a separate list first, since the selected items come
                 // from the same collection being changed.
-                Session.GetTrustDistributions().Incomes().Add(EnumerableExtensions.ToBufferedList<TrustDistributionObject>(SelectedTrustDistributionObjects));
+                Session.GetCashFlows().Incomes().Add(EnumerableExtensions.ToBufferedList<TrustDistributionObject>(SelectedTrustDistributionObjects));
                 // Refreshes the data session so the grid reflects the change.
-                Session.GetDataSession().Refresh();
+                Session.GetSession().Refresh();
             }
         }, false);
         _editCommand = new RelayCommand(Edit, false);
@@ -55,7 +55,7 @@ public sealed class TrustDistributionViewModel : PortfolioViewModelBase<ITrustDi
         _generatePayoutsCommand = new RelayCommand(() => {
             AccountObject account;
             if (EntityValidator.ValidateHasItems(View.GetDialogService(), SelectedTrustDistributionObjects)
-                && View.TryGetAccount(PortfolioManagerState, Session.GetDataSession(), out account)) {
+                && View.TryGetAccount(PortfolioManagerState, Session.GetSession(), out account)) {
                 IncomePayoutCollection.GeneratePayouts(Session, account, SelectedTrustDistributionObjects);
                 // Every selected distribution is notified so each row's payed-out state refreshes
                 // after generation.
@@ -69,7 +69,7 @@ public sealed class TrustDistributionViewModel : PortfolioViewModelBase<ITrustDi
     }
 
     public ReadOnlyCustomBindingList<TrustDistributionObject> TrustDistributionObjects {
-        get { return Session.GetTrustDistributions().Incomes().DatabaseModelObjectCollection; }
+        get { return Session.GetCashFlows().Incomes().DatabaseModelObjectCollection; }
     }
 
     public TrustDistributionObject SelectedTrustDistributionObject {
@@ -123,18 +123,18 @@ public sealed class TrustDistributionViewModel : PortfolioViewModelBase<ITrustDi
     }
 
     private void CreateNew() {
-        var store = Session.GetTrustDistributions().CreateIncomeStore();
+        var store = Session.GetCashFlows().CreateIncomeStore();
         View.OnTrustDistributionsLoaded(PortfolioManagerState, store);
-        Session.GetDataSession().Refresh();
+        Session.GetSession().Refresh();
     }
 
     private void Edit() {
         if (EntityValidator.ValidateSingleItem(View.GetDialogService(), SelectedTrustDistributionObjects)) {
             // Looks up the session's entry for the selected distribution before handing it to the
             // view for editing.
-            var source = Session.GetTrustDistributions().GetIncomeLookup(SelectedTrustDistributionObject);
+            var source = Session.GetCashFlows().GetIncomeLookup(SelectedTrustDistributionObject);
             View.OnTrustDistributionsUpdated(PortfolioManagerState, source);
-            Session.GetDataSession().Refresh();
+            Session.GetSession().Refresh();
         }
     }
 
@@ -152,16 +152,16 @@ public sealed class TrustDistributionViewModel : PortfolioViewModelBase<ITrustDi
 
     private void ShowProRataAnnualTaxStatementValues() {
         if (EntityValidator.ValidateHasItems(View.GetDialogService(), SelectedTrustDistributionObjects)) {
-            var session = Session.GetDataSession().GetSettings();
+            var session = Session.GetSession().GetSettings();
             // Lazily projects one child collection per selected distribution; it is evaluated only
             // when the view enumerates it.
             var collections = SelectedTrustDistributionObjects.Select(distribution =>
                 ((IDataSession)session).GetChildCollection<TrustDistributionObject, TrustDistributionObject>(
-                    Session.GetTrustDistributions().Incomes(), distribution));
+                    Session.GetCashFlows().Incomes(), distribution));
             View.OnTrustDistributionsSaved(PortfolioManagerState, collections);
             // Refreshes after the view returns so values changed by the tax statement dialog are
             // shown.
-            Session.GetDataSession().Refresh();
+            Session.GetSession().Refresh();
         }
     }
 

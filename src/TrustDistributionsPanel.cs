@@ -299,7 +299,7 @@ public sealed partial class TrustDistributionsPanel:
         userData.GetCashFlows().GetTrustDistributions().Delete(distributionObject);
         // Changes are committed at once; the grid reloads only through the change message, not
         // here.
-        userData.GetSession().CommitChanges();
+        userData.GetSession().Refresh();
       }
     }
   }

@@ -241,7 +241,7 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
         // Applicable means tickers that have open trades. Otherwise every stock ticker in the
         // session is a candidate.
         if (_workingFilter.GetShowOnlyApplicable())
-            objects = TickerCache.QueryStockTickersWithOpenTrades(state.Session.GetSession().GetUnitOfWork(), false);
+            objects = TickerCache.QueryStockTickersWithOpenTrades(state.Session.GetSession().CreateUnitOfWork(), false);
         else
             objects = state.Session.GetStockTickers().GetCollection().DatabaseModelObjectCollection;
 

@@ -116,27 +116,27 @@ public sealed class UserDataHolder
     DeferredValue<CsvDataTemplateCache> csvDataTemplateCache;
     DeferredValue<MarketTradingHoursTemplateSource> marketTradingHoursTemplateSource;
 
-    public CurrencyConversionMapCache GetAccounts()
+    public CurrencyConversionMapCache GetCurrencyConversionMapsDao()
     {
         return currencyConversionMapCache.Value;
     }
 
-    public DataFeedManager GetPositions()
+    public DataFeedManager GetActiveDataFeedController()
     {
         return dataFeedManager.Value;
     }
 
-    public TestingDataSetProvider GetTransactions()
+    public TestingDataSetProvider GetTestingDataSetProvider()
     {
         return testingDataSetProvider.Value;
     }
 
-    public FormulaListViewModel GetWatchlists()
+    public FormulaListViewModel TransactionScopeContext()
     {
         return formulaListViewModel.Value;
     }
 
-    public AlertManager GetAlerts()
+    public AlertManager GetAlertManager()
     {
         return alertManager.Value;
     }
@@ -156,7 +156,7 @@ public sealed class UserDataHolder
         return statusMessageStore.Value;
     }
 
-    public InstrumentFormulaStore GetReports()
+    public InstrumentFormulaStore GetInstrumentFormulaStore()
     {
         return instrumentFormulaStore.Value;
     }
@@ -166,12 +166,12 @@ public sealed class UserDataHolder
         return userTradeGroupsModel.Value;
     }
 
-    public TradeGroupUnionController GetNotes()
+    public TradeGroupUnionController GetTradeGroupUnionController()
     {
         return tradeGroupUnionController.Value;
     }
 
-    public BrokerageFormulaCache GetCategories()
+    public BrokerageFormulaCache GetBrokerageFormulaCache()
     {
         return brokerageFormulaCache.Value;
     }
@@ -181,7 +181,7 @@ public sealed class UserDataHolder
         return currencyCatalog.Value;
     }
 
-    public MarketCatalog GetBrokers()
+    public MarketCatalog GetMarketCatalog()
     {
         return marketCatalog.Value;
     }
@@ -191,7 +191,7 @@ public sealed class UserDataHolder
         return watchListDataSource.Value;
     }
 
-    public TickerCache GetTickers()
+    public TickerCache GetTickerCache()
     {
         return tickerCache.Value;
     }
@@ -201,7 +201,7 @@ public sealed class UserDataHolder
         return stockTickers.Value;
     }
 
-    public TickerCollection<StockTickerObject, TickerBaseObject> GetStockTickerBases()
+    public TickerCollection<StockTickerObject, TickerBaseObject> GetStockTickerController()
     {
         return stockTickerBases.Value;
     }
@@ -221,7 +221,7 @@ public sealed class UserDataHolder
         return futuresTickers.Value;
     }
 
-    public TickerCollection<FuturesTickerObject, TickerBaseObject> GetFuturesTickerBases()
+    public TickerCollection<FuturesTickerObject, TickerBaseObject> GetFuturesTickerController()
     {
         return futuresTickerBases.Value;
     }
@@ -251,7 +251,7 @@ public sealed class UserDataHolder
         return trustDistributionLoader.Value;
     }
 
-    public CustomGridListController GetFilters()
+    public CustomGridListController GetCustomGridController()
     {
         return customGridListController.Value;
     }
@@ -261,12 +261,12 @@ public sealed class UserDataHolder
         return tradeExpenseRepository.Value;
     }
 
-    public CsvDataTemplateCache GetSchedules()
+    public CsvDataTemplateCache GetCsvDataTemplateCache()
     {
         return csvDataTemplateCache.Value;
     }
 
-    public MarketTradingHoursTemplateSource GetPreferences()
+    public MarketTradingHoursTemplateSource GetMarketTradingHoursTemplateSource()
     {
         return marketTradingHoursTemplateSource.Value;
     }

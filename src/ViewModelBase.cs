@@ -528,7 +528,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         {
             session.GetEvents().GetOpenTrades().Reload(trade);
             session.GetEvents().GetOpenTrades().Refresh(trade);
-            session.GetSession().CommitChanges();
+            session.GetSession().Refresh();
             return;
         }
         LogMessage(MessageType.Error, string.Format(ResourceStrings.Lookup(-467553758), id.Oid));
@@ -586,7 +586,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
             // and the change is then committed through GetSession().
             session.GetGoals().TradeExpensesSession.Reload(expense);
             expense.IsPending = false;
-            session.GetSession().CommitChanges();
+            session.GetSession().Refresh();
             return;
         }
         // Every failure path in this class logs with MessageType.Error. Each record kind uses its
@@ -605,7 +605,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
             // Reload, Refresh and GetObjectResult.
             session.GetSplits().GetObjects().Reload(dividend);
             dividend.IsPending = false;
-            session.GetSession().CommitChanges();
+            session.GetSession().Refresh();
             return;
         }
         LogMessage(MessageType.Error, string.Format(ResourceStrings.Lookup(-467553360), id.Oid));
@@ -618,7 +618,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         {
             session.GetSplits().GetObjects().Reload(dividend);
             session.GetSplits().GetObjects().Refresh(dividend);
-            session.GetSession().CommitChanges();
+            session.GetSession().Refresh();
             return;
         }
         LogMessage(MessageType.Error, string.Format(ResourceStrings.Lookup(-467553360), id.Oid));
@@ -647,7 +647,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         {
             session.GetOptions().GetObjects().Reload(dividend);
             dividend.IsPending = false;
-            session.GetSession().CommitChanges();
+            session.GetSession().Refresh();
             return;
         }
         LogMessage(MessageType.Error, string.Format(ResourceStrings.Lookup(-467553421), id.Oid));
@@ -660,7 +660,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         {
             session.GetOptions().GetObjects().Reload(dividend);
             session.GetOptions().GetObjects().Refresh(dividend);
-            session.GetSession().CommitChanges();
+            session.GetSession().Refresh();
             return;
         }
         LogMessage(MessageType.Error, string.Format(ResourceStrings.Lookup(-467553421), id.Oid));
@@ -689,7 +689,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
             // change is committed.
             session.GetCashFlows().GetObjects().Reload(distribution);
             distribution.IsPending = false;
-            session.GetSession().CommitChanges();
+            session.GetSession().Refresh();
             return;
         }
         LogMessage(MessageType.Error, string.Format(ResourceStrings.Lookup(-467553497), id.Oid));
@@ -702,7 +702,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         {
             session.GetCashFlows().GetObjects().Reload(distribution);
             session.GetCashFlows().GetObjects().Refresh(distribution);
-            session.GetSession().CommitChanges();
+            session.GetSession().Refresh();
             return;
         }
         LogMessage(MessageType.Error, string.Format(ResourceStrings.Lookup(-467553497), id.Oid));

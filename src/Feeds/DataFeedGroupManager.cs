@@ -42,7 +42,7 @@ public sealed class DataFeedGroupManager : DispatcherViewModelBase, IDisposable
         ThrowIfDisposed();
         scheduler.StopAll();
         GetDataFeedGroups().Clear();
-        foreach (var activeDataFeed in new UserDataHolder(GetObjectId(), false, false).GetPositions().ActiveDataFeeds)
+        foreach (var activeDataFeed in new UserDataHolder(GetObjectId(), false, false).GetActiveDataFeedController().ActiveDataFeeds)
         {
             var commonSettings = activeDataFeed.DataFeedSettings.CommonSettings;
             var pluginInfo = activeDataFeed.DataFeedPluginInfo;

@@ -45,7 +45,7 @@ namespace Views
             if( !V.Errors.HasErrors )
             {
                 // Applies all pending session changes, not only this watch list's.
-                Session.PersistentState().ApplyChangesToDatabase();
+                Session.GetSession().Refresh();
                 Close();
             }
             else
@@ -88,7 +88,7 @@ namespace Views
         /// </summary>
         private void Button_Connect_OnClick( object a , RoutedEventArgs b )
         {
-            if( DialogLauncher.TryShowDialog( () => new ImportTickerSymbolsFromListWindow( PortfolioManagerState , Session.PersistentState() ) , out ImportTickerSymbolsFromListWindow model , this ) == false ) return;
+            if( DialogLauncher.TryShowDialog( () => new ImportTickerSymbolsFromListWindow( PortfolioManagerState , Session.GetSession() ) , out ImportTickerSymbolsFromListWindow model , this ) == false ) return;
             if( model.CancelClicked ) return;
             try
             {
@@ -109,7 +109,7 @@ namespace Views
         /// </summary>
         private void Button_DirConnect_OnClick( object low , RoutedEventArgs @new )
         {
-            if( DialogLauncher.TryShowDialog( () => new Metastock_DirectoryParsingView( PortfolioManagerState , Session.PersistentState() ) , out Metastock_DirectoryParsingView parentModel , this ) == false ) return;
+            if( DialogLauncher.TryShowDialog( () => new Metastock_DirectoryParsingView( PortfolioManagerState , Session.GetSession() ) , out Metastock_DirectoryParsingView parentModel , this ) == false ) return;
             if( parentModel.GetPresenter().CancelClicked ) return;
             IEnumerable< String > symbolPaths = SequenceExtensions.ToSingleEnumerable( parentModel.GetPresenter().Model.MetastockDataDirectoryPath );
             // A missing root folder only shows an error; the loop below still runs with the root

@@ -35,7 +35,7 @@ namespace Views
 
         public CloseForexTradeWindow2(UserSession a, IObjectCollection<CloseTradeBaseObject> b, OpenForexTradeObject o) : base(a, b.DatabaseModelObject)
         {
-            _businessModelState = new BusinessModelStateImpl(a, Session.ltl());
+            _businessModelState = new BusinessModelStateImpl(a, Session.GetSession());
             _propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
             _session = b;
             _openForexTradeObject = o;
@@ -45,8 +45,8 @@ namespace Views
             // The assignment strategy is read from the app settings once, when the window is
             // built; later changes to the setting do not affect an open window.
             _userSellQuantitiesList = new UserSellQuantitiesList(BusinessModelState, AppSettingsStore.Instance.UserPortfolioManagementSettings.CloseTradeAssignmentStrategyType, o);
-            _tradeExpenseRepository = new TradeExpenseRepository(Session.ltl(), false, CloseForexTradeObject);
-            _tradingNotesDataSource = new TradingNotesDataSource(Session.ltl(), false, CloseForexTradeObject);
+            _tradeExpenseRepository = new TradeExpenseRepository(Session.GetSession(), false, CloseForexTradeObject);
+            _tradingNotesDataSource = new TradingNotesDataSource(Session.GetSession(), false, CloseForexTradeObject);
 
             // The change logger takes the expense and note sessions, so both repositories must be
             // built before this line.
@@ -80,8 +80,8 @@ namespace Views
         public IBusinessModelState BusinessModelState => _businessModelState;
         public TradeStateHolder UserInterfaceState => _userInterfaceState;
         public TradeViewModel CurrencyState => _currencyState;
-        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.ltu().ActiveAccountObjects;
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.lua().wzu().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().wzu().DatabaseModelObjectCollection;
 
         public InstrumentFormulaObject SelectedInstrumentFormulaObject
         {
@@ -96,7 +96,7 @@ namespace Views
                 // Loaded on first read and kept for the life of the window; formulas added later
                 // are not shown until the window is reopened.
                 if (_instrumentFormulaObjects == null)
-                    _instrumentFormulaObjects = EnumerableExtensions.ToBufferedList(InstrumentFormulaStore.FindByInstrumentType(Session.ltl().GetUnitOfWork(), false, InstrumentType.Forex));
+                    _instrumentFormulaObjects = EnumerableExtensions.ToBufferedList(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, InstrumentType.Forex));
 
                 return _instrumentFormulaObjects;
             }
@@ -153,7 +153,7 @@ namespace Views
                 // afterwards would leave them out of this commit.
                 ClosedTradesProvider.SaveSellQuantities(CloseTradeBaseObject, UserSellQuantitiesList);
                 
-                Session.ltl().CommitChanges();
+                Session.GetSession().Refresh();
                 Close();
 
                 return;

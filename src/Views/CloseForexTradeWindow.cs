@@ -43,7 +43,7 @@ namespace Views
 			// This must be assigned before m_UserSellQuantitiesList is built, because that list
 			// takes BusinessModelState.
 			BusinessModelState = new BusinessModelStateImpl(portfolioManagerState,
-				Session.GetDatabaseConnection());
+				Session.GetSession());
 			m_PropertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
 			m_TradeObject = tradeObject;
 			// This needs m_TradeObject assigned on the line above, since CloseForexTradeObject
@@ -55,10 +55,10 @@ namespace Views
 			// The expense repository and the notes data source must exist before the change logger
 			// is created, because its arguments read TradeExpensesSession and TradingNotesSession
 			// from them.
-			m_TradeExpenseUserControl = new TradeExpenseRepository(Session.GetDatabaseConnection(), false, CloseForexTradeObject);
+			m_TradeExpenseUserControl = new TradeExpenseRepository(Session.GetSession(), false, CloseForexTradeObject);
 
 			// Trading-Notes
-			m_TradingNotesUserControl = new TradingNotesDataSource(Session.GetDatabaseConnection(), false, CloseForexTradeObject);
+			m_TradingNotesUserControl = new TradingNotesDataSource(Session.GetSession(), false, CloseForexTradeObject);
 
 
 			// The logger receives the trade, its expenses and its notes together, so it covers all
@@ -117,13 +117,13 @@ namespace Views
 		///     Gibt eine Liste der aktiven Objekte zurück.
 		/// </summary>
 		public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects =>
-			Session.GetUserPortfolioManagement().ActiveAccountObjects;
+			Session.GetDividends().ActiveAccountObjects;
 
 		/// <summary>
 		///     Beinhaltet alle verfügbaren Währungen.
 		/// </summary>
 		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects =>
-			Session.GetPortfolioManagement().GetCurrencyContainerObject().DatabaseModelObjectCollection;
+			Session.GetTags().GetCurrencyContainerObject().DatabaseModelObjectCollection;
 
 		/// <inheritdoc />
 		public InstrumentFormulaObject SelectedInstrumentFormulaObject
@@ -145,7 +145,7 @@ namespace Views
 				// same buffered list without querying the database again.
 				return m_InstrumentFormulaObjectsList ?? (m_InstrumentFormulaObjectsList =
 					EnumerableExtensions.ToBufferedList(
-						InstrumentFormulaStore.FindByInstrumentType(Session.GetDatabaseConnection().GetUnitOfWork(), false,
+						InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false,
 							InstrumentType.Share)));
 			}
 		}
@@ -294,7 +294,7 @@ namespace Views
 				ClosedTradesProvider.SyncSellQuantities(CloseForexTradeObject, UserSellQuantitiesList);
 
 				// Alle Änderungen übernehmen
-				Session.GetDatabaseConnection().SubmitChanges();
+				Session.GetSession().Refresh();
 
 				// The window closes only after a successful submit.
 				Close();

@@ -116,7 +116,7 @@ namespace Views
         {
             // Session and state objects are created first because most later steps read them
             // through properties.
-            this.businessModelState = new BusinessModelStateImpl(userSession, Session.GetDatabaseModelStorage());
+            this.businessModelState = new BusinessModelStateImpl(userSession, Session.GetSession());
             this.propertyChangedLinks = new PropertyChangedLinks(this.RaisePropertyChanged);
             this.closeFuturesTradeObject = fuseCloseFuturesTradeObject;
             // Must follow the assignment of closeFuturesTradeObject, because the
@@ -130,8 +130,8 @@ namespace Views
                                                                      this.BusinessModelState,
                                                                      AppSettingsStore.Instance.UserPortfolioManagementSettings.CloseTradeAssignmentStrategyType,
                                                                      this.CloseTradeBaseObject);
-            this.tradeExpenseRepository = new TradeExpenseRepository(Session.GetDatabaseModelStorage(), false, this.CloseTradeBaseObject);
-            this.tradingNotesDataSource = new TradingNotesDataSource(Session.GetDatabaseModelStorage(), false, this.CloseTradeBaseObject);
+            this.tradeExpenseRepository = new TradeExpenseRepository(Session.GetSession(), false, this.CloseTradeBaseObject);
+            this.tradingNotesDataSource = new TradingNotesDataSource(Session.GetSession(), false, this.CloseTradeBaseObject);
             // Takes the sessions of tradeExpenseRepository and tradingNotesDataSource, so both
             // must be built before this call.
             this.closeFuturesTradeWindowBusiness = ClosedTradesProvider.CreateCloseTrade<CloseFuturesTradeObject>(
@@ -191,7 +191,7 @@ namespace Views
             if (!mergeErrors.HasErrors)
             {
                 ClosedTradesProvider.SyncSellQuantities(this.CloseFuturesTradeObject, this.UserSellQuantitiesList);
-                Session.GetDatabaseModelStorage().BeginSessionRefresh();
+                Session.GetSession().Refresh();
                 this.Close();
             }
             else
@@ -315,7 +315,7 @@ namespace Views
         public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects
         {
             // Not cached. Each read goes to the session's account storage.
-            get { return Session.GetAccountStorage().ActiveAccountObjects; }
+            get { return Session.GetDividends().ActiveAccountObjects; }
         }
 
         /// <summary>
@@ -324,7 +324,7 @@ namespace Views
         public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects
         {
             // Not cached. Each read goes through the session's currency service.
-            get { return Session.GetPartServices().GetCurrencyService().DatabaseModelObjectCollection; }
+            get { return Session.GetTags().GetCurrencyService().DatabaseModelObjectCollection; }
         }
 
         /// <summary>
@@ -354,7 +354,7 @@ namespace Views
                     // into a list, so the unit of work is queried once.
                     this.instrumentFormulaSource = EnumerableExtensions.ToBufferedList(
                                                                                        InstrumentFormulaStore.FindByInstrumentType(
-                                                                                                                                   Session.GetDatabaseModelStorage().CreateUnitOfWork(),
+                                                                                                                                   Session.GetSession().CreateUnitOfWork(),
                                                                                                                                    false,
                                                                                                                                    InstrumentType.Futures));
                 }

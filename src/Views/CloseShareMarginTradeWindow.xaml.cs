@@ -22,7 +22,7 @@ namespace Views
                                           IPersistentObjectSet<CloseShareMarginTradeObject> a_closeShareMarginTradeNotification )
          : base( a_portfolioManagerWindow, a_closeShareMarginTradeNotification.GetSelectedObject() )
       {
-         m_businessModelState = new BusinessModelStateImpl( a_portfolioManagerWindow, Session.GetDataAccess() );
+         m_businessModelState = new BusinessModelStateImpl( a_portfolioManagerWindow, Session.GetSession() );
          m_PropertyChangedLinks = new PropertyChangedLinks( RaisePropertyChanged );
          // This field must be set before the next line, because the CloseShareMarginTradeObject
          // property reads it on every access.
@@ -33,8 +33,8 @@ namespace Views
          // This depends on m_businessModelState, which is assigned above. The assignment strategy
          // comes from the user settings at the time the window opens.
          m_UserSellQuantitiesList = new UserSellQuantitiesList( BusinessModelState, AppSettingsStore.Instance.UserPortfolioManagementSettings.CloseTradeAssignmentStrategyType, CloseTradeBaseObject );
-         m_TradeExpensesCollection = new TradeExpenseRepository( Session.GetDataAccess(), false, ( CloseTradeBaseObject )CloseShareMarginTradeObject );
-         m_TradingNotesCollection = new TradingNotesDataSource( Session.GetDataAccess(), false, ( CloseTradeBaseObject )CloseShareMarginTradeObject );
+         m_TradeExpensesCollection = new TradeExpenseRepository( Session.GetSession(), false, ( CloseTradeBaseObject )CloseShareMarginTradeObject );
+         m_TradingNotesCollection = new TradingNotesDataSource( Session.GetSession(), false, ( CloseTradeBaseObject )CloseShareMarginTradeObject );
          // This must follow the expense and note setup above, because it takes their sessions.
          // Moving it earlier would pass sessions that do not exist yet.
          m_CloseShareMarginTradeChangeLogger = ClosedTradesProvider.CreateCloseTrade<CloseShareMarginTradeObject>(
@@ -116,7 +116,7 @@ namespace Views
             // Sell quantities are copied onto the trade before AcceptChanges, so they are part of
             // the saved state. If the order were reversed, they would not be written.
             ClosedTradesProvider.SyncSellQuantities( CloseShareMarginTradeObject, UserSellQuantitiesList );
-            Session.GetDataAccess().AcceptChanges();
+            Session.GetSession().Refresh();
 
             // The window closes only after a successful save. When there are errors, it stays open
             // and shows them.
@@ -226,7 +226,7 @@ namespace Views
       {
          get
          {
-            return Session.GetAccountCollection().ActiveAccountObjects;
+            return Session.GetDividends().ActiveAccountObjects;
          }
       }
 
@@ -234,7 +234,7 @@ namespace Views
       {
          get
          {
-            return Session.GetReferenceData().GetCurrencyList().DatabaseModelObjectCollection;
+            return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
          }
       }
 
@@ -260,7 +260,7 @@ namespace Views
          get
          {
             if( m_InstrumentFormulaObjects == null )
-               m_InstrumentFormulaObjects = EnumerableExtensions.ToBufferedList( InstrumentFormulaStore.FindByInstrumentType( Session.GetDataAccess().CreateUnitOfWork(), false,
+               m_InstrumentFormulaObjects = EnumerableExtensions.ToBufferedList( InstrumentFormulaStore.FindByInstrumentType( Session.GetSession().CreateUnitOfWork(), false,
                                                                                                                                InstrumentType.Share ) );
 
             return m_InstrumentFormulaObjects;

@@ -70,14 +70,14 @@ namespace Views {
 		/// <param name="closeTrades">The collection of closing trades.</param>
 		/// <param name="openShareTradeObject">The open share trade to close.</param>
 		public CloseShareTradeWindow(UserSession userSession, IObjectCollection<PortfolioManager.DatabaseModel.CloseTradeBaseObject> closeTrades, PortfolioManager.DatabaseModel.OpenShareTradeObject openShareTradeObject) : base(userSession, closeTrades.GetSession()) {
-			businessModelState = new BusinessModelStateImpl(userSession, Session.GetObjectSession());
+			businessModelState = new BusinessModelStateImpl(userSession, Session.GetSession());
 			propertyChangedLinks = new PortfolioManager.Util.PropertyChangedLinker.PropertyChangedLinks(new System.Action<string>(RaisePropertyChanged));
 			this.closeTrades = closeTrades;
 			this.openShareTradeObject = openShareTradeObject;
 			closeShareTradeObject = ClosedTradesProvider.CreateShareClose(closeTrades, openShareTradeObject);
 			userSellQuantitiesList = new PortfolioManager.BusinessModel.UserSellQuantity.UserSellQuantitiesList(BusinessModelState, AppSettingsStore.Instance.UserPortfolioManagementSettings.CloseTradeAssignmentStrategyType, (PortfolioManager.DatabaseModel.OpenTradeBaseObject)openShareTradeObject);
-			tradeExpenseRepository = new TradeExpenseRepository(Session.GetObjectSession(), false, (PortfolioManager.DatabaseModel.CloseTradeBaseObject)CloseShareTradeObject);
-			tradingNotesDataSource = new TradingNotesDataSource(Session.GetObjectSession(), false, (PortfolioManager.DatabaseModel.CloseTradeBaseObject)CloseShareTradeObject);
+			tradeExpenseRepository = new TradeExpenseRepository(Session.GetSession(), false, (PortfolioManager.DatabaseModel.CloseTradeBaseObject)CloseShareTradeObject);
+			tradingNotesDataSource = new TradingNotesDataSource(Session.GetSession(), false, (PortfolioManager.DatabaseModel.CloseTradeBaseObject)CloseShareTradeObject);
 			changeLogger = ClosedTradesProvider.CreateCloseTrade<PortfolioManager.DatabaseModel.CloseTradeBaseObject>(Session.UserObject, (IObjectEvents<PortfolioManager.DatabaseModel.CloseTradeBaseObject>)closeTrades, CloseTradeBaseObject, tradeExpenseRepository.TradeExpensesSession, tradingNotesDataSource.TradingNotesSession);
 			userInterfaceState = new TradeStateHolder();
 			currencyState = new TradeViewModel();
@@ -99,7 +99,7 @@ namespace Views {
 			PortfolioManager.Util.Errors errors = PortfolioManager.Util.Errors.Merge(new PortfolioManager.Util.IReadOnlyErrors[]{tradeValidator.Errors, expensesValidator.Errors});
 			if (!errors.HasErrors) {
 				ClosedTradesProvider.SaveSellQuantities((PortfolioManager.DatabaseModel.CloseTradeBaseObject)CloseShareTradeObject, UserSellQuantitiesList);
-				Session.GetObjectSession().CommitChanges();
+				Session.GetSession().Refresh();
 				((System.Windows.Window)this).Close();
 			} else {
 				ValidationDialogs.ShowErrors((System.Windows.FrameworkElement)this, (PortfolioManager.Util.IReadOnlyErrors)errors);
@@ -160,13 +160,13 @@ namespace Views {
 		/// Gets the collection of <see cref="PortfolioManager.DatabaseModel.AccountObject"></see>s.
 		/// </summary>
 		public PortfolioManager.Collection.BindingList.ReadOnlyCustomBindingList<PortfolioManager.DatabaseModel.AccountObject> ActiveAccountObjects =>
-			Session.GetAccountData().ActiveAccountObjects;
+			Session.GetDividends().ActiveAccountObjects;
 
 		/// <summary>
 		/// Gets the collection of <see cref="PortfolioManager.DatabaseModel.CurrencyObject"></see>s.
 		/// </summary>
 		public PortfolioManager.Collection.BindingList.ReadOnlyCustomBindingList<PortfolioManager.DatabaseModel.CurrencyObject> CurrencyObjects =>
-			Session.GetReferenceData().GetCurrencies()
+			Session.GetTags().GetCurrencies()
 			       .DatabaseModelObjectCollection;
 
 		/// <summary>
@@ -180,7 +180,7 @@ namespace Views {
 		/// <summary>
 		/// Gets the collection of <see cref="PortfolioManager.DatabaseModel.InstrumentFormulaObject"></see>s.
 		/// </summary>
-		public ResultList<PortfolioManager.DatabaseModel.InstrumentFormulaObject> InstrumentFormulaObjects => instrumentFormulaObjects ?? (instrumentFormulaObjects = EnumerableExtensions.ToBufferedList(InstrumentFormulaStore.FindByInstrumentType(Session.GetObjectSession().GetUnitOfWork(), false, PortfolioManager.DatabaseModel.InstrumentType.Share)));
+		public ResultList<PortfolioManager.DatabaseModel.InstrumentFormulaObject> InstrumentFormulaObjects => instrumentFormulaObjects ?? (instrumentFormulaObjects = EnumerableExtensions.ToBufferedList(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, PortfolioManager.DatabaseModel.InstrumentType.Share)));
 
 		/// <summary>
 		/// An array of the <see cref="PortfolioManager.BusinessModel.OutputField"></see>s and their

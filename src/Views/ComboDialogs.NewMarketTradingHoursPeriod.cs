@@ -34,7 +34,7 @@ namespace Views {
 
 			if (!validator.Errors.HasErrors) {
 
-				Session.GetCurrentUnitOfWork().SubmitChanges();
+				Session.GetSession().Refresh();
 				Close();
 				return;
 			}

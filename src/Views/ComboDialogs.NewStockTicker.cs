@@ -40,7 +40,7 @@ namespace Views {
 
 			if (!validator.Errors.HasErrors) {
 
-				Session.GetCurrentUnitOfWork().SubmitChanges();
+				Session.GetSession().Refresh();
 				// Cleared only after a successful submit, so closing any other way leaves it true.
 				CancelClicked = false;
 				Close();
@@ -56,8 +56,8 @@ namespace Views {
 
 		public StockTickerObject StockTickerObject => _stockTickerObject;
 
-		public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetOrdinaryMarketService().OrdinaryMarketObjects;
-		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetServicesManager().GetCurrencyService().DatabaseModelObjectCollection;
+		public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().OrdinaryMarketObjects;
+		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyService().DatabaseModelObjectCollection;
 
 		/// <summary>
 		/// Starts true because Cancel, the window close box and failed validation all leave it

@@ -74,7 +74,7 @@ namespace Views {
                 new MarketTradingHoursTemplateObjectValidator(this.MarketTradingHoursTemplateObject, true);
 
             if (false == validator.Errors.HasErrors) {
-                Session.GetUnitOfWork().CommitChanges();
+                Session.GetSession().Refresh();
                 this.Close();
             } else {
                 ValidationDialogs.ShowErrors(this, validator.Errors);

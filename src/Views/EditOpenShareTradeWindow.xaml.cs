@@ -58,11 +58,11 @@ namespace Views
         public OpenShareTradeWindow3(UserSession modelState, IPersistentObjectSet<OpenShareTradeObject> tradeBindingList)
             : base(modelState, tradeBindingList.SelectedBusinessObject())
         {
-            _BusinessModelState = new BusinessModelStateImpl(modelState, Session.GetModelSession());
+            _BusinessModelState = new BusinessModelStateImpl(modelState, Session.GetSession());
             _PropertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
             _OpenShareTradeBindingList = tradeBindingList;
-            _OpenTradeExpensesModelState = new TradeExpenseRepository(Session.GetModelSession(), false, OpenShareTradeObject);
-            _TradingNoteModelState = new TradingNotesDataSource(Session.GetModelSession(), false, OpenShareTradeObject);
+            _OpenTradeExpensesModelState = new TradeExpenseRepository(Session.GetSession(), false, OpenShareTradeObject);
+            _TradingNoteModelState = new TradingNotesDataSource(Session.GetSession(), false, OpenShareTradeObject);
             // This takes the binding list, its current trade and both child sessions together, so
             // quantities, expenses and notes are tracked against the same trade.
             _OpenTradeQuantityObjects = OpenTradeQueries.CreateOpenTradeWithRecords(Session.UserObject, tradeBindingList, tradeBindingList.Current(), _OpenTradeExpensesModelState.TradeExpensesSession, _TradingNoteModelState.TradingNotesSession);
@@ -125,9 +125,9 @@ namespace Views
 
         public TradeViewModel CurrencyState => _CurrencyState;
 
-        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageModelState().GetBrokerageFormulaController().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulaController().DatabaseModelObjectCollection;
 
-        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetAccountModelState().ActiveAccountObjects;
+        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
 
         public ReadOnlyCustomBindingList<MarketObject> MarketObjects => OpenShareTradeWindowHelper.GetMarketList(this);
 
@@ -137,7 +137,7 @@ namespace Views
         {
             // While nothing has been assigned, the getter falls back to the session's shared
             // controller, so it returns that instead of null.
-            get => _StockTickerAsTickerController ?? Session.GetStockTickerAsTickerController();
+            get => _StockTickerAsTickerController ?? Session.GetStockTickerController();
             // The wrapper is built from the getter before the field changes. It therefore captures
             // the previous value, which may be the session fallback.
             set => SetProperty(ref _StockTickerAsTickerController, value,
@@ -146,9 +146,9 @@ namespace Views
         }
 
         public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => StockTickerAsTickerController.GetTickers().DatabaseModelObjectCollection;
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetCurrencyModelState().GetCurrencyController().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyController().DatabaseModelObjectCollection;
 
-        public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTradeGroupModelState().ActiveTradeGroupObjects;
+        public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
 
         /// <summary>
         /// These three properties all read the current item of the same binding list, each typed as
@@ -189,7 +189,7 @@ namespace Views
         public ResultList<InstrumentFormulaObject> InstrumentFormulaObjects => _InstrumentFormulaObjects ?? (
                   _InstrumentFormulaObjects =
                       EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(
-                          InstrumentFormulaStore.FindByInstrumentType(Session.GetModelSession().GetUnitOfWork(), false,
+                          InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false,
                               InstrumentType.Share)));
 
         public IObjectCollection<TradeExpenseObject> TradeExpensesSession => _OpenTradeExpensesModelState.TradeExpensesSession;
@@ -270,7 +270,7 @@ namespace Views
 
             // The commit happens only after validation passes, and the window closes only after
             // the commit returns. If the commit throws, the window remains open.
-            Session.GetModelSession().CommitChanges();
+            Session.GetSession().Refresh();
 
             this.Close();
         }

@@ -44,17 +44,17 @@ namespace Views
         /// <summary>
         /// Die BrokerageFormula (Gebüührenmodelllisten)
         /// </summary>
-        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetDatabaseObjectCacheManager().GetBrokerageFormulaCache().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulaCache().DatabaseModelObjectCollection;
 
         /// <summary>
         /// Die Geschäftsbanken
         /// </summary>
-        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetAccountCache().ActiveAccountObjects;
+        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
 
         /// <summary>
         /// Die Wertpapiersammelbestandsliste
         /// </summary>
-        public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTradeGroupCache().ActiveTradeGroupObjects;
+        public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
 
         public bool FullEdit
         {
@@ -89,7 +89,7 @@ namespace Views
             {
                 // Commits only when there are no errors. On errors the dialog stays open and
                 // nothing is written.
-                this.Session.GetDatabaseSession().Commit();
+                this.Session.GetSession().Refresh();
                 Close();
             }
             else

@@ -26,7 +26,7 @@ namespace Views
             // Must be assigned first, because the OpenShareTradeObject property used on the next
             // lines reads this field.
             this.openShareTradeObject = openShareTradeObject;
-            this.tradingNotesSessionFactory = new TradingNotesDataSource(this.Session.GetDatabaseSession(), false, OpenShareTradeObject);
+            this.tradingNotesSessionFactory = new TradingNotesDataSource(this.Session.GetSession(), false, OpenShareTradeObject);
             // The direct cast throws InvalidCastException if the passed set does not implement
             // IObjectEvents.
             this.changeLogger = OpenTradeQueries.CreateLinkedOpenTrade<OpenShareTradeObject>(Session.UserObject, (IObjectEvents<OpenShareTradeObject>)openShareTradeObject);

@@ -27,7 +27,7 @@ namespace Views
         /// </summary>
         public StockTickerObject StockTickerObject => stockTickerSet.Current();
 
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetCurrencyCache().GetCurrencies().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencies().DatabaseModelObjectCollection;
 
         /// <summary>
         /// OK handler: closes only when the ticker validates; there is no cancel flag, so callers
@@ -40,7 +40,7 @@ namespace Views
             {
                 // Refresh happens before closing so the session shows the edited ticker
                 // afterwards.
-                Session.GetDataSession().Refresh();
+                Session.GetSession().Refresh();
 
                 Close();
             }

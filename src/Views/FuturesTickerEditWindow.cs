@@ -23,9 +23,9 @@ namespace Views
 
         public FuturesTickerObject FuturesTickerObject => mFuturesTickerObject;
 
-        public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMainWindow().OrdinaryMarketObjects;
+        public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().OrdinaryMarketObjects;
 
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetMainWindowViewModel().GetCurrencyViewModel().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyViewModel().DatabaseModelObjectCollection;
 
         public bool CancelClicked => mCancelClicked;
 
@@ -52,7 +52,7 @@ namespace Views
             if (!futuresTickerObjectValidator.Errors.HasErrors)
             {
                 // Called before the flag is cleared and the window closes.
-                Session.GetMainWindowController().TemporaryResetClock();
+                Session.GetSession().Refresh();
                 mCancelClicked = false;
                 Close();
             }

@@ -84,10 +84,10 @@ namespace Views
             // The dialog gets a separate holder's list, so edits reach this window's list only
             // through the reload after it.
             UserDataHolder holder = new UserDataHolder(Session.UserObject.TypeSafeUserObjectID, false, false);
-            DialogLauncher.ShowDialogSafely(() => new FormulaEditorWindow(PortfolioManagerState, holder.GetWatchlists().GetAll()), this);
+            DialogLauncher.ShowDialogSafely(() => new FormulaEditorWindow(PortfolioManagerState, holder.TransactionScopeContext().GetAll()), this);
             // Placed after the dialog call, this reload refreshes this window's watchlists with
             // what the dialog saved.
-            Session.GetWatchlists().Reload();
+            Session.TransactionScopeContext().Reload();
         }
 
         protected void OnPortfolioButtonClick(object sender, RoutedEventArgs e)
@@ -100,8 +100,8 @@ namespace Views
         protected void OnMarketButtonClick(object sender, RoutedEventArgs e)
         {
             UserDataHolder holder = new UserDataHolder(Session.UserObject.TypeSafeUserObjectID, false, false);
-            DialogLauncher.ShowDialogSafely(() => new NewMarketWindow(holder.GetBrokers().GetAll()), this);
-            Session.GetBrokers().Reload();
+            DialogLauncher.ShowDialogSafely(() => new NewMarketWindow(holder.GetMarketCatalog().GetAll()), this);
+            Session.GetMarketCatalog().Reload();
         }
     }
 }

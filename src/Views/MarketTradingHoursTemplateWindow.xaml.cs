@@ -93,7 +93,7 @@ namespace Views
       {
         // The whole unit of work for this window's session is committed, including the template
         // and any period changes made through the child dialogs.
-        Session.GetUnitOfWork().CommitChanges();
+        Session.GetSession().Refresh();
 
         this.Close();
       }

@@ -21,7 +21,7 @@ namespace Views
             DialogLauncher.ShowDialogSafely(() => new MarketTradingHoursTemplateWindow(PortfolioManagerState, templates), this);
             // Changes made in the dialog are committed once the dialog call returns, through the
             // session's shared unit of work.
-            Session.GetUnitOfWork().CommitChanges();
+            Session.GetSession().Refresh();
         }
 
         private void DeleteButton_Click(object sender, RoutedEventArgs e)
@@ -42,7 +42,7 @@ namespace Views
                         {
                             // Committing throws LockingException when another user holds a lock on
                             // the record.
-                            Session.GetUnitOfWork().CommitChanges();
+                            Session.GetSession().Refresh();
                         }
                         catch (LockingException)
                         {
@@ -66,7 +66,7 @@ namespace Views
                     IModelSource<MarketTradingHoursTemplateObject, MarketTradingHoursTemplateObject> templateLookup = Session.GetMarketTradingHoursTemplateSource().CreateTemplateLookup(SelectedMarketTradingHoursTemplateObject);
                     DialogLauncher.ShowDialogSafely(() => new EditMarketTradingHoursTemplateWindow(PortfolioManagerState, templateLookup), this);
                     // Edits made in the dialog are committed only after the dialog call returns.
-                    Session.GetUnitOfWork().CommitChanges();
+                    Session.GetSession().Refresh();
                 }
             }
         }

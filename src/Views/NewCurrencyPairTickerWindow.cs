@@ -35,9 +35,9 @@ namespace Views
 
         public CurrencyPairTickerObject CurrencyPairTickerObject => currencyPairTickerObject;
 
-        public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCache().FxMarketObjects;
+        public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().FxMarketObjects;
 
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetCurrencyCache().GetCurrencies().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencies().DatabaseModelObjectCollection;
 
         public bool CancelClicked
         {
@@ -56,7 +56,7 @@ namespace Views
             {
                 // Refresh runs before Close so the session reflects the accepted object when the
                 // caller reads it.
-                Session.GetDataSession().Refresh();
+                Session.GetSession().Refresh();
 
                 // Cleared only on successful validation, so closing by Cancel or the title bar
                 // leaves CancelClicked true for the caller.

@@ -47,19 +47,19 @@ namespace Views
         /// <value>
         /// The brokerage formula objects.
         /// </value>
-        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetGlobalRoot().GetBrokerageFormulaRootObject().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulaRootObject().DatabaseModelObjectCollection;
         /// <summary>
         /// Gets the active account objects.
         /// </summary>
         /// <value>
         /// The active account objects.
         /// </value>
-        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetAccountRootObject().ActiveAccountObjects;
+        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
 
         /// <summary>
         /// Gets the active trade group objects.
         /// </summary>
-        public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTradeGroupRootObject().ActiveTradeGroupObjects;
+        public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
         /// <summary>
         /// Gets the trading notes session.
         /// </summary>
@@ -90,7 +90,7 @@ namespace Views
             _OpenShareTradeObject = openShareTradeSession.GetByKeys<OpenShareTradeObject>(Array.Empty<object>());
             // Notes are bound to the trade object fetched above, so this must run after it is
             // assigned.
-            TradingNoteManager = new TradingNotesDataSource(Session.GetRoot(), false, OpenShareTradeObject);
+            TradingNoteManager = new TradingNotesDataSource(Session.GetSession(), false, OpenShareTradeObject);
             LinkedOpenTradeSession = OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)openShareTradeSession);
 
             // Links are created before the binder runs so that account currency changes can raise
@@ -114,7 +114,7 @@ namespace Views
             {
                 // The whole root is saved, not just this trade, so pending changes elsewhere in
                 // the session are written too; the window only closes after saving.
-                Session.GetRoot().Save();
+                Session.GetSession().Refresh();
                 Close();
             }
             else ValidationDialogs.ShowErrors(this, wValidator.Errors);

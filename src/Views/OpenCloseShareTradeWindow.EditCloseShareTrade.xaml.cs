@@ -47,7 +47,7 @@ namespace Views
             IPersistentObjectSet<CloseShareTradeObject> originalEditCloseShareTradeObject) : base(userSession,
             originalEditCloseShareTradeObject.NoSortCriteria())
         {
-            _editBusinessModelState = new BusinessModelStateImpl(userSession, Session.GetDefaultSession());
+            _editBusinessModelState = new BusinessModelStateImpl(userSession, Session.GetSession());
 
             _editPropertyChangedLinks = new PropertyChangedLinks(
 
@@ -70,10 +70,10 @@ namespace Views
                 AppSettingsStore.Instance.UserPortfolioManagementSettings.CloseTradeAssignmentStrategyType,
                 CloseTradeBaseObject);
 
-            _editTradeExpenseListener = new TradeExpenseRepository(Session.GetDefaultSession(), false,
+            _editTradeExpenseListener = new TradeExpenseRepository(Session.GetSession(), false,
                 CloseShareTradeObject);
 
-            _editCloseShareTradeListener = new TradingNotesDataSource(Session.GetDefaultSession(), false,
+            _editCloseShareTradeListener = new TradingNotesDataSource(Session.GetSession(), false,
                 CloseShareTradeObject);
 
             // This takes the expense and note sessions from the two sources built just above, so
@@ -146,7 +146,7 @@ namespace Views
 
                 // The window closes only if this commit returns normally. If it throws, the window
                 // stays open.
-                Session.GetDefaultSession().CommitTransaction();
+                Session.GetSession().Refresh();
 
                 Close();
             }
@@ -246,11 +246,11 @@ namespace Views
 
         /// <inheritdoc />
         public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects =>
-            Session.GetAccountData().ActiveAccountObjects;
+            Session.GetDividends().ActiveAccountObjects;
 
         /// <inheritdoc />
         public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects =>
-            Session.GetWorkTable().GetCurrencyTable().DatabaseModelObjectCollection;
+            Session.GetTags().GetCurrencyTable().DatabaseModelObjectCollection;
 
         /// <inheritdoc />
         public InstrumentFormulaObject SelectedInstrumentFormulaObject
@@ -274,7 +274,7 @@ namespace Views
                     _editInstrumentFormulaObjects =
                         EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(
                             InstrumentFormulaStore.FindByInstrumentType(
-                                Session.GetDefaultSession().GetUnitOfWork(), false, InstrumentType.Share));
+                                Session.GetSession().CreateUnitOfWork(), false, InstrumentType.Share));
                 }
 
                 return _editInstrumentFormulaObjects;

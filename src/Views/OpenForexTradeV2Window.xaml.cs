@@ -47,16 +47,16 @@ namespace Views
 		{
 			// The business model state wraps the data session the base constructor received, so
 			// both work on the same unit of changes.
-			this.businessModelState = new BusinessModelStateImpl(session, Session.GetDataSession());
+			this.businessModelState = new BusinessModelStateImpl(session, Session.GetSession());
 			this.propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
 
 			this.openForexTradeObjects = openForexTradeObjects;
 			// The expense and note sources are built before the change logger because the logger
 			// takes their sessions as arguments.
 			this.tradeExpenseRepository =
-				new TradeExpenseRepository(Session.GetDataSession(), false, OpenForexTradeObject);
+				new TradeExpenseRepository(Session.GetSession(), false, OpenForexTradeObject);
 			this.tradingNotesDataSource =
-				new TradingNotesDataSource(Session.GetDataSession(), false, OpenForexTradeObject);
+				new TradingNotesDataSource(Session.GetSession(), false, OpenForexTradeObject);
 
 			// The current trade is read once here. Later reads through the trade properties call
 			// Current() again and follow whatever the set points to.
@@ -140,7 +140,7 @@ namespace Views
 			{
 				// Changes are committed only when the merged set has no errors. On errors the
 				// window stays open with its edits kept.
-				Session.GetDataSession().CommitChanges();
+				Session.GetSession().Refresh();
 				
 				Close();
 			}
@@ -214,11 +214,11 @@ namespace Views
 		
 		public TradeViewModel CurrencyState => currencyState;
 		
-		public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaSession().GetBrokerageFormulas().DatabaseModelObjectCollection;
+		public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection;
 		
-		public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetAccountSession().ActiveAccountObjects;
+		public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
 		
-		public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketSession().FxMarketObjects;
+		public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().FxMarketObjects;
 
 		public TickerCollection<CurrencyPairTickerObject, TickerBaseObject> CurrencyPairTickerAsTickerController
 		{
@@ -242,10 +242,10 @@ namespace Views
 		public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => CurrencyPairTickerAsTickerController.GetTickers().DatabaseModelObjectCollection;
 
 		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects =>
-			Session.GetCurrencySession().GetCurrencies().DatabaseModelObjectCollection;
+			Session.GetTags().GetCurrencies().DatabaseModelObjectCollection;
 
 		public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects =>
-			Session.GetTradeGroupSession().ActiveTradeGroupObjects;
+			Session.GetTaxLots().ActiveTradeGroupObjects;
 
 		public OpenForexTradeObject OpenForexTradeObject => openForexTradeObjects.Current();
 		
@@ -302,7 +302,7 @@ namespace Views
 			instrumentFormulaObjects ?? (instrumentFormulaObjects =
 				EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(
 					InstrumentFormulaStore.FindByInstrumentType(
-						Session.GetDataSession().GetUnitOfWork(),
+						Session.GetSession().CreateUnitOfWork(),
 						false, InstrumentType.Forex)));
 		
 		public IObjectCollection<TradeExpenseObject> TradeExpensesSession =>

@@ -32,14 +32,14 @@ namespace Views
 
 		public OpenForexTradeWindow2(UserSession userSession, IObjectCollection<OpenTradeBaseObject> records) : base(userSession, records.GetSession())
 		{
-			businessModelState = new BusinessModelStateImpl(userSession, Session.GetDataSession());
+			businessModelState = new BusinessModelStateImpl(userSession, Session.GetSession());
 			propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
 			openTradeRecords = records;
 			// The trade is taken from the records collection once, and every trade-typed property
 			// below returns this same instance.
 			openForexTradeObject = records.GetByKeys<OpenForexTradeObject>();
-			tradeExpenseRepository = new TradeExpenseRepository(Session.GetDataSession(), false, OpenForexTradeObject);
-			tradingNotesDataSource = new TradingNotesDataSource(Session.GetDataSession(), false, OpenForexTradeObject);
+			tradeExpenseRepository = new TradeExpenseRepository(Session.GetSession(), false, OpenForexTradeObject);
+			tradingNotesDataSource = new TradingNotesDataSource(Session.GetSession(), false, OpenForexTradeObject);
 			// This must run after both data sources exist, because it takes their expense and note
 			// sessions.
 			changeLogger = OpenTradeQueries.CreateOpenTradeWithRecords<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)records, OpenTradeBaseObject, tradeExpenseRepository.TradeExpensesSession, tradingNotesDataSource.TradingNotesSession);
@@ -107,7 +107,7 @@ namespace Views
 			if (!errors.HasErrors)
 			{
 				// Commits the data session that the expense and note sources were also built on.
-				Session.GetDataSession().CommitChanges();
+				Session.GetSession().Refresh();
 				return true;
 			}
 			ValidationDialogs.ShowErrors(this, errors);
@@ -201,17 +201,17 @@ namespace Views
 		{
 			// Each of these list properties asks the session's controller again on every read and
 			// caches nothing.
-			get { return Session.GetBrokerageFormulaController().GetBrokerageFormulas().DatabaseModelObjectCollection; }
+			get { return Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection; }
 		}
 
 		public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects
 		{
-			get { return Session.GetAccountController().ActiveAccountObjects; }
+			get { return Session.GetDividends().ActiveAccountObjects; }
 		}
 
 		public ReadOnlyCustomBindingList<MarketObject> MarketObjects
 		{
-			get { return Session.GetMarketController().FxMarketObjects; }
+			get { return Session.GetMarketCatalog().FxMarketObjects; }
 		}
 
 		public TickerCollection<CurrencyPairTickerObject, TickerBaseObject> CurrencyPairTickerAsTickerController
@@ -233,12 +233,12 @@ namespace Views
 
 		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects
 		{
-			get { return Session.GetCurrencyController().GetCurrencies().DatabaseModelObjectCollection; }
+			get { return Session.GetTags().GetCurrencies().DatabaseModelObjectCollection; }
 		}
 
 		public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects
 		{
-			get { return Session.GetTradeGroupController().ActiveTradeGroupObjects; }
+			get { return Session.GetTaxLots().ActiveTradeGroupObjects; }
 		}
 
 		public OpenForexTradeObject OpenForexTradeObject
@@ -291,7 +291,7 @@ namespace Views
 				{
 					// Forex formulas are loaded once, on first read, into a buffered list.
 					// Formulas stored after that are not shown while this window is open.
-					instrumentFormulaObjects = EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetDataSession().GetUnitOfWork(), false, InstrumentType.Forex));
+					instrumentFormulaObjects = EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, InstrumentType.Forex));
 				}
 				return instrumentFormulaObjects;
 			}

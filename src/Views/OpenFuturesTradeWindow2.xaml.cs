@@ -40,14 +40,14 @@ namespace Views
 		/// </summary>
 		public OpenFuturesTradeWindow2(UserSession pMState, IObjectCollection<OpenTradeBaseObject> xoSessionable) : base(pMState, xoSessionable.GetSessionContainer())
 		{
-			_backingBusinessModelState = new BusinessModelStateImpl(pMState, Session.GetLifetimeScopeContainer());
+			_backingBusinessModelState = new BusinessModelStateImpl(pMState, Session.GetSession());
 			_propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
 			_xoSessionable               = xoSessionable;
 			// The trade being entered comes from the passed collection; every trade-typed property
 			// below returns this one instance.
 			_openFuturesTradeObject        = xoSessionable.GetByKeys<OpenFuturesTradeObject>();
-			_openTradeBaseObjectSession          = new TradeExpenseRepository(Session.GetLifetimeScopeContainer(), false, OpenFuturesTradeObject);
-			_tradingNoteSession          = new TradingNotesDataSource(Session.GetLifetimeScopeContainer(), false, OpenFuturesTradeObject);
+			_openTradeBaseObjectSession          = new TradeExpenseRepository(Session.GetSession(), false, OpenFuturesTradeObject);
+			_tradingNoteSession          = new TradingNotesDataSource(Session.GetSession(), false, OpenFuturesTradeObject);
 			// The cast requires the passed collection to also implement
 			// IObjectEvents<OpenTradeBaseObject>; otherwise construction throws
 			// InvalidCastException.
@@ -139,7 +139,7 @@ namespace Views
 			{
 				// Saves the whole lifetime scope, which also holds the expense and note sessions
 				// created in the constructor.
-				Session.GetLifetimeScopeContainer().SaveChanges();
+				Session.GetSession().Refresh();
 				return true;
 			}
 			else
@@ -214,9 +214,9 @@ namespace Views
 		public IBusinessModelState       BusinessModelState => _backingBusinessModelState;
 		public TradeStateHolder    UserInterfaceState => _backingUserInterfaceState;
 		public TradeViewModel         CurrencyState      => _backingCurrencyState;
-		public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaObjectsDataAccess().GetResult().DatabaseModelObjectCollection;
-		public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetPortfolioManagerData().ActiveAccountObjects;
-		public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketObjectDataAccess().OrdinaryMarketObjects;
+		public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetResult().DatabaseModelObjectCollection;
+		public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
+		public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().OrdinaryMarketObjects;
 		/// <summary>
 		/// While no controller has been assigned, the getter falls back to the session's futures
 		/// ticker controller. Assigning null restores that fallback.
@@ -227,8 +227,8 @@ namespace Views
 		/// changes.
 		/// </summary>
 		public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => FuturesTickerAsTickerController.GetTickers().DatabaseModelObjectCollection;
-		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetCurrencyObjectDataAccess().GetResult().DatabaseModelObjectCollection;
-		public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTradeGroupData().ActiveTradeGroupObjects;
+		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetResult().DatabaseModelObjectCollection;
+		public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
 
 		public           OpenFuturesTradeObject                              OpenFuturesTradeObject      => _openFuturesTradeObject;
 		/// <summary>
@@ -267,7 +267,7 @@ namespace Views
 			{
 				if (_instrumentFormulaObjectList == null)
 				{
-					_instrumentFormulaObjectList = EnumerableExtensions.ToBufferedList(InstrumentFormulaStore.FindByInstrumentType(Session.GetLifetimeScopeContainer().GetUnitOfWork(), false, InstrumentType.Futures));
+					_instrumentFormulaObjectList = EnumerableExtensions.ToBufferedList(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, InstrumentType.Futures));
 				}
 				return _instrumentFormulaObjectList;
 			}

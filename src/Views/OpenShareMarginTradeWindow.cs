@@ -70,12 +70,12 @@ namespace Views
     public OpenShareMarginTradeWindow(UserSession userSession, IObjectCollection<OpenTradeBaseObject> trades) : 
       base(userSession, trades.GetSession())
     {
-      businessModelState = new BusinessModelStateImpl(userSession, Session.GetDataSession());
+      businessModelState = new BusinessModelStateImpl(userSession, Session.GetSession());
       propertyChangedLinks = new PropertyChangedLinker.PropertyChangedLinks(new Action<string>(this.RaisePropertyChanged));
       tradeCollection = trades;
       openShareMarginTradeObject = trades.GetByKeys<OpenShareMarginTradeObject>();
-      tradeExpenseRepository = new TradeExpenseRepository(Session.GetDataSession(), false, OpenShareMarginTradeObject);
-      tradingNotesDataSource = new TradingNotesDataSource(Session.GetDataSession(), false, OpenShareMarginTradeObject);
+      tradeExpenseRepository = new TradeExpenseRepository(Session.GetSession(), false, OpenShareMarginTradeObject);
+      tradingNotesDataSource = new TradingNotesDataSource(Session.GetSession(), false, OpenShareMarginTradeObject);
       changeLogger = OpenTradeQueries.CreateOpenTradeWithRecords<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)trades, OpenTradeBaseObject, tradeExpenseRepository.TradeExpensesSession, tradingNotesDataSource.TradingNotesSession);
       userInterfaceState = new TradeStateHolder();
       currencyState = new TradeViewModel();
@@ -121,7 +121,7 @@ namespace Views
       Errors errors = Errors.Merge(new IReadOnlyErrors[] { tradeValidator.Errors, expensesValidator.Errors });
       if (!errors.HasErrors)
       {
-        Session.GetDataSession().CommitChanges();
+        Session.GetSession().Refresh();
         return true;
       }
       ValidationDialogs.ShowErrors(this, (IReadOnlyErrors)errors);
@@ -190,19 +190,19 @@ namespace Views
 
     public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects {
       get {
-        return Session.GetBrokerageFormulaController().GetBrokerageFormulas().DatabaseModelObjectCollection;
+        return Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection;
       }
     }
 
     public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects {
       get {
-        return Session.GetAccountController().ActiveAccountObjects;
+        return Session.GetDividends().ActiveAccountObjects;
       }
     }
 
     public ReadOnlyCustomBindingList<MarketObject> MarketObjects {
       get {
-        return Session.GetMarketController().OrdinaryMarketObjects;
+        return Session.GetMarketCatalog().OrdinaryMarketObjects;
       }
     }
 
@@ -228,13 +228,13 @@ namespace Views
 
     public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects {
       get {
-        return Session.GetCurrencyController().GetCurrencies().DatabaseModelObjectCollection;
+        return Session.GetTags().GetCurrencies().DatabaseModelObjectCollection;
       }
     }
 
     public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects {
       get {
-        return Session.GetTradeGroupController().ActiveTradeGroupObjects;
+        return Session.GetTaxLots().ActiveTradeGroupObjects;
       }
     }
 
@@ -296,7 +296,7 @@ namespace Views
       get {
         if (instrumentFormulaObjects == null)
         {
-          instrumentFormulaObjects = EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetDataSession().GetUnitOfWork(), false, InstrumentType.Share));
+          instrumentFormulaObjects = EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, InstrumentType.Share));
         }
         return instrumentFormulaObjects;
       }

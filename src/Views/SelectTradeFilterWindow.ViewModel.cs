@@ -39,7 +39,7 @@ namespace Views
             }
         }
 
-        public ReadOnlyCustomBindingList<TradeGroupUnionObject> TradeGroupUnionObjects => UnitOfWork.GetNotes().GetTradeGroupUnionObjects().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<TradeGroupUnionObject> TradeGroupUnionObjects => UnitOfWork.GetTradeGroupUnionController().GetTradeGroupUnionObjects().DatabaseModelObjectCollection;
 
         /// <summary>
         /// Same rule as the trade group selection, feeding the filter's trade group union IDs.

@@ -38,15 +38,15 @@ namespace Views {
         public OpenShareMarginTradeWindow2(UserSession userSession, IPersistentObjectSet<OpenShareMarginTradeObject> shareMarginTradeObjectSession) : base(userSession, shareMarginTradeObjectSession.GetParentSession()) {
             // Created first because the property links and helpers set up further down may read
             // business state through this window.
-            _businessModelState = new BusinessModelStateImpl(userSession, Session.GetDataSession());
+            _businessModelState = new BusinessModelStateImpl(userSession, Session.GetSession());
             _propertyChangedPropertyNameLinkerList = new PropertyChangedLinks(RaisePropertyChanged);
 
             // set objects
             _openShareMarginTradeObjectSession = shareMarginTradeObjectSession;
             // Both data sources take the trade object from the shared session, so the session
             // field must be assigned just above, before either is constructed.
-            _openTradeControllerInternal = new TradeExpenseRepository(Session.GetDataSession(), false, OpenShareMarginTradeObject);
-            _tradingNoteControllerInternal = new TradingNotesDataSource(Session.GetDataSession(), false, OpenShareMarginTradeObject);
+            _openTradeControllerInternal = new TradeExpenseRepository(Session.GetSession(), false, OpenShareMarginTradeObject);
+            _tradingNoteControllerInternal = new TradingNotesDataSource(Session.GetSession(), false, OpenShareMarginTradeObject);
             // Builds the change-tracked trade from the current record together with the expense
             // and note collections, so the trade and its child rows are handled as one unit; both
             // repositories must already exist because their sessions are passed in here.
@@ -97,10 +97,10 @@ namespace Views {
         public TradeStateHolder UserInterfaceState => _userInterfaceState;
         public TradeViewModel CurrencyState => _currencyState;
 
-        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaSession().GetController().DatabaseModelObjectCollection;
-        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetAccountSession().ActiveAccountObjects;
+        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetController().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
 
-        public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetOrdinaryMarketSession().OrdinaryMarketObjects;
+        public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().OrdinaryMarketObjects;
         public TickerCollection<StockTickerObject, TickerBaseObject> StockTickerAsTickerController {
             // Falls back to the session's stock ticker controller until a controller is assigned,
             // so the getter does not return null while the field is unset.
@@ -108,8 +108,8 @@ namespace Views {
             set => SetProperty(ref _stockTickerAsTickerController, value, () => StockTickerAsTickerController);
         }
         public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => StockTickerAsTickerController.GetTickers().DatabaseModelObjectCollection;
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetCurrencySession().GetMasterController().DatabaseModelObjectCollection;
-        public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTradeGroupSession().ActiveTradeGroupObjects;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetMasterController().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
 
         /// <summary>
         /// OpenShareMarginTradeObject, OpenTradeBaseObject and TradeObject all read the same
@@ -143,7 +143,7 @@ namespace Views {
                 if (_shareFormulaObjects == null) {
                     // Only share formulas are listed, matching the share instrument this window
                     // edits.
-                    _shareFormulaObjects = EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetDataSession().GetUnitOfWork(), false, InstrumentType.Share));
+                    _shareFormulaObjects = EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, InstrumentType.Share));
                 }
                 return _shareFormulaObjects;
             }
@@ -186,7 +186,7 @@ namespace Views {
             if (!allErrors.HasErrors) {
                 // Commits the whole data session, which includes expense and note changes made in
                 // this window, and not only the trade record.
-                Session.GetDataSession().CommitChanges();
+                Session.GetSession().Refresh();
                 Close();
             } else {
                 ValidationDialogs.ShowErrors(this, allErrors);

@@ -33,7 +33,7 @@ namespace Views
 
         public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects
         {
-            get => Session.lud().ycf().DatabaseModelObjectCollection;
+            get => Session.GetTickerCache().ycf().DatabaseModelObjectCollection;
         }
 
         private void SubmitButton_OnClick(object sender, RoutedEventArgs e)

@@ -84,7 +84,7 @@ namespace Views
                 this);
             // The commit runs even when the add dialog is cancelled. Whatever the dialog staged in
             // the unit of work gets saved.
-            Session.GetUnitOfWork().CommitChanges();
+            Session.GetSession().Refresh();
         }
 
         private void EditTickerButton_Click(object sender, RoutedEventArgs e)
@@ -106,7 +106,7 @@ namespace Views
                 DialogLauncher.ShowDialogSafely(
                     () => new EditStockTickerWindow(PortfolioManagerState, Session.GetTickerCache().GetTickerSelection(stock)),
                     this);
-                Session.GetUnitOfWork().CommitChanges();
+                Session.GetSession().Refresh();
                 return;
             }
 
@@ -116,7 +116,7 @@ namespace Views
                 DialogLauncher.ShowDialogSafely(
                     () => new EditCurrencyPairTickerWindow(PortfolioManagerState, Session.GetTickerCache().GetTickerSelection(currencyPair)),
                     this);
-                Session.GetUnitOfWork().CommitChanges();
+                Session.GetSession().Refresh();
                 return;
             }
 
@@ -126,7 +126,7 @@ namespace Views
                 DialogLauncher.ShowDialogSafely(
                     () => new EditFuturesTickerWindow(PortfolioManagerState, Session.GetTickerCache().GetTickerSelection(futures)),
                     this);
-                Session.GetUnitOfWork().CommitChanges();
+                Session.GetSession().Refresh();
                 return;
             }
 
@@ -160,7 +160,7 @@ namespace Views
             TickerCache.MarkTickersForDeletion(SelectedTickerBaseObjects, true);
             try
             {
-                Session.GetUnitOfWork().CommitChanges();
+                Session.GetSession().Refresh();
             }
             catch (LockingException)
             {
@@ -199,7 +199,7 @@ namespace Views
         {
             ImportTickerSymbolsFromListWindow2 window;
             if (!DialogLauncher.TryShowDialog(
-                    () => new ImportTickerSymbolsFromListWindow2(PortfolioManagerState, Session.GetUnitOfWork()),
+                    () => new ImportTickerSymbolsFromListWindow2(PortfolioManagerState, Session.GetSession()),
                     out window,
                     this))
                 return;
@@ -219,7 +219,7 @@ namespace Views
             {
                 string[] tickerSymbols = ArgumentValidator.SplitSymbols(window.Model.TickerSymbols);
                 Session.GetTickerCache().EnsureTickers(window.Model.SelectedMarketObject, window.Model.TickerType, tickerSymbols);
-                Session.GetUnitOfWork().CommitChanges();
+                Session.GetSession().Refresh();
             }
             catch (FormatException ex)
             {
@@ -231,7 +231,7 @@ namespace Views
         {
             ImportMetastockWindow window;
             if (!DialogLauncher.TryShowDialog(
-                    () => new ImportMetastockWindow(PortfolioManagerState, Session.GetUnitOfWork()),
+                    () => new ImportMetastockWindow(PortfolioManagerState, Session.GetSession()),
                     out window,
                     this))
                 return;
@@ -277,7 +277,7 @@ namespace Views
                         SecurityCatalog catalog = new SecurityCatalog(directoryPath);
                         string[] tickerSymbols = catalog.GetTickerSymbols();
                         Session.GetTickerCache().EnsureTickers(window.GetViewModel().Model.SelectedMarketObject, window.GetViewModel().Model.TickerType, tickerSymbols);
-                        Session.GetUnitOfWork().CommitChanges();
+                        Session.GetSession().Refresh();
                     }
                 }
             }

@@ -51,7 +51,7 @@ namespace Views
             else
             {
                 // Saves the whole session context, not just this watch list.
-                Session.GetContext().Save();
+                Session.GetSession().Refresh();
                 Close();
             }
         }
@@ -82,7 +82,7 @@ namespace Views
         private void ReadMetaStockDataButton_Click(object sender, RoutedEventArgs e)
         {
             // Work continues only if the dialog was shown and not cancelled.
-            if (DialogLauncher.TryShowDialog<MetaStockDataDirectoryInputWindow>(() => new MetaStockDataDirectoryInputWindow(PortfolioManagerState, Session.GetContext()), out var displayControl, this)
+            if (DialogLauncher.TryShowDialog<MetaStockDataDirectoryInputWindow>(() => new MetaStockDataDirectoryInputWindow(PortfolioManagerState, Session.GetSession()), out var displayControl, this)
                 && !displayControl.GetPresenter().CancelClicked)
             {
                 // The chosen folder is always read, even when subfolders are not included.
@@ -133,7 +133,7 @@ namespace Views
 
         private void AddTickerSymbolButton_Click(object sender, RoutedEventArgs e)
         {
-            if (DialogLauncher.TryShowDialog<ImportTickerSymbolsFromListWindow>(() => new ImportTickerSymbolsFromListWindow(PortfolioManagerState, Session.GetContext()), out var displayControl, this)
+            if (DialogLauncher.TryShowDialog<ImportTickerSymbolsFromListWindow>(() => new ImportTickerSymbolsFromListWindow(PortfolioManagerState, Session.GetSession()), out var displayControl, this)
                 && !displayControl.CancelClicked)
             {
                 // Only FormatException is caught here; any other exception from splitting or

@@ -26,7 +26,7 @@ namespace Views
             // BusinessModelState.
             _businessModelState = new BusinessModelStateImpl(
                 portfolioManagerStateIn,
-                Session.GetBusinessModelSession());
+                Session.GetSession());
             // Created before any binder call, because the binders register their links on this
             // instance.
             _propertyChangedLinks = new PropertyChangedLinks(
@@ -49,11 +49,11 @@ namespace Views
                     openFuturesTradeObjectIn);
             // Expenses are tied to the new close object, not to the open trade.
             this.closeTradeExpensesSession = new TradeExpenseRepository(
-                Session.GetBusinessModelSession(),
+                Session.GetSession(),
                 false,
                 (PortfolioManager.DatabaseModel.CloseTradeBaseObject)this.CloseFuturesTradeObject);
             this.closeTradeTradingNotesSession = new TradingNotesDataSource(
-                Session.GetBusinessModelSession(),
+                Session.GetSession(),
                 false,
                 (PortfolioManager.DatabaseModel.CloseTradeBaseObject)this.CloseFuturesTradeObject);
             // Needs the expense and note sessions built above, so this step must stay after both.
@@ -126,7 +126,7 @@ namespace Views
                 
                 // Nothing reaches the store until this call. Every earlier edit stays pending in
                 // the session.
-                Session.GetBusinessModelSession().SubmitChanges();
+                Session.GetSession().Refresh();
                 this.Close();
                 return;
             }
@@ -246,13 +246,13 @@ namespace Views
         /// Property ActiveAccountObjects
         /// </summary>
         public PortfolioManager.Collection.BindingList.ReadOnlyCustomBindingList<PortfolioManager.DatabaseModel.AccountObject> ActiveAccountObjects
-            => Session.GetReferenceData().ActiveAccountObjects;
+            => Session.GetDividends().ActiveAccountObjects;
         /// <summary>
         /// Property CurrencyObjects
         /// </summary>
         
         public PortfolioManager.Collection.BindingList.ReadOnlyCustomBindingList<PortfolioManager.DatabaseModel.CurrencyObject> CurrencyObjects
-            => Session.GetGeneratorState().GetCurrencyGenerator().DatabaseModelObjectCollection;
+            => Session.GetTags().GetCurrencyGenerator().DatabaseModelObjectCollection;
 
         /// <summary>
         /// Property SelectedInstrumentFormulaObject
@@ -292,7 +292,7 @@ namespace Views
                     // not query again.
                     this.instrumentFormulaObject = EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(
                         InstrumentFormulaStore.FindByInstrumentType(
-                            Session.GetBusinessModelSession().GetUnitOfWork(),
+                            Session.GetSession().CreateUnitOfWork(),
                             false,
                             InstrumentType.Futures));
                 }

@@ -25,14 +25,14 @@ namespace PortfolioManager.Presenter.Account
             _accountObject = accountObject;
             // The list is bound to this account only, so the grid and every command act on its
             // transactions alone.
-            _manageAccountTransactions = new AccountTransactionList(Session.GetDataSource(), false, _accountObject);
+            _manageAccountTransactions = new AccountTransactionList(Session.GetSession(), false, _accountObject);
 
             _accountTransactionCommand = new RelayCommand(() =>
             {
                 var dataSourceResult = _manageAccountTransactions.CreateTransactionView();
                 View.OnAccountTransactionsAdded(PortfolioManagerState, dataSourceResult);
                 // Reloads after the add so the shared data source sees the new transaction.
-                Session.GetDataSource().ReloadFromDatabase();
+                Session.GetSession().Refresh();
             });
 
             _editAccountTransactionCommand = new RelayCommand(() =>
@@ -43,7 +43,7 @@ namespace PortfolioManager.Presenter.Account
                 {
                     var dataSourceResult = _manageAccountTransactions.ResolveTransactionItem(SelectedAccountTransactionObject);
                     View.OnAccountTransactionsChanged(PortfolioManagerState, dataSourceResult);
-                    Session.GetDataSource().ReloadFromDatabase();
+                    Session.GetSession().Refresh();
                 }
             });
 
@@ -58,7 +58,7 @@ namespace PortfolioManager.Presenter.Account
                     AccountTransactionList.CreateTransactionSource(Session.UserObject, _manageAccountTransactions.GetTransactions());
                     _manageAccountTransactions.GetTransactions().RemoveDatabaseModelObject(SelectedAccountTransactionObject);
                     // Reloads after the delete so other views drop the removed transaction.
-                    Session.GetDataSource().ReloadFromDatabase();
+                    Session.GetSession().Refresh();
                 }
             });
 

@@ -38,7 +38,7 @@ namespace PortfolioManager.Presenter.Account
                     UserDefaultsManager.SetDefaultAccount(Session.UserObject, SelectedAccountObject);
                     // Raising a new model token after the default changes lets observers of the
                     // transaction refresh; without it the list keeps showing the old default.
-                    Session.GetDatabaseTransaction().OnNewDatabaseModelObjectToken();
+                    Session.GetSession().Refresh();
                 }
             });
             ClearDefaultAccountCommand = new RelayCommand(CleanDefaultForCurrentUser);
@@ -52,7 +52,7 @@ namespace PortfolioManager.Presenter.Account
         /// Exposes the manager's live collection directly, so additions and removals made through
         /// the manager appear in the bound list without copying.
         /// </summary>
-        public ReadOnlyCustomBindingList<AccountObject> AccountObjects => Session.GetAccountManager().GetAccountCollection().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<AccountObject> AccountObjects => Session.GetDividends().GetAccountCollection().DatabaseModelObjectCollection;
 
         public AccountObject SelectedAccountObject
         {
@@ -82,9 +82,9 @@ namespace PortfolioManager.Presenter.Account
         /// </summary>
         private void NewAccount()
         {
-            IObjectSet<AccountObject> accountView = Session.GetAccountManager().BuildAccountQuery();
+            IObjectSet<AccountObject> accountView = Session.GetDividends().BuildAccountQuery();
             View.OnAccountsAdded(PortfolioManagerState, accountView);
-            Session.GetDatabaseTransaction().OnNewDatabaseModelObjectToken();
+            Session.GetSession().Refresh();
         }
         
         /// <summary>
@@ -99,9 +99,9 @@ namespace PortfolioManager.Presenter.Account
                 {
                     // The filter is built for the current user against the same collection that
                     // the next line modifies, and that order is kept here.
-                    AccountManager.CreateAccountFilter(Session.UserObject, Session.GetAccountManager().GetAccountCollection());
-                    Session.GetAccountManager().GetAccountCollection().Remove(SelectedAccountObject);
-                    Session.GetDatabaseTransaction().OnNewDatabaseModelObjectToken();
+                    AccountManager.CreateAccountFilter(Session.UserObject, Session.GetDividends().GetAccountCollection());
+                    Session.GetDividends().GetAccountCollection().Remove(SelectedAccountObject);
+                    Session.GetSession().Refresh();
                 }
             }
         }
@@ -110,9 +110,9 @@ namespace PortfolioManager.Presenter.Account
         {
             if (EntityValidator.ValidateEntity(View.GetMessageDialogService(), SelectedAccountObject))
             {
-                IModelSource<AccountObject, AccountObject> accountView = Session.GetAccountManager().CreateAccountRelation(SelectedAccountObject);
+                IModelSource<AccountObject, AccountObject> accountView = Session.GetDividends().CreateAccountRelation(SelectedAccountObject);
                 View.OnAccountsChanged(PortfolioManagerState, accountView);
-                Session.GetDatabaseTransaction().OnNewDatabaseModelObjectToken();
+                Session.GetSession().Refresh();
             }
         }
 
@@ -123,7 +123,7 @@ namespace PortfolioManager.Presenter.Account
         private void CleanDefaultForCurrentUser()
         {
             UserDefaultsManager.ClearDefaultAccount(Session.UserObject);
-            Session.GetDatabaseTransaction().OnNewDatabaseModelObjectToken();
+            Session.GetSession().Refresh();
         }
         
         private string SelectedAccountObjectProperty()

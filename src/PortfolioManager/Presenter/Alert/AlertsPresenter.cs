@@ -26,7 +26,7 @@ namespace PortfolioManager.Presenter.Alert
             {
                 IObjectSet<AlertObject> alertView = Session.GetAlertManager().GetAlertCollection();
                 View.OnAlertsAdded(PortfolioManagerState, alertView);
-                Session.GetDatabaseTransaction().OnNewDatabaseModelObjectToken();
+                Session.GetSession().Refresh();
             });
             EditAlertCommand = new RelayCommand(EditAlert);
             DeleteAlertCommand = new RelayCommand(() =>
@@ -39,7 +39,7 @@ namespace PortfolioManager.Presenter.Alert
                     {
                         AlertManager.CreateAlertSource(Session.UserObject, Session.GetAlertManager().GetAlertObjects());
                         Session.GetAlertManager().GetAlertObjects().Add(SelectedAlertObject);
-                        Session.GetDatabaseTransaction().OnNewDatabaseModelObjectToken();
+                        Session.GetSession().Refresh();
                     }
                 }
             });
@@ -50,7 +50,7 @@ namespace PortfolioManager.Presenter.Alert
                 if (EntityValidator.ValidateEntity(View.GetMessageDialogService(), SelectedAlertObject))
                 {
                     Session.GetAlertManager().AddUser(SelectedAlertObject, Session.UserObject);
-                    Session.GetDatabaseTransaction().OnNewDatabaseModelObjectToken();
+                    Session.GetSession().Refresh();
                 }
             });
             DeactivateAlertCommand = new RelayCommand(() =>
@@ -58,7 +58,7 @@ namespace PortfolioManager.Presenter.Alert
                 if (EntityValidator.ValidateEntity(View.GetMessageDialogService(), SelectedAlertObject))
                 {
                     Session.GetAlertManager().RemoveUser(SelectedAlertObject, Session.UserObject);
-                    Session.GetDatabaseTransaction().OnNewDatabaseModelObjectToken();
+                    Session.GetSession().Refresh();
                 }
             });
             SetupParametersCommand = new RelayCommand(() =>
@@ -147,7 +147,7 @@ namespace PortfolioManager.Presenter.Alert
             {
                 IModelSource<AlertObject, AlertObject> alertView = Session.GetAlertManager().GetAlertChain(SelectedAlertObject);
                 View.OnAlertsChanged(PortfolioManagerState, alertView);
-                Session.GetDatabaseTransaction().OnNewDatabaseModelObjectToken();
+                Session.GetSession().Refresh();
             }
         }
 

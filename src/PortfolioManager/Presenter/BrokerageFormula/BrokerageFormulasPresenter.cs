@@ -121,7 +121,7 @@ namespace PortfolioManager.Presenter.BrokerageFormula
             View.OnBrokerageFormulasLoaded(PortfolioManagerState, formulaQuery);
             // Persists whatever the view changed while handling the loaded query; the save follows
             // the view call, so it sees the view's changes.
-            Session.AsUnitOfWork().ManualSave();
+            Session.GetSession().Refresh();
         }
 
         private void EditBrokerageFormulaCallback()
@@ -132,7 +132,7 @@ namespace PortfolioManager.Presenter.BrokerageFormula
                 View.OnBrokerageFormulasUpdated(PortfolioManagerState, viewModel);
                 // Saved only inside the validated branch, so an invalid selection never triggers a
                 // save.
-                Session.AsUnitOfWork().ManualSave();
+                Session.GetSession().Refresh();
             }
         }
 
@@ -144,7 +144,7 @@ namespace PortfolioManager.Presenter.BrokerageFormula
                 {
                 BrokerageFormulaCache.CreateFormulaEntry(Session.UserObject, Session.GetBrokerageFormulaCache().GetBrokerageFormulas());
                 Session.GetBrokerageFormulaCache().GetBrokerageFormulas().Add(SelectedBrokerageFormulaObject);
-                Session.AsUnitOfWork().ManualSave();
+                Session.GetSession().Refresh();
                 }
         }
 
@@ -157,7 +157,7 @@ namespace PortfolioManager.Presenter.BrokerageFormula
                 if (!SelectedBrokerageFormulaObject.IsDefaultForCurrentUser)
                     {   //make it the default for the current user
                     UserDefaultsManager.SetDefaultBrokerage(Session.UserObject, SelectedBrokerageFormulaObject);
-                    Session.AsUnitOfWork().ManualSave();
+                    Session.GetSession().Refresh();
                     }
                 }
             }
@@ -167,7 +167,7 @@ namespace PortfolioManager.Presenter.BrokerageFormula
             // Clears without checking the selection, since the default belongs to the user rather
             // than to any selected formula.
             UserDefaultsManager.ClearDefaultBrokerage(Session.UserObject);
-            Session.AsUnitOfWork().ManualSave();
+            Session.GetSession().Refresh();
             }
 
         private void ReportImportErrors(Errors errors)

@@ -33,7 +33,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                     CsvDataTemplateCache.CreateImportTemplate(Session.UserObject,
                         (IObjectEvents<CsvDataTemplateObject>)Session.GetCsvDataTemplateCache().GetTemplateCache());
                     Session.GetCsvDataTemplateCache().GetTemplateCache().Add(SelectedCsvDataTemplateObject);
-                    Session.GetModelPersistenceService().Refresh();
+                    Session.GetSession().Refresh();
                 }
             });
 
@@ -146,7 +146,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
             View.OnCsvTemplatesAdded(PortfolioManagerState, dtcw);
             // Refreshing after the dialog callback returns lets the list pick up whatever the
             // dialog saved.
-            Session.GetModelPersistenceService().Refresh();
+            Session.GetSession().Refresh();
         }
 
         private void OnEditCommand()
@@ -155,7 +155,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
             {
                 var dtc = Session.GetCsvDataTemplateCache().CreateTemplateRemoval(SelectedCsvDataTemplateObject);
                 View.OnCsvTemplatesChanged(PortfolioManagerState, dtc);
-                Session.GetModelPersistenceService().Refresh();
+                Session.GetSession().Refresh();
             }
         }
     }

@@ -30,7 +30,7 @@ namespace PortfolioManager.Presenter.CurrencyConversionMap
 
                      // The refresh runs after the view handler returns, so it sees whatever that
                      // handler changed.
-                     Session.GetMasterViewModel().UpdateAllDependentValues();
+                     Session.GetSession().Refresh();
                  });
 
 
@@ -49,7 +49,7 @@ namespace PortfolioManager.Presenter.CurrencyConversionMap
                             Session.GetCurrencyConversionMapsDao().GetCurrencyMaps().Add(SelectedCurrencyConversionMapObject);
                             // Dependent values are refreshed only inside the if, so a rejected or
                             // cancelled action leaves them untouched.
-                            Session.GetMasterViewModel().UpdateAllDependentValues();
+                            Session.GetSession().Refresh();
                         }
                     });
 
@@ -107,7 +107,7 @@ namespace PortfolioManager.Presenter.CurrencyConversionMap
             {
                 var uow = Session.GetCurrencyConversionMapsDao().CreateCurrencyMapRemover(SelectedCurrencyConversionMapObject);
                 View.OnCurrencyConversionMapsUpdated(PortfolioManagerState, uow);
-                Session.GetMasterViewModel().UpdateAllDependentValues();
+                Session.GetSession().Refresh();
             }
         }
 

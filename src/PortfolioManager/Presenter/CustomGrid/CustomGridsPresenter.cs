@@ -39,7 +39,7 @@ namespace PortfolioManager.Presenter.CustomGrid
 
                 View.OnCustomGridsLoaded(PortfolioManagerState, newCustomGrid);
 
-                Session.GetMasterViewModel().UpdateAllDependentValues();
+                Session.GetSession().Refresh();
             });
 
 
@@ -51,7 +51,7 @@ namespace PortfolioManager.Presenter.CustomGrid
 
                         View.OnCustomGridsUpdated(PortfolioManagerState, uow);
 
-                        Session.GetMasterViewModel().UpdateAllDependentValues();
+                        Session.GetSession().Refresh();
                     }
 
 
@@ -165,7 +165,7 @@ namespace PortfolioManager.Presenter.CustomGrid
                 // an explicit cast to IObjectEvents.
                 CustomGridListController.CreateCustomGridCollection(Session.UserObject, (IObjectEvents<DatabaseModel.CustomGridObject>)Session.GetCustomGridController().GetGridViews());
                 Session.GetCustomGridController().GetGridViews().Add(SelectedCustomGridObject);
-                Session.GetMasterViewModel().UpdateAllDependentValues();
+                Session.GetSession().Refresh();
             }
         }
 

@@ -33,7 +33,7 @@ namespace PortfolioManager.Presenter.Formula
                         (IObjectEvents<FormulaObject>)Session.TransactionScopeContext().GetFormulaStore());
                 
                     Session.TransactionScopeContext().GetFormulaStore().Add(SelectedFormulaObject);
-                    Session.MainContext().Refresh();
+                    Session.GetSession().Refresh();
                 }
             });
             editCommand = new RelayCommand(Edit);
@@ -72,7 +72,7 @@ namespace PortfolioManager.Presenter.Formula
 
             View.OnFormulasLoaded(PortfolioManagerState, newFormulaObjects);
                 
-            Session.MainContext().Refresh();
+            Session.GetSession().Refresh();
         }
 
         /// <summary>
@@ -97,7 +97,7 @@ namespace PortfolioManager.Presenter.Formula
                 // Refreshing after the editor returns makes the main list show any saved copy.
                 View.Edit(PortfolioManagerState, editFormulaObject);
                     
-                Session.MainContext().Refresh();
+                Session.GetSession().Refresh();
             }
         }
 
@@ -113,7 +113,7 @@ namespace PortfolioManager.Presenter.Formula
 
                 View.Edit(PortfolioManagerState, editFormulaObject);
                     
-                Session.MainContext().Refresh();
+                Session.GetSession().Refresh();
             }
         }
     }

@@ -39,11 +39,11 @@ namespace PortfolioManager.Presenter.Income
                     // through the general dividend recorder.
                     if (historicalDividend is HistoricalAustralianDividend historicalAustralianDividend)
                     {
-                        Session.GetFrankedDividendRecorder().RecordDividendReceiving(historicalAustralianDividend);
+                        Session.GetSplits().RecordDividendReceiving(historicalAustralianDividend);
                     }
                     else
                     {
-                        Session.GetDividendRecorder().RecordHistoricalDividendReceiving(historicalDividend);
+                        Session.GetOptions().RecordHistoricalDividendReceiving(historicalDividend);
                     }
 
                     // Each dividend leaves the list as soon as it is recorded, so it cannot be
@@ -52,7 +52,7 @@ namespace PortfolioManager.Presenter.Income
                 }
                 // There is a single commit after the loop, so every recorded dividend is saved
                 // together. Nothing is persisted while the loop runs.
-                Session.GetUnitOfWork().Commit();
+                Session.GetSession().Refresh();
 
                 this.View.GetDialogService().ShowMessage(
                     $"{selectedHistoricalDividends.Count} dividends successfully added to portfolio",
@@ -71,7 +71,7 @@ namespace PortfolioManager.Presenter.Income
                 // AddRange continues on the UI thread's synchronization context, where the bound
                 // collection lives.
                 var historicalDividends = await Task.Run(() => {
-                    return DividendHistoryService.GetHistoricalDividends(this.PortfolioManagerState, this.Session.GetUnitOfWork());
+                    return DividendHistoryService.GetHistoricalDividends(this.PortfolioManagerState, this.Session.GetSession());
                 });
                 this.HistoricalDividends.AddRange(historicalDividends);
                 this.ContentControlTemplateType = ContentControlTemplateType.Data;

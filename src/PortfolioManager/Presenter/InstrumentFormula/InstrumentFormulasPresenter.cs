@@ -43,7 +43,7 @@ namespace PortfolioManager.Presenter.InstrumentFormula
                 this.View.OnInstrumentFormulasLoaded(this.PortfolioManagerState, instrumentFormulaObjects);
                 // The commit runs after the view has handled the loaded formulas, so changes made
                 // there are saved in the same unit of work.
-                Session.GetUnitOfWork().Commit();
+                Session.GetSession().Refresh();
             }, false);
 
             this.editInstrumentFormulaCommand = new RelayCommand(() =>
@@ -53,7 +53,7 @@ namespace PortfolioManager.Presenter.InstrumentFormula
                     IModelSource<InstrumentFormulaObject, InstrumentFormulaObject> selectedInstrumentFormulaObject =
                         this.Session.GetInstrumentFormulaStore().UpdateFormula(this.SelectedInstrumentFormulaObject);
                     View.OnInstrumentFormulasUpdated(PortfolioManagerState, selectedInstrumentFormulaObject);
-                    Session.GetUnitOfWork().Commit();
+                    Session.GetSession().Refresh();
                 }
             }, false);
 
@@ -66,7 +66,7 @@ namespace PortfolioManager.Presenter.InstrumentFormula
                         this.Session.UserObject,
                         (IObjectEvents<InstrumentFormulaObject>)this.Session.GetInstrumentFormulaStore().GetFormulas());
                     this.Session.GetInstrumentFormulaStore().GetFormulas().Add(this.SelectedInstrumentFormulaObject);
-                    Session.GetUnitOfWork().Commit();
+                    Session.GetSession().Refresh();
                 }
             }, false);
 
@@ -79,7 +79,7 @@ namespace PortfolioManager.Presenter.InstrumentFormula
                 {
                     UserObject userObject = this.Session.UserObject;
                     UserDefaultsManager.SetDefaultInstrument(userObject, this.SelectedInstrumentFormulaObject);
-                    Session.GetUnitOfWork().Commit();
+                    Session.GetSession().Refresh();
                 }
             }, false);
 
@@ -92,7 +92,7 @@ namespace PortfolioManager.Presenter.InstrumentFormula
                 {
                     UserObject userObject = this.Session.UserObject;
                     UserDefaultsManager.ClearDefaultInstrument(userObject, this.SelectedInstrumentFormulaObject);
-                    Session.GetUnitOfWork().Commit();
+                    Session.GetSession().Refresh();
                 }
             }, false);
 

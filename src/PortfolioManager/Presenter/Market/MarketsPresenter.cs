@@ -117,7 +117,7 @@ namespace PortfolioManager.Presenter.Market
             {
                 // If the refresh hits a locking conflict, the mark is rolled back after the
                 // warning so the market stays visible and undeleted.
-                this.Session.GetSessionAwareWindowViewUnitOfWork().Refresh();
+                this.Session.GetSession().Refresh();
             }
             catch (LockingException)
             {
@@ -149,7 +149,7 @@ namespace PortfolioManager.Presenter.Market
             }
 
             UserDefaultsManager.SetDefaultMarket(this.Session.UserObject, this.SelectedMarketObject);
-            this.Session.GetSessionAwareWindowViewUnitOfWork().Refresh();
+            this.Session.GetSession().Refresh();
         }
         
         /// <summary>
@@ -174,7 +174,7 @@ namespace PortfolioManager.Presenter.Market
             }
 
             UserDefaultsManager.ClearDefaultMarket(this.Session.UserObject, this.SelectedMarketObject);
-            this.Session.GetSessionAwareWindowViewUnitOfWork().Refresh();
+            this.Session.GetSession().Refresh();
         }
     }
 }

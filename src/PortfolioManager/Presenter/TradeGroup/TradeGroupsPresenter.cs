@@ -40,7 +40,7 @@ namespace PortfolioManager.Presenter.TradeGroup
         {
             // Read fresh from the data session on every get instead of being cached, so the grid
             // shows whatever collection the session holds now.
-            get { return Session.GetDataSession().GetTradeGroups().DatabaseModelObjectCollection; }
+            get { return Session.GetTaxLots().GetTradeGroups().DatabaseModelObjectCollection; }
         }
         /// <summary>
         /// Selected trade group.
@@ -80,11 +80,11 @@ namespace PortfolioManager.Presenter.TradeGroup
         {
             // A new group starts from a query object taken from the session and is then handed to
             // the view, so it is never built from the current selection.
-            var tradeGroupTransactionObject = Session.GetDataSession().GetTradeGroupQuery();
+            var tradeGroupTransactionObject = Session.GetTaxLots().GetTradeGroupQuery();
             View.OnTradeGroupsAdded(PortfolioManagerState, tradeGroupTransactionObject);
             // The report refreshes right after the view call, and this runs even when no selection
             // has been made.
-            Session.GetDataSession().GetReportingService().RefreshReport();
+            Session.GetTaxLots().GetReportingService().RefreshReport();
         }
         /// <summary>
         /// Edits an existing object, updating the view appropriately.
@@ -95,9 +95,9 @@ namespace PortfolioManager.Presenter.TradeGroup
             // view's dialog service to report problems.
             if (EntityValidator.ValidateEntity(View.GetMessageDialogService(), SelectedTradeGroupObject))
             {
-                var tradeGroupTransactionObject = Session.GetDataSession().BuildTradeGroupMapping(SelectedTradeGroupObject);
+                var tradeGroupTransactionObject = Session.GetTaxLots().BuildTradeGroupMapping(SelectedTradeGroupObject);
                 View.OnTradeGroupsChanged(PortfolioManagerState, tradeGroupTransactionObject);
-                Session.GetDataSession().GetReportingService().RefreshReport();
+                Session.GetTaxLots().GetReportingService().RefreshReport();
             }
         }
         /// <summary>
@@ -111,11 +111,11 @@ namespace PortfolioManager.Presenter.TradeGroup
             {
                 // The user's trade group collection is built from the session's trade groups
                 // before the delete, and the delete then works on that same collection.
-                UserTradeGroupsModel.CreateTradeGroupCollection(Session.UserObject, Session.GetDataSession().GetTradeGroups());
-                Session.GetDataSession().GetTradeGroups().Delete(SelectedTradeGroupObject);
+                UserTradeGroupsModel.CreateTradeGroupCollection(Session.UserObject, Session.GetTaxLots().GetTradeGroups());
+                Session.GetTaxLots().GetTradeGroups().Delete(SelectedTradeGroupObject);
                 // The report refreshes only when the delete went ahead, so a cancelled
                 // confirmation leaves the reports as they were.
-                Session.GetDataSession().GetReportingService().RefreshReport();
+                Session.GetTaxLots().GetReportingService().RefreshReport();
             }
         }
         #endregion

@@ -32,7 +32,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
 				{
 					TestingDataSetProvider.CreateSearch(Session.UserObject, Session.GetTestingDataSetProvider().GetLazyDataSet());
 					Session.GetTestingDataSetProvider().GetLazyDataSet().Add(SelectedTestingDataSetObject);
-					Session.GetDatabasePortfolioManager().HasChanges();
+					Session.GetSession().HasChanges();
 				}
 			});
 			_EditCommand = new RelayCommand(OnEdit);
@@ -112,7 +112,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
                 {
                     IObjectSet<TestingDataSetObject> dataSetHandle = Session.GetTestingDataSetProvider().GetDataSetHandle();
                     View.ShowNewEditTestingDataSetView(PortfolioManagerState, dataSetHandle, selectDomainPresenter.SelectedDomainEntry);
-                    Session.GetDatabasePortfolioManager().HasChanges();
+                    Session.GetSession().HasChanges();
                 }
 			}
 		}
@@ -129,7 +129,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
 				// The explicit cast throws InvalidCastException unless the handle also implements
 				// IObjectCollection<TestingDataSetObject>.
 				View.OnDomainEntriesChanged(PortfolioManagerState, Session.GetTestingDataSetProvider().CreateDataSetQuery((IObjectCollection<TestingDataSetObject>)dataSetHandle, copyObject));
-                Session.GetDatabasePortfolioManager().HasChanges();
+                Session.GetSession().HasChanges();
             }
 		}
 		
@@ -139,7 +139,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
 			if (EntityValidator.ValidateEntity(View.GetMessageDialogService(), SelectedTestingDataSetObject))
 			{
 				View.OnDomainEntriesChanged(PortfolioManagerState, Session.GetTestingDataSetProvider().CreateRelatedDataSet(SelectedTestingDataSetObject));
-                Session.GetDatabasePortfolioManager().HasChanges();
+                Session.GetSession().HasChanges();
             }
 		}
 
