@@ -5,14 +5,14 @@ using PortfolioManager.DatabaseModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Formula = PortfolioManager.DatabaseModel.Formula;
+using FormulaModel = PortfolioManager.DatabaseModel.Formula;
 using ImportTransaction = PortfolioManager.DatabaseModel.ImportTransaction;
 using TradingNote = PortfolioManager.DatabaseModel.TradingNote;
 
 public abstract class ChangeTracker<T> where T : ModelObjectBase {
     #region Fields
     private readonly HashSet<string> _allowedXpMemberNames = new HashSet<string> {
-        nameof(TradeExpense.TradeObject)
+        nameof(TradeExpenseObject.TradeObject)
     };
     private readonly IObjectEvents<T> _objectAdapter;
     private readonly Dictionary<string, string> _associationAdapterIdentifiers;
@@ -264,7 +264,7 @@ public abstract class ChangeTracker<T> where T : ModelObjectBase {
 
         if (typeof(AccountTransactionObject).IsAssignableFrom(type)) {
             var accountTransactionObject = (AccountTransactionObject)modelObject;
-            if (accountTransactionObject.AccountTransactionType == AccountTransactionType.Deposit)
+            if (accountTransactionObject.AccountTransactionType == AccountTransactionType.Debit)
                 return $"Deposit of {accountTransactionObject.Amount} on {accountTransactionObject.AccountObject.Name} on {accountTransactionObject.TransactionDate}";
             if (accountTransactionObject.AccountTransactionType == AccountTransactionType.Credit)
                 return $"Credit of {accountTransactionObject.Amount} on {accountTransactionObject.AccountObject.Name} on {accountTransactionObject.TransactionDate}";
@@ -294,7 +294,7 @@ public abstract class ChangeTracker<T> where T : ModelObjectBase {
             return ((TickerBaseObject)modelObject).Symbol;
         if (typeof(MarketObject).IsAssignableFrom(type)) {
             var marketObject = (MarketObject)modelObject;
-            if (marketObject.MarketType == MarketType.Stock)
+            if (marketObject.MarketType == MarketType.Ordinary)
                 return marketObject.Name + " (" + marketObject.CurrencyObject.Code + ")";
             if (marketObject.MarketType == MarketType.FX)
                 return marketObject.Name;
@@ -313,14 +313,14 @@ public abstract class ChangeTracker<T> where T : ModelObjectBase {
             return ((TradeExpenseFormulaObject)modelObject).Name;
         if (typeof(TradingNote.TradingNoteObject).IsAssignableFrom(type))
             return ((TradingNote.TradingNoteObject)modelObject).Title;
-        if (typeof(Formula.TestingDataSetObject).IsAssignableFrom(type))
-            return ((Formula.TestingDataSetObject)modelObject).Name;
-        if (typeof(Formula.FormulaObject).IsAssignableFrom(type))
-            return ((Formula.FormulaObject)modelObject).Name;
-        if (typeof(Formula.ParameterBaseObject).IsAssignableFrom(type))
-            return ((Formula.ParameterBaseObject)modelObject).Name;
-        if (typeof(Formula.IncludeObject).IsAssignableFrom(type))
-            return ((Formula.IncludeObject)modelObject).Name;
+        if (typeof(FormulaModel.TestingDataSetObject).IsAssignableFrom(type))
+            return ((FormulaModel.TestingDataSetObject)modelObject).Name;
+        if (typeof(FormulaModel.FormulaObject).IsAssignableFrom(type))
+            return ((FormulaModel.FormulaObject)modelObject).Name;
+        if (typeof(FormulaModel.ParameterBaseObject).IsAssignableFrom(type))
+            return ((FormulaModel.ParameterBaseObject)modelObject).Name;
+        if (typeof(FormulaModel.IncludeObject).IsAssignableFrom(type))
+            return ((FormulaModel.IncludeObject)modelObject).Name;
         if (typeof(InstrumentFormulaObject).IsAssignableFrom(type))
             return ((InstrumentFormulaObject)modelObject).Name;
         if (typeof(OutputFieldFormulaObject).IsAssignableFrom(type))

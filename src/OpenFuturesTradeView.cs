@@ -2,6 +2,10 @@ using PortfolioManager.DatabaseModel;
 
 public sealed partial class OpenFuturesTradeView : OpenMarginTradeWrapper
 {
+  public OpenFuturesTradeView(OpenFuturesTradeObject openFuturesTradeObject) : base(openFuturesTradeObject)
+  {
+  }
+
   public OpenFuturesTradeObject OpenFuturesTradeObject
   {
     get

@@ -4,6 +4,10 @@ using System.Diagnostics.CodeAnalysis;
 [SuppressMessage("ReSharper", "NotAccessedField.Local"), SuppressMessage("ReSharper", "UnusedAutoPropertyAccessor.Local")]
 public abstract class OpenMarginTradeWrapper : Views.OpenTradeWrapper
 {
+    protected OpenMarginTradeWrapper(OpenMarginTradeBaseObject openMarginTradeBaseObject) : base(openMarginTradeBaseObject)
+    {
+    }
+
     /// <summary>
     /// This cast throws InvalidCastException if the wrapped trade object is not an
     /// OpenMarginTradeBaseObject.

@@ -3,6 +3,10 @@ using Views;
 
 public sealed class OpenShareTradeAdapter : OpenTradeWrapper
 {
+    public OpenShareTradeAdapter(OpenShareTradeObject openShareTradeObject) : base(openShareTradeObject)
+    {
+    }
+
     /// <summary>
     /// The cast throws if the wrapped trade is not an OpenShareTradeObject.
     /// </summary>

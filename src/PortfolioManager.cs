@@ -364,15 +364,6 @@ internal sealed class SelectedAccountHolder<T>
 		return string.Format(null, ResourceStrings.Lookup(-467465467), args);
 	}
 }
-public sealed class ForexTradeView : OpenMarginTradeWrapper
-{
-	/// <summary>
-	/// The cast throws if the wrapped trade object is not an OpenForexTradeObject.
-	/// </summary>
-	public OpenForexTradeObject OpenForexTradeObject => (OpenForexTradeObject)OpenMarginTradeBaseObject;
-
-	public decimal LotSize => OpenForexTradeObject.LotSize;
-}
 public sealed class DependencyPropertyRegistrar : TradeGroupSelectionControl
 {
 	private static readonly BindingPreserver bindingPreserver = new BindingPreserver(typeof(DependencyPropertyRegistrar), TradeGroupUnionObjectsProperty, new DependencyProperty[2]
