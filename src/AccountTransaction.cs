@@ -1,6 +1,7 @@
 // AccountTransaction.cs
 
 using PortfolioManager.BusinessModel;
+using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 
 using System;
