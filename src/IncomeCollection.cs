@@ -123,7 +123,7 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
         // user appears in exactly one of them.
         var query = new Func<UnitOfWork, XPQuery<TIncomeType>, IQueryable<TIncomeType>>((session, queryable) => queryable.Where(r => r.UserObject == ViewModelBase2.GetObjectInSession(session, userObject) && r.IsPending == isPending && r is TIncomeType));
         // Each list gets its own unit of work, separate from the one passed to the constructor.
-        var collection = new UnitOfWorkObjectList<TIncomeType>(unitOfWork.CreateUnitOfWork(), query);
+        var collection = new UnitOfWorkObjectList<TIncomeType>(unitOfWork.CreateUnitOfWork(), new SessionQueryCache<TIncomeType>(query));
 
         // The list is loaded as soon as the deferred value is first read.
         collection.ForceReload();
