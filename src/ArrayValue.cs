@@ -10,6 +10,11 @@ internal sealed class ArrayValue : TypedValue
 
 	private Array _Array;
 
+	public ArrayValue()
+		: base(ArrayTypeCode)
+	{
+	}
+
 	public Array GetArray()
 	{
 		return _Array;

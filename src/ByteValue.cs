@@ -4,6 +4,11 @@ internal sealed class ByteValue : TypedValue
 {
     private byte _value;
 
+    public ByteValue()
+        : base(ValueTypeCode.Byte)
+    {
+    }
+
     public byte GetByteValue()
     {
         return _value;

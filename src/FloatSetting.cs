@@ -3,6 +3,9 @@ using System;
 internal sealed class FloatSetting : TypedValue {
     float value;
 
+    public FloatSetting() : base(ValueTypeCode.Float) {
+    }
+
     public float ReadValue() => this.value;
 
     public void WriteValue(float value) {

@@ -132,46 +132,46 @@ public sealed class FormulaQuery : FormulaScope2 {
         foreach (var parameter in parameters) {
             if (parameter is BoolParameterObject) {
                 var boolParameter = (BoolParameterObject)parameter;
-                parameterValues[boolParameter.Name] = FormulaValueResolver.ResolveBool(user, boolParameter, converter);
+                parameterValues[boolParameter.Name] = FormulaValueResolver.ResolveBoolFromCurrencyConversionMap(user, boolParameter, converter);
             } else if (parameter is DateTimeParameterObject) {
                 var dateTimeParameter = (DateTimeParameterObject)parameter;
-                parameterValues[dateTimeParameter.Name] = FormulaValueResolver.ResolveDateTime(user, dateTimeParameter, converter);
+                parameterValues[dateTimeParameter.Name] = FormulaValueResolver.ResolveDateTimeFromCurrencyConversionMap(user, dateTimeParameter, converter);
             } else if (parameter is StringParameterObject) {
                 var stringParameter = (StringParameterObject)parameter;
-                parameterValues[stringParameter.Name] = FormulaValueResolver.ResolveString(user, stringParameter, converter);
+                parameterValues[stringParameter.Name] = FormulaValueResolver.ResolveStringFromCurrencyConversionMap(user, stringParameter, converter);
             } else if (parameter is IntegerParameterObject) {
                 var integerParameter = (IntegerParameterObject)parameter;
-                parameterValues[integerParameter.Name] = FormulaValueResolver.ResolveInteger(user, integerParameter, converter);
+                parameterValues[integerParameter.Name] = FormulaValueResolver.ResolveIntegerFromCurrencyConversionMap(user, integerParameter, converter);
             } else if (parameter is DoubleParameterObject) {
                 var doubleParameter = (DoubleParameterObject)parameter;
-                parameterValues[doubleParameter.Name] = FormulaValueResolver.ResolveDouble(user, doubleParameter, converter);
+                parameterValues[doubleParameter.Name] = FormulaValueResolver.ResolveDoubleFromCurrencyConversionMap(user, doubleParameter, converter);
             } else if (parameter is DecimalParameterObject) {
                 var decimalParameter = (DecimalParameterObject)parameter;
-                parameterValues[decimalParameter.Name] = FormulaValueResolver.ResolveDecimal(user, decimalParameter, converter);
+                parameterValues[decimalParameter.Name] = FormulaValueResolver.ResolveDecimalFromCurrencyConversionMap(user, decimalParameter, converter);
             } else if (parameter is AccountParameterObject) {
                 var accountParameter = (AccountParameterObject)parameter;
-                parameterValues[accountParameter.Name] = FormulaValueResolver.ResolveAccount(user, accountParameter, converter);
+                parameterValues[accountParameter.Name] = FormulaValueResolver.ResolveAccountFromCurrencyConversionMap(user, accountParameter, converter);
             } else if (parameter is WatchListParameterObject) {
                 var watchListParameter = (WatchListParameterObject)parameter;
-                parameterValues[watchListParameter.Name] = FormulaValueResolver.ResolveWatchList(user, watchListParameter, converter);
+                parameterValues[watchListParameter.Name] = FormulaValueResolver.ResolveWatchListFromCurrencyConversionMap(user, watchListParameter, converter);
             } else if (parameter is TradeGroupParameterObject) {
                 var tradeGroupParameter = (TradeGroupParameterObject)parameter;
-                parameterValues[tradeGroupParameter.Name] = FormulaValueResolver.ResolveTradeGroup(user, tradeGroupParameter, converter);
+                parameterValues[tradeGroupParameter.Name] = FormulaValueResolver.ResolveTradeGroupFromCurrencyConversionMap(user, tradeGroupParameter, converter);
             } else if (parameter is TradeGroupsParameterObject) {
                 var tradeGroupsParameter = (TradeGroupsParameterObject)parameter;
-                parameterValues[tradeGroupsParameter.Name] = FormulaValueResolver.ResolveTradeGroups(user, tradeGroupsParameter, converter);
+                parameterValues[tradeGroupsParameter.Name] = FormulaValueResolver.ResolveTradeGroupsFromCurrencyConversionMap(user, tradeGroupsParameter, converter);
             } else if (parameter is TradeGroupUnionParameterObject) {
                 var tradeGroupUnionParameter = (TradeGroupUnionParameterObject)parameter;
-                parameterValues[tradeGroupUnionParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnion(user, tradeGroupUnionParameter, converter);
+                parameterValues[tradeGroupUnionParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnionFromCurrencyConversionMap(user, tradeGroupUnionParameter, converter);
             } else if (parameter is TradeGroupUnionsParameterObject) {
                 var tradeGroupUnionsParameter = (TradeGroupUnionsParameterObject)parameter;
-                parameterValues[tradeGroupUnionsParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnions(user, tradeGroupUnionsParameter, converter);
+                parameterValues[tradeGroupUnionsParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnionsFromCurrencyConversionMap(user, tradeGroupUnionsParameter, converter);
             } else if (parameter is CurrencyParameterObject) {
                 var currencyParameter = (CurrencyParameterObject)parameter;
-                parameterValues[currencyParameter.Name] = FormulaValueResolver.ResolveCurrency(user, currencyParameter, converter);
+                parameterValues[currencyParameter.Name] = FormulaValueResolver.ResolveCurrencyFromCurrencyConversionMap(user, currencyParameter, converter);
             } else if (parameter is TickerParameterObject) {
                 var tickerParameter = (TickerParameterObject)parameter;
-                parameterValues[tickerParameter.Name] = FormulaValueResolver.ResolveTicker(user, tickerParameter, converter);
+                parameterValues[tickerParameter.Name] = FormulaValueResolver.ResolveTickerFromCurrencyConversionMap(user, tickerParameter, converter);
            } else { throw new Exception(String.Format("{0} unexpected here: {1}", "ParameterBaseObject", parameter.GetType())); }
         }
         return parameterValues;
@@ -186,46 +186,46 @@ public sealed class FormulaQuery : FormulaScope2 {
         foreach (var parameter in parameters) {
             if (parameter is BoolParameterObject) {
                 var boolParameter = (BoolParameterObject)parameter;
-                parameterValues[boolParameter.Name] = FormulaValueResolver.ResolveBool(user, boolParameter, column);
+                parameterValues[boolParameter.Name] = FormulaValueResolver.ResolveBoolFromCustomGridColumn(user, boolParameter, column);
             } else if (parameter is DateTimeParameterObject) {
                 var dateTimeParameter = (DateTimeParameterObject)parameter;
-                parameterValues[dateTimeParameter.Name] = FormulaValueResolver.ResolveDateTime(user, dateTimeParameter, column);
+                parameterValues[dateTimeParameter.Name] = FormulaValueResolver.ResolveDateTimeFromCustomGridColumn(user, dateTimeParameter, column);
             } else if (parameter is StringParameterObject) {
                 var stringParameter = (StringParameterObject)parameter;
-                parameterValues[stringParameter.Name] = FormulaValueResolver.ResolveString(user, stringParameter, column);
+                parameterValues[stringParameter.Name] = FormulaValueResolver.ResolveStringFromCustomGridColumn(user, stringParameter, column);
             } else if (parameter is IntegerParameterObject) {
                 var integerParameter = (IntegerParameterObject)parameter;
-                parameterValues[integerParameter.Name] = FormulaValueResolver.ResolveInteger(user, integerParameter, column);
+                parameterValues[integerParameter.Name] = FormulaValueResolver.ResolveIntegerFromCustomGridColumn(user, integerParameter, column);
             } else if (parameter is DoubleParameterObject) {
                 var doubleParameter = (DoubleParameterObject)parameter;
-                parameterValues[doubleParameter.Name] = FormulaValueResolver.ResolveDouble(user, doubleParameter, column);
+                parameterValues[doubleParameter.Name] = FormulaValueResolver.ResolveDoubleFromCustomGridColumn(user, doubleParameter, column);
             } else if (parameter is DecimalParameterObject) {
                 var decimalParameter = (DecimalParameterObject)parameter;
-                parameterValues[decimalParameter.Name] = FormulaValueResolver.ResolveDecimal(user, decimalParameter, column);
+                parameterValues[decimalParameter.Name] = FormulaValueResolver.ResolveDecimalFromCustomGridColumn(user, decimalParameter, column);
             } else if (parameter is AccountParameterObject) {
                 var accountParameter = (AccountParameterObject)parameter;
-                parameterValues[accountParameter.Name] = FormulaValueResolver.ResolveAccount(user, accountParameter, column);
+                parameterValues[accountParameter.Name] = FormulaValueResolver.ResolveAccountFromCustomGridColumn(user, accountParameter, column);
             } else if (parameter is WatchListParameterObject) {
                 var watchListParameter = (WatchListParameterObject)parameter;
-                parameterValues[watchListParameter.Name] = FormulaValueResolver.ResolveWatchList(user, watchListParameter, column);
+                parameterValues[watchListParameter.Name] = FormulaValueResolver.ResolveWatchListFromCustomGridColumn(user, watchListParameter, column);
             } else if (parameter is TradeGroupParameterObject) {
                 var tradeGroupParameter = (TradeGroupParameterObject)parameter;
-                parameterValues[tradeGroupParameter.Name] = FormulaValueResolver.ResolveTradeGroup(user, tradeGroupParameter, column);
+                parameterValues[tradeGroupParameter.Name] = FormulaValueResolver.ResolveTradeGroupFromCustomGridColumn(user, tradeGroupParameter, column);
             } else if (parameter is TradeGroupsParameterObject) {
                 var tradeGroupsParameter = (TradeGroupsParameterObject)parameter;
-                parameterValues[tradeGroupsParameter.Name] = FormulaValueResolver.ResolveTradeGroups(user, tradeGroupsParameter, column);
+                parameterValues[tradeGroupsParameter.Name] = FormulaValueResolver.ResolveTradeGroupsFromCustomGridColumn(user, tradeGroupsParameter, column);
             } else if (parameter is TradeGroupUnionParameterObject) {
                 var tradeGroupUnionParameter = (TradeGroupUnionParameterObject)parameter;
-                parameterValues[tradeGroupUnionParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnion(user, tradeGroupUnionParameter, column);
+                parameterValues[tradeGroupUnionParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnionFromCustomGridColumn(user, tradeGroupUnionParameter, column);
             } else if (parameter is TradeGroupUnionsParameterObject) {
                 var tradeGroupUnionsParameter = (TradeGroupUnionsParameterObject)parameter;
-                parameterValues[tradeGroupUnionsParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnions(user, tradeGroupUnionsParameter, column);
+                parameterValues[tradeGroupUnionsParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnionsFromCustomGridColumn(user, tradeGroupUnionsParameter, column);
             } else if (parameter is CurrencyParameterObject) {
                 var currencyParameter = (CurrencyParameterObject)parameter;
-                parameterValues[currencyParameter.Name] = FormulaValueResolver.ResolveCurrency(user, currencyParameter, column);
+                parameterValues[currencyParameter.Name] = FormulaValueResolver.ResolveCurrencyFromCustomGridColumn(user, currencyParameter, column);
             } else if (parameter is TickerParameterObject) {
                 var tickerParameter = (TickerParameterObject)parameter;
-                parameterValues[tickerParameter.Name] = FormulaValueResolver.ResolveTicker(user, tickerParameter, column);
+                parameterValues[tickerParameter.Name] = FormulaValueResolver.ResolveTickerFromCustomGridColumn(user, tickerParameter, column);
            } else { throw new Exception(String.Format("{0} unexpected here: {1}", "ParameterBaseObject", parameter.GetType())); }
         }
         return parameterValues;
@@ -240,46 +240,46 @@ public sealed class FormulaQuery : FormulaScope2 {
         foreach (var parameter in parameters) {
             if (parameter is BoolParameterObject) {
                 var boolParameter = (BoolParameterObject)parameter;
-                parameterValues[boolParameter.Name] = FormulaValueResolver.ResolveBool(user, boolParameter, formula);
+                parameterValues[boolParameter.Name] = FormulaValueResolver.ResolveBoolFromOutputFieldFormula(user, boolParameter, formula);
             } else if (parameter is DateTimeParameterObject) {
                 var dateTimeParameter = (DateTimeParameterObject)parameter;
-                parameterValues[dateTimeParameter.Name] = FormulaValueResolver.ResolveDateTime(user, dateTimeParameter, formula);
+                parameterValues[dateTimeParameter.Name] = FormulaValueResolver.ResolveDateTimeFromOutputFieldFormula(user, dateTimeParameter, formula);
             } else if (parameter is StringParameterObject) {
                 var stringParameter = (StringParameterObject)parameter;
-                parameterValues[stringParameter.Name] = FormulaValueResolver.ResolveString(user, stringParameter, formula);
+                parameterValues[stringParameter.Name] = FormulaValueResolver.ResolveStringFromOutputFieldFormula(user, stringParameter, formula);
             } else if (parameter is IntegerParameterObject) {
                 var integerParameter = (IntegerParameterObject)parameter;
-                parameterValues[integerParameter.Name] = FormulaValueResolver.ResolveInteger(user, integerParameter, formula);
+                parameterValues[integerParameter.Name] = FormulaValueResolver.ResolveIntegerFromOutputFieldFormula(user, integerParameter, formula);
             } else if (parameter is DoubleParameterObject) {
                 var doubleParameter = (DoubleParameterObject)parameter;
-                parameterValues[doubleParameter.Name] = FormulaValueResolver.ResolveDouble(user, doubleParameter, formula);
+                parameterValues[doubleParameter.Name] = FormulaValueResolver.ResolveDoubleFromOutputFieldFormula(user, doubleParameter, formula);
             } else if (parameter is DecimalParameterObject) {
                 var decimalParameter = (DecimalParameterObject)parameter;
-                parameterValues[decimalParameter.Name] = FormulaValueResolver.ResolveDecimal(user, decimalParameter, formula);
+                parameterValues[decimalParameter.Name] = FormulaValueResolver.ResolveDecimalFromOutputFieldFormula(user, decimalParameter, formula);
             } else if (parameter is AccountParameterObject) {
                 var accountParameter = (AccountParameterObject)parameter;
-                parameterValues[accountParameter.Name] = FormulaValueResolver.ResolveAccount(user, accountParameter, formula);
+                parameterValues[accountParameter.Name] = FormulaValueResolver.ResolveAccountFromOutputFieldFormula(user, accountParameter, formula);
             } else if (parameter is WatchListParameterObject) {
                 var watchListParameter = (WatchListParameterObject)parameter;
-                parameterValues[watchListParameter.Name] = FormulaValueResolver.ResolveWatchList(user, watchListParameter, formula);
+                parameterValues[watchListParameter.Name] = FormulaValueResolver.ResolveWatchListFromOutputFieldFormula(user, watchListParameter, formula);
             } else if (parameter is TradeGroupParameterObject) {
                 var tradeGroupParameter = (TradeGroupParameterObject)parameter;
-                parameterValues[tradeGroupParameter.Name] = FormulaValueResolver.ResolveTradeGroup(user, tradeGroupParameter, formula);
+                parameterValues[tradeGroupParameter.Name] = FormulaValueResolver.ResolveTradeGroupFromOutputFieldFormula(user, tradeGroupParameter, formula);
             } else if (parameter is TradeGroupsParameterObject) {
                 var tradeGroupsParameter = (TradeGroupsParameterObject)parameter;
-                parameterValues[tradeGroupsParameter.Name] = FormulaValueResolver.ResolveTradeGroups(user, tradeGroupsParameter, formula);
+                parameterValues[tradeGroupsParameter.Name] = FormulaValueResolver.ResolveTradeGroupsFromOutputFieldFormula(user, tradeGroupsParameter, formula);
             } else if (parameter is TradeGroupUnionParameterObject) {
                 var tradeGroupUnionParameter = (TradeGroupUnionParameterObject)parameter;
-                parameterValues[tradeGroupUnionParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnion(user, tradeGroupUnionParameter, formula);
+                parameterValues[tradeGroupUnionParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnionFromOutputFieldFormula(user, tradeGroupUnionParameter, formula);
             } else if (parameter is TradeGroupUnionsParameterObject) {
                 var tradeGroupUnionsParameter = (TradeGroupUnionsParameterObject)parameter;
-                parameterValues[tradeGroupUnionsParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnions(user, tradeGroupUnionsParameter, formula);
+                parameterValues[tradeGroupUnionsParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnionsFromOutputFieldFormula(user, tradeGroupUnionsParameter, formula);
             } else if (parameter is CurrencyParameterObject) {
                 var currencyParameter = (CurrencyParameterObject)parameter;
-                parameterValues[currencyParameter.Name] = FormulaValueResolver.ResolveCurrency(user, currencyParameter, formula);
+                parameterValues[currencyParameter.Name] = FormulaValueResolver.ResolveCurrencyFromOutputFieldFormula(user, currencyParameter, formula);
             } else if (parameter is TickerParameterObject) {
                 var tickerParameter = (TickerParameterObject)parameter;
-                parameterValues[tickerParameter.Name] = FormulaValueResolver.ResolveTicker(user, tickerParameter, formula);
+                parameterValues[tickerParameter.Name] = FormulaValueResolver.ResolveTickerFromOutputFieldFormula(user, tickerParameter, formula);
            } else { throw new Exception(String.Format("{0} unexpected here: {1}", "ParameterBaseObject", parameter.GetType())); }
         }
         return parameterValues;
@@ -294,46 +294,46 @@ public sealed class FormulaQuery : FormulaScope2 {
         foreach (var parameter in parameters) {
             if (parameter is BoolParameterObject) {
                 var boolParameter = (BoolParameterObject)parameter;
-                parameterValues[boolParameter.Name] = FormulaValueResolver.ResolveBool(user, boolParameter, formula);
+                parameterValues[boolParameter.Name] = FormulaValueResolver.ResolveBoolFromTradeExpenseFormula(user, boolParameter, formula);
             } else if (parameter is DateTimeParameterObject) {
                 var dateTimeParameter = (DateTimeParameterObject)parameter;
-                parameterValues[dateTimeParameter.Name] = FormulaValueResolver.ResolveDateTime(user, dateTimeParameter, formula);
+                parameterValues[dateTimeParameter.Name] = FormulaValueResolver.ResolveDateTimeFromTradeExpenseFormula(user, dateTimeParameter, formula);
             } else if (parameter is StringParameterObject) {
                 var stringParameter = (StringParameterObject)parameter;
-                parameterValues[stringParameter.Name] = FormulaValueResolver.ResolveString(user, stringParameter, formula);
+                parameterValues[stringParameter.Name] = FormulaValueResolver.ResolveStringFromTradeExpenseFormula(user, stringParameter, formula);
             } else if (parameter is IntegerParameterObject) {
                 var integerParameter = (IntegerParameterObject)parameter;
-                parameterValues[integerParameter.Name] = FormulaValueResolver.ResolveInteger(user, integerParameter, formula);
+                parameterValues[integerParameter.Name] = FormulaValueResolver.ResolveIntegerFromTradeExpenseFormula(user, integerParameter, formula);
             } else if (parameter is DoubleParameterObject) {
                 var doubleParameter = (DoubleParameterObject)parameter;
-                parameterValues[doubleParameter.Name] = FormulaValueResolver.ResolveDouble(user, doubleParameter, formula);
+                parameterValues[doubleParameter.Name] = FormulaValueResolver.ResolveDoubleFromTradeExpenseFormula(user, doubleParameter, formula);
             } else if (parameter is DecimalParameterObject) {
                 var decimalParameter = (DecimalParameterObject)parameter;
-                parameterValues[decimalParameter.Name] = FormulaValueResolver.ResolveDecimal(user, decimalParameter, formula);
+                parameterValues[decimalParameter.Name] = FormulaValueResolver.ResolveDecimalFromTradeExpenseFormula(user, decimalParameter, formula);
             } else if (parameter is AccountParameterObject) {
                 var accountParameter = (AccountParameterObject)parameter;
-                parameterValues[accountParameter.Name] = FormulaValueResolver.ResolveAccount(user, accountParameter, formula);
+                parameterValues[accountParameter.Name] = FormulaValueResolver.ResolveAccountFromTradeExpenseFormula(user, accountParameter, formula);
             } else if (parameter is WatchListParameterObject) {
                 var watchListParameter = (WatchListParameterObject)parameter;
-                parameterValues[watchListParameter.Name] = FormulaValueResolver.ResolveWatchList(user, watchListParameter, formula);
+                parameterValues[watchListParameter.Name] = FormulaValueResolver.ResolveWatchListFromTradeExpenseFormula(user, watchListParameter, formula);
             } else if (parameter is TradeGroupParameterObject) {
                 var tradeGroupParameter = (TradeGroupParameterObject)parameter;
-                parameterValues[tradeGroupParameter.Name] = FormulaValueResolver.ResolveTradeGroup(user, tradeGroupParameter, formula);
+                parameterValues[tradeGroupParameter.Name] = FormulaValueResolver.ResolveTradeGroupFromTradeExpenseFormula(user, tradeGroupParameter, formula);
             } else if (parameter is TradeGroupsParameterObject) {
                 var tradeGroupsParameter = (TradeGroupsParameterObject)parameter;
-                parameterValues[tradeGroupsParameter.Name] = FormulaValueResolver.ResolveTradeGroups(user, tradeGroupsParameter, formula);
+                parameterValues[tradeGroupsParameter.Name] = FormulaValueResolver.ResolveTradeGroupsFromTradeExpenseFormula(user, tradeGroupsParameter, formula);
             } else if (parameter is TradeGroupUnionParameterObject) {
                 var tradeGroupUnionParameter = (TradeGroupUnionParameterObject)parameter;
-                parameterValues[tradeGroupUnionParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnion(user, tradeGroupUnionParameter, formula);
+                parameterValues[tradeGroupUnionParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnionFromTradeExpenseFormula(user, tradeGroupUnionParameter, formula);
             } else if (parameter is TradeGroupUnionsParameterObject) {
                 var tradeGroupUnionsParameter = (TradeGroupUnionsParameterObject)parameter;
-                parameterValues[tradeGroupUnionsParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnions(user, tradeGroupUnionsParameter, formula);
+                parameterValues[tradeGroupUnionsParameter.Name] = FormulaValueResolver.ResolveTradeGroupUnionsFromTradeExpenseFormula(user, tradeGroupUnionsParameter, formula);
             } else if (parameter is CurrencyParameterObject) {
                 var currencyParameter = (CurrencyParameterObject)parameter;
-                parameterValues[currencyParameter.Name] = FormulaValueResolver.ResolveCurrency(user, currencyParameter, formula);
+                parameterValues[currencyParameter.Name] = FormulaValueResolver.ResolveCurrencyFromTradeExpenseFormula(user, currencyParameter, formula);
             } else if (parameter is TickerParameterObject) {
                 var tickerParameter = (TickerParameterObject)parameter;
-                parameterValues[tickerParameter.Name] = FormulaValueResolver.ResolveTicker(user, tickerParameter, formula);
+                parameterValues[tickerParameter.Name] = FormulaValueResolver.ResolveTickerFromTradeExpenseFormula(user, tickerParameter, formula);
            } else { throw new Exception(String.Format("{0} unexpected here: {1}", "ParameterBaseObject", parameter.GetType())); }
         }
         return parameterValues;

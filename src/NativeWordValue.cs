@@ -8,6 +8,11 @@ sealed internal class NativeWordValue : TypedValue
 {
   private UIntPtr nativeValue;
 
+  public NativeWordValue()
+    : base(ValueTypeCode.NativeWord)
+  {
+  }
+
   public UIntPtr GetNativeValue()
   {
     return nativeValue;

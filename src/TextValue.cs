@@ -7,6 +7,11 @@ internal sealed class TextValue : TypedValue
 {
     private string _text;
 
+    public TextValue()
+        : base(ValueTypeCode.Text)
+    {
+    }
+
     /// <summary>
     /// Gets the text
     /// </summary>

@@ -4,6 +4,11 @@ internal sealed class UInt32Holder : TypedValue
 {
     private uint value;
 
+    public UInt32Holder()
+        : base(ValueTypeCode.UInt32)
+    {
+    }
+
     public uint ReadValue()
     {
         var value = this.value;

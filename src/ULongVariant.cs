@@ -9,6 +9,11 @@ internal sealed class ULongVariant : TypedValue
 {
     private ulong storedValue;
 
+    public ULongVariant()
+        : base(ValueTypeCode.ULong)
+    {
+    }
+
     public ulong GetValue2()
     {
         return this.storedValue;

@@ -112,7 +112,7 @@ internal sealed partial class IntValueBox : TypedValue {
 			case ValueTypeCode.Byte:
 				SetIntValue(((ByteValue)other).GetByteValue());
 				break;
-			case ValueTypeCode.UInt16:
+			case ValueTypeCode.UInt:
 				SetIntValue(((UIntNumber)other).GetUIntNumber());
 				break;
 			case ValueTypeCode.Int32:
@@ -121,7 +121,7 @@ internal sealed partial class IntValueBox : TypedValue {
 			case ValueTypeCode.Integer:
 				SetIntValue(((IntNumber)other).GetIntNumber());
 				break;
-			case ValueTypeCode.Int16:
+			case ValueTypeCode.Short:
 				SetIntValue(((ShortNumber)other).GetShortNumber());
 				break;
 			case ValueTypeCode.Char:
