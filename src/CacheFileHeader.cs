@@ -240,8 +240,9 @@ public sealed class CacheFileHeader<T0> : IStreamWriter
             // Flushed before ReadAllBytes so that any buffered bytes are part of the payload.
             writer.Flush();
 
-            // The header payload is stored as a Base64 XML element, not as raw bytes.
-            store.WriteBase64XmlElement(writer.ReadAllBytes());
+            // The header payload is stored as a checksummed section (read back by ReadNested),
+            // not as raw bytes.
+            store.WriteBytes(writer.ReadAllBytes());
         }
 
         SetLength(store.ReadInt64());

@@ -8,6 +8,11 @@ public sealed partial class UniqueIntKey : TypeSafeIntKeyBase
     /// </summary>
     private static int s_id = 0;
 
+    private UniqueIntKey(int key)
+        : base(key)
+    {
+    }
+
     public static UniqueIntKey Next()
     {
         // The atomic increment keeps keys unique across threads until the counter wraps past

@@ -16,7 +16,7 @@ public sealed class FormulaParameterController : ViewModelBase2
         {
             // The formula is resolved into the query's own unit of work, so the filter compares
             // objects from the same session.
-            var collection = dataSession.GetCollection<ParameterBaseObject>(unitOfWork => new XPQuery<ParameterBaseObject>(unitOfWork).TransformExpression(p => p.FormulaObject == ResolveInSession(unitOfWork, formulaObject)));
+            var collection = dataSession.GetCollection<ParameterBaseObject>(unitOfWork => new XPQuery<ParameterBaseObject>(unitOfWork).TransformExpression(p => p.FormulaObject == GetObjectInSession(unitOfWork, formulaObject)));
             Register<BoolParameterObject>(collection, formulaObject, unitOfWork => new BoolParameterObject(unitOfWork));
             Register<DateTimeParameterObject>(collection, formulaObject, unitOfWork => new DateTimeParameterObject(unitOfWork));
             Register<StringParameterObject>(collection, formulaObject, unitOfWork => new StringParameterObject(unitOfWork));
@@ -41,7 +41,7 @@ public sealed class FormulaParameterController : ViewModelBase2
         collection.RegisterCollection(typeof(T), new ObjectListFactory<ParameterBaseObject>((unitOfWork, list, arguments) =>
         {
             var parameter = create(unitOfWork);
-            parameter.FormulaObject = ResolveInSession(unitOfWork, formulaObject);
+            parameter.FormulaObject = GetObjectInSession(unitOfWork, formulaObject);
             return parameter;
         }));
     }

@@ -17,10 +17,10 @@ public sealed class TestingDataSetProvider : ViewModelBase2
     {
         dataSets = new DeferredValue<IObjectCollection<TestingDataSetObject>>(() =>
         {
-            var collection = dataSession.GetCollection<TestingDataSetObject>(unitOfWork => new XPQuery<TestingDataSetObject>(unitOfWork).TransformExpression(d => d.UserObject == ResolveInSession(unitOfWork, user)));
+            var collection = dataSession.GetCollection<TestingDataSetObject>(unitOfWork => new XPQuery<TestingDataSetObject>(unitOfWork).TransformExpression(d => d.UserObject == GetObjectInSession(unitOfWork, user)));
             collection.RegisterCollection(typeof(TestingDataSetObject), new ObjectFactory<TestingDataSetObject>((unitOfWork, arguments) => new TestingDataSetObject(unitOfWork)
             {
-                UserObject = ResolveInSession(unitOfWork, user)
+                UserObject = GetObjectInSession(unitOfWork, user)
             }));
             return collection;
         });
