@@ -176,7 +176,7 @@ public abstract class PortfolioEditorBase<TView> : PortfolioViewModelBase<TView>
 		                                	// On errors the editor stays open with the map
 		                                	// unchanged. Only a valid map refreshes the data
 		                                	// session before closing.
-		                                	if (validator.Errors.HasErrors) EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors); else { Session.GetDataSession().Refresh(); View.Close(); } }, false);
+		                                	if (validator.Errors.HasErrors) EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors); else { Session.GetSession().Refresh(); View.Close(); } }, false);
 		cancelCommand_ = new RelayCommand(() => {
 		                                  	// Cancel closes without refreshing the data session.
 		                                  	View.Close(); }, false);
@@ -199,18 +199,18 @@ public abstract class PortfolioEditorBase<TView> : PortfolioViewModelBase<TView>
 
 	public ReadOnlyCustomBindingList<CurrencyPairTickerObject> CurrencyPairTickerObjects {
 	// Each read goes back to the repository rather than keeping a collection in this object.
-	get {return Session.GetCurrencyPairTickerRepository().LoadCurrencyPairTickers().DatabaseModelObjectCollection;}
+	get {return Session.GetCurrencyPairTickers().GetTickers().DatabaseModelObjectCollection;}
 	}
 
 	public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects {
-	get {return Session.GetCurrencyRepository().LoadCurrencies().DatabaseModelObjectCollection;}
+	get {return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;}
 	}
 
 	public CurrencyConversionMapObject CurrencyConversionMapObject {
 	get {return currencyConversionMapObject_;}
 	}
 
-	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetDefaultAmountEntry(); return Session.GetFormulaRepository().GetFormulasForDomain(domainEntry);}
+	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetDefaultAmountEntry(); return Session.GetWatchlists().GetFormulasForGroup(domainEntry);}
 }
 
 public sealed class CategorizedValue<T> {
@@ -342,7 +342,7 @@ public abstract class AlertEditorBase<TView> : PortfolioViewModelBase<TView> whe
 		alertObject_ = alertObject;
 		saveCommand_ = new RelayCommand(() => {
 		                                	var validator = new AlertObjectValidator(AlertObject, true);
-		                                	if (validator.Errors.HasErrors) EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors); else { Session.GetDataSession().Refresh(); View.Close(); } }, false);
+		                                	if (validator.Errors.HasErrors) EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors); else { Session.GetSession().Refresh(); View.Close(); } }, false);
 		cancelCommand_ = new RelayCommand(() => {
 		                                  	View.Close(); }, false);
 		formulaObjects_ = new DeferredValue<ObservableReadOnlyCollection<FormulaObject>>(() => { return CreateFormulaObjects();
@@ -371,9 +371,9 @@ public abstract class AlertEditorBase<TView> : PortfolioViewModelBase<TView> whe
 	private void SubscribeToPropertyChanges() {
 		// The formula domain depends on AlertType, so a change to it drops the cached list and
 		// FormulaObjects is read again.
-		PropertyChangedLinks()
+		GetPropertyChangedLinks()
 		 .SubscribeLazy<AlertEditorBase<TView>, AlertType, ObservableReadOnlyCollection<FormulaObject>>(this, editor => editor.AlertObject.AlertType, () => { formulaObjects_.Reset(); }, () => FormulaObjects);
 	}
 
-	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetEntryForAlertType(AlertObject.AlertType); return Session.GetFormulaRepository().GetFormulasForDomain(domainEntry);}
+	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetEntryForAlertType(AlertObject.AlertType); return Session.GetWatchlists().GetFormulasForGroup(domainEntry);}
 }
