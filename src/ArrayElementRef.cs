@@ -8,6 +8,9 @@ internal sealed class ArrayElementRef : ValueBinding {
     private Array _array;
     private long _index;
 
+    public ArrayElementRef() : base(ValueTypeCode.ArrayElement) {
+    }
+
     public Array GetArray() {
         return _array;
     }

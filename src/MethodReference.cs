@@ -9,6 +9,9 @@ using System.Runtime.CompilerServices;
 internal sealed class MethodReference : TypedValue {
     
     private System.Reflection.MethodBase method;
+
+    public MethodReference() : base(ValueTypeCode.Method) {
+    }
     
     public System.Reflection.MethodBase GetMethod() {
         return this.method;

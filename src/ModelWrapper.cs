@@ -3,6 +3,11 @@ using System;
 internal sealed class ModelWrapper : ValueAccessorBase
 {
 	private TypedValue model;
+
+	public ModelWrapper()
+		: base(ValueTypeCode.Model)
+	{
+	}
 		
 	public TypedValue GetModel()
 	{

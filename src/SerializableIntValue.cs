@@ -4,6 +4,11 @@ internal sealed class SerializableIntValue : ValueAccessorBase
 {
     private int value;
 
+    public SerializableIntValue()
+        : base(ValueTypeCode.SerializableInt)
+    {
+    }
+
     public int GetValue3()
     {
         return value;

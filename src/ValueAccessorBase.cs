@@ -5,6 +5,11 @@ using System;
 /// </summary>
 internal abstract class ValueAccessorBase : TypedValue
 {
+	protected ValueAccessorBase(int index)
+		: base(index)
+	{
+	}
+
 	public override object GetValue()
 	{
 		// Untyped reads are not supported here; use the typed accessor.

@@ -8,6 +8,11 @@ internal abstract class ValueBinding : ValueAccessorBase
     /// </summary>
     private Type _targetType;
 
+    protected ValueBinding(int index)
+        : base(index)
+    {
+    }
+
     public abstract object ReadValue();
 
     public abstract void WriteValue(object value);

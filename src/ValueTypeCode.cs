@@ -18,6 +18,15 @@ internal static class ValueTypeCode
     /// <summary>string, held by TextValue.</summary>
     public const int Text = 2;
 
+    /// <summary>An element of an array, bound by ArrayElementRef.</summary>
+    public const int ArrayElement = 4;
+
+    /// <summary>A typed value wrapped by ModelWrapper.</summary>
+    public const int Model = 5;
+
+    /// <summary>int, held by SerializableIntValue.</summary>
+    public const int SerializableInt = 6;
+
     /// <summary>sbyte, held by IntNumber.</summary>
     public const int Int = 3;
     public const int Integer = 3;
@@ -36,6 +45,9 @@ internal static class ValueTypeCode
 
     /// <summary>byte, held by ByteValue.</summary>
     public const int Byte = 10;
+
+    /// <summary>A reflected method, held by MethodReference.</summary>
+    public const int Method = 11;
 
     /// <summary>char, held by CharValue.</summary>
     public const int CharValue = 12;
