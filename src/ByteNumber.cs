@@ -1,33 +1,15 @@
-using System;
 
 /// <summary>
-/// Typed value holding a bool (type code ByteNumber); as a number it reads 1 or 0.
+/// Typed value holding a bool (type code ByteNumber).
 /// </summary>
-internal sealed class ByteNumber : TypedValue
+internal sealed class ByteNumber : NumberValue<bool>
 {
-    private bool _number;
-
     public ByteNumber()
         : base(ValueTypeCode.ByteNumber)
     {
     }
 
-    public bool GetNumber()
-    {
-        return _number;
-    }
-
     public bool GetByteNumber()
-    {
-        return _number;
-    }
-
-    public void SetNumber(bool number)
-    {
-        _number = number;
-    }
-
-    public override object GetValue()
     {
         return GetNumber();
     }
@@ -35,23 +17,13 @@ internal sealed class ByteNumber : TypedValue
     /// <summary>
     /// Any non-zero number gives true.
     /// </summary>
-    public override void SetValue(object value)
+    protected override bool ConvertValue(object value)
     {
-        SetNumber(TypedValueConversion.ToBoolean(value));
+        return TypedValueConversion.ToBoolean(value);
     }
 
-    public override TypedValue Combine(TypedValue other)
+    protected override NumberValue<bool> CreateEmpty()
     {
-        SetValueType(other.GetValueType());
-        SetValue(TypedValueConversion.GetNumber(other));
-        return this;
-    }
-
-    public override TypedValue Clone()
-    {
-        var clone = new ByteNumber();
-        clone.SetNumber(_number);
-        clone.SetValueType(GetValueType());
-        return clone;
+        return new ByteNumber();
     }
 }

@@ -3,55 +3,27 @@ using System;
 /// <summary>
 /// Typed value holding a char (type code CharValue).
 /// </summary>
-internal sealed class CharValue : TypedValue
+internal sealed class CharValue : NumberValue<char>
 {
-    private char _char;
-
     public CharValue()
         : base(ValueTypeCode.CharValue)
     {
     }
 
-    public char GetChar()
-    {
-        return _char;
-    }
-
-    public void SetChar(char value)
-    {
-        _char = value;
-    }
-
-    public override object GetValue()
-    {
-        return GetChar();
-    }
-
     /// <summary>
     /// A one-character text gives that character; numbers keep their low 16 bits.
     /// </summary>
-    public override void SetValue(object value)
+    protected override char ConvertValue(object value)
     {
         if (value is string)
         {
-            SetChar(Convert.ToChar(value));
-            return;
+            return Convert.ToChar(value);
         }
-        SetChar(unchecked((char)TypedValueConversion.ToInt64(value)));
+        return unchecked((char)TypedValueConversion.ToInt64(value));
     }
 
-    public override TypedValue Combine(TypedValue other)
+    protected override NumberValue<char> CreateEmpty()
     {
-        SetValueType(other.GetValueType());
-        SetValue(TypedValueConversion.GetNumber(other));
-        return this;
-    }
-
-    public override TypedValue Clone()
-    {
-        var clone = new CharValue();
-        clone.SetChar(_char);
-        clone.SetValueType(GetValueType());
-        return clone;
+        return new CharValue();
     }
 }

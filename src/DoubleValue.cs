@@ -1,12 +1,9 @@
-using System;
 
 /// <summary>
 /// Typed value holding a double (type code Double).
 /// </summary>
-internal sealed class DoubleValue : TypedValue
+internal sealed class DoubleValue : NumberValue<double>
 {
-    private double _value;
-
     public DoubleValue()
         : base(ValueTypeCode.Double)
     {
@@ -14,40 +11,16 @@ internal sealed class DoubleValue : TypedValue
 
     public double GetValue4()
     {
-        return _value;
+        return GetNumber();
     }
 
-    public void SetValue4(double value)
+    protected override double ConvertValue(object value)
     {
-        _value = value;
+        return TypedValueConversion.ToDouble(value);
     }
 
-    public override object GetValue()
+    protected override NumberValue<double> CreateEmpty()
     {
-        return GetValue4();
-    }
-
-    public override void SetValue(object value)
-    {
-        SetValue4(TypedValueConversion.ToDouble(value));
-    }
-
-    /// <summary>
-    /// The value type is copied from other first; a code that holds no number throws
-    /// ArgumentOutOfRangeException.
-    /// </summary>
-    public override TypedValue Combine(TypedValue other)
-    {
-        SetValueType(other.GetValueType());
-        SetValue(TypedValueConversion.GetNumber(other));
-        return this;
-    }
-
-    public override TypedValue Clone()
-    {
-        var clone = new DoubleValue();
-        clone.SetValue4(_value);
-        clone.SetValueType(GetValueType());
-        return clone;
+        return new DoubleValue();
     }
 }

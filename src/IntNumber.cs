@@ -1,43 +1,25 @@
-using System;
 
 /// <summary>
 /// Typed value holding an sbyte (type code Int).
 /// </summary>
-internal sealed class IntNumber : TypedValue
+internal sealed class IntNumber : NumberValue<sbyte>
 {
-    private sbyte _number;
-
     public IntNumber()
         : base(ValueTypeCode.Int)
     {
     }
 
-    public sbyte GetNumber()
-    {
-        return _number;
-    }
-
     public sbyte GetInt()
     {
-        return _number;
+        return GetNumber();
     }
 
     public sbyte GetInt32Value()
     {
-        return _number;
+        return GetNumber();
     }
 
     public sbyte GetIntNumber()
-    {
-        return _number;
-    }
-
-    public void SetNumber(sbyte number)
-    {
-        _number = number;
-    }
-
-    public override object GetValue()
     {
         return GetNumber();
     }
@@ -45,27 +27,13 @@ internal sealed class IntNumber : TypedValue
     /// <summary>
     /// Numbers of other types wrap or are truncated toward zero instead of throwing.
     /// </summary>
-    public override void SetValue(object value)
+    protected override sbyte ConvertValue(object value)
     {
-        SetNumber(unchecked((sbyte)TypedValueConversion.ToInt64(value)));
+        return unchecked((sbyte)TypedValueConversion.ToInt64(value));
     }
 
-    /// <summary>
-    /// The value type is copied from other first; a code that holds no number throws
-    /// ArgumentOutOfRangeException.
-    /// </summary>
-    public override TypedValue Combine(TypedValue other)
+    protected override NumberValue<sbyte> CreateEmpty()
     {
-        SetValueType(other.GetValueType());
-        SetValue(TypedValueConversion.GetNumber(other));
-        return this;
-    }
-
-    public override TypedValue Clone()
-    {
-        var clone = new IntNumber();
-        clone.SetNumber(_number);
-        clone.SetValueType(GetValueType());
-        return clone;
+        return new IntNumber();
     }
 }

@@ -3,10 +3,8 @@ using System;
 /// <summary>
 /// Typed value holding a native-width signed pointer (type code IntPtr).
 /// </summary>
-internal sealed class IntPtrValue : TypedValue
+internal sealed class IntPtrValue : NumberValue<IntPtr>
 {
-    private IntPtr _pointer;
-
     public IntPtrValue()
         : base(ValueTypeCode.IntPtr)
     {
@@ -14,44 +12,24 @@ internal sealed class IntPtrValue : TypedValue
 
     public IntPtr GetPointer()
     {
-        return _pointer;
+        return GetNumber();
     }
 
     public IntPtr GetIntPtrValue()
     {
-        return _pointer;
-    }
-
-    public void SetPointer(IntPtr pointer)
-    {
-        _pointer = pointer;
-    }
-
-    public override object GetValue()
-    {
-        return GetPointer();
+        return GetNumber();
     }
 
     /// <summary>
     /// In a 32-bit process a number beyond the int range throws OverflowException.
     /// </summary>
-    public override void SetValue(object value)
+    protected override IntPtr ConvertValue(object value)
     {
-        SetPointer(new IntPtr(TypedValueConversion.ToInt64(value)));
+        return new IntPtr(TypedValueConversion.ToInt64(value));
     }
 
-    public override TypedValue Combine(TypedValue other)
+    protected override NumberValue<IntPtr> CreateEmpty()
     {
-        SetValueType(other.GetValueType());
-        SetValue(TypedValueConversion.GetNumber(other));
-        return this;
-    }
-
-    public override TypedValue Clone()
-    {
-        var clone = new IntPtrValue();
-        clone.SetPointer(_pointer);
-        clone.SetValueType(GetValueType());
-        return clone;
+        return new IntPtrValue();
     }
 }

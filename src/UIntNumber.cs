@@ -1,43 +1,25 @@
-using System;
 
 /// <summary>
 /// Typed value holding a short (type code UInt).
 /// </summary>
-internal sealed class UIntNumber : TypedValue
+internal sealed class UIntNumber : NumberValue<short>
 {
-    private short _number;
-
     public UIntNumber()
         : base(ValueTypeCode.UInt)
     {
     }
 
-    public short GetNumber()
-    {
-        return _number;
-    }
-
     public short GetUInt()
     {
-        return _number;
+        return GetNumber();
     }
 
     public short GetUIntNumber()
     {
-        return _number;
+        return GetNumber();
     }
 
     public short GetUIntValue()
-    {
-        return _number;
-    }
-
-    public void SetNumber(short number)
-    {
-        _number = number;
-    }
-
-    public override object GetValue()
     {
         return GetNumber();
     }
@@ -45,27 +27,13 @@ internal sealed class UIntNumber : TypedValue
     /// <summary>
     /// Numbers of other types wrap or are truncated toward zero instead of throwing.
     /// </summary>
-    public override void SetValue(object value)
+    protected override short ConvertValue(object value)
     {
-        SetNumber(unchecked((short)TypedValueConversion.ToInt64(value)));
+        return unchecked((short)TypedValueConversion.ToInt64(value));
     }
 
-    /// <summary>
-    /// The value type is copied from other first; a code that holds no number throws
-    /// ArgumentOutOfRangeException.
-    /// </summary>
-    public override TypedValue Combine(TypedValue other)
+    protected override NumberValue<short> CreateEmpty()
     {
-        SetValueType(other.GetValueType());
-        SetValue(TypedValueConversion.GetNumber(other));
-        return this;
-    }
-
-    public override TypedValue Clone()
-    {
-        var clone = new UIntNumber();
-        clone.SetNumber(_number);
-        clone.SetValueType(GetValueType());
-        return clone;
+        return new UIntNumber();
     }
 }
