@@ -1,4 +1,3 @@
-
 /// <summary>
 /// Typed value holding a bool (type code ByteNumber).
 /// </summary>

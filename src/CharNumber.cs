@@ -1,4 +1,3 @@
-
 /// <summary>
 /// Typed value holding a long (type code Char).
 /// </summary>

@@ -1,4 +1,3 @@
-
 /// <summary>
 /// Typed value holding a double (type code Double).
 /// </summary>

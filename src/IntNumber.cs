@@ -1,4 +1,3 @@
-
 /// <summary>
 /// Typed value holding an sbyte (type code Int).
 /// </summary>

@@ -1,4 +1,3 @@
-
 /// <summary>
 /// Typed value holding a ushort (type code Short).
 /// </summary>

@@ -1,4 +1,3 @@
-
 /// <summary>
 /// Typed value holding a short (type code UInt).
 /// </summary>
