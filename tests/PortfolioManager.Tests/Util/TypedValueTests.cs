@@ -1,0 +1,39 @@
+using System;
+using Xunit;
+
+namespace PortfolioManager.Tests.Util
+{
+    public class TypedValueTests
+    {
+        [Fact]
+        public void CreatePicksTheHolderOfTheTypeAndCombineConvertsBetweenHolders()
+        {
+            var shortValue = TypedValue.Create((short)-2, null);
+            var intValue = TypedValue.Create(0, typeof(int));
+
+            intValue.Combine(shortValue);
+            var uintValue = new UInt32Holder().Combine(shortValue);
+
+            Assert.Equal(-2, (int)intValue.GetValue());
+            // Integer conversions wrap instead of throwing.
+            Assert.Equal(4294967294u, (uint)uintValue.GetValue());
+        }
+
+        [Fact]
+        public void ObjectsKeepTheirRuntimeType()
+        {
+            var value = TypedValue.Create("text", typeof(object));
+
+            Assert.Equal(typeof(string), value.GetValueType());
+            Assert.Equal("text", new TextValue().Combine(value).GetValue());
+        }
+
+        [Fact]
+        public void TextDoesNotCombineIntoANumber()
+        {
+            var text = TypedValue.Create("1", null);
+
+            Assert.Throws<ArgumentOutOfRangeException>(() => new ShortNumber().Combine(text));
+        }
+    }
+}
