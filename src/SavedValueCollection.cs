@@ -100,7 +100,7 @@ public sealed class SavedValueCollection
         foreach (var parameterBaseObject in columnObject.FormulaObject.ParameterBaseObjects)
         {
             curParameter = parameterBaseObject;
-            FormulaValueResolver.TryResolveFromGridColumn(user, curParameter, columnObject, out var savedValueBaseObject);
+            FormulaValueResolver.TryResolveFromCustomGridColumn(user, curParameter, columnObject, out var savedValueBaseObject);
             SavedValueBaseObjects.Add(savedValueBaseObject);
         }
     }
@@ -112,7 +112,7 @@ public sealed class SavedValueCollection
         foreach (var parameterBaseObject in fieldFormulaObject.FormulaObject.ParameterBaseObjects)
         {
             curParameter = parameterBaseObject;
-            FormulaValueResolver.TryResolveFromOutputField(user, curParameter, fieldFormulaObject, out var savedValueBaseObject);
+            FormulaValueResolver.TryResolveFromOutputFieldFormula(user, curParameter, fieldFormulaObject, out var savedValueBaseObject);
             SavedValueBaseObjects.Add(savedValueBaseObject);
         }
     }
@@ -124,7 +124,7 @@ public sealed class SavedValueCollection
         foreach (var parameterBaseObject in formulaObject.FormulaObject.ParameterBaseObjects)
         {
             curParameter = parameterBaseObject;
-            FormulaValueResolver.TryResolveFromTradeExpense(user, curParameter, formulaObject, out var savedValueBaseObject);
+            FormulaValueResolver.TryResolveFromTradeExpenseFormula(user, curParameter, formulaObject, out var savedValueBaseObject);
             SavedValueBaseObjects.Add(savedValueBaseObject);
         }
     }
