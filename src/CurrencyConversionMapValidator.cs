@@ -22,10 +22,6 @@ public sealed class CurrencyConversionMapValidator : AbstractValidator<CurrencyC
         RuleFor(map => map.TargetCurrencyObject)
             .NotNull()
             .WithName("Target currency");
-        // A map from a currency to itself converts nothing.
-        RuleFor(map => map.TargetCurrencyObject)
-            .Must((map, target) => target == null || !ReferenceEquals(target, map.SourceCurrencyObject))
-            .WithMessage("The source and target currencies are the same");
         // The converter always evaluates the map's formula (the currency-pair quote is only an
         // input of it), and the editor offers only formulas of the default amount domain.
         RuleFor(map => map.CurrencyConversionFormulaObject)
