@@ -182,6 +182,26 @@ namespace PortfolioManager.Csv.Models
     }
 }
 
+namespace PortfolioManager.Csv.Models.ForexTradeHistory.InteractiveBrokers
+{
+    /// <summary>
+    /// Named by the using lines of Page7Model.cs.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
+
+namespace PortfolioManager.Csv.Models.StockTransactionHistory.InteractiveBrokers
+{
+    /// <summary>
+    /// Named by the using lines of Page7Model.cs.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
+
 namespace PortfolioManager.Culture
 {
     /// <summary>

@@ -106,7 +106,7 @@ namespace PortfolioManager.UI.Window.ImportTransaction {
 					return false;
 				}
 				else {
-					bool hasSettings = this.SelectedCsvSourcePluginInfo.Settings.HasElements();
+					bool hasSettings = this.SelectedCsvSourcePluginInfo.Settings.HasValue();
 					return hasSettings;
 				}
 			}

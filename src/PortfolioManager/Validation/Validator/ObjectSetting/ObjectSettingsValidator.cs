@@ -14,7 +14,7 @@ public sealed class ObjectSettingsValidator : ValidatorBase
         {
             // Each setting checks itself against the values of all settings, allowing rules that
             // depend on other settings.
-            OptionalString error = classCustomSetting.nec8682f9b66852ff07ffedb9(objects);
+            OptionalString error = classCustomSetting.ValidateSettings(objects);
             if (error.HasText)
             {
                 AddError(name, error.Text);
