@@ -21,7 +21,7 @@ namespace Views
                     {
                         // The error is logged before the dialog, so it is recorded even while the
                         // message box blocks.
-                        GetLogger().RecordMessage(ResourceStrings.Lookup(-467549810), ex, ResourceStrings.Lookup(-467548467), ResourceStrings.Lookup(-467589189), 21);
+                        GetLogger().LogError(ResourceStrings.Lookup(-467549810), ex, ResourceStrings.Lookup(-467548467), ResourceStrings.Lookup(-467589189), 21);
                         var exceptionMessageBox = new ExceptionViewer(ResourceStrings.Lookup(-467549921), ex, null);
 
                         exceptionMessageBox.ShowDialog();

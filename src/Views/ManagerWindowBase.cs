@@ -84,24 +84,24 @@ namespace Views
             // The dialog gets a separate holder's list, so edits reach this window's list only
             // through the reload after it.
             UserDataHolder holder = new UserDataHolder(Session.UserObject.TypeSafeUserObjectID, false, false);
-            DialogLauncher.ShowDialogSafely(() => new FormulaEditorWindow(PortfolioManagerState, holder.GetWatchlists().GetAll()), this);
+            DialogLauncher.ShowDialogSafely(() => new FormulaEditorWindow(PortfolioManagerState, holder.GetWatchlists().GetFormulaStore()), this);
             // Placed after the dialog call, this reload refreshes this window's watchlists with
             // what the dialog saved.
-            Session.GetWatchlists().Reload();
+            Session.GetWatchlists().Refresh();
         }
 
         protected void OnPortfolioButtonClick(object sender, RoutedEventArgs e)
         {
             UserDataHolder holder = new UserDataHolder(Session.UserObject.TypeSafeUserObjectID, false, false);
-            DialogLauncher.ShowDialogSafely(() => new NewCurrencyWindow(holder.GetTags().GetAll()), this);
-            Session.GetTags().Reload();
+            DialogLauncher.ShowDialogSafely(() => new NewCurrencyWindow(holder.GetTags().GetCurrencyList()), this);
+            Session.GetTags().Refresh();
         }
 
         protected void OnMarketButtonClick(object sender, RoutedEventArgs e)
         {
             UserDataHolder holder = new UserDataHolder(Session.UserObject.TypeSafeUserObjectID, false, false);
-            DialogLauncher.ShowDialogSafely(() => new NewMarketWindow(holder.GetBrokers().GetAll()), this);
-            Session.GetBrokers().Reload();
+            DialogLauncher.ShowDialogSafely(() => new NewMarketWindow(holder.GetBrokers().GetAllMarkets()), this);
+            Session.GetBrokers().Refresh();
         }
     }
 }
