@@ -6,9 +6,9 @@ public abstract class ImportTradeValidator<T> : AbstractValidator<T> where T : I
 {
     protected ImportTradeValidator()
     {
-        // These rules run only when the Group.Single rule set is selected; default validation
+        // These rules run only when the validation rule set is selected; default validation
         // skips them.
-        RuleSet(Group.Single.Name, () =>
+        RuleSet(ResourceStrings.Lookup(-467416225), () =>
         {
             RuleFor(m => m.TickerBaseObject).NotNull().WithName("Security");
             RuleFor(m => m.AccountObject).NotNull().WithName("Account");

@@ -1241,3 +1241,14 @@ namespace PortfolioManager.Util.PropertyChangedLinker
     {
     }
 }
+
+namespace PortfolioManager.ImportTransaction.Exceptions
+{
+    /// <summary>
+    /// Named by the using lines (using Exceptions;) of OpenForexTrade.cs, OpenFuturesTrade.cs,
+    /// OpenMarginTradeBase.cs, OpenShareMarginTrade.cs, OpenShareTrade.cs.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}

@@ -10,12 +10,12 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate {
 		public override InstrumentType InstrumentType { get { return InstrumentType.Forex; } }
 		
 		/// <summary>
-		/// Forex markets are typed as Forex; a blank or whitespace market name yields null.
+		/// Forex markets are typed as FX; a blank or whitespace market name yields null.
 		/// </summary>
 		public override MarketIdentifier MarketIdentifier {
 			get {
 				if (!string.IsNullOrWhiteSpace(MarketName)) {
-					return new MarketIdentifier(MarketType.Forex, MarketName);
+					return new MarketIdentifier(MarketType.FX, MarketName);
 				}
 				else {
 					return null;

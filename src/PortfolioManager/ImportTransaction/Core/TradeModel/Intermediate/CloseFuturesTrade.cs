@@ -10,13 +10,13 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate {
 		public override InstrumentType InstrumentType { get { return InstrumentType.Futures; } }
 
 		/// <summary>
-		/// Futures market type is not derived from the name, so Unknown is used; blank name yields
+		/// Futures trade on ordinary markets, as their opening trades do; a blank name yields
 		/// null.
 		/// </summary>
 		public override MarketIdentifier MarketIdentifier {
 			get {
 				if (!string.IsNullOrWhiteSpace(MarketName)) {
-					return new MarketIdentifier(MarketType.Unknown, MarketName);
+					return new MarketIdentifier(MarketType.Ordinary, MarketName);
 				}
 				else {
 					return null;

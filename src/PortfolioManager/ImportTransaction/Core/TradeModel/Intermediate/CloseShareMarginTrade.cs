@@ -10,13 +10,13 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate {
 		public override InstrumentType InstrumentType { get { return InstrumentType.ShareMargin; } }
 
 		/// <summary>
-		/// Market type stays Unknown since only the name is known; a blank or whitespace name
+		/// Shares trade on ordinary markets, as their opening trades do; a blank or whitespace name
 		/// yields null.
 		/// </summary>
 		public override MarketIdentifier MarketIdentifier {
 			get {
 				if (!string.IsNullOrWhiteSpace(MarketName)) {
-					return new MarketIdentifier(MarketType.Unknown, MarketName);
+					return new MarketIdentifier(MarketType.Ordinary, MarketName);
 				}
 				else {
 					return null;

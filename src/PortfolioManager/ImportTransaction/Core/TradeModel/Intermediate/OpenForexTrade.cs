@@ -35,7 +35,7 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate
                     return null;
                 }
 
-                return new MarketIdentifier(MarketType.OTC, MarketName);
+                return new MarketIdentifier(MarketType.FX, MarketName);
             }
         }
 

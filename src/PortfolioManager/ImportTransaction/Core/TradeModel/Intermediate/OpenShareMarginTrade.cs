@@ -25,7 +25,7 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate
                     return null;
                 }
 
-                return new MarketIdentifier(MarketType.Exchange, MarketName);
+                return new MarketIdentifier(MarketType.Ordinary, MarketName);
             }
         }
 
