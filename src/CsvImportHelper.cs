@@ -85,7 +85,7 @@ public sealed class CsvImportHelper
 
 				// A formula error skips the write, so the result column keeps its previous value
 				// for this row.
-				if (evaluationResult.ResultType == ResultKind.Error)
+				if (evaluationResult.ResultType == Views.ResultKind.Error)
 				{
 					errors.GetOrCreate(line).AddError(resultColumn, evaluationResult.Error);
 
@@ -185,7 +185,7 @@ public sealed class CsvImportHelper
 			configuration.Comment = csvConfig.Comment;
 			configuration.Delimiter = csvConfig.Delimiter;
 			configuration.Quote = csvConfig.Quote;
-			configuration.IgnoreQuotes = csvConfig.IgnoreQuotes;
+			configuration.Mode = csvConfig.IgnoreQuotes ? CsvMode.NoEscape : CsvMode.RFC4180;
 
 			using (var csvReader = new CsvReader(textReader, configuration))
 			{
@@ -212,7 +212,7 @@ public sealed class CsvImportHelper
 							return new ErrorResult("No data found");
 						}
 
-						foreach (var fieldName in csvReader.Context.HeaderRecord)
+						foreach (var fieldName in csvReader.HeaderRecord)
 						{
 							table.Columns.Add(fieldName);
 						}
@@ -221,7 +221,7 @@ public sealed class CsvImportHelper
 					{
 						// Without a header, the column count comes from the first record; for 3
 						// fields the names are "Column 0" to "Column 2".
-						for (var i = 0; i < csvReader.Context.ColumnCount; i++)
+						for (var i = 0; i < csvReader.Parser.Count; i++)
 						{
 							table.Columns.Add("Column " + i.ToString());
 						}
@@ -238,7 +238,7 @@ public sealed class CsvImportHelper
 
 					do
 					{
-						Array.Copy(csvReader.Context.Record, 0, values, (HasBooleanFirstColumnConst ? 1 : 0), csvReader.Context.ColumnCount);
+						Array.Copy(csvReader.Parser.Record, 0, values, (HasBooleanFirstColumnConst ? 1 : 0), csvReader.Parser.Count);
 
 						table.LoadDataRow(values, LoadOption.Upsert);
 

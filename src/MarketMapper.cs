@@ -34,7 +34,7 @@ public static class MarketMapper
         {
             var mapListObject = new MarketIdentifierToMarketObjectMap(marketIdentifier);
             // The session's unit of work is fetched again for each identifier.
-            if (MarketCatalog.TryGetMarketByIdentifier(userDataHolder.GetSession().GetUnitOfWork(), false, marketIdentifier, out MarketObject marketObject))
+            if (MarketCatalog.TryGetMarketByIdentifier(userDataHolder.GetSession().CreateUnitOfWork(), false, marketIdentifier, out MarketObject marketObject))
             {
                 mapListObject.MarketObject = marketObject;
             }

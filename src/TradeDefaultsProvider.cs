@@ -17,12 +17,12 @@ public sealed class TradeDefaultsProvider
     private readonly PositionType positionType;
 
     /// <summary>
-    /// The code passed to the constructor
+    /// The default ordinary market name passed to the constructor
     /// </summary>
     private readonly string yearMonth;
 
     /// <summary>
-    /// The symbol passed to the constructor
+    /// The default FX market name passed to the constructor
     /// </summary>
     private readonly string dayOfYear;
 
@@ -69,24 +69,22 @@ public sealed class TradeDefaultsProvider
     }
 
     /// <summary>
-    /// Return the code
+    /// Return the default market name of ordinary trades
     /// </summary>
     /// <returns></returns>
-    public string GetCode()
+    public string GetMarket()
     {
-        // Returns the yearMonth constructor argument; callers wanting the code must pass it in
-        // that position.
+        // The third constructor argument (named yearMonth) holds the default ordinary market.
         return yearMonth;
     }
 
     /// <summary>
-    /// Return the symbol
+    /// Return the default market name of forex trades
     /// </summary>
     /// <returns></returns>
-    public string GetSymbol()
+    public string GetForex()
     {
-        // Returns the dayOfYear constructor argument, so the symbol must be passed in that
-        // position.
+        // The fourth constructor argument (named dayOfYear) holds the default FX market.
         return dayOfYear;
     }
 

@@ -2,6 +2,7 @@ using System;
 using PortfolioManager.DatabaseModel;
 using PortfolioManager.ImportTransaction.Core.TradeModel.Final;
 using PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate;
+using TradeBase = PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate.TradeBase;
 
 /// <summary>
 /// Maps intermediate open and close trades into import trades for one account, taking tickers,

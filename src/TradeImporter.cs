@@ -49,7 +49,7 @@ public sealed class TradeImporter
             // fields are never checked.
             var transactionTypeRes = ParseTransactionType(fieldMaps2, row);
             TradeTransactionType transactionType;
-            if (transactionTypeRes.ResultType == ResultKind.Ok)
+            if (transactionTypeRes.ResultType == Views.ResultKind.Value)
             {
                 transactionType = transactionTypeRes.Value;
             }
@@ -65,11 +65,11 @@ public sealed class TradeImporter
             var instrumentType = transaction.GetInstrumentType();
 
             var instrumentTypeRes = ParseInstrumentType(fieldMaps2, row);
-            if (instrumentTypeRes.ResultType == ResultKind.Ok && instrumentTypeRes.Value.HasValue())
+            if (instrumentTypeRes.ResultType == Views.ResultKind.Value && instrumentTypeRes.Value.HasValue())
             {
                 instrumentType = instrumentTypeRes.Value.Value;
             }
-            else if (instrumentTypeRes.ResultType == ResultKind.Error)
+            else if (instrumentTypeRes.ResultType == Views.ResultKind.Error)
             {
                 AddError(errorsPerRow, fieldMaps2, i, FieldType.InstrumentType, instrumentTypeRes.Error);
             }
@@ -191,7 +191,7 @@ public sealed class TradeImporter
     private static void ParseTradeMarket(AutoCreateDictionary<int, Errors> errorsPerRow, IReadOnlyDictionary<FieldType, ColumnToFieldMap> fieldMaps, DataRow row, int rowIndex, TradeBase trade, string dataSource)
     {
         var mktRes = ParseOptionalString(fieldMaps, row, FieldType.Market);
-        if (mktRes.ResultType == ResultKind.Ok)
+        if (mktRes.ResultType == Views.ResultKind.Value)
         {
             if (mktRes.Value.HasValue())
             {
@@ -202,7 +202,7 @@ public sealed class TradeImporter
                 trade.MarketName = dataSource;
             }
         }
-        else if (mktRes.ResultType == ResultKind.Error)
+        else if (mktRes.ResultType == Views.ResultKind.Error)
         {
             AddError(errorsPerRow, fieldMaps, rowIndex, FieldType.Market, mktRes.Error);
         }
@@ -215,7 +215,7 @@ public sealed class TradeImporter
     private static void ParseCommon(AutoCreateDictionary<int, Errors> errorsPerRow, IReadOnlyDictionary<FieldType, ColumnToFieldMap> fieldMaps, DataRow row, int rowIndex, TradeBase trade, DateTimeFormat dt)
     {
         var symbolRes = ParseRequiredString(fieldMaps, row, FieldType.Symbol);
-        if (symbolRes.ResultType == ResultKind.Ok)
+        if (symbolRes.ResultType == Views.ResultKind.Value)
         {
             trade.TickerSymbol = symbolRes.Value;
         }
@@ -225,7 +225,7 @@ public sealed class TradeImporter
         }
 
         var dateTimeRes = ParseDateTime(fieldMaps, row, FieldType.TransactionDateTime, dt);
-        if (dateTimeRes.ResultType == ResultKind.Ok)
+        if (dateTimeRes.ResultType == Views.ResultKind.Value)
         {
             trade.TransactionDateTime = dateTimeRes.Value;
         }
@@ -235,7 +235,7 @@ public sealed class TradeImporter
         }
 
         var priceRes = ParseRequiredDecimal(fieldMaps, row, FieldType.Price);
-        if (priceRes.ResultType == ResultKind.Ok)
+        if (priceRes.ResultType == Views.ResultKind.Value)
         {
             trade.Price = priceRes.Value;
         }
@@ -245,7 +245,7 @@ public sealed class TradeImporter
         }
 
         var quantityRes = ParseRequiredDecimal(fieldMaps, row, FieldType.Quantity);
-        if (quantityRes.ResultType == ResultKind.Ok)
+        if (quantityRes.ResultType == Views.ResultKind.Value)
         {
             trade.Quantity = quantityRes.Value;
         }
@@ -256,11 +256,11 @@ public sealed class TradeImporter
 
         // When the rate is absent, CurrencyConversionRate keeps the trade's own default.
         var tccrRes = ParseOptionalDecimal(fieldMaps, row, FieldType.TradeCurrencyConversionRate);
-        if (tccrRes.ResultType == ResultKind.Ok && tccrRes.Value.HasValue())
+        if (tccrRes.ResultType == Views.ResultKind.Value && tccrRes.Value.HasValue())
         {
             trade.CurrencyConversionRate = tccrRes.Value.Value;
         }
-        else if (tccrRes.ResultType == ResultKind.Error)
+        else if (tccrRes.ResultType == Views.ResultKind.Error)
         {
             AddError(errorsPerRow, fieldMaps, rowIndex, FieldType.TradeCurrencyConversionRate, tccrRes.Error);
         }
@@ -268,52 +268,52 @@ public sealed class TradeImporter
         // An expense entry is created only when a value is present. An explicit 0 still produces
         // an entry with amount 0.
         var brokerageRes = ParseOptionalDecimal(fieldMaps, row, FieldType.BrokerageExpenses);
-        if (brokerageRes.ResultType == ResultKind.Ok && brokerageRes.Value.HasValue())
+        if (brokerageRes.ResultType == Views.ResultKind.Value && brokerageRes.Value.HasValue())
         {
             var tradeExpense = new TradeExpense();
             tradeExpense.TradeExpenseType = TradeExpenseType.Brokerage;
             tradeExpense.Amount = brokerageRes.Value.Value;
             trade.TradeExpenses.Add(tradeExpense);
         }
-        else if (brokerageRes.ResultType == ResultKind.Error)
+        else if (brokerageRes.ResultType == Views.ResultKind.Error)
         {
             AddError(errorsPerRow, fieldMaps, rowIndex, FieldType.BrokerageExpenses, brokerageRes.Error);
         }
 
         var marginRes = ParseOptionalDecimal(fieldMaps, row, FieldType.MarginExpenses);
-        if (marginRes.ResultType == ResultKind.Ok && marginRes.Value.HasValue())
+        if (marginRes.ResultType == Views.ResultKind.Value && marginRes.Value.HasValue())
         {
             var tradeExpense = new TradeExpense();
             tradeExpense.TradeExpenseType = TradeExpenseType.Margin;
             tradeExpense.Amount = marginRes.Value.Value;
             trade.TradeExpenses.Add(tradeExpense);
         }
-        else if (marginRes.ResultType == ResultKind.Error)
+        else if (marginRes.ResultType == Views.ResultKind.Error)
         {
             AddError(errorsPerRow, fieldMaps, rowIndex, FieldType.MarginExpenses, marginRes.Error);
         }
 
         var otherRes = ParseOptionalDecimal(fieldMaps, row, FieldType.OtherExpenses);
-        if (otherRes.ResultType == ResultKind.Ok && otherRes.Value.HasValue())
+        if (otherRes.ResultType == Views.ResultKind.Value && otherRes.Value.HasValue())
         {
             var tradeExpense = new TradeExpense();
             tradeExpense.TradeExpenseType = TradeExpenseType.Other;
             tradeExpense.Amount = otherRes.Value.Value;
             trade.TradeExpenses.Add(tradeExpense);
         }
-        else if (otherRes.ResultType == ResultKind.Error)
+        else if (otherRes.ResultType == Views.ResultKind.Error)
         {
             AddError(errorsPerRow, fieldMaps, rowIndex, FieldType.OtherExpenses, otherRes.Error);
         }
 
         var noteRes = ParseOptionalString(fieldMaps, row, FieldType.Note);
-        if (noteRes.ResultType == ResultKind.Ok && noteRes.Value.HasValue())
+        if (noteRes.ResultType == Views.ResultKind.Value && noteRes.Value.HasValue())
         {
             var tradingNote = new TradingNote();
             tradingNote.Text = noteRes.Value.Value;
             trade.TradingNotes.Add(tradingNote);
         }
-        else if (noteRes.ResultType == ResultKind.Error)
+        else if (noteRes.ResultType == Views.ResultKind.Error)
         {
             AddError(errorsPerRow, fieldMaps, rowIndex, FieldType.Note, noteRes.Error);
         }
@@ -322,7 +322,7 @@ public sealed class TradeImporter
     private static void ParsePositionType(AutoCreateDictionary<int, Errors> errorsPerRow, IReadOnlyDictionary<FieldType, ColumnToFieldMap> fieldMaps, DataRow row, int rowIndex, TradeBase trade, PositionType positionType)
     {
         var positionTypeRes = ParseOptionalPositionType(fieldMaps, row);
-        if (positionTypeRes.ResultType == ResultKind.Ok)
+        if (positionTypeRes.ResultType == Views.ResultKind.Value)
         {
             if (positionTypeRes.Value.HasValue())
             {
@@ -333,7 +333,7 @@ public sealed class TradeImporter
                 trade.PositionType = positionType;
             }
         }
-        else if (positionTypeRes.ResultType == ResultKind.Error)
+        else if (positionTypeRes.ResultType == Views.ResultKind.Error)
         {
             AddError(errorsPerRow, fieldMaps, rowIndex, FieldType.PositionType, positionTypeRes.Error);
         }
@@ -353,7 +353,7 @@ public sealed class TradeImporter
         // This is read with bool.TryParse, so only "true" or "false" in any letter case succeed.
         // Values such as "1" or "yes" fail.
         var isFixedMarginRes = ParseRequiredBool(fieldMaps, row, FieldType.IsFixedMargin);
-        if (isFixedMarginRes.ResultType == ResultKind.Ok)
+        if (isFixedMarginRes.ResultType == Views.ResultKind.Value)
         {
             trade.IsFixedMargin = isFixedMarginRes.Value;
         }
@@ -363,7 +363,7 @@ public sealed class TradeImporter
         }
 
         var leverageOrMarginPerContractRes = ParseRequiredDecimal(fieldMaps, row, FieldType.LeverageOrMarginPerContract);
-        if (leverageOrMarginPerContractRes.ResultType == ResultKind.Ok)
+        if (leverageOrMarginPerContractRes.ResultType == Views.ResultKind.Value)
         {
             trade.LeverageOrMarginPerContract = leverageOrMarginPerContractRes.Value;
         }
@@ -385,7 +385,7 @@ public sealed class TradeImporter
         OpenFuturesTrade trade)
     {
         var tickRes = ParseRequiredDecimal(fieldMaps, row, FieldType.TickSize);
-        if (tickRes.ResultType == ResultKind.Ok)
+        if (tickRes.ResultType == Views.ResultKind.Value)
         {
             trade.TickSize = tickRes.Value;
         }
@@ -395,7 +395,7 @@ public sealed class TradeImporter
         }
 
         tickRes = ParseRequiredDecimal(fieldMaps, row, FieldType.TickValue);
-        if (tickRes.ResultType == ResultKind.Ok)
+        if (tickRes.ResultType == Views.ResultKind.Value)
         {
             trade.TickValue = tickRes.Value;
         }
@@ -413,7 +413,7 @@ public sealed class TradeImporter
         OpenForexTrade trade)
     {
         var res = ParseRequiredDecimal(fieldMaps, row, FieldType.LotSize);
-        if (res.ResultType == ResultKind.Ok)
+        if (res.ResultType == Views.ResultKind.Value)
         {
             trade.LotSize = res.Value;
         }
