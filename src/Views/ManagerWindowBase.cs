@@ -84,10 +84,10 @@ namespace Views
             // The dialog gets a separate holder's list, so edits reach this window's list only
             // through the reload after it.
             UserDataHolder holder = new UserDataHolder(Session.UserObject.TypeSafeUserObjectID, false, false);
-            DialogLauncher.ShowDialogSafely(() => new FormulaEditorWindow(PortfolioManagerState, holder.GetWatchlists().GetFormulaStore()), this);
+            DialogLauncher.ShowDialogSafely(() => new FormulaEditorWindow(PortfolioManagerState, holder.TransactionScopeContext().GetFormulaStore()), this);
             // Placed after the dialog call, this reload refreshes this window's watchlists with
             // what the dialog saved.
-            Session.GetWatchlists().Refresh();
+            Session.TransactionScopeContext().Refresh();
         }
 
         protected void OnPortfolioButtonClick(object sender, RoutedEventArgs e)
@@ -100,8 +100,8 @@ namespace Views
         protected void OnMarketButtonClick(object sender, RoutedEventArgs e)
         {
             UserDataHolder holder = new UserDataHolder(Session.UserObject.TypeSafeUserObjectID, false, false);
-            DialogLauncher.ShowDialogSafely(() => new NewMarketWindow(holder.GetBrokers().GetAllMarkets()), this);
-            Session.GetBrokers().Refresh();
+            DialogLauncher.ShowDialogSafely(() => new NewMarketWindow(holder.GetMarketCatalog().GetAllMarkets()), this);
+            Session.GetMarketCatalog().Refresh();
         }
     }
 }

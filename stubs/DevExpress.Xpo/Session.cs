@@ -88,6 +88,12 @@ namespace DevExpress.Xpo
 
         public event ObjectManipulationEventHandler ObjectDeleted;
 
+        /// <summary>Raised in a commit once for every object it inserted or updated, after the rows are written.</summary>
+        public event ObjectManipulationEventHandler ObjectSaved;
+
+        /// <summary>A unit of work always collects its changes in a transaction of its own; a plain session writes at once.</summary>
+        public bool InTransaction => this is UnitOfWork;
+
         /// <summary>True once for the object being constructed to receive stored values; objects its constructor creates are new.</summary>
         internal bool TakeLoadingConstruction()
         {
@@ -362,6 +368,11 @@ namespace DevExpress.Xpo
             {
                 o.IsInvalidated = true;
             }
+            // Raised while the commit's lists still stand, so IsNewObject tells inserted objects from updated ones.
+            foreach (var o in toInsert.Concat(toUpdate))
+            {
+                ObjectSaved?.Invoke(this, new ObjectManipulationEventArgs(this, o));
+            }
             newObjects.Clear();
             newSet.Clear();
             modified.Clear();
@@ -419,6 +430,12 @@ namespace DevExpress.Xpo
         }
 
         public NestedUnitOfWork BeginNestedUnitOfWork() => new NestedUnitOfWork(this);
+
+        /// <summary>Removes for good the rows of stored classes that deferred deletion only marked as deleted.</summary>
+        public void PurgeDeletedObjects()
+        {
+            Store.PurgeDeleted(Dictionary.Classes.Cast<XPClassInfo>().Where(c => c.HasTable));
+        }
 
         // ---- schema -------------------------------------------------------------------------------------------
 
