@@ -19,9 +19,9 @@ public sealed class CsvDataColumnValidator : AbstractValidator<CsvDataColumnObje
 
 	void ConfigureExpressions()
 	{
-		// All rules sit in this named rule set, so a caller validating with only the default rule
-		// set runs none of them.
-		RuleSet(MessageConstants.GENERAL_PARSE_ERROR, () =>
+		// All rules sit in the validation rule set, so a caller validating with only the default
+		// rule set runs none of them.
+		RuleSet(ResourceStrings.Lookup(-467416225), () =>
 		{
 			// Column index counts from zero; it is checked only when the column is chosen by
 			// position.

@@ -4,14 +4,14 @@ using PortfolioManager.ImportTransaction.Core;
 using PortfolioManager.Resources;
 
 /// <summary>
-/// Rules run only when the properties rule set is requested; a plain Validate call without naming
+/// Rules run only when the validation rule set is requested; a plain Validate call without naming
 /// it checks nothing here.
 /// </summary>
 public abstract class CustomCsvConfigurationValidator<T> : AbstractValidator<T> where T : IReadOnlyCustomCsvConfiguration
 {
     protected CustomCsvConfigurationValidator()
     {
-        RuleSet(Strings.CsvReaderValidator_PropertiesRuleSet, () =>
+        RuleSet(ResourceStrings.Lookup(-467416225), () =>
         {
             RuleFor(c => c.NumberOfLinesToSkip).GreaterThanOrEqualTo(0).WithName(Strings.CsvReaderValidator_NumberOfLinesToSkip);
 
