@@ -9,6 +9,7 @@ using PortfolioManager.ImportTransaction.Core;
 using PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate;
 using PortfolioManager.Util;
 using PortfolioManager.Util.DateTimeParse;
+using PortfolioManager.Validation.Validator.ImportTransaction.Core;
 using Xunit;
 
 namespace PortfolioManager.Tests.Import
@@ -101,6 +102,16 @@ namespace PortfolioManager.Tests.Import
             var result = CsvImportHelper.ParseCsv("Type;Code\n", new CsvConfigurationModel());
 
             Assert.Equal(Views.ResultKind.Error, result.ResultType);
+        }
+
+        [Fact]
+        public void TheReaderSettingsRejectADelimiterThatIsTheQuote()
+        {
+            var configuration = new CsvConfigurationModel();
+            Assert.False(new CsvConfigurationModelValidator(configuration).Errors.HasErrors);
+
+            configuration.Delimiter = "\"";
+            Assert.True(new CsvConfigurationModelValidator(configuration).Errors.HasErrors);
         }
     }
 }
