@@ -1,8 +1,8 @@
 /// <summary>
 /// A window that edits a currency; the editor refreshes it and shows validation errors over the
-/// control it names.
+/// control it names (by default the window's own dialog service).
 /// </summary>
 public interface IEditableEntity : IViewHost2
 {
-    IMessageDialogService ValidationErrorHandlerControl();
+    IMessageDialogService ValidationErrorHandlerControl() => GetDialogService();
 }

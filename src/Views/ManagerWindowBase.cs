@@ -84,7 +84,7 @@ namespace Views
             // The dialog gets a separate holder's list, so edits reach this window's list only
             // through the reload after it.
             UserDataHolder holder = new UserDataHolder(Session.UserObject.TypeSafeUserObjectID, false, false);
-            DialogLauncher.ShowDialogSafely(() => new FormulaEditorWindow(PortfolioManagerState, holder.TransactionScopeContext().GetFormulaStore()), this);
+            DialogLauncher.ShowDialogSafely(() => new global::FormulaEditorWindow(PortfolioManagerState, holder.TransactionScopeContext().GetFormulaStore()), this);
             // Placed after the dialog call, this reload refreshes this window's watchlists with
             // what the dialog saved.
             Session.TransactionScopeContext().Refresh();
