@@ -67,7 +67,7 @@ namespace Views
             catch (Exception exception)
             {
                 GetLogger().LogError(ResourceStrings.Lookup(-467550025), exception, ResourceStrings.Lookup(-467550103), ResourceStrings.Lookup(-467589189), 57);
-                ExceptionDialog dialog = new ExceptionDialog(ResourceStrings.Lookup(-467549735), exception, null);
+                ExceptionViewer dialog = new ExceptionViewer(ResourceStrings.Lookup(-467549735), exception, null);
                 dialog.ShowDialog();
             }
         }
