@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using PortfolioManager.ImportTransaction.Core.Plugin;
-using strings;
 
 public sealed class FileCsvSourcePlugin : ICsvSourcePlugin
 {
@@ -17,18 +16,18 @@ public sealed class FileCsvSourcePlugin : ICsvSourcePlugin
     {
         if (System.IO.File.Exists(_csvFilePath))
         {
+            // The file holds a script; the text it evaluates to is the CSV.
             var csvText    = System.IO.File.ReadAllText(_csvFilePath);
-            var csvContext = CsvServices.createContext();
-            csvContext.set(csvText);
-            var csvValue = csvContext.evaluate();
-            if (csvValue.isSuccess())
+            var csvContext = CsvServices.CreateFormulaScript(csvText);
+            var csvValue = csvContext.Evaluate();
+            if (csvValue.ResultType == Views.ResultKind.Value)
             {
-                return ValueWrapper7.Wrap <string>(csvValue.getValue());
+                return ValueWrapper7.Wrap <string>(csvValue.Value.ToString());
             }
 
-            return new ErrorResult(R.CsvTextProcessingFailed);
+            return csvValue.Error;
         }
 
-        return new ErrorResult(R.ItemNotFoundException + " " + _csvFilePath);
+        return new ErrorResult(new System.IO.FileNotFoundException(null, _csvFilePath));
     }
 }

@@ -113,5 +113,25 @@ namespace PortfolioManager.Tests.Import
             configuration.Delimiter = "\"";
             Assert.True(new CsvConfigurationModelValidator(configuration).Errors.HasErrors);
         }
+
+        [Fact]
+        public void AScriptSourceGivesTheTextItsFileEvaluatesTo()
+        {
+            string path = System.IO.Path.GetTempFileName();
+            try
+            {
+                System.IO.File.WriteAllText(path, "var header = 'Type;Code';\nheader");
+
+                var text = new FileCsvSourcePlugin(path).GetCsvText(CancellationToken.None, _ => { });
+                Assert.Equal("Type;Code", text.Value);
+            }
+            finally
+            {
+                System.IO.File.Delete(path);
+            }
+
+            var missing = new FileCsvSourcePlugin(path).GetCsvText(CancellationToken.None, _ => { });
+            Assert.Equal(Views.ResultKind.Error, missing.ResultType);
+        }
     }
 }
