@@ -67,7 +67,7 @@ namespace Views
             catch (Exception exception)
             {
                 GetLogger().LogError(ResourceStrings.Lookup(-467550025), exception, ResourceStrings.Lookup(-467550103), ResourceStrings.Lookup(-467589189), 57);
-                ExceptionDialog dialog = new ExceptionDialog(ResourceStrings.Lookup(-467549735), exception, null);
+                ExceptionViewer dialog = new ExceptionViewer(ResourceStrings.Lookup(-467549735), exception, null);
                 dialog.ShowDialog();
             }
         }
@@ -84,24 +84,24 @@ namespace Views
             // The dialog gets a separate holder's list, so edits reach this window's list only
             // through the reload after it.
             UserDataHolder holder = new UserDataHolder(Session.UserObject.TypeSafeUserObjectID, false, false);
-            DialogLauncher.ShowDialogSafely(() => new FormulaEditorWindow(PortfolioManagerState, holder.TransactionScopeContext().GetAll()), this);
+            DialogLauncher.ShowDialogSafely(() => new global::FormulaEditorWindow(PortfolioManagerState, holder.TransactionScopeContext().GetFormulaStore()), this);
             // Placed after the dialog call, this reload refreshes this window's watchlists with
             // what the dialog saved.
-            Session.TransactionScopeContext().Reload();
+            Session.TransactionScopeContext().Refresh();
         }
 
         protected void OnPortfolioButtonClick(object sender, RoutedEventArgs e)
         {
             UserDataHolder holder = new UserDataHolder(Session.UserObject.TypeSafeUserObjectID, false, false);
-            DialogLauncher.ShowDialogSafely(() => new NewCurrencyWindow(holder.GetTags().GetAll()), this);
-            Session.GetTags().Reload();
+            DialogLauncher.ShowDialogSafely(() => new NewCurrencyWindow(holder.GetTags().GetCurrencyList()), this);
+            Session.GetTags().Refresh();
         }
 
         protected void OnMarketButtonClick(object sender, RoutedEventArgs e)
         {
             UserDataHolder holder = new UserDataHolder(Session.UserObject.TypeSafeUserObjectID, false, false);
-            DialogLauncher.ShowDialogSafely(() => new NewMarketWindow(holder.GetMarketCatalog().GetAll()), this);
-            Session.GetMarketCatalog().Reload();
+            DialogLauncher.ShowDialogSafely(() => new NewMarketWindow(holder.GetMarketCatalog().GetAllMarkets()), this);
+            Session.GetMarketCatalog().Refresh();
         }
     }
 }
