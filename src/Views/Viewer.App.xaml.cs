@@ -5,6 +5,7 @@ using PortfolioManager.DatabaseModel;
 using DevExpress.Xpf.Core;
 using PortfolioManager.SystemSupport;
 using PortfolioManager.DataModel;
+using PortfolioManager.AppSetting;
 
 namespace Views
 {
@@ -69,7 +70,7 @@ namespace Views
             StreamLoader.LoadFromStream();
             StartupBootstrap.InitializeModules();
 
-            DeveloperGeneralSettings databaseSettings = AppSettingsStore.Instance.DeveloperGeneralSettings;
+            IReadOnlyDeveloperGeneralSettings databaseSettings = AppSettingsStore.Instance.DeveloperGeneralSettings;
             string databaseName = databaseSettings.GetExpandedDatabaseFilePath();
             string backupDirectory = AppSettingsStore.Instance.UserGeneralSettings.GetExpandedDatabaseBackupDirectoryPath();
             // The rotator is built before the database is touched, because a failed start needs it
