@@ -4,6 +4,7 @@ using System;
 /// Logging sink; the optional file, member and line values describe where the entry was logged.
 /// </summary>
 public interface ILogSink {
+    void Debug(string message, string file = "", string member = "", int line = 0);
     void LogInfo(string message, string file = "", string member = "", int line = 0);
     void LogWarning(string message, string file = "", string member = "", int line = 0);
     void LogError(string message, string file = "", string member = "", int line = 0);

@@ -19,6 +19,12 @@ public abstract class LoggerBase : ILogSink
 	/// The compiler fills file path, member name and line number at the call site, so callers pass
 	/// only the message.
 	/// </summary>
+	public void Debug(string message, [CallerFilePath] string filePath = "", [CallerMemberName] string methodName = "", [CallerLineNumber] int lineNo = 0)
+	{
+		string msg = FormatMessage(message, filePath, methodName, lineNo);
+		_logger.Debug(msg);
+	}
+
 	public void LogInfo(string message, [CallerFilePath] string filePath = "", [CallerMemberName] string methodName = "", [CallerLineNumber] int lineNo = 0)
 	{
 		string msg = FormatMessage(message, filePath, methodName, lineNo);

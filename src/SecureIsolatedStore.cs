@@ -12,6 +12,21 @@ internal sealed class SecureIsolatedStore : TrialLicenseBase
         _bIv = Encoding.ASCII.GetBytes("IV_PLHDR");
     }
 
+    /// <summary>
+    /// The trial of the named product; its state comes from the trial base's checks.
+    /// </summary>
+    public SecureIsolatedStore(string productName, bool trial) : base(productName, trial)
+    {
+    }
+
+    /// <summary>
+    /// The trial's messages go to the user in a message box.
+    /// </summary>
+    protected override void ShowMessage(string message)
+    {
+        DevExpress.Xpf.Core.DXMessageBox.Show(message);
+    }
+
     private TripleDESCryptoServiceProvider _key;
     private IsolatedStorageFile _storage;
     private static byte[] _bIv;

@@ -133,7 +133,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetCurrencies().GetWatchListStore().DatabaseModelObjectCollection;
+				return this.Session.GetCurrencies().GetWatchLists().DatabaseModelObjectCollection;
 			}
 		}
 
@@ -149,7 +149,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetGroups().GetPendingCloseTrades();
+				return this.Session.GetGroups().GetPendingTradeCollection();
 			}
 		}
 
@@ -157,7 +157,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetEvents().GetPendingOpenTrades();
+				return this.Session.GetEvents().GetBuyTrades();
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetHoldings().GetAlertResultStore().DatabaseModelObjectCollection;
+				return this.Session.GetHoldings().GetResults().DatabaseModelObjectCollection;
 			}
 		}
 
@@ -252,7 +252,7 @@ namespace Views
 					ResultList<SuggestionItem> suggestions = new ResultList<SuggestionItem>();
 					// Each check adds at most one suggestion. The window is only shown when at
 					// least one check matched.
-					if (this.Session.GetCategories().GetBrokerageStore().DatabaseModelObjectCollection.Count == 0)
+					if (this.Session.GetCategories().GetBrokerageFormulas().DatabaseModelObjectCollection.Count == 0)
 					{
 						suggestions.Add(new SuggestionItem(ResourceStrings.Lookup(-467547314), ResourceStrings.Lookup(-467547278), new Action<Window>(this.OnSaveNewBrokerage)));
 					}
@@ -289,10 +289,10 @@ namespace Views
 		private void OnSaveNewBrokerage(Window owner)
 		{
 			UserDataHolder dataHolder = new UserDataHolder(this.PortfolioManagerState.GetUserId(), false, true);
-			IObjectSet<BrokerageFormulaObject> brokerageFormulas = dataHolder.GetCategories().GetBrokerageFormulas();
-			// ShowDialogSafely is modal, so Terminate below only runs after the dialog has closed.
+			IObjectSet<BrokerageFormulaObject> brokerageFormulas = dataHolder.GetCategories().GetFormulaQuery();
+			// ShowDialogSafely is modal, so the session is disposed below only after the dialog has closed.
 			DialogLauncher.ShowDialogSafely(() => new BrokerageFormulaView2(this.PortfolioManagerState, brokerageFormulas), owner);
-			dataHolder.GetSession().Terminate();
+			dataHolder.GetSession().Dispose();
 		}
 
 		/// <summary>
@@ -304,7 +304,7 @@ namespace Views
 			UserDataHolder dataHolder = new UserDataHolder(this.PortfolioManagerState.GetUserId(), false, true);
 			IObjectSet<AccountObject> accounts = dataHolder.GetDividends().GetAccountSet();
 			DialogLauncher.ShowDialogSafely(() => new NewAccountWindow(this.PortfolioManagerState, accounts), owner);
-			dataHolder.GetSession().Terminate();
+			dataHolder.GetSession().Dispose();
 		}
 
 		private void ShowNewBrokerageStep(Window owner)
@@ -394,7 +394,7 @@ namespace Views
 			this.PortfolioManagerState.BackgroundTaskQueue.Stop();
 			this.PortfolioManagerState.BackgroundTaskQueue.Dispose();
 			this.PortfolioManagerState.GetQuoteCache().Dispose();
-			this.Session.GetSession().Terminate();
+			this.Session.GetSession().Dispose();
 			this.GetLogger().Debug(ResourceStrings.Lookup(-467547237), ResourceStrings.Lookup(-467547631), ResourceStrings.Lookup(-467547255), 254);
 		}
 

@@ -46,7 +46,7 @@ namespace PortfolioManager.Presenter.User
 					IModelSource<DatabaseModel.UserObject, DatabaseModel.UserObject> editUserDialog = this.usersModel.GetUserIndex(this.SelectedUserObject);
 					this.View.OnUsersDeleted(editUserDialog);
 					// This refresh follows the dialog call, so the user list reflects the edits.
-					this.usersModel.CurrentDataSet().Refresh();
+					this.usersModel.GetDataSession().Refresh();
 				}
 			}, false);
 
@@ -61,7 +61,7 @@ namespace PortfolioManager.Presenter.User
 				if (EntityValidator.ValidateEntity(View.GetMessageDialogService(), SelectedUserObject))
 				{
 					this.usersModel.MakeDefaultUser(this.SelectedUserObject);
-					this.usersModel.CurrentDataSet().Refresh();
+					this.usersModel.GetDataSession().Refresh();
 				}
 			}, false);
 
@@ -73,7 +73,7 @@ namespace PortfolioManager.Presenter.User
 			IObjectSet<UserObject> newUserDialog = this.usersModel.GetUserSource();
 			View.OnUsersLoaded(newUserDialog);
 
-			this.usersModel.CurrentDataSet().Refresh();
+			this.usersModel.GetDataSession().Refresh();
 		}
 
 		/// <summary>
@@ -87,7 +87,7 @@ namespace PortfolioManager.Presenter.User
 				if (EntityValidator.ConfirmAction(View.GetMessageDialogService()))
 				{
 					this.usersModel.GetUsers().Remove(SelectedUserObject);
-					this.usersModel.CurrentDataSet().Refresh();
+					this.usersModel.GetDataSession().Refresh();
 				}
 			}
 		}
@@ -116,7 +116,7 @@ namespace PortfolioManager.Presenter.User
 			if (EntityValidator.ValidateEntity(this.View.GetMessageDialogService(), SelectedUserObject))
 			{
 				this.usersModel.ClearDefaultUser(SelectedUserObject);
-				this.usersModel.CurrentDataSet().Refresh();
+				this.usersModel.GetDataSession().Refresh();
 			}
 		}
 
