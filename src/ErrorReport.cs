@@ -74,17 +74,6 @@ public sealed class ErrorReport
 		}
 	}
 
-	/// <summary>
-	/// The application the report is about; the report's subject and file name start with it.
-	/// </summary>
-	public string ApplicationName
-	{
-		get
-		{
-			return Views.ProductInfo.Name;
-		}
-	}
-
 	public string ProductName
 	{
 		get

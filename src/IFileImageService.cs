@@ -9,6 +9,4 @@ public interface IFileImageService : IViewHost2
     void SetImage(BitmapImage image);
     bool TryGetImagePath(string directory, string fileName, out string path);
     IDisposable BeginImageLoad();
-    // The crash report presenter asks for the window's dialog service under this name.
-    IMessageDialogService GetOwner() => GetDialogService();
 }
