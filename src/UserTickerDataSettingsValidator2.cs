@@ -28,7 +28,7 @@ public sealed class UserTickerDataSettingsValidator2 : AbstractValidator<IReadOn
     private static string getRawTickerDataDirectoryPathErrorMessage(IReadOnlyUserTickerDataSettings settings, string path)
     {
         ErrorResult result = PathUtil.ValidatePath(path).Value;
-        if (result.ErrorType == ErrorReportKind.Message)
+        if (result.ErrorType == ErrorReportKind.ErrorMessage)
             return result.ErrorMessage;
 
         if (result.ErrorType == ErrorReportKind.Exception)
