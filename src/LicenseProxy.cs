@@ -7,7 +7,7 @@ using System.Threading;
 /// and their arguments, with the instance itself always first. The behavior lives behind that
 /// dispatch, so a signature change here must match what the key expects on the other side.
 /// </summary>
-public class LicenseProxy : LicenseProvider {
+public partial class LicenseProxy : LicenseProvider {
     /// <summary>
     /// Static and read-only, so it can only be assigned in the static constructor or through
     /// reflection; the shown static constructor does not assign it itself.
@@ -402,8 +402,9 @@ public class LicenseProxy : LicenseProvider {
             });
     }
 
-    public virtual chd GetInfo() {
-        return (chd)ResourceProvider.qhi().gli(ResourceProvider.qhk(), "d*U7ie]l]X", new object[1] {
+    // The hidden code's result is typed by an obfuscated name no file defines; nothing reads it.
+    public virtual object GetInfo() {
+        return ResourceProvider.qhi().gli(ResourceProvider.qhk(), "d*U7ie]l]X", new object[1] {
                 this
             });
     }

@@ -21,6 +21,6 @@ public sealed partial class UserLayoutManager
         }
 
         // Listeners are notified even when neither collection was loaded.
-        RaiseChanged(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 }

@@ -162,7 +162,7 @@ public sealed partial class UserLayoutManager : ViewModelBase2
 
     public IReadOnlyModelCollection<LayoutObject, LayoutObject> CreateLayoutBinding(LayoutObject layoutObject)
     {
-        IModelSource<LayoutObject, LayoutObject> modelSource = GetDataSession().CreateBinding<LayoutObject, LayoutObject>(GetLayoutObjects(), layoutObject);
+        IModelSource<LayoutObject, LayoutObject> modelSource = GetDataSession().GetChildSource<LayoutObject, LayoutObject>(GetLayoutObjects(), layoutObject);
 
         return modelSource;
     }

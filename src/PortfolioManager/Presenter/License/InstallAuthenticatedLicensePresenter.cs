@@ -17,7 +17,7 @@ namespace PortfolioManager.Presenter.License
     /// Presenter for the licence window: verifies a typed key on a background worker, installs it
     /// when valid, and loads, saves or removes the installed licence.
     /// </summary>
-    public class InstallAuthenticatedLicensePresenter : PresenterBase<LicenseView>
+    public partial class InstallAuthenticatedLicensePresenter : PresenterBase<LicenseView>
     {
         private PropertyChangedLinks m_PropertyLinks;
         private DispatcherTimer m_DispatcherTimer;
