@@ -30,19 +30,19 @@ public sealed class ErrorReport
 	private readonly string screenshotPath;
 		
 	/// <summary>
-	/// Every field except the exception and log entries is fixed here; callers can only vary the
-	/// exception.
+	/// The mail server, its port and the recipient come from the developer settings; the other
+	/// fields except the exception and log entries are fixed here.
 	/// </summary>
 	public ErrorReport(Exception exception)
 	{
 		this.logger = new LogFileNameFormatter();
 		this.caption = "Exception for Trade Panel";
 		this.productName = Views.ProductInfo.Name;
-		this.recipients = "Program Exception";
+		this.recipients = AppSettingsStore.Instance.DeveloperGeneralSettings.CrashReportSmtpHost;
 		this.includeScreenshot = true;
-		this.lineLimit = 25;
+		this.lineLimit = AppSettingsStore.Instance.DeveloperGeneralSettings.CrashReportSmtpPort;
 		this.attachments = ServiceRegistry.Registry;
-		this.subject = "MISTE#Args#Ticker";
+		this.subject = AppSettingsStore.Instance.DeveloperGeneralSettings.CrashReportRecipient;
 		this.fromEmail = "exceptions@tracker.example";
 		this.exception = exception;
 		// Log entries are read from developer settings when the report is created, not when it is

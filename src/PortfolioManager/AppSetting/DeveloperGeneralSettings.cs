@@ -52,8 +52,30 @@ namespace PortfolioManager.AppSetting
         [XmlElement(ElementName = "RawLicenseFilePath")]
         public string RawLicenseFilePath { get; set; }
 
+        /// <summary>
+        /// SMTP server the crash report is mailed through; empty (the default) names none, and a
+        /// report sent without one fails with a message.
+        /// </summary>
+        [XmlElement(ElementName = "CrashReportSmtpHost")]
+        public string CrashReportSmtpHost { get; set; }
+
+        /// <summary>
+        /// Port of the crash report's SMTP server.
+        /// </summary>
+        [XmlElement(ElementName = "CrashReportSmtpPort")]
+        public int CrashReportSmtpPort { get; set; }
+
+        /// <summary>
+        /// Address the crash report is mailed to.
+        /// </summary>
+        [XmlElement(ElementName = "CrashReportRecipient")]
+        public string CrashReportRecipient { get; set; }
+
         public DeveloperGeneralSettings()
         {
+            this.CrashReportSmtpHost = string.Empty;
+            this.CrashReportSmtpPort = 25;
+            this.CrashReportRecipient = string.Empty;
             this.MaximumDatabaseRollingBackups = 10;
             this.AlertScanTaskDelayInSeconds = 10;
             this.MaxLogEntries = 300;

@@ -18,6 +18,12 @@ namespace PortfolioManager.AppSetting
 
         string RawLicenseFilePath { get; }
 
+        string CrashReportSmtpHost { get; }
+
+        int CrashReportSmtpPort { get; }
+
+        string CrashReportRecipient { get; }
+
         /// <summary>
         /// Returns the raw JIT profile path after expansion; callers should use this rather than
         /// the raw value.
