@@ -85,7 +85,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetNotes().ActiveTradeGroupUnionObjects;
+				return this.Session.GetTradeGroupUnionController().ActiveTradeGroupUnionObjects;
 			}
 		}
 
@@ -101,7 +101,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetNotes().InactiveTradeGroupUnionObjects;
+				return this.Session.GetTradeGroupUnionController().InactiveTradeGroupUnionObjects;
 			}
 		}
 
@@ -165,7 +165,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetAlerts().ActiveAlertObjects;
+				return this.Session.GetAlertManager().ActiveAlertObjects;
 			}
 		}
 
@@ -252,7 +252,7 @@ namespace Views
 					ResultList<SuggestionItem> suggestions = new ResultList<SuggestionItem>();
 					// Each check adds at most one suggestion. The window is only shown when at
 					// least one check matched.
-					if (this.Session.GetCategories().GetBrokerageFormulas().DatabaseModelObjectCollection.Count == 0)
+					if (this.Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection.Count == 0)
 					{
 						suggestions.Add(new SuggestionItem(ResourceStrings.Lookup(-467547314), ResourceStrings.Lookup(-467547278), new Action<Window>(this.OnSaveNewBrokerage)));
 					}
@@ -289,7 +289,7 @@ namespace Views
 		private void OnSaveNewBrokerage(Window owner)
 		{
 			UserDataHolder dataHolder = new UserDataHolder(this.PortfolioManagerState.GetUserId(), false, true);
-			IObjectSet<BrokerageFormulaObject> brokerageFormulas = dataHolder.GetCategories().GetFormulaQuery();
+			IObjectSet<BrokerageFormulaObject> brokerageFormulas = dataHolder.GetBrokerageFormulaCache().GetFormulaQuery();
 			// ShowDialogSafely is modal, so the session is disposed below only after the dialog has closed.
 			DialogLauncher.ShowDialogSafely(() => new BrokerageFormulaView2(this.PortfolioManagerState, brokerageFormulas), owner);
 			dataHolder.GetSession().Dispose();
