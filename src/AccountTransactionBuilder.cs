@@ -66,7 +66,7 @@ public sealed class AccountTransactionBuilder
 
         // Throws when the payout's conversion rate is missing from the cache, stopping the whole
         // build rather than skipping the entry.
-        ICurrencyConversion exchangeRateRecord = state2.BusinessModelCache.TryToGetCurrencyConversionRateThrowIfNotAvailable(state2, currencyConversionRateObject);
+        ICurrencyConversion exchangeRateRecord = state2.BusinessModelCache.GetCurrencyConversionRate(state2, currencyConversionRateObject);
         string description = null;
 
         // Australian dividends are tested before plain dividends, which suggests one may derive
@@ -118,7 +118,7 @@ public sealed class AccountTransactionBuilder
         PortfolioManager.BusinessModel.IBusinessModelState state2 = state;
         PortfolioManager.DatabaseModel.CurrencyConversionRateObject currencyConversionRateObject = openTradeBaseObject.CurrencyConversionRateObject;
 
-        ICurrencyConversion exchangeRateRecord = state2.BusinessModelCache.TryToGetCurrencyConversionRateThrowIfNotAvailable(state2, currencyConversionRateObject);
+        ICurrencyConversion exchangeRateRecord = state2.BusinessModelCache.GetCurrencyConversionRate(state2, currencyConversionRateObject);
         decimal amount = GetOpenTradeAmountAccountHistory(openTradeBaseObject);
 
         // all trades are treated as decreases of funds whether it's open long position , open short position or initial margin on a short position
@@ -138,7 +138,7 @@ public sealed class AccountTransactionBuilder
         PortfolioManager.BusinessModel.IBusinessModelState state2 = state;
         PortfolioManager.DatabaseModel.CurrencyConversionRateObject currencyConversionRateObject = closeTradeBaseObject.CurrencyConversionRateObject;
 
-        ICurrencyConversion exchangeRateRecord = state2.BusinessModelCache.TryToGetCurrencyConversionRateThrowIfNotAvailable(state2, currencyConversionRateObject);
+        ICurrencyConversion exchangeRateRecord = state2.BusinessModelCache.GetCurrencyConversionRate(state2, currencyConversionRateObject);
         decimal amount = GetCloseTradeAmountAccountHistory(closeTradeBaseObject);
 
         PortfolioManager.BusinessModel.IAccountTransaction accountTransaction = new AccountTransaction(state, closeTradeBaseObject.TypeSafeCloseTradeBaseObjectID, account, closeTradeBaseObject.TransactionDateTime, exchangeRateRecord, amount, ResourceStrings.Lookup(-467426742), description);
@@ -165,9 +165,9 @@ public sealed class AccountTransactionBuilder
             exchangeRateRecord = new PortfolioManager.BusinessModel.CustomCurrencyConversionRate
             (
                 state,
-                account.CurrencyObject,
+                state.BusinessModelCache.GetCurrency(account.CurrencyObject),
                 decimal.One,
-                account.CurrencyObject
+                state.BusinessModelCache.GetCurrency(account.CurrencyObject)
             );
 
             // When the account rate is reached through the trade currency, the amount is converted
@@ -335,7 +335,7 @@ public sealed class AccountTransactionBuilder
     {
         string tradeInformation2;
 
-        if (tradeExpenseObject.TradeExpenseOwnerType == PortfolioManager.DatabaseModel.TradeExpenseOwnerType.OpenTradeBaseObject)
+        if (tradeExpenseObject.TradeExpenseOwnerType == PortfolioManager.DatabaseModel.TradeExpenseOwnerType.OpenTrade)
         {
             tradeInformation2 = GetOpenPositionTradeDescriptionString(tradeExpenseObject.OpenTradeBaseObject);
         }

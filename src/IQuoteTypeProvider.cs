@@ -13,4 +13,9 @@ public interface IQuoteTypeProvider {
 	/// Whether conversion rates are refreshed for the transaction date when they are created.
 	/// </summary>
 	bool AlwaysUpdateConversionRates();
+
+	/// <summary>
+	/// Whether built trades take their current price from the quote cache.
+	/// </summary>
+	bool ShouldUpdateTradePrices();
 }

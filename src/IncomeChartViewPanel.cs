@@ -58,7 +58,7 @@ public sealed partial class IncomeChartViewPanel : BarChartPanelBase
 			var baseCurrencyID = _ModelWorkingCopy.GetBaseCurrency().TypeSafeCurrencyObjectID;
 
 			// Auto refresh is turned off for this one-off state used to compute the chart.
-			var state = new BusinessModelStateImpl(GetContext(), cs => cs.SetAutoRefresh(false));
+			var state = new BusinessModelStateImpl(GetContext(), cs => cs.SetAutoUpdate(false));
 			if (state.Session.TryGetObject(baseCurrencyID, out CurrencyObject baseCurrency) == false)
 			{
 				LogMessage(MessageType.Error, "can't find currency " + baseCurrencyID);

@@ -20,7 +20,7 @@ public sealed class OpenTradeAdjustmentProcessor : FilterableBusinessModelList<Q
 			adjustments = adjustments.Concat(SequenceExtensions.ToSingleEnumerable(adjustment));
 		foreach (OpenTradeQuantityAdjustmentObject item in adjustments)
 		{
-			QuantityAdjustmentViewModel viewModel = state.BusinessModelCache.GetBusinessModel(state, item);
+			QuantityAdjustmentViewModel viewModel = state.BusinessModelCache.GetOpenTradeQuantityAdjustment(state, item);
 			AddBusinessModel(viewModel);
 		}
 	}

@@ -36,7 +36,7 @@ public sealed class QuantityAdjustmentViewModel : BusinessModelMember
         {
             // Non per-unit types still get a zero amount in the ticker's currency, so the property
             // is never null.
-            CostBasisAdjustmentAmountPerUnit = new Money(OpenTradeQuantityAdjustmentObject.OpenTradeBaseObject.TickerBaseObject.CurrencyObject);
+            CostBasisAdjustmentAmountPerUnit = new Money(OpenTradeQuantityAdjustmentObject.OpenTradeBaseObject.TickerBaseObject.CurrencyObject, null);
         }
 
         CostBasisAdjustmentPercentage = OpenTradeQuantityAdjustmentObject.CostBasisAdjustmentType == CostBasisAdjustmentType.Percentage ? OpenTradeQuantityAdjustmentObject.CostBasisAdjustmentPercentage : new decimal?();

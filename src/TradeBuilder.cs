@@ -140,7 +140,7 @@ public sealed class TradeBuilder
         // In InitialOpen mode only the original quantity row is used. Otherwise the original row
         // is skipped here (first by Order), and only later rows outside the date range are kept;
         // the original row is then put back at index 0.
-        var openTradeQuantityObjects = filter.GetFilterMode() == TradeFilterModeType.InitialOpen ? openTrade.OriginalOpenTradeQuantityObject.ToSingletonBag() : openTrade.OpenTradeQuantityObjects.OrderBy(v => v.Order).Skip(1).Where(v => !filter.IsWithinDateRange(v)).ToBufferedList();
+        var openTradeQuantityObjects = filter.GetFilterMode() == TradeFilterModeType.InitialOpen ? openTrade.OriginalOpenTradeQuantityObject.ToSingleEnumerable().ToBufferedList() : openTrade.OpenTradeQuantityObjects.OrderBy(v => v.Order).Skip(1).Where(v => !filter.IsWithinDateRange(v)).ToBufferedList();
 
         if (filter.GetFilterMode() != TradeFilterModeType.InitialOpen)
         {
@@ -280,7 +280,7 @@ public sealed class TradeBuilder
     {
         // Positions that are already cached are reused as they are, so price and rate updates
         // below only run when the position is first built.
-        if (pbs.BusinessModelCache.GetOpenTrades().TryGetValue(openTrade.TypeSafeOpenTradeBaseObjectID, out var p))
+        if (pbs.BusinessModelCache.GetOpenTradeBases().TryGetValue(openTrade.TypeSafeOpenTradeBaseObjectID, out var p))
         {
             lTrades.Add(p);
             return;
@@ -333,10 +333,10 @@ public sealed class TradeBuilder
 
             if (pbs.Options.ShouldUpdateTradePrices())
             {
-                QuoteSeriesLoader.UpdateTradePrice(pbs.PortfolioManagerState.GetUserSettings(), p, pbs.Options.GetTickerQuotesType());
+                QuoteSeriesLoader.UpdateTradePrice(pbs.PortfolioManagerState.GetNotifier(), p, pbs.Options.GetQuotesType());
             }
 
-            if (pbs.Options.ShouldUpdateConversionRates())
+            if (pbs.Options.AlwaysUpdateConversionRates())
             {
                 p.TickerCurrencyConversionRate.UpdateConversionRate(DateTime.Now);
             }
@@ -344,7 +344,7 @@ public sealed class TradeBuilder
 
             // Cached by open-trade id, so later calls for the same trade return this object
             // whatever filter or quantity they pass.
-            pbs.BusinessModelCache.AddTrade(openTrade.TypeSafeOpenTradeBaseObjectID, p);
+            pbs.BusinessModelCache.AddCloseTradeQuantity(openTrade.TypeSafeOpenTradeBaseObjectID, p);
         }
     }
 
@@ -352,7 +352,7 @@ public sealed class TradeBuilder
     {
         // Close-trade rows are cached per close-quantity row, not per close trade, since one sale
         // can draw on several open quantity rows.
-        if (pbs.BusinessModelCache.GetCloseTrades().TryGetValue(r.TypeSafeCloseTradeQuantityObjectID, out var @do))
+        if (pbs.BusinessModelCache.GetCloseTradeQuantities().TryGetValue(r.TypeSafeCloseTradeQuantityObjectID, out var @do))
         {
             lTrades.Add(@do);
             return;
@@ -403,6 +403,6 @@ public sealed class TradeBuilder
         }
 
         lTrades.Add(@do);
-        pbs.BusinessModelCache.AddTrade(r.TypeSafeCloseTradeQuantityObjectID, @do);
+        pbs.BusinessModelCache.AddCloseTradeQuantity(r.TypeSafeCloseTradeQuantityObjectID, @do);
     }
 }

@@ -7,7 +7,7 @@ using PortfolioManager.Core;
 public sealed class DefaultTradeOptions : IQuoteTypeProvider
 {
     private TickerQuotesType quotesType = TickerQuotesType.EndOfDay;
-    private bool alwaysUpdateConversionRates;
+    private bool autoUpdate = true;
 
     public void SetTickerQuotesType(TickerQuotesType type)
     {
@@ -32,13 +32,22 @@ public sealed class DefaultTradeOptions : IQuoteTypeProvider
         return !IsDelayed();
     }
 
-    public void SetAlwaysUpdateConversionRates(bool value)
+    /// <summary>
+    /// Off for states that must hold data fixed at the moment of loading: trade prices and
+    /// conversion rates are then not refreshed as trades are built.
+    /// </summary>
+    public void SetAutoUpdate(bool value)
     {
-        alwaysUpdateConversionRates = value;
+        autoUpdate = value;
     }
 
     public bool AlwaysUpdateConversionRates()
     {
-        return alwaysUpdateConversionRates;
+        return autoUpdate;
+    }
+
+    public bool ShouldUpdateTradePrices()
+    {
+        return autoUpdate;
     }
 }
