@@ -5,6 +5,7 @@ using System.Linq.Expressions;
 using PortfolioManager;
 using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
+using PortfolioManager.Resources.Languages;
 
 public sealed partial class OpenTradeQueries : ViewModelBase2
 {

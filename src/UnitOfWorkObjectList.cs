@@ -41,6 +41,16 @@ public sealed class UnitOfWorkObjectList<TObjectType> : IDisposable where TObjec
 		_readOnlyList = new ReadOnlyCustomBindingList<TObjectType>(_internalList);
 	}
 
+	public UnitOfWorkObjectList(DevExpress.Xpo.UnitOfWork session, Func<DevExpress.Xpo.UnitOfWork, DevExpress.Xpo.XPQuery<TObjectType>, IQueryable<TObjectType>> query)
+		: this(session, new SessionQueryCache<TObjectType>(query))
+	{
+	}
+
+	public UnitOfWorkObjectList(DevExpress.Xpo.UnitOfWork session, Func<DevExpress.Xpo.UnitOfWork, DevExpress.Data.Filtering.CriteriaOperator> criteria)
+		: this(session, new CriteriaObjectSource<TObjectType>(criteria))
+	{
+	}
+
 	public CustomBindingList<TObjectType> GetBindingList()
 	{
 		ThrowOnDisposed();
