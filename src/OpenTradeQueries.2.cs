@@ -35,7 +35,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
     {
         var uoWContainer = CreateLinkedOpenTrade(userObject, objectEvents);
         uoWContainer.AddAssociation<TradeExpenseObject>(ownerObject, nameof(OpenTradeBaseObject.TradeExpenseObjects), nameof(TradeExpenseObject.OpenTradeBaseObject), tradeExpenseObjectsGetter);
-        uoWContainer.AddAssociation<TradingNoteObject>(ownerObject, nameof(OpenTradeBaseObject.TradingNoteObjectObjects), nameof(TradingNoteObject.TradingNoteBaseObject), tradingNoteObjectObjectsGetter);
+        uoWContainer.AddAssociation<TradingNoteObject>(ownerObject, nameof(OpenTradeBaseObject.TradingNoteObjects), nameof(TradingNoteObject.OpenTradeBaseObject), tradingNoteObjectObjectsGetter);
 
         return uoWContainer;
     }

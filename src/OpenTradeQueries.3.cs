@@ -18,7 +18,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
             trade.UserObject == userObject &&
             trade.TickerBaseObject == TickerBaseObject &&
 
-            (int)trade.CurrentOpenTradeQuantityObject.SoldStatus == (int)SoldStatus.OPEN &&
+            (int)trade.CurrentOpenTradeQuantityObject.SoldStatus == (int)OpenTradeSoldStatus.None &&
             trade.IsPending == false &&
             trade.IsIncomePending == false &&
 
@@ -61,7 +61,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
         DateBeforeCutoffFilter cutoffFilter = new DateBeforeCutoffFilter();
         cutoffFilter.Cutoff = tradeDate;
 
-        IEnumerable<OpenTradeBaseObject> openTradeBaseObjects = xll(inTransaction, userObject, tickerBaseObject, cutoffFilter.Cutoff, false);
+        IEnumerable<OpenTradeBaseObject> openTradeBaseObjects = GetOpenTradesForTicker(inTransaction, userObject, tickerBaseObject, cutoffFilter.Cutoff, false);
 
         // Loads the quantity, close-quantity and close-trade graphs in one batch so the loop below
         // does not query per trade.

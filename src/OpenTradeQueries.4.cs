@@ -66,7 +66,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
     public IEnumerable<OpenTradeBaseObject> GetFilteredOpenTrades(bool flag, IFilterSource filterSource)
     {
         // Results belong to this new unit of work, not to the user's own UnitOfWork.
-        var unitOfWork = this.GetUserContext().CreateUnitOfWork();
+        var unitOfWork = this.GetDataSession().CreateUnitOfWork();
 
         return FilterOpenTrades(unitOfWork, flag, this.user, filterSource);
     }

@@ -68,6 +68,14 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
     #region public methods
 
     /// <summary>
+    /// Publishes the message to every subscriber, this source's own reload included.
+    /// </summary>
+    internal void SendMessage(Views.MessageType messageType)
+    {
+        MessageManager.GetInstance().Publish(messageType);
+    }
+
+    /// <summary>
     /// Only lists already created are refreshed, so closing a view never forces a load just to
     /// release it.
     /// </summary>
@@ -81,7 +89,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
             ForexTrades.Value.Refresh();
         if (ShareMarginTrades.IsValueCreated())
             ShareMarginTrades.Value.Refresh();
-        UnloadRequest(this, EventArgs.Empty);
+        RaiseRefreshed(this, EventArgs.Empty);
     }
 
     #endregion
@@ -153,6 +161,19 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
         internal void Reload()
         {
             Parent.SendMessage(Views.MessageType.ReloadOpenTrades);
+        }
+
+        /// <summary>
+        /// The user's open trades; new objects of each mapped type come from its factory, and the
+        /// collection reloads when ReloadOpenTrades is published.
+        /// </summary>
+        internal IObjectCollection<OpenTradeBaseObject> BuildCollection()
+        {
+            var openTrades = Provider.GetCollection<OpenTradeBaseObject>(Filter);
+            foreach (var typeMapping in TypeMappings)
+                openTrades.RegisterCollection(typeMapping.Item1, typeMapping.Item2);
+            Parent.WatchCollection(openTrades, Views.MessageType.ReloadOpenTrades);
+            return openTrades;
         }
     }
 

@@ -25,7 +25,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2 {
 		InitializeUser(currentUser);
 		BuildOpenTrades(unitOfWorkFactory, user);
 		BuildTradeSubCollections(unitOfWorkFactory, user);
-		AddTransactionOperationOnTableUpdatedUserObjects(Views.MessageType.ReloadOpenTrades);
+		SubscribeReload(Views.MessageType.ReloadOpenTrades);
 	}
 
 	/// <summary>
@@ -37,13 +37,13 @@ public sealed partial class OpenTradeQueries : ViewModelBase2 {
 		InitializeUser(currentUser);
 		BuildIncomeOpenTrades(unitOfWorkFactory, user, income);
 		BuildIncomeTradeSubCollections(unitOfWorkFactory, user, income);
-		AddTransactionOperationOnTableUpdatedUserObjects(Views.MessageType.ReloadOpenTrades);
+		SubscribeReload(Views.MessageType.ReloadOpenTrades);
 	}
 
 	private void InitializeUser(UserObject currentUser) {
 		// Keeps a reference created through the base class rather than the caller's object. All
 		// filters and factories below use this reference.
-		user = CreateReference<UserObject>(currentUser);
+		user = GetLocalObject<UserObject>(currentUser);
 		// Linked property change handlers are not supported here; the delegate throws.
 		propertyChangedLinks = new PropertyChangedLinker.PropertyChangedLinks(CachedDelegates.Instance.ThrowNotSupported);
 	}
