@@ -54,7 +54,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
 					whereCloseTrade = FilterByTickerKey(whereCloseTrade, n.GetTicker());
 					break;
 				case TradeFilterCriteria.FilterKind.DataRange:
-					var isCustom = n.GetDataRange().IsCustom(true);
+					var isCustom = n.GetDataRange().IsEnabled(true);
 
 					if (isCustom)
 					{
@@ -62,7 +62,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
 						var endDate = n.GetDataRange().EndDate;
 
 						where = where.And(o => o.TransactionDateTime <= endDate
-							&& (o.CurrentOpenTradeQuantityObject.SoldStatus != Quantity.OpenQuantityStatuses.Closed || o.OpenTradeQuantityObjects.Any(m => m.CloseTradeQuantityObjects.Any(k => k.CloseTradeBaseObject.TransactionDateTime > startDate))));
+							&& (o.CurrentOpenTradeQuantityObject.SoldStatus != OpenTradeSoldStatus.Sold || o.OpenTradeQuantityObjects.Any(m => m.CloseTradeQuantityObjects.Any(k => k.CloseTradeBaseObject.TransactionDateTime > startDate))));
 
 						// Close rows are bounded on both ends, so only closes made inside the
 						// range are added to the result.

@@ -53,12 +53,12 @@ public sealed class PortfolioFilter:IFilterSource
 
     public bool ContainsKind(TradeFilterCriteria.FilterKind tradeType)
     {
-        return groupedItems.sxi(tradeType);
+        return groupedItems.ContainsKey(tradeType);
     }
 
     public void ClearItems()
     {
-        groupedItems.sxf();
+        groupedItems.Clear();
     }
 
     public void AddItems(System.Collections.Generic.IEnumerable<TradeFilterCriteria> instruments)
@@ -83,15 +83,16 @@ public sealed class PortfolioFilter:IFilterSource
             SetDataRangeFilter(instrument);
         }
 
-        // These kinds, including the default kind, go through sxa; every other kind goes through
-        // sxb.
+        // These kinds, including the default kind, hold one entry, which a later entry replaces;
+        // entries of every other kind accumulate.
         if (instrument.GetKind() == TradeFilterCriteria.FilterKind.TradeStatus || instrument.GetKind() == default(TradeFilterCriteria.FilterKind) || instrument.GetKind() == TradeFilterCriteria.FilterKind.Position || instrument.GetKind() == TradeFilterCriteria.FilterKind.Instrument || instrument.GetKind() == TradeFilterCriteria.FilterKind.DataRange)
         {
-            groupedItems.sxa(instrument.GetKind(), instrument);
+            groupedItems.Remove(instrument.GetKind());
+            groupedItems.Add(instrument.GetKind(), instrument);
             return;
         }
 
-        groupedItems.sxb(instrument.GetKind(), instrument);
+        groupedItems.Add(instrument.GetKind(), instrument);
     }
 
     public PortfolioFilter GetSettings()

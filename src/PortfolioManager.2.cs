@@ -93,7 +93,7 @@ public sealed class WatchListDataSource : ViewModelBase2
 		{
 			this.GetWatchLists().Refresh();
 		}
-		base.OnRefreshed(this, EventArgs.Empty);
+		base.RaiseRefreshed(this, EventArgs.Empty);
 	}
 
 	public static ModelChangeLogger<PortfolioManager.DatabaseModel.WatchListObject> CreateWatchListForUser(PortfolioManager.DatabaseModel.UserObject user, IObjectEvents<PortfolioManager.DatabaseModel.WatchListObject> events)

@@ -62,10 +62,10 @@ public abstract class PortfolioViewModelBase<TView> : ViewHolder<TView> where TV
         // A fresh holder built with both options off loads the current list, so the view sees data
         // not held in the session cache.
         UserDataHolder data = new UserDataHolder(PortfolioManagerState.GetUserId(), false, false);
-        View.OnFormulasLoaded(PortfolioManagerState, data.TransactionScopeContext().LoadAll());
+        View.OnFormulasLoaded(PortfolioManagerState, data.TransactionScopeContext().GetFormulaStore());
         // The session's own watchlists are reloaded after the view is told, so the shared cache
         // catches up with the new entry.
-        Session.TransactionScopeContext().Reload();
+        Session.TransactionScopeContext().Refresh();
     }
 
     protected virtual void OnNewCurrency()
@@ -73,8 +73,8 @@ public abstract class PortfolioViewModelBase<TView> : ViewHolder<TView> where TV
         UserDataHolder data = new UserDataHolder(PortfolioManagerState.GetUserId(), false, false);
         // Same pattern as OnNewFormula. The view gets a fresh list and then the session's cached
         // tags are reloaded.
-        View.OnCurrenciesLoaded(data.GetTags().LoadAll());
-        Session.GetTags().Reload();
+        View.OnCurrenciesLoaded(data.GetTags().GetCurrencyList());
+        Session.GetTags().Refresh();
     }
 
     protected virtual void OnNewMarket()
@@ -82,7 +82,7 @@ public abstract class PortfolioViewModelBase<TView> : ViewHolder<TView> where TV
         UserDataHolder data = new UserDataHolder(PortfolioManagerState.GetUserId(), false, false);
         // Same pattern again. A fresh broker list goes to the view, and then the session cache is
         // reloaded.
-        View.OnMarketsLoaded(data.GetMarketCatalog().LoadAll());
-        Session.GetMarketCatalog().Reload();
+        View.OnMarketsLoaded(data.GetMarketCatalog().GetAllMarkets());
+        Session.GetMarketCatalog().Refresh();
     }
 }

@@ -48,7 +48,7 @@ public sealed class TradeFilter
             {
                 case TradeFilterCriteria.FilterKind.DataRange:
 
-                    if (enumFilterItem.GetDataRange().IsFilterApplied() == false)
+                    if (enumFilterItem.GetDataRange().IsEnabled(false) == false)
                     {
                         continue;
                     }
@@ -64,7 +64,7 @@ public sealed class TradeFilter
                             DateTime openTradeEffectiveDataTime = newTradeBaseObject.TransactionDateTime;
 
 
-                            DateTime? inclusiveEndTime = enumFilterItem.GetDataRange().InclusiveEndTime;
+                            DateTime? inclusiveEndTime = enumFilterItem.GetDataRange().EndDate;
                             Boolean isWithinMinimumValueRange;
 
                             if (inclusiveEndTime == null)
@@ -84,7 +84,7 @@ public sealed class TradeFilter
                             // closing fill counts as "after the end".
                             Boolean closeNotWithinMaximumValueRange = newTradeBaseObject.OpenTradeQuantityObjects
                                 .SelectMany(j => j.CloseTradeQuantityObjects)
-                                .Any(j => j.CloseTradeBaseObject.TransactionDateTime > enumFilterItem.GetDataRange().InclusiveEndTime);
+                                .Any(j => j.CloseTradeBaseObject.TransactionDateTime > enumFilterItem.GetDataRange().EndDate);
 
                             // Sold and fully closed on or before the end, so the trade was no
                             // longer open in the range.
@@ -98,7 +98,7 @@ public sealed class TradeFilter
                         // Only the opening transaction date counts, checked against the whole
                         // range.
                         case TradeFilterModeType.InitialOpen:
-                            if (enumFilterItem.GetDataRange().IsContainedInRange(newTradeBaseObject.TransactionDateTime))
+                            if (enumFilterItem.GetDataRange().IsDateAllowed(newTradeBaseObject.TransactionDateTime))
                             {
                                 continue;
                             }
@@ -109,7 +109,7 @@ public sealed class TradeFilter
                         // activity inside the range stays visible.
                         case TradeFilterModeType.All:
                             openTradeEffectiveDataTime = newTradeBaseObject.TransactionDateTime;
-                            inclusiveEndTime = enumFilterItem.GetDataRange().InclusiveEndTime;
+                            inclusiveEndTime = enumFilterItem.GetDataRange().EndDate;
 
 
                             // Same test as the open-ended case above: with no end date, opening
@@ -124,7 +124,7 @@ public sealed class TradeFilter
                             // stays visible if any close falls after the start.
                             closeNotWithinMaximumValueRange = newTradeBaseObject.OpenTradeQuantityObjects
                                 .SelectMany(j => j.CloseTradeQuantityObjects)
-                                .Any(j => j.CloseTradeBaseObject.TransactionDateTime > enumFilterItem.GetDataRange().MinimumInclusiveStartTime);
+                                .Any(j => j.CloseTradeBaseObject.TransactionDateTime > enumFilterItem.GetDataRange().StartDate);
 
                             if (isWithinMinimumValueRange == false &&
                                 (isSold == false || closeNotWithinMaximumValueRange))
@@ -206,7 +206,7 @@ public sealed class TradeFilter
                             symbolObject => symbolObject.MarketObject);
 
                         this.m_ThisWatchListGuidMarketSymbolTickerPairDictionary
-                            .Add(enumFilterItem.GetWatchListId(), watchListObject.SymbolObjects
+                            .AddRange(enumFilterItem.GetWatchListId(), watchListObject.SymbolObjects
                                 .Select(j => Tuple.Create(j.TickerSymbol, j.MarketObject.TypeSafeMarketObjectID)));
                     }
 
@@ -232,7 +232,7 @@ public sealed class TradeFilter
                     // Hidden when the criterion asks for a stop loss and the current position has
                     // none.
                     if (enumFilterItem.IsStopLoss() &&
-                        newTradeBaseObject.CurrentOpenTradeQuantityObject.InitialStopLossType == StopLossType.Undefined)
+                        newTradeBaseObject.CurrentOpenTradeQuantityObject.InitialStopLossType == InitialStopLossOrTargetType.None)
                     {
                         return true;
                     }
@@ -240,19 +240,19 @@ public sealed class TradeFilter
                     // Hidden when the criterion asks for no stop loss and the current position has
                     // one.
                     if ((enumFilterItem.IsStopLoss() ||
-                         newTradeBaseObject.CurrentOpenTradeQuantityObject.InitialStopLossType == StopLossType.Undefined) == false)
+                         newTradeBaseObject.CurrentOpenTradeQuantityObject.InitialStopLossType == InitialStopLossOrTargetType.None) == false)
                     {
                         return true;
                     }
 
                     continue;
                 case TradeFilterCriteria.FilterKind.Target:
-                    if (enumFilterItem.IsStopLoss() && newTradeBaseObject.CurrentOpenTradeQuantityObject.TargetType == TargetType.Undefined)
+                    if (enumFilterItem.IsStopLoss() && newTradeBaseObject.CurrentOpenTradeQuantityObject.TargetType == InitialStopLossOrTargetType.None)
                     {
                         return true;
                     }
 
-                    if ((enumFilterItem.IsStopLoss() || newTradeBaseObject.CurrentOpenTradeQuantityObject.TargetType == TargetType.Undefined) == false)
+                    if ((enumFilterItem.IsStopLoss() || newTradeBaseObject.CurrentOpenTradeQuantityObject.TargetType == InitialStopLossOrTargetType.None) == false)
                     {
                         return true;
                     }
@@ -280,8 +280,8 @@ public sealed class TradeFilter
     {
         if (this.m_CommandHandler.GetSelectedItem() != null)
         {
-            if (this.m_CommandHandler.GetSelectedItem().GetDataRange().IsFilterApplied() &&
-                this.m_CommandHandler.GetSelectedItem().GetDataRange().IsContainedInRange(
+            if (this.m_CommandHandler.GetSelectedItem().GetDataRange().IsEnabled(false) &&
+                this.m_CommandHandler.GetSelectedItem().GetDataRange().IsDateAllowed(
                     newTradeBaseObject.TransactionDateTime) == false)
             {
                 return true;
@@ -298,8 +298,8 @@ public sealed class TradeFilter
     {
         if (this.m_CommandHandler.GetSelectedItem() != null)
         {
-            if (this.m_CommandHandler.GetSelectedItem().GetDataRange().IsFilterApplied() &&
-                this.m_CommandHandler.GetSelectedItem().GetDataRange().IsContainedInRange(
+            if (this.m_CommandHandler.GetSelectedItem().GetDataRange().IsEnabled(false) &&
+                this.m_CommandHandler.GetSelectedItem().GetDataRange().IsDateAllowed(
                     newTradeBaseObject.EffectiveDateTime) == false)
             {
                 return true;

@@ -4,7 +4,7 @@ using PortfolioManager.DatabaseModel;
 public sealed class UserOwnerViewModel : CurrencyEditorBase2<IUserNoteSource> {
     private readonly IObjectCollection<UserObject> userObject_;
     private readonly UserObject user_;
-    public UserOwnerViewModel(IUserNoteSource noteSource, IObjectCollection<UserObject> userObject) : base(noteSource, userObject.GuiSession()) {
+    public UserOwnerViewModel(IUserNoteSource noteSource, IObjectCollection<UserObject> userObject) : base(noteSource, userObject.GetSession()) {
         userObject_ = userObject;
         // Calls GetByKeys with no keys rather than looking up a particular user.
         user_ = userObject.GetByKeys<UserObject>(Array.Empty<object>());
