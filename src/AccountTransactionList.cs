@@ -110,7 +110,7 @@ public sealed partial class AccountTransactionList : ViewModelBase2
 
 	public IEnumerable<AccountTransactionObject> EnumerateTransactions(Boolean cached, IDateRange range)
 	{
-		return LoadTransactions(cached, currentAccount, range);
+		return GetAccountTransactionObjectsFromAccountByDate(cached, currentAccount, range);
 	}
 
 	public override void Refresh()

@@ -130,7 +130,7 @@ public sealed class TradeDictionaryWriter
     private static void PopulateOpenTradeParametersToPassToCalculationEngine(OpenTradeBaseObject openTradeObject, IEnumerable<IDictionary<string, object>> parameters)
     {
         //Populate the parameters to be passed to the calculation engine for currency conversion.
-        CurrencyRateWriter.PopulateParametersToPassToCalculationEngine(openTradeObject.CurrencyConversionRateObject, parameters);
+        CurrencyRateWriter.WriteRate(openTradeObject.CurrencyConversionRateObject, parameters);
 
         //Populate the parameters to be passed to the calculation engine for trade expenses.
         PopulateParametersToPassToCalculationEngine(openTradeObject.TradeExpenseObjects, parameters);
@@ -302,7 +302,7 @@ public sealed class TradeDictionaryWriter
     private static void PopulateCloseTradeParametersToPassToCalculationEngine(CloseTradeBaseObject closeTradeObject, UserSellQuantitiesList userSellQuantitiesList, OpenTradeBaseObject openTradeObject, IEnumerable<IDictionary<string, object>> parameters)
     {
         //Populate the parameters to be passed to the calculation engine for currency conversion.
-        CurrencyRateWriter.PopulateParametersToPassToCalculationEngine(closeTradeObject.CurrencyConversionRateObject, parameters);
+        CurrencyRateWriter.WriteRate(closeTradeObject.CurrencyConversionRateObject, parameters);
 
         //Populate the parameters to be passed to the calculation engine for trade expenses.
         PopulateParametersToPassToCalculationEngine(closeTradeObject.TradeExpenseObjects, parameters);
@@ -469,9 +469,9 @@ public sealed class TradeDictionaryWriter
     {
         //Populate the parameters to be passed to the calculation engine for currency conversion.
         if (tradeBase.IsSold)
-            CurrencyRateWriter.PopulateParametersToPassToCalculationEngine(tradeBase.SelectedSellCurrencyConversionRate, parameters);
+            CurrencyRateWriter.WriteRate(tradeBase.SelectedSellCurrencyConversionRate, parameters);
         else
-            CurrencyRateWriter.PopulateParametersToPassToCalculationEngine(tradeBase.BuyCurrencyConversionRate, parameters);
+            CurrencyRateWriter.WriteRate(tradeBase.BuyCurrencyConversionRate, parameters);
 
         //Populate the parameters to be passed to the calculation engine for trade expenses.
         PopulateParametersToPassToCalculationEngine(tradeBase.BuyTradeExpenses, parameters);

@@ -6,7 +6,7 @@ public static class ValidationHelper
     /// <summary>
     /// An empty array gives true; a null array throws when enumerated.
     /// </summary>
-    public static bool AllNotNull(object[] parameters)
+    public static bool AreAllNotNull(this object[] parameters)
     {
         foreach (object variable in parameters)
         {

@@ -23,7 +23,7 @@ namespace Views
         {
             // Tick value is read once at construction, so later changes to the trade object are
             // not reflected.
-            tickValue = new Money(BuyCurrencyConversionRate.ajwf, OpenFuturesTradeObject.TickValue);
+            tickValue = new Money(BuyCurrencyConversionRate.BaseCurrency, OpenFuturesTradeObject.TickValue);
         }
 
         public OpenFuturesTradeObject OpenFuturesTradeObject => (OpenFuturesTradeObject)OpenTradeBaseObject;
