@@ -27,17 +27,13 @@ public sealed class OpenShareTradeWindowHelper
         window.SelectedMarketObject = window.This.Session.UserObject.DefaultOrdinaryMarketObject;
     }
 
+    /// <summary>
+    /// The ordinary (stock) markets of the session's market catalog, as the other trade windows
+    /// list them.
+    /// </summary>
     public static ReadOnlyCustomBindingList<MarketObject> GetMarketList(IOpenShareTradeWindow window)
     {
-        void action(object obj, ICustomBindingList<MarketObject> list) => list.AddRange(window.This.Session.UserObject.StockMarketObjectList);
-        Action<object, ICustomBindingList<MarketObject>> Action = action;
-
-        ReadOnlyCustomBindingList<MarketObject> ReadOnlyCustomBindingList(UnitOfWork _)
-        {
-            return window.This.SessionObjectDependentAction(window.This.Session.ThreadSafeObservablePerpertyChangedLinkerList, Action);
-        }
-
-        return SafeDecoratorUtilities.Safe(ReadOnlyCustomBindingList);
+        return window.This.Session.GetMarketCatalog().OrdinaryMarketObjects;
     }
 
     public static void LinkSelectedMarket(PropertyChangedLinks propertyChangedLinks, IOpenShareTradeWindow window)
