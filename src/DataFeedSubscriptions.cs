@@ -190,7 +190,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
 
         // The prefetch loads the ticker, quantities, closes and close trades in one pass, because
         // the options code reads all of them for every trade.
-        var openTradeBaseObjectReadOnlyCustomBindingList = userDataHolder.GetEvents().xku().DatabaseModelObjectCollection;
+        var openTradeBaseObjectReadOnlyCustomBindingList = userDataHolder.GetEvents().GetAllOpenTrades().DatabaseModelObjectCollection;
 
         PrefetchExtensions.PrefetchCollection<OpenTradeBaseObject>(userDataHolder.GetSession().CreateUnitOfWork(), openTradeBaseObjectReadOnlyCustomBindingList, openTrade => openTrade.TickerBaseObject, openTrade => openTrade.OpenTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects.Reduce().CloseTradeBaseObject);
 

@@ -22,7 +22,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 		// Each list gets its own links object; sharing one would tie all six subscriptions to a
 		// single set of links.
 		PropertyChangedLinks openTradeLinks = GetPropertyChangedLinks();
-		ReadOnlyCustomBindingList<OpenTradeBaseObject> openTrades = this.session.GetEvents().xkw();
+		ReadOnlyCustomBindingList<OpenTradeBaseObject> openTrades = this.session.GetEvents().GetBuyTrades();
 		ParameterExpression openTradeList = Expression.Parameter(
 			typeof(ReadOnlyCustomBindingList<OpenTradeBaseObject>),
 			ResourceStrings.GetMessage(-467423972));
@@ -107,7 +107,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 		get
 		{
 			var showCloseTrades = this.session.GetGroups().xdd().Count;
-			var showOpenTrades = this.session.GetEvents().xkw().Count;
+			var showOpenTrades = this.session.GetEvents().GetBuyTrades().Count;
 			// Adding a seventh list here also needs a matching subscription in the constructor, or
 			// screens will not refresh when that list changes.
 			return showCloseTrades + showOpenTrades + session.GetGoals().GetPendingTradeExpenses().Count +
