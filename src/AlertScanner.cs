@@ -238,8 +238,8 @@ public sealed class AlertScanner
         var sessionInvariant = new BusinessModelStateImpl(appInstance, sessionInfo.GetSession());
         // The currently-open status filter is always applied first. The caller's filters are added
         // on top of it, so closed trades are never checked.
-        sessionInvariant.TradeFilterList.AddTradeFilter(TradeFilterCriteria.ForTradeStatus(TradeFilterModeType.CurrentlyOpen));
-        sessionInvariant.TradeFilterList.AddTradeFilters(filters);
+        sessionInvariant.TradeFilterList.AddItem(TradeFilterCriteria.ForTradeStatus(TradeFilterModeType.CurrentlyOpen));
+        sessionInvariant.TradeFilterList.AddItems(filters);
         var tradesList = new TradesList(sessionInvariant, sessionInvariant.Session.UserObject.CurrencyObject);
         if (tradesList.BusinessModels.Count > 0)
         {

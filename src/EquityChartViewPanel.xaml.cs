@@ -144,8 +144,8 @@ public sealed partial class EquityChartPanel : LineChartPanelBase
             TradeFilterModeType tradeFilterType = m_WorkingCopy.GetTradeFilterMode();
             BusinessModelStateImpl task = new BusinessModelStateImpl(GetEnvironment(), state =>
             {
-                state.UpdateTickerQuotesType(tickerQuotesType);
-                state.SetAutoTransaction(false);
+                state.SetTickerQuotesType(tickerQuotesType);
+                state.SetAutoUpdate(false);
             });
             // The currency is looked up again in the task's own session, so the aggregator works
             // with an object from that session rather than the panel's.
@@ -163,9 +163,9 @@ public sealed partial class EquityChartPanel : LineChartPanelBase
             {
                 // The criteria list is rebuilt for each filter, so one filter's criteria never
                 // carry into the next series.
-                task.TradeFilterList.Clear();
-                task.TradeFilterList.Add(TradeFilterCriteria.ForTradeStatus(tradeFilterType));
-                task.TradeFilterList.Add(TradeFilterCriteria.ForDataRange(m_WorkingCopy.GetDateTimeRange()));
+                task.TradeFilterList.ClearItems();
+                task.TradeFilterList.AddItem(TradeFilterCriteria.ForTradeStatus(tradeFilterType));
+                task.TradeFilterList.AddItem(TradeFilterCriteria.ForDataRange(m_WorkingCopy.GetDateTimeRange()));
 
                 m_ActiveTradesFilterList[i].ApplyFilters(task.TradeFilterList);
                 TradesList tradeList = new TradesList(task, outCurrency);

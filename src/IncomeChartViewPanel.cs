@@ -67,7 +67,7 @@ public sealed partial class IncomeChartViewPanel : BarChartPanelBase
 
 			// The data range and the trade filter both follow the same working-copy date range.
 			state.DataRange.DateToData(true, _ModelWorkingCopy.GetDateTimeRange());
-			state.TradeFilterList.AddRange(TradeFilterCriteria.ForDataRange(_ModelWorkingCopy.GetDateTimeRange()));
+			state.TradeFilterList.AddItem(TradeFilterCriteria.ForDataRange(_ModelWorkingCopy.GetDateTimeRange()));
 
 			var customSeriesPoints = new ResultList<NamedSeries>();
 

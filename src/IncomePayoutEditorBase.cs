@@ -63,7 +63,7 @@ public abstract class IncomePayoutEditorBase<T0> : PortfolioViewModelBase<T0> wh
         {
             var openTrades = openTradeQueries.CreateOpenTradeQuery();
             View.OnOpenTradesAdded(PortfolioManagerState, openTrades);
-            openTradeQueries.GetSession().Refresh();
+            openTradeQueries.GetDataSession().Refresh();
         });
         editIncomeReinvestmentCommand = new RelayCommand(EditIncomeReinvestment);
         deleteIncomeReinvestmentCommand = new RelayCommand(() =>
@@ -78,7 +78,7 @@ public abstract class IncomePayoutEditorBase<T0> : PortfolioViewModelBase<T0> wh
                     // IObjectEvents.
                     OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)openTradeQueries.GetAllOpenTrades());
                     openTradeQueries.GetAllOpenTrades().Add(SelectedOpenTradeBaseObject);
-                    openTradeQueries.GetSession().Refresh();
+                    openTradeQueries.GetDataSession().Refresh();
                 }
             }
         });
@@ -168,7 +168,7 @@ public abstract class IncomePayoutEditorBase<T0> : PortfolioViewModelBase<T0> wh
             // OpenShareTradeObject.
             var tradeQuery = openTradeQueries.GetTradeQuery<OpenShareTradeObject>((OpenShareTradeObject)SelectedOpenTradeBaseObject);
             View.OnOpenShareTradesRemoved(PortfolioManagerState, tradeQuery);
-            openTradeQueries.GetSession().Refresh();
+            openTradeQueries.GetDataSession().Refresh();
         }
     }
 

@@ -648,7 +648,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         if (OpenTrade is OpenShareTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new CloseShareTradeWindow(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenShareTradeObject)OpenTrade),
+                () => new CloseShareTradeWindow(GetUserSession(), UserData.GetGroups().GetClosedTrades(), (OpenShareTradeObject)OpenTrade),
                 GetHost().GetOwnerWindow());
             return;
         }
@@ -656,7 +656,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         if (OpenTrade is OpenShareMarginTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new CloseShareMarginTradeWindow(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenShareMarginTradeObject)OpenTrade),
+                () => new CloseShareMarginTradeWindow(GetUserSession(), UserData.GetGroups().GetClosedTrades(), (OpenShareMarginTradeObject)OpenTrade),
                 GetHost().GetOwnerWindow());
             return;
         }
@@ -664,7 +664,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         if (OpenTrade is OpenFuturesTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new CloseFuturesTradeWindow(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenFuturesTradeObject)OpenTrade),
+                () => new CloseFuturesTradeWindow(GetUserSession(), UserData.GetGroups().GetClosedTrades(), (OpenFuturesTradeObject)OpenTrade),
                 GetHost().GetOwnerWindow());
             return;
         }
@@ -672,7 +672,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         if (OpenTrade is OpenForexTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new CloseForexTradeWindow2(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenForexTradeObject)OpenTrade),
+                () => new CloseForexTradeWindow2(GetUserSession(), UserData.GetGroups().GetClosedTrades(), (OpenForexTradeObject)OpenTrade),
                 GetHost().GetOwnerWindow());
             return;
         }

@@ -90,14 +90,14 @@ public sealed partial class SummaryPanelCoordinator : SummaryView
       if (filterSettings.GetShowAll() == false)
       {
           var tradeStatusFilter = TradeFilterCriteria.ForTradeStatus(filterSettings.GetTradeFilterMode());
-          tasks.TradeFilterList.AddFilter(tradeStatusFilter);
+          tasks.TradeFilterList.AddItem(tradeStatusFilter);
 
           // An invalid range does not stop the load; the status filter still applies and only an
           // error is logged.
           if (filterSettings.GetDateTimeRange().IsValid(false))
           {
               var dateRangeFilter = TradeFilterCriteria.ForDataRange(filterSettings.GetDateTimeRange());
-              tasks.TradeFilterList.AddFilter(dateRangeFilter);
+              tasks.TradeFilterList.AddItem(dateRangeFilter);
               // The state's data range is set only together with the date filter, so both carry
               // the same range.
               tasks.DataRange.SetDataRange(true, filterSettings.GetDateTimeRange());

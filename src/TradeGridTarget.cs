@@ -122,7 +122,7 @@ public sealed partial class TradeGridTarget : BasicTradeGridViewPanel<TickerKey,
 			// An invalid range is only logged. The user trade filters below are still applied.
 			if (_ModelWorkingCopy.GetDateTimeRange().IsValid(false))
 			{
-				state.TradeFilterList.AddRange(TradeFilterCriteria.ForDataRange(_ModelWorkingCopy.GetDateTimeRange()));
+				state.TradeFilterList.AddItem(TradeFilterCriteria.ForDataRange(_ModelWorkingCopy.GetDateTimeRange()));
 			}
 			else
 			{

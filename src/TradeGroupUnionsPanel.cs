@@ -207,7 +207,7 @@ public sealed partial class TradeGroupUnionsPanel : GridViewPanelBase<TradeGroup
             // empty list.
             if (_tradeUnionsGridViewPanelModelWorkingCopy.GetDateTimeRange().IsValid(false))
             {
-                businessModelState.TradeFilterList.Add(TradeFilterCriteria.ForDataRange(_tradeUnionsGridViewPanelModelWorkingCopy.GetDateTimeRange()));
+                businessModelState.TradeFilterList.AddItem(TradeFilterCriteria.ForDataRange(_tradeUnionsGridViewPanelModelWorkingCopy.GetDateTimeRange()));
             }
             else
             {

@@ -113,7 +113,7 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
       // An invalid range does not stop the load. It posts an error and continues with no date
       // filter, so the grid shows the unfiltered set.
       if (contentBasePanelModel.DateTimeRange.ValidDateTimeRange(false))
-        irrelvantFilters.TradeFilterList.Add(TradeFilterCriteria.ForDataRange(contentBasePanelModel.DateTimeRange));
+        irrelvantFilters.TradeFilterList.AddItem(TradeFilterCriteria.ForDataRange(contentBasePanelModel.DateTimeRange));
       else
         LogMessage(MessageType.Error, "Unable to create filter from date range");
     }

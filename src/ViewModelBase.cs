@@ -448,7 +448,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
             trade.IsPending = false;
             // The change is written only here. If the id is not found, nothing is committed and
             // only an error is logged.
-            session.GetGroups().GetUnitOfWork().CommitChanges();
+            session.GetGroups().GetDataSession().Refresh();
             return;
         }
         // The log message includes the Oid so a missing record can be traced.
@@ -464,7 +464,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
             // commit must come last so both steps are saved together.
             session.GetGroups().GetClosedTrades().Reload(trade);
             session.GetGroups().GetClosedTrades().Refresh(trade);
-            session.GetGroups().GetUnitOfWork().CommitChanges();
+            session.GetGroups().GetDataSession().Refresh();
             return;
         }
         LogMessage(MessageType.Error, string.Format(ResourceStrings.Lookup(-467553758), id.Oid));
@@ -560,7 +560,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
     }
     private void ShowOpenShareTradeWindow(UserDataHolder session, OpenShareTradeObject trade)
     {
-        var tradeRecord = session.GetEvents().GetOpenTradeResult<OpenShareTradeObject>(trade);
+        var tradeRecord = session.GetEvents().GetTradeCollectionQuery<OpenShareTradeObject>(trade);
         // Income reinvestments are stored as OpenShareTradeObject but get their own window. This
         // check must come before the general share-trade window.
         if (trade.IsIncomeReinvestment)
@@ -572,7 +572,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
     }
     private void ShowOpenShareMarginTradeWindow(UserDataHolder session, OpenShareMarginTradeObject trade)
     {
-        var tradeRecord = session.GetEvents().GetOpenTradeResult<OpenShareMarginTradeObject>(trade);
+        var tradeRecord = session.GetEvents().GetTradeCollectionQuery<OpenShareMarginTradeObject>(trade);
         DialogLauncher.ShowDialogSafely(() => new OpenShareMarginTradeWindow2(GetMainContext(), tradeRecord), GetHost().GetOwnerWindow());
     }
 

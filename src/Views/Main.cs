@@ -149,7 +149,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetGroups().GetPendingCloseTrades();
+				return this.Session.GetGroups().GetPendingTradeCollection();
 			}
 		}
 
@@ -157,7 +157,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetEvents().GetPendingOpenTrades();
+				return this.Session.GetEvents().GetBuyTrades();
 			}
 		}
 

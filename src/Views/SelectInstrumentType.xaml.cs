@@ -37,16 +37,16 @@ namespace Views
             switch (this.SelectedInstrumentType)
             {
                 case InstrumentType.Share:
-                    DialogLauncher.ShowDialogSafely(() => new OpenShareTradeWindow(this.PortfolioManagerState, userDataHolder.GetEvents().ToEventList()), this);
+                    DialogLauncher.ShowDialogSafely(() => new OpenShareTradeWindow(this.PortfolioManagerState, userDataHolder.GetEvents().GetAllOpenTrades()), this);
                     break;
                 case InstrumentType.ShareMargin:
-                    DialogLauncher.ShowDialogSafely(() => new OpenShareMarginTradeWindow(this.PortfolioManagerState, userDataHolder.GetEvents().ToEventList()), this);
+                    DialogLauncher.ShowDialogSafely(() => new OpenShareMarginTradeWindow(this.PortfolioManagerState, userDataHolder.GetEvents().GetAllOpenTrades()), this);
                     break;
                 case InstrumentType.Futures:
-                    DialogLauncher.ShowDialogSafely(() => new OpenFuturesTradeWindow2(this.PortfolioManagerState, userDataHolder.GetEvents().ToEventList()), this);
+                    DialogLauncher.ShowDialogSafely(() => new OpenFuturesTradeWindow2(this.PortfolioManagerState, userDataHolder.GetEvents().GetAllOpenTrades()), this);
                     break;
                 case InstrumentType.Forex:
-                    DialogLauncher.ShowDialogSafely(() => new OpenForexTradeWindow2(this.PortfolioManagerState, userDataHolder.GetEvents().ToEventList()), this);
+                    DialogLauncher.ShowDialogSafely(() => new OpenForexTradeWindow2(this.PortfolioManagerState, userDataHolder.GetEvents().GetAllOpenTrades()), this);
                     break;
                 // An enum value with no case here throws before the close check runs, so the
                 // dialog stays open.

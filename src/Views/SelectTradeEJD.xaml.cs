@@ -83,19 +83,19 @@ namespace Views
           {
             // Each editor gets the close-trade group from this user data holder, so edits go into
             // the same holder the selection was resolved against.
-            DialogLauncher.ShowDialogSafely(() => new CloseShareTradeWindow(PortfolioManagerState, userData.GetGroups().GetCloseTrades(), openShareTradeObject), this);
+            DialogLauncher.ShowDialogSafely(() => new CloseShareTradeWindow(PortfolioManagerState, userData.GetGroups().GetClosedTrades(), openShareTradeObject), this);
           }
           else if (selectedTradeObject is OpenShareMarginTradeObject openShareMarginTradeObject)
           {
-            DialogLauncher.ShowDialogSafely(() => new CloseShareMarginTradeWindow(PortfolioManagerState, userData.GetGroups().GetCloseTrades(), openShareMarginTradeObject), this);
+            DialogLauncher.ShowDialogSafely(() => new CloseShareMarginTradeWindow(PortfolioManagerState, userData.GetGroups().GetClosedTrades(), openShareMarginTradeObject), this);
           }
           else if (selectedTradeObject is OpenFuturesTradeObject openFuturesTradeObject)
           {
-            DialogLauncher.ShowDialogSafely(() => new CloseFuturesTradeWindow(PortfolioManagerState, userData.GetGroups().GetCloseTrades(), openFuturesTradeObject), this);
+            DialogLauncher.ShowDialogSafely(() => new CloseFuturesTradeWindow(PortfolioManagerState, userData.GetGroups().GetClosedTrades(), openFuturesTradeObject), this);
           }
           else if (selectedTradeObject is OpenForexTradeObject openForexTradeObject)
           {
-            DialogLauncher.ShowDialogSafely(() => new CloseForexTradeWindow2(PortfolioManagerState, userData.GetGroups().GetCloseTrades(), openForexTradeObject), this);
+            DialogLauncher.ShowDialogSafely(() => new CloseForexTradeWindow2(PortfolioManagerState, userData.GetGroups().GetClosedTrades(), openForexTradeObject), this);
           }
           else
           {

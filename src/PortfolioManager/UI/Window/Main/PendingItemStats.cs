@@ -36,7 +36,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 			() => Count);
 
 		PropertyChangedLinks closeTradeLinks = GetPropertyChangedLinks();
-		ReadOnlyCustomBindingList<CloseTradeBaseObject> closeTrades = this.session.GetGroups().xdd();
+		ReadOnlyCustomBindingList<CloseTradeBaseObject> closeTrades = this.session.GetGroups().GetPendingTradeCollection();
 		ParameterExpression closeTradeList = Expression.Parameter(
 			typeof(ReadOnlyCustomBindingList<CloseTradeBaseObject>),
 			ResourceStrings.GetMessage(-467423972));
@@ -106,7 +106,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 	{
 		get
 		{
-			var showCloseTrades = this.session.GetGroups().xdd().Count;
+			var showCloseTrades = this.session.GetGroups().GetPendingTradeCollection().Count;
 			var showOpenTrades = this.session.GetEvents().GetBuyTrades().Count;
 			// Adding a seventh list here also needs a matching subscription in the constructor, or
 			// screens will not refresh when that list changes.
