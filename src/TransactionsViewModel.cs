@@ -27,8 +27,8 @@ public sealed class TransactionsViewModel : ViewModelBase {
         // order, which is the order views are added in OnLoadingCompleted.
         var userData = new UserDataHolder(GetMainContext().GetUserId(), false, false);
         var result = new ResultList<object>();
-        result.AddRange(userData.GetEvents().GetItems());
-        result.AddRange(userData.GetGroups().GetItems());
+        result.AddRange(userData.GetEvents().GetBuyTrades());
+        result.AddRange(userData.GetGroups().GetPendingTradeCollection());
         result.AddRange(userData.GetGoals().GetItems());
         result.AddRange(userData.GetSplits().GetItems());
         result.AddRange(userData.GetOptions().GetItems());

@@ -177,6 +177,14 @@ namespace PortfolioManager.BusinessModel
         }
 
         /// <summary>
+        /// Fetches the positions the state's own TradeFilterList selects.
+        /// </summary>
+        public TradesList(IBusinessModelState businessModelState, CurrencyObject baseCurrencyObject)
+            : this(businessModelState, baseCurrencyObject, businessModelState.TradeFilterList)
+        {
+        }
+
+        /// <summary>
         /// Fetches standalone positions itself using the supplied filter, and uses that same filter
         /// for the expense dates.
         /// </summary>
