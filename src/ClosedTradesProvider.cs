@@ -83,7 +83,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
         {
             // Each factory takes exactly one argument of its matching open-trade type; anything
             // else throws before a close object is created.
-            if (!ArgumentValidator.CheckArguments(false, arguments, new[] { typeof(OpenShareTradeObject) }))
+            if (!ArgumentValidator.Validate(false, arguments, new[] { typeof(OpenShareTradeObject) }))
                 throw new ArgumentException(ResourceStrings.Lookup(-467428262));
 
             var closeTrade = new CloseShareTradeObject(unitOfWork);
@@ -99,7 +99,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
     {
         return new ObjectFactory<CloseTradeBaseObject>((unitOfWork, arguments) =>
         {
-            if (!ArgumentValidator.CheckArguments(false, arguments, new[] { typeof(OpenShareMarginTradeObject) }))
+            if (!ArgumentValidator.Validate(false, arguments, new[] { typeof(OpenShareMarginTradeObject) }))
                 throw new ArgumentException(ResourceStrings.Lookup(-467428314));
 
             var closeTrade = new CloseShareMarginTradeObject(unitOfWork);
@@ -113,7 +113,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
     {
         return new ObjectFactory<CloseTradeBaseObject>((unitOfWork, arguments) =>
         {
-            if (!ArgumentValidator.CheckArguments(false, arguments, new[] { typeof(OpenFuturesTradeObject) }))
+            if (!ArgumentValidator.Validate(false, arguments, new[] { typeof(OpenFuturesTradeObject) }))
                 throw new ArgumentException(ResourceStrings.Lookup(-467427964));
 
             var closeTrade = new CloseFuturesTradeObject(unitOfWork);
@@ -127,7 +127,7 @@ public sealed class ClosedTradesProvider : ViewModelBase2
     {
         return new ObjectFactory<CloseTradeBaseObject>((unitOfWork, arguments) =>
         {
-            if (!ArgumentValidator.CheckArguments(false, arguments, new[] { typeof(OpenForexTradeObject) }))
+            if (!ArgumentValidator.Validate(false, arguments, new[] { typeof(OpenForexTradeObject) }))
                 throw new ArgumentException(ResourceStrings.Lookup(-467428139));
 
             var closeTrade = new CloseForexTradeObject(unitOfWork);
