@@ -199,18 +199,18 @@ public abstract class PortfolioEditorBase<TView> : PortfolioViewModelBase<TView>
 
 	public ReadOnlyCustomBindingList<CurrencyPairTickerObject> CurrencyPairTickerObjects {
 	// Each read goes back to the repository rather than keeping a collection in this object.
-	get {return Session.GetCurrencyPairTickers().LoadCurrencyPairTickers().DatabaseModelObjectCollection;}
+	get {return Session.GetCurrencyPairTickers().GetTickers().DatabaseModelObjectCollection;}
 	}
 
 	public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects {
-	get {return Session.GetTags().LoadCurrencies().DatabaseModelObjectCollection;}
+	get {return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;}
 	}
 
 	public CurrencyConversionMapObject CurrencyConversionMapObject {
 	get {return currencyConversionMapObject_;}
 	}
 
-	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetDefaultAmountEntry(); return Session.TransactionScopeContext().GetFormulasForDomain(domainEntry);}
+	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetDefaultAmountEntry(); return Session.TransactionScopeContext().GetFormulasForGroup(domainEntry);}
 }
 
 public sealed class CategorizedValue<T> {
@@ -375,5 +375,5 @@ public abstract class AlertEditorBase<TView> : PortfolioViewModelBase<TView> whe
 		 .SubscribeLazy<AlertEditorBase<TView>, AlertType, ObservableReadOnlyCollection<FormulaObject>>(this, editor => editor.AlertObject.AlertType, () => { formulaObjects_.Reset(); }, () => FormulaObjects);
 	}
 
-	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetEntryForAlertType(AlertObject.AlertType); return Session.TransactionScopeContext().GetFormulasForDomain(domainEntry);}
+	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetEntryForAlertType(AlertObject.AlertType); return Session.TransactionScopeContext().GetFormulasForGroup(domainEntry);}
 }
