@@ -531,7 +531,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								TickerInfoDataDataFeedBase tickerInfoDataDataFeedPlugin=(TickerInfoDataDataFeedBase)inDataFeedPlugin;
 								Optional<ITickerSummary> tickerInfoData=tickerInfoDataDataFeedPlugin.GetTickerInfoData(inTickerData.CreateDescriptor());
 								if (tickerInfoData.HasValue()) {
-									inTickerData.CreateDescriptor().Add(tickerInfoData.Value);
+									inTickerData.CreateDescriptor().Update(tickerInfoData.Value);
 									MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, inRequest.GetTicker().ToStrings());
 								}
 							});

@@ -11,9 +11,9 @@ public abstract class SymbolBase
 
     public abstract DataSourceInfo Resolve();
 
-    public abstract void Add(int rowIndex, ITickerSummary tickerSummary);
+    public abstract void Update(int rowIndex, ITickerSummary tickerSummary);
 
-    public abstract void Add(ITickerSummary tickerSummary);
+    public abstract void Update(ITickerSummary tickerSummary);
 
     #region Contructor(s)
 

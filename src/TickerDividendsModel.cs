@@ -60,7 +60,7 @@ public sealed class TickerDividendsModel : TickerQuoteSourcesBase {
     }
 
     private StockInfoCopy CopyStockInfo() {
-        return GetDividendsSource().CreateStockInfoCopy();
+        return GetDividendsSource().GetStockInfo();
     }
 
     /// <summary>
