@@ -9,7 +9,7 @@ public abstract class IntradayDataFeedBase : DataFeedInstance
 
     public IntradayDataFeedBase()
     {
-        this.oneTimeLatch = new OneTimeLatch();
+        this.oneTimeLatch = new OneTimeLatch(false);
     }
 
     public static DataFeedDataType DataFeedDataType { get; } = DataFeedDataType.Intraday;

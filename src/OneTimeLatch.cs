@@ -5,11 +5,6 @@ public sealed class OneTimeLatch
 {
     private int state;
 
-    public OneTimeLatch()
-        : this(false)
-    {
-    }
-
     public OneTimeLatch(bool isSet)
     {
         // False maps to 0 and true to 1, the only two states.
