@@ -57,9 +57,9 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
                 var idle = true;
                 foreach (var range in filter.Split(ranges.FirstRange()))
                 {
-                    // TryAcquire(true) claims a range so that a later run does not enqueue it a
-                    // second time. A range that cannot be claimed is passed over without a query.
-                    if (!range.TryAcquire(true))
+                    // Only a range with both ends set is queued; any other range is passed over
+                    // without a query.
+                    if (!range.IsValid(true))
                     {
                         continue;
                     }
@@ -129,7 +129,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
                     continue;
                 }
 
-                var sources = dividends.HistoricalDividends.GetSources();
+                var sources = dividends.HistoricalDividends.GetRanges();
                 var rules = ticker.Value.GetLayout().GetCache();
                 if (!rules.IsFlagSet() || rules.IsValidPeriod(sources.GetFirst()) || !rules.GetStateHolder().CanProceed())
                 {
@@ -139,7 +139,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
                 var idle = true;
                 foreach (var range in rules.SplitPeriod(sources.GetFirst()))
                 {
-                    if (!range.TryAcquire(true))
+                    if (!range.IsValid(true))
                     {
                         continue;
                     }
@@ -185,7 +185,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
                 // counted, queues every range the splitter yields.
                 if (!forced && splitter.GetStateHolder().GetTotalCount() > 0)
                 {
-                    if (splitter.TryGetBefore(ranges.FirstRange(), out var previous) && previous.TryAcquire(true))
+                    if (splitter.TryGetBefore(ranges.FirstRange(), out var previous) && previous.IsValid(true))
                     {
                         EnqueueRealtime(feedKey, queue, splitter, ticker.Key, previous);
                         idle = false;
@@ -195,7 +195,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
                 {
                     foreach (var range in splitter.SplitRange(ranges.FirstRange()))
                     {
-                        if (!range.TryAcquire(true))
+                        if (!range.IsValid(true))
                         {
                             continue;
                         }
@@ -242,7 +242,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
                 // Difference is queued.
                 if (!forced && periods.GetStateHolder().GetTotalCount() > 0)
                 {
-                    if (periods.TryGetLeading(ranges.FirstRange(), out var leading) && leading.TryAcquire(true))
+                    if (periods.TryGetLeading(ranges.FirstRange(), out var leading) && leading.IsValid(true))
                     {
                         EnqueueTick(feedKey, queue, periods, ticker.Key, leading);
                         idle = false;
@@ -252,7 +252,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
                 {
                     foreach (var range in periods.Difference(ranges.FirstRange()))
                     {
-                        if (!range.TryAcquire(true))
+                        if (!range.IsValid(true))
                         {
                             continue;
                         }
@@ -305,7 +305,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
             {
                 case ExactDataFeedType.EndOfDay:
                     var endOfDay = CreateEndOfDayAction(feedKey, plugin.DataFeedSettings.CommonSettings.MarketInfo.MarketKey,
-                        GetSession().GetTickerContexts(), GetSession().GetPendingUpdates());
+                        GetSession().GetTickData(), GetSession().GetPendingUpdates());
                     // Automatic end-of-day, ticker-info and dividend feeds get no timer. They are
                     // only kept in automaticActions, which RunManualActions runs together.
                     if (!plugin.DataFeedSettings.CommonSettings.IsManual)
@@ -319,7 +319,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
 
                 case ExactDataFeedType.Realtime:
                     var realtime = CreateRealtimeCallback(feedKey, plugin.DataFeedSettings.CommonSettings.MarketInfo.MarketKey,
-                        GetSession().GetTickerContexts(), GetSession().GetPendingUpdates());
+                        GetSession().GetTickData(), GetSession().GetPendingUpdates());
                     if (!plugin.DataFeedSettings.CommonSettings.IsManual)
                     {
                         // Only realtime and tick feeds can be timer-driven, and only when the feed
@@ -334,7 +334,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
 
                 case ExactDataFeedType.Tick:
                     var tick = CreateTickCallback(feedKey, plugin.DataFeedSettings.CommonSettings.MarketInfo.MarketKey,
-                        GetSession().GetTickerContexts(), GetSession().GetPendingUpdates());
+                        GetSession().GetTickData(), GetSession().GetPendingUpdates());
                     if (!plugin.DataFeedSettings.CommonSettings.IsManual)
                     {
                         AddTimer(feedKey, plugin.DataFeedSettings, tick);
@@ -344,7 +344,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
 
                 case ExactDataFeedType.TickerInfoData:
                     var tickerInfo = CreateTickerInfoAction(feedKey, plugin.DataFeedSettings.CommonSettings.MarketInfo.MarketKey,
-                        GetSession().GetTickerContexts(), GetSession().GetPendingUpdates());
+                        GetSession().GetTickData(), GetSession().GetPendingUpdates());
                     if (!plugin.DataFeedSettings.CommonSettings.IsManual)
                     {
                         automaticActions[feedKey] = tickerInfo;
@@ -354,7 +354,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
 
                 case ExactDataFeedType.HistoricalDividend:
                     var dividend = CreateDividendAction(feedKey, plugin.DataFeedSettings.CommonSettings.MarketInfo.MarketKey,
-                        GetSession().GetTickerContexts(), GetSession().GetPendingUpdates());
+                        GetSession().GetTickData(), GetSession().GetPendingUpdates());
                     if (!plugin.DataFeedSettings.CommonSettings.IsManual)
                     {
                         automaticActions[feedKey] = dividend;

@@ -31,13 +31,13 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
     {
         var utcDateTime = DateTime.UtcNow;
 
-        downloadOptions.GetSession().ojx(true);
-        downloadOptions.GetCache().ojx(true);
+        downloadOptions.GetSession().SetFlag(true);
+        downloadOptions.GetCache().SetFlag(true);
 
-        downloadOptions.GetCache().ufk(new[] { utcDateTime.AddYears(-AppSettingsStore.Instance.UserDataFeedSettings.MaximumNumberOfYearsOfEndOfDayDataToDownload), DateTime.MaxValue });
+        downloadOptions.GetCache().SelectDates(new[] { utcDateTime.AddYears(-AppSettingsStore.Instance.UserDataFeedSettings.MaximumNumberOfYearsOfEndOfDayDataToDownload), DateTime.MaxValue });
 
-        downloadOptions.GetDatabase().ojx(true);
-        downloadOptions.GetDatabase().ufk(new[] { utcDateTime.AddYears(-AppSettingsStore.Instance.UserDataFeedSettings.MaximumNumberOfYearsOfEndOfDayDataToDownload), DateTime.MaxValue });
+        downloadOptions.GetDatabase().SetFlag(true);
+        downloadOptions.GetDatabase().SelectDates(new[] { utcDateTime.AddYears(-AppSettingsStore.Instance.UserDataFeedSettings.MaximumNumberOfYearsOfEndOfDayDataToDownload), DateTime.MaxValue });
     }
 
     private static ServiceContainer CreateDefaultDownloadOptions() // Default download options
@@ -62,11 +62,11 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
 
         ApplyEndOfDayDownloadOptions(downloadOptions);
 
-        downloadOptions.GetLogger().ojx(true);
-        downloadOptions.GetLogger().ufk(new[] { realtimeFromDateTime, DateTime.MaxValue });
+        downloadOptions.GetLogger().SetFlag(true);
+        downloadOptions.GetLogger().SelectDates(new[] { realtimeFromDateTime, DateTime.MaxValue });
 
-        downloadOptions.GetConfiguration().ojx(true);
-        downloadOptions.GetConfiguration().ufk(new[] { tickFromDateTime, DateTime.MaxValue });
+        downloadOptions.GetConfiguration().SetFlag(true);
+        downloadOptions.GetConfiguration().SelectDates(new[] { tickFromDateTime, DateTime.MaxValue });
     }
 
     private static ServiceContainer CreateUpToDateDownloadOptions() // Engine up to date download options
@@ -92,18 +92,18 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
         // time, without switching realtime or tick on.
         if (openTradeBaseObject.CurrentOpenTradeQuantityObject.SoldStatus == SoldStatusType.NotSold)
         {
-            downloadOptions.GetConfiguration().ojx(true);
+            downloadOptions.GetConfiguration().SetFlag(true);
             // The clamp keeps the start between the tick window limit and now. Example: tick
             // window 5 days and a trade opened 2 days ago gives a start 2 days ago; opened 30 days
             // ago gives a start 5 days ago.
-            downloadOptions.GetConfiguration().ufk(new[] { MathHelpers.Clamp(tickFromDateTime, utcDateTime, openTradeBaseObject.TransactionDateTime), DateTime.MaxValue });
+            downloadOptions.GetConfiguration().SelectDates(new[] { MathHelpers.Clamp(tickFromDateTime, utcDateTime, openTradeBaseObject.TransactionDateTime), DateTime.MaxValue });
 
-            downloadOptions.GetLogger().ojx(true);
-            downloadOptions.GetLogger().ufk(new[] { MathHelpers.Clamp(realtimeFromDateTime, utcDateTime, openTradeBaseObject.TransactionDateTime), DateTime.MaxValue });
+            downloadOptions.GetLogger().SetFlag(true);
+            downloadOptions.GetLogger().SelectDates(new[] { MathHelpers.Clamp(realtimeFromDateTime, utcDateTime, openTradeBaseObject.TransactionDateTime), DateTime.MaxValue });
         }
         else
         {
-            downloadOptions.GetLogger().ufk(new[] { MathHelpers.Clamp(realtimeFromDateTime, utcDateTime, openTradeBaseObject.TransactionDateTime) });
+            downloadOptions.GetLogger().SelectDates(new[] { MathHelpers.Clamp(realtimeFromDateTime, utcDateTime, openTradeBaseObject.TransactionDateTime) });
 
             // Each close of each quantity adds its own clamped time to the realtime options, so a
             // trade closed in parts contributes one entry per close.
@@ -111,7 +111,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             {
                 foreach (var closeTradeQuantityObject in optimisationKey.CloseTradeQuantityObjects)
                 {
-                    downloadOptions.GetLogger().ufk(new[] { MathHelpers.Clamp(realtimeFromDateTime, utcDateTime, closeTradeQuantityObject.CloseTradeBaseObject.TransactionDateTime) });
+                    downloadOptions.GetLogger().SelectDates(new[] { MathHelpers.Clamp(realtimeFromDateTime, utcDateTime, closeTradeQuantityObject.CloseTradeBaseObject.TransactionDateTime) });
                 }
             }
         }
@@ -174,9 +174,9 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
 
         // ToArray takes a snapshot of the keys, so entries can be removed while the loop runs. A
         // failed TryRemove is reported and does not stop the loop.
-        foreach (var tickerKey in GetSession().__n923853162741f22cb9cadf33().Keys.Except(tickerKeySet).ToArray())
+        foreach (var tickerKey in GetSession().GetTickData().Keys.Except(tickerKeySet).ToArray())
         {
-            if (!GetSession().__n923853162741f22cb9cadf33().TryRemove(tickerKey, out var temp))
+            if (!GetSession().GetTickData().TryRemove(tickerKey, out var temp))
             {
                 GetStore().__n31109cfd053294dd04a603e6(ResourceStrings.Lookup(-467404045), ResourceStrings.Lookup(-467404099), ResourceStrings.Lookup(-467404076), 168);
             }
@@ -201,7 +201,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             // AddOrUpdate, not GetOrAdd: an existing entry has its layout reapplied from the
             // current trade, so changes in sold status or window settings reach it. Currency and
             // plain tickers below keep the options they were created with.
-            GetSession().__n923853162741f22cb9cadf33().AddOrUpdate(tickerKey, key =>
+            GetSession().GetTickData().AddOrUpdate(tickerKey, key =>
             {
                 var portfolioContext = new PortfolioContext((MarketObjectId)openTradeBaseObject.TickerBaseObject.MarketObject);
                 portfolioContext.SetSelection(CreateQuoteSources(GetViewContext(), openTradeBaseObject.TickerBaseObject));
@@ -227,7 +227,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             var currencyPairTickerObject = currencyConversionMapObject.CurrencyPairTickerObject;
             var tickerKey = (TickerKey)(TickerBaseObject)currencyPairTickerObject;
 
-            GetSession().__n923853162741f22cb9cadf33().GetOrAdd(tickerKey, key =>
+            GetSession().GetTickData().GetOrAdd(tickerKey, key =>
             {
                 var portfolioContext = new PortfolioContext((MarketObjectId)currencyPairTickerObject.MarketObject);
                 portfolioContext.SetSelection(CreateQuoteSources(GetViewContext(), currencyPairTickerObject));
@@ -245,7 +245,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
         {
             var tickerKey = (TickerKey)tickerBaseObject;
 
-            GetSession().__n923853162741f22cb9cadf33().GetOrAdd(tickerKey, key =>
+            GetSession().GetTickData().GetOrAdd(tickerKey, key =>
             {
                 var portfolioContext = new PortfolioContext((MarketObjectId)tickerBaseObject.MarketObject);
                 portfolioContext.SetSelection(CreateQuoteSources(GetViewContext(), tickerBaseObject));
@@ -269,7 +269,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
         {
             var tickerKey = (TickerKey)tickerBaseObject;
 
-            GetSession().__n923853162741f22cb9cadf33().GetOrAdd(tickerKey, key =>
+            GetSession().GetTickData().GetOrAdd(tickerKey, key =>
             {
                 var portfolioContext = new PortfolioContext((MarketObjectId)tickerBaseObject.MarketObject);
                 portfolioContext.SetSelection(CreateQuoteSources(GetViewContext(), tickerBaseObject));
@@ -320,7 +320,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
     /// </summary>
     public Result<LazyProviderBase> LoadCachedTickerData(TickerKey tickerKey)
     {
-        if (GetSession().__n923853162741f22cb9cadf33().TryGetValue(tickerKey, out var dataFeedEngineTickerData))
+        if (GetSession().GetTickData().TryGetValue(tickerKey, out var dataFeedEngineTickerData))
         {
             dataFeedEngineTickerData.GetSelection().GetEndOfDayQuotes().zak();
             dataFeedEngineTickerData.GetSelection().GetRealtimeQuotes().zak();
@@ -339,7 +339,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
     /// </summary>
     public Result<LazyProviderBase> LoadCachedTickerDataInRange(TickerKey tickerKey, IDateRange utcDateTime)
     {
-        if (GetSession().__n923853162741f22cb9cadf33().TryGetValue(tickerKey, out var dataFeedEngineTickerData))
+        if (GetSession().GetTickData().TryGetValue(tickerKey, out var dataFeedEngineTickerData))
         {
             var dataFeedEngineTickerDownloadData = dataFeedEngineTickerData.GetSelection().GetEndOfDayQuotes().zag();
 
@@ -351,7 +351,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             // Jan–31 Jan, asked-for window starts 10 Jan (9 days uncovered), cached data starts 20
             // Jan (19 days uncovered); 9 < 19, so the end-of-day quotes are invalidated.
             if (timeElapsedRealtimeRequestedMarketSpan < timeElapsedRealtimeDataLastObtainedMarketSpan ||
-                !dataFeedEngineTickerDownloadData.SecondRange().__ndadf6ac63e0fc3993af8ad13(false)) // Already requested something older then the data inside or penning already => invalidate
+                !dataFeedEngineTickerDownloadData.SecondRange().IsValid(false)) // Already requested something older then the data inside or penning already => invalidate
             {
                 dataFeedEngineTickerData.GetSelection().GetEndOfDayQuotes().zak();
             }
@@ -362,7 +362,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             var timeElapsedTickDataLastObtainedMarketSpan = GetUncoveredTimeSpan(utcDateTime, dataFeedEngineTickerDownloadData.SecondRange());
 
             if (timeElapsedTickRequestedMarketSpan < timeElapsedTickDataLastObtainedMarketSpan ||
-                !dataFeedEngineTickerDownloadData.SecondRange().__ndadf6ac63e0fc3993af8ad13(false)) // Already requested something older then the data inside or penning already => invalidate
+                !dataFeedEngineTickerDownloadData.SecondRange().IsValid(false)) // Already requested something older then the data inside or penning already => invalidate
             {
                 dataFeedEngineTickerData.GetSelection().GetRealtimeQuotes().zak();
             }
@@ -373,7 +373,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             var timeElapsedMarketDataLastObtainedMarketSpan = GetUncoveredTimeSpan(utcDateTime, dataFeedEngineTickerDownloadData.SecondRange());
 
             if (timeElapsedMarketRequestedMarketSpan < timeElapsedMarketDataLastObtainedMarketSpan ||
-            !dataFeedEngineTickerDownloadData.SecondRange().__ndadf6ac63e0fc3993af8ad13(false)) // Already requested something older then the data inside or penning already => invalidate
+            !dataFeedEngineTickerDownloadData.SecondRange().IsValid(false)) // Already requested something older then the data inside or penning already => invalidate
             {
                 dataFeedEngineTickerData.GetSelection().GetTickQuotes().zak();
             }
@@ -406,7 +406,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
     {
         var result = new TimeSpan();
 
-        if (!utcDateTimeBeingRequested.__ndadf6ac63e0fc3993af8ad13(true) || !utcDateTimeCurrentData.__ndadf6ac63e0fc3993af8ad13(false))
+        if (!utcDateTimeBeingRequested.IsValid(true) || !utcDateTimeCurrentData.IsValid(false))
         {
             return result;
         }

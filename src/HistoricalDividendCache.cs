@@ -69,7 +69,7 @@ public sealed class HistoricalDividendCache
                 // With nothing loaded yet a read always happens; otherwise only when the loaded
                 // span ends before the stored one, e.g. loaded through March while the database
                 // holds June.
-                if (_InGridRange.HasValue(false) == true)
+                if (_InGridRange.IsValid(false) == true)
                 {
                     DateTime? inGridEnd = _InGridRange.End;
                     DateTime? inDatabaseEnd = _InDatabaseRange.End;
@@ -90,6 +90,18 @@ public sealed class HistoricalDividendCache
             }
 
             return OptionFactory.GetSharedInstance();
+        }
+    }
+
+    /// <summary>
+    /// Starts a new page version, so the persistence service writes the whole page again on its
+    /// next save.
+    /// </summary>
+    public void Save()
+    {
+        using (_ReaderWriterLockWrapper.AcquireWriteLock())
+        {
+            AdvanceBarsVersion();
         }
     }
 
@@ -220,7 +232,7 @@ public sealed class HistoricalDividendCache
     {
         // Emptiness is judged by the stored span, so a ticker with rows counts as non-empty before
         // they are loaded.
-        return _InDatabaseRange.HasValue(false) == false;
+        return _InDatabaseRange.IsValid(false) == false;
     }
 
     private void ClearBars()

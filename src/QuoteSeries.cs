@@ -79,7 +79,7 @@ public class QuoteSeries<T> where T : IReadOnlyQuote
 
             // Loads from the database when nothing is in memory yet or memory ends before the
             // stored history does, so the last memory quote is the newest one known.
-            if (!_RangeInMemory.IsDefined(false) || _RangeInMemory.End < _RangeInDatabase.End)
+            if (!_RangeInMemory.IsValid(false) || _RangeInMemory.End < _RangeInDatabase.End)
             {
                 // Taken inside the upgradeable read lock so the range checks above stay valid
                 // while the load runs.
@@ -273,7 +273,7 @@ public class QuoteSeries<T> where T : IReadOnlyQuote
     /// </summary>
     private bool _IsRangeMissing()
     {
-        return !_RangeInDatabase.IsDefined(false);
+        return !_RangeInDatabase.IsValid(false);
     }
 
     private void _ClearRetrievedQuotes()

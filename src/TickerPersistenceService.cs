@@ -34,13 +34,13 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 		TickerBaseObject ticker;
 		if (!UserDataHolder.TryGetObjectInUnitOfWork<TickerBaseObject>(unitOfWork, (TypeSafeObjectID<TickerBaseObject>)tickerKey, out ticker))
 		{
-			this.GetStore().WriteError(LoggingMessages.DataFeedEngineCategory, LoggingMessages.DataFeedEngineComponent, PortfolioManager.Resources.Resources.FailedToGetObject, 54);
+			this.GetStore().LogError(PortfolioManager.Resources.Resources.FailedToGetObject, LoggingMessages.DataFeedEngineCategory, LoggingMessages.DataFeedEngineComponent, 54);
 			return;
 		}
 
 		if (tickerDataState.GetCache().FuturesInfo)
 		{
-			tickerDataState.GetSelection().CreateDescriptor().SaveToDatabase(tickerDataState.GetCache().FuturesInfoVersion, (ITickerSummary)ticker);
+			tickerDataState.GetSelection().CreateDescriptor().Update((int)tickerDataState.GetCache().FuturesInfoVersion, (ITickerSummary)ticker);
 
 			tickerDataState.GetCache().FuturesInfo = false;
 		}
@@ -74,26 +74,26 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 			tickerDataState.GetCache().FuturesInfoVersion = currentFuturesInfoData.Version;
 		}
 
-		AsyncLoader<IQuoteSnapshot> currentRTHOHLCVTickData = tickerDataState.GetSelection().GetTickQuotes().CreateTickDataCopy();
+		AsyncLoader<IQuoteSnapshot> currentRTHOHLCVTickData = tickerDataState.GetSelection().GetTickQuotes().GetSnapshot();
 		if (currentRTHOHLCVTickData.Version > tickerDataState.GetCache().RTHOHLCVVersion)
 		{
-			TickerFilePaths.SaveRTHOHLCVTickDataToDatabase(this.GetViewContext(), ticker.TickerKey, currentRTHOHLCVTickData.Value);
+			TickerFilePaths.SaveRTHOHLCVTickDataToDatabase(this.GetViewContext(), ticker.TickerKey, currentRTHOHLCVTickData.GetQuotes());
 
 			tickerDataState.GetCache().RTHOHLCVVersion = currentRTHOHLCVTickData.Version;
 		}
 
-		AsyncLoader<IRealtimeQuote> currentETHOHLCVTickData = tickerDataState.GetSelection().GetRealtimeQuotes().CreateTickDataCopy();
+		AsyncLoader<IRealtimeQuote> currentETHOHLCVTickData = tickerDataState.GetSelection().GetRealtimeQuotes().GetSnapshot();
 		if (currentETHOHLCVTickData.Version > tickerDataState.GetCache().ETHOHLCVVersion)
 		{
-			TickerFilePaths.SaveETHOHLCVTickDataToDatabase(this.GetViewContext(), ticker.TickerKey, currentETHOHLCVTickData.Value);
+			TickerFilePaths.SaveETHOHLCVTickDataToDatabase(this.GetViewContext(), ticker.TickerKey, currentETHOHLCVTickData.GetQuotes());
 
 			tickerDataState.GetCache().ETHOHLCVVersion = currentETHOHLCVTickData.Version;
 		}
 
-		AsyncLoader<IEndOfDayQuote> currentLTHOHLCVTickData = tickerDataState.GetSelection().GetEndOfDayQuotes().CreateTickDataCopy();
+		AsyncLoader<IEndOfDayQuote> currentLTHOHLCVTickData = tickerDataState.GetSelection().GetEndOfDayQuotes().GetSnapshot();
 		if (currentLTHOHLCVTickData.Version > tickerDataState.GetCache().LTHOHLCVVersion)
 		{
-			TickerFilePaths.SaveLTHOHLCVTickDataToDatabase(this.GetViewContext(), ticker.TickerKey, currentLTHOHLCVTickData.Value);
+			TickerFilePaths.SaveLTHOHLCVTickDataToDatabase(this.GetViewContext(), ticker.TickerKey, currentLTHOHLCVTickData.GetQuotes());
 
 			tickerDataState.GetCache().LTHOHLCVVersion = currentLTHOHLCVTickData.Version;
 		}
@@ -108,7 +108,7 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 				tickerDataState.GetCache().HistoricalDividends = false;
 			}
 
-			DividendHistory currentHistoricalDividends = stockTickerDataState.HistoricalDividends.CreateHistoricalDividendsCopy();
+			DividendHistory currentHistoricalDividends = stockTickerDataState.HistoricalDividends.CurrentPage();
 			if (currentHistoricalDividends.Version > tickerDataState.GetCache().HistoricalDividendsVersion)
 			{
 				DividendHistoryService.MergeDividendRecords(stockTicker, currentHistoricalDividends.HistoricalDividends);
@@ -122,14 +122,14 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 	{
 		this.ThrowIfDisposed();
 
-		if (this.GetSession().TickerDataStateCollection.TryGetValue(tickerKey, out PortfolioContext tickerDataState)) { SetTickerDataStateSavingToDatabaseToSaveAllData(tickerDataState); }
+		if (this.GetSession().GetTickData().TryGetValue(tickerKey, out PortfolioContext tickerDataState)) { SetTickerDataStateSavingToDatabaseToSaveAllData(tickerDataState); }
 	}
 
 	public void MarkAllDirty()
 	{
 		this.ThrowIfDisposed();
 
-		foreach (PortfolioContext tickerDataState in this.GetSession().TickerDataStateCollection.Values)
+		foreach (PortfolioContext tickerDataState in this.GetSession().GetTickData().Values)
 		{
 			SetTickerDataStateSavingToDatabaseToSaveAllData(tickerDataState);
 		}
@@ -147,12 +147,12 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 	{
 		this.ThrowIfDisposed();
 
-		this.GetSession().DataFeedEngineMessages.WriteInformation(PortfolioManager.Resources.Resources.DataFeedEngineSavingDataToDatabase);
+		this.GetSession().DataFeedEngineMessages.InsertFromLegacyText(PortfolioManager.Resources.Resources.DataFeedEngineSavingDataToDatabase);
 
 		UnitOfWork unitOfWork = new UnitOfWork();
 		try
 		{
-			if (this.GetSession().TickerDataStateCollection.TryGetValue(tickerKey, out PortfolioContext tickerDataState))
+			if (this.GetSession().GetTickData().TryGetValue(tickerKey, out PortfolioContext tickerDataState))
 			{
 				this.SaveDataToDatabase(unitOfWork, tickerKey, tickerDataState);
 			}
@@ -162,19 +162,19 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 			unitOfWork.Dispose();
 		}
 
-		this.GetSession().DataFeedEngineMessages.WriteInformation(PortfolioManager.Resources.Resources.DataFeedEngineFinishedSavingDataToDatabase);
+		this.GetSession().DataFeedEngineMessages.InsertFromLegacyText(PortfolioManager.Resources.Resources.DataFeedEngineFinishedSavingDataToDatabase);
 	}
 
 	public void SaveAllTickers()
 	{
 		this.ThrowIfDisposed();
 
-		this.GetSession().DataFeedEngineMessages.WriteInformation(PortfolioManager.Resources.Resources.DataFeedEngineSavingDataToDatabase);
+		this.GetSession().DataFeedEngineMessages.InsertFromLegacyText(PortfolioManager.Resources.Resources.DataFeedEngineSavingDataToDatabase);
 
 		UnitOfWork unitOfWork = new UnitOfWork();
 		try
 		{
-			foreach (KeyValuePair<TickerKey, PortfolioContext> entry in this.GetSession().TickerDataStateCollection)
+			foreach (KeyValuePair<TickerKey, PortfolioContext> entry in this.GetSession().GetTickData())
 			{
 				this.SaveDataToDatabase(unitOfWork, entry.Key, entry.Value);
 			}
@@ -184,7 +184,7 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 			unitOfWork.Dispose();
 		}
 
-		this.GetSession().DataFeedEngineMessages.WriteInformation(PortfolioManager.Resources.Resources.DataFeedEngineFinishedSavingDataToDatabase);
+		this.GetSession().DataFeedEngineMessages.InsertFromLegacyText(PortfolioManager.Resources.Resources.DataFeedEngineFinishedSavingDataToDatabase);
 	}
 
 	private void SaveDataToDatabase(UnitOfWork unitOfWork, TickerKey tickerKey, PortfolioContext tickerDataState)
@@ -195,9 +195,9 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 		{
 			unitOfWork.CommitChanges();
 
-			tickerDataState.GetSelection().GetEndOfDayQuotes().Truncate();
-			tickerDataState.GetSelection().GetRealtimeQuotes().Truncate();
-			tickerDataState.GetSelection().GetTickQuotes().Truncate();
+			tickerDataState.GetSelection().GetEndOfDayQuotes().TrimHistory();
+			tickerDataState.GetSelection().GetRealtimeQuotes().TrimHistory();
+			tickerDataState.GetSelection().GetTickQuotes().TrimHistory();
 		}
 		catch (DevExpress.Xpo.DB.Exceptions.LockingException)
 		{
