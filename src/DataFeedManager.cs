@@ -22,6 +22,7 @@ public sealed class DataFeedManager : ViewModelBase2
     private readonly DeferredValue<ItemCollection2<DataFeedPluginInfo>> _standardDataFeedPluginsInfo;
     private readonly DeferredValue<ItemCollection2<ActiveDataFeed>> _activeDataFeeds;
     private readonly DeferredValue<IObjectCollection<DataFeedObject>> _dataFeedObjects;
+    private readonly LogFileNameFormatter _logger = new LogFileNameFormatter();
 
     /// <summary>
     /// The deferred values may be assigned in any order, since each is built on first read. The
@@ -37,6 +38,11 @@ public sealed class DataFeedManager : ViewModelBase2
         _activeDataFeeds = GetActiveDataFeeds();
 
         SubscribeReload(Views.MessageType.ReloadDataFeeds);
+    }
+
+    private ILogSink GetLogger()
+    {
+        return _logger;
     }
 
     private IObjectCollection<DataFeedObject> GetDataFeedObjects()
@@ -119,12 +125,12 @@ public sealed class DataFeedManager : ViewModelBase2
     }
 
     /// <summary>
-    /// Standard plugins are those whose data type is Active and that are not retired.
+    /// Standard plugins are the polled ones (update mode Standard) that are not retired.
     /// </summary>
     private DeferredValue<ItemCollection2<DataFeedPluginInfo>> GetStandardDataFeedPluginsInfo() {
         return new DeferredValue<ItemCollection2<DataFeedPluginInfo>>(() => {
             var ret = new ItemCollection2<DataFeedPluginInfo>();
-            ret.AddRange(AllPluginInfos().Where(n => n.DataFeedDataType == DataFeedDataType.Active && !n.IsRetired));
+            ret.AddRange(AllPluginInfos().Where(n => n.DataFeedPluginType == UpdateMode.Standard && !n.IsRetired));
             return ret;
         });
     }
@@ -308,7 +314,7 @@ public sealed class DataFeedManager : ViewModelBase2
     {
         if (!UserDataHolder.TryGetObjectInUnitOfWork<DataFeedObject>(GetDataSession().CreateUnitOfWork(), dataFeedSetting.DataFeedObjectID, out var currentDataFeedObject))
         {
-            GetLogger().LogErrorUi(ResourceStrings.Lookup(-467431226), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467431320), 331);
+            GetLogger().LogError(ResourceStrings.Lookup(-467431226), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467431320), 331);
             return;
         }
 
@@ -353,7 +359,7 @@ public sealed class DataFeedManager : ViewModelBase2
     {
         if (!UserDataHolder.TryGetObjectInUnitOfWork<DataFeedObject>(GetDataSession().CreateUnitOfWork(), dataFeedSetting.DataFeedObjectID, out var currentDataFeedObject))
         {
-            GetLogger().LogErrorUi(ResourceStrings.Lookup(-467431226), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467431309), 372);
+            GetLogger().LogError(ResourceStrings.Lookup(-467431226), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467431309), 372);
             return;
         }
 
@@ -394,7 +400,7 @@ public sealed class DataFeedManager : ViewModelBase2
     {
         if (!UserDataHolder.TryGetObjectInUnitOfWork<MarketObject>(GetDataSession().CreateUnitOfWork(), (TypeSafeObjectID<MarketObject>)dataFeedSettings.CommonSettings.MarketInfo.MarketKey, out var marketObject))
         {
-            GetLogger().LogErrorUi(ResourceStrings.Lookup(-467431398), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467430975), 413);
+            GetLogger().LogError(ResourceStrings.Lookup(-467431398), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467430975), 413);
             return;
         }
 
@@ -402,7 +408,7 @@ public sealed class DataFeedManager : ViewModelBase2
         // its own group.
         dataFeedSettings.CommonSettings.Priority = GetNextDataFeedPriority(dataFeedInfo.ExactDataFeedType, marketObject, dataFeedSettings.CommonSettings.IsManual);
 
-        var newDataFeed = _dataFeedObjects.Value.GetByKeys<DataFeedObject>();
+        var newDataFeed = _dataFeedObjects.Value.GetByKeys<DataFeedObject>(Array.Empty<object>());
         newDataFeed.ExactDataFeedType = dataFeedInfo.ExactDataFeedType;
         newDataFeed.DataFeedID = dataFeedInfo.ID;
         newDataFeed.Name = dataFeedInfo.Name;
@@ -442,13 +448,13 @@ public sealed class DataFeedManager : ViewModelBase2
     {
         if (!UserDataHolder.TryGetObjectInUnitOfWork<DataFeedObject>(GetDataSession().CreateUnitOfWork(), dataFeedSetting.DataFeedObjectID, out var dataFeedObject))
         {
-            GetLogger().LogErrorUi(ResourceStrings.Lookup(-467431226), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467430948), 466);
+            GetLogger().LogError(ResourceStrings.Lookup(-467431226), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467430948), 466);
             return;
         }
 
         if (!UserDataHolder.TryGetObjectInUnitOfWork<MarketObject>(GetDataSession().CreateUnitOfWork(), (TypeSafeObjectID<MarketObject>)dataFeedSetting.DataFeedSettings.CommonSettings.MarketInfo.MarketKey, out var marketObject))
         {
-            GetLogger().LogErrorUi(ResourceStrings.Lookup(-467431398), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467430948), 473);
+            GetLogger().LogError(ResourceStrings.Lookup(-467431398), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467430948), 473);
             return;
         }
 
@@ -490,11 +496,11 @@ public sealed class DataFeedManager : ViewModelBase2
     {
         if (!UserDataHolder.TryGetObjectInUnitOfWork<DataFeedObject>(GetDataSession().CreateUnitOfWork(), dataFeedSetting.DataFeedObjectID, out var dataFeedObject))
         {
-            GetLogger().LogErrorUi(ResourceStrings.Lookup(-467430935), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467431016), 518);
+            GetLogger().LogError(ResourceStrings.Lookup(-467430935), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467431016), 518);
             return;
         }
 
-        _dataFeedObjects.Value.Add(dataFeedObject);
+        _dataFeedObjects.Value.Remove(dataFeedObject);
 
         NormalizeDataFeedsPriorityInMarketTypeAndExactDataFeedType();
 

@@ -380,9 +380,9 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
                 continue;
             }
 
-            // Only plugins of connector type are started. Paused entries are skipped before this
-            // check.
-            if (entry.Value.GetStandby().DataFeedPluginInfo.DataFeedPluginType == PluginType.Connector)
+            // Only polled (standard) plugins are started here; event-driven ones push their data.
+            // Paused entries are skipped before this check.
+            if (entry.Value.GetStandby().DataFeedPluginInfo.DataFeedPluginType == UpdateMode.Standard)
             {
                 StartFeed(entry.Key, entry.Value.GetStandby());
             }
@@ -460,7 +460,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
         else
         {
             var message = string.Format(ResourceStrings.Lookup(-467434483), feedKey);
-            GetStore().ReportAssertion(message, ResourceStrings.Lookup(-467434046), ResourceStrings.Lookup(-467433817), 554);
+            GetStore().LogError(message, ResourceStrings.Lookup(-467434046), ResourceStrings.Lookup(-467433817), 554);
         }
 
     }
@@ -476,7 +476,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
             return true;
         }
         var message = string.Format(ResourceStrings.Lookup(-467434174), feedKey);
-        GetStore().ReportAssertion(message, ResourceStrings.Lookup(-467434046), ResourceStrings.Lookup(-467433672), 571);
+        GetStore().LogError(message, ResourceStrings.Lookup(-467434046), ResourceStrings.Lookup(-467433672), 571);
         return false;
     }
 
@@ -489,7 +489,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
             return true;
         }
         var message = string.Format(ResourceStrings.Lookup(-467434174), feedKey);
-        GetStore().ReportAssertion(message, ResourceStrings.Lookup(-467434046), ResourceStrings.Lookup(-467434247), 589);
+        GetStore().LogError(message, ResourceStrings.Lookup(-467434046), ResourceStrings.Lookup(-467434247), 589);
         return false;
     }
 

@@ -90,7 +90,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
         // An unsold trade keeps realtime and tick data open-ended from its opening, clamped to the
         // user's configured windows. A sold trade only records the opening time and each closing
         // time, without switching realtime or tick on.
-        if (openTradeBaseObject.CurrentOpenTradeQuantityObject.SoldStatus == SoldStatusType.NotSold)
+        if (openTradeBaseObject.CurrentOpenTradeQuantityObject.SoldStatus == OpenTradeSoldStatus.None)
         {
             downloadOptions.GetConfiguration().SetFlag(true);
             // The clamp keeps the start between the tick window limit and now. Example: tick
@@ -149,7 +149,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
     }
 
     /// <summary>
-    /// The ticker set depends on the engine mode. Recorder keeps tickers from open trades, currency
+    /// The ticker set depends on the engine mode. Smart keeps tickers from open trades, currency
     /// conversion maps and the ticker list. Normal keeps only the ticker list. Any ticker missing
     /// from that set is dropped. Any other mode throws.
     /// </summary>
@@ -159,7 +159,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
 
         HashSet<TickerKey> tickerKeySet;
 
-        if (dataFeedEngineModeType == DataFeedEngineModeType.Recorder)
+        if (dataFeedEngineModeType == DataFeedEngineModeType.Smart)
         {
             tickerKeySet = CollectRecorderTickers();
         }
@@ -178,7 +178,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
         {
             if (!GetSession().GetTickData().TryRemove(tickerKey, out var temp))
             {
-                GetStore().__n31109cfd053294dd04a603e6(ResourceStrings.Lookup(-467404045), ResourceStrings.Lookup(-467404099), ResourceStrings.Lookup(-467404076), 168);
+                GetStore().LogError(ResourceStrings.Lookup(-467404045), ResourceStrings.Lookup(-467404099), ResourceStrings.Lookup(-467404076), 168);
             }
         }
     }
@@ -190,9 +190,9 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
 
         // The prefetch loads the ticker, quantities, closes and close trades in one pass, because
         // the options code reads all of them for every trade.
-        var openTradeBaseObjectReadOnlyCustomBindingList = userDataHolder.GetEvents().xku().DatabaseModelObjectCollection;
+        var openTradeBaseObjectReadOnlyCustomBindingList = userDataHolder.GetEvents().GetAllOpenTrades().DatabaseModelObjectCollection;
 
-        PrefetchExtensions.PrefetchCollection<OpenTradeBaseObject>(userDataHolder.GetSession().__n74ddc993e2ef108ae181dc8f(), openTradeBaseObjectReadOnlyCustomBindingList, openTrade => openTrade.TickerBaseObject, openTrade => openTrade.OpenTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects.Reduce().CloseTradeBaseObject);
+        PrefetchExtensions.PrefetchCollection<OpenTradeBaseObject>(userDataHolder.GetSession().CreateUnitOfWork(), openTradeBaseObjectReadOnlyCustomBindingList, openTrade => openTrade.TickerBaseObject, openTrade => openTrade.OpenTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects, openTrade => openTrade.OpenTradeQuantityObjects.Reduce().CloseTradeQuantityObjects.Reduce().CloseTradeBaseObject);
 
         foreach (var openTradeBaseObject in openTradeBaseObjectReadOnlyCustomBindingList)
         {
@@ -218,9 +218,9 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             result.Add(tickerKey);
         }
 
-        var currencyConversionMapObjectReadOnlyCustomBindingList = userDataHolder.GetAccounts().tok().DatabaseModelObjectCollection;
+        var currencyConversionMapObjectReadOnlyCustomBindingList = userDataHolder.GetAccounts().GetCurrencyMaps().DatabaseModelObjectCollection;
 
-        PrefetchExtensions.PrefetchCollection<CurrencyConversionMapObject>(userDataHolder.GetSession().__n74ddc993e2ef108ae181dc8f(), currencyConversionMapObjectReadOnlyCustomBindingList, currencyConversionMap => currencyConversionMap.CurrencyPairTickerObject);
+        PrefetchExtensions.PrefetchCollection<CurrencyConversionMapObject>(userDataHolder.GetSession().CreateUnitOfWork(), currencyConversionMapObjectReadOnlyCustomBindingList, currencyConversionMap => currencyConversionMap.CurrencyPairTickerObject);
 
         foreach (var currencyConversionMapObject in currencyConversionMapObjectReadOnlyCustomBindingList)
         {

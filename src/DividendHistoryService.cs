@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using DevExpress.Xpo;
+using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 
 /// <summary>

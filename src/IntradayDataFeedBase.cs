@@ -4,7 +4,6 @@ public abstract class IntradayDataFeedBase : DataFeedInstance
 {
     private readonly OneTimeLatch oneTimeLatch;
 
-    public abstract void Start();
     public abstract void Stop();
 
     public IntradayDataFeedBase()

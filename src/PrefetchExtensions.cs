@@ -10,7 +10,7 @@ public static class PrefetchExtensions {
     /// object in b in one pass.
     /// </summary>
     public static void PrefetchCollection<T>(this UnitOfWork a,
-        IEnumerable<T> b, Expression<Func<T, object>>[] o)
+        IEnumerable<T> b, params Expression<Func<T, object>>[] o)
         where T : class {
         var c = o.Select(d => ReflectionExtensions.GetPropertyName(d)).ToArray();
         a.PreFetch(b, c);

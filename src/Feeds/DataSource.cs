@@ -71,15 +71,15 @@ public sealed class DataSource : IQuoteStore, IDisposable
         _disposed = true;
         foreach (var store in _endOfDayStores.Values)
         {
-            store.Dispose();
+            ((IDisposable)store).Dispose();
         }
         foreach (var store in _realtimeStores.Values)
         {
-            store.Dispose();
+            ((IDisposable)store).Dispose();
         }
         foreach (var store in _tickStores.Values)
         {
-            store.Dispose();
+            ((IDisposable)store).Dispose();
         }
         _endOfDayStores.Clear();
         _realtimeStores.Clear();

@@ -31,6 +31,23 @@ public sealed class RecentItemsHistory
 
     public void Add(StatusMessage message) => Insert(message);
 
+    /// <summary>
+    /// Drops every message kept so far, also from the lists handed out by CreateProxy.
+    /// </summary>
+    public void Clear()
+    {
+        lock (syncRoot)
+        {
+            items.Clear();
+            proxies.RemoveAll(reference => !reference.TryGetTarget(out _));
+            foreach (WeakReference<ProxyList<StatusMessage>> reference in proxies)
+            {
+                if (reference.TryGetTarget(out ProxyList<StatusMessage> proxy))
+                    proxy.Clear();
+            }
+        }
+    }
+
     public IReadOnlyList<StatusMessage> GetItems()
     {
         lock (syncRoot)

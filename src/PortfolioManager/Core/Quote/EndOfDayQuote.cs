@@ -89,7 +89,7 @@ namespace PortfolioManager.Core.Quote
                 if (_dateTime != truncatedValue)
                 {
                     _dateTime = truncatedValue;
-                    RaisePropertyChanged(() => DateTime);
+                    RaisePropertyChanged(Get(() => DateTime));
                 }
             }
         }
