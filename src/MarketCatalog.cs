@@ -36,7 +36,7 @@ public sealed class MarketCatalog : ViewModelBase2
 			// Markets flagged for deletion are left out of the catalogue at query time.
 			var coll = session.GetCollection<MarketObject>(uow => new XPQuery<MarketObject>(uow).TransformExpression(p => p.MarkedForDeletionRecord == null));
 			coll.RegisterCollection(typeof(MarketObject), new ObjectFactory<MarketObject>((uow, args) => new MarketObject(uow)));
-			coll.Sort(nameof(TickerBaseObject.Name), ListSortDirection.Ascending);
+			coll.Sort(nameof(MarketObject.Name), ListSortDirection.Ascending);
 			WatchCollection(coll, new[] { Views.MessageType.ReloadMarkets });
 			return coll;
 		});
@@ -45,7 +45,7 @@ public sealed class MarketCatalog : ViewModelBase2
 	{
 		return new DeferredValue<FilteredBindingList<MarketObject>>(() =>
 		{
-			var currency = FindConfiguredOrFirstObject<CurrencyObject>(marketObjectCollection.Value.GetDataSession().CreateUnitOfWork(), user.CurrencyObject);
+			var currency = FindConfiguredOrFirstObject<CurrencyObject>(marketObjectCollection.Value.GetSession().CreateUnitOfWork(), user.CurrencyObject);
 			// Ordinary markets are always listed. Other markets are listed only when their
 			// currency matches the user's configured currency, or the first currency found when
 			// none is configured.

@@ -4,6 +4,11 @@ using System.Xml.Serialization;
 
 public sealed partial class MarketObjectId : TypeSafeObjectID<MarketObject>
 {
+    public MarketObjectId(MarketObject market)
+        : base(market)
+    {
+    }
+
     /// <summary>
     /// Lets a MarketObject be passed wherever a MarketObjectId is expected, with no explicit cast.
     /// </summary>

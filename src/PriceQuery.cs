@@ -83,8 +83,8 @@ public sealed class PriceQuery
 
     public static PriceQuery Create(DataFeedGroupKey holding, TickerKey ticker, UsageCounter priceSource)
     {
-        // Snapshot queries carry no date range.
-        return new PriceQuery(DownloadKind.Snapshot, holding, ticker, priceSource);
+        // Ticker information queries carry no date range.
+        return new PriceQuery(DownloadKind.DownloadTickerInfoData, holding, ticker, priceSource);
     }
 
     /// <summary>
@@ -93,22 +93,22 @@ public sealed class PriceQuery
     /// </summary>
     public static PriceQuery CreateForRange(DataFeedGroupKey holding, TickerKey ticker, UsageCounter priceSource, DateTime endDate, DateTime startDate)
     {
-        return CreateWithDates(DownloadKind.Range, holding, ticker, priceSource, endDate, startDate);
+        return CreateWithDates(DownloadKind.DownloadHistoricalDividendData, holding, ticker, priceSource, endDate, startDate);
     }
 
     public static PriceQuery CreateForSpan(DataFeedGroupKey holding, TickerKey ticker, UsageCounter priceSource, DateTime endDate, DateTime startDate)
     {
-        return CreateWithDates(DownloadKind.Daily, holding, ticker, priceSource, endDate, startDate);
+        return CreateWithDates(DownloadKind.DownloadEndOfDayData, holding, ticker, priceSource, endDate, startDate);
     }
 
     public static PriceQuery CreateForInterval(DataFeedGroupKey holding, TickerKey ticker, UsageCounter priceSource, DateTime endDate, DateTime startDate)
     {
-        return CreateWithDates(DownloadKind.Weekly, holding, ticker, priceSource, endDate, startDate);
+        return CreateWithDates(DownloadKind.DownloadRealtimeData, holding, ticker, priceSource, endDate, startDate);
     }
 
     public static PriceQuery CreateForWindow(DataFeedGroupKey holding, TickerKey ticker, UsageCounter priceSource, DateTime endDate, DateTime startDate)
     {
-        return CreateWithDates(DownloadKind.Monthly, holding, ticker, priceSource, endDate, startDate);
+        return CreateWithDates(DownloadKind.DownloadTickData, holding, ticker, priceSource, endDate, startDate);
     }
 
     /// <summary>

@@ -24,7 +24,7 @@ public class TickerBaseCollection : FilterableBusinessModelList<TickerBase>
     private static ReadOnlyCustomBindingList<TickerBaseObject> GetList(IBusinessModelState businessModelState)
     {
         ReadOnlyCustomBindingList<TickerBaseObject> returnValue =
-            businessModelState.Session.GetTickers().GetTickerBaseObjects().DatabaseModelObjectCollection;
+            businessModelState.Session.GetTickers().GetTickers().DatabaseModelObjectCollection;
 
         return returnValue;
     }
