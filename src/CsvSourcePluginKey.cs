@@ -14,6 +14,8 @@ public sealed class CsvSourcePluginKey : ChartEngine
         _key = string.Format(ResourceStrings.Lookup(-467502252), pluginInfo.ID);
     }
 
+    public override string KeyText() => GetKey();
+
     public string GetKey()
     {
         return _key;

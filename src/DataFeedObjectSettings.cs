@@ -14,5 +14,5 @@ public sealed class DataFeedObjectSettings : ChartEngine
         title = string.Format(ResourceStrings.Lookup(-467429467), dataFeedObject.Oid);
     }
 
-    public string KeyText() => title;
+    public override string KeyText() => title;
 }

@@ -10,6 +10,8 @@ public sealed class EngineTypeLabel : ChartEngine
         this.command = string.Format("setchartengine: {0}", engineType);
     }
 
+    public override string KeyText() => GetLabel();
+
     public string GetLabel()
     {
         return this.command;

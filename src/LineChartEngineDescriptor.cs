@@ -2,6 +2,8 @@ using PortfolioManager.UI.Chart.Line;
 
 public sealed class LineChartEngineDescriptor : ChartEngine
 {
+	public override string KeyText() => EngineLabel();
+
 	public string EngineLabel()
 	{
 		return this.engineLabel;

@@ -4,4 +4,8 @@
 /// </summary>
 public abstract class ChartEngine
 {
+    /// <summary>
+    /// The text the saved settings are filed under (the ObjectID of their settings record).
+    /// </summary>
+    public abstract string KeyText();
 }
