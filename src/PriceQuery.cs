@@ -51,7 +51,7 @@ public sealed class PriceQuery
     }
 
     /// <summary>
-    /// Dates are set only by the factories, so a snapshot query keeps default dates.
+    /// Dates are set only by the factories, so a ticker information query keeps default dates.
     /// </summary>
     private void SetStartDate(DateTime value)
     {
