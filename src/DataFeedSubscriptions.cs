@@ -218,7 +218,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             result.Add(tickerKey);
         }
 
-        var currencyConversionMapObjectReadOnlyCustomBindingList = userDataHolder.GetAccounts().GetCurrencyMaps().DatabaseModelObjectCollection;
+        var currencyConversionMapObjectReadOnlyCustomBindingList = userDataHolder.GetCurrencyConversionMapsDao().GetCurrencyMaps().DatabaseModelObjectCollection;
 
         PrefetchExtensions.PrefetchCollection<CurrencyConversionMapObject>(userDataHolder.GetSession().CreateUnitOfWork(), currencyConversionMapObjectReadOnlyCustomBindingList, currencyConversionMap => currencyConversionMap.CurrencyPairTickerObject);
 
@@ -241,7 +241,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
 
         // Tickers already added above through a trade or a currency map keep their richer options,
         // because GetOrAdd leaves an existing entry unchanged.
-        foreach (var tickerBaseObject in userDataHolder.GetTickers().GetTickers().DatabaseModelObjectCollection)
+        foreach (var tickerBaseObject in userDataHolder.GetTickerCache().GetTickers().DatabaseModelObjectCollection)
         {
             var tickerKey = (TickerKey)tickerBaseObject;
 
@@ -265,7 +265,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
         var result = new HashSet<TickerKey>();
         var userDataHolder = new UserDataHolder(GetObjectId(), false, false);
 
-        foreach (var tickerBaseObject in userDataHolder.GetTickers().GetTickers().DatabaseModelObjectCollection)
+        foreach (var tickerBaseObject in userDataHolder.GetTickerCache().GetTickers().DatabaseModelObjectCollection)
         {
             var tickerKey = (TickerKey)tickerBaseObject;
 
