@@ -161,7 +161,7 @@ public sealed class AlphaVantageDataFeed : EndOfDayDataFeedBase
             quotes.Add(dailyBar);
         }
 
-        return quotes.Flush();
+        return quotes.ToArray();
     }
 
     #endregion Interface IDataCollector

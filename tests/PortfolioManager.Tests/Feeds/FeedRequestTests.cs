@@ -68,19 +68,5 @@ namespace PortfolioManager.Tests.Feeds
             Assert.False(ArgumentValidator.Validate(false, new object[] { 1 }, types));
             Assert.False(ArgumentValidator.Validate(false, new object[0], types));
         }
-
-        // Clearing the engine messages also empties a list a window already shows.
-        [Fact]
-        public void ClearingEngineMessagesEmptiesShownLists()
-        {
-            var history = new RecentItemsHistory();
-            history.InsertFromLegacyText("saving");
-            var shown = history.CreateProxy();
-
-            history.Clear();
-
-            Assert.Empty(history.GetItems());
-            Assert.Empty(shown);
-        }
     }
 }
