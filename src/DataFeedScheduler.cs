@@ -66,7 +66,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
                     EnqueueEndOfDay(feedKey, queue, filter, ticker.Key, range);
                     idle = false;
                 }
-                // When no range was claimed for this ticker, the state holder is marked blocked.
+                // When no range was queued for this ticker, the state holder is marked blocked.
                 // This is the only outcome for a ticker that got past the checks but queued
                 // nothing.
                 if (idle)
