@@ -1,9 +1,15 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 
 public sealed class EnumSetting<TObjectViewModel, TEnum> : SettingItem<TObjectViewModel, TEnum>, ITextSetting2, ISettingItem, IEditableObject
     where TEnum : struct
 {
+    public EnumSetting(string title, string description, string settingsPropertyName, Func<TObjectViewModel, TEnum> toValue, Action<TObjectViewModel, TEnum> toTarget, TEnum settingPropertyValue, Func<TEnum, IReadOnlyDictionary<string, object>, OptionalString> validate)
+        : base(title, description, settingsPropertyName, toValue, toTarget, settingPropertyValue, validate)
+    {
+    }
+
     public string SettingPropertyValueAsString
     {
         // Reads the current value as its enum name, which the setter accepts back.

@@ -4,6 +4,11 @@ using System.ComponentModel;
 
 public sealed class FunctionDelegateHost<T> : SettingItem<T, string>, IStringPreference, ISettingItem, IEditableObject
 {
+    public FunctionDelegateHost(string title, string description, string settingsPropertyName, Func<T, string> toValue, Action<T, string> toTarget, string settingPropertyValue, Func<string, IReadOnlyDictionary<string, object>, OptionalString> validate)
+        : base(title, description, settingsPropertyName, toValue, toTarget, settingPropertyValue, LimitValueLength(validate))
+    {
+    }
+
     /// <summary>
     /// Wraps a handler so that values longer than 256 characters are rejected
     /// </summary>

@@ -70,7 +70,7 @@ public abstract class SettingItem<TSource, TSettingPropertyType> : SimpleBindabl
     /// Any exception from the validator is turned into a message, so a failing rule reports an
     /// error instead of propagating.
     /// </summary>
-    public OptionalString Validate(IReadOnlyDictionary<string, object> settingPropertyNameToValueDictionary)
+    public OptionalString ValidateSettings(IReadOnlyDictionary<string, object> settingPropertyNameToValueDictionary)
     {
         OptionalString result;
         try
