@@ -1,14 +1,15 @@
 using Newtonsoft.Json;
+using PortfolioManager.DataFeed.Plugin.Yahoo.YahooEndOfDay;
 
 public sealed class ChartContainer
 {
-    au chart;
+    YahooEndOfDayModel chart;
 
     /// <summary>
     /// Serialized under the key "Chart".
     /// </summary>
     [JsonProperty(PropertyName = "Chart")]
-    public au Chart
+    public YahooEndOfDayModel Chart
     {
         get { return this.chart; }
         set { this.chart = value; }

@@ -71,7 +71,6 @@ public sealed class YahooEndOfDayFeed : EndOfDayDataFeedBase
 
 		// Invariant culture so prices and dates parse the same on any machine locale.
 		this.csvConfig = new CsvConfiguration(CultureInfo.InvariantCulture);
-		this.csvConfig.RegisterClassMap<YahooRecordMap>();
 		this.csvConfig.HasHeaderRecord = true;
 		this.csvConfig.IgnoreBlankLines = true;
 		this.csvConfig.TrimOptions = TrimOptions.Trim;
@@ -210,6 +209,8 @@ public sealed class YahooEndOfDayFeed : EndOfDayDataFeedBase
 					IEndOfDayQuote[] quotes;
 					using (var reader = new CsvReader(new StringReader(result), this.csvConfig))
 					{
+						// The record map is registered on each reader's context.
+						reader.Context.RegisterClassMap<YahooRecordMap>();
 						var results = new ResultList<IEndOfDayQuote>();
 						while (reader.Read())
 						{
@@ -219,16 +220,16 @@ public sealed class YahooEndOfDayFeed : EndOfDayDataFeedBase
 							if (record?.Volume != null && record.Close != null && record.Open != null && record.High != null && record.Low != null)
 							{
 								var endOfDayQuote = new PortfolioManager.Core.Quote.EndOfDayQuote(
-									cl_Price: record.Close.Value,
-									op_Price: record.Open.Value,
-									hi_Price: record.High.Value,
-									lo_Price: record.Low.Value,
+									close: record.Close.Value,
+									open: record.Open.Value,
+									high: record.High.Value,
+									low: record.Low.Value,
 									volume: record.Volume.Value,
-									convertedPrice: 0,
-									date: DateTime.SpecifyKind(record.Date, DateTimeKind.Unspecified),
-									primaryFactor: 0,
-									secondaryFactor: 0,
-									status: QuoteStatus.New);
+									openInterest: 0,
+									dateTime: DateTime.SpecifyKind(record.Date, DateTimeKind.Unspecified),
+									aux1: 0,
+									aux2: 0,
+									quoteStatus: QuoteStatus.New);
 
 								results.Add(endOfDayQuote);
 							}
