@@ -66,7 +66,6 @@ public sealed class YahooDividendFeed : HistoricalDividendDataFeedBase
         // Invariant culture keeps dates and decimal rates parsing the same whatever the user's
         // regional settings.
         _csvConfiguration = new CsvConfiguration(CultureInfo.InvariantCulture);
-        _csvConfiguration.RegisterClassMap<DividendRecordMap>();
         _csvConfiguration.HasHeaderRecord = true;
         _csvConfiguration.IgnoreBlankLines = true;
         _csvConfiguration.TrimOptions = TrimOptions.Trim;
@@ -151,6 +150,7 @@ public sealed class YahooDividendFeed : HistoricalDividendDataFeedBase
             {
                 var tr = new StringReader(_dividendDataDownloader.DownloadString(url));
                 var r = new CsvReader(tr, _csvConfiguration);
+                r.Context.RegisterClassMap<DividendRecordMap>();
                 var records = new ResultList<IHistoricalDividend>();
                 while (r.Read())
                 {

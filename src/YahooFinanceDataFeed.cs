@@ -42,8 +42,8 @@ public sealed class YahooFinanceDataFeed : TickDataFeedBase
 		DataFeedSettingsWrapper<YahooFinanceDataFeed> s = new DataFeedSettingsWrapper<YahooFinanceDataFeed>(ExpressionMode.Simple);
 
 		s.CommonSettings.ThrottleRequests = true;
-		s.CommonSettings.MaximumNumberOfRequests = (uint)2;
-		s.CommonSettings.ThrottleTimeSpanInSeconds = (uint)1;
+		s.CommonSettings.MaximumNumberOfRequests = 2;
+		s.CommonSettings.ThrottleTimeSpanInSeconds = 1;
 
 		// Selected Market
 		SettingsRegistry<YahooFinanceDataFeed> settings = s.GetSimpleSettings();
