@@ -19,7 +19,7 @@ public sealed class StockTickerList : FilterableBusinessModelList<StockTicker>
 
     private static ReadOnlyCustomBindingList<StockTickerObject> GetDatabaseModelObjectCollection(IBusinessModelState businessModelState)
     {
-        var collection = businessModelState.Session.GetStockTickers().GetDatabaseModelState().DatabaseModelObjectCollection;
+        var collection = businessModelState.Session.GetStockTickers().GetTickers().DatabaseModelObjectCollection;
         return collection;
     }
 

@@ -18,6 +18,11 @@ public sealed class RealtimeQuote : INotifyPropertyChanged, IRealtimeQuote, IRea
     private double _aux2;
     private QuoteStatus _quoteStatus;
 
+    /// <summary>
+    /// The quote that stands for no quote: all zero, at the earliest date, with status Empty.
+    /// </summary>
+    public static RealtimeQuote Empty { get; } = new RealtimeQuote(0, 0, 0, 0, 0, DateTime.MinValue, 0, 0, QuoteStatus.Empty);
+
     public RealtimeQuote(double close, double open, double high, double low, double volume, DateTime dateTime, double aux1, double aux2, QuoteStatus quoteStatus)
     {
         _close = close;

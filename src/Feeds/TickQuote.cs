@@ -21,6 +21,11 @@ public sealed class TickQuote : INotifyPropertyChanged, IQuoteSnapshot, IReadOnl
     private double _aux2;
     private QuoteStatus _quoteStatus;
 
+    /// <summary>
+    /// The quote that stands for no quote: all zero, at the earliest date, with status Empty.
+    /// </summary>
+    public static TickQuote Empty { get; } = new TickQuote(0, 0, 0, 0, 0, 0, 0, DateTime.MinValue, 0, 0, QuoteStatus.Empty);
+
     public TickQuote(double last, double lastSize, double bid, double bidSize, double ask, double askSize, double volume, DateTime dateTime, double aux1, double aux2, QuoteStatus quoteStatus)
     {
         _last = last;
