@@ -18,6 +18,11 @@ public abstract class DataFeedInstance : DataFeedBase
     public abstract void RequestHistoricalData(TickerKey tickerKey, SymbolBase symbol, DateTime dataIntervalStart,
         DateTime dataIntervalEnd);
 
+    /// <summary>
+    /// Drops every request made through RequestHistoricalData, before they are made anew.
+    /// </summary>
+    public abstract void ClearSubscriptions();
+
     public static UpdateMode DataFeedPluginType
     {
         get { return UpdateMode.EventDriven; }

@@ -8,6 +8,11 @@ using PortfolioManager.DataFeed.Core.Plugin.EventDriven;
 
 public sealed class EventDrivenFeedManager : DispatcherViewModelBase
 {
+    public EventDrivenFeedManager(System.Windows.Threading.Dispatcher dispatcher, DataSource dataSource, TypeSafeObjectID<UserObject> userId, IDataFeedEngine engine)
+        : base(dispatcher, dataSource, userId, engine)
+    {
+    }
+
     /// <summary>
     /// For each queue, the standby plugin and then every requested plugin are subscribed.
     /// </summary>
@@ -47,14 +52,14 @@ public sealed class EventDrivenFeedManager : DispatcherViewModelBase
         IEnumerable<KeyValuePair<TickerKey, PortfolioContext>> contexts;
         // With a market set, only contexts owned by that market are used; otherwise every context
         // is.
-        if (dataFeed.MarketInfo.IsDefined())
+        if (dataFeed.MarketInfo.HasValue())
         {
-            contexts = GetSession().GetPortfolioContexts().Where(pair =>
+            contexts = GetSession().GetTickData().Where(pair =>
                 (TypeSafeObjectID<MarketObject>)pair.Value.GetOwner() == (TypeSafeObjectID<MarketObject>)dataFeed.MarketInfo.Value.MarketKey);
         }
         else
         {
-            contexts = GetSession().GetPortfolioContexts();
+            contexts = GetSession().GetTickData();
         }
 
         // Existing subscriptions are cleared first so the loop below fully replaces them.
@@ -69,44 +74,44 @@ public sealed class EventDrivenFeedManager : DispatcherViewModelBase
             {
                 // A context whose database is unavailable is skipped rather than failing the whole
                 // feed.
-                if (!services.GetDatabase().IsAvailable())
+                if (!services.GetDatabase().IsFlagSet())
                 {
                     continue;
                 }
                 RangePair ranges = quoteSources.GetEndOfDayQuotes().GetRanges();
-                foreach (IDateRange range in services.GetDatabase().GetMissingRanges(ranges.FirstRange()))
+                foreach (IDateRange range in services.GetDatabase().Split(ranges.FirstRange()))
                 {
                     // Only valid ranges are subscribed, so StartDate and EndDate have values.
                     if (range.IsValid(true))
                     {
-                        dataFeed.Subscribe(context.Key, quoteSources.CreateDescriptor(), range.StartDate.Value, range.EndDate.Value);
+                        dataFeed.RequestHistoricalData(context.Key, quoteSources.CreateDescriptor(), range.StartDate.Value, range.EndDate.Value);
                     }
                 }
             }
             else if (feedType.IsSubclassOf(typeof(RealtimeDataFeedBase)))
             {
-                if (services.GetLogger().IsAvailable())
+                if (services.GetLogger().IsFlagSet())
                 {
                     RangePair ranges = quoteSources.GetRealtimeQuotes().GetRanges();
-                    foreach (IDateRange range in services.GetLogger().GetMissingRanges(ranges.FirstRange()))
+                    foreach (IDateRange range in services.GetLogger().SplitRange(ranges.FirstRange()))
                     {
                         if (range.IsValid(true))
                         {
-                            dataFeed.Subscribe(context.Key, quoteSources.CreateDescriptor(), range.StartDate.Value, range.EndDate.Value);
+                            dataFeed.RequestHistoricalData(context.Key, quoteSources.CreateDescriptor(), range.StartDate.Value, range.EndDate.Value);
                         }
                     }
                 }
             }
             else if (feedType.IsSubclassOf(typeof(TickDataFeedBase)))
             {
-                if (services.GetConfiguration().IsAvailable())
+                if (services.GetConfiguration().IsFlagSet())
                 {
                     RangePair ranges = quoteSources.GetTickQuotes().GetRanges();
-                    foreach (IDateRange range in services.GetConfiguration().GetMissingRanges(ranges.FirstRange()))
+                    foreach (IDateRange range in services.GetConfiguration().Difference(ranges.FirstRange()))
                     {
                         if (range.IsValid(true))
                         {
-                            dataFeed.Subscribe(context.Key, quoteSources.CreateDescriptor(), range.StartDate.Value, range.EndDate.Value);
+                            dataFeed.RequestHistoricalData(context.Key, quoteSources.CreateDescriptor(), range.StartDate.Value, range.EndDate.Value);
                         }
                     }
                 }
@@ -158,7 +163,7 @@ public sealed class EventDrivenFeedManager : DispatcherViewModelBase
     }
 
     /// <summary>
-    /// Calls Stop on each intraday feed of the plugin. A failure is logged, added to the session's
+    /// Calls Start on each intraday feed of the plugin. A failure is logged, added to the session's
     /// messages and makes the result false, while the remaining feeds are still processed.
     /// </summary>
     public bool StartDataFeed(PluginInfo plugin)
@@ -170,13 +175,13 @@ public sealed class EventDrivenFeedManager : DispatcherViewModelBase
             {
                 // Every feed is cast to IntradayDataFeedBase by the foreach, so a feed of another
                 // type throws outside the try.
-                dataFeed.Stop();
+                dataFeed.Start();
             }
             catch (Exception ex)
             {
                 string message = string.Format(ResourceStrings.Lookup(-467433600), plugin.DataFeedPluginInfo.Name);
                 GetStore().LogError(message, ex);
-                GetSession().DataFeedEngineMessages.Add(message);
+                GetSession().DataFeedEngineMessages.InsertFromText(message);
                 success = false;
             }
         }
@@ -184,7 +189,7 @@ public sealed class EventDrivenFeedManager : DispatcherViewModelBase
     }
 
     /// <summary>
-    /// Calls Start on each intraday feed, with the same per-feed error handling and result as
+    /// Calls Stop on each intraday feed, with the same per-feed error handling and result as
     /// StartDataFeed.
     /// </summary>
     public bool StopDataFeed(PluginInfo plugin)
@@ -194,13 +199,13 @@ public sealed class EventDrivenFeedManager : DispatcherViewModelBase
         {
             try
             {
-                dataFeed.Start();
+                dataFeed.Stop();
             }
             catch (Exception ex)
             {
                 string message = string.Format(ResourceStrings.Lookup(-467434297), plugin.DataFeedPluginInfo.Name);
                 GetStore().LogError(message, ex);
-                GetSession().DataFeedEngineMessages.Add(message);
+                GetSession().DataFeedEngineMessages.InsertFromText(message);
                 success = false;
             }
         }
@@ -221,7 +226,7 @@ public sealed class EventDrivenFeedManager : DispatcherViewModelBase
             }
             if (!entry.Value.IsManual
                 && entry.Value.GetStandby().DataFeedPluginInfo.DataFeedPluginType == UpdateMode.EventDriven
-                && entry.Value.GetStandby().DataFeedPluginInfo.DataFeedDataType == DataFeedDataType.EOD)
+                && entry.Value.GetStandby().DataFeedPluginInfo.DataFeedDataType == DataFeedDataType.Historical)
             {
                 InitializeDataFeed(entry.Value.GetStandby());
             }
@@ -245,7 +250,7 @@ public sealed class EventDrivenFeedManager : DispatcherViewModelBase
             {
                 string message = string.Format(ResourceStrings.Lookup(-467434363), plugin.DataFeedPluginInfo.Name);
                 GetStore().LogError(message, ex);
-                GetSession().DataFeedEngineMessages.Add(message);
+                GetSession().DataFeedEngineMessages.InsertFromText(message);
                 success = false;
             }
         }
@@ -263,7 +268,7 @@ public sealed class EventDrivenFeedManager : DispatcherViewModelBase
         {
             try
             {
-                if (plugin.DataFeedPluginInfo.DataFeedDataType == DataFeedDataType.EOD)
+                if (plugin.DataFeedPluginInfo.DataFeedDataType == DataFeedDataType.Historical)
                 {
                     ((DataFeedEventRoot)dataFeed).Initialize();
                 }
@@ -276,7 +281,7 @@ public sealed class EventDrivenFeedManager : DispatcherViewModelBase
             {
                 string message = string.Format(ResourceStrings.Lookup(-467434363), plugin.DataFeedPluginInfo.Name);
                 GetStore().LogError(message, ex);
-                GetSession().DataFeedEngineMessages.Add(message);
+                GetSession().DataFeedEngineMessages.InsertFromText(message);
                 success = false;
             }
         }

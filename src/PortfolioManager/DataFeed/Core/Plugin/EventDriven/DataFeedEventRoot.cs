@@ -7,5 +7,10 @@ namespace PortfolioManager.DataFeed.Core.Plugin.EventDriven
     public abstract class DataFeedEventRoot : DataFeedInstance
     {
         public static DataFeedDataType DataFeedDataType => DataFeedDataType.Historical;
+
+        /// <summary>
+        /// Prepares the feed to push its data; the feed manager calls it again to re-run it.
+        /// </summary>
+        public abstract void Initialize();
     }
 }
