@@ -4,12 +4,11 @@ public abstract class IntradayDataFeedBase : DataFeedInstance
 {
     private readonly OneTimeLatch oneTimeLatch;
 
-    public abstract void Start();
     public abstract void Stop();
 
     public IntradayDataFeedBase()
     {
-        this.oneTimeLatch = new OneTimeLatch();
+        this.oneTimeLatch = new OneTimeLatch(false);
     }
 
     public static DataFeedDataType DataFeedDataType { get; } = DataFeedDataType.Intraday;

@@ -24,7 +24,7 @@ public class TickerBaseCollection : FilterableBusinessModelList<TickerBase>
     private static ReadOnlyCustomBindingList<TickerBaseObject> GetList(IBusinessModelState businessModelState)
     {
         ReadOnlyCustomBindingList<TickerBaseObject> returnValue =
-            businessModelState.Session.GetTickerCache().GetTickerBaseObjects().DatabaseModelObjectCollection;
+            businessModelState.Session.GetTickerCache().GetTickers().DatabaseModelObjectCollection;
 
         return returnValue;
     }
