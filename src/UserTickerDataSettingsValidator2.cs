@@ -1,3 +1,4 @@
+using PortfolioManager.Validation.Validator.AppSetting;
 using FluentValidation;
 using System;
 using System.Linq;
