@@ -5,5 +5,9 @@ using PortfolioManager.DatabaseModel.Formula;
 /// </summary>
 public abstract class FormulaParameterBase : ObjectXmlSerializer
 {
+    protected FormulaParameterBase(UserDataHolder userDataHolder) : base(userDataHolder)
+    {
+    }
+
     public abstract ParameterBaseObject ParameterBaseObject { get; }
 }
