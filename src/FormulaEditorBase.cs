@@ -342,7 +342,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
         if (testResult.ResultType == ResultType.Valid)
         {
             // A valid result is shown as its ToString text in a plain message box with no icon.
-            View.GetMessageBoxService().Show(testResult.Value.ToString(), ResourceStrings.Lookup(-467476665), MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None);
+            View.GetMessageBoxService().ShowMessage(testResult.Value.ToString(), ResourceStrings.Lookup(-467476665), MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None);
         }
         else
         {
@@ -400,7 +400,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
         }
         else if (state.Current() is IntegerParameterObject)
         {
-            View.OnEditIntegerParameterCommand(PortfolioManagerState, state);
+            View.OnParameterFlagsChanged(PortfolioManagerState, state);
         }
         else if (state.Current() is DoubleParameterObject)
         {
@@ -412,7 +412,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
         }
         else if (state.Current() is AccountParameterObject)
         {
-            View.OnEditAccountParameterCommand(PortfolioManagerState, state);
+            View.OnParameterSourcesChanged(PortfolioManagerState, state);
         }
         else if (state.Current() is WatchListParameterObject)
         {
@@ -436,7 +436,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
         }
         else if (state.Current() is CurrencyParameterObject)
         {
-            View.OnEditCurrencyParameterCommand(PortfolioManagerState, state);
+            View.OnParameterFormatsChanged(PortfolioManagerState, state);
         }
         else if (state.Current() is TickerParameterObject)
         {

@@ -12,7 +12,7 @@ public interface IFormulaWindow : IReferenceDataListener, IViewHost2 {
     void SetFormulaTags(IEnumerable<string> tags);
     void AddFormulaTag(string tag);
     string GetFormulaTag();
-    string GetFormulaCategory();
+    string GetSelectedText();
     /// <summary>
     /// Initial load of all parameters; the Added, Modified and Removed callbacks that follow carry
     /// only the affected subset.
@@ -25,16 +25,16 @@ public interface IFormulaWindow : IReferenceDataListener, IViewHost2 {
     /// Each Changed callback names one aspect of the parameters and receives the affected
     /// parameters.
     /// </summary>
-    void OnParameterNamesChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
+    void OnParameterFlagsChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
     void OnParameterDefaultsChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
     void OnParameterTypesChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
-    void OnParameterFormatsChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
+    void OnParameterSourcesChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
     void OnParameterUnitsChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
     void OnParameterRangesChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
     void OnParameterLabelsChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
     void OnParameterValuesChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
     void OnParameterDescriptionsChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
-    void OnParameterGroupsChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
+    void OnParameterFormatsChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
     void OnParameterVisibilityChanged(UserSession context, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> unit);
     /// <summary>
     /// Include events also pass interlacing conflicts, which may be empty.
@@ -49,4 +49,7 @@ public interface IFormulaWindow : IReferenceDataListener, IViewHost2 {
     /// Try pattern: data is meaningful only when the method returns true.
     /// </summary>
     bool TryGetTestingDataSet(UserSession context, out TestingDataSetObject data);
+    // The formula editors ask for the window's dialog service and the editor's text under these names.
+    IMessageDialogService GetMessageBoxService() => GetDialogService();
+    string GetCode() => GetFormulaTag();
 }

@@ -1,6 +1,7 @@
 /// <summary>
-/// Formula editor window as seen by the formula editor view model.
+/// Formula editor window as seen by the formula editor view model (FormulaEditorPage names the
+/// same contract FormulaEditorModel).
 /// </summary>
-public interface IWindowPart : IFormulaWindow
+public interface IWindowPart : FormulaEditorModel
 {
 }
