@@ -4,5 +4,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// Receives updated formula sets for a session.
 /// </summary>
 public interface IFormulaListener : IReferenceDataListener, IViewHost2 {
-    void OnFormulasUpdated(UserSession unit, IPersistentObjectSet<FormulaObject> context);
+    void ShowFormulaEditor(UserSession unit, IPersistentObjectSet<FormulaObject> context);
+    // The formulas presenter asks for the window's dialog service under this name.
+    IMessageDialogService GetWindow() => GetDialogService();
 }

@@ -78,7 +78,7 @@ public interface ITestingDataObserver : IReferenceDataListener, IViewHost2
     /// <summary>
     /// Carries both the whole data-set collection and the single domain entry that was added.
     /// </summary>
-    void OnDomainEntryAdded( UserSession session, IObjectSet<TestingDataSetObject> dataSets, DomainEntryBase domainEntry );
+    void ShowReportDataDialog( UserSession session, IObjectSet<TestingDataSetObject> dataSets, DomainEntryBase domainEntry );
     void OnDomainEntriesChanged( UserSession session, IPersistentObjectSet<TestingDataSetObject> dataSets );
 }
 

@@ -95,7 +95,7 @@ namespace PortfolioManager.Presenter.Formula
                         transactionScopeContextFormulaObject);
 
                 // Refreshing after the editor returns makes the main list show any saved copy.
-                View.Edit(PortfolioManagerState, editFormulaObject);
+                View.ShowFormulaEditor(PortfolioManagerState, editFormulaObject);
                     
                 Session.MainContext().Refresh();
             }
@@ -111,7 +111,7 @@ namespace PortfolioManager.Presenter.Formula
             {
                 var editFormulaObject = Session.TransactionScopeContext().GetFormulaLink(SelectedFormulaObject);
 
-                View.Edit(PortfolioManagerState, editFormulaObject);
+                View.ShowFormulaEditor(PortfolioManagerState, editFormulaObject);
                     
                 Session.MainContext().Refresh();
             }

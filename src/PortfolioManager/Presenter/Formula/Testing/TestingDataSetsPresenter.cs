@@ -111,7 +111,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
                 if(selectDomainPresenter.WasOkClicked)
                 {
                     IObjectSet<TestingDataSetObject> dataSetHandle = Session.GetTestingDataSetProvider().GetDataSetHandle();
-                    View.ShowNewEditTestingDataSetView(PortfolioManagerState, dataSetHandle, selectDomainPresenter.SelectedDomainEntry);
+                    View.ShowReportDataDialog(PortfolioManagerState, dataSetHandle, selectDomainPresenter.SelectedDomainEntry);
                     Session.GetDatabasePortfolioManager().HasChanges();
                 }
 			}

@@ -1,0 +1,17 @@
+/// <summary>
+/// Stands where the testing data sets presenter's setter passes an anonymous object holding the
+/// selected data set: SetProperty caches the property's name by this type
+/// (SelectedTestingDataSetObject).
+/// </summary>
+public sealed class PropertyAccessor2<T>
+{
+    public PropertyAccessor2(T selected)
+    {
+        Selected = selected;
+    }
+
+    /// <summary>
+    /// The object that was selected before the change.
+    /// </summary>
+    public T Selected { get; }
+}
