@@ -5,6 +5,11 @@ using PortfolioManager.Formula;
 
 public sealed class DoubleParameterDescriptor : ParameterObjectViewModel<DoubleParameterObject>
 {
+  public DoubleParameterDescriptor(IParameterEditor editor, UserSession session, IObjectCollection<ParameterBaseObject> parameters)
+    : base(editor, session, parameters)
+  {
+  }
+
   /// <summary>
   /// A fixed display title for double-valued parameters.
   /// </summary>

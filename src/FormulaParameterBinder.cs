@@ -7,7 +7,7 @@ public abstract class FormulaParameterBinder<T0> : ParameterEditorBase<FormulaSc
     /// <summary>
     /// The double cast compiles for any T0, but fails at run time if Current() is not a T0.
     /// </summary>
-    protected FormulaParameterBinder(FormulaScope scope, UserSession session, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> parameters) : base(scope, session, parameters.GetName(), parameters.GetDescription(), (T0)(object)parameters.Current())
+    protected FormulaParameterBinder(FormulaScope scope, UserSession session, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> parameters) : base(scope, session, parameters.GetSession(), parameters.GetModels(), (T0)(object)parameters.Current())
     {
         parameterSet = parameters;
     }
