@@ -37,6 +37,11 @@ public sealed class FormulaXmlSerializer : ObjectXmlSerializer
         new ParameterForm("TradeGroupParameter", typeof(TradeGroupParameterObject), h => new TradeGroupParameterSerializer(h), (h, p) => new TradeGroupParameterSerializer(h, (TradeGroupParameterObject)p)),
         new ParameterForm("TradeGroupUnionParameter", typeof(TradeGroupUnionParameterObject), h => new TradeGroupUnionParameter(h), (h, p) => new TradeGroupUnionParameter(h, (TradeGroupUnionParameterObject)p)),
         new ParameterForm("TradeGroupUnionsParameter", typeof(TradeGroupUnionsParameterObject), h => new TradeGroupUnionsParameter(h), (h, p) => new TradeGroupUnionsParameter(h, (TradeGroupUnionsParameterObject)p)),
+        new ParameterForm("IntegerParameter", typeof(IntegerParameterObject), h => new IntegerParameterXml(h), (h, p) => new IntegerParameterXml(h, (IntegerParameterObject)p)),
+        new ParameterForm("BoolParameter", typeof(BoolParameterObject), h => new BoolParameterXml(h), (h, p) => new BoolParameterXml(h, (BoolParameterObject)p)),
+        new ParameterForm("DateTimeParameter", typeof(DateTimeParameterObject), h => new DateTimeParameterXml(h), (h, p) => new DateTimeParameterXml(h, (DateTimeParameterObject)p)),
+        new ParameterForm("CurrencyParameter", typeof(CurrencyParameterObject), h => new CurrencyParameterXml(h), (h, p) => new CurrencyParameterXml(h, (CurrencyParameterObject)p)),
+        new ParameterForm("WatchListParameter", typeof(WatchListParameterObject), h => new WatchListParameterXml(h), (h, p) => new WatchListParameterXml(h, (WatchListParameterObject)p)),
     };
 
     private readonly FormulaObject formulaObject;
