@@ -1,6 +1,7 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Linq;
+using PortfolioManager.DatabaseModel.Formula;
 
 public sealed class DecimalParameterDescriptor : FormulaParameterBinder<PortfolioManager.DatabaseModel.Formula.DecimalParameterObject>
 {

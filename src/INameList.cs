@@ -8,4 +8,6 @@ public interface INameList : IReferenceDataListener, IViewHost2 {
     void SetNames(IEnumerable<string> names);
     void AddName(string name);
     string GetName();
+    // The include editor asks for the window's dialog service under this name.
+    IMessageDialogService GetMessageHost() => GetDialogService();
 }

@@ -42,7 +42,7 @@ public interface IParameterObserver : IReferenceDataListener, IViewHost2
     void OnParametersInserted( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
     void OnParametersRemoved( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
     void OnParametersUpdated( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
-    void OnParametersRenamed( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
+    void OnParameterWindowGRequested( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
     void OnParametersSaved( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
     void OnParametersDeleted( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
     void OnParametersLoaded( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
@@ -51,7 +51,7 @@ public interface IParameterObserver : IReferenceDataListener, IViewHost2
     void OnParametersCleared( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
     void OnParametersCopied( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
     void OnParametersMoved( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
-    void OnParametersExported( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
+    void OnTradeGroupUnionsRequested( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
     void OnParametersImported( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
 }
 

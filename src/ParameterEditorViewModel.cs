@@ -52,7 +52,7 @@ public sealed class ParameterEditorViewModel : PortfolioViewModelBase<IParameter
                 View.OnParametersValidated(PortfolioManagerState, _oldParameterObjectHost);
                 break;
             case ParameterDataType.DateTime:
-                View.OnParametersEdited(PortfolioManagerState, _oldParameterObjectHost);
+                View.OnParameterWindowGRequested(PortfolioManagerState, _oldParameterObjectHost);
                 break;
             case ParameterDataType.Bool:
                 View.OnParametersRemoved(PortfolioManagerState, _oldParameterObjectHost);
@@ -73,7 +73,7 @@ public sealed class ParameterEditorViewModel : PortfolioViewModelBase<IParameter
                 View.OnParametersMoved(PortfolioManagerState, _oldParameterObjectHost);
                 break;
             case ParameterDataType.TradeGroupUnions:
-                View.OnParametersMerged(PortfolioManagerState, _oldParameterObjectHost);
+                View.OnTradeGroupUnionsRequested(PortfolioManagerState, _oldParameterObjectHost);
                 break;
             case ParameterDataType.Currency:
                 View.OnParametersUpdated(PortfolioManagerState, _oldParameterObjectHost);
