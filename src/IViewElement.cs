@@ -1,6 +1,6 @@
 /// <summary>
-/// Picker window for output fields.
+/// Picker window for output fields (OutputObject is its editor's name for it).
 /// </summary>
-public interface IViewElement : IReferenceDataListener
+public interface IViewElement : OutputObject
 {
 }

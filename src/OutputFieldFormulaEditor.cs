@@ -8,7 +8,7 @@ public sealed class OutputFieldFormulaEditor : DistinctSortedTypeHierarchyWrappe
     public OutputFieldFormulaEditor(OutputObject root, UserSession userSession, IObjectCollection<OutputFieldFormulaObject> fields)
     : base(root,
            userSession,
-           fields.__nb9f0c75f487ecdfe15580ad1(),
+           fields.GetSession(),
            fields.DatabaseModelObjectCollection,
            GetRootFormula(fields))
     {
