@@ -14,7 +14,8 @@ public sealed class FormulaXmlSerializer : ObjectXmlSerializer
 {
     public static Version SchemaVersion = new Version(1, 0);
 
-    private const string VersionAttribute = "Version";
+    // The name ObjectXmlSerializer.ReadVersion reads the version under.
+    private static readonly string VersionAttribute = ResourceStrings.Lookup(-467404714);
     private const string NameElement = nameof(FormulaObject.Name);
     private const string DescriptionElement = nameof(FormulaObject.Description);
     private const string DomainKeyElement = nameof(FormulaObject.DomainKey);

@@ -71,7 +71,8 @@ public sealed class OutputFieldXmlSerializer : ObjectXmlSerializer
 
     public override void WriteXml(XmlWriter writer)
     {
-        writer.WriteAttributeString("Version", SchemaVersion.ToString());
+        // Under the name ObjectXmlSerializer.ReadVersion reads it.
+        writer.WriteAttributeString(ResourceStrings.Lookup(-467404714), SchemaVersion.ToString());
         writer.WriteElementString(nameof(OutputFieldFormulaObject.Name), outputFieldFormulaObject.Name);
         writer.WriteElementString(nameof(OutputFieldFormulaObject.Category), outputFieldFormulaObject.Category);
         writer.WriteElementString(nameof(OutputFieldFormulaObject.Description), outputFieldFormulaObject.Description);
