@@ -1,16 +1,16 @@
 using FluentValidation;
 using PortfolioManager.DatabaseModel.Formula;
-using PortfolioManager.Validation.Validator.DatabaseModel;
 
 /// <summary>
-/// The save rules of a formula (FormulaObjectValidator): a name of 1 to 64 characters and a
-/// description of at most 2048; the code is checked by compiling it, not here.
+/// The rules of a formula (FormulaObjectValidator): a name of 1 to 64 characters and a
+/// description of at most 2048; the code is checked by compiling it, not here. They stand in the
+/// rule set the validator asks for ("Name").
 /// </summary>
 public sealed class FormulaRules : RuleSetValidator<FormulaObject>
 {
     public FormulaRules()
     {
-        RuleSet(TransactionAction.Save, () =>
+        RuleSet("Name", () =>
         {
             RuleFor(formula => formula.Name).NotNull().Length(1, 64).WithName("Name");
             RuleFor(formula => formula.Description).Length(0, 2048).WithName("Description");
@@ -19,14 +19,15 @@ public sealed class FormulaRules : RuleSetValidator<FormulaObject>
 }
 
 /// <summary>
-/// The save rules of an include of a formula (IncludeObjectValidator): a name of 1 to 64
-/// characters; its code is compiled by the validator and its uniqueness checked there.
+/// The rules of an include of a formula (IncludeObjectValidator): a name of 1 to 64 characters;
+/// its code is compiled by the validator and its uniqueness checked there. They stand in the rule
+/// set the validator asks for ("Name").
 /// </summary>
 public sealed class IncludeRules : RuleSetValidator<IncludeObject>
 {
     public IncludeRules()
     {
-        RuleSet(TransactionAction.Save, () =>
+        RuleSet("Name", () =>
         {
             RuleFor(include => include.Name).NotNull().Length(1, 64).WithName("Name");
         });

@@ -1,6 +1,8 @@
 using FluentValidation;
 using PortfolioManager.DatabaseModel.Formula;
 
+// The rules stand in the rule set SavedValueObjectsValidator asks for ("Name").
+
 /// <summary>
 /// A saved integer value must lie within its parameter's range, both ends allowed.
 /// </summary>
@@ -8,7 +10,7 @@ public sealed class IntegerSavedValueRules : RuleSetValidator<IntegerSavedValueO
 {
     public IntegerSavedValueRules()
     {
-        RuleSet("Default", () =>
+        RuleSet("Name", () =>
         {
             RuleFor(v => v.Value)
                 .GreaterThanOrEqualTo(v => v.IntegerParameterObject.MinValue)
@@ -25,7 +27,7 @@ public sealed class DoubleSavedValueRules : RuleSetValidator<DoubleSavedValueObj
 {
     public DoubleSavedValueRules()
     {
-        RuleSet("Default", () =>
+        RuleSet("Name", () =>
         {
             RuleFor(v => v.Value)
                 .GreaterThanOrEqualTo(v => v.DoubleParameterObject.MinValue)
@@ -43,7 +45,7 @@ public sealed class StringSavedValueValidator : RuleSetValidator<StringSavedValu
 {
     public StringSavedValueValidator()
     {
-        RuleSet("Default", () =>
+        RuleSet("Name", () =>
         {
             RuleFor(v => v.Value).NotNull().Length(0, 256).WithName(nameof(StringSavedValueObject.Value));
         });
