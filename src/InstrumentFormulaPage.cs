@@ -11,7 +11,7 @@ public sealed class InstrumentFormulaPage : OutputFieldFormulaViewModel<FormulaP
     /// it runs before the base constructor.
     /// </summary>
     public InstrumentFormulaPage(FormulaPageContext context, UserSession session, IObjectCollection<InstrumentFormulaObject> instrumentFormulas)
-        : base(context, session, instrumentFormulas.GetSource(), GetDefaultInstrumentFormula(instrumentFormulas))
+        : base(context, session, instrumentFormulas.GetSession(), GetDefaultInstrumentFormula(instrumentFormulas))
     {
         _instrumentFormulas = instrumentFormulas;
         // The collection must also implement IObjectEvents, or this cast throws
@@ -21,7 +21,7 @@ public sealed class InstrumentFormulaPage : OutputFieldFormulaViewModel<FormulaP
             Session.UserObject,
             (IObjectEvents<InstrumentFormulaObject>)instrumentFormulas,
             InstrumentFormulaObject,
-            GetFormulaService().GetInstrumentFormulas());
+            GetFormulaService().GetParameters());
     }
 
     public override string Title

@@ -6,7 +6,7 @@ public sealed class InstrumentFormulaViewModel : OutputFieldFormulaViewModel<For
 	private readonly ModelChangeLogger<InstrumentFormulaObject> _changeLogger;
 
 	public InstrumentFormulaViewModel(FormulaListHost host, UserSession userSession, IPersistentObjectSet<InstrumentFormulaObject> formulaObjects)
-		: base(host, userSession, formulaObjects.GetUnitOfWork(), formulaObjects.Current())
+		: base(host, userSession, formulaObjects.GetSession(), formulaObjects.Current())
 	{
 		_formulaObjects = formulaObjects;
 		// The change logger is built after the base constructor, so the session, the formula
