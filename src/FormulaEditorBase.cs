@@ -239,7 +239,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
         // updates the completion words.
         if (EntityValidator.ConfirmAction(View.GetMessageBoxService()))
         {
-            GetParameterManager().GetParameters().Delete(SelectedParameterObject);
+            GetParameterManager().GetParameters().Remove(SelectedParameterObject);
         }
     }
 

@@ -7,7 +7,7 @@ public sealed class FormulaIncludeObjectEditor : IncludeEditorBase<EditorContext
 	private readonly IObjectCollection<IncludeObject> _Includes;
 
 	public FormulaIncludeObjectEditor(EditorContext2 context, UserSession session, IObjectCollection<IncludeObject> includes, IEnumerable<string> names)
-		: base(context, session, includes.GetDataSession(), includes.DatabaseModelObjectCollection, GetInclude(includes), names)
+		: base(context, session, includes.GetSession(), includes.DatabaseModelObjectCollection, GetInclude(includes), names)
 	{
 		_Includes = includes;
 	}

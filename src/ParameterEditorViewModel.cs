@@ -12,7 +12,7 @@ public sealed class ParameterEditorViewModel : PortfolioViewModelBase<IParameter
     private readonly System.Windows.Input.ICommand _cancelCommand;
 
     public ParameterEditorViewModel(IParameterObserver view, UserSession session, IObjectCollection<ParameterBaseObject> databaseHost)
-        : base(view, session, databaseHost.GetKey(), false)
+        : base(view, session, databaseHost.GetSession(), false)
     {
         _oldParameterObjectHost = databaseHost;
 
