@@ -51,7 +51,9 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
             return createdInstance;
         });
 
-        return new ObjectFactory<TIncomeType>(criteriaOperatorFactory, instanceCreator);
+        var collection = unitOfWork.GetCollection<TIncomeType>(criteriaOperatorFactory);
+        collection.RegisterCollection(typeof(TDataType), new ObjectFactory<TIncomeType>(instanceCreator));
+        return collection;
     });
 
     /// <summary>
@@ -121,7 +123,7 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
         // user appears in exactly one of them.
         var query = new Func<UnitOfWork, XPQuery<TIncomeType>, IQueryable<TIncomeType>>((session, queryable) => queryable.Where(r => r.UserObject == ViewModelBase2.GetObjectInSession(session, userObject) && r.IsPending == isPending && r is TIncomeType));
         // Each list gets its own unit of work, separate from the one passed to the constructor.
-        var collection = new UnitOfWorkObjectList<TIncomeType>(unitOfWork.CreateUnitOfWork(), query);
+        var collection = new UnitOfWorkObjectList<TIncomeType>(unitOfWork.CreateUnitOfWork(), new SessionQueryCache<TIncomeType>(query));
 
         // The list is loaded as soon as the deferred value is first read.
         collection.ForceReload();
@@ -134,9 +136,9 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
         // The three rules below decide how an income's change is handled. Each one reads
         // IsPending, HasIsPendingChanged and whether any of the income's open share trades is
         // settled.
-        changeArgs.ytm(r => !(r.IsPending || r.HasIsPendingChanged) || (r.IsPending && r.HasIsPendingChanged && r.OpenShareTradeObjects.Any(s => !s.IsPending)));
-        changeArgs.yto(r => !r.IsPending && r.OpenShareTradeObjects.Any(s => !s.IsPending));
-        changeArgs.ytq(r => r.HasIsPendingChanged && r.OpenShareTradeObjects.Any(s => !s.IsPending));
+        changeArgs.AddReloadRule(r => !(r.IsPending || r.HasIsPendingChanged) || (r.IsPending && r.HasIsPendingChanged && r.OpenShareTradeObjects.Any(s => !s.IsPending)));
+        changeArgs.AddReloadRule(r => !r.IsPending && r.OpenShareTradeObjects.Any(s => !s.IsPending));
+        changeArgs.AddReloadRule(r => r.HasIsPendingChanged && r.OpenShareTradeObjects.Any(s => !s.IsPending));
     }
 
     protected UserObject GetUser() => m_UserObject;

@@ -182,6 +182,26 @@ namespace PortfolioManager.Csv.Models
     }
 }
 
+namespace PortfolioManager.Csv.Models.ForexTradeHistory.InteractiveBrokers
+{
+    /// <summary>
+    /// Named by the using lines of Page7Model.cs.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
+
+namespace PortfolioManager.Csv.Models.StockTransactionHistory.InteractiveBrokers
+{
+    /// <summary>
+    /// Named by the using lines of Page7Model.cs.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
+
 namespace PortfolioManager.Culture
 {
     /// <summary>
@@ -1216,6 +1236,17 @@ namespace PortfolioManager.Util.PropertyChangedLinker
     /// <summary>
     /// Also declared by PropertyChangedLinks.cs; declared here too so that the global alias
     /// PropertyChangedLinker (GlobalUsings.cs) always names a namespace.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
+
+namespace PortfolioManager.ImportTransaction.Exceptions
+{
+    /// <summary>
+    /// Named by the using lines (using Exceptions;) of OpenForexTrade.cs, OpenFuturesTrade.cs,
+    /// OpenMarginTradeBase.cs, OpenShareMarginTrade.cs, OpenShareTrade.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
