@@ -22,7 +22,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 		// Each list gets its own links object; sharing one would tie all six subscriptions to a
 		// single set of links.
 		PropertyChangedLinks openTradeLinks = GetPropertyChangedLinks();
-		ReadOnlyCustomBindingList<OpenTradeBaseObject> openTrades = this.session.GetEvents().xkw();
+		ReadOnlyCustomBindingList<OpenTradeBaseObject> openTrades = this.session.GetEvents().GetBuyTrades();
 		ParameterExpression openTradeList = Expression.Parameter(
 			typeof(ReadOnlyCustomBindingList<OpenTradeBaseObject>),
 			ResourceStrings.GetMessage(-467423972));
@@ -36,7 +36,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 			() => Count);
 
 		PropertyChangedLinks closeTradeLinks = GetPropertyChangedLinks();
-		ReadOnlyCustomBindingList<CloseTradeBaseObject> closeTrades = this.session.GetGroups().xdd();
+		ReadOnlyCustomBindingList<CloseTradeBaseObject> closeTrades = this.session.GetGroups().GetPendingTradeCollection();
 		ParameterExpression closeTradeList = Expression.Parameter(
 			typeof(ReadOnlyCustomBindingList<CloseTradeBaseObject>),
 			ResourceStrings.GetMessage(-467423972));
@@ -106,8 +106,8 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 	{
 		get
 		{
-			var showCloseTrades = this.session.GetGroups().xdd().Count;
-			var showOpenTrades = this.session.GetEvents().xkw().Count;
+			var showCloseTrades = this.session.GetGroups().GetPendingTradeCollection().Count;
+			var showOpenTrades = this.session.GetEvents().GetBuyTrades().Count;
 			// Adding a seventh list here also needs a matching subscription in the constructor, or
 			// screens will not refresh when that list changes.
 			return showCloseTrades + showOpenTrades + session.GetGoals().GetPendingTradeExpenses().Count +
