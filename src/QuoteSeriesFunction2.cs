@@ -19,15 +19,15 @@ public sealed class QuoteSeriesFunction2 : IFunction {
 
     public static QuoteTimeSeries Evaluate(IBusinessModelState state, string sourceName, string tickerName, TickerQuotesType quotesType) {
         if(state == null) {
-            throw new System.ArgumentNullException(nameof(state), Resources.Exceptions.ThereAreNoBusinessModel);
+            throw new System.ArgumentNullException(nameof(state), PortfolioManager.Resources.Exceptions.ThereAreNoBusinessModel);
         }
 
         if(string.IsNullOrEmpty(sourceName)) {
-            throw new System.ArgumentException(Resources.Exceptions.QuotesSourceNameNotSet, nameof(sourceName));
+            throw new System.ArgumentException(PortfolioManager.Resources.Exceptions.QuotesSourceNameNotSet, nameof(sourceName));
         }
 
         if(string.IsNullOrEmpty(tickerName)) {
-            throw new System.ArgumentException(Resources.Exceptions.QuotesOwnerNameNotSet, nameof(tickerName));
+            throw new System.ArgumentException(PortfolioManager.Resources.Exceptions.QuotesOwnerNameNotSet, nameof(tickerName));
         }
 
         // When the repository has no matching series, an empty series is returned instead of an

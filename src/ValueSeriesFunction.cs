@@ -17,20 +17,20 @@ public sealed class ValueSeriesFunction : IFunction {
 
     public static ValueTimeSeries Evaluate(IBusinessModelState state, QuoteTimeSeries quotes, ValueTimeSeries values, DateTime time, double precision) {
         if(state == null) {
-            throw new ArgumentNullException(nameof(state), Resources.Exceptions.ThereAreNoBusinessModel);
+            throw new ArgumentNullException(nameof(state), PortfolioManager.Resources.Exceptions.ThereAreNoBusinessModel);
         }
 
         if(quotes == null) {
-            throw new ArgumentNullException(nameof(quotes), Resources.Exceptions.QuotesSourceNotSet);
+            throw new ArgumentNullException(nameof(quotes), PortfolioManager.Resources.Exceptions.QuotesSourceNotSet);
         }
 
         if(values == null) {
-            throw new ArgumentNullException(nameof(values), Resources.Exceptions.ValuesSourceNotSet);
+            throw new ArgumentNullException(nameof(values), PortfolioManager.Resources.Exceptions.ValuesSourceNotSet);
         }
 
         // A precision of zero is allowed; only negative values are rejected.
         if(precision < 0.0) {
-            throw new ArgumentOutOfRangeException(nameof(precision), Resources.Exceptions.TimeSeriesGenerationPrecisionError);
+            throw new ArgumentOutOfRangeException(nameof(precision), PortfolioManager.Resources.Exceptions.TimeSeriesGenerationPrecisionError);
         }
 
         return TimeSeriesCalculator.BuildRisingSeries(quotes, values, time, precision);
