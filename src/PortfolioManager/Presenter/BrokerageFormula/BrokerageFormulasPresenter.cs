@@ -63,7 +63,7 @@ namespace PortfolioManager.Presenter.BrokerageFormula
                     // Refreshes the formula cache after every import attempt, whether it reported
                     // errors or not, so the list bound to BrokerageFormulaObjects is re-read in
                     // either case.
-                    Session.GetBrokerageFormulaCache().RaiseRefreshed();
+                    Session.GetBrokerageFormulaCache().Refresh();
                 }
             });
 

@@ -85,13 +85,13 @@ namespace PortfolioManager.Presenter.Formula
             {
                 IObjectSet<FormulaObject> queryUoW = Session.TransactionScopeContext().GetFormulaQuery();
 
-                FormulaObject nestedFormulaObject = queryUoW.OpenNestedSession().GetUnitOfWork()
+                FormulaObject nestedFormulaObject = queryUoW.OpenNestedSession().CreateNestedUnitOfWork()
                     .GetNestedObject<FormulaObject>(SelectedFormulaObject);
 
                 FormulaObject transactionScopeContextFormulaObject = FormulaListViewModel.CopyFormula(queryUoW, nestedFormulaObject);
 
                 var editFormulaObject =
-                    queryUoW.GetModelFactory().CreateCloneFor<FormulaObject, FormulaObject>(queryUoW,
+                    queryUoW.GetSession().GetChildCollection<FormulaObject, FormulaObject>(queryUoW,
                         transactionScopeContextFormulaObject);
 
                 // Refreshing after the editor returns makes the main list show any saved copy.

@@ -44,7 +44,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
         /// Read from the testing context on each get rather than from the transaction-scope store
         /// used by the formula list.
         /// </summary>
-        public ReadOnlyCustomBindingList<TestingDataSetObject> TestingDataSetObjects => Session.GetTestingDataSetProvider().TestingDataSetObjectCollection().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<TestingDataSetObject> TestingDataSetObjects => Session.GetTestingDataSetProvider().GetLazyDataSet().DatabaseModelObjectCollection;
 
         public TestingDataSetObject SelectedTestingDataSetObject
         {

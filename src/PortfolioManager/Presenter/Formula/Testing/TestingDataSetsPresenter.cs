@@ -124,7 +124,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
 				IObjectSet<TestingDataSetObject> dataSetHandle = Session.GetTestingDataSetProvider().GetDataSetHandle();
 				// The selected set is resolved inside a nested session opened on the handle before
 				// its values are synced into the copy.
-				TestingDataSetObject nestedObject = dataSetHandle.OpenNestedSession().GetTestingDataSetObjects().GetNestedObject<TestingDataSetObject>(SelectedTestingDataSetObject);
+				TestingDataSetObject nestedObject = dataSetHandle.OpenNestedSession().CreateNestedUnitOfWork().GetNestedObject<TestingDataSetObject>(SelectedTestingDataSetObject);
 				TestingDataSetObject copyObject = TestingDataSetProvider.SyncDataSetValues(dataSetHandle, nestedObject);
 				// The explicit cast throws InvalidCastException unless the handle also implements
 				// IObjectCollection<TestingDataSetObject>.
