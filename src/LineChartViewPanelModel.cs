@@ -13,12 +13,12 @@ public sealed class FormulaObjectPanel : FormulaEditorBase<Document2>
     private readonly ModelChangeLogger<FormulaObject> changeLogger;
 
     public FormulaObjectPanel(Document2 document, UserSession session, IPersistentObjectSet<FormulaObject> objects)
-        : base(document, session, objects.GetObjects(), objects.Current())
+        : base(document, session, objects.GetSession(), objects.Current())
     {
         formulaObjects = objects;
         // Runs after the base constructor, so the include and parameter managers are already set
         // up when their lists are read here.
-        changeLogger = FormulaListViewModel.CreateFormulaForUser(Session.UserObject, (IObjectEvents<FormulaObject>)objects, objects.Current(), GetIncludeManager().GetIncludes(), GetParameterManager().GetParameters());
+        changeLogger = FormulaListViewModel.CreateFormulaForUser(Session.UserObject, (IObjectEvents<FormulaObject>)objects, objects.Current(), GetIncludeManager().GetObjects(), GetParameterManager().GetParameters());
     }
 
     public override string Title
