@@ -44,7 +44,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		InitializeAccountGridViewPanelMenu();
 		InitializeBarItemEnabledStateManagerBindings();
 		UpdateShowAllCompatibleMenus();
-		CreateJob().ViewContent = Grid.Grid;
+		CreateJob().ViewContent = GetGrid().Grid;
 		SubscribeToMessages();
 	}
 
@@ -63,16 +63,16 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		weakEditMenuButtonClickListener = new WeakEventListener<ItemClickEventArgs>((sender, eventArgs) => {
 			// The null check runs first so the type check never sees an empty selection; only a
 			// TransactionItem carries the transaction ID needed to edit.
-			if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), Grid.SelectedItem) && ValidationDialogs.ValidateType<TransactionItem>(GetHost().GetOwnerWindow(), Grid.SelectedItem, ResourceStrings.Lookup(-467571380), ResourceStrings.Lookup(-467571330))) {
-				TransactionItem transactionItem = (TransactionItem) (object) Grid.SelectedItem;
+			if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem) && ValidationDialogs.ValidateType<TransactionItem>(GetHost().GetOwnerWindow(), GetGrid().SelectedItem, ResourceStrings.Lookup(-467571380), ResourceStrings.Lookup(-467571330))) {
+				TransactionItem transactionItem = (TransactionItem) (object) GetGrid().SelectedItem;
 				StartEditAccountTransaction(transactionItem.AccountTransactionObject.TypeSafeAccountTransactionObjectID);
 			}
 		});
 		weakDeleteMenuButtonClickListener = new WeakEventListener<ItemClickEventArgs>((sender, eventArgs) => {
 			// The user confirms before the type check, so a wrong row type is reported only after
 			// confirmation.
-			if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), Grid.SelectedItem) && ValidationDialogs.ConfirmAction(GetHost().GetOwnerWindow()) && ValidationDialogs.ValidateType<TransactionItem>(GetHost().GetOwnerWindow(), Grid.SelectedItem, ResourceStrings.Lookup(-467571380), ResourceStrings.Lookup(-467571330))) {
-				TransactionItem transactionItem = (TransactionItem) (object) Grid.SelectedItem;
+			if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem) && ValidationDialogs.ConfirmAction(GetHost().GetOwnerWindow()) && ValidationDialogs.ValidateType<TransactionItem>(GetHost().GetOwnerWindow(), GetGrid().SelectedItem, ResourceStrings.Lookup(-467571380), ResourceStrings.Lookup(-467571330))) {
+				TransactionItem transactionItem = (TransactionItem) (object) GetGrid().SelectedItem;
 				DeleteMenuButtonClickHandler(transactionItem.AccountTransactionObject.TypeSafeAccountTransactionObjectID);
 			}
 		});
@@ -87,7 +87,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		// UpdateShowAllCompatibleMenus once itself.
 		links.SubscribeLazy(accountGridViewPanelModel, m => m.ShowAll, UpdateShowAllCompatibleMenus);
 		PropertyChangedLinker.PropertyChangedLinks gridLinks = GetPropertyChangedLinks();
-		gridLinks.SubscribeLazy(Grid, g => g.SelectedItem, UpdateMenuButtonEnabledState);
+		gridLinks.SubscribeLazy(GetGrid(), g => g.SelectedItem, UpdateMenuButtonEnabledState);
 	}
 
 	private void SubscribeToMessages() {
@@ -99,20 +99,20 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 
 	private void InitializeRowCellMenuButtons() {
 		// Row buttons start disabled and are enabled only once a TransactionItem is selected.
-		Grid.AddRowCellMenuButton(ResourceStrings.Lookup(-467570716), ResourceStrings.Lookup(-467471017), ResourceStrings.Lookup(-467570812), weakEditMenuButtonClickListener, (sender) => {
+		GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467570716), ResourceStrings.Lookup(-467471017), ResourceStrings.Lookup(-467570812), weakEditMenuButtonClickListener, (sender) => {
 			sender.IsEnabled = false;
 		});
-		Grid.AddRowCellMenuButton(ResourceStrings.Lookup(-467570767), ResourceStrings.Lookup(-467570857), ResourceStrings.Lookup(-467570828), weakDeleteMenuButtonClickListener, (sender) => {
+		GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467570767), ResourceStrings.Lookup(-467570857), ResourceStrings.Lookup(-467570828), weakDeleteMenuButtonClickListener, (sender) => {
 			sender.IsEnabled = false;
 		});
 	}
 
 	private void InitializeRelations() {
-		Grid.AddConverterColumn(r => r.TransactionDate, ResourceStrings.Lookup(-467443449), null);
-		Grid.AddConverterColumn(r => r.Category, ResourceStrings.Lookup(-467416658), null);
-		Grid.AddMoneyColumn(r => r.Amount, ResourceStrings.Lookup(-467571651), false, null);
-		Grid.AddMoneyColumn(r => r.AmountInAccountCurrency, ResourceStrings.Lookup(-467571257), false, null);
-		Grid.AddHtmlColumn(r => r.Description, ResourceStrings.Lookup(-467417051), null);
+		GetGrid().AddConverterColumn(r => r.TransactionDate, ResourceStrings.Lookup(-467443449), null);
+		GetGrid().AddConverterColumn(r => r.Category, ResourceStrings.Lookup(-467416658), null);
+		GetGrid().AddMoneyColumn(r => r.Amount, ResourceStrings.Lookup(-467571651), false, null);
+		GetGrid().AddMoneyColumn(r => r.AmountInAccountCurrency, ResourceStrings.Lookup(-467571257), false, null);
+		GetGrid().AddHtmlColumn(r => r.Description, ResourceStrings.Lookup(-467417051), null);
 	}
 
 	/// <summary>
@@ -211,16 +211,16 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 	private void UpdateMenuButtonEnabledState() {
 		// Bar items and row buttons are switched together, so both ways to edit or delete always
 		// agree.
-		if (Grid.SelectedItem != null && Grid.SelectedItem is TransactionItem) {
+		if (GetGrid().SelectedItem != null && GetGrid().SelectedItem is TransactionItem) {
 			CreateJob().BarItems[ResourceStrings.Lookup(-467570716)].IsEnabled = true;
-			Grid.RowCellMenuButtons[ResourceStrings.Lookup(-467570716)].IsEnabled = true;
+			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467570716)].IsEnabled = true;
 			CreateJob().BarItems[ResourceStrings.Lookup(-467570767)].IsEnabled = true;
-			Grid.RowCellMenuButtons[ResourceStrings.Lookup(-467570767)].IsEnabled = true;
+			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467570767)].IsEnabled = true;
 		} else {
 			CreateJob().BarItems[ResourceStrings.Lookup(-467570716)].IsEnabled = false;
-			Grid.RowCellMenuButtons[ResourceStrings.Lookup(-467570716)].IsEnabled = false;
+			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467570716)].IsEnabled = false;
 			CreateJob().BarItems[ResourceStrings.Lookup(-467570767)].IsEnabled = false;
-			Grid.RowCellMenuButtons[ResourceStrings.Lookup(-467570767)].IsEnabled = false;
+			GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467570767)].IsEnabled = false;
 		}
 	}
 }

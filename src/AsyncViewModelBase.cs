@@ -27,7 +27,7 @@ public abstract class AsyncViewModelBase<T0> : TrackingScopeProvider, IJobFactor
         logger = new LogFileNameFormatter();
         // Any name lookup through these links throws.
         propertyChangedLinks = new PropertyChangedLinks(name => { throw new NotSupportedException(); });
-        latch = new OneTimeLatch();
+        latch = new OneTimeLatch(false);
         this.taskQueue = taskQueue;
         job = new BarMenuView();
         this.host = host;
@@ -79,7 +79,7 @@ public abstract class AsyncViewModelBase<T0> : TrackingScopeProvider, IJobFactor
             default:
                 // Any type other than Error, Warning or Info throws after the status message has
                 // already been added.
-                throw new InvalidEnumException(type);
+                throw new InvalidEnumException(type, "No log level for message type " + type);
         }
     }
 
@@ -140,12 +140,12 @@ public abstract class AsyncViewModelBase<T0> : TrackingScopeProvider, IJobFactor
 
     protected virtual void OnLoadingStarted()
     {
-        CreateJob().ViewPanelStateType = ViewState.Loading;
+        CreateJob().ViewPanelStateType = Views.ViewState.Loading;
     }
 
     protected virtual void OnLoadingCompleted(Optional<T0> result)
     {
-        CreateJob().ViewPanelStateType = ViewState.View;
+        CreateJob().ViewPanelStateType = Views.ViewState.View;
     }
 
     /// <summary>
@@ -164,7 +164,7 @@ public abstract class AsyncViewModelBase<T0> : TrackingScopeProvider, IJobFactor
             GetHost().GetDispatcher().BeginInvoke(new Action(() =>
             {
                 string title = ResourceStrings.Lookup(-467534977);
-                new ExceptionDialogWindow(title, exception, GetHost().GetOwnerWindow()).ShowDialog();
+                new ExceptionViewer(title, exception, GetHost().GetOwnerWindow()).ShowDialog();
             }), Array.Empty<object>());
             return (Optional<T0>)OptionFactory.GetSharedInstance();
         }

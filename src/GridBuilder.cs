@@ -527,13 +527,13 @@ public sealed class GridBuilder<T> : SimpleBindableObject
     /// </summary>
     static DataTemplate GetGridCellDisplayTemplate_Editor(string fieldName)
     {
-        return GetLabelDisplayTemplate(typeof(EnumValueLabel), EnumValueLabel.EnumValueProperty.Name, fieldName);
+        return GetLabelDisplayTemplate(typeof(EnumTextBlock), EnumTextBlock.EnumValueProperty.Name, fieldName);
     }
 
     static Style GetGridCellPrintStyle_Editor(string fieldName)
     {
         Type t = typeof(DisplayEnumValueTextEditControl);
-        string s_p1 = DisplayEnumValueTextEditControl.EnumValue_PropertyDefinition.Name;
+        string s_p1 = DisplayEnumValueTextEditControl.EnumValueProperty.Name;
 
         string xaml = string.Format(ResourceStrings.GetMessage(-467592668), t.Name, s_p1, fieldName);
         return LoadPrintStyle(t, xaml);
@@ -547,8 +547,8 @@ public sealed class GridBuilder<T> : SimpleBindableObject
 
     static Style GetGridCellPrintStyle_Double(string fieldName)
     {
-        return GetEditorPrintStyle(typeof(AbbreviatedDoubleTextEdit),
-            AbbreviatedDoubleTextEdit.NullableDoubleValueProperty.Name, AbbreviatedDoubleTextEdit.TextEditStyleProperty.Name, fieldName);
+        return GetEditorPrintStyle(typeof(RawQuoteEditControl),
+            RawQuoteEditControl.NullableDoubleValueProperty.Name, RawQuoteEditControl.TextEditStyleProperty.Name, fieldName);
     }
 
     /// <summary>
@@ -563,8 +563,8 @@ public sealed class GridBuilder<T> : SimpleBindableObject
 
     static Style GetGridCellPrintStyle_Long(string fieldName)
     {
-        return GetEditorPrintStyle(typeof(AbbreviatedLongTextEdit),
-            AbbreviatedLongTextEdit.NullableLongValueProperty.Name, AbbreviatedLongTextEdit.TextEditStyleProperty.Name, fieldName);
+        return GetEditorPrintStyle(typeof(AbbreviatedNumberTextEdit),
+            AbbreviatedNumberTextEdit.NullableLongValueProperty.Name, AbbreviatedNumberTextEdit.TextEditStyleProperty.Name, fieldName);
     }
 
     static DataTemplate GetGridCellDisplayTemplate_Integer(string fieldName, bool totalSummary)
@@ -582,19 +582,19 @@ public sealed class GridBuilder<T> : SimpleBindableObject
     static DataTemplate GetGridCellDisplayTemplate_Aligned(string fieldName, bool totalSummary)
     {
         return GetFlashingDisplayTemplate(typeof(AlignedTextControl),
-            AlignedTextControl.ValueProperty.Name, AlignedTextControl.BackgroundBrushProperty.Name, fieldName, totalSummary);
+            AlignedTextControl.DecimalValueProperty.Name, AlignedTextControl.BackgroundBrushProperty.Name, fieldName, totalSummary);
     }
 
     static Style GetGridCellPrintStyle_Aligned(string fieldName)
     {
-        return GetEditorPrintStyle(typeof(AlignedTextEdit),
-            AlignedTextEdit.ValueProperty.Name, AlignedTextEdit.TextEditStyleProperty.Name, fieldName);
+        return GetEditorPrintStyle(typeof(DecimalTextControl),
+            DecimalTextControl.DecimalValueProperty.Name, DecimalTextControl.TextEditStyleProperty.Name, fieldName);
     }
 
     static DataTemplate GetGridCellDisplayTemplate_Html(string fieldName)
     {
-        Type t = typeof(HtmlLabel);
-        string xaml = string.Format(ResourceStrings.GetMessage(-467592149), t.Name, HtmlLabel.HtmlProperty.Name, fieldName);
+        Type t = typeof(HtmlTextBlock);
+        string xaml = string.Format(ResourceStrings.GetMessage(-467592149), t.Name, HtmlTextBlock.HtmlProperty.Name, fieldName);
         return LoadDisplayTemplate(ResourceStrings.GetMessage(-467591848), t, xaml);
     }
 
@@ -654,8 +654,8 @@ public sealed class GridBuilder<T> : SimpleBindableObject
 
     static Style GetGridCellPrintStyle_Money(string fieldName)
     {
-        return GetEditorPrintStyle(typeof(MoneyTextEdit),
-            MoneyTextEdit.MoneyProperty.Name, MoneyTextEdit.TextEditStyleProperty.Name, fieldName);
+        return GetEditorPrintStyle(typeof(MoneyControl),
+            MoneyControl.MoneyProperty.Name, MoneyControl.TextEditStyleProperty.Name, fieldName);
     }
 
     static DataTemplate GetGridCellDisplayTemplate_Percent(string fieldName, bool totalSummary)
@@ -1092,6 +1092,24 @@ public sealed class GridBuilder<T> : SimpleBindableObject
             // A header style is always built from the options, including the default colour when
             // none is set.
             column.HeaderStyle = GetGridHeader(dc.GetHeaderColor());
+            column.ShowInColumnChooser = dc.IsActive();
+            if (!dc.IsShowEditor() || dc.IsReadOnly())
+            {
+                column.AllowEditing = DefaultBoolean.False;
+            }
+            if (dc.GetAllowSorting().HasValue)
+            {
+                column.AllowSorting = dc.GetAllowSorting().Value ? DefaultBoolean.True : DefaultBoolean.False;
+            }
+            if (dc.IsGroupable())
+            {
+                column.AllowGrouping = DefaultBoolean.True;
+            }
+            if (dc.IsSortAscending() && Grid.ItemsSource != null)
+            {
+                CollectionViewSource.GetDefaultView(Grid.ItemsSource).SortDescriptions.Add(
+                    new System.ComponentModel.SortDescription(column.FieldName, System.ComponentModel.ListSortDirection.Ascending));
+            }
 
         }
 

@@ -33,7 +33,7 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
     // subscription in ConfigureSelectedItemBehavior.
     UpdateRibbonItems();
 
-    RibbonDefinition.ViewContent = Grid.Grid;
+    CreateJob().ViewContent = GetGrid().Grid;
     // Subscribing last means no reload message can arrive before the grid, buttons and ribbon are
     // built.
     SetupHandles();
@@ -54,12 +54,12 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
         delegate (object sender, ItemClickEventArgs e) {
           // Nothing is launched when no row is selected. The edit entry always receives parameters
           // bound from exactly one item.
-          if (ValidationDialogs.ValidateNotNull(MainDockPanel.GetOwnerWindow(), Grid.SelectedItem)) {
+          if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
             var parameters = new Dictionary<string, object>();
             // The one parameter dictionary is passed as a single-element sequence, and the binder
             // fills it from the selected group.
-            ItemBinder.Bind(Grid.SelectedItem, SequenceExtensions.ToSingleEnumerable(parameters));
-            ActionLauncher.Launch(ApplicationState, DomainCatalog.Current().GetTradeGroupEntry(), parameters, MainDockPanel.GetOwnerWindow());
+            ItemBinder.Bind(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(parameters));
+            ActionLauncher.Launch(GetUserSession(), DomainCatalog.Current().GetTradeGroupEntry(), parameters, GetHost().GetOwnerWindow());
           }
         }
     );
@@ -75,25 +75,25 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
   private void ConfigureSelectedItemBehavior() {
     // While ShowAll is on, the date-range ribbon items are disabled, because CreateLoadTask
     // ignores the range in that case.
-    PropertyChangedLinks.SubscribeLazy(contentBasePanelModel, x => x.ShowAll, UpdateRibbonItems);
+    GetPropertyChangedLinks().SubscribeLazy(contentBasePanelModel, x => x.ShowAll, UpdateRibbonItems);
     // Keeps the edit button in step with the selection, so a cleared selection disables it again.
-    PropertyChangedLinks.SubscribeLazy(Grid, x => x.SelectedItem, UpdateEditButtonState);
+    GetPropertyChangedLinks().SubscribeLazy(GetGrid(), x => x.SelectedItem, UpdateEditButtonState);
   }
 
   private void SetupHandles() {
     // All five topics share one handler. A change to groups, trades, closed trades, expenses or
     // incomes triggers a full reload, not an incremental update.
-    MessageManager.GetInstance().Subscribe(Views.NotificationTopic.TradeGroups, InstanceKey, PropertyChangedMessageHandle, true);
-    MessageManager.GetInstance().Subscribe(Views.NotificationTopic.Trades, InstanceKey, PropertyChangedMessageHandle, true);
-    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadClosedTrades, InstanceKey, PropertyChangedMessageHandle, true);
-    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, InstanceKey, PropertyChangedMessageHandle, true);
-    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, InstanceKey, PropertyChangedMessageHandle, true);
+    MessageManager.GetInstance().Subscribe(Views.NotificationTopic.TradeGroups, GetSession(), PropertyChangedMessageHandle, true);
+    MessageManager.GetInstance().Subscribe(Views.NotificationTopic.Trades, GetSession(), PropertyChangedMessageHandle, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadClosedTrades, GetSession(), PropertyChangedMessageHandle, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetSession(), PropertyChangedMessageHandle, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), PropertyChangedMessageHandle, true);
   }
 
   private void AddEditButton() {
     // The button starts disabled because nothing is selected yet. UpdateEditButtonState finds it
     // again by this same resource key.
-    Grid.AddRowCellMenuButton(ResourceStrings.Lookup(-467574238), ResourceStrings.Lookup(-467573812), ResourceStrings.Lookup(-467573778), EditSelectedTradeGroupHandle, button => button.IsEnabled = false);
+    GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467574238), ResourceStrings.Lookup(-467573812), ResourceStrings.Lookup(-467573778), EditSelectedTradeGroupHandle, button => button.IsEnabled = false);
   }
 
   protected override void OnLoadingStarted() {
@@ -105,7 +105,7 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
 
   protected override Optional<ListValuePair<TradeGroup, DividendViewModel>> CreateLoadTask() {
     // A fresh state object is built on every load, so filters never pile up across reloads.
-    var irrelvantFilters = new BusinessModelStateImpl(ApplicationState);
+    var irrelvantFilters = new BusinessModelStateImpl(GetUserSession());
 
     // With ShowAll on, no date filter is added and every group of the configured status is
     // returned.
@@ -124,7 +124,7 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
     viewModel.ApplyFilters();
     // Binds the collection to the panel's dispatcher so that later changes to it are tied to the
     // UI's dispatcher.
-    viewModel.BindDispatcher(MainDockPanel.GetDispatcher());
+    viewModel.BindDispatcher(GetHost().GetDispatcher());
 
     // The value half of the pair is always a new default instance. Only the group list depends on
     // the filters.
@@ -134,14 +134,14 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
   private void UpdateRibbonItems() {
     // Both ribbon keys must match items already defined in RibbonDefinition, because the indexer
     // looks them up by key.
-    RibbonDefinition.BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !contentBasePanelModel.ShowAll;
-    RibbonDefinition.BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !contentBasePanelModel.ShowAll;
+    CreateJob().BarItems[ResourceStrings.Lookup(-467572055)].IsEnabled = !contentBasePanelModel.ShowAll;
+    CreateJob().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !contentBasePanelModel.ShowAll;
   }
 
   private void UpdateEditButtonState() {
     // Enabled exactly when a row is selected, which matches the null check made before launching
     // the editor.
-    Grid.RowCellMenuButtons[ResourceStrings.Lookup(-467574238)].IsEnabled = Grid.SelectedItem != null;
+    GetGrid().RowCellMenuButtons[ResourceStrings.Lookup(-467574238)].IsEnabled = GetGrid().SelectedItem != null;
   }
 
   /// <summary>
@@ -149,11 +149,12 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
   /// visible by default, and the rest can be shown through the grid's column chooser.
   /// </summary>
   private void ConfigureGrid() {
+    GridBuilder<TradeGroup> Grid = GetGrid();
     // Name and Description are the only columns with filtering enabled.
-    Grid.AddConverterColumn(x => x.Name, "Name", column => column.AllowFiltering(true));
+    Grid.AddConverterColumn(x => x.Name, "Name", column => column.SetFiltering(true));
 
     Grid.AddHtmlColumn(x => x.Description, "Description", column => {
-      column.AllowFiltering(true);
+      column.SetFiltering(true);
       column.SetVisible(false);
     });
 

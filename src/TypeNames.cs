@@ -11,4 +11,10 @@ public static class TypeNames
     /// <param name="type"></param>
     /// <returns></returns>
     public static string GetQualifiedTypeInfo(this System.Type type) => $"{type.Namespace}, {type.Assembly.FullName}";
+
+    /// <summary>
+    /// Returns the XAML namespace that maps the type's CLR namespace in its assembly, for a parser
+    /// context that loads XAML naming the type.
+    /// </summary>
+    public static string GetXmlNamespace(System.Type type) => $"clr-namespace:{type.Namespace};assembly={type.Assembly.GetName().Name}";
 }

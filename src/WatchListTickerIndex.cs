@@ -12,26 +12,26 @@ public sealed class WatchListTickerIndex : WatchListModelBase<CurrencyPairTicker
             base(panelManager, session, ResourceStrings.Lookup(-467582591), watchListXPO)
     {
         // The ticker column is the only one with sorting switched on through its options.
-        GetGridBuilder().AddTickerColumn(t => t.Ticker, "ITicker", o => o.SetSorting(true));
+        GetGrid().AddTickerColumn(t => t.Ticker, "ITicker", o => o.SetAllowSorting(true));
 
-        GetGridBuilder().AddConverterColumn(p => p.Quote.DateTime, "DateTime", null);
-        GetGridBuilder().AddBoolColumnA(p => p.Quote.Volume, "Volume", true, null);
-        GetGridBuilder().AddCheckColumn(p => p.Quote.Close, "Close", true, null);
-        GetGridBuilder().AddCheckColumn(p => p.Quote.Open, "Open", true, null);
-        GetGridBuilder().AddCheckColumn(p => p.Quote.High, "High", true, null);
-        GetGridBuilder().AddCheckColumn(p => p.Quote.Low, "Low", true, null);
+        GetGrid().AddConverterColumn(p => p.Quote.DateTime, "DateTime", null);
+        GetGrid().AddBoolColumnA(p => p.Quote.Volume, "Volume", true, null);
+        GetGrid().AddCheckColumn(p => p.Quote.Close, "Close", true, null);
+        GetGrid().AddCheckColumn(p => p.Quote.Open, "Open", true, null);
+        GetGrid().AddCheckColumn(p => p.Quote.High, "High", true, null);
+        GetGrid().AddCheckColumn(p => p.Quote.Low, "Low", true, null);
         // Aux1 and Aux2 keep their columns but have filtering turned off.
-        GetGridBuilder().AddCheckColumn(p => p.Quote.Aux1, "Aux1", true, o => o.SetFiltering(false));
-        GetGridBuilder().AddCheckColumn(p => p.Quote.Aux2, "Aux2", true, o => o.SetFiltering(false));
+        GetGrid().AddCheckColumn(p => p.Quote.Aux1, "Aux1", true, o => o.SetFiltering(false));
+        GetGrid().AddCheckColumn(p => p.Quote.Aux2, "Aux2", true, o => o.SetFiltering(false));
 
         // These per-ticker statistics pass false where the quote columns pass true.
-        GetGridBuilder().AddCheckColumn(t => t.Ticker.FiftyTwoWeekHigh, "FiftyTwoWeekHigh", false, null);
-        GetGridBuilder().AddCheckColumn(t => t.Ticker.FiftyTwoWeekLow, "FiftyTwoWeekLow", false, null);
-        GetGridBuilder().AddCheckColumn(t => t.Ticker.FiftyDayAverage, "FiftyDayAverage", false, null);
-        GetGridBuilder().AddCheckColumn(t => t.Ticker.TwoHundredDayAverage, "TwoHundredDayAverage", false, null);
+        GetGrid().AddCheckColumn(t => t.Ticker.FiftyTwoWeekHigh, "FiftyTwoWeekHigh", false, null);
+        GetGrid().AddCheckColumn(t => t.Ticker.FiftyTwoWeekLow, "FiftyTwoWeekLow", false, null);
+        GetGrid().AddCheckColumn(t => t.Ticker.FiftyDayAverage, "FiftyDayAverage", false, null);
+        GetGrid().AddCheckColumn(t => t.Ticker.TwoHundredDayAverage, "TwoHundredDayAverage", false, null);
         // Currency columns show only the code, so a pair with a null base or term currency has
         // nothing to read here.
-        GetGridBuilder().AddConverterColumn(t => t.Ticker.BaseCurrency.Code, "BaseCurrency", null);
-        GetGridBuilder().AddConverterColumn(t => t.Ticker.TermCurrency.Code, "TermCurrency", null);
+        GetGrid().AddConverterColumn(t => t.Ticker.BaseCurrency.Code, "BaseCurrency", null);
+        GetGrid().AddConverterColumn(t => t.Ticker.TermCurrency.Code, "TermCurrency", null);
     }
 }

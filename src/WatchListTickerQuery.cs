@@ -15,28 +15,28 @@ public sealed class WatchListTickerQuery : WatchListModelBase<TickerBase> {
 	/// Column order here is the grid order.
 	/// </summary>
 	private void ConfigureColumns() {
-		GetGridBuilder().AddTickerColumn(p => p.Ticker, ResourceStrings.Lookup(-467433451), v => {
+		GetGrid().AddTickerColumn(p => p.Ticker, ResourceStrings.Lookup(-467433451), v => {
 			v.SetVisible(true);
 		});
-		GetGridBuilder().AddConverterColumn(p => p.Ticker.Description, ResourceStrings.Lookup(-467417051), v => {
+		GetGrid().AddConverterColumn(p => p.Ticker.Description, ResourceStrings.Lookup(-467417051), v => {
 			v.SetVisible(true);
 			v.SetAllowSorting(false);
 		});
 		// Passing null leaves this column's default settings unchanged.
-		GetGridBuilder().AddConverterColumn(p => p.Quote.DateTime, ResourceStrings.Lookup(-467582646), null);
-		GetGridBuilder().AddBoolColumnA(p => p.Quote.Volume, ResourceStrings.Lookup(-467412081), true, null);
-		GetGridBuilder().AddCheckColumn(p => p.Quote.Close, ResourceStrings.Lookup(-467411997), true, null);
-		GetGridBuilder().AddCheckColumn(p => p.Quote.Open, ResourceStrings.Lookup(-467412029), true, null);
-		GetGridBuilder().AddCheckColumn(p => p.Quote.High, ResourceStrings.Lookup(-467412002), true, null);
-		GetGridBuilder().AddCheckColumn(p => p.Quote.Low, ResourceStrings.Lookup(-467412011), true, null);
-		GetGridBuilder().AddCheckColumn(p => p.Quote.Aux1, ResourceStrings.Lookup(-467582632), true,
+		GetGrid().AddConverterColumn(p => p.Quote.DateTime, ResourceStrings.Lookup(-467582646), null);
+		GetGrid().AddBoolColumnA(p => p.Quote.Volume, ResourceStrings.Lookup(-467412081), true, null);
+		GetGrid().AddCheckColumn(p => p.Quote.Close, ResourceStrings.Lookup(-467411997), true, null);
+		GetGrid().AddCheckColumn(p => p.Quote.Open, ResourceStrings.Lookup(-467412029), true, null);
+		GetGrid().AddCheckColumn(p => p.Quote.High, ResourceStrings.Lookup(-467412002), true, null);
+		GetGrid().AddCheckColumn(p => p.Quote.Low, ResourceStrings.Lookup(-467412011), true, null);
+		GetGrid().AddCheckColumn(p => p.Quote.Aux1, ResourceStrings.Lookup(-467582632), true,
 			v => { v.SetAllowSorting(false); });
-		GetGridBuilder().AddCheckColumn(p => p.Quote.Aux2, ResourceStrings.Lookup(-467582633), true,
+		GetGrid().AddCheckColumn(p => p.Quote.Aux2, ResourceStrings.Lookup(-467582633), true,
 			v => { v.SetAllowSorting(false); });
 		// The 52-week and moving-average columns pass false where the quote columns pass true.
-		GetGridBuilder().AddCheckColumn(p => p.Ticker.FiftyTwoWeekHigh, ResourceStrings.Lookup(-467582622), false, null);
-		GetGridBuilder().AddCheckColumn(p => p.Ticker.FiftyTwoWeekLow, ResourceStrings.Lookup(-467582595), false, null);
-		GetGridBuilder().AddCheckColumn(p => p.Ticker.FiftyDayAverage, ResourceStrings.Lookup(-467582705), false, null);
-		GetGridBuilder().AddCheckColumn(p => p.Ticker.TwoHundredDayAverage, ResourceStrings.Lookup(-467582696), false, null);
+		GetGrid().AddCheckColumn(p => p.Ticker.FiftyTwoWeekHigh, ResourceStrings.Lookup(-467582622), false, null);
+		GetGrid().AddCheckColumn(p => p.Ticker.FiftyTwoWeekLow, ResourceStrings.Lookup(-467582595), false, null);
+		GetGrid().AddCheckColumn(p => p.Ticker.FiftyDayAverage, ResourceStrings.Lookup(-467582705), false, null);
+		GetGrid().AddCheckColumn(p => p.Ticker.TwoHundredDayAverage, ResourceStrings.Lookup(-467582696), false, null);
 	}
 }

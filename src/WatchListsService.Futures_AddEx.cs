@@ -18,34 +18,34 @@ public sealed class FuturesWatchListColumns : WatchListModelBase<FuturesTicker>
 
     private void BuildColumns()
     {
-        CreateGridBuilder().AddTickerColumn(x => x.Ticker, "Ticker", o => o.SetReadOnly(true));
+        GetGrid().AddTickerColumn(x => x.Ticker, "Ticker", o => o.SetReadOnly(true));
         // The description starts hidden and read-only, the same way the ticker column beside it is
         // read-only.
-        CreateGridBuilder().AddConverterColumn(x => x.Ticker.Description, "Description", o =>
+        GetGrid().AddConverterColumn(x => x.Ticker.Description, "Description", o =>
         {
             o.SetReadOnly(true);
             o.SetVisible(false);
         });
         // Grid columns appear in the order they are added, so moving one of these calls moves its
         // column in the watch list.
-        CreateGridBuilder().AddConverterColumn(x => x.Quote.DateTime, "Date", null);
-        CreateGridBuilder().AddBoolColumnA(x => x.Quote.Volume, "Volume", true, null);
-        CreateGridBuilder().AddCheckColumn(x => x.Quote.Close, "Close", true, null);
-        CreateGridBuilder().AddCheckColumn(x => x.Quote.Open, "Open", true, null);
-        CreateGridBuilder().AddCheckColumn(x => x.Quote.High, "High", true, null);
-        CreateGridBuilder().AddCheckColumn(x => x.Quote.Low, "Low", true, null);
+        GetGrid().AddConverterColumn(x => x.Quote.DateTime, "Date", null);
+        GetGrid().AddBoolColumnA(x => x.Quote.Volume, "Volume", true, null);
+        GetGrid().AddCheckColumn(x => x.Quote.Close, "Close", true, null);
+        GetGrid().AddCheckColumn(x => x.Quote.Open, "Open", true, null);
+        GetGrid().AddCheckColumn(x => x.Quote.High, "High", true, null);
+        GetGrid().AddCheckColumn(x => x.Quote.Low, "Low", true, null);
         // Aux1 and Aux2 of the quote carry open interest and price for futures and start hidden.
-        CreateGridBuilder().AddCheckColumn(x => x.Quote.Aux1, "Interest", true, o => o.SetVisible(false));
-        CreateGridBuilder().AddCheckColumn(x => x.Quote.Aux2, "Price", true, o => o.SetVisible(false));
+        GetGrid().AddCheckColumn(x => x.Quote.Aux1, "Interest", true, o => o.SetVisible(false));
+        GetGrid().AddCheckColumn(x => x.Quote.Aux2, "Price", true, o => o.SetVisible(false));
 
         // These columns read from the ticker rather than the quote, and pass false where the quote
         // columns pass true.
-        CreateGridBuilder().AddCheckColumn(x => x.Ticker.FiftyTwoWeekHigh, "52w-High", false, null);
-        CreateGridBuilder().AddCheckColumn(x => x.Ticker.FiftyTwoWeekLow, "52w-Low", false, null);
-        CreateGridBuilder().AddCheckColumn(x => x.Ticker.FiftyDayAverage, "50d-average", false, null);
-        CreateGridBuilder().AddCheckColumn(x => x.Ticker.TwoHundredDayAverage, "200d-average", false, null);
-        CreateGridBuilder().AddCheckColumn(x => x.Ticker.TickSize, "Tick size", false, null);
-        CreateGridBuilder().AddCheckColumn(x => x.Ticker.TickValue, "Tick value", false, null);
+        GetGrid().AddCheckColumn(x => x.Ticker.FiftyTwoWeekHigh, "52w-High", false, null);
+        GetGrid().AddCheckColumn(x => x.Ticker.FiftyTwoWeekLow, "52w-Low", false, null);
+        GetGrid().AddCheckColumn(x => x.Ticker.FiftyDayAverage, "50d-average", false, null);
+        GetGrid().AddCheckColumn(x => x.Ticker.TwoHundredDayAverage, "200d-average", false, null);
+        GetGrid().AddCheckColumn(x => x.Ticker.TickSize, "Tick size", false, null);
+        GetGrid().AddCheckColumn(x => x.Ticker.TickValue, "Tick value", false, null);
     }
 }
 
