@@ -19,6 +19,11 @@ public sealed class NewTradingNoteWindow : Views.TextEditorWindowBase, IEditable
         return m_EditTradingNoteWindowModel;
     }
 
+    public IMessageDialogService GetOwnerWindow()
+    {
+        return GetDialogService();
+    }
+
     System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
     {
         get { return Dispatcher; }

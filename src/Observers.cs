@@ -62,9 +62,9 @@ public interface IAccountTransactionObserver : IReferenceDataListener, IViewHost
 }
 
 /// <summary>
-/// Combines a named item with a way to push a new name to it through NotifyName.
+/// Combines an editable named item with a way to push a new name to it through NotifyName.
 /// </summary>
-public interface IEntityNotifier : INamedItem, IReferenceDataListener, IViewHost2
+public interface IEntityNotifier : IEditable, IReferenceDataListener, IViewHost2
 {
     void NotifyName( string name );
 }

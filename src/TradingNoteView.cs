@@ -15,14 +15,14 @@ public sealed class TradingNoteView : TradingNoteViewModelBase<IEditable>
     /// <param name="session">The <see cref="UserSession"/>.</param>
     /// <param name="tradingNotes">The trading note objects.</param>
     public TradingNoteView(IEditable editable, UserSession session, IObjectCollection<TradingNoteObject> tradingNotes)
-        : base(editable, session, tradingNotes.CreateBlank(), ReduceTradingNoteObject(tradingNotes))
+        : base(editable, session, tradingNotes.GetSession(), ReduceTradingNoteObject(tradingNotes))
     {
         // The collection is kept so that the change logger created below can be built from it.
         this.tradingNotes = tradingNotes;
 
-        // The logger is only created when the owner type is Security; otherwise changeLogger stays
+        // The logger is only created when a trade owns the note; otherwise changeLogger stays
         // null, so any later use must allow for that.
-        if (TradingNoteObject.TradingNoteOwnerType == TradingNoteObject.NoteOwnerType.Security)
+        if (TradingNoteObject.TradingNoteOwnerType != TradingNoteOwnerType.None)
         {
             this.changeLogger = TradingNotesDataSource.CreateUserTradingNoteSource(Session.UserObject, this.tradingNotes);
         }

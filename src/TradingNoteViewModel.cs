@@ -6,11 +6,11 @@ public sealed class TradingNoteViewModel : TradingNoteViewModelBase<IEntityNotif
     private readonly ModelChangeLogger<TradingNoteObject> changeLogger;
 
     public TradingNoteViewModel(IEntityNotifier view, UserSession session, IPersistentObjectSet<TradingNoteObject> objectSet)
-        : base(view, session, objectSet.UnitOfWork, objectSet.Current)
+        : base(view, session, objectSet.GetSession(), objectSet.Current())
     {
         objects = objectSet;
-        // A change logger is only created for user-owned notes; otherwise it stays null.
-        if (TradingNoteObject.TradingNoteOwnerType == TradingNoteOwnerType.User)
+        // A change logger is only created for notes owned by a trade; otherwise it stays null.
+        if (TradingNoteObject.TradingNoteOwnerType != TradingNoteOwnerType.None)
         {
             changeLogger = TradingNotesDataSource.CreateUserTradingNoteSource(Session.UserObject, objects);
         }

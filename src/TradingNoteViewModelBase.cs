@@ -5,7 +5,7 @@ using GalaSoft.MvvmLight.CommandWpf;
 /// Shared save, cancel and tab-change logic for trading note editors built around one note object.
 /// </summary>
 public abstract class TradingNoteViewModelBase<T> : PortfolioViewModelBase<T>
-    where T : INamedItem
+    where T : IEditable
 {
     private readonly System.Windows.Input.ICommand saveCommand;
     private readonly System.Windows.Input.ICommand cancelCommand;
