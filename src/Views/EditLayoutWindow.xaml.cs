@@ -94,7 +94,7 @@ namespace Views
         /// <param name="layoutObject">The set holding the <see cref="LayoutObject"/>.</param>
         public LayoutEditorWindow(UserSession userSession, IPersistentObjectSet<LayoutObject> layoutObject) : base(
             userSession,
-            layoutObject.GetWindowState())
+            layoutObject.GetSession())
         {
             // This field has to be set before InitializeComponent, because the XAML binds to
             // LayoutObject, which reads it through Current().
