@@ -218,7 +218,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
     {
         // Edit and delete first check that a parameter is selected and valid, and stop after
         // showing a message if not.
-        if (!EntityValidator.ValidateEntity(View.GetMessageBoxService(), SelectedParameterObject))
+        if (!EntityValidator.ValidateEntity(View.GetDialogService(), SelectedParameterObject))
         {
             return;
         }
@@ -230,14 +230,14 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
     private readonly ICommand deleteCommand;
     private void OnDeleteParameterCommand()
     {
-        if (!EntityValidator.ValidateEntity(View.GetMessageBoxService(), SelectedParameterObject))
+        if (!EntityValidator.ValidateEntity(View.GetDialogService(), SelectedParameterObject))
         {
             return;
         }
 
         // Deletion happens only after the user confirms; the removal raises ListChanged, which
         // updates the completion words.
-        if (EntityValidator.ConfirmAction(View.GetMessageBoxService()))
+        if (EntityValidator.ConfirmAction(View.GetDialogService()))
         {
             GetParameterManager().GetParameters().Delete(SelectedParameterObject);
         }
@@ -255,7 +255,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
     private readonly ICommand editIncludeCommand;
     private void OnEditIncludeCommand()
     {
-        if (!EntityValidator.ValidateEntity(View.GetMessageBoxService(), SelectedIncludeObject))
+        if (!EntityValidator.ValidateEntity(View.GetDialogService(), SelectedIncludeObject))
         {
             return;
         }
@@ -268,12 +268,12 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
     private readonly ICommand deleteIncludeCommand;
     private void OnDeleteIncludeCommand()
     {
-        if (!EntityValidator.ValidateEntity(View.GetMessageBoxService(), SelectedIncludeObject))
+        if (!EntityValidator.ValidateEntity(View.GetDialogService(), SelectedIncludeObject))
         {
             return;
         }
 
-        if (EntityValidator.ConfirmAction(View.GetMessageBoxService()))
+        if (EntityValidator.ConfirmAction(View.GetDialogService()))
         {
             // Includes are removed from the list here; the save command only validates and
             // refreshes the view.
@@ -294,7 +294,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
     private readonly ICommand insertDomainVariableCommand;
     private void OnInsertDomainVariable()
     {
-        if (!EntityValidator.ValidateEntity(View.GetMessageBoxService(), SelectedDomainEntryVariable))
+        if (!EntityValidator.ValidateEntity(View.GetDialogService(), SelectedDomainEntryVariable))
         {
             return;
         }
@@ -330,7 +330,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
         // query is built.
         if (string.IsNullOrWhiteSpace(code))
         {
-            EntityValidator.ShowMessage(View.GetMessageBoxService());
+            EntityValidator.ShowMessage(View.GetDialogService());
             return;
         }
 
@@ -342,11 +342,11 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
         if (testResult.ResultType == ResultType.Valid)
         {
             // A valid result is shown as its ToString text in a plain message box with no icon.
-            View.GetMessageBoxService().Show(testResult.Value.ToString(), ResourceStrings.Lookup(-467476665), MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None);
+            View.GetDialogService().ShowMessage(testResult.Value.ToString(), ResourceStrings.Lookup(-467476665), MessageBoxButton.OK, MessageBoxImage.None, MessageBoxResult.None);
         }
         else
         {
-            EntityValidator.ShowFailure(View.GetMessageBoxService(), testResult.Error);
+            EntityValidator.ShowFailure(View.GetDialogService(), testResult.Error);
         }
     }
 
@@ -504,7 +504,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
             return true;
         }
 
-        EntityValidator.ShowValidationErrors(View.GetMessageBoxService(), validator.Errors);
+        EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors);
         return false;
     }
     #endregion

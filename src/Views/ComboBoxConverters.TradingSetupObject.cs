@@ -28,5 +28,12 @@ namespace Views {
 
 			return currentState && isDialogOpen;
 		}
+
+		/// <summary>
+		/// The flags are read only: a binding through this converter runs one way.
+		/// </summary>
+		public object[] ConvertBack(object? value, Type[] targetTypes, object? parameter, CultureInfo? culture) {
+			throw new NotSupportedException();
+		}
 	}
 }

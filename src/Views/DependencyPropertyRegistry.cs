@@ -12,7 +12,7 @@ namespace Views
 			// selected ticker bindings together.
 			bindingPreserver = new BindingPreserver (typeof (DependencyPropertyRegistry),
 				TickerLookUpView.TickerBaseObjectsProperty,
-				new DependencyProperty[] { TickerLookUpView.SelectedTickerProperty });
+				new DependencyProperty[] { TickerLookUpView.SelectedTickerBaseObjectProperty });
 		}
 	}
 }

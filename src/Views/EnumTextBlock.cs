@@ -20,7 +20,7 @@ namespace Views
             // A null value leaves Text and ToolTip showing whatever the previous enum set.
             if (uscBinder.EnumValue != null)
             {
-                var descr = EnumDisplayHelper.GetDisplay(uscBinder.EnumValue);
+                var descr = EnumDisplayCache.GetDisplay(uscBinder.EnumValue);
                 uscBinder.Text = descr.Display;
                 uscBinder.ToolTip = descr.Description;
             }

@@ -17,12 +17,12 @@ namespace Views
 					var marketType = GetMarketType (item);
 					switch (marketType)
 					{
-						case PortfolioManager.Core.MarketType.Shares:
+						case PortfolioManager.Core.MarketType.Ordinary:
 							return DefaultTemplate;
 						case PortfolioManager.Core.MarketType.FX:
 							return FxTemplate;
 						default:
-							// Any market type other than Shares or FX throws rather than silently
+							// Any market type other than Ordinary or FX throws rather than silently
 							// showing a template.
 							throw new InvalidEnumException(marketType, nameof(GetMarketType));
 					}

@@ -74,7 +74,7 @@ namespace PortfolioManager.Presenter.Market
         /// </summary>
         void editMarketCommandExecute()
         {
-            if (!EntityValidator.ValidateEntity(this.View.ReturnWindow(), this.SelectedMarketObject))
+            if (!EntityValidator.ValidateEntity(this.View.GetDialogService(), this.SelectedMarketObject))
             {
                 return;
             }
@@ -82,7 +82,7 @@ namespace PortfolioManager.Presenter.Market
             if (!this.SelectedMarketObject.MarkedForDeletionRecord.HasValue)
             {
                 IModelSource<MarketObject, MarketObject> editedMarket = this.Session.GetMarketCatalog().ProjectMarketList(this.SelectedMarketObject);
-                this.View.ShowEditMarketObjectDialog(this.PortfolioManagerState, editedMarket);
+                this.View.OnMarketsUpdated(this.PortfolioManagerState, editedMarket);
 
                 this.Session.GetMarketCatalog().OpenSession().Refresh();
             }
@@ -94,7 +94,7 @@ namespace PortfolioManager.Presenter.Market
         /// </summary>
         void deleteMarketCommandExecute()
         {
-            if (!EntityValidator.ValidateEntity(this.View.ReturnWindow(), this.SelectedMarketObject))
+            if (!EntityValidator.ValidateEntity(this.View.GetDialogService(), this.SelectedMarketObject))
             {
                 return;
             }
@@ -104,7 +104,7 @@ namespace PortfolioManager.Presenter.Market
                 return;
             }
 
-            if (!EntityValidator.ConfirmAction(this.View.ReturnWindow()))
+            if (!EntityValidator.ConfirmAction(this.View.GetDialogService()))
             {
                 return;
             }
@@ -121,7 +121,7 @@ namespace PortfolioManager.Presenter.Market
             }
             catch (LockingException)
             {
-                EntityValidator.ShowWarning(this.View.ReturnWindow());
+                EntityValidator.ShowWarning(this.View.GetDialogService());
 
                 MarketCatalog.SetMarkedForDeletion(this.SelectedMarketObject, false);
             }
@@ -133,7 +133,7 @@ namespace PortfolioManager.Presenter.Market
         /// </summary>
         void makeDefaultCommandExecute()
         {
-            if (!EntityValidator.ValidateEntity(this.View.ReturnWindow(), this.SelectedMarketObject))
+            if (!EntityValidator.ValidateEntity(this.View.GetDialogService(), this.SelectedMarketObject))
             {
                 return;
             }
@@ -158,7 +158,7 @@ namespace PortfolioManager.Presenter.Market
         /// </summary>
         void clearDefaultCommandExecute()
         {
-            if (!EntityValidator.ValidateEntity(this.View.ReturnWindow(), this.SelectedMarketObject))
+            if (!EntityValidator.ValidateEntity(this.View.GetDialogService(), this.SelectedMarketObject))
             {
                 return;
             }
