@@ -1,6 +1,7 @@
 /// <summary>
-/// Host of the dividend list wizard.
+/// Host of the dividend list wizard: the dividend edit window, which the wizard asks for its
+/// ordinal as it asks the new-dividend window.
 /// </summary>
-public interface ViewHost : IReferenceDataListener
+public interface ViewHost : IOrdinalProvider, IReferenceDataListener
 {
 }

@@ -41,7 +41,7 @@ namespace Views
             DialogLauncher.ShowDialogSafely(() => new DividendDetailsView(session, dividends), this);
         }
 
-        public void OnPayoutsAdded(UserSession session, IObjectCollection<PayoutObject> payouts)
+        public void OnPayoutsLoaded(UserSession session, IObjectCollection<PayoutObject> payouts)
         {
             DialogLauncher.ShowDialogSafely(() => new NewPayoutWindow(session, payouts), this);
         }

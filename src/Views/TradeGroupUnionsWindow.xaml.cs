@@ -23,7 +23,7 @@ namespace Views
             this.DataContext = this.GetPresenter();
         }
 
-        public void ShowTradeGroupUnions(UserSession portfolioManagerState, IObjectCollection<TradeGroupUnionObject> unions)
+        public void OnTradeGroupsLoaded(UserSession portfolioManagerState, IObjectCollection<TradeGroupUnionObject> unions)
         {
             // The factory defers window construction to the launcher; the unions collection is
             // passed through as given.

@@ -24,7 +24,7 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 				IObjectSet<DatabaseModel.TradeGroupUnionObject> tradeGroupUnionCollectionDialog =
 					this.Session.GetTradeGroupUnionController().GetTradeGroupUnionObjectsBinding();
 
-				View.OpenNewTradeGroupUnionDialog(PortfolioManagerState, tradeGroupUnionCollectionDialog);
+				View.OnTradeGroupsLoaded(PortfolioManagerState, tradeGroupUnionCollectionDialog);
 
 				// This runs only after the dialog call returns, so anything saved in the dialog is
 				// on screen once it closes.

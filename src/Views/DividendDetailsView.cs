@@ -1,0 +1,39 @@
+using System.Windows.Threading;
+using PortfolioManager.DatabaseModel;
+
+namespace Views
+{
+    /// <summary>
+    /// Dialog for editing a dividend: the dividend wizard over the selected dividend is its data
+    /// context. The dividends window opens it for the selected dividend.
+    /// </summary>
+    [ViewName("EditDividend")]
+    public sealed class DividendDetailsView : WizardViewBase, ViewHost, IOrdinalProvider, IReferenceDataListener, IViewHost2
+    {
+        private readonly DividendListViewModel2 viewModel;
+
+        public DividendDetailsView(UserSession session, IPersistentObjectSet<DividendObject> dividends)
+        {
+            viewModel = new DividendListViewModel2(this, session, dividends);
+            DataContext = GetViewModel();
+        }
+
+        public DividendListViewModel2 GetViewModel()
+        {
+            return viewModel;
+        }
+
+        Dispatcher IViewHost2.Dispatcher
+        {
+            get { return Dispatcher; }
+        }
+
+        /// <summary>
+        /// Refresh through IViewHost2 closes this window, as it does the new-dividend window.
+        /// </summary>
+        void IViewHost2.Refresh()
+        {
+            Close();
+        }
+    }
+}
