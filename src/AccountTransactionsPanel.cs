@@ -11,7 +11,7 @@ public sealed class AccountTransactionsPanel : TransactionEditViewModel<IViewHos
     private readonly ModelChangeLogger<AccountTransactionObject> _readOnlyAccountTransactionObjectCollection;
 
     public AccountTransactionsPanel(IViewHost4 viewHost, UserSession userSession, IPersistentObjectSet<AccountTransactionObject> accountTransactionObjectCollection)
-    : base(viewHost, userSession, accountTransactionObjectCollection.GetUoWFactory(), accountTransactionObjectCollection.Current())
+    : base(viewHost, userSession, accountTransactionObjectCollection.GetSession(), accountTransactionObjectCollection.Current())
     {
         this._accountTransactionObjectCollection = accountTransactionObjectCollection;
         // The read-only source is built from the same set that the base edits, so both stay tied

@@ -13,7 +13,7 @@ public sealed class AccountTransactionsView : TransactionEditViewModel<IMainCont
     private readonly ModelChangeLogger<AccountTransactionObject> _readOnlyAccountTransactionObjectCollection;
 
     public AccountTransactionsView(IMainController mainController, UserSession userSession, IObjectCollection<AccountTransactionObject> accountTransactionObjectCollection)
-    : base(mainController, userSession, accountTransactionObjectCollection.GetUoWFactory(), GetPrototype(accountTransactionObjectCollection))
+    : base(mainController, userSession, accountTransactionObjectCollection.GetSession(), GetPrototype(accountTransactionObjectCollection))
     {
         this._accountTransactionObjectCollection = accountTransactionObjectCollection;
         // Session is set by the base constructor, which is why this field can only be filled after

@@ -12,7 +12,7 @@ public sealed class FormulaEditorPage : FormulaEditorBase<FormulaEditorModel>
  /// <param name="session">The user session.</param>
  /// <param name="formulas">The formula collection.</param>
  public FormulaEditorPage(FormulaEditorModel model, UserSession session, IObjectCollection<FormulaObject> formulas)
-  : base(model, session, formulas.GetContext(), GetFormula(formulas))
+  : base(model, session, formulas.GetSession(), GetFormula(formulas))
  {
   // The formula passed to the base is looked up with no keys before this field is set, because a
   // static helper runs inside the base call.

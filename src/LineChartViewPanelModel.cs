@@ -13,7 +13,7 @@ public sealed class FormulaObjectPanel : FormulaEditorBase<Document2>
     private readonly ModelChangeLogger<FormulaObject> changeLogger;
 
     public FormulaObjectPanel(Document2 document, UserSession session, IPersistentObjectSet<FormulaObject> objects)
-        : base(document, session, objects.GetObjects(), objects.Current())
+        : base(document, session, objects.GetSession(), objects.Current())
     {
         formulaObjects = objects;
         // Runs after the base constructor, so the include and parameter managers are already set

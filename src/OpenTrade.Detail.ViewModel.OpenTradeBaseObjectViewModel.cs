@@ -13,7 +13,7 @@ public sealed class OpenTradeEditViewModel : PortfolioViewModelBase<ViewContext2
 	private readonly ICommand _saveCommand;
 	private readonly ICommand _cancelCommand;
 
-	public OpenTradeEditViewModel(ViewContext2 view, UserSession session, IPersistentObjectSet<OpenTradeBaseObject> objects) : base(view, session, objects.GetClassInfo(), false) {
+	public OpenTradeEditViewModel(ViewContext2 view, UserSession session, IPersistentObjectSet<OpenTradeBaseObject> objects) : base(view, session, objects.GetSession(), false) {
 		_objects = objects;
 		// Kept so changes to the open trade set are logged for the user while the editor exists.
 		_changeLogger = OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>) objects);

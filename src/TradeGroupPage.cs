@@ -14,7 +14,7 @@ public sealed class TradeGroupPage : EditViewModelBase<IComponentHost>
     private readonly ModelChangeLogger<TradeGroupObject> TradeGroupChanges;
 
     public TradeGroupPage(IComponentHost This, UserSession BusinessModelState, IPersistentObjectSet<TradeGroupObject> NavigatableTradeGroupObjects)
-        : base(This, BusinessModelState, NavigatableTradeGroupObjects.SelectedViewType(), NavigatableTradeGroupObjects.Current())
+        : base(This, BusinessModelState, NavigatableTradeGroupObjects.GetSession(), NavigatableTradeGroupObjects.Current())
     {
         this.NavigatableTradeGroupObjects = NavigatableTradeGroupObjects;
         // The change logger is created from the session's user and the same set the page

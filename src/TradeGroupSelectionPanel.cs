@@ -8,7 +8,7 @@ public sealed class TradeGroupSelectionPanel : TradeGroupUnionEditorBase<TradeGr
     /// The union list and its current item are read once when the panel is built.
     /// </summary>
     public TradeGroupSelectionPanel(TradeGroupModel model, UserSession session, IPersistentObjectSet<TradeGroupUnionObject> tradeGroupUnions)
-        : base(model, session, tradeGroupUnions.GetItems(), tradeGroupUnions.Current()) {
+        : base(model, session, tradeGroupUnions.GetSession(), tradeGroupUnions.Current()) {
         this.tradeGroupUnions = tradeGroupUnions;
         // Change-logged list tied to the session user and the same union set.
         tradeGroupUnionList = TradeGroupUnionController.CreateTradeGroupUnionList(Session.UserObject, tradeGroupUnions);

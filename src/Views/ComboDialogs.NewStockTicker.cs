@@ -20,7 +20,7 @@ namespace Views {
 		/// the window closes to know whether it was saved.
 		/// </summary>
 		public StockTickerWindow(UserSession session, IObjectCollection<TickerBaseObject> databaseModelObjectList, string symbol) 
-			: base(session, databaseModelObjectList.GetCompoundObjectSpaceProvider()) {
+			: base(session, databaseModelObjectList.GetSession()) {
 
 			_databaseModelObjectList = databaseModelObjectList;
 			// An empty key array yields the new, unsaved object that the dialog edits and binds

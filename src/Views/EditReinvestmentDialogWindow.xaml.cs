@@ -21,7 +21,7 @@ namespace Views
         /// </summary>
         /// <param name="p"></param>
         /// <param name="openShareTradeObject"></param>
-        public EditReinvestmentDialogWindow(UserSession p, IPersistentObjectSet<OpenShareTradeObject> openShareTradeObject) : base(p, openShareTradeObject.IsInUndoRedo())
+        public EditReinvestmentDialogWindow(UserSession p, IPersistentObjectSet<OpenShareTradeObject> openShareTradeObject) : base(p, openShareTradeObject.GetSession())
         {
             // Must be assigned first, because the OpenShareTradeObject property used on the next
             // lines reads this field.
