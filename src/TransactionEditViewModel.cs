@@ -75,7 +75,7 @@ public abstract class TransactionEditViewModel<T0> : PortfolioViewModelBase<T0> 
    /// <summary>
    /// Returns the list of <see cref="CurrencyObject"/>.
    /// </summary>
-   public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects { get { return Session.GetTags().GetCurrencyRepository().DatabaseModelObjectCollection; } }
+   public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects { get { return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection; } }
 
    /// <summary>
    /// Gets the <see cref="PortfolioManager.DatabaseModel.AccountTransactionObject"/>.

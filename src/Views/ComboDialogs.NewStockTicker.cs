@@ -57,7 +57,7 @@ namespace Views {
 		public StockTickerObject StockTickerObject => _stockTickerObject;
 
 		public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().OrdinaryMarketObjects;
-		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyService().DatabaseModelObjectCollection;
+		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
 		/// <summary>
 		/// Starts true because Cancel, the window close box and failed validation all leave it

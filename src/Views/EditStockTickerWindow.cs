@@ -27,7 +27,7 @@ namespace Views
         /// </summary>
         public StockTickerObject StockTickerObject => stockTickerSet.Current();
 
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencies().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
         /// <summary>
         /// OK handler: closes only when the ticker validates; there is no cancel flag, so callers
