@@ -21,6 +21,11 @@ public sealed class EditAccountTransactionWindow : IWindowBase, IViewHost4, ILoa
 	}
 
 
+	public IMessageDialogService GetOwnerWindow() {
+		return GetDialogService();
+	}
+
+
 	Dispatcher IViewHost2.Dispatcher => base.Dispatcher;
 
 

@@ -26,7 +26,7 @@ namespace Views {
             return this._presenter;
         }
         
-        public void ShowObjectSettings(PortfolioManager.ObjectSetting.IObjectSettings objectSettings) {
+        public void OnObjectSettingsChanged(PortfolioManager.ObjectSetting.IObjectSettings objectSettings) {
             DialogLauncher.ShowDialogSafely(new System.Func<System.Windows.Window>(() => new ObjectSettingsDialog(objectSettings)), this);
         }
         

@@ -22,7 +22,7 @@ namespace Views
 
         public NewDataFeedPresenter GetPresenter( ) => _presenter;
 
-        public void ApplyObjectSetting( IObjectSettings settings )
+        public void OnObjectSettingsChanged( IObjectSettings settings )
         {
             // The settings dialog is created inside the callback passed to ShowDialogSafely, with
             // this window as owner.

@@ -24,6 +24,11 @@ namespace Views
             return this.presenter;
         }
 
+        public IMessageDialogService GetWindow()
+        {
+            return GetDialogService();
+        }
+
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public void InitializeComponent()

@@ -12,6 +12,10 @@ namespace Views {
 
 		Dispatcher IViewHost2.Dispatcher => Dispatcher;
 
+		public IMessageDialogService GetMessageService() {
+			return GetDialogService();
+		}
+
 		/// <summary>
 		/// A refresh request closes this dialog rather than reloading it.
 		/// </summary>
