@@ -56,10 +56,10 @@ namespace Views
             }
             catch (Exception ex)
             {
-                this.GetLogger().Error("Exception occurred while closing App Window", ex, "OnClosed", "AppWindow", 48);
+                this.GetLogger().LogError("Exception occurred while closing App Window", ex, "OnClosed", "AppWindow", 48);
                 // The report dialog is modal and has no owner, because this window is already
                 // closed.
-                var failedToCloseWindowWnd = new FailedToCloseWindowWnd("Failed To Close Application Window", ex, null);
+                var failedToCloseWindowWnd = new ExceptionViewer("Failed To Close Application Window", ex, null);
                 ((System.Windows.Window)failedToCloseWindowWnd).ShowDialog();
             }
         }

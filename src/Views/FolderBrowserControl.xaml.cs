@@ -37,7 +37,7 @@ namespace Views
         {
             var folderBrowserDialog = new FolderBrowserDialog();
 
-            if (!PathUtil.ValidatePath(this.SelectedDirectoryPath).IsNullOrEmpty())
+            if (!PathUtil.ValidatePath(this.SelectedDirectoryPath).HasValue())
             {
                 if (System.IO.Directory.Exists(this.SelectedDirectoryPath))
                 {

@@ -387,7 +387,7 @@ namespace Views
 		/// </summary>
 		private void ShutDownServices()
 		{
-			this.GetLogger().Debug(ResourceStrings.Lookup(-467547549), ResourceStrings.Lookup(-467547631), ResourceStrings.Lookup(-467547255), 233);
+			this.GetLogger().LogInfo(ResourceStrings.Lookup(-467547549), ResourceStrings.Lookup(-467547631), ResourceStrings.Lookup(-467547255), 233);
 			this.PortfolioManagerState.GetNotifier().Stop();
 			MessageManager.GetInstance().Shutdown();
 			MessageManager.GetInstance().ClearSubscriptions();
@@ -395,7 +395,7 @@ namespace Views
 			this.PortfolioManagerState.BackgroundTaskQueue.Dispose();
 			this.PortfolioManagerState.GetQuoteCache().Dispose();
 			this.Session.GetSession().Dispose();
-			this.GetLogger().Debug(ResourceStrings.Lookup(-467547237), ResourceStrings.Lookup(-467547631), ResourceStrings.Lookup(-467547255), 254);
+			this.GetLogger().LogInfo(ResourceStrings.Lookup(-467547237), ResourceStrings.Lookup(-467547631), ResourceStrings.Lookup(-467547255), 254);
 		}
 
 		/// <summary>

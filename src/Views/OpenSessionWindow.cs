@@ -31,7 +31,7 @@ namespace Views
             // The starting folder is used only when the current path is valid and names an
             // existing file. A null, empty, bad or missing path leaves the dialog at its default
             // folder.
-            if (!PathUtil.ValidatePath(SelectedFilePath).HasErrors() && System.IO.File.Exists(SelectedFilePath))
+            if (!PathUtil.ValidatePath(SelectedFilePath).HasValue() && System.IO.File.Exists(SelectedFilePath))
             {
                 openFileDialog.InitialDirectory = System.IO.Path.GetDirectoryName(SelectedFilePath);
             }

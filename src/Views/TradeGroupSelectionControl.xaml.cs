@@ -50,7 +50,7 @@ namespace Views
                         // A null or empty selection both clear the typed list.
                         if (IntermediateSelectedTradeGroupUnionObjects != null && IntermediateSelectedTradeGroupUnionObjects.Count > 0)
                         {
-                            SelectedTradeGroupUnionObjects.ResetWith(IntermediateSelectedTradeGroupUnionObjects.Cast<TradeGroupUnionObject>());
+                            SelectedTradeGroupUnionObjects.Synchronize(IntermediateSelectedTradeGroupUnionObjects.Cast<TradeGroupUnionObject>());
                         }
                         else
                         {

@@ -50,7 +50,7 @@ namespace Views
 					// Every item is cast to TradeGroupObject, so an item of another type throws
 					// here.
 					if (IntermediateSelectedTradeGroupObjects != null && IntermediateSelectedTradeGroupObjects.Count > 0)
-						CollectionExtensions.ModifyItems(SelectedTradeGroupObjects, IntermediateSelectedTradeGroupObjects.Cast<TradeGroupObject>());
+						CollectionExtensions.Synchronize(SelectedTradeGroupObjects, IntermediateSelectedTradeGroupObjects.Cast<TradeGroupObject>());
 					else
 						SelectedTradeGroupObjects.Clear();
 				}
