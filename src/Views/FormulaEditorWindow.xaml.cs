@@ -94,11 +94,11 @@ namespace Views {
             DialogLauncher.ShowDialogSafely(() => new IncludeMapWindow(a, b, c), this);
         }
         public bool TryGetFunctionInfo(out PortfolioManager.Formula.Core.FunctionInfo info) {
-            FunctionSelectionWindow dialog;
+            FunctionsWindow dialog;
             // The && short-circuits, so the presenter is read only after the dialog was actually
             // shown. Closing without Insert yields false and a null info, which callers must treat
             // as "nothing chosen".
-            if (DialogLauncher.TryShowDialog(() => new FunctionSelectionWindow(), out dialog, this) && dialog.GetPresenter().Insert) { info = dialog.GetPresenter().SelectedFunctionInfo; return true; }
+            if (DialogLauncher.TryShowDialog(() => new FunctionsWindow(), out dialog, this) && dialog.GetPresenter().Insert) { info = dialog.GetPresenter().SelectedFunctionInfo; return true; }
             info = null;
             return false;
         }

@@ -1,0 +1,7 @@
+/// <summary>
+/// A formula text editor whose parameter and function names its colorizer highlights.
+/// </summary>
+public interface IColorizableDocument
+{
+    ParameterHighlighter ParametersDocumentColorizingTransformer { get; }
+}
