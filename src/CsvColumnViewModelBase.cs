@@ -124,7 +124,7 @@ public abstract class CsvColumnViewModelBase<TView> : PortfolioViewModelBase<TVi
     {
         get
         {
-            return Session.GetTags().GetCurrencyObjects().DatabaseModelObjectCollection;
+            return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
         }
     }
 

@@ -42,5 +42,5 @@ public abstract class EditViewModelBase<TView> : PortfolioViewModelBase<TView> w
     public abstract string Title { get; }
     public abstract bool IsSelectStatusVisible { get; }
     public TradeGroupObject TradeGroupObject => _tradeGroupObject;
-    public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyCache().DatabaseModelObjectCollection;
+    public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 }

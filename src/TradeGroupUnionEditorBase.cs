@@ -89,7 +89,7 @@ public abstract class TradeGroupUnionEditorBase<T> : PortfolioViewModelBase<T> w
     {
         // The currency list is read through the session on every access. The list is read-only, so
         // it cannot be changed through this view model.
-        get { return Session.GetTags().GetCurrencyCollection().DatabaseModelObjectCollection; }
+        get { return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection; }
     }
 
     /// <summary>

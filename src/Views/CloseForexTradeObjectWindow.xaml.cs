@@ -81,7 +81,7 @@ namespace Views
         public TradeStateHolder UserInterfaceState => _userInterfaceState;
         public TradeViewModel CurrencyState => _currencyState;
         public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().wzu().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
         public InstrumentFormulaObject SelectedInstrumentFormulaObject
         {

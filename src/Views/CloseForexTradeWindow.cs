@@ -123,7 +123,7 @@ namespace Views
 		///     Beinhaltet alle verfügbaren Währungen.
 		/// </summary>
 		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects =>
-			Session.GetTags().GetCurrencyContainerObject().DatabaseModelObjectCollection;
+			Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
 		/// <inheritdoc />
 		public InstrumentFormulaObject SelectedInstrumentFormulaObject

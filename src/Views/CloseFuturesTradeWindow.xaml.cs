@@ -324,7 +324,7 @@ namespace Views
         public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects
         {
             // Not cached. Each read goes through the session's currency service.
-            get { return Session.GetTags().GetCurrencyService().DatabaseModelObjectCollection; }
+            get { return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection; }
         }
 
         /// <summary>

@@ -166,7 +166,7 @@ namespace Views {
 		/// Gets the collection of <see cref="PortfolioManager.DatabaseModel.CurrencyObject"></see>s.
 		/// </summary>
 		public PortfolioManager.Collection.BindingList.ReadOnlyCustomBindingList<PortfolioManager.DatabaseModel.CurrencyObject> CurrencyObjects =>
-			Session.GetTags().GetCurrencies()
+			Session.GetTags().GetCurrencyList()
 			       .DatabaseModelObjectCollection;
 
 		/// <summary>

@@ -37,7 +37,7 @@ namespace Views
 
         public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().FxMarketObjects;
 
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencies().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
         public bool CancelClicked
         {

@@ -250,7 +250,7 @@ namespace Views
 
         /// <inheritdoc />
         public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects =>
-            Session.GetTags().GetCurrencyTable().DatabaseModelObjectCollection;
+            Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
         /// <inheritdoc />
         public InstrumentFormulaObject SelectedInstrumentFormulaObject

@@ -242,7 +242,7 @@ namespace Views
 		public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => CurrencyPairTickerAsTickerController.GetTickers().DatabaseModelObjectCollection;
 
 		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects =>
-			Session.GetTags().GetCurrencies().DatabaseModelObjectCollection;
+			Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
 		public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects =>
 			Session.GetTaxLots().ActiveTradeGroupObjects;

@@ -233,7 +233,7 @@ namespace Views
 
 		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects
 		{
-			get { return Session.GetTags().GetCurrencies().DatabaseModelObjectCollection; }
+			get { return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection; }
 		}
 
 		public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects

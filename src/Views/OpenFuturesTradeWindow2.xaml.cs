@@ -227,7 +227,7 @@ namespace Views
 		/// changes.
 		/// </summary>
 		public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => FuturesTickerAsTickerController.GetTickers().DatabaseModelObjectCollection;
-		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetResult().DatabaseModelObjectCollection;
+		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 		public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
 
 		public           OpenFuturesTradeObject                              OpenFuturesTradeObject      => _openFuturesTradeObject;

@@ -228,7 +228,7 @@ namespace Views
 
     public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects {
       get {
-        return Session.GetTags().GetCurrencies().DatabaseModelObjectCollection;
+        return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
       }
     }
 

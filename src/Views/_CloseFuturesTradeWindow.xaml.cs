@@ -252,7 +252,7 @@ namespace Views
         /// </summary>
         
         public PortfolioManager.Collection.BindingList.ReadOnlyCustomBindingList<PortfolioManager.DatabaseModel.CurrencyObject> CurrencyObjects
-            => Session.GetTags().GetCurrencyGenerator().DatabaseModelObjectCollection;
+            => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
         /// <summary>
         /// Property SelectedInstrumentFormulaObject

@@ -26,7 +26,7 @@ namespace PortfolioManager.Presenter.Currency
                 View.OnCurrenciesAdded(cwBl);
                 // Refreshing after the view callback returns lets the list reflect changes made in
                 // the add dialog.
-                currencyCatalog.GetPersistenceService().Refresh();
+                currencyCatalog.Refresh();
             });
 
             EditCurrencyCommand = new RelayCommand(OnEditClick);
@@ -39,7 +39,7 @@ namespace PortfolioManager.Presenter.Currency
                     && EntityValidator.ConfirmAction(View.GetMessageDialogService()))
                 {
                    currencyCatalog.GetCurrencyList().Remove(SelectedCurrencyObject);
-                   currencyCatalog.GetPersistenceService().Refresh();
+                   currencyCatalog.Refresh();
                 }
             });
         }
@@ -72,7 +72,7 @@ namespace PortfolioManager.Presenter.Currency
                 var cwBl = currencyCatalog.CreateCurrencyIndex(SelectedCurrencyObject);
                 View.OnCurrenciesRemoved(cwBl);
                 // The refresh comes after the edit dialog, so saved edits appear in the list.
-                currencyCatalog.GetPersistenceService().Refresh();
+                currencyCatalog.Refresh();
             }
         }
     }
