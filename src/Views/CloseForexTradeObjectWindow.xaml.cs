@@ -194,7 +194,7 @@ namespace Views
             {
                 if (ValidationDialogs.ConfirmAction(this))
                 {
-                    TradeExpensesSession.Add(SelectedTradeExpenseObject);
+                    TradeExpensesSession.Remove(SelectedTradeExpenseObject);
                 }
             }
         }
@@ -224,7 +224,7 @@ namespace Views
             // at the first false.
             if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject) && ValidationDialogs.ConfirmAction(this))
             {
-                TradingNotesSession.Add(SelectedTradingNoteObject);
+                TradingNotesSession.Remove(SelectedTradingNoteObject);
             }
         }
     }

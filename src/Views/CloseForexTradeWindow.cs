@@ -250,7 +250,7 @@ namespace Views
 		private void BtnRemoveExpense_OnClick(object sender, RoutedEventArgs e)
 		{
 			if (ValidationDialogs.ValidateObject(this, SelectedTradeExpenseObject) && ValidationDialogs.ConfirmAction(this))
-				m_TradeExpenseUserControl.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+				m_TradeExpenseUserControl.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
 		}
 
 		private void BtnAddNote_Click(object sender, RoutedEventArgs e)
@@ -274,7 +274,7 @@ namespace Views
 		private void BtnRemoveNote_Click(object sender, RoutedEventArgs e)
 		{
 			if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject) && ValidationDialogs.ConfirmAction(this))
-				m_TradingNotesUserControl.TradingNotesSession.Add(SelectedTradingNoteObject);
+				m_TradingNotesUserControl.TradingNotesSession.Remove(SelectedTradingNoteObject);
 		}
 
 		private void BtnOk_Click(object sender, RoutedEventArgs e)

@@ -132,7 +132,7 @@ namespace Views {
 		private void RemoveTradingNoteButton_Click(object sender, System.Windows.RoutedEventArgs e) {
 			if (ValidationDialogs.ValidateObject((System.Windows.FrameworkElement)this, SelectedTradingNoteObject)) {
 				if (ValidationDialogs.ConfirmAction(this)) {
-					tradingNotesDataSource.TradingNotesSession.Add(SelectedTradingNoteObject);
+					tradingNotesDataSource.TradingNotesSession.Remove(SelectedTradingNoteObject);
 				}
 			}
 		}
@@ -286,7 +286,7 @@ namespace Views {
 					RemoveExpenseButton.Click += new System.Windows.RoutedEventHandler((object sender, System.Windows.RoutedEventArgs e) => {
 						if (ValidationDialogs.ValidateObject((System.Windows.FrameworkElement)this, SelectedTradeExpenseObject)) {
 							if (ValidationDialogs.ConfirmAction(this)) {
-								tradeExpenseRepository.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+								tradeExpenseRepository.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
 							}
 						}
 					});

@@ -298,7 +298,7 @@ namespace Views
             }
             if (ValidationDialogs.ConfirmAction(this))
             {
-                _OpenTradeExpensesModelState.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+                _OpenTradeExpensesModelState.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
             }
         }
 
@@ -338,7 +338,7 @@ namespace Views
             {
                 return;
             }
-            _TradingNoteModelState.TradingNotesSession.Add(SelectedTradingNoteObject);
+            _TradingNoteModelState.TradingNotesSession.Remove(SelectedTradingNoteObject);
         }
 
         /// <summary>

@@ -124,7 +124,7 @@ namespace Views
                 // Continues only after the user confirms the action.
                 if (ValidationDialogs.ConfirmAction(this))
                 {
-                    this.TradingNotesSession.Add(SelectedTradingNoteObject);
+                    this.TradingNotesSession.Remove(SelectedTradingNoteObject);
                 }
             }
         }

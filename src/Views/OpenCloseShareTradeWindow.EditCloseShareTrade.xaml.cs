@@ -208,7 +208,7 @@ namespace Views
             if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject) &&
                 ValidationDialogs.ConfirmAction(this))
             {
-                _editCloseShareTradeListener.TradingNotesSession.Add(SelectedTradingNoteObject);
+                _editCloseShareTradeListener.TradingNotesSession.Remove(SelectedTradingNoteObject);
             }
         }
 
@@ -219,7 +219,7 @@ namespace Views
             if (ValidationDialogs.ValidateObject(this, SelectedTradeExpenseObject) &&
                 ValidationDialogs.ConfirmAction(this))
             {
-                _editTradeExpenseListener.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+                _editTradeExpenseListener.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
             }
         }
 

@@ -174,7 +174,7 @@ namespace Views
 		{
 			if (ValidationDialogs.ValidateObject(this, SelectedTradeExpenseObject) && ValidationDialogs.ConfirmAction(this))
 			{
-				tradeExpenseRepository.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+				tradeExpenseRepository.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
 			}
 		}
 
@@ -202,7 +202,7 @@ namespace Views
 			RoutedEventArgs routedEventArgs)
 		{
 			if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject) && ValidationDialogs.ConfirmAction(this)) {
-				tradingNotesDataSource.TradingNotesSession.Add(SelectedTradingNoteObject);
+				tradingNotesDataSource.TradingNotesSession.Remove(SelectedTradingNoteObject);
 			}
 		}
 		

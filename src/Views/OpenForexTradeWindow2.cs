@@ -129,7 +129,7 @@ namespace Views
 		{
 			if (ValidationDialogs.ValidateObject(this, SelectedTradeExpenseObject) && ValidationDialogs.ConfirmAction(this))
 			{
-				tradeExpenseRepository.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+				tradeExpenseRepository.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
 			}
 		}
 
@@ -161,7 +161,7 @@ namespace Views
 		{
 			if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject) && ValidationDialogs.ConfirmAction(this))
 			{
-				tradingNotesDataSource.TradingNotesSession.Add(SelectedTradingNoteObject);
+				tradingNotesDataSource.TradingNotesSession.Remove(SelectedTradingNoteObject);
 			}
 		}
 

@@ -124,7 +124,7 @@ namespace Views
             // asked to confirm an action on an invalid selection.
             if (ValidationDialogs.ValidateObject(this, SelectedTradeExpenseObject) && ValidationDialogs.ConfirmAction(this))
             {
-                m_TradeExpenseRepository.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+                m_TradeExpenseRepository.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
             }
         }
 
@@ -156,7 +156,7 @@ namespace Views
         {
             if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject) && ValidationDialogs.ConfirmAction(this))
             {
-                m_TradingNotesDataSource.TradingNotesSession.Add(SelectedTradingNoteObject);
+                m_TradingNotesDataSource.TradingNotesSession.Remove(SelectedTradingNoteObject);
             }
         }
 

@@ -172,7 +172,7 @@ namespace Views
 				ValidationDialogs.ConfirmAction(this)
 				)
 			{
-				_openTradeBaseObjectSession.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+				_openTradeBaseObjectSession.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
 			}
 		}
 
@@ -205,7 +205,7 @@ namespace Views
 				ValidationDialogs.ConfirmAction(this)
 				)
 			{
-				_tradingNoteSession.TradingNotesSession.Add(SelectedTradingNoteObject);
+				_tradingNoteSession.TradingNotesSession.Remove(SelectedTradingNoteObject);
 			}
 		}
 

@@ -159,7 +159,7 @@ namespace Views
       {
         if (ValidationDialogs.ConfirmAction(this))
         {
-          tradingNotesDataSource.TradingNotesSession.Add(SelectedTradingNoteObject);
+          tradingNotesDataSource.TradingNotesSession.Remove(SelectedTradingNoteObject);
         }
       }
     }
@@ -380,7 +380,7 @@ namespace Views
             {
               if (ValidationDialogs.ConfirmAction(this))
               {
-                tradeExpenseRepository.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+                tradeExpenseRepository.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
               }
             }
           });

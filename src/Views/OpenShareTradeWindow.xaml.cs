@@ -324,7 +324,7 @@ namespace Views
             if (ValidationDialogs.ValidateObject(this, SelectedTradeExpenseObject)
                 && ValidationDialogs.ConfirmAction(this))
             {
-                _tradeExpenseRepository.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+                _tradeExpenseRepository.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
             }
         }
         private void AddTradingNoteObject_Click(object sender, RoutedEventArgs e)
@@ -351,7 +351,7 @@ namespace Views
             if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject)
                 && ValidationDialogs.ConfirmAction(this))
             {
-                _tradingNotesDataSource.TradingNotesSession.Add(SelectedTradingNoteObject);
+                _tradingNotesDataSource.TradingNotesSession.Remove(SelectedTradingNoteObject);
             }
         }
         private void CalcOpenTrade_Click(object sender, RoutedEventArgs e)

@@ -227,7 +227,7 @@ namespace Views {
         private void OnDeleteTradeNote(object obj, RoutedEventArgs args) {
             if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject)) {
                 if (ValidationDialogs.ConfirmAction(this)) {
-                    _tradingNoteControllerInternal.TradingNotesSession.Add(SelectedTradingNoteObject);
+                    _tradingNoteControllerInternal.TradingNotesSession.Remove(SelectedTradingNoteObject);
                 }
             }
         }
@@ -248,7 +248,7 @@ namespace Views {
             // session is changed.
             if (ValidationDialogs.ValidateObject(this, SelectedTradeExpenseObject)) {
                 if (ValidationDialogs.ConfirmAction(this)) {
-                    _openTradeControllerInternal.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+                    _openTradeControllerInternal.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
                 }
             }
         }

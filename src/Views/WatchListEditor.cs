@@ -158,7 +158,7 @@ namespace Views
             // ValidateObject handles any message to the user.
             if (!ValidationDialogs.ValidateObject(this, SelectedSymbolObject))
                 return;
-           _symbolsSource.GetSymbols().Add(SelectedSymbolObject);
+           _symbolsSource.GetSymbols().Remove(SelectedSymbolObject);
         }
     }
 }

@@ -38,7 +38,7 @@ namespace PortfolioManager.Presenter.Alert
                     if (EntityValidator.ConfirmAction(View.GetMessageDialogService()))
                     {
                         AlertManager.CreateAlertSource(Session.UserObject, Session.GetAlertManager().GetAlertObjects());
-                        Session.GetAlertManager().GetAlertObjects().Add(SelectedAlertObject);
+                        Session.GetAlertManager().GetAlertObjects().Remove(SelectedAlertObject);
                         Session.GetSession().Refresh();
                     }
                 }

@@ -143,7 +143,7 @@ namespace PortfolioManager.Presenter.BrokerageFormula
             if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedBrokerageFormulaObject) && EntityValidator.ConfirmAction(View.GetDialogService()))
                 {
                 BrokerageFormulaCache.CreateFormulaEntry(Session.UserObject, Session.GetBrokerageFormulaCache().GetBrokerageFormulas());
-                Session.GetBrokerageFormulaCache().GetBrokerageFormulas().Add(SelectedBrokerageFormulaObject);
+                Session.GetBrokerageFormulaCache().GetBrokerageFormulas().Remove(SelectedBrokerageFormulaObject);
                 Session.GetSession().Refresh();
                 }
         }

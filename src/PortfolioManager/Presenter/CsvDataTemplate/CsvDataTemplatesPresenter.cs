@@ -32,7 +32,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                 {
                     CsvDataTemplateCache.CreateImportTemplate(Session.UserObject,
                         (IObjectEvents<CsvDataTemplateObject>)Session.GetCsvDataTemplateCache().GetTemplateCache());
-                    Session.GetCsvDataTemplateCache().GetTemplateCache().Add(SelectedCsvDataTemplateObject);
+                    Session.GetCsvDataTemplateCache().GetTemplateCache().Remove(SelectedCsvDataTemplateObject);
                     Session.GetSession().Refresh();
                 }
             });
@@ -75,7 +75,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                     // This only suggests a name, e.g. a template named "Broker A" gives "Broker
                     // A.xml". The file actually written is the path the user picks in the dialog.
                     string filename = SelectedCsvDataTemplateObject.Name + ".xml";
-                    if (View.GetFileForSave(UIMessages.CsvDataTemplateExport, filename, out string fileName))
+                    if (View.TryParseField(UIMessages.CsvDataTemplateExport, filename, out string fileName))
                         File.WriteAllText(fileName, xml);
                 }
             });

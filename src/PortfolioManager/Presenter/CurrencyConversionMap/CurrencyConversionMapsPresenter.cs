@@ -42,11 +42,11 @@ namespace PortfolioManager.Presenter.CurrencyConversionMap
                         // selection passes validation, and nothing below runs unless both pass.
                         if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedCurrencyConversionMapObject) && EntityValidator.ConfirmAction(View.GetDialogService()))
                         {
-                            // This call comes before the Add on the next line; keep that order if
+                            // This call comes before the Remove on the next line; keep that order if
                             // either is changed.
                             CurrencyConversionMapCache.CreateCurrencyMapSession(Session.UserObject, Session.GetCurrencyConversionMapsDao().GetCurrencyMaps());
 
-                            Session.GetCurrencyConversionMapsDao().GetCurrencyMaps().Add(SelectedCurrencyConversionMapObject);
+                            Session.GetCurrencyConversionMapsDao().GetCurrencyMaps().Remove(SelectedCurrencyConversionMapObject);
                             // Dependent values are refreshed only inside the if, so a rejected or
                             // cancelled action leaves them untouched.
                             Session.GetSession().Refresh();

@@ -161,10 +161,10 @@ namespace PortfolioManager.Presenter.CustomGrid
             // short-circuits.
             if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedCustomGridObject) && EntityValidator.ConfirmAction(View.GetDialogService()))
             {
-                // This call comes before the Add on the next line and takes the grid views through
+                // This call comes before the Remove on the next line and takes the grid views through
                 // an explicit cast to IObjectEvents.
                 CustomGridListController.CreateCustomGridCollection(Session.UserObject, (IObjectEvents<DatabaseModel.CustomGridObject>)Session.GetCustomGridController().GetGridViews());
-                Session.GetCustomGridController().GetGridViews().Add(SelectedCustomGridObject);
+                Session.GetCustomGridController().GetGridViews().Remove(SelectedCustomGridObject);
                 Session.GetSession().Refresh();
             }
         }
