@@ -41,7 +41,7 @@ namespace Views
 
         public void OnCustomGridErrorsReported(Errors error) => DialogLauncher.ShowDialogSafely(() => new ErrorsWindow(error), this);
 
-        public void OnCustomGridMessagesReported(IEnumerable<IAlertItem> messages) => DialogLauncher.ShowDialogSafely(() => new StatusMessagesWindow(messages), this);
+        public void OnCustomGridMessagesReported(IEnumerable<ImportedFormula> messages) => DialogLauncher.ShowDialogSafely(() => new StatusMessagesWindow(messages), this);
         #endregion
 
         #region Utils
@@ -73,7 +73,7 @@ namespace Views
             return false;
         }
 
-        public bool TrySelectCustomGridFile(string v, out string file)
+        public bool TryFormatCustomGrid(string v, out string file)
         {
             // Uses the same filter as the save dialog, so saved grids can be picked again.
             var ofd = new OpenFileDialog

@@ -53,7 +53,7 @@ namespace PortfolioManager.Presenter.BrokerageFormula
                     var fileContent = File.ReadAllText(pathname);
                     BrokerageFormulaXml
                         .ImportBrokerageFormula(PortfolioManagerState.GetUserId(), fileContent)
-                        .Handle(ReportImportErrors, formulas =>
+                        .Match(ReportImportErrors, formulas =>
                         {
                             // An import that succeeds with no formulas reports nothing to the
                             // view.
@@ -63,7 +63,7 @@ namespace PortfolioManager.Presenter.BrokerageFormula
                     // Refreshes the formula cache after every import attempt, whether it reported
                     // errors or not, so the list bound to BrokerageFormulaObjects is re-read in
                     // either case.
-                    Session.GetBrokerageFormulaCache().RaiseRefreshed();
+                    Session.GetBrokerageFormulaCache().Refresh();
                 }
             });
 

@@ -45,10 +45,10 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                 {
                     string xml = File.ReadAllText(fileName);
 
-                    // Do takes the error handler first and the success handler second. Errors go
+                    // Match takes the error handler first and the success handler second. Errors go
                     // to the view only when HasErrors is set. An empty result skips ProcessItems,
                     // so the view is not asked to handle zero items.
-                    CsvTemplateIO.ImportCsvTemplate(PortfolioManagerState.GetUserId(), xml).Do(e =>
+                    CsvTemplateIO.ImportCsvTemplate(PortfolioManagerState.GetUserId(), xml).Match(e =>
                         {
                             if (e.HasErrors)
                                 View.ReportErrors(e);
@@ -61,7 +61,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
 
                     // This runs after either outcome of the import, so the list always reloads
                     // from the cache once a file has been read.
-                    Session.GetCsvDataTemplateCache().RefreshTemplates();
+                    Session.GetCsvDataTemplateCache().Refresh();
                 }
             });
 
