@@ -28,7 +28,7 @@ namespace Views
             return this.presenter;
         }
 
-        public void ShowFormulaEditor(UserSession session, IPersistentObjectSet<PortfolioManager.DatabaseModel.Formula.FormulaObject> formulas)
+        public void OnFormulasUpdated(UserSession session, IPersistentObjectSet<PortfolioManager.DatabaseModel.Formula.FormulaObject> formulas)
         {
             var launcher = new WindowLauncher { Context = session, Formulas = formulas };
             DialogLauncher.ShowDialogSafely(launcher.CreateWindow, this);
@@ -153,58 +153,11 @@ namespace Views
         }
     }
 
-    public sealed class ActionButtonsView : ObservableViewBase, System.Windows.Markup.IComponentConnector
+    /// <summary>
+    /// The rest of ActionButtonsView is its XAML (ActionButtonsView.xaml) and ActionButtonsView.xaml.cs;
+    /// the members the XAML build generates (fields, InitializeComponent, Connect) are not repeated here.
+    /// </summary>
+    public sealed partial class ActionButtonsView : ObservableViewBase
     {
-        internal System.Windows.Controls.Button firstButton;
-        internal System.Windows.Controls.Button secondButton;
-        internal System.Windows.Controls.Button thirdButton;
-        private bool contentLoaded;
-
-        public ActionButtonsView()
-        {
-            this.InitializeComponent();
-        }
-
-        [System.Diagnostics.DebuggerNonUserCode()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (this.contentLoaded)
-            {
-                return;
-            }
-            this.contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri(ResourceStrings.Lookup(-467554012), System.UriKind.Relative);
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-
-        [System.Diagnostics.DebuggerNonUserCode()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        internal System.Delegate CreateEventDelegate(System.Type delegateType, string handler)
-        {
-            return System.Delegate.CreateDelegate(delegateType, this, handler);
-        }
-
-        [System.Diagnostics.DebuggerNonUserCode()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            switch (connectionId)
-            {
-            case 1:
-                this.firstButton = ((System.Windows.Controls.Button)(target));
-                return;
-            case 2:
-                this.secondButton = ((System.Windows.Controls.Button)(target));
-                return;
-            case 3:
-                this.thirdButton = ((System.Windows.Controls.Button)(target));
-                return;
-            default:
-                this.contentLoaded = true;
-                return;
-            }
-        }
     }
 }
