@@ -86,7 +86,7 @@ namespace Views {
             // that set.
             IObjectSet<MarketTradingHoursPeriodObject> periodSet = this.periodCollectionManager.CreatePeriodSet();
             DialogLauncher.ShowDialogSafely(
-                () => new CreateMarketTradingHoursPeriodWindow(this.PortfolioManagerState, periodSet),
+                () => new NewMarketTradingHoursPeriod(this.PortfolioManagerState, periodSet),
                 this);
         }
 
@@ -106,7 +106,7 @@ namespace Views {
             // Because && short-circuits, confirmation is asked only after the selection passes
             // validation.
             if (ValidationDialogs.ValidateObject(this, this.SelectedMarketTradingHoursPeriodObject) && ValidationDialogs.ConfirmAction(this)) {
-                this.periodCollectionManager.GetPeriodCollection().Add(this.SelectedMarketTradingHoursPeriodObject);
+                this.periodCollectionManager.GetPeriodCollection().Remove(this.SelectedMarketTradingHoursPeriodObject);
             }
         }
 

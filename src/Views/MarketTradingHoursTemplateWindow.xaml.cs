@@ -114,7 +114,7 @@ namespace Views
       // The dialog is built by a factory delegate so that DialogLauncher controls when the window
       // is constructed and shown, with this window as its owner.
       DialogLauncher.ShowDialogSafely(
-        () => new NewMarketTradingHoursPeriodWindow(PortfolioManagerState, removalRequest),
+        () => new NewMarketTradingHoursPeriod(PortfolioManagerState, removalRequest),
         this);
     }
 
@@ -144,7 +144,7 @@ namespace Views
       if (ValidationDialogs.ValidateObject(this, SelectedMarketTradingHoursPeriodObject) &&
         ValidationDialogs.ConfirmAction(this))
       {
-        m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.GetCollection().Add(
+        m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.GetCollection().Remove(
           SelectedMarketTradingHoursPeriodObject);
       }
     }
