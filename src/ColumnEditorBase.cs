@@ -200,7 +200,7 @@ public abstract class ColumnEditorBase<T> : PortfolioViewModelBase<T> where T : 
         {
             if (EntityValidator.ConfirmAction(View.GetOwnerWindow()))
             {
-                GetColumnService().GetColumns().Add(SelectedCustomGridColumnObject);
+                GetColumnService().GetColumns().Remove(SelectedCustomGridColumnObject);
             }
         }
     }

@@ -240,7 +240,7 @@ namespace Views
             if (ValidationDialogs.ValidateObject(this, this.SelectedTradeExpenseObject) &&
                 ValidationDialogs.ConfirmAction(this))
             {
-                this.tradeExpenseRepository.TradeExpensesSession.Add(this.SelectedTradeExpenseObject);
+                this.tradeExpenseRepository.TradeExpensesSession.Remove(this.SelectedTradeExpenseObject);
             }
         }
 
@@ -267,7 +267,7 @@ namespace Views
             // Acts only when the selection passes validation and the user confirms.
             if (ValidationDialogs.ValidateObject(this, this.SelectedTradingNoteObject) && ValidationDialogs.ConfirmAction(this))
             {
-                this.tradingNotesDataSource.TradingNotesSession.Add(this.SelectedTradingNoteObject);
+                this.tradingNotesDataSource.TradingNotesSession.Remove(this.SelectedTradingNoteObject);
             }
         }
 

@@ -123,7 +123,7 @@ namespace Views
                         Session.UserObject,
                         (IObjectEvents<WatchListObject>)Session.GetWatchListDataSource().GetWatchLists());
 
-                    Session.GetWatchListDataSource().GetWatchLists().Add(this.SelectedWatchListObject);
+                    Session.GetWatchListDataSource().GetWatchLists().Remove(this.SelectedWatchListObject);
 
                     Session.GetDatabaseManager().SaveToDatabase();
                 }

@@ -193,7 +193,7 @@ namespace Views
             if (ValidationDialogs.ValidateObject(this, this.SelectedTradingNoteObject)
                 && ValidationDialogs.ConfirmAction(this))
             {
-                this.closeTradeTradingNotesSession.TradingNotesSession.Add(this.SelectedTradingNoteObject);
+                this.closeTradeTradingNotesSession.TradingNotesSession.Remove(this.SelectedTradingNoteObject);
             }
         }
 
@@ -207,7 +207,7 @@ namespace Views
             // Requires both a valid selection and a confirmation, as with trading notes.
             if (ValidationDialogs.ValidateObject(this, this.SelectedTradeExpenseObject) && ValidationDialogs.ConfirmAction(this))
             {
-                this.closeTradeExpensesSession.TradeExpensesSession.Add(this.SelectedTradeExpenseObject);
+                this.closeTradeExpensesSession.TradeExpensesSession.Remove(this.SelectedTradeExpenseObject);
             }
         }
         #endregion

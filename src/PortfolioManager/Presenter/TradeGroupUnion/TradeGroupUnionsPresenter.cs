@@ -92,7 +92,7 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 				if (EntityValidator.ConfirmAction(this.View.GetMessageDialogService()))
 				{
 					TradeGroupUnionController.CreateTradeGroupUnionList(this.Session.UserObject, this.Session.GetTradeGroupUnionController().GetTradeGroupUnions());
-					this.Session.GetTradeGroupUnionController().GetTradeGroupUnions().Add(this.SelectedTradeGroupUnionObject);
+					this.Session.GetTradeGroupUnionController().GetTradeGroupUnions().Remove(this.SelectedTradeGroupUnionObject);
 
 					this.Session.GetTradeGroupUnionController().CurrentDataSet().Refresh();
 				}
