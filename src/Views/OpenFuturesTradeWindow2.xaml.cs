@@ -172,7 +172,7 @@ namespace Views
 				ValidationDialogs.ConfirmAction(this)
 				)
 			{
-				_openTradeBaseObjectSession.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+				_openTradeBaseObjectSession.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
 			}
 		}
 
@@ -205,7 +205,7 @@ namespace Views
 				ValidationDialogs.ConfirmAction(this)
 				)
 			{
-				_tradingNoteSession.TradingNotesSession.Add(SelectedTradingNoteObject);
+				_tradingNoteSession.TradingNotesSession.Remove(SelectedTradingNoteObject);
 			}
 		}
 
@@ -227,7 +227,7 @@ namespace Views
 		/// changes.
 		/// </summary>
 		public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => FuturesTickerAsTickerController.GetTickers().DatabaseModelObjectCollection;
-		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetResult().DatabaseModelObjectCollection;
+		public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 		public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
 
 		public           OpenFuturesTradeObject                              OpenFuturesTradeObject      => _openFuturesTradeObject;

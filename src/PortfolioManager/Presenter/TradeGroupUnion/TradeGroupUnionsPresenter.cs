@@ -24,7 +24,7 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 				IObjectSet<DatabaseModel.TradeGroupUnionObject> tradeGroupUnionCollectionDialog =
 					this.Session.GetTradeGroupUnionController().GetTradeGroupUnionObjectsBinding();
 
-				View.OpenNewTradeGroupUnionDialog(PortfolioManagerState, tradeGroupUnionCollectionDialog);
+				View.OnTradeGroupsLoaded(PortfolioManagerState, tradeGroupUnionCollectionDialog);
 
 				// This runs only after the dialog call returns, so anything saved in the dialog is
 				// on screen once it closes.
@@ -92,7 +92,7 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 				if (EntityValidator.ConfirmAction(this.View.GetMessageDialogService()))
 				{
 					TradeGroupUnionController.CreateTradeGroupUnionList(this.Session.UserObject, this.Session.GetTradeGroupUnionController().GetTradeGroupUnions());
-					this.Session.GetTradeGroupUnionController().GetTradeGroupUnions().Add(this.SelectedTradeGroupUnionObject);
+					this.Session.GetTradeGroupUnionController().GetTradeGroupUnions().Remove(this.SelectedTradeGroupUnionObject);
 
 					this.Session.GetTradeGroupUnionController().CurrentDataSet().Refresh();
 				}
