@@ -34,7 +34,7 @@ public abstract class DistinctSortedTypeHierarchyWrapper<TView> : PortfolioViewM
 
             if (!errors.HasErrors)
             {
-                Session.GetDataSession().Refresh();
+                Session.GetSession().Refresh();
                 View.Refresh();
             }
             else

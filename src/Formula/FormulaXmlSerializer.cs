@@ -54,7 +54,7 @@ public sealed class FormulaXmlSerializer : ObjectXmlSerializer
     public FormulaXmlSerializer(UserDataHolder userDataHolder)
         : base(userDataHolder)
     {
-        formulaObject = new FormulaObject(userDataHolder.GetSession().GetUnitOfWork());
+        formulaObject = new FormulaObject(userDataHolder.GetSession().CreateUnitOfWork());
     }
 
     /// <summary>

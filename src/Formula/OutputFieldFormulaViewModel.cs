@@ -44,7 +44,7 @@ public abstract class OutputFieldFormulaViewModel<T> : PortfolioViewModelBase<T>
             var validator = new InstrumentFormulaObjectValidator(InstrumentFormulaObject, true);
             if (!validator.Errors.HasErrors)
             {
-                Session.GetDataSession().Refresh();
+                Session.GetSession().Refresh();
                 View.Refresh();
             }
             else

@@ -18,7 +18,7 @@ public sealed class OutputFieldXmlSerializer : ObjectXmlSerializer
     public OutputFieldXmlSerializer(UserDataHolder userDataHolder)
         : base(userDataHolder)
     {
-        outputFieldFormulaObject = new OutputFieldFormulaObject(userDataHolder.GetSession().GetUnitOfWork());
+        outputFieldFormulaObject = new OutputFieldFormulaObject(userDataHolder.GetSession().CreateUnitOfWork());
     }
 
     public OutputFieldXmlSerializer(UserDataHolder userDataHolder, OutputFieldFormulaObject outputFieldFormulaObject)

@@ -90,7 +90,7 @@ public abstract class ParameterXmlForm<T> : FormulaParameterBase where T : Param
 public sealed class IntegerParameterXml : ParameterXmlForm<IntegerParameterObject>
 {
     public IntegerParameterXml(UserDataHolder userDataHolder)
-        : this(userDataHolder, new IntegerParameterObject(userDataHolder.GetSession().GetUnitOfWork()))
+        : this(userDataHolder, new IntegerParameterObject(userDataHolder.GetSession().CreateUnitOfWork()))
     {
     }
 
@@ -131,7 +131,7 @@ public sealed class IntegerParameterXml : ParameterXmlForm<IntegerParameterObjec
 public sealed class BoolParameterXml : ParameterXmlForm<BoolParameterObject>
 {
     public BoolParameterXml(UserDataHolder userDataHolder)
-        : this(userDataHolder, new BoolParameterObject(userDataHolder.GetSession().GetUnitOfWork()))
+        : this(userDataHolder, new BoolParameterObject(userDataHolder.GetSession().CreateUnitOfWork()))
     {
     }
 
@@ -159,7 +159,7 @@ public sealed class BoolParameterXml : ParameterXmlForm<BoolParameterObject>
 public sealed class DateTimeParameterXml : ParameterXmlForm<DateTimeParameterObject>
 {
     public DateTimeParameterXml(UserDataHolder userDataHolder)
-        : this(userDataHolder, new DateTimeParameterObject(userDataHolder.GetSession().GetUnitOfWork()))
+        : this(userDataHolder, new DateTimeParameterObject(userDataHolder.GetSession().CreateUnitOfWork()))
     {
     }
 
@@ -187,7 +187,7 @@ public sealed class DateTimeParameterXml : ParameterXmlForm<DateTimeParameterObj
 public sealed class CurrencyParameterXml : ParameterXmlForm<CurrencyParameterObject>
 {
     public CurrencyParameterXml(UserDataHolder userDataHolder)
-        : this(userDataHolder, new CurrencyParameterObject(userDataHolder.GetSession().GetUnitOfWork()))
+        : this(userDataHolder, new CurrencyParameterObject(userDataHolder.GetSession().CreateUnitOfWork()))
     {
     }
 
@@ -200,7 +200,7 @@ public sealed class CurrencyParameterXml : ParameterXmlForm<CurrencyParameterObj
 public sealed class WatchListParameterXml : ParameterXmlForm<WatchListParameterObject>
 {
     public WatchListParameterXml(UserDataHolder userDataHolder)
-        : this(userDataHolder, new WatchListParameterObject(userDataHolder.GetSession().GetUnitOfWork()))
+        : this(userDataHolder, new WatchListParameterObject(userDataHolder.GetSession().CreateUnitOfWork()))
     {
     }
 
