@@ -664,7 +664,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         if (OpenTrade is OpenFuturesTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new CloseFuturesTradeWindow(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenFuturesTradeObject)OpenTrade),
+                () => new NewCloseFuturesTradeWindow(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenFuturesTradeObject)OpenTrade),
                 GetHost().GetOwnerWindow());
             return;
         }

@@ -91,7 +91,7 @@ namespace Views
           }
           else if (selectedTradeObject is OpenFuturesTradeObject openFuturesTradeObject)
           {
-            DialogLauncher.ShowDialogSafely(() => new CloseFuturesTradeWindow(PortfolioManagerState, userData.GetGroups().GetCloseTrades(), openFuturesTradeObject), this);
+            DialogLauncher.ShowDialogSafely(() => new NewCloseFuturesTradeWindow(PortfolioManagerState, userData.GetGroups().GetCloseTrades(), openFuturesTradeObject), this);
           }
           else if (selectedTradeObject is OpenForexTradeObject openForexTradeObject)
           {
