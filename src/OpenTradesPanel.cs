@@ -664,7 +664,11 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         if (OpenTrade is OpenFuturesTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
+<<<<<<< HEAD
                 () => new CloseFuturesTradeWindow(GetUserSession(), UserData.GetGroups().GetClosedTrades(), (OpenFuturesTradeObject)OpenTrade),
+=======
+                () => new NewCloseFuturesTradeWindow(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenFuturesTradeObject)OpenTrade),
+>>>>>>> ui
                 GetHost().GetOwnerWindow());
             return;
         }
