@@ -83,13 +83,13 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
     public IncludeObject SelectedIncludeObject
     {
         get => includeObject;
-        set => SetProperty(ref includeObject, value, () => Get<IncludeObject>(() => this.SelectedIncludeObject));
+        set => SetProperty(ref includeObject, value, Get<IncludeObject>(() => this.SelectedIncludeObject));
     }
 
     public ParameterBaseObject SelectedParameterObject
     {
         get => parameterBaseObjectObject;
-        set => SetProperty(ref parameterBaseObjectObject, value, () => Get<ParameterBaseObject>(() => this.SelectedParameterObject));
+        set => SetProperty(ref parameterBaseObjectObject, value, Get<ParameterBaseObject>(() => this.SelectedParameterObject));
     }
 
     private readonly DeferredValue<IReadOnlyList<BaseDomainEntry>> domainEntries;
@@ -100,35 +100,35 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
     public BaseDomainEntry SelectedBaseDomainEntry
     {
         get => baseDomainEntry;
-        set => SetProperty(ref baseDomainEntry, value, () => Get<BaseDomainEntry>(() => this.SelectedBaseDomainEntry));
+        set => SetProperty(ref baseDomainEntry, value, Get<BaseDomainEntry>(() => this.SelectedBaseDomainEntry));
     }
 
     private IReadOnlyList<DomainEntryBase> compatibleDomainEntries;
     public IReadOnlyList<DomainEntryBase> CompatibleDomainEntries
     {
         get => compatibleDomainEntries;
-        set => SetProperty(ref compatibleDomainEntries, value, () => Get<IReadOnlyList<DomainEntryBase>>(() => this.CompatibleDomainEntries));
+        set => SetProperty(ref compatibleDomainEntries, value, Get<IReadOnlyList<DomainEntryBase>>(() => this.CompatibleDomainEntries));
     }
 
     private DomainEntryBase compatibleDomainEntry;
     public DomainEntryBase SelectedCompatibleDomainEntry
     {
         get => compatibleDomainEntry;
-        set => SetProperty(ref compatibleDomainEntry, value, () => Get<DomainEntryBase>(() => this.SelectedCompatibleDomainEntry));
+        set => SetProperty(ref compatibleDomainEntry, value, Get<DomainEntryBase>(() => this.SelectedCompatibleDomainEntry));
     }
 
     private IReadOnlyCollection<DomainEntryVariable> compatibleDomainEntryVariable = null;
     public IReadOnlyCollection<DomainEntryVariable> SelectedCompatibleDomainEntryVariables
     {
         get => compatibleDomainEntryVariable;
-        set => SetProperty(ref compatibleDomainEntryVariable, value, () => Get<IReadOnlyCollection<DomainEntryVariable>>(() => this.SelectedCompatibleDomainEntryVariables));
+        set => SetProperty(ref compatibleDomainEntryVariable, value, Get<IReadOnlyCollection<DomainEntryVariable>>(() => this.SelectedCompatibleDomainEntryVariables));
     }
 
     private DomainEntryVariable domainEntryVariable;
     public DomainEntryVariable SelectedDomainEntryVariable
     {
         get => domainEntryVariable;
-        set => SetProperty(ref domainEntryVariable, value, () => Get<DomainEntryVariable>(() => this.SelectedDomainEntryVariable));
+        set => SetProperty(ref domainEntryVariable, value, Get<DomainEntryVariable>(() => this.SelectedDomainEntryVariable));
     }
 
     public ICommand LoadedCommand => loadedCommand;

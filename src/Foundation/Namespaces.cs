@@ -382,6 +382,36 @@ namespace PortfolioManager.DatabaseModel.Objects.CorporateActions
     }
 }
 
+namespace PortfolioManager.DatabaseModel.Objects.CorporateActions.Dividends
+{
+    /// <summary>
+    /// Named by the using lines of NewDialogue.xaml.cs.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
+
+namespace PortfolioManager.DatabaseModel.Objects.CorporateActions.Economic
+{
+    /// <summary>
+    /// Named by the using lines of NewDialogue.xaml.cs.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
+
+namespace PortfolioManager.DatabaseModel.Objects.CorporateActions.TrustDistributions
+{
+    /// <summary>
+    /// Named by the using lines of NewDialogue.xaml.cs.
+    /// </summary>
+    internal static class NamespaceDoc
+    {
+    }
+}
+
 namespace PortfolioManager.DatabaseModel.Portfolio
 {
     /// <summary>

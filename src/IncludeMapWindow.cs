@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.Windows.Threading;
+using PortfolioManager.DatabaseModel.Formula;
+using Views;
+
+/// <summary>
+/// Dialog that edits a stored include of a formula; the editor and name list come from MainWindow2,
+/// as for the new-include window (IncludeWindow).
+/// </summary>
+[ViewName("EditInclude")]
+public sealed class IncludeMapWindow : MainWindow2, EditorContext2, INameList, IReferenceDataListener, IViewHost2
+{
+    private readonly EditIncludeObjectEditor viewModel;
+
+    public IncludeMapWindow(UserSession session, IReadOnlyModelCollection<IncludeObject, IncludeObject> includes, IEnumerable<string> names)
+    {
+        viewModel = new EditIncludeObjectEditor(this, session, includes, names);
+        // Bound only once the view model exists.
+        DataContext = GetViewModel();
+    }
+
+    public EditIncludeObjectEditor GetViewModel()
+    {
+        return viewModel;
+    }
+
+    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+
+    /// <summary>
+    /// A refresh request from the view model (save or cancel) closes this window.
+    /// </summary>
+    void IViewHost2.Refresh()
+    {
+        Close();
+    }
+}

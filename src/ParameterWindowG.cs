@@ -1,0 +1,33 @@
+using System.Windows.Threading;
+using PortfolioManager.DatabaseModel.Formula;
+
+/// <summary>
+/// Dialog that makes a new date/time parameter of a formula.
+/// </summary>
+[ViewName("NewDateTimeParameter")]
+public sealed class ParameterWindowG : Views.ParameterViewBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+{
+    private readonly DateTimeParameterDescriptor viewModel;
+
+    public ParameterWindowG(UserSession session, IObjectCollection<ParameterBaseObject> parameters)
+    {
+        viewModel = new DateTimeParameterDescriptor(this, session, parameters);
+        // Bound only once the view model exists.
+        DataContext = GetViewModel();
+    }
+
+    public DateTimeParameterDescriptor GetViewModel()
+    {
+        return viewModel;
+    }
+
+    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+
+    /// <summary>
+    /// A refresh request from the view model (save or cancel) closes this window.
+    /// </summary>
+    void IViewHost2.Refresh()
+    {
+        Close();
+    }
+}

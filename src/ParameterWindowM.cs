@@ -1,0 +1,33 @@
+using System.Windows.Threading;
+using PortfolioManager.DatabaseModel.Formula;
+
+/// <summary>
+/// Dialog that makes a new currency parameter of a formula.
+/// </summary>
+[ViewName("NewCurrencyParameter")]
+public sealed class ParameterWindowM : Views.ParameterViewBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+{
+    private readonly CurrencyParameterDescriptor viewModel;
+
+    public ParameterWindowM(UserSession session, IObjectCollection<ParameterBaseObject> parameters)
+    {
+        viewModel = new CurrencyParameterDescriptor(this, session, parameters);
+        // Bound only once the view model exists.
+        DataContext = GetViewModel();
+    }
+
+    public CurrencyParameterDescriptor GetViewModel()
+    {
+        return viewModel;
+    }
+
+    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+
+    /// <summary>
+    /// A refresh request from the view model (save or cancel) closes this window.
+    /// </summary>
+    void IViewHost2.Refresh()
+    {
+        Close();
+    }
+}
