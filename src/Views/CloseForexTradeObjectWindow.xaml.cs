@@ -81,7 +81,7 @@ namespace Views
         public TradeStateHolder UserInterfaceState => _userInterfaceState;
         public TradeViewModel CurrencyState => _currencyState;
         public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().wzu().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
         public InstrumentFormulaObject SelectedInstrumentFormulaObject
         {
@@ -194,7 +194,7 @@ namespace Views
             {
                 if (ValidationDialogs.ConfirmAction(this))
                 {
-                    TradeExpensesSession.Add(SelectedTradeExpenseObject);
+                    TradeExpensesSession.Remove(SelectedTradeExpenseObject);
                 }
             }
         }
@@ -224,7 +224,7 @@ namespace Views
             // at the first false.
             if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject) && ValidationDialogs.ConfirmAction(this))
             {
-                TradingNotesSession.Add(SelectedTradingNoteObject);
+                TradingNotesSession.Remove(SelectedTradingNoteObject);
             }
         }
     }

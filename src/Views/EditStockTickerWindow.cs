@@ -12,7 +12,7 @@ namespace Views
         private readonly IPersistentObjectSet<StockTickerObject> stockTickerSet;
         private readonly ModelChangeLogger<StockTickerObject> changeLogger;
 
-        public EditStockTickerWindow(UserSession userSession, IPersistentObjectSet<StockTickerObject> objectSet) : base(userSession, objectSet.GetDataSession())
+        public EditStockTickerWindow(UserSession userSession, IPersistentObjectSet<StockTickerObject> objectSet) : base(userSession, objectSet.GetSession())
         {
             stockTickerSet = objectSet;
 
@@ -27,7 +27,7 @@ namespace Views
         /// </summary>
         public StockTickerObject StockTickerObject => stockTickerSet.Current();
 
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencies().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
         /// <summary>
         /// OK handler: closes only when the ticker validates; there is no cancel flag, so callers
