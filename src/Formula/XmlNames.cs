@@ -1,0 +1,23 @@
+/// <summary>
+/// Element names of the trade expense formula XML (TradeExpenseFormulaSerializer); each is the
+/// name of the property it holds.
+/// </summary>
+public static class XmlElementNames
+{
+    public const string Name = "Name";
+    public const string Description = "Description";
+    public const string Order = "Order";
+    public const string AccountChargeType = "AccountChargeType";
+    public const string IsCurrencyDifferent = "IsCurrencyDifferent";
+    public const string Currency = "Currency";
+    public const string Formula = "Formula";
+    public const string IsEnabled = "IsEnabled";
+}
+
+/// <summary>
+/// Attribute names of the trade expense formula XML.
+/// </summary>
+public static class XmlAttributeNames
+{
+    public const string Version = "Version";
+}
