@@ -26,6 +26,8 @@
 #pragma warning restore CS1587
 #pragma warning restore CS8019
 
+using PortfolioManager.UI.Window.Trade.Entry.Common;
+
 namespace Views {
 	/// <summary>
 	/// Interaction logic for NewCloseShareTrade.xaml.
