@@ -177,7 +177,7 @@ namespace Views
         /// The dialog works on the same sell quantity list that OnSave validates and saves.
         /// </summary>
         private void OnDisplayUserLotSellQuantityObjectsWindow(Object sender, RoutedEventArgs e) =>
-            DialogLauncher.ShowDialogSafely(() => new SellQuantityWindow(UserSellQuantitiesList), this);
+            DialogLauncher.ShowDialogSafely(() => new UserSellQuantitiesWindow(UserSellQuantitiesList), this);
 
         private void OnSubmitCloseTrade(Object sender, RoutedEventArgs e) => CloseTradeWindowBinder.SubmitCloseTrade(this);
 

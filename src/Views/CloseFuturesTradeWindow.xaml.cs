@@ -220,7 +220,7 @@ namespace Views
         {
             // The dialog edits the same UserSellQuantitiesList instance that SaveButtonClick
             // validates and syncs.
-            DialogLauncher.ShowDialogSafely(() => new SellQuantityWindow(this.UserSellQuantitiesList), this);
+            DialogLauncher.ShowDialogSafely(() => new UserSellQuantitiesWindow(this.UserSellQuantitiesList), this);
         }
 
         private void ShowHelpButtonClick(object sender, RoutedEventArgs e)

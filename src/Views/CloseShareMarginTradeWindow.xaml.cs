@@ -134,7 +134,7 @@ namespace Views
       {
          DialogLauncher.ShowDialogSafely( () =>
          {
-            var sellQuantityWindow = new SellQuantityWindow( UserSellQuantitiesList );
+            var sellQuantityWindow = new UserSellQuantitiesWindow( UserSellQuantitiesList );
 
             return sellQuantityWindow;
          } , this );

@@ -173,7 +173,7 @@ namespace Views
 
         private void RefreshCloseOrderSummaryWindow(object sender, System.Windows.RoutedEventArgs e)
         {
-            DialogLauncher.ShowDialogSafely(() => new SellQuantityWindow(UserSellQuantitiesList), this);
+            DialogLauncher.ShowDialogSafely(() => new UserSellQuantitiesWindow(UserSellQuantitiesList), this);
         }
 
         private void SubmitCloseTrade(object sender, System.Windows.RoutedEventArgs e)

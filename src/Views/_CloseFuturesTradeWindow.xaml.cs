@@ -156,7 +156,7 @@ namespace Views
 		   // The dialog edits the shared list in place, and btn_OK_Click later validates and saves
 		   // that list.
 		   DialogLauncher.ShowDialogSafely(
-            () => new SellQuantityWindow(this.UserSellQuantitiesList),
+            () => new UserSellQuantitiesWindow(this.UserSellQuantitiesList),
             this);
         }
 
