@@ -22,10 +22,10 @@ namespace Views
         /// The base and the symbol source each get their own copy of the watch list object, while
         /// WatchListObject reads the live current object from the set.
         /// </summary>
-        public AddEditWatchListView( UserSession parentModel, IPersistentObjectSet<WatchListObject> DialogWindowM ) : base( parentModel , DialogWindowM.CopyObject() )
+        public AddEditWatchListView( UserSession parentModel, IPersistentObjectSet<WatchListObject> DialogWindowM ) : base( parentModel , DialogWindowM.GetSession() )
         {
             this.DialogWindowM                                = DialogWindowM;
-            M                                                 = new WatchListSymbolsSource( DialogWindowM.CopyObject() , false , DialogWindowM.Current() );
+            M                                                 = new WatchListSymbolsSource( DialogWindowM.GetSession() , false , DialogWindowM.Current() );
             // Built before InitializeComponent so bindings to symbols find the collection already
             // in place.
             ObjectCollection = WatchListDataSource.CreateWatchListForUser( Session.UserObject , (IObjectEvents<WatchListObject>)DialogWindowM , DialogWindowM.Current() , M.GetSymbols() );

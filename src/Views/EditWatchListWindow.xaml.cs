@@ -145,7 +145,7 @@ namespace Views
             if (ValidationDialogs.ValidateObject(this, this.SelectedWatchListObject))
             {
                 DialogLauncher.ShowDialogSafely(
-                    () => new EditWatchListObjectWindow(
+                    () => new AddEditWatchListView(
                         this.PortfolioManagerState,
                         Session.GetWatchListDataSource().DeleteWatchList(this.SelectedWatchListObject)),
                     this);
