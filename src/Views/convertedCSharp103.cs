@@ -50,7 +50,7 @@ namespace Views
     }
 
     [ViewName("ImportTickerSymbolsFromMetastockData")]
-    public sealed class ImportTickerSymbolsFromMetastockData : TradingDialogs, IImportView, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector
+    public sealed class ImportTickerSymbolsFromMetastockData : TradingDialogs, IImportTickersFromMetastockDataDirectoryDialogView, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector
     {
         private readonly ImportTickersViewModel _presenter;
         private bool _contentLoaded;
@@ -66,6 +66,16 @@ namespace Views
         public ImportTickersViewModel GetPresenter()
         {
             return this._presenter;
+        }
+
+        public void CloseDialog()
+        {
+            Close();
+        }
+
+        public IMessageDialogService GetWindow()
+        {
+            return GetDialogService();
         }
 
         /// <summary>
