@@ -94,7 +94,7 @@ namespace Views
             {
                 // A FormatException from ticker parsing shows its message and aborts the whole
                 // import, so none of the entered symbols are added.
-                String[] symbols = ArgumentValidator.DisambiguateTickers( model.Model.TickerSymbols );
+                String[] symbols = ArgumentValidator.SplitSymbols( model.Model.TickerSymbols );
                 M.AddMissingSymbols( model.Model.SelectedMarketObject , symbols );
             }
             catch( FormatException e )
