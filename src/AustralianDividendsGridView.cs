@@ -86,7 +86,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 	{
 		// The subscription is keyed by this panel's unique key, so each open panel refreshes on
 		// its own when Australian dividends change.
-		MessageManager.GetInstance().Subscribe(NotificationKind.AustralianDividendsChanged, GetSession(), _refreshMessageListener, true);
+		MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), _refreshMessageListener, true);
 	}
 
 	/// <summary>

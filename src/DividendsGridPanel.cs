@@ -81,7 +81,7 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
 
         CreateJob().ViewContent = GetGrid().Grid;
 
-        // This subscribes last, so a DividendsChanged message can only trigger ReloadData after
+        // This subscribes last, so a ReloadDividends message can only trigger ReloadData after
         // the grid, buttons and view content are in place.
         _SetDataBinding();
     }
@@ -172,7 +172,7 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     /// </summary>
     private void _SetDataBinding()
     {
-        MessageManager.GetInstance().Subscribe(NotificationKind.DividendsChanged, GetSession(), _DividendsChangedListener, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadDividends, GetSession(), _DividendsChangedListener, true);
     }
 
     /// <summary>

@@ -18,7 +18,7 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
     {
         tradeExpensesGridViewPanelModel = new TradeExpensesGridViewPanelModel();
 
-        // Any TradeExpensesChanged message rebuilds the grid so edits made in another window show
+        // Any ReloadTradeExpenses message rebuilds the grid so edits made in another window show
         // up here.
         tradeExpenseChangeGridEventHandler = new WeakEventListener<MessageEventArgs>(
             (sender, e) =>
@@ -80,7 +80,7 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
 
         // Subscribed last so a reload cannot arrive before the columns, buttons and view content
         // exist.
-        MessageManager.GetInstance().Subscribe(Views.NotificationType.TradeExpensesChanged, GetSession(), tradeExpenseChangeGridEventHandler, true);
+        MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetSession(), tradeExpenseChangeGridEventHandler, true);
     }
 
     private void AddRowCellMenuButtons()

@@ -83,8 +83,8 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
   private void SetupHandles() {
     // All five topics share one handler. A change to groups, trades, closed trades, expenses or
     // incomes triggers a full reload, not an incremental update.
-    MessageManager.GetInstance().Subscribe(Views.NotificationTopic.TradeGroups, GetSession(), PropertyChangedMessageHandle, true);
-    MessageManager.GetInstance().Subscribe(Views.NotificationTopic.Trades, GetSession(), PropertyChangedMessageHandle, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeGroups, GetSession(), PropertyChangedMessageHandle, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTrades, GetSession(), PropertyChangedMessageHandle, true);
     MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadClosedTrades, GetSession(), PropertyChangedMessageHandle, true);
     MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadTradeExpenses, GetSession(), PropertyChangedMessageHandle, true);
     MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), PropertyChangedMessageHandle, true);

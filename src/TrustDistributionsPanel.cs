@@ -51,7 +51,7 @@ public sealed partial class TrustDistributionsPanel:
 
   private void InitializeEventHandlers()
   {
-    // Any TrustDistributionsChanged message reloads the grid, including ones raised by this
+    // Any ReloadIncomes message reloads the grid, including ones raised by this
     // panel's own delete or edit.
     _messageReceivedEventHandler = new WeakEventListener<MessageEventArgs>((sender, e) =>
     {
@@ -97,7 +97,7 @@ public sealed partial class TrustDistributionsPanel:
 
   private void ConnectEventHandlers()
   {
-    MessageManager.GetInstance().Subscribe(AppMessage.TrustDistributionsChanged, GetSession(), _messageReceivedEventHandler, true);
+    MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), _messageReceivedEventHandler, true);
   }
 
   private void AddRowCellMenuButtons()

@@ -88,7 +88,7 @@ namespace Views
             if (!hasChanges)
                 return;
 
-            MessageManager.GetInstance().Publish(NotificationType.TickerUpdated, TickerBaseObject.TickerKey.ToStrings());
+            MessageManager.GetInstance().Publish(Views.MessageType.ReloadTicker, TickerBaseObject.TickerKey.ToStrings());
         }
 
         private void Close_OnClick(object sender, RoutedEventArgs e)
