@@ -112,7 +112,7 @@ internal sealed partial class IntValueBox : TypedValue {
 			case ValueTypeCode.Byte:
 				SetIntValue(((ByteValue)other).GetByteValue());
 				break;
-			case ValueTypeCode.UInt16:
+			case ValueTypeCode.UInt:
 				SetIntValue(((UIntNumber)other).GetUIntNumber());
 				break;
 			case ValueTypeCode.Int32:
@@ -121,7 +121,7 @@ internal sealed partial class IntValueBox : TypedValue {
 			case ValueTypeCode.Integer:
 				SetIntValue(((IntNumber)other).GetIntNumber());
 				break;
-			case ValueTypeCode.Int16:
+			case ValueTypeCode.Short:
 				SetIntValue(((ShortNumber)other).GetShortNumber());
 				break;
 			case ValueTypeCode.Char:
@@ -199,18 +199,18 @@ public abstract class PortfolioEditorBase<TView> : PortfolioViewModelBase<TView>
 
 	public ReadOnlyCustomBindingList<CurrencyPairTickerObject> CurrencyPairTickerObjects {
 	// Each read goes back to the repository rather than keeping a collection in this object.
-	get {return Session.GetCurrencyPairTickers().LoadCurrencyPairTickers().DatabaseModelObjectCollection;}
+	get {return Session.GetCurrencyPairTickers().GetTickers().DatabaseModelObjectCollection;}
 	}
 
 	public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects {
-	get {return Session.GetTags().LoadCurrencies().DatabaseModelObjectCollection;}
+	get {return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;}
 	}
 
 	public CurrencyConversionMapObject CurrencyConversionMapObject {
 	get {return currencyConversionMapObject_;}
 	}
 
-	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetDefaultAmountEntry(); return Session.TransactionScopeContext().GetFormulasForDomain(domainEntry);}
+	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetDefaultAmountEntry(); return Session.TransactionScopeContext().GetFormulasForGroup(domainEntry);}
 }
 
 public sealed class CategorizedValue<T> {
@@ -371,9 +371,9 @@ public abstract class AlertEditorBase<TView> : PortfolioViewModelBase<TView> whe
 	private void SubscribeToPropertyChanges() {
 		// The formula domain depends on AlertType, so a change to it drops the cached list and
 		// FormulaObjects is read again.
-		PropertyChangedLinks()
+		GetPropertyChangedLinks()
 		 .SubscribeLazy<AlertEditorBase<TView>, AlertType, ObservableReadOnlyCollection<FormulaObject>>(this, editor => editor.AlertObject.AlertType, () => { formulaObjects_.Reset(); }, () => FormulaObjects);
 	}
 
-	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetEntryForAlertType(AlertObject.AlertType); return Session.TransactionScopeContext().GetFormulasForDomain(domainEntry);}
+	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetEntryForAlertType(AlertObject.AlertType); return Session.TransactionScopeContext().GetFormulasForGroup(domainEntry);}
 }

@@ -133,7 +133,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetCurrencies().GetWatchListStore().DatabaseModelObjectCollection;
+				return this.Session.GetCurrencies().GetWatchLists().DatabaseModelObjectCollection;
 			}
 		}
 
@@ -149,7 +149,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetGroups().GetPendingCloseTrades();
+				return this.Session.GetGroups().GetPendingTradeCollection();
 			}
 		}
 
@@ -157,7 +157,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetEvents().GetPendingOpenTrades();
+				return this.Session.GetEvents().GetBuyTrades();
 			}
 		}
 
@@ -173,7 +173,7 @@ namespace Views
 		{
 			get
 			{
-				return this.Session.GetHoldings().GetAlertResultStore().DatabaseModelObjectCollection;
+				return this.Session.GetHoldings().GetResults().DatabaseModelObjectCollection;
 			}
 		}
 
@@ -252,7 +252,7 @@ namespace Views
 					ResultList<SuggestionItem> suggestions = new ResultList<SuggestionItem>();
 					// Each check adds at most one suggestion. The window is only shown when at
 					// least one check matched.
-					if (this.Session.GetBrokerageFormulaCache().GetBrokerageStore().DatabaseModelObjectCollection.Count == 0)
+					if (this.Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection.Count == 0)
 					{
 						suggestions.Add(new SuggestionItem(ResourceStrings.Lookup(-467547314), ResourceStrings.Lookup(-467547278), new Action<Window>(this.OnSaveNewBrokerage)));
 					}
@@ -289,8 +289,8 @@ namespace Views
 		private void OnSaveNewBrokerage(Window owner)
 		{
 			UserDataHolder dataHolder = new UserDataHolder(this.PortfolioManagerState.GetUserId(), false, true);
-			IObjectSet<BrokerageFormulaObject> brokerageFormulas = dataHolder.GetBrokerageFormulaCache().GetBrokerageFormulas();
-			// ShowDialogSafely is modal, so Terminate below only runs after the dialog has closed.
+			IObjectSet<BrokerageFormulaObject> brokerageFormulas = dataHolder.GetBrokerageFormulaCache().GetFormulaQuery();
+			// ShowDialogSafely is modal, so the session is disposed below only after the dialog has closed.
 			DialogLauncher.ShowDialogSafely(() => new BrokerageFormulaView2(this.PortfolioManagerState, brokerageFormulas), owner);
 			dataHolder.GetSession().Dispose();
 		}
