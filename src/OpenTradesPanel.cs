@@ -664,11 +664,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         if (OpenTrade is OpenFuturesTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
-<<<<<<< HEAD
-                () => new CloseFuturesTradeWindow(GetUserSession(), UserData.GetGroups().GetClosedTrades(), (OpenFuturesTradeObject)OpenTrade),
-=======
-                () => new NewCloseFuturesTradeWindow(GetUserSession(), UserData.GetGroups().GetCloseTradeCollection(), (OpenFuturesTradeObject)OpenTrade),
->>>>>>> ui
+                () => new NewCloseFuturesTradeWindow(GetUserSession(), UserData.GetGroups().GetClosedTrades(), (OpenFuturesTradeObject)OpenTrade),
                 GetHost().GetOwnerWindow());
             return;
         }
