@@ -210,7 +210,7 @@ public abstract class PortfolioEditorBase<TView> : PortfolioViewModelBase<TView>
 	get {return currencyConversionMapObject_;}
 	}
 
-	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetDefaultAmountEntry(); return Session.GetWatchlists().GetFormulasForGroup(domainEntry);}
+	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetDefaultAmountEntry(); return Session.TransactionScopeContext().GetFormulasForGroup(domainEntry);}
 }
 
 public sealed class CategorizedValue<T> {
@@ -375,5 +375,5 @@ public abstract class AlertEditorBase<TView> : PortfolioViewModelBase<TView> whe
 		 .SubscribeLazy<AlertEditorBase<TView>, AlertType, ObservableReadOnlyCollection<FormulaObject>>(this, editor => editor.AlertObject.AlertType, () => { formulaObjects_.Reset(); }, () => FormulaObjects);
 	}
 
-	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetEntryForAlertType(AlertObject.AlertType); return Session.GetWatchlists().GetFormulasForGroup(domainEntry);}
+	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetEntryForAlertType(AlertObject.AlertType); return Session.TransactionScopeContext().GetFormulasForGroup(domainEntry);}
 }
