@@ -24,7 +24,7 @@ public sealed class AnnualTaxStatementViewModel : PortfolioViewModelBase<IFramew
     /// <summary>
     /// The model must hold at least one set; First throws on an empty sequence.
     /// </summary>
-    public AnnualTaxStatementViewModel(IFrameworkHost host, UserSession session, IEnumerable<IPersistentObjectSet<TrustDistributionObject>> model) : base(host, session, model.First().GetId(), false)
+    public AnnualTaxStatementViewModel(IFrameworkHost host, UserSession session, IEnumerable<IPersistentObjectSet<TrustDistributionObject>> model) : base(host, session, model.First().GetSession(), false)
     {
         m_TrustDistributionModel = model;
         // Select is lazy, so this runs GetUserDefinedViewModel only when the sequence is
@@ -46,7 +46,7 @@ public sealed class AnnualTaxStatementViewModel : PortfolioViewModelBase<IFramew
                 if (validator.Errors.HasErrors)
                 {
                     isValid = false;
-                    View.GetDialogService().ShowMessageBox("Error", @"There is an error in your input. Please correct the highlighted areas and try again.", MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.None);
+                    View.GetDialogService().ShowMessage(@"There is an error in your input. Please correct the highlighted areas and try again.", "Error", MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.None);
                 }
             }
 
