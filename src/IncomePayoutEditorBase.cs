@@ -45,7 +45,7 @@ public abstract class IncomePayoutEditorBase<T0> : PortfolioViewModelBase<T0> wh
             View.OnPayoutsAdded(PortfolioManagerState, payouts);
             // The refresh comes after the view returns, so the list reflects whatever the view
             // stored.
-            incomePayoutCollection.GetSession().Refresh();
+            incomePayoutCollection.GetDataSession().Refresh();
         });
         editIncomePayoutCommand = new RelayCommand(() =>
         {
@@ -55,7 +55,7 @@ public abstract class IncomePayoutEditorBase<T0> : PortfolioViewModelBase<T0> wh
             {
                 var payoutView = incomePayoutCollection.CreateSortableView(SelectedPayoutObject);
                 View.OnPayoutsRemoved(PortfolioManagerState, payoutView);
-                incomePayoutCollection.GetSession().Refresh();
+                incomePayoutCollection.GetDataSession().Refresh();
             }
         });
         deleteIncomePayoutCommand = new RelayCommand(DeleteIncomePayout);
@@ -77,7 +77,7 @@ public abstract class IncomePayoutEditorBase<T0> : PortfolioViewModelBase<T0> wh
                     // The cast requires the collection returned by GetAllOpenTrades to implement
                     // IObjectEvents.
                     OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)openTradeQueries.GetAllOpenTrades());
-                    openTradeQueries.GetAllOpenTrades().Add(SelectedOpenTradeBaseObject);
+                    openTradeQueries.GetAllOpenTrades().Remove(SelectedOpenTradeBaseObject);
                     openTradeQueries.GetDataSession().Refresh();
                 }
             }
@@ -154,8 +154,8 @@ public abstract class IncomePayoutEditorBase<T0> : PortfolioViewModelBase<T0> wh
             if (EntityValidator.ConfirmAction(View.GetDialogService()))
             {
                 IncomePayoutCollection.CreateUserPayoutSet(Session.UserObject, incomePayoutCollection.Payouts());
-                incomePayoutCollection.Payouts().Add(SelectedPayoutObject);
-                incomePayoutCollection.GetSession().Refresh();
+                incomePayoutCollection.Payouts().Remove(SelectedPayoutObject);
+                incomePayoutCollection.GetDataSession().Refresh();
             }
         }
     }

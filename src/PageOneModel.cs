@@ -16,7 +16,7 @@ public sealed class PageOneModel<TListener> : SimpleBindableObject where TListen
     public PageOneModel(IIncomeWindow<TListener> window)
     {
         this.window = window;
-        this.links = new PortfolioManager.Util.PropertyChangedLinker.PropertyChangedLinks(this);
+        this.links = new PortfolioManager.Util.PropertyChangedLinker.PropertyChangedLinks(this.RaisePropertyChanged);
         this.Init(window);
     }
 
@@ -36,7 +36,7 @@ public sealed class PageOneModel<TListener> : SimpleBindableObject where TListen
 
     public ReadOnlyCustomBindingList<MarketObject> MarketObjects
     {
-        get { return this.window.This.Session.GetMarketCatalog().rqa().DatabaseModelObjectCollection; }
+        get { return this.window.This.Session.GetMarketCatalog().GetAllMarkets().DatabaseModelObjectCollection; }
     }
 
     public MarketObject SelectedMarketObject
