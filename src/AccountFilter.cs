@@ -8,6 +8,15 @@ using PortfolioManager.DatabaseModel;
 /// </summary>
 public sealed class AccountFilter : FilterableBusinessModelList<Account>
 {
+    /// <summary>
+    /// Holds the cached business models of all the session user's accounts.
+    /// </summary>
+    public AccountFilter(IBusinessModelState businessModelState)
+        : base(businessModelState)
+    {
+        AddBusinessModelRange(businessModelState.Session.GetDividends().GetAccounts().DatabaseModelObjectCollection.Select(o => businessModelState.BusinessModelCache.GetAccount(businessModelState, o)).ToList());
+    }
+
     public void FilterByAccountIds(TypeSafeObjectID<AccountObject>[] accountIds)
     {
         // An empty id array matches no account.

@@ -15,7 +15,7 @@ public sealed class AustralianDividendPage : IncomeWizardBase<AustralianDividend
  /// <param name="session">The user session.</param>
  /// <param name="dividends">The dividend collection.</param>
  public AustralianDividendPage(AustralianDividendModel model, UserSession session, IObjectCollection<AustralianDividendObject> dividends)
-  : base(model, session, dividends.GetContext(), GetDividend(dividends))
+  : base(model, session, dividends.GetSession(), GetDividend(dividends))
  {
   // The base constructor has already taken the dividend from the collection, looked up with an
   // empty key array.

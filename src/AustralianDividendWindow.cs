@@ -10,7 +10,7 @@ public sealed class AustralianDividendWindow : IncomeWizardBase<AustralianDivide
     private readonly ModelChangeLogger<AustralianDividendObject> changeLogger;
 
     public AustralianDividendWindow(AustralianDividendView view, UserSession userSession, IPersistentObjectSet<AustralianDividendObject> dividendObjects)
-        : base(view, userSession, dividendObjects.GetUnitOfWork(), dividendObjects.Current())
+        : base(view, userSession, dividendObjects.GetSession(), dividendObjects.Current())
     {
         this.dividendObjects = dividendObjects;
         // Needs Session, so it must run after the base constructor has set it up.

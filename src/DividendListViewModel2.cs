@@ -16,7 +16,7 @@ public sealed class DividendListViewModel2 : DividendIncomeWizard<ViewHost>
     /// base construction cannot rely on them.
     /// </summary>
     public DividendListViewModel2(ViewHost viewHost, UserSession session, IPersistentObjectSet<DividendObject> dividendObject)
-        : base(viewHost, session, dividendObject.GetSelection(), dividendObject.Current())
+        : base(viewHost, session, dividendObject.GetSession(), dividendObject.Current())
     {
         this.dividendObject = dividendObject;
         sourceCollectionView = DividendMapper.CreateDividendRequest(Session.UserObject, this.dividendObject);

@@ -5,6 +5,11 @@ using PortfolioManager.DatabaseModel;
 
 public sealed class IncomeItemMapper : IncomeSummary<IncomeModel>
 {
+    public IncomeItemMapper(IBusinessModelState businessModelState, CurrencyObject currencyObject, IEnumerable<IncomeBaseObject> incomeObjects)
+        : base(businessModelState, currencyObject, MapItems(businessModelState, incomeObjects))
+    {
+    }
+
     /// <summary>
     /// The cast throws InvalidCastException if the cache returns a different type. Mapping is lazy
     /// and runs per enumeration.

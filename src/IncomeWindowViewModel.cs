@@ -89,7 +89,7 @@ public abstract class IncomeWindowViewModel<T> : PortfolioViewModelBase<T>, IInc
             return;
         }
 
-        EntityValidator.ShowValidationErrors(this.View.GetValidationErrorPresenter(), validator.Errors);
+        EntityValidator.ShowValidationErrors(this.View.GetDialogService(), validator.Errors);
         // Cancelling the event keeps the wizard on page one until the errors are fixed.
         args.Cancel = true;
     }
@@ -117,7 +117,7 @@ public abstract class IncomeWindowViewModel<T> : PortfolioViewModelBase<T>, IInc
         }
 
         // On errors the finish event is not cancelled here; only the errors are shown.
-        EntityValidator.ShowValidationErrors(this.View.GetValidationErrorPresenter(), validator.Errors);
+        EntityValidator.ShowValidationErrors(this.View.GetDialogService(), validator.Errors);
     }
 
     private void OnWizardCancelCommand()

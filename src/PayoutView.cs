@@ -9,7 +9,7 @@ public sealed class PayoutView : PayoutViewModelBase<ReportContext>
     readonly ModelChangeLogger<PayoutObject> _payoutChangeLogger;
 
     public PayoutView(ReportContext context, UserSession session, IPersistentObjectSet<PayoutObject> payoutObjects)
-        : base(context, session, payoutObjects.GetSource(), payoutObjects.Current())
+        : base(context, session, payoutObjects.GetSession(), payoutObjects.Current())
     {
         _payoutObjects = payoutObjects;
         // Creates a change logger bound to the session user for this payout set. It is kept in a

@@ -66,7 +66,7 @@ public abstract class PayoutViewModelBase<T> : PortfolioViewModelBase<T>, IPayou
     public bool IsCurrencyConversionRateTextBoxEnabled
     {
         get { return _IsCurrencyConversionRateTextBoxEnabled; }
-        set { SetProperty(ref _IsCurrencyConversionRateTextBoxEnabled, value, () => { return IsCurrencyConversionRateTextBoxEnabled; }); }
+        set { SetProperty(ref _IsCurrencyConversionRateTextBoxEnabled, value, () => IsCurrencyConversionRateTextBoxEnabled); }
     }
     private bool _IsCurrencyConversionRateTextBoxEnabled;
 

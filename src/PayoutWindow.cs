@@ -11,7 +11,7 @@ public sealed class PayoutWindow : PayoutViewModelBase<INewPayoutView>
     /// after the default account is applied.
     /// </summary>
     public PayoutWindow(INewPayoutView context, UserSession session, IObjectCollection<PayoutObject> payouts)
-        : base(context, session, payouts.GetDataSource(), GetFirstPayout(payouts))
+        : base(context, session, payouts.GetSession(), GetFirstPayout(payouts))
     {
         this.payouts = payouts;
         changeLogger = IncomePayoutCollection.CreateUserPayoutSet(Session.UserObject, payouts);

@@ -10,7 +10,7 @@ public sealed class TrustDistributionDialog : IncomeWindowViewModel<ITrustDistri
 	/// are assigned.
 	/// </summary>
 	public TrustDistributionDialog(ITrustDistributionOwner owner, UserSession session, IPersistentObjectSet<TrustDistributionObject> distributions)
-		: base(owner, session, distributions.Items(), distributions.Current())
+		: base(owner, session, distributions.GetSession(), distributions.Current())
 	{
 		_distributions = distributions;
 		// This uses the Session the base constructor has just set, so it has to come after the

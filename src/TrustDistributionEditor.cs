@@ -11,7 +11,7 @@ public sealed class TrustDistributionEditor : IncomeWindowViewModel<IEditorConte
     private readonly ModelChangeLogger<TrustDistributionObject> _trustCrossPropertyPocoCached;
 
     public TrustDistributionEditor(IEditorContext view, UserSession session, IObjectCollection<TrustDistributionObject> unitOfWork)
-        : base(view, session, unitOfWork.GetNewUnitOfWork(), GetNewTrustObject(unitOfWork))
+        : base(view, session, unitOfWork.GetSession(), GetNewTrustObject(unitOfWork))
     {
         _unitOfWork = unitOfWork;
         // Built from the session's user object and the same collection the new entity came from.

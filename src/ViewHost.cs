@@ -1,6 +1,6 @@
 /// <summary>
 /// Host of the dividend list wizard.
 /// </summary>
-public interface ViewHost : IReferenceDataListener
+public interface ViewHost : IOrdinalProvider
 {
 }

@@ -962,12 +962,12 @@ namespace PortfolioManager.UserInterface.Inputs
     }
 }
 
-namespace PortfolioManager.Util.Binding.BindablePropertyChangedGetName
+namespace PortfolioManager.Util.Binding
 {
     /// <summary>
-    /// Named by the using lines of CustomTrustDistributionGridViewPanelModel.cs, AustralianDividendsGridViewPanelModel.cs, DividendsGridViewPanelModel.cs, UpcomingDividendsGridViewPanelModel.cs, ClosedTradesGridViewPanelModel.cs, OpenTradesGridViewPanelModel.cs, TradeExpensesGridViewPanelModel.cs, TradeGroupsGridViewPanelModel.cs, TradeGroupUnionsGridViewPanelModel.cs.
+    /// Named by the using static lines of CustomTrustDistributionGridViewPanelModel.cs, AustralianDividendsGridViewPanelModel.cs, DividendsGridViewPanelModel.cs, UpcomingDividendsGridViewPanelModel.cs, ClosedTradesGridViewPanelModel.cs, OpenTradesGridViewPanelModel.cs, TradeExpensesGridViewPanelModel.cs, TradeGroupsGridViewPanelModel.cs, TradeGroupUnionsGridViewPanelModel.cs.
     /// </summary>
-    internal static class NamespaceDoc
+    internal static class BindablePropertyChangedGetName
     {
     }
 }

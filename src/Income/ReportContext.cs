@@ -1,0 +1,6 @@
+/// <summary>
+/// The payout window opened on a stored payout, as its payout view model sees it.
+/// </summary>
+public interface ReportContext : IViewHost5
+{
+}
