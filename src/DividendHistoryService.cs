@@ -8,7 +8,7 @@ using PortfolioManager.DatabaseModel;
 /// Writes a ticker's dividend history, as the data feeds delivered it, into the ticker's stored
 /// dividends.
 /// </summary>
-public static class DividendHistoryService
+public static partial class DividendHistoryService
 {
     /// <summary>
     /// Each dividend not stored yet updates the stored row of its ex-dividend date, or becomes a new

@@ -25,12 +25,12 @@ public sealed class ImportedFormula
     }
 
     /// <summary>
-    /// An ErrorResult of ErrorType.Message becomes an error-level message; every other ErrorType is
+    /// An ErrorResult of ErrorReportKind.ErrorMessage becomes an error-level message; every other ErrorType is
     /// stored as an exception.
     /// </summary>
     private ImportedFormula(ErrorResult errorResult)
     {
-        if (errorResult.ErrorType == ErrorType.Message)
+        if (errorResult.ErrorType == Views.ErrorReportKind.ErrorMessage)
         {
             this.Kind = FailureKind.Message;
             this.MessageType = MessageType.Error;

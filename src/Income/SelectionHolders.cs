@@ -1,4 +1,4 @@
-// Named stand-ins for the anonymous types the income editors pass to SetProperty: each wraps the
+// Named stand-ins for the anonymous types the income and currency editors pass to SetProperty: each wraps the
 // previous selection under the name of the property it reports, and only its type is used (as the
 // property-name cache key), so each property has its own holder.
 
@@ -30,4 +30,24 @@ internal sealed class MarketObjectWrapper<T>
     public MarketObjectWrapper(T value) { SelectedMarketObject = value; }
 
     public T SelectedMarketObject { get; }
+}
+
+/// <summary>
+/// Holder for the conversion map selection of the currency conversion maps presenter.
+/// </summary>
+internal sealed class CurrencyMapHolder<T>
+{
+    public CurrencyMapHolder(T value) { SelectedCurrencyConversionMapObject = value; }
+
+    public T SelectedCurrencyConversionMapObject { get; }
+}
+
+/// <summary>
+/// Holder for the content template of the find-missing-dividends presenter.
+/// </summary>
+internal sealed class ContentTemplateWrapper<T>
+{
+    public ContentTemplateWrapper(T value) { ContentControlTemplateType = value; }
+
+    public T ContentControlTemplateType { get; }
 }

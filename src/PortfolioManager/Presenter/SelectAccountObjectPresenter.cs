@@ -37,7 +37,7 @@ namespace PortfolioManager.Presenter
             this._okCommand = new RelayCommand(this.onOk);
         }
 
-        public ReadOnlyCustomBindingList<AccountObject> AccountObjects => this.Session.GetDividends().GetAllAccounts().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<AccountObject> AccountObjects => this.Session.GetDividends().GetAccounts().DatabaseModelObjectCollection;
 
         public AccountObject SelectedAccountObject
         {

@@ -56,7 +56,7 @@ namespace PortfolioManager.Presenter.Account
                     // The transaction source is created before the selected object is removed from
                     // the transactions.
                     AccountTransactionList.CreateTransactionSource(Session.UserObject, _manageAccountTransactions.GetTransactions());
-                    _manageAccountTransactions.GetTransactions().RemoveDatabaseModelObject(SelectedAccountTransactionObject);
+                    _manageAccountTransactions.GetTransactions().Remove(SelectedAccountTransactionObject);
                     // Reloads after the delete so other views drop the removed transaction.
                     Session.GetSession().Refresh();
                 }

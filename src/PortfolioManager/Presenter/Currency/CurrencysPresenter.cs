@@ -26,7 +26,7 @@ namespace PortfolioManager.Presenter.Currency
                 View.OnCurrenciesAdded(cwBl);
                 // Refreshing after the view callback returns lets the list reflect changes made in
                 // the add dialog.
-                currencyCatalog.GetPersistenceService().Refresh();
+                currencyCatalog.GetDataSession().Refresh();
             });
 
             EditCurrencyCommand = new RelayCommand(OnEditClick);
@@ -39,7 +39,7 @@ namespace PortfolioManager.Presenter.Currency
                     && EntityValidator.ConfirmAction(View.GetMessageDialogService()))
                 {
                    currencyCatalog.GetCurrencyList().Remove(SelectedCurrencyObject);
-                   currencyCatalog.GetPersistenceService().Refresh();
+                   currencyCatalog.GetDataSession().Refresh();
                 }
             });
         }
@@ -56,7 +56,7 @@ namespace PortfolioManager.Presenter.Currency
         public CurrencyObject SelectedCurrencyObject
         {
             get { return selectedCurrencyObject; }
-            set { SetProperty(ref selectedCurrencyObject, value, () => Get(() => SelectedCurrencyObject)); }
+            set { SetProperty(ref selectedCurrencyObject, value, Get(() => SelectedCurrencyObject)); }
         }
 
         public ICommand NewCurrencyCommand { get; }
@@ -72,7 +72,7 @@ namespace PortfolioManager.Presenter.Currency
                 var cwBl = currencyCatalog.CreateCurrencyIndex(SelectedCurrencyObject);
                 View.OnCurrenciesRemoved(cwBl);
                 // The refresh comes after the edit dialog, so saved edits appear in the list.
-                currencyCatalog.GetPersistenceService().Refresh();
+                currencyCatalog.GetDataSession().Refresh();
             }
         }
     }

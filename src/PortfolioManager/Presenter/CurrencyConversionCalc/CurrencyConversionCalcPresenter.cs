@@ -44,7 +44,7 @@ namespace PortfolioManager.Presenter.CurrencyConversionCalc
         public decimal FromValue
         {
             get { return fromValue; }
-            set { SetProperty(ref fromValue, value, () => Get(() => FromValue)); }
+            set { SetProperty(ref fromValue, value, Get(() => FromValue)); }
         }
 
         public CurrencyObject FromCurrency => fromCurrency;
@@ -52,7 +52,7 @@ namespace PortfolioManager.Presenter.CurrencyConversionCalc
         public decimal ToValue
         {
             get { return toValue; }
-            set { SetProperty(ref toValue, value, () => Get(() => ToValue)); }
+            set { SetProperty(ref toValue, value, Get(() => ToValue)); }
         }
 
         public CurrencyObject ToCurrency => toCurrency;
@@ -63,7 +63,7 @@ namespace PortfolioManager.Presenter.CurrencyConversionCalc
         /// </summary>
         public decimal? ConversionRate
         {
-            get { return ToValue.Divide(FromValue); }
+            get { return DecimalMath.SafeDivide(ToValue, FromValue); }
         }
 
         public bool WasOkClicked

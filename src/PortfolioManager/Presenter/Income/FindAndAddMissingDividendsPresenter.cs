@@ -39,11 +39,11 @@ namespace PortfolioManager.Presenter.Income
                     // through the general dividend recorder.
                     if (historicalDividend is HistoricalAustralianDividend historicalAustralianDividend)
                     {
-                        Session.GetSplits().RecordDividendReceiving(historicalAustralianDividend);
+                        Session.GetSplits().ToDividendObject(historicalAustralianDividend);
                     }
                     else
                     {
-                        Session.GetOptions().RecordHistoricalDividendReceiving(historicalDividend);
+                        Session.GetOptions().ToDividendObject(historicalDividend);
                     }
 
                     // Each dividend leaves the list as soon as it is recorded, so it cannot be
@@ -64,9 +64,9 @@ namespace PortfolioManager.Presenter.Income
 
             this.loadedCommand = new RelayCommand(async () =>
             {
-                // The gauge template shows while loading. The Data template is set only after the
+                // The loading (gauge) template shows while loading. The Data template is set only after the
                 // results are added, so if the lookup throws, the gauge stays on screen.
-                this.ContentControlTemplateType = ContentControlTemplateType.Gauge;
+                this.ContentControlTemplateType = ContentControlTemplateType.Loading;
                 // The lookup runs on the thread pool to keep the UI responsive. After the await,
                 // AddRange continues on the UI thread's synchronization context, where the bound
                 // collection lives.
