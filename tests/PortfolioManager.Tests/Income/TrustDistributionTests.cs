@@ -1,0 +1,45 @@
+using System.Linq;
+using PortfolioManager.DatabaseModel;
+using PortfolioManager.Presenter.Income.Common;
+using PortfolioManager.Tests.Persistence;
+using PortfolioManager.Validation.Validator.DatabaseModel;
+using Xunit;
+
+namespace PortfolioManager.Tests.Income
+{
+    public class TrustDistributionTests
+    {
+        [Fact]
+        public void NetTakesTheWithholdingOffTheTotalAndGrossAddsTheFrankingCredit()
+        {
+            using var database = new FirebirdDatabase();
+            using var unitOfWork = database.NewUnitOfWork();
+            var distribution = new TrustDistributionObject(unitOfWork)
+            {
+                Quantity = 1000m, RatePerUnit = 0.125m, ResidentWithholdingTax = 10m, NonResidentWithholdingTax = 2m, FrankingCreditAmount = 15m
+            };
+
+            Assert.Equal(125m, distribution.TotalIncomeAmount);
+            Assert.Equal(113m, distribution.NetIncomeAmount);
+            Assert.Equal(140m, distribution.GrossIncomeAmount);
+        }
+
+        [Fact]
+        public void ValidatorRefusesAssignedQuantitiesAboveTheDistributionQuantity()
+        {
+            using var database = new FirebirdDatabase();
+            using var unitOfWork = database.NewUnitOfWork();
+            var distribution = new TrustDistributionObject(unitOfWork) { Quantity = 100m, RatePerUnit = 0.5m };
+
+            var within = new TrustDistributionObjectValidator(distribution, new[] { new AssignedIncomeQuantityModel(null, 60m), new AssignedIncomeQuantityModel(null, 40m) });
+            var over = new TrustDistributionObjectValidator(distribution, new[] { new AssignedIncomeQuantityModel(null, 60m), new AssignedIncomeQuantityModel(null, 50m) });
+
+            Assert.Equal(ErrorCount(within) + 1, ErrorCount(over));
+        }
+
+        private static int ErrorCount(TrustDistributionObjectValidator validator)
+        {
+            return validator.Errors.ErrorsByCategory.Values.Sum(errors => errors.Count);
+        }
+    }
+}
