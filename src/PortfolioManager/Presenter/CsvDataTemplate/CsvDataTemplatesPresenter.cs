@@ -32,7 +32,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                 {
                     CsvDataTemplateCache.CreateImportTemplate(Session.UserObject,
                         (IObjectEvents<CsvDataTemplateObject>)Session.GetCsvDataTemplateCache().GetTemplateCache());
-                    Session.GetCsvDataTemplateCache().GetTemplateCache().Add(SelectedCsvDataTemplateObject);
+                    Session.GetCsvDataTemplateCache().GetTemplateCache().Remove(SelectedCsvDataTemplateObject);
                     Session.GetSession().Refresh();
                 }
             });
@@ -45,10 +45,10 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                 {
                     string xml = File.ReadAllText(fileName);
 
-                    // Do takes the error handler first and the success handler second. Errors go
+                    // Match takes the error handler first and the success handler second. Errors go
                     // to the view only when HasErrors is set. An empty result skips ProcessItems,
                     // so the view is not asked to handle zero items.
-                    CsvTemplateIO.ImportCsvTemplate(PortfolioManagerState.GetUserId(), xml).Do(e =>
+                    CsvTemplateIO.ImportCsvTemplate(PortfolioManagerState.GetUserId(), xml).Match(e =>
                         {
                             if (e.HasErrors)
                                 View.ReportErrors(e);
@@ -61,7 +61,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
 
                     // This runs after either outcome of the import, so the list always reloads
                     // from the cache once a file has been read.
-                    Session.GetCsvDataTemplateCache().RefreshTemplates();
+                    Session.GetCsvDataTemplateCache().Refresh();
                 }
             });
 
@@ -75,7 +75,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                     // This only suggests a name, e.g. a template named "Broker A" gives "Broker
                     // A.xml". The file actually written is the path the user picks in the dialog.
                     string filename = SelectedCsvDataTemplateObject.Name + ".xml";
-                    if (View.GetFileForSave(UIMessages.CsvDataTemplateExport, filename, out string fileName))
+                    if (View.TryParseField(UIMessages.CsvDataTemplateExport, filename, out string fileName))
                         File.WriteAllText(fileName, xml);
                 }
             });

@@ -85,17 +85,17 @@ namespace PortfolioManager.Presenter.Formula
             {
                 IObjectSet<FormulaObject> queryUoW = Session.TransactionScopeContext().GetFormulaQuery();
 
-                FormulaObject nestedFormulaObject = queryUoW.OpenNestedSession().GetUnitOfWork()
+                FormulaObject nestedFormulaObject = queryUoW.OpenNestedSession().CreateNestedUnitOfWork()
                     .GetNestedObject<FormulaObject>(SelectedFormulaObject);
 
                 FormulaObject transactionScopeContextFormulaObject = FormulaListViewModel.CopyFormula(queryUoW, nestedFormulaObject);
 
                 var editFormulaObject =
-                    queryUoW.GetModelFactory().CreateCloneFor<FormulaObject, FormulaObject>(queryUoW,
+                    queryUoW.GetSession().GetChildCollection<FormulaObject, FormulaObject>(queryUoW,
                         transactionScopeContextFormulaObject);
 
                 // Refreshing after the editor returns makes the main list show any saved copy.
-                View.Edit(PortfolioManagerState, editFormulaObject);
+                View.ShowFormulaEditor(PortfolioManagerState, editFormulaObject);
                     
                 Session.GetSession().Refresh();
             }
@@ -111,7 +111,7 @@ namespace PortfolioManager.Presenter.Formula
             {
                 var editFormulaObject = Session.TransactionScopeContext().GetFormulaLink(SelectedFormulaObject);
 
-                View.Edit(PortfolioManagerState, editFormulaObject);
+                View.ShowFormulaEditor(PortfolioManagerState, editFormulaObject);
                     
                 Session.GetSession().Refresh();
             }
