@@ -10,7 +10,7 @@ public sealed class CurrencyConversionMapView : PortfolioEditorBase <ViewContext
     public CurrencyConversionMapView(ViewContext                                      viewContext,
                                      UserSession                                      session,
                                      IObjectCollection <CurrencyConversionMapObject> dataProvider) : base(
-        viewContext, session, dataProvider.getDataProvider(), getNewItem(dataProvider))
+        viewContext, session, dataProvider.GetSession(), getNewItem(dataProvider))
     {
         _dataProvider         = dataProvider;
         _conversionMapSession = CurrencyConversionMapCache.CreateCurrencyMapSession(Session.UserObject, _dataProvider);
