@@ -17,17 +17,6 @@ public sealed class MarketObjectWrapper<T>
     public T Value { get; }
 }
 
-/// <summary>Key of the selected instrument formula.</summary>
-public sealed class FormulaChangeLink<T>
-{
-    public FormulaChangeLink(T value)
-    {
-        Value = value;
-    }
-
-    public T Value { get; }
-}
-
 /// <summary>Key of the selected trading note.</summary>
 public sealed class SelectedTradingNoteHolder<T>
 {
