@@ -48,6 +48,10 @@ public sealed class ColumnOptions
 
     public bool IsGroupable() => _groupable;
 
+    /// <summary>
+    /// Recorded for the column; the grid the builder makes has no per-column filter switch, so
+    /// GridBuilder does not apply it.
+    /// </summary>
     public void SetFiltering(bool filterable) => _filterable = filterable;
 
     public bool IsFilterable() => _filterable;
