@@ -130,7 +130,7 @@ public sealed class CsvDataTemplateSerializer : ObjectXmlSerializer
 
         // The attribute has to be written before any child element, while the writer is still
         // positioned in the start tag.
-        writer.WriteAttributeString("Version", FormatVersion.ToString());
+        writer.WriteAttributeString(ResourceStrings.Lookup(-467404714), FormatVersion.ToString());
 
         writer.WriteElementString(nameof(CsvDataTemplateObject.Name), CsvDataTemplateObject.Name);
         writer.WriteElementString(nameof(CsvDataTemplateObject.Description), CsvDataTemplateObject.Description);

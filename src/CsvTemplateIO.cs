@@ -37,11 +37,11 @@ public sealed class CsvTemplateIO
                 }
                 catch (System.Security.XmlSyntaxException exception)
                 {
-                    return ResultFactory.XmlSyntaxErrorOrInvalid(exception);
+                    return ResultFactory.FailedResultError(exception);
                 }
                 catch (Exception exception)
                 {
-                    return ResultFactory.ErrorOrInvalid(exception);
+                    return ResultFactory.FailedResult(exception);
                 }
 
                 var serializableObject = deserializer.CsvDataTemplateObject;
@@ -49,7 +49,7 @@ public sealed class CsvTemplateIO
                 var errors = new Errors();
 
                 var validator = new CsvDataTemplateObjectValidator(serializableObject,
-                    validateAllProperties: true);
+                    checkForUniqueness: true);
 
                 errors.AddErrors(validator.Errors);
 
@@ -89,7 +89,7 @@ public sealed class CsvTemplateIO
             }
         }
         
-        return ResultFactory.Invalid();
+        return ResultFactory.InvalidArgumentErrorResult();
     }
 
     /// <summary>

@@ -53,7 +53,7 @@ public sealed class CurrencySetting : ObjectXmlSerializer {
     public override void WriteXml(XmlWriter writer) {
         // The version is written as an attribute on the enclosing element, so it must precede
         // every child element.
-        writer.WriteAttributeString("Version", SchemaVersion.ToString());
+        writer.WriteAttributeString(ResourceStrings.Lookup(-467404714), SchemaVersion.ToString());
         writer.WriteElementString(nameof(CurrencyObject.Name), CurrencyObject.Name);
         writer.WriteElementString(nameof(CurrencyObject.Code), CurrencyObject.Code);
         writer.WriteElementString(nameof(CurrencyObject.CultureName), CurrencyObject.CultureName);

@@ -101,7 +101,7 @@ public sealed class CustomGridObjectXmlSerializer : ObjectXmlSerializer
 	public override void WriteXml(XmlWriter writer)
 	{
 		// Must come first, since attributes can only be written before any child elements.
-		writer.WriteAttributeString("Version", FormatVersion.ToString());
+		writer.WriteAttributeString(ResourceStrings.Lookup(-467404714), FormatVersion.ToString());
 		writer.WriteElementString("Name", CustomGridObject.Name);
 		writer.WriteElementString("Description", CustomGridObject.Description);
 		writer.WriteElementString("CustomGridTargetType", CustomGridObject.CustomGridTargetType.ToString());

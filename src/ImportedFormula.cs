@@ -30,7 +30,7 @@ public sealed class ImportedFormula
     /// </summary>
     private ImportedFormula(ErrorResult errorResult)
     {
-        if (errorResult.ErrorType == ErrorType.Message)
+        if (errorResult.ErrorType == ErrorReportKind.ErrorMessage)
         {
             this.Kind = FailureKind.Message;
             this.MessageType = MessageType.Error;
