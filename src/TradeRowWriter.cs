@@ -123,17 +123,17 @@ public static class TradeRowWriter
             dictionary["QUANTITY"] = type.Quantity;
             dictionary["ISSOLD"] = type.IsSold;
             dictionary["BUYCURRENCYCONVERSIONRATE"] = type.BuyCurrencyConversionRate.ConversionRate;
-            dictionary["BUYCURRENCYCODE"] = type.BuyCurrencyConversionRate.SafeBuyCurrencyObject.Code;
+            dictionary["BUYCURRENCYCODE"] = type.BuyCurrencyConversionRate.BaseCurrency.Code;
             // The names are crossed on purpose: the buy rate's sell currency goes under
             // SELLCURRENCYCODE_BUY, and the selected sell rate's buy currency goes under
             // SELLCURRENCYCODE_SELECTEDSELL.
-            dictionary["SELLCURRENCYCODE_BUY"] = type.BuyCurrencyConversionRate.SafeSellCurrencyObject.Code;
+            dictionary["SELLCURRENCYCODE_BUY"] = type.BuyCurrencyConversionRate.QuoteCurrency.Code;
             dictionary["BUYDATE"] = type.BuyDateTime;
             dictionary["BUYPRICE"] = type.BuyPrice.ValueOrDefault;
             dictionary["COSTBASIS"] = type.CostBasisPrice.ValueOrDefault;
             dictionary["SELLCURRENCYCONVERSIONRATE"] = type.SelectedSellCurrencyConversionRate.ConversionRate;
-            dictionary["SELLCURRENCYCODE_SELECTEDSELL"] = type.SelectedSellCurrencyConversionRate.SafeBuyCurrencyObject.Code;
-            dictionary["BUYCURRENCYCODE_SELECTEDSELL"] = type.SelectedSellCurrencyConversionRate.SafeSellCurrencyObject.Code;
+            dictionary["SELLCURRENCYCODE_SELECTEDSELL"] = type.SelectedSellCurrencyConversionRate.BaseCurrency.Code;
+            dictionary["BUYCURRENCYCODE_SELECTEDSELL"] = type.SelectedSellCurrencyConversionRate.QuoteCurrency.Code;
             dictionary["SELLDATE"] = type.SelectedSellDateTime;
             dictionary["SELLPRICE"] = type.SelectedSellPrice.ValueOrDefault;
             dictionary["BUYMARGINEXPENSE"] = type.BuyTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency.ValueOrDefault;
