@@ -16,5 +16,5 @@ public interface ICustomGridListener : IReferenceDataListener, IViewHost2 {
     /// Try pattern: the out text is meaningful only when the method returns true.
     /// </summary>
     bool TryParseCustomGrid(string formula, string parameterValues, out string compileText);
-    bool TryFormatCustomGrid(string formula, out string infoText);
+    bool TrySelectCustomGridFile(string formula, out string infoText);
 }

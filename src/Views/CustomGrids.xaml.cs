@@ -41,7 +41,7 @@ namespace Views
 
         public void OnCustomGridErrorsReported(Errors error) => DialogLauncher.ShowDialogSafely(() => new ErrorsWindow(error), this);
 
-        public void OnCustomGridMessagesReported(IEnumerable<IAlertItem> messages) => DialogLauncher.ShowDialogSafely(() => new StatusMessagesWindow(messages), this);
+        public void OnCustomGridMessagesReported(IEnumerable<ImportedFormula> messages) => DialogLauncher.ShowDialogSafely(() => new StatusMessagesWindow(messages), this);
         #endregion
 
         #region Utils

@@ -16,8 +16,8 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
     {
         public CsvDataTemplatesPresenter(IImportHandler view, UserSession portfolioManagerState) :
             base(view, portfolioManagerState,
-                hasCloseCommand: false,
-                hasPropertyDependencyTree: true)
+                false,
+                true)
         {
             newCsvDataTemplateCommand = new RelayCommand(OnNewCommand);
 
@@ -48,7 +48,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                     // Do takes the error handler first and the success handler second. Errors go
                     // to the view only when HasErrors is set. An empty result skips ProcessItems,
                     // so the view is not asked to handle zero items.
-                    CsvTemplateIO.ImportCsvTemplate(PortfolioManagerState.GetUserId(), xml).Do(e =>
+                    CsvTemplateIO.ImportCsvTemplate(PortfolioManagerState.GetUserId(), xml).Match(e =>
                         {
                             if (e.HasErrors)
                                 View.ReportErrors(e);
@@ -61,7 +61,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
 
                     // This runs after either outcome of the import, so the list always reloads
                     // from the cache once a file has been read.
-                    Session.GetCsvDataTemplateCache().RefreshTemplates();
+                    Session.GetCsvDataTemplateCache().Refresh();
                 }
             });
 
@@ -75,7 +75,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                     // This only suggests a name, e.g. a template named "Broker A" gives "Broker
                     // A.xml". The file actually written is the path the user picks in the dialog.
                     string filename = SelectedCsvDataTemplateObject.Name + ".xml";
-                    if (View.GetFileForSave(UIMessages.CsvDataTemplateExport, filename, out string fileName))
+                    if (View.TryParseField(UIMessages.CsvDataTemplateExport, filename, out string fileName))
                         File.WriteAllText(fileName, xml);
                 }
             });
@@ -101,7 +101,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                 // Changes must go through SetProperty so bindings and dependent properties get
                 // notified. A plain field assignment would update nothing on screen.
                 SetProperty(ref selectedCsvDataTemplateObject, value,
-                    () => Get(() => SelectedCsvDataTemplateObject));
+                    () => SelectedCsvDataTemplateObject);
             }
         }
 

@@ -63,7 +63,7 @@ namespace PortfolioManager.Presenter.CustomGrid
                 {
                     string fileName;
                     // Nothing is read or refreshed if the user cancels the open dialog.
-                    if (View.OpenFile(ResourceStrings.Lookup(-467477035), out fileName))
+                    if (View.TrySelectCustomGridFile(ResourceStrings.Lookup(-467477035), out fileName))
                     {
                         // ReadAllText throws on a missing or unreadable file, and that exception
                         // is not caught here.
@@ -72,7 +72,7 @@ namespace PortfolioManager.Presenter.CustomGrid
                         // The first callback shows the error list only when errors.HasErrors is
                         // true. The second reports imported formulas and shows nothing when the
                         // list is empty.
-                        CustomGridXml.ImportFromXml(PortfolioManagerState.GetUserId(), xmlTextFile).OnSuccess(
+                        CustomGridXml.ImportFromXml(PortfolioManagerState.GetUserId(), xmlTextFile).Match(
                             (errors) =>
                             {
                                 if (errors.HasErrors)
