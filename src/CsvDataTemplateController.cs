@@ -1,6 +1,6 @@
 using PortfolioManager.DatabaseModel.ImportTransaction;
 
-public sealed class CsvDataTemplateController : CsvDataTemplateEditor<bn>
+public sealed class CsvDataTemplateController : CsvDataTemplateEditor<IEditTemplateView>
 {
     private readonly IPersistentObjectSet<CsvDataTemplateObject> persistentObjects;
     private readonly ModelChangeLogger<CsvDataTemplateObject> changeLogger;
@@ -9,12 +9,12 @@ public sealed class CsvDataTemplateController : CsvDataTemplateEditor<bn>
     /// The base editor is built from the set's current object, so the set must already have a
     /// current item when the controller is created.
     /// </summary>
-    public CsvDataTemplateController(bn owner, UserSession userSession, IPersistentObjectSet<CsvDataTemplateObject> persistentObjects) : base(owner, userSession, persistentObjects.__nb9f0c75f487ecdfe15580ad1(), persistentObjects.Current())
+    public CsvDataTemplateController(IEditTemplateView owner, UserSession userSession, IPersistentObjectSet<CsvDataTemplateObject> persistentObjects) : base(owner, userSession, persistentObjects.GetSession(), persistentObjects.Current())
     {
         this.persistentObjects = persistentObjects;
         // The logger is created after the field is assigned because it listens to events on that
         // same object set.
-        changeLogger = CsvDataTemplateCache.CreateImportTemplate(Session.UserObject, (IObjectEvents<CsvDataTemplateObject>)this.persistentObjects, CsvDataTemplateObject, GetColumnController().uue());
+        changeLogger = CsvDataTemplateCache.CreateImportTemplate(Session.UserObject, (IObjectEvents<CsvDataTemplateObject>)this.persistentObjects, CsvDataTemplateObject, GetColumnController().GetEditableColumns());
     }
 
     public override string Title => "Csv Data Template";

@@ -44,7 +44,7 @@ public abstract class CsvDataTemplateEditor<TView> : PortfolioViewModelBase<TVie
       }
       else
       {
-        EntityValidator.ShowValidationErrors(View.GetParentWindow(), validator.Errors);
+        EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors);
       }
     });
     // Cancel command.
@@ -62,7 +62,7 @@ public abstract class CsvDataTemplateEditor<TView> : PortfolioViewModelBase<TVie
     {
       // Edit acts only when the selected column passes entity validation, so a null or invalid
       // selection does nothing.
-      if (EntityValidator.ValidateEntity(View.GetParentWindow(), SelectedCsvDataColumnObject))
+      if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedCsvDataColumnObject))
       {
         // Find corresponding CsvDataColumnObject for our CsvDataColumnObject.
         IModelSource<CsvDataColumnObject, CsvDataColumnObject> correspondingCsvDataColumnObject = GetColumnController().CreateModelSource(SelectedCsvDataColumnObject);
@@ -73,10 +73,10 @@ public abstract class CsvDataTemplateEditor<TView> : PortfolioViewModelBase<TVie
     {
       // Deletion needs both a valid selected column and user confirmation before the column is
       // removed.
-      if (EntityValidator.ValidateEntity(View.GetParentWindow(), SelectedCsvDataColumnObject))
+      if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedCsvDataColumnObject))
       {
         // Confirm if user wants to delete.
-        if (EntityValidator.ConfirmAction(View.GetParentWindow()))
+        if (EntityValidator.ConfirmAction(View.GetDialogService()))
         {
           // Delete our CsvDataColumnObject.
           GetColumnController().GetEditableColumns().Remove(SelectedCsvDataColumnObject);
