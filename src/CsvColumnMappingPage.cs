@@ -8,12 +8,12 @@ public sealed class CsvColumnMappingPage : CsvColumnViewModelBase<IColumnEditor>
 {
     private readonly IPersistentObjectSet<CsvDataColumnObject> columnSet;
     public CsvColumnMappingPage(IColumnEditor editor, UserSession session, IReadOnlyModelCollection<CsvDataColumnObject, CsvDataColumnObject> columnSet)
-      : base(editor, session, columnSet.GetBoundFieldName(), columnSet.GetFieldCaption(), columnSet.Current())
+      : base(editor, session, columnSet.GetSession(), columnSet.GetModels(), columnSet.Current())
     {
         this.columnSet = columnSet;
         // Binds the editor content to the preprocessing code of the column passed to the base
         // constructor.
-        this.View.AttachEntityContentToBoundField(CsvDataColumnObject.PreprocessingCode);
+        this.View.SetFormulaText(CsvDataColumnObject.PreprocessingCode);
     }
 
     public override string Title

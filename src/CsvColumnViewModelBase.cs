@@ -54,7 +54,7 @@ public abstract class CsvColumnViewModelBase<TView> : PortfolioViewModelBase<TVi
         this.saveCommand = new RelayCommand(delegate 
         {
             TView currentView = base.View;
-            this.CsvDataColumnObject.PreprocessingCode = currentView.GetCode();
+            this.CsvDataColumnObject.PreprocessingCode = currentView.GetFormulaKey();
             var validator = new CsvDataColumnObjectValidator(this.csvDataColumnObjects, this.CsvDataColumnObject);
             // On validation errors the method returns before refreshing the data session, leaving
             // the edited values in place for correction.
@@ -124,7 +124,7 @@ public abstract class CsvColumnViewModelBase<TView> : PortfolioViewModelBase<TVi
     {
         get
         {
-            return Session.GetTags().GetCurrencyObjects().DatabaseModelObjectCollection;
+            return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
         }
     }
 
@@ -199,7 +199,7 @@ public abstract class CsvColumnViewModelBase<TView> : PortfolioViewModelBase<TVi
     private void TestCode()
     {
         TView view = base.View;
-        string code = view.GetCode();
+        string code = view.GetFormulaKey();
         if (string.IsNullOrWhiteSpace(code))
         {
             view = base.View;
@@ -217,9 +217,10 @@ public abstract class CsvColumnViewModelBase<TView> : PortfolioViewModelBase<TVi
                 view.GetDialogService().ShowMessage("Key can not be empty!", "Message", MessageBoxButton.OK, MessageBoxImage.Hand, MessageBoxResult.None);
                 return;
             }
-            // The key is passed to the code as the variable "kcp"; an error result is shown as a
-            // failure and the value otherwise as an info message.
-            Result<string> result = PageNavigation.LoadPageText(code, context => context.SetVariable("kcp", key));
+            // The key is passed to the code as the import passes a cell: as "Value", and as the
+            // row's only value in "Values"; an error result is shown as a failure and the value
+            // otherwise as an info message.
+            Result<string> result = ResultConverter.ExtractString(new FormulaScope2(new BusinessModelStateImpl(PortfolioManagerState, Session.GetSession()), code).Evaluate(new Dictionary<string, object> { { "Values", new object[] { key } }, { "Value", key } }));
             if (result.ResultType == Views.ResultKind.Error)
             {
                 view = base.View;

@@ -9,7 +9,7 @@ public sealed class CsvDataColumnSelector : CsvColumnViewModelBase<IImportPageHo
         IImportPageHost closable,
         UserSession userSession,
         IObjectCollection<CsvDataColumnObject> databaseModelObjectCollection)
-        : base(closable, userSession, databaseModelObjectCollection.GetDatabaseModelByIndex(), databaseModelObjectCollection.DatabaseModelObjectCollection, GetDatabaseModelByIndex(databaseModelObjectCollection))
+        : base(closable, userSession, databaseModelObjectCollection.GetSession(), databaseModelObjectCollection.DatabaseModelObjectCollection, GetDatabaseModelByIndex(databaseModelObjectCollection))
     {
         this.databaseModelObjectCollection = databaseModelObjectCollection;
     }

@@ -22,3 +22,10 @@ internal sealed class ColumnChangeTracker<T>
 
     public T SelectedCsvDataColumnObject { get; }
 }
+
+/// <summary>
+/// The edit-column window: the column's preprocessing code is its formula text.
+/// </summary>
+public interface IColumnEditor : IFormulaDocument
+{
+}
