@@ -82,8 +82,8 @@ public abstract class ColumnEditorBase<T> : PortfolioViewModelBase<T> where T : 
             SetProperty(
                 ref _SelectedCustomGridColumnObject,
                 value,
-                broadcastLambda: () => Get(() => SelectedCustomGridColumnObject),
-                propertyLambda: new SelectedColumnWrapper<CustomGridColumnObject>(SelectedCustomGridColumnObject));
+                () => Get(() => SelectedCustomGridColumnObject),
+                new SelectedColumnWrapper<CustomGridColumnObject>(SelectedCustomGridColumnObject));
         }
     }
 
@@ -112,12 +112,12 @@ public abstract class ColumnEditorBase<T> : PortfolioViewModelBase<T> where T : 
         _CustomGridColumns =
             new CustomGridColumns(Session.GetSession(), false, CustomGridObject);
 
-        // Errors are gathered without a dialog at this point and then shown together through
-        // ShowValidationErrors on the owner window.
+        // Errors (the grid's name checked for duplicates too) are gathered without a dialog at this
+        // point and then shown together through ShowValidationErrors on the view's dialog service.
         _SaveCommand = new RelayCommand(() =>
         {
             var validator =
-                new CustomGridObjectValidator(CustomGridObject, doNotShowDialogOnValidationFailure: true);
+                new CustomGridObjectValidator(CustomGridObject, true);
 
             if (!validator.Errors.HasErrors)
             {
@@ -128,7 +128,7 @@ public abstract class ColumnEditorBase<T> : PortfolioViewModelBase<T> where T : 
             }
             else
             {
-                EntityValidator.ShowValidationErrors(View.GetOwnerWindow(), validator.Errors);
+                EntityValidator.ShowValidationErrors(View.GetDialogService(), validator.Errors);
             }
         });
 
@@ -141,7 +141,7 @@ public abstract class ColumnEditorBase<T> : PortfolioViewModelBase<T> where T : 
         // are criteria built for it.
         _EditCustomGridColumnCommand = new RelayCommand(() =>
         {
-            if (EntityValidator.ValidateEntity(View.GetOwnerWindow(), SelectedCustomGridColumnObject))
+            if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedCustomGridColumnObject))
             {
                 var columnCriteria =
                     GetColumnService().CreateColumnCriteria(SelectedCustomGridColumnObject);
@@ -156,10 +156,10 @@ public abstract class ColumnEditorBase<T> : PortfolioViewModelBase<T> where T : 
         _MoveCustomGridColumnUpCommand = new RelayCommand(
             () =>
             {
-                if (EntityValidator.ValidateEntity(View.GetOwnerWindow(), SelectedCustomGridColumnObject))
+                if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedCustomGridColumnObject))
                 {
                     GetColumnService()
-                        .AddColumn(SelectedCustomGridColumnObject);
+                        .MoveColumnUp(SelectedCustomGridColumnObject);
                 }
             });
 
@@ -167,10 +167,10 @@ public abstract class ColumnEditorBase<T> : PortfolioViewModelBase<T> where T : 
         _MoveCustomGridColumnDownCommand = new RelayCommand(
             () =>
             {
-                if (EntityValidator.ValidateEntity(View.GetOwnerWindow(), SelectedCustomGridColumnObject))
+                if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedCustomGridColumnObject))
                 {
                     GetColumnService()
-                        .RemoveColumn(SelectedCustomGridColumnObject);
+                        .MoveColumnDown(SelectedCustomGridColumnObject);
                 }
             });
     }
@@ -196,11 +196,11 @@ public abstract class ColumnEditorBase<T> : PortfolioViewModelBase<T> where T : 
     /// </summary>
     private void ExecuteDeleteCustomGridColumnCommand()
     {
-        if (EntityValidator.ValidateEntity(View.GetOwnerWindow(), SelectedCustomGridColumnObject))
+        if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedCustomGridColumnObject))
         {
-            if (EntityValidator.ConfirmAction(View.GetOwnerWindow()))
+            if (EntityValidator.ConfirmAction(View.GetDialogService()))
             {
-                GetColumnService().GetColumns().Add(SelectedCustomGridColumnObject);
+                GetColumnService().GetColumns().Remove(SelectedCustomGridColumnObject);
             }
         }
     }

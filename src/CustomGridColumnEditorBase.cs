@@ -37,7 +37,7 @@ public abstract class CustomGridColumnEditorBase<T> : PortfolioViewModelBase<T>
                 this.View.Refresh();
             }
             else
-                EntityValidator.ShowValidationErrors(this.View.GetWindow(),
+                EntityValidator.ShowValidationErrors(this.View.GetDialogService(),
                                                      validator.Errors);
         }, false);
         // Cancel refreshes the view without validating or refreshing the data session.
@@ -47,7 +47,7 @@ public abstract class CustomGridColumnEditorBase<T> : PortfolioViewModelBase<T>
         this.formulaObjects = new DeferredValue<ObservableReadOnlyCollection<FormulaObject>>(() =>
         {
             var aBaseDomainEntry = DomainCatalog.Current().GetEntryForGridTarget(this.column.CustomGridObject.CustomGridTargetType);
-            return this.Session.TransactionScopeContext().GetAllBySubject(aBaseDomainEntry);
+            return this.Session.TransactionScopeContext().GetFormulasForGroup(aBaseDomainEntry);
         });
     }
 

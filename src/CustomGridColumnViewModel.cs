@@ -10,7 +10,7 @@ public sealed class CustomGridColumnViewModel : CustomGridColumnEditorBase<Busin
   /// through that collection's session.
   /// </summary>
   public CustomGridColumnViewModel(BusinessModelContext businessModel, UserSession session, IObjectCollection<CustomGridColumnObject> columns)
-    : base(businessModel, session, columns.GetOwnerSession(), columns.DatabaseModelObjectCollection, GetDefaultColumn(columns))
+    : base(businessModel, session, columns.GetSession(), columns.DatabaseModelObjectCollection, GetDefaultColumn(columns))
   {
     this.columns = columns;
   }

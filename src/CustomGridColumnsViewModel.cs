@@ -12,7 +12,7 @@ public sealed class CustomGridColumnsViewModel : CustomGridColumnEditorBase<ICus
         (ICustomGridColumnsView view
          , UserSession session
          , IReadOnlyModelCollection<CustomGridColumnObject, CustomGridColumnObject> columns)
-        : base(view, session, columns.GetItems(), columns.GetSelectedItems(), columns.Current())
+        : base(view, session, columns.GetSession(), columns.GetModels(), columns.Current())
     {
         // The collection is also kept here, apart from what the base was given.
         this.columns = columns;
