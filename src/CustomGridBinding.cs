@@ -1,9 +1,20 @@
+using System.Linq;
 using PortfolioManager.BusinessModel;
 using PortfolioManager.DatabaseModel;
 
-public sealed class CustomGridBinding(CustomGridObject customGridObject) : FilterableBusinessModelList<CustomGridColumn>
+public sealed class CustomGridBinding : FilterableBusinessModelList<CustomGridColumn>
 {
-    private readonly CustomGridObject customGridObject = customGridObject;
+    private readonly CustomGridObject customGridObject;
+
+    /// <summary>
+    /// Holds the cached business models of the grid's columns, in column order.
+    /// </summary>
+    public CustomGridBinding(IBusinessModelState businessModelState, CustomGridObject customGridObject) : base(businessModelState)
+    {
+        this.customGridObject = customGridObject;
+        AddBusinessModelRange(customGridObject.CustomGridColumnObjects.OrderBy(column => column.Order)
+            .Select(column => businessModelState.BusinessModelCache.GetCustomGridColumn(businessModelState, column)).ToList());
+    }
 
     /// <summary>
     /// Each Begin call should be matched by EndParametersUpdate so every column leaves update mode.
