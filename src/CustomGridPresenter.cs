@@ -96,7 +96,7 @@ public abstract class CustomGridPresenter< T> : GridViewPanelBase< RecordView< T
 			foreach ( var row in xMaybe.Value.GetItems()) {
 				var record = createRecord( row);
 				if ( record.ResultType == Views.ResultKind.Error) {
-					GetErrorReporter().Report( record.Error);
+					CreateJob().AddErrorMessage( record.Error);
 				} else {
 					records.Add( record.Value);
 				}
@@ -124,14 +124,14 @@ public abstract class CustomGridPresenter< T> : GridViewPanelBase< RecordView< T
 	protected void ValidateRow( RecordView< T> record, Result< object>[] values) {
 		var error = applyValues( record, values);
 		if ( error.HasValue()) {
-			GetErrorReporter().Report( error.Value);
+			CreateJob().AddErrorMessage( error.Value);
 		}
 	}
 	////////////////////////////////////////////////////////////////////////////////////////////
 	private static Optional< ErrorResult> applyColumnValue( RecordView< T> record, ColumnDescriptor column, Result< object> value) {
 		if ( value.ResultType == Views.ResultKind.Error) {
 			switch ( value.Error.ErrorType) {
-			case Views.ErrorReportKind.Message:
+			case Views.ErrorReportKind.ErrorMessage:
 				return new ErrorResult( string.Format( ResourceStrings.Lookup( -467574358), column.ColumnName, value.Error.ErrorMessage));
 			case Views.ErrorReportKind.Exception:
 				return new ErrorResult( string.Format( ResourceStrings.Lookup( -467574358), column.ColumnName, value.Error.Exception.Message));
