@@ -34,40 +34,40 @@ namespace Views
             return this._presenter;
         }
 
-        public void OpenTemplateWindow(UserSession owner, IAlertList<CsvDataTemplateObject> template)
+        public void OnCsvTemplatesChanged(UserSession owner, IPersistentObjectSet<CsvDataTemplateObject> template)
         {
             // The closure holds the arguments so the factory delegate can build the dialog later,
             // when ShowDialogSafely asks for it, with this window passed alongside.
             var closure = new TemplateClosure();
             closure.Owner = owner;
             closure.Template = template;
-            WindowService.ShowDialogSafely(closure.CreateTemplateWindow, this);
+            DialogLauncher.ShowDialogSafely(closure.CreateTemplateWindow, this);
         }
 
-        public void OpenImportWindow(UserSession owner, IAlertGroup<CsvDataTemplateObject> templates)
+        public void OnCsvTemplatesAdded(UserSession owner, IObjectCollection<CsvDataTemplateObject> templates)
         {
             var closure = new ImportClosure();
             closure.Owner = owner;
             closure.Templates = templates;
-            WindowService.ShowDialogSafely(closure.CreateImportWindow, this);
+            DialogLauncher.ShowDialogSafely(closure.CreateImportWindow, this);
         }
 
-        public void OpenErrorsWindow(Errors errors)
+        public void ReportErrors(Errors errors)
         {
             var closure = new ErrorsClosure();
             closure.Errors = errors;
-            WindowService.ShowDialogSafely(closure.CreateErrorsWindow, this);
+            DialogLauncher.ShowDialogSafely(closure.CreateErrorsWindow, this);
         }
 
-        public void OpenItemsWindow(IEnumerable<IAlertItem> items)
+        public void ProcessItems(IEnumerable<ImportedFormula> items)
         {
             var closure = new ItemsClosure();
             closure.Items = items;
 
-            WindowService.ShowDialogSafely(closure.CreateItemsWindow, this);
+            DialogLauncher.ShowDialogSafely(closure.CreateItemsWindow, this);
         }
 
-        public bool TrySaveFile(string title, string filename, out string path)
+        public bool TryParseField(string title, string filename, out string path)
         {
             var dialog = new Microsoft.Win32.SaveFileDialog();
             dialog.Title = title;
@@ -91,7 +91,7 @@ namespace Views
             return false;
         }
 
-        public bool TryOpenFile(string title, out string path)
+        public bool TryParseValue(string title, out string path)
         {
             var dialog = new Microsoft.Win32.OpenFileDialog();
             dialog.Title = title;
@@ -153,7 +153,7 @@ namespace Views
 
         private sealed class ItemsClosure
         {
-            public IEnumerable<IAlertItem> Items;
+            public IEnumerable<ImportedFormula> Items;
 
             internal Window CreateItemsWindow()
             {
@@ -177,19 +177,19 @@ namespace Views
         private sealed class ImportClosure
         {
             public UserSession Owner;
-            public IAlertGroup<CsvDataTemplateObject> Templates;
+            public IObjectCollection<CsvDataTemplateObject> Templates;
 
             internal Window CreateImportWindow() =>
-            new ImportDialog(Owner, Templates);
+            new CsvDataTemplateWindow(Owner, Templates);
         }
 
         private sealed class TemplateClosure
         {
             public UserSession Owner;
-            public IAlertList<CsvDataTemplateObject> Template;
+            public IPersistentObjectSet<CsvDataTemplateObject> Template;
 
             internal Window CreateTemplateWindow() =>
-            new TemplateWindow(Owner, Template);
+            new CsvDataTemplateEditor2(Owner, Template);
         }
     }
 }
