@@ -7,7 +7,7 @@ using Views;
 /// Window for editing custom grid columns
 /// </summary>
 [ViewName("EditCustomGridColumn")]
-public sealed class CustomGridColumnEditWindow : ICustomGridColumnEditor, IEditView, IModalView, IReferenceDataListener, IViewHost2
+public sealed class CustomGridColumnEditWindow : CustomGridColumnWindowBase, ICustomGridColumnEditor, IEditView, IModalView, IReferenceDataListener, IViewHost2
 {
     private readonly CustomGridColumnsViewModel _viewModel;
 

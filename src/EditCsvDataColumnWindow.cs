@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel.ImportTransaction;
 using Views;
 
 [ViewName( "EditCsvDataColumn")]
-public sealed class EditCsvDataColumnWindow : IComponentConnector2, IColumnEditor, IFormulaDocument, IReferenceDataListener, IViewHost2
+public sealed class EditCsvDataColumnWindow : CsvDataColumnWindowBase, IColumnEditor, IFormulaDocument, IReferenceDataListener, IViewHost2
 {
     private readonly CsvColumnMappingPage viewModel;
     public EditCsvDataColumnWindow( UserSession session, IReadOnlyModelCollection<CsvDataColumnObject, CsvDataColumnObject> columns)

@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel.ImportTransaction;
 using Views;
 
 [ViewName("NewCsvDataColumn")]
-public sealed class NewCsvDataColumnWindow : IComponentConnector2, IImportPageHost, IDialogView, IFormulaDocument, IReferenceDataListener, IViewHost2
+public sealed class NewCsvDataColumnWindow : CsvDataColumnWindowBase, IImportPageHost, IDialogView, IFormulaDocument, IReferenceDataListener, IViewHost2
 {
   private readonly CsvDataColumnSelector _NewBrokerageWindowViewModel;
 
