@@ -27,11 +27,12 @@ using PortfolioManager.Util.DateTimeParse;
 using PortfolioManager.Validation.Validator.ImportTransaction.Core;
 using PortfolioManager.Validation.Validator.UI.Window.ImportTransaction;
 using CsvConfigurationModel = PortfolioManager.ImportTransaction.Core.CsvConfigurationModel;
+using TradeBase = PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate.TradeBase;
 
 namespace Views
 {
     [ViewName("TransactionImportWizard")]
-    public sealed partial class ImportTransaction
+    public sealed partial class ImportTransaction : SessionWindowBase
     {
         #region Fields
 
@@ -53,25 +54,25 @@ namespace Views
 
         #region Public Properties
 
-        public ReadOnlyCustomBindingList<AccountObject> AccountObjects => Session.AccountTreeObject.ActiveAccountObjects;
+        public ReadOnlyCustomBindingList<AccountObject> AccountObjects => Session.GetDividends().ActiveAccountObjects;
 
-        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.BrokerageFormulaTreeObject.BrokerageFormulaMetadataObject.DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection;
 
-        public ReadOnlyCustomBindingList<TradeGroupObject> TradeGroupObjects => Session.TradeGroupTreeObject.ActiveTradeGroupObjects;
+        public ReadOnlyCustomBindingList<TradeGroupObject> TradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
 
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.CurrencyTreeObject.CurrencyMetadataObject.DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
-        public ReadOnlyCustomBindingList<MarketObject> OrdinaryMarketObjects => Session.MarketTreeObject.OrdinaryMarketObjects;
+        public ReadOnlyCustomBindingList<MarketObject> OrdinaryMarketObjects => Session.GetMarketCatalog().OrdinaryMarketObjects;
 
-        public ReadOnlyCustomBindingList<MarketObject> FxMarketObjects => Session.MarketTreeObject.FxMarketObjects;
+        public ReadOnlyCustomBindingList<MarketObject> FxMarketObjects => Session.GetMarketCatalog().FxMarketObjects;
 
-        public ReadOnlyCustomBindingList<StockTickerObject> StockTickerObjects => Session.TickerTreeObject.StockTickerTreeObject.DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<StockTickerObject> StockTickerObjects => Session.GetStockTickers().GetTickers().DatabaseModelObjectCollection;
 
-        public ReadOnlyCustomBindingList<FuturesTickerObject> FuturesTickerObjects => Session.TickerTreeObject.FuturesTickerTreeObject.DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<FuturesTickerObject> FuturesTickerObjects => Session.GetFuturesTickers().GetTickers().DatabaseModelObjectCollection;
 
-        public ReadOnlyCustomBindingList<CurrencyPairTickerObject> CurrencyPairTickerObjects => Session.TickerTreeObject.CurrencyPairTickerTreeObject.DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyPairTickerObject> CurrencyPairTickerObjects => Session.GetCurrencyPairTickers().GetTickers().DatabaseModelObjectCollection;
 
-        public ReadOnlyCustomBindingList<CsvDataTemplateObject> CsvDataTemplateObjects => Session.ImportTransactionFolderObject.CsvDataTemplateFolderObject.DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CsvDataTemplateObject> CsvDataTemplateObjects => Session.GetCsvDataTemplateCache().GetTemplateCache().DatabaseModelObjectCollection;
 
         public IntermediateTradesModel IntermediateTradesModel => _intermediateTradesModel;
 
@@ -211,7 +212,7 @@ namespace Views
                 // Closing assignments are written before the flush so that they are saved together
                 // with the trades.
                 CloseTradeAssigner.ImportCloseAssignments(Session, _page5Model.SelectedCloseTradeAssignmentStrategyType, _finalTradesModel.OpenTrades, _finalTradesModel.ImportCloseTrades);
-                Session.FlushDatabaseObjectManager();
+                Session.GetSession().Refresh();
 
                 Close();
             }
@@ -229,6 +230,37 @@ namespace Views
 
         #endregion
 
+        /// <summary>
+        /// Makes a stock or futures ticker for a symbol of the import on its market, in the wizard's
+        /// session; a currency pair (which needs its two currencies) or a market the lookup does not
+        /// know makes none.
+        /// </summary>
+        private bool TryCreateTickerBaseObject(IReadOnlyDictionary<MarketIdentifier, MarketObject> markets, TickerIdentifier tickerIdentifier, out TickerBaseObject tickerBaseObject)
+        {
+            tickerBaseObject = null;
+            if (markets == null || !markets.TryGetValue(tickerIdentifier.MarketIdentifier, out var marketObject))
+            {
+                return false;
+            }
+
+            var unitOfWork = Session.GetSession().CreateUnitOfWork();
+            switch (tickerIdentifier.TickerType)
+            {
+                case TickerType.Stock:
+                    tickerBaseObject = new StockTickerObject(unitOfWork);
+                    break;
+                case TickerType.Futures:
+                    tickerBaseObject = new FuturesTickerObject(unitOfWork);
+                    break;
+                default:
+                    return false;
+            }
+
+            tickerBaseObject.Symbol = tickerIdentifier.TickerSymbol;
+            tickerBaseObject.MarketObject = ViewModelBase2.GetObjectInSession(unitOfWork, marketObject);
+            return true;
+        }
+
         #region CsvDataColumn stuff
 
         /// <summary>
@@ -243,8 +275,8 @@ namespace Views
             {
                 if (DialogLauncher.TryShowDialog(() => new InputBoxWindow(StringLiteral.Enter_A_Name, StringLiteral.New_Csv_Data_Template), out var dataBox, this) && !string.IsNullOrWhiteSpace(dataBox.Input))
                 {
-                    var csvDataTemplateObject = Session.ImportTransactionFolderObject.CsvDataTemplateFolderObject.InsertIntoDatabase<CsvDataTemplateObject>();
-                    var csvDataColumnController = new CsvDataColumnController(Session.ParentDatabaseObjectManager, false, csvDataTemplateObject);
+                    var csvDataTemplateObject = Session.GetCsvDataTemplateCache().GetTemplateCache().GetByKeys<CsvDataTemplateObject>(Array.Empty<object>());
+                    var csvDataColumnController = new CsvDataColumnController(Session.GetSession(), false, csvDataTemplateObject);
 
                     csvDataTemplateObject.Name = dataBox.Input;
 
@@ -254,7 +286,7 @@ namespace Views
                     {
                         if (columnToFieldMap.FieldType != FieldType.None)
                         {
-                            var csvDataColumnObject = csvDataColumnController.CsvDataTemplateObject.CsvDataColumnObjectCollection.InsertIntoDatabase<CsvDataColumnObject>();
+                            var csvDataColumnObject = csvDataColumnController.GetEditableColumns().GetByKeys<CsvDataColumnObject>(Array.Empty<object>());
 
                             csvDataColumnObject.UseColumnName = true;
                             csvDataColumnObject.ColumnName = columnToFieldMap.ColumnName;
@@ -263,7 +295,7 @@ namespace Views
                         }
                     }
 
-                    Session.FlushDatabaseObjectManager();
+                    Session.GetSession().Refresh();
                 }
             }
             else
@@ -311,7 +343,7 @@ namespace Views
                 if (DialogLauncher.TryShowDialog<ObjectSettingsDialog>(CreatePluginSettingsDialog, out var objectSettingsDialog, this) && !objectSettingsDialog.CancelClicked)
                 {
                     var csvSourcePluginKey = new CsvSourcePluginKey(_page1Model.SelectedCsvSourcePluginInfo);
-                    var pluginSettingsEditor = new PluginSettingsEditor(Session.ParentDatabaseObjectManager, csvSourcePluginKey, false);
+                    var pluginSettingsEditor = new PluginSettingsEditor(Session.GetSession(), csvSourcePluginKey, false);
 
                     pluginSettingsEditor.SaveSettings(_page1Model.SelectedCsvSourcePluginInfo.Settings.Value.Settings);
                     pluginSettingsEditor.GetDatabaseObjectManager().Flush();
@@ -373,7 +405,7 @@ namespace Views
         {
             // An empty or invalid path, or a file that does not exist, stops the load before any
             // plugin is created.
-            if (PathUtil.ValidatePath(_page1Model.SelectedFilePath).IsNullOrWhiteSpace() || !File.Exists(_page1Model.SelectedFilePath))
+            if (PathUtil.ValidatePath(_page1Model.SelectedFilePath).HasValue() || !File.Exists(_page1Model.SelectedFilePath))
             {
                 DXMessageBox.Show(this, StringLiteral.The_Selected_File_Is_Invalid, ResourceStrings.Lookup(-467543717), MessageBoxButton.OK, MessageBoxImage.Hand);
                 return;
@@ -404,7 +436,7 @@ namespace Views
 
         private async void LoadScript()
         {
-            if (PathUtil.ValidatePath(_page1Model.SelectedFilePath).IsNullOrWhiteSpace() || !File.Exists(_page1Model.SelectedFilePath))
+            if (PathUtil.ValidatePath(_page1Model.SelectedFilePath).HasValue() || !File.Exists(_page1Model.SelectedFilePath))
             {
                 DXMessageBox.Show(this, ResourceStrings.Lookup(-467543745), ResourceStrings.Lookup(-467542312), MessageBoxButton.OK, MessageBoxImage.Hand);
                 return;
@@ -503,7 +535,7 @@ namespace Views
             {
                 _page1Model.ContentControlTemplateType = Page1ContentControlTemplateType.Empty;
 
-                var exceptionBox = new ExceptionBox(StringLiteral.Csv_Implementation_Failure, ex, this);
+                var exceptionBox = new ExceptionViewer(StringLiteral.Csv_Implementation_Failure, ex, this);
                 exceptionBox.ShowDialog();
             }
             finally
@@ -675,9 +707,17 @@ namespace Views
 
         private void AddIntermediateTrades(IEnumerable<TradeBase> trades)
         {
+            // Trades is a view over the open and close lists, so each trade goes into its own list.
             foreach (var tradeBase in trades)
             {
-                _intermediateTradesModel.Trades.Add(tradeBase);
+                if (tradeBase is OpenTradeBase openTrade)
+                {
+                    _intermediateTradesModel.OpenTrades.Add(openTrade);
+                }
+                else
+                {
+                    _intermediateTradesModel.CloseTrades.Add((CloseTradeBase)tradeBase);
+                }
             }
         }
 
@@ -793,21 +833,21 @@ namespace Views
                         {
                             // When creation fails, the map keeps its null ticker and the trades
                             // are mapped without one.
-                            if (Session.TryCreateTickerBaseObject(_page7Model.MarketObjectLookupDictionary, tickerIdentifierToTickerBaseObjectMap.TickerIdentifier, out var tickerBaseObject))
+                            if (TryCreateTickerBaseObject(_page7Model.MarketObjectLookupDictionary, tickerIdentifierToTickerBaseObjectMap.TickerIdentifier, out var tickerBaseObject))
                             {
                                 tickerIdentifierToTickerBaseObjectMap.TickerBaseObject = tickerBaseObject;
                             }
                         }
                     }
 
-                    Session.FlushDatabaseObjectManager();
-                    Session.DatabaseObjectManagerStockTicker.FlushDatabaseObjectManager();
-                    Session.DatabaseObjectManagerFuturesTicker.FlushDatabaseObjectManager();
+                    Session.GetSession().Refresh();
+                    Session.GetStockTickers().Refresh();
+                    Session.GetFuturesTickers().Refresh();
                 }
 
                 var accountContext = new AccountContext(_page5Model.SelectedAccountObject, _page5Model.SelectedTradeGroupObjects, _page5Model.SelectedBrokerageFormulaObject, TickerMapBuilder.ToTickerDictionary(_page7Model.TickerIdentifierToTickerBaseObjectMaps));
 
-                foreach (var openTradeBaseObject in Session.OpenTradeTreeObject.GetOpenTradeObjects())
+                foreach (var openTradeBaseObject in Session.GetEvents().GetAllOpenTrades().DatabaseModelObjectCollection)
                 {
                     var openTradeWrapper = OpenTradeWrapper.CreateWrapper(openTradeBaseObject);
                     _finalTradesModel.DbOpenTrades.Add(openTradeWrapper);
@@ -847,7 +887,7 @@ namespace Views
 
             if (!Validate_AllTrades())
             {
-                var closeTradeAssignmentStrategy = new CloseTradeAssignmentStrategy(_page5Model.SelectedCloseTradeAssignmentStrategyType);
+                var closeTradeAssignmentStrategy = new CloseTradeAssignmentStrategies(_page5Model.SelectedCloseTradeAssignmentStrategyType);
 
                 closeTradeAssignmentStrategy.IndexOpenTrades(_finalTradesModel.OpenTrades);
                 closeTradeAssignmentStrategy.AssignCloseTrades(_finalTradesModel.ImportCloseTrades);
