@@ -346,7 +346,7 @@ namespace Views
                     var pluginSettingsEditor = new PluginSettingsEditor(Session.GetSession(), csvSourcePluginKey, false);
 
                     pluginSettingsEditor.SaveSettings(_page1Model.SelectedCsvSourcePluginInfo.Settings.Value.Settings);
-                    pluginSettingsEditor.GetDatabaseObjectManager().Flush();
+                    pluginSettingsEditor.GetDataSession().Refresh();
                 }
             }
             else
