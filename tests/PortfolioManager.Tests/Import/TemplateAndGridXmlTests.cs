@@ -7,6 +7,7 @@ using PortfolioManager.DatabaseModel;
 using PortfolioManager.DatabaseModel.Formula;
 using PortfolioManager.DatabaseModel.ImportTransaction;
 using PortfolioManager.Tests.Persistence;
+using PortfolioManager.Validation.Validator.DatabaseModel;
 using Xunit;
 
 namespace PortfolioManager.Tests.Import
@@ -83,6 +84,27 @@ namespace PortfolioManager.Tests.Import
                 Assert.Equal(("Yield %", 2, false, ColumnFormatType.Decimal), (column.Name, column.Order, column.IsEnabled, column.ColumnFormatType));
                 Assert.Equal(("YieldFormula", 3, "return 1;"), (column.FormulaObject.Name, column.FormulaObject.DomainKey, column.FormulaObject.Code));
                 Assert.Equal("//lib", Assert.Single(column.FormulaObject.IncludeObjects).Code);
+            }
+        }
+
+        [Fact]
+        public void AGridColumnNamedLikeAnotherOrWithoutFormulaIsReported()
+        {
+            using (var db = new FirebirdDatabase())
+            using (UnitOfWork uow = db.NewUnitOfWork())
+            {
+                var grid = new CustomGridObject(uow) { Name = "Yield" };
+                var formula = new FormulaObject(uow) { Name = "YieldFormula" };
+                var first = new CustomGridColumnObject(uow) { Name = "Yield %", FormulaObject = formula };
+                var second = new CustomGridColumnObject(uow) { Name = "Yield %", FormulaObject = formula };
+                var noFormula = new CustomGridColumnObject(uow) { Name = "Cost" };
+                grid.CustomGridColumnObjects.Add(first);
+                grid.CustomGridColumnObjects.Add(second);
+                grid.CustomGridColumnObjects.Add(noFormula);
+
+                Assert.False(new CustomGridColumnObjectValidator(new[] { first }, first).Errors.HasErrors);
+                Assert.True(new CustomGridColumnObjectValidator(grid.CustomGridColumnObjects, first).Errors.HasErrors);
+                Assert.True(new CustomGridColumnObjectValidator(new[] { noFormula }, noFormula).Errors.HasErrors);
             }
         }
 
