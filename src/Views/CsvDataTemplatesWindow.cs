@@ -34,7 +34,7 @@ namespace Views
             return this._presenter;
         }
 
-        public void OnCsvTemplatesChanged(UserSession owner, IPersistentObjectSet<CsvDataTemplateObject> template)
+        public void OnCsvTemplatesAdded(UserSession owner, IObjectCollection<CsvDataTemplateObject> template)
         {
             // The closure holds the arguments so the factory delegate can build the dialog later,
             // when ShowDialogSafely asks for it, with this window passed alongside.
@@ -44,7 +44,7 @@ namespace Views
             DialogLauncher.ShowDialogSafely(closure.CreateTemplateWindow, this);
         }
 
-        public void OnCsvTemplatesAdded(UserSession owner, IObjectCollection<CsvDataTemplateObject> templates)
+        public void OnCsvTemplatesChanged(UserSession owner, IPersistentObjectSet<CsvDataTemplateObject> templates)
         {
             var closure = new ImportClosure();
             closure.Owner = owner;
@@ -177,19 +177,19 @@ namespace Views
         private sealed class ImportClosure
         {
             public UserSession Owner;
-            public IObjectCollection<CsvDataTemplateObject> Templates;
+            public IPersistentObjectSet<CsvDataTemplateObject> Templates;
 
             internal Window CreateImportWindow() =>
-            new CsvDataTemplateWindow(Owner, Templates);
+            new CsvDataTemplateEditor2(Owner, Templates);
         }
 
         private sealed class TemplateClosure
         {
             public UserSession Owner;
-            public IPersistentObjectSet<CsvDataTemplateObject> Template;
+            public IObjectCollection<CsvDataTemplateObject> Template;
 
             internal Window CreateTemplateWindow() =>
-            new CsvDataTemplateEditor2(Owner, Template);
+            new CsvDataTemplateWindow(Owner, Template);
         }
     }
 }

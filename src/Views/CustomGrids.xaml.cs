@@ -73,7 +73,7 @@ namespace Views
             return false;
         }
 
-        public bool TrySelectCustomGridFile(string v, out string file)
+        public bool TryFormatCustomGrid(string v, out string file)
         {
             // Uses the same filter as the save dialog, so saved grids can be picked again.
             var ofd = new OpenFileDialog

@@ -208,7 +208,7 @@ namespace Views
             if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject) &&
                 ValidationDialogs.ConfirmAction(this))
             {
-                _editCloseShareTradeListener.TradingNotesSession.Add(SelectedTradingNoteObject);
+                _editCloseShareTradeListener.TradingNotesSession.Remove(SelectedTradingNoteObject);
             }
         }
 
@@ -219,7 +219,7 @@ namespace Views
             if (ValidationDialogs.ValidateObject(this, SelectedTradeExpenseObject) &&
                 ValidationDialogs.ConfirmAction(this))
             {
-                _editTradeExpenseListener.TradeExpensesSession.Add(SelectedTradeExpenseObject);
+                _editTradeExpenseListener.TradeExpensesSession.Remove(SelectedTradeExpenseObject);
             }
         }
 
@@ -250,7 +250,7 @@ namespace Views
 
         /// <inheritdoc />
         public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects =>
-            Session.GetTags().GetCurrencyTable().DatabaseModelObjectCollection;
+            Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
         /// <inheritdoc />
         public InstrumentFormulaObject SelectedInstrumentFormulaObject

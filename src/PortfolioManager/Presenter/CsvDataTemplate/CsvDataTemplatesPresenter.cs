@@ -32,7 +32,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                 {
                     CsvDataTemplateCache.CreateImportTemplate(Session.UserObject,
                         (IObjectEvents<CsvDataTemplateObject>)Session.GetCsvDataTemplateCache().GetTemplateCache());
-                    Session.GetCsvDataTemplateCache().GetTemplateCache().Add(SelectedCsvDataTemplateObject);
+                    Session.GetCsvDataTemplateCache().GetTemplateCache().Remove(SelectedCsvDataTemplateObject);
                     Session.GetSession().Refresh();
                 }
             });
@@ -45,7 +45,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                 {
                     string xml = File.ReadAllText(fileName);
 
-                    // Do takes the error handler first and the success handler second. Errors go
+                    // Match takes the error handler first and the success handler second. Errors go
                     // to the view only when HasErrors is set. An empty result skips ProcessItems,
                     // so the view is not asked to handle zero items.
                     CsvTemplateIO.ImportCsvTemplate(PortfolioManagerState.GetUserId(), xml).Match(e =>

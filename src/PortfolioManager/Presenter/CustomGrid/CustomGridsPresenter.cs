@@ -63,7 +63,7 @@ namespace PortfolioManager.Presenter.CustomGrid
                 {
                     string fileName;
                     // Nothing is read or refreshed if the user cancels the open dialog.
-                    if (View.TrySelectCustomGridFile(ResourceStrings.Lookup(-467477035), out fileName))
+                    if (View.TryFormatCustomGrid(ResourceStrings.Lookup(-467477035), out fileName))
                     {
                         // ReadAllText throws on a missing or unreadable file, and that exception
                         // is not caught here.
@@ -161,10 +161,10 @@ namespace PortfolioManager.Presenter.CustomGrid
             // short-circuits.
             if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedCustomGridObject) && EntityValidator.ConfirmAction(View.GetDialogService()))
             {
-                // This call comes before the Add on the next line and takes the grid views through
+                // This call comes before the Remove on the next line and takes the grid views through
                 // an explicit cast to IObjectEvents.
                 CustomGridListController.CreateCustomGridCollection(Session.UserObject, (IObjectEvents<DatabaseModel.CustomGridObject>)Session.GetCustomGridController().GetGridViews());
-                Session.GetCustomGridController().GetGridViews().Add(SelectedCustomGridObject);
+                Session.GetCustomGridController().GetGridViews().Remove(SelectedCustomGridObject);
                 Session.GetSession().Refresh();
             }
         }
