@@ -102,9 +102,9 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
 
     public ReadOnlyCustomBindingList<TradeGroupUnionObject> TradeGroupUnionObjects => Session.GetTradeGroupUnionController().ActiveTradeGroupUnionObjects;
 
-    public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencies().DatabaseModelObjectCollection;
+    public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
-    public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => Session.GetTickerCache().GetTickerBases().DatabaseModelObjectCollection;
+    public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => Session.GetTickerCache().GetTickers().DatabaseModelObjectCollection;
 
     public ICommand OkCommand => okCommand;
 
