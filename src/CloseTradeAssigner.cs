@@ -468,7 +468,7 @@ public sealed class CloseTradeAssigner
 
         var unitOfWork = new TradingNotesDataSource(applicationModel.GetSession(), false, databaseReadModel);
 
-        databaseObjects.AddAssociation<TradingNote.TradingNoteObject>(databaseReadModel, nameof(CloseTradeBaseObject.TradingNoteObjects), nameof(TradingNote.TradingNoteObject.TradeObject), unitOfWork.TradingNotesSession);
+        databaseObjects.AddAssociation<TradingNote.TradingNoteObject>(databaseReadModel, nameof(CloseTradeBaseObject.TradingNoteObjects), nameof(TradingNote.TradingNoteObject.CloseTradeBaseObject), unitOfWork.TradingNotesSession);
 
         foreach (var importTradingNote in importCloseTradeBase.ImportTradingNotes)
         {
@@ -484,7 +484,7 @@ public sealed class CloseTradeAssigner
 
         var unitOfWork = new TradingNotesDataSource(applicationModel.GetSession(), false, databaseReadModel);
 
-        databaseObjects.AddAssociation<TradingNote.TradingNoteObject>(databaseReadModel, nameof(CloseTradeBaseObject.TradingNoteObjects), nameof(TradingNote.TradingNoteObject.TradeObject), unitOfWork.TradingNotesSession);
+        databaseObjects.AddAssociation<TradingNote.TradingNoteObject>(databaseReadModel, nameof(CloseTradeBaseObject.TradingNoteObjects), nameof(TradingNote.TradingNoteObject.OpenTradeBaseObject), unitOfWork.TradingNotesSession);
 
         foreach (var importTradingNote in importOpenTradeBase.ImportTradingNotes)
         {
