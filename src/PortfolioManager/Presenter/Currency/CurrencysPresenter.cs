@@ -56,7 +56,7 @@ namespace PortfolioManager.Presenter.Currency
         public CurrencyObject SelectedCurrencyObject
         {
             get { return selectedCurrencyObject; }
-            set { SetProperty(ref selectedCurrencyObject, value, () => Get(() => SelectedCurrencyObject)); }
+            set { SetProperty(ref selectedCurrencyObject, value, Get(() => SelectedCurrencyObject)); }
         }
 
         public ICommand NewCurrencyCommand { get; }
