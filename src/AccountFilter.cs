@@ -8,6 +8,15 @@ using PortfolioManager.DatabaseModel;
 /// </summary>
 public sealed class AccountFilter : FilterableBusinessModelList<Account>
 {
+    /// <summary>
+    /// Starts with every account of the state's user, taken from the business model cache.
+    /// </summary>
+    public AccountFilter(IBusinessModelState businessModelState) : base(businessModelState)
+    {
+        AddBusinessModelRange(businessModelState.Session.GetDividends().GetAccounts().DatabaseModelObjectCollection
+            .Select(o => businessModelState.BusinessModelCache.GetAccount(businessModelState, o)).ToList());
+    }
+
     public void FilterByAccountIds(TypeSafeObjectID<AccountObject>[] accountIds)
     {
         // An empty id array matches no account.

@@ -238,8 +238,8 @@ public sealed class AlertScanner
         var sessionInvariant = new BusinessModelStateImpl(appInstance, sessionInfo.GetSession());
         // The currently-open status filter is always applied first. The caller's filters are added
         // on top of it, so closed trades are never checked.
-        sessionInvariant.TradeFilterList.AddTradeFilter(TradeFilterCriteria.ForTradeStatus(TradeFilterModeType.CurrentlyOpen));
-        sessionInvariant.TradeFilterList.AddTradeFilters(filters);
+        sessionInvariant.TradeFilterList.AddItem(TradeFilterCriteria.ForTradeStatus(TradeFilterModeType.CurrentlyOpen));
+        sessionInvariant.TradeFilterList.AddItems(filters);
         var tradesList = new TradesList(sessionInvariant, sessionInvariant.Session.UserObject.CurrencyObject);
         if (tradesList.BusinessModels.Count > 0)
         {
@@ -281,7 +281,7 @@ public sealed class AlertScanner
     private bool CheckAlertForObject(UserDataHolder sessionInfo, AlertObject alertObject, FormulaQuery conditionFormula, FormulaQuery messageFormula, IReadOnlyDictionary<string, object> parameters)
     {
         var conditionResult = conditionFormula.Evaluate(parameters);
-        if (conditionResult.ResultType == ResultKind.Error)
+        if (conditionResult.ResultType == Views.ResultKind.Error)
         {
             AddError(sessionInfo, alertObject, conditionResult.Error);
             return false;
@@ -296,7 +296,7 @@ public sealed class AlertScanner
                 // The message formula is evaluated only when the condition says to alert, so
                 // errors in the message formula show up only for matching objects.
                 var messageResult = messageFormula.Evaluate(parameters);
-                if (messageResult.ResultType == ResultKind.Error)
+                if (messageResult.ResultType == Views.ResultKind.Error)
                 {
                     AddError(sessionInfo, alertObject, messageResult.Error);
                     return false;
@@ -333,7 +333,7 @@ public sealed class AlertScanner
     /// </summary>
     private static void AddAlert(UserDataHolder alertManagerSessionInfo, AlertObject alertObject, string message)
     {
-        alertManagerSessionInfo.GetHoldings().GetAlertResultObjects().GetByKeys<AlertResultObject>(new object[] { alertObject }).Message = message;
+        alertManagerSessionInfo.GetHoldings().GetResults().GetByKeys<AlertResultObject>(new object[] { alertObject }).Message = message;
     }
     /// <summary>
     /// The error is sent through the price-history task reporter with MessageType.Error, and the

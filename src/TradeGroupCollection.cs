@@ -15,6 +15,14 @@ public sealed class TradeGroupCollection : FilterableBusinessModelList<TradeGrou
         AddBusinessModelRange(tradeGroupObjects.Select(o => businessModelState.BusinessModelCache.GetTradeGroup(businessModelState, o)).ToList());
     }
 
+    /// <summary>
+    /// Holds every trade group of the state's user.
+    /// </summary>
+    public TradeGroupCollection(IBusinessModelState businessModelState)
+        : this(businessModelState, businessModelState.Session.GetTaxLots().GetTradeGroupObjects().DatabaseModelObjectCollection)
+    {
+    }
+
     #region Methods
 
     /// <summary>

@@ -10,6 +10,15 @@ using PortfolioManager.DatabaseModel;
 /// </summary>
 public sealed class TradeGroupUnionFilter : FilterableBusinessModelList<TradeGroupUnion>
 {
+    /// <summary>
+    /// Starts with every trade group union of the state's user, taken from the business model cache.
+    /// </summary>
+    public TradeGroupUnionFilter(IBusinessModelState businessModelState) : base(businessModelState)
+    {
+        AddBusinessModelRange(businessModelState.Session.GetTradeGroupUnionController().GetTradeGroupUnions().DatabaseModelObjectCollection
+            .Select(o => businessModelState.BusinessModelCache.GetTradeGroupUnion(businessModelState, o)).ToList());
+    }
+
     public bool HasTradeGroupUnion(TypeSafeObjectID<TradeGroupUnionObject> tradeGroupUnionKey)
     {
         bool result;

@@ -8,6 +8,7 @@ using PortfolioManager.UI.ViewPanel.Grid.Basic.WatchList;
 using DevExpress.Xpf.Bars;
 using PortfolioManager.Core.Quote;
 using Views;
+using PortfolioManager.DataFeed.Core.Engine.Module;
 using MessageType = PortfolioManager.Core.MessageType;
 
 public abstract class WatchListModelBase<T> : 
@@ -81,6 +82,19 @@ public abstract class WatchListModelBase<T> :
             ResourceStrings.Lookup(-467572202), _ItemClickWeakEventListener, null);
     }
 
+    /// <summary>
+    /// The grid the column sets of the derived watch lists add their columns to, in grid order.
+    /// </summary>
+    protected GridBuilder<TickerQuote<T>> GetGridBuilder()
+    {
+        return GetGrid();
+    }
+
+    protected GridBuilder<TickerQuote<T>> CreateGridBuilder()
+    {
+        return GetGrid();
+    }
+
     protected override void OnLoadingStarted()
     {
         base.OnLoadingStarted();
@@ -96,15 +110,15 @@ public abstract class WatchListModelBase<T> :
         BusinessModelStateImpl request = new BusinessModelStateImpl(GetUserSession(), _ApplyTradeOptions);
         // If the watch list cannot be found, an error is shown and an empty result is returned,
         // leaving no rows.
-        if(!request.BusinessModelCache.TryGet(request, _watchListId, out WatchListViewModel results))
+        if(!request.BusinessModelCache.TryGetWatchList(request, _watchListId, out WatchListViewModel results))
         {
             LogMessage(MessageType.Error, ResourceStrings.Lookup(-467581267));
             return OptionFactory.GetSharedInstance();
         }
 
-        // In connection-status feed mode, realtime and tick quotes are only warned about, not
+        // In smart feed mode (the engine picks which tickers it follows), realtime and tick quotes are only warned about, not
         // blocked.
-        if (AppSettingsStore.Instance.UserDataFeedSettings.DataFeedEngineModeType == DataFeedEngineModeType.ConnectionStatusFeed)
+        if (AppSettingsStore.Instance.UserDataFeedSettings.DataFeedEngineModeType == DataFeedEngineModeType.Smart)
         {
             if(_lastWorkingViewModel.GetTickerQuotesType() == TickerQuotesType.Realtime || _lastWorkingViewModel.GetTickerQuotesType() == TickerQuotesType.Tick)
             {
