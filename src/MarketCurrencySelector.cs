@@ -9,7 +9,7 @@ public sealed class MarketCurrencySelector : MarketObjectEditorBase<CurrencyCont
     /// The base class receives a new market from the collection and a default looked up through the
     /// same collection.
     /// </summary>
-    public MarketCurrencySelector(CurrencyContext currencyContext, IObjectCollection<MarketObject> factory) : base(currencyContext, factory.Create(), GetDefaultCurrency(factory))
+    public MarketCurrencySelector(CurrencyContext currencyContext, IObjectCollection<MarketObject> factory) : base(currencyContext, factory.GetSession(), GetDefaultCurrency(factory))
     {
         this.factory = factory;
     }

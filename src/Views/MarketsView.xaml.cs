@@ -34,7 +34,7 @@ namespace Views
             DialogLauncher.ShowDialogSafely(detailWindowFactory.CreateDetailWindow, this);
         }
 
-        public void OnMarketEditRequested(UserSession session, IPersistentObjectSet<MarketObject> markets)
+        public void OnMarketsUpdated(UserSession session, IPersistentObjectSet<MarketObject> markets)
         {
             var marketWindowFactory = new MarketWindowFactory();
             marketWindowFactory.host = session;

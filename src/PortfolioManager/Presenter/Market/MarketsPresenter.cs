@@ -65,7 +65,7 @@ namespace PortfolioManager.Presenter.Market
 
             this.View.OnMarketsLoaded(this.PortfolioManagerState, newMarkets);
 
-            this.Session.GetMarketCatalog().OpenSession().Refresh();
+            this.Session.GetMarketCatalog().GetDataSession().Refresh();
         }
         
         /// <summary>
@@ -82,9 +82,9 @@ namespace PortfolioManager.Presenter.Market
             if (!this.SelectedMarketObject.MarkedForDeletionRecord.HasValue)
             {
                 IModelSource<MarketObject, MarketObject> editedMarket = this.Session.GetMarketCatalog().ProjectMarketList(this.SelectedMarketObject);
-                this.View.ShowEditMarketObjectDialog(this.PortfolioManagerState, editedMarket);
+                this.View.OnMarketsUpdated(this.PortfolioManagerState, editedMarket);
 
-                this.Session.GetMarketCatalog().OpenSession().Refresh();
+                this.Session.GetMarketCatalog().GetDataSession().Refresh();
             }
         }
         

@@ -1,0 +1,7 @@
+/// <summary>
+/// The edit-market window as its editor sees it: it takes the currency list the editor loads and
+/// closes when the editor is done.
+/// </summary>
+public interface IMarketView : ICurrencyListener
+{
+}
