@@ -5,7 +5,7 @@ public sealed class AlertsPage : AlertEditorBase<PageContext>
     private readonly IObjectCollection<AlertObject> alertQuery;
     private readonly ModelChangeLogger<AlertObject> queryCommand;
     public AlertsPage(PageContext schema, UserSession parent, IObjectCollection<AlertObject> q)
-   : base(schema, parent, q.CreateAddCommand(), GetAlertObject(q))
+   : base(schema, parent, q.GetSession(), GetAlertObject(q))
     {
         this.alertQuery = q;
         // Uses Session, inherited from the base, which the base constructor sets from parent.

@@ -28,7 +28,7 @@ public interface IObjectCollection<T> : IObjectEvents<T> where T : ModelObjectBa
     /// <summary>
     /// The keys must identify an object of subtype SubT.
     /// </summary>
-    SubT GetByKeys<SubT>(object[] keys) where SubT : T;
+    SubT GetByKeys<SubT>(params object[] keys) where SubT : T;
     void Refresh();
     void Refresh(Func<UnitOfWork, CriteriaOperator> criteria);
     void Refresh(Func<UnitOfWork, XPQuery<T>, IQueryable<T>> query);
