@@ -34,7 +34,7 @@ public sealed class AlertResultsViewModel : AlertResultsViewModelBase
         MessageManager messageManager = MessageManager.GetInstance();
         // The alert-results-changed message triggers a refresh, and the reload then restores marks
         // from this set.
-        messageManager.Subscribe(dje_qZZSWDW2S6JQHGY6GKEQ5VERUTMKCNETN7RKMJ4K8TRAERHTJKZKY8GH6T8TMTEMA6GK2QL8QHY2EW_ejd.AlertResultsChanged, this.GetSession(), this.messageListener, true);
+        messageManager.Subscribe(Views.MessageType.ReloadAlertResults, this.GetSession(), this.messageListener, true);
     }
 
     private void CreateListeners()
@@ -62,9 +62,9 @@ public sealed class AlertResultsViewModel : AlertResultsViewModelBase
         this.CreateJob().AddButton("*IDIGD43569CD34729BC46719A0DB5348B8A528C9D24128ED7471EE0A90FAF502526E1F562C0413BA6F75E8627C9CE1AE2D", "DELETEMARKEDFORDELETION", "DELETE", "*IDCODEDEFC69B4BACDAB7A596AC7505A5554E084DEAE1C3B6BFC83E557521A6720CECB5528C0050ED", "DELETE MARKED ALERT RESULTS", this.deleteListener, null);
     }
 
-    protected override void __na01fdab3b6f09a817427a8c9()
+    protected override void OnLoadingStarted()
     {
-        base.__na01fdab3b6f09a817427a8c9();
+        base.OnLoadingStarted();
         // Marks are saved after the base step, and RestoreMarks puts them back once loading is
         // done.
         this.RememberMarkedAlertResults();
@@ -72,7 +72,7 @@ public sealed class AlertResultsViewModel : AlertResultsViewModelBase
 
     protected override Optional<IEnumerable<AlertResultObject>> CreateLoadTask()
     {
-        return new UserDataHolder(this.GetSession2().GetUserId(), false, false).GetHoldings().imt().DatabaseModelObjectCollection;
+        return new UserDataHolder(this.GetSession2().GetUserId(), false, false).GetHoldings().GetResults().DatabaseModelObjectCollection;
     }
 
     protected override void OnLoadingCompleted(Optional<IEnumerable<AlertResultObject>> alerts)
@@ -99,11 +99,11 @@ public sealed class AlertResultsViewModel : AlertResultsViewModelBase
         UserDataHolder holder = new UserDataHolder(this.GetSession2().GetUserId(), false, false);
         // The list is copied first so that removing items does not change the collection being
         // looped over.
-        foreach (AlertResultObject result in Enumerable.ToList<AlertResultObject>(holder.GetHoldings().imt().DatabaseModelObjectCollection))
+        foreach (AlertResultObject result in Enumerable.ToList<AlertResultObject>(holder.GetHoldings().GetResults().DatabaseModelObjectCollection))
         {
             if (!this.markedAlertResultIds.Contains(result.TypeSafeAlertResultObjectID))
                 continue;
-            holder.GetHoldings().imt().__nac58a738c9efdfd5cbc06208(result);
+            holder.GetHoldings().GetResults().Remove(result);
         }
         // The session call comes once after all removals, so the marked results are applied as one
         // batch.

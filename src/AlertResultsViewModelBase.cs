@@ -7,9 +7,22 @@ using Views;
 public abstract class AlertResultsViewModelBase : AsyncViewModelBase<IEnumerable<AlertResultObject>>
 {
     private readonly AlertResultsControl _resultView;
-    private readonly AlertResultProvider _resultProvider;
     private readonly UserSession _sessionData;
     private readonly ItemCollection2<AlertResultObject> _alertResults;
+
+    /// <summary>
+    /// The panel shows the results in an alert results grid bound to the collection the loads
+    /// fill.
+    /// </summary>
+    protected AlertResultsViewModelBase(DocumentPanelManager panelManager, UserSession session)
+        : base(panelManager, session.BackgroundTaskQueue)
+    {
+        _sessionData = session;
+        _alertResults = new ItemCollection2<AlertResultObject>();
+        _resultView = new AlertResultsControl();
+        _resultView.AlertResultObjects = _alertResults;
+        CreateJob().ViewContent = _resultView;
+    }
 
     protected UserSession GetSession2()
     {

@@ -23,4 +23,13 @@ public class ItemCollection2<T> : ObservableCollection<T>
         foreach (T item in items)
             Add(item);
     }
+
+    /// <summary>
+    /// Replaces the contents with the items, in their order.
+    /// </summary>
+    public void Update(IEnumerable<T> items)
+    {
+        Clear();
+        AddRange(items);
+    }
 }

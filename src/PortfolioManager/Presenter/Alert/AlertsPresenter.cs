@@ -79,7 +79,7 @@ namespace PortfolioManager.Presenter.Alert
                     string text = File.ReadAllText(filename);
                     // Errors are shown only when HasErrors is set; validation results go to the
                     // view only when the sequence is non-empty, so an empty result shows nothing.
-                    SerializationHelper.ImportAlert(PortfolioManagerState.GetUserId(), text).OnError(ShowErrors, validationObjectValues =>
+                    SerializationHelper.ImportAlert(PortfolioManagerState.GetUserId(), text).Match(ShowErrors, validationObjectValues =>
                     {
                         if (validationObjectValues.Any())
                         {
@@ -88,7 +88,7 @@ namespace PortfolioManager.Presenter.Alert
                     });
                     // Reset runs after every import attempt, whether or not it failed, so the
                     // manager reloads whatever the import left stored.
-                    Session.GetAlertManager().Reset();
+                    Session.GetAlertManager().Refresh();
                 }
             });
             ExportAlertCommand = new RelayCommand(() =>
