@@ -112,7 +112,7 @@ internal sealed partial class IntValueBox : TypedValue {
 			case ValueTypeCode.Byte:
 				SetIntValue(((ByteValue)other).GetByteValue());
 				break;
-			case ValueTypeCode.UInt:
+			case ValueTypeCode.UInt16:
 				SetIntValue(((UIntNumber)other).GetUIntNumber());
 				break;
 			case ValueTypeCode.Int32:
@@ -121,7 +121,7 @@ internal sealed partial class IntValueBox : TypedValue {
 			case ValueTypeCode.Integer:
 				SetIntValue(((IntNumber)other).GetIntNumber());
 				break;
-			case ValueTypeCode.Short:
+			case ValueTypeCode.Int16:
 				SetIntValue(((ShortNumber)other).GetShortNumber());
 				break;
 			case ValueTypeCode.Char:
@@ -210,7 +210,7 @@ public abstract class PortfolioEditorBase<TView> : PortfolioViewModelBase<TView>
 	get {return currencyConversionMapObject_;}
 	}
 
-	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetDefaultAmountEntry(); return Session.GetWatchlists().GetFormulasForGroup(domainEntry);}
+	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetDefaultAmountEntry(); return Session.TransactionScopeContext().GetFormulasForGroup(domainEntry);}
 }
 
 public sealed class CategorizedValue<T> {
@@ -371,9 +371,9 @@ public abstract class AlertEditorBase<TView> : PortfolioViewModelBase<TView> whe
 	private void SubscribeToPropertyChanges() {
 		// The formula domain depends on AlertType, so a change to it drops the cached list and
 		// FormulaObjects is read again.
-		GetPropertyChangedLinks()
+		PropertyChangedLinks()
 		 .SubscribeLazy<AlertEditorBase<TView>, AlertType, ObservableReadOnlyCollection<FormulaObject>>(this, editor => editor.AlertObject.AlertType, () => { formulaObjects_.Reset(); }, () => FormulaObjects);
 	}
 
-	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetEntryForAlertType(AlertObject.AlertType); return Session.GetWatchlists().GetFormulasForGroup(domainEntry);}
+	private ObservableReadOnlyCollection<FormulaObject> CreateFormulaObjects() {BaseDomainEntry domainEntry = DomainCatalog.Current().GetEntryForAlertType(AlertObject.AlertType); return Session.TransactionScopeContext().GetFormulasForGroup(domainEntry);}
 }
