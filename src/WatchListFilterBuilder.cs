@@ -21,9 +21,11 @@ public sealed class WatchListFilterBuilder : FilterableBusinessModelList<WatchLi
    }
 
    /// <summary>
-   /// Rows come from the business model cache for the given profile.
+   /// Rows come from the business model cache for each watch list of the state's user.
    /// </summary>
-   public WatchListFilterBuilder(IBusinessModelState BusinessModelState) : base(profile => BusinessModelState.BusinessModelCache.GetWatchList(BusinessModelState, profile))
+   public WatchListFilterBuilder(IBusinessModelState BusinessModelState) : base(BusinessModelState)
    {
+      AddBusinessModelRange(BusinessModelState.Session.GetCurrencies().GetWatchLists().DatabaseModelObjectCollection
+         .Select(profile => BusinessModelState.BusinessModelCache.GetWatchList(BusinessModelState, profile)).ToList());
    }
 }

@@ -60,7 +60,7 @@ namespace Views
                     ref selectedTickerBaseObject,
                     value,
                     () => this.Get(() => SelectedTickerBaseObject),
-                    new PreviousValue<TickerBaseObject>(SelectedTickerBaseObject));
+                    new { SelectedTickerBaseObject });
             }
         }
 

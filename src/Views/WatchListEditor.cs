@@ -20,13 +20,13 @@ namespace Views
         private  WatchListObject _watchListObject;
         
         public WatchListEditor(UserSession session, IObjectCollection<WatchListObject> watchLists)
-            : base(session, watchLists.GetDisplayId())
+            : base(session, watchLists.GetSession())
         {
             // WatchListObject must be set before the symbols source and change logger are built,
             // because both receive it; InitializeComponent runs last so bindings see these values.
             _watchLists                   = watchLists;
             WatchListObject               = watchLists.GetByKeys<WatchListObject>(Array.Empty<object>());
-            _symbolsSource                = new WatchListSymbolsSource(watchLists.GetDisplayId(), false, WatchListObject);
+            _symbolsSource                = new WatchListSymbolsSource(watchLists.GetSession(), false, WatchListObject);
             // The cast assumes the collection also implements IObjectEvents<WatchListObject>;
             // otherwise an InvalidCastException is thrown here.
             _changeLogger                 = WatchListDataSource.CreateWatchListForUser(Session.UserObject, (IObjectEvents<WatchListObject>)watchLists, WatchListObject, _symbolsSource.GetSymbols());
@@ -65,7 +65,7 @@ namespace Views
                 ref _selectedSymbolObject,
                 value,
                 () => Get(() => SelectedSymbolObject),
-                new  PropertyChangeInfo<SymbolObject>(SelectedSymbolObject));
+                new { SelectedSymbolObject });
         }
             
 
@@ -76,7 +76,7 @@ namespace Views
                 ref _watchListObject,
                 value,
                 () => Get(() => WatchListObject),
-                new WatchListItem<WatchListObject>(WatchListObject));
+                new { WatchListObject });
         }
 
         private void ReadMetaStockDataButton_Click(object sender, RoutedEventArgs e)
