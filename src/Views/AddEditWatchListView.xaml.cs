@@ -22,10 +22,10 @@ namespace Views
         /// The base and the symbol source each get their own copy of the watch list object, while
         /// WatchListObject reads the live current object from the set.
         /// </summary>
-        public AddEditWatchListView( UserSession parentModel, IPersistentObjectSet<WatchListObject> DialogWindowM ) : base( parentModel , DialogWindowM.CopyObject() )
+        public AddEditWatchListView( UserSession parentModel, IPersistentObjectSet<WatchListObject> DialogWindowM ) : base( parentModel , DialogWindowM.GetSession() )
         {
             this.DialogWindowM                                = DialogWindowM;
-            M                                                 = new WatchListSymbolsSource( DialogWindowM.CopyObject() , false , DialogWindowM.Current() );
+            M                                                 = new WatchListSymbolsSource( DialogWindowM.GetSession() , false , DialogWindowM.Current() );
             // Built before InitializeComponent so bindings to symbols find the collection already
             // in place.
             ObjectCollection = WatchListDataSource.CreateWatchListForUser( Session.UserObject , (IObjectEvents<WatchListObject>)DialogWindowM , DialogWindowM.Current() , M.GetSymbols() );
@@ -70,7 +70,7 @@ namespace Views
             }
             set
             {
-                this.SetProperty( ref SelectedSymbol , value , () => Get( () => SelectedSymbolObject ) , new PropertyChangeInfo< SymbolObject >( SelectedSymbolObject ) );
+                this.SetProperty( ref SelectedSymbol , value , () => Get( () => SelectedSymbolObject ) , new { SelectedSymbolObject } );
             }
         }
 
@@ -94,7 +94,7 @@ namespace Views
             {
                 // A FormatException from ticker parsing shows its message and aborts the whole
                 // import, so none of the entered symbols are added.
-                String[] symbols = ArgumentValidator.DisambiguateTickers( model.Model.TickerSymbols );
+                String[] symbols = ArgumentValidator.SplitSymbols( model.Model.TickerSymbols );
                 M.AddMissingSymbols( model.Model.SelectedMarketObject , symbols );
             }
             catch( FormatException e )

@@ -18,7 +18,7 @@ namespace Views {
 		/// so callers cannot tell save from cancel.
 		/// </summary>
 		public NewMarketTradingHoursPeriod(UserSession session, IObjectCollection<MarketTradingHoursPeriodObject> databaseModelObjectList) 
-			: base(session, databaseModelObjectList.GetCompoundObjectSpaceProvider()) {
+			: base(session, databaseModelObjectList.GetSession()) {
 
 			_databaseModelObjectList = databaseModelObjectList;
 			// An empty key array yields the new, unsaved object bound by the dialog.

@@ -86,7 +86,7 @@ namespace Views {
             // that set.
             IObjectSet<MarketTradingHoursPeriodObject> periodSet = this.periodCollectionManager.CreatePeriodSet();
             DialogLauncher.ShowDialogSafely(
-                () => new CreateMarketTradingHoursPeriodWindow(this.PortfolioManagerState, periodSet),
+                () => new NewMarketTradingHoursPeriod(this.PortfolioManagerState, periodSet),
                 this);
         }
 

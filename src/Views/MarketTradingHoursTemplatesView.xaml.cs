@@ -85,7 +85,7 @@ namespace Views
             {
                 this.SetProperty(ref selectedMarketTradingHoursTemplateObject, value,
                     () => this.Get(() => SelectedMarketTradingHoursTemplateObject),
-                    new ValueHolder32<MarketTradingHoursTemplateObject>(SelectedMarketTradingHoursTemplateObject));
+                    new { SelectedMarketTradingHoursTemplateObject });
             }
         }
     }
