@@ -129,12 +129,12 @@ namespace Views {
             get => this.selectedMarketTradingHoursPeriodObject;
             // The property name comes from an expression, so renaming stays in step with change
             // notification.
-            set => SetProperty(ref this.selectedMarketTradingHoursPeriodObject, value, () => this.Get(() => this.SelectedMarketTradingHoursPeriodObject));
+            set => SetProperty(ref this.selectedMarketTradingHoursPeriodObject, value, () => this.Get(() => this.SelectedMarketTradingHoursPeriodObject), new { this.SelectedMarketTradingHoursPeriodObject });
         }
 
         public TimeZoneInfo SelectedTimeZoneInfo {
             get => this.selectedTimeZoneInfo;
-            set => SetProperty(ref this.selectedTimeZoneInfo, value, () => this.Get(() => this.SelectedTimeZoneInfo));
+            set => SetProperty(ref this.selectedTimeZoneInfo, value, () => this.Get(() => this.SelectedTimeZoneInfo), new { this.SelectedTimeZoneInfo });
         }
     }
 }
