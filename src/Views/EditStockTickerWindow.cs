@@ -12,7 +12,7 @@ namespace Views
         private readonly IPersistentObjectSet<StockTickerObject> stockTickerSet;
         private readonly ModelChangeLogger<StockTickerObject> changeLogger;
 
-        public EditStockTickerWindow(UserSession userSession, IPersistentObjectSet<StockTickerObject> objectSet) : base(userSession, objectSet.GetDataSession())
+        public EditStockTickerWindow(UserSession userSession, IPersistentObjectSet<StockTickerObject> objectSet) : base(userSession, objectSet.GetSession())
         {
             stockTickerSet = objectSet;
 

@@ -25,12 +25,12 @@ namespace Views
 
         public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().OrdinaryMarketObjects;
 
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyViewModel().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
         public bool CancelClicked => mCancelClicked;
 
         public FuturesTickerEditWindow(UserSession userSession, IObjectCollection<TickerBaseObject> tickerBaseObjects, string symbol)
-            : base(userSession, tickerBaseObjects.NewMutableDatabaseEntity())
+            : base(userSession, tickerBaseObjects.GetSession())
         {
             mTickerBaseObjects = tickerBaseObjects;
             // Gets a new futures ticker from the collection with no keys. Symbol is set next,

@@ -18,7 +18,7 @@ namespace Views
         private readonly ModelChangeLogger<TickerBaseObject> changeLogger;
         private bool cancelClicked = true;
 
-        public NewCurrencyPairTickerWindow(UserSession userSession, IObjectCollection<TickerBaseObject> collection, string symbol) : base(userSession, collection.GetDataSession())
+        public NewCurrencyPairTickerWindow(UserSession userSession, IObjectCollection<TickerBaseObject> collection, string symbol) : base(userSession, collection.GetSession())
         {
             tickerCollection = collection;
             // Empty key array asks the collection for an object without lookup keys; symbol is
