@@ -20,7 +20,7 @@ namespace Views
         private TickerType _tickerType;
         #region Constructor.
         public TickerTypeDialog(UserSession portfolioManagerState, IObjectCollection<TickerBaseObject> tickerBaseObject, string errorMessageOnNoSelect)
-            : base(portfolioManagerState, tickerBaseObject.GetObject())
+            : base(portfolioManagerState, tickerBaseObject.GetSession())
         {
             _tickerBaseObject = tickerBaseObject;
             _errorMessageOnNoSelect = errorMessageOnNoSelect;
