@@ -42,7 +42,7 @@ public sealed class ImportTickersViewModel : PortfolioViewModelBase<IImportTicke
     {
         get
         {
-            return Session.GetMarketCatalog().GetRootDatabaseModel().DatabaseModelObjectCollection;
+            return Session.GetMarketCatalog().GetAllMarkets().DatabaseModelObjectCollection;
         }
     }
 

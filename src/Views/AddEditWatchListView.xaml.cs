@@ -109,7 +109,7 @@ namespace Views
         /// </summary>
         private void Button_DirConnect_OnClick( object low , RoutedEventArgs @new )
         {
-            if( DialogLauncher.TryShowDialog( () => new Metastock_DirectoryParsingView( PortfolioManagerState , Session.GetSession() ) , out Metastock_DirectoryParsingView parentModel , this ) == false ) return;
+            if( DialogLauncher.TryShowDialog( () => new MetaStockDataDirectoryInputWindow( PortfolioManagerState , Session.GetSession() ) , out MetaStockDataDirectoryInputWindow parentModel , this ) == false ) return;
             if( parentModel.GetPresenter().CancelClicked ) return;
             IEnumerable< String > symbolPaths = SequenceExtensions.ToSingleEnumerable( parentModel.GetPresenter().Model.MetastockDataDirectoryPath );
             // A missing root folder only shows an error; the loop below still runs with the root
