@@ -9,8 +9,8 @@ namespace PortfolioManager.Tests.Feeds
 {
     /// <summary>
     /// Markets and trading-hours templates as their editors keep them, on an embedded Firebird file:
-    /// the market editor's save check refuses a name another market holds, and a template marked for
-    /// deletion gives its name up to a new one.
+    /// the market editor's save check refuses a name another market holds, a template marked for
+    /// deletion gives its name up to a new one, and a period must span some time.
     /// </summary>
     public class MarketEditingTests
     {
@@ -49,6 +49,21 @@ namespace PortfolioManager.Tests.Feeds
                 Assert.Single(named);
                 Assert.Null(named[0].MarkedForDeletionRecord);
             }
+        }
+
+        [Fact]
+        public void PeriodThatEndsWhenItStartsIsRefused()
+        {
+            using var database = new FirebirdDatabase();
+            using var unitOfWork = database.NewUnitOfWork();
+            var template = new MarketTradingHoursTemplateObject(unitOfWork) { Name = "ASX hours", TimeZoneID = "UTC" };
+            var period = new MarketTradingHoursPeriodObject(unitOfWork) { MarketTradingHoursTemplateObject = template };
+
+            Assert.True(new MarketTradingHoursPeriodObjectValidator(period).Errors.HasErrors);
+
+            period.StartTime = new System.TimeSpan(10, 0, 0);
+            period.EndTime = new System.TimeSpan(16, 0, 0);
+            Assert.False(new MarketTradingHoursPeriodObjectValidator(period).Errors.HasErrors);
         }
     }
 }

@@ -1,0 +1,24 @@
+using System;
+using Xunit;
+
+namespace PortfolioManager.Tests.Feeds
+{
+    /// <summary>
+    /// The symbol list a user pastes into the watch-list and ticker windows, as the windows split it
+    /// before adding the symbols.
+    /// </summary>
+    public class WatchListSymbolsTests
+    {
+        [Fact]
+        public void PastedListSplitsOnCommasSpacesAndLines()
+        {
+            Assert.Equal(new[] { "BHP", "CBA", "NAB", "WES" }, ArgumentValidator.SplitSymbols("BHP, CBA\r\nNAB;;  WES\n"));
+        }
+
+        [Fact]
+        public void SymbolLongerThanATickerSymbolIsRefused()
+        {
+            Assert.Throws<FormatException>(() => ArgumentValidator.SplitSymbols("BHP " + new string('X', 33)));
+        }
+    }
+}
