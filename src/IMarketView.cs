@@ -1,7 +1,7 @@
 /// <summary>
-/// The edit-market window as its editor sees it: it takes the currency list the editor loads and
-/// closes when the editor is done.
+/// The edit-market window as its editor sees it: it is handed the currencies to choose from once
+/// they are loaded, and closes when the editor refreshes it.
 /// </summary>
-public interface IMarketView : ICurrencyListener
+public interface IMarketView : ICurrencyObserver
 {
 }

@@ -9,7 +9,7 @@ using PortfolioManager.Validation.Validator.DatabaseModel;
 /// from the session's currency list, a new currency can be added on the way, and saving checks the
 /// market's rules and that no other market has its name before the session is committed.
 /// </summary>
-public abstract class MarketObjectEditorBase<T> : ViewHolder<T> where T : ICurrencyListener
+public abstract class MarketObjectEditorBase<T> : ViewHolder<T> where T : ICurrencyObserver
 {
     private readonly IDataSession dataSession;
     private readonly MarketObject marketObject;
@@ -23,14 +23,14 @@ public abstract class MarketObjectEditorBase<T> : ViewHolder<T> where T : ICurre
         currencyCatalog = new CurrencyCatalog(dataSession, false);
 
         // Save commits and closes only when the market validates; otherwise the window stays open
-        // showing the errors.
+        // showing the errors. The market windows close when their editor refreshes them.
         saveCommand = new RelayCommand(() =>
         {
             var validator = new MarketObjectValidator(MarketObject, true);
             if (!validator.Errors.HasErrors)
             {
                 GetSession().Refresh();
-                View.Close();
+                View.Refresh();
             }
             else
             {
@@ -38,7 +38,7 @@ public abstract class MarketObjectEditorBase<T> : ViewHolder<T> where T : ICurre
             }
         });
 
-        cancelCommand = new RelayCommand(() => View.Close());
+        cancelCommand = new RelayCommand(() => View.Refresh());
 
         newCurrencyCommand = new RelayCommand(() =>
         {
