@@ -55,7 +55,7 @@ public sealed class ImportTickersViewModel2 : PortfolioViewModelBase<ImportTicke
     /// <summary>
     /// This is evaluated on every read rather than cached here.
     /// </summary>
-    public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().GetMarketObjects().DatabaseModelObjectCollection;
+    public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().GetAllMarkets().DatabaseModelObjectCollection;
 
     public bool CancelClicked
     {

@@ -9,10 +9,9 @@ namespace PortfolioManager.Presenter.Ticker
     /// Bindable settings for importing tickers from a stock-data folder; each setter raises a
     /// change notification for the bound view.
     /// </summary>
-    public class ImportTickersFromMetastockDataDirectoryModel : SimpleBindableObject
+    public partial class ImportTickersFromMetastockDataDirectoryModel : SimpleBindableObject
     {
         private TickerType _tickerType;
-        private MarketObject _selectedMarketObject;
         private string _metastockDataDirectoryPath;
         private bool _includeSubdirectories;
 
@@ -21,13 +20,6 @@ namespace PortfolioManager.Presenter.Ticker
             get => this._tickerType;
 
             set => this.SetProperty(ref this._tickerType, value, () => this.TickerType);
-        }
-
-        public MarketObject SelectedMarketObject
-        {
-            get => this._selectedMarketObject;
-
-            set => this.SetProperty(ref this._selectedMarketObject, value, () => this.SelectedMarketObject);
         }
 
         public string MetastockDataDirectoryPath

@@ -8,7 +8,7 @@ namespace PortfolioManager.Presenter.Ticker
 	/// Holds the two inputs of the ticker import dialog. Each setter raises a change notification
 	/// only when the assigned value differs under ==.
 	/// </summary>
-	public class ImportTickersFromMetastockDataDirectoryModel : ViewModelBase
+	public partial class ImportTickersFromMetastockDataDirectoryModel
 	{
 	    private string _directoryPath;
 	    private MarketObject _selectedMarketObject;
@@ -25,7 +25,7 @@ namespace PortfolioManager.Presenter.Ticker
                 }
 
                 _directoryPath = value;
-                RaisePropertyChanged(()=>DirectoryPath);
+                RaisePropertyChanged(nameof(DirectoryPath));
             }
         }
 
@@ -41,7 +41,7 @@ namespace PortfolioManager.Presenter.Ticker
                 }
 
                 _selectedMarketObject = value;
-                RaisePropertyChanged(()=>SelectedMarketObject);
+                RaisePropertyChanged(nameof(SelectedMarketObject));
             }
         }
     }
