@@ -65,7 +65,7 @@ namespace Views
                 ref _selectedSymbolObject,
                 value,
                 () => Get(() => SelectedSymbolObject),
-                new  PropertyChangeInfo<SymbolObject>(SelectedSymbolObject));
+                new { SelectedSymbolObject });
         }
             
 
@@ -76,7 +76,7 @@ namespace Views
                 ref _watchListObject,
                 value,
                 () => Get(() => WatchListObject),
-                new WatchListItem<WatchListObject>(WatchListObject));
+                new { WatchListObject });
         }
 
         private void ReadMetaStockDataButton_Click(object sender, RoutedEventArgs e)
