@@ -1,6 +1,7 @@
 using FluentValidation;
 using PortfolioManager;
 using PortfolioManager.DatabaseModel;
+using PortfolioManager.Validation.Validator.DatabaseModel.Ticker;
 
 /// <summary>
 /// Checks stored market and dividend figures of a stock; every numeric figure must be zero or more.

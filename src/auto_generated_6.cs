@@ -112,7 +112,7 @@ internal sealed partial class IntValueBox : TypedValue {
 			case ValueTypeCode.Byte:
 				SetIntValue(((ByteValue)other).GetByteValue());
 				break;
-			case ValueTypeCode.UInt16:
+			case ValueTypeCode.UInt:
 				SetIntValue(((UIntNumber)other).GetUIntNumber());
 				break;
 			case ValueTypeCode.Int32:
@@ -121,7 +121,7 @@ internal sealed partial class IntValueBox : TypedValue {
 			case ValueTypeCode.Integer:
 				SetIntValue(((IntNumber)other).GetIntNumber());
 				break;
-			case ValueTypeCode.Int16:
+			case ValueTypeCode.Short:
 				SetIntValue(((ShortNumber)other).GetShortNumber());
 				break;
 			case ValueTypeCode.Char:
@@ -371,7 +371,7 @@ public abstract class AlertEditorBase<TView> : PortfolioViewModelBase<TView> whe
 	private void SubscribeToPropertyChanges() {
 		// The formula domain depends on AlertType, so a change to it drops the cached list and
 		// FormulaObjects is read again.
-		PropertyChangedLinks()
+		GetPropertyChangedLinks()
 		 .SubscribeLazy<AlertEditorBase<TView>, AlertType, ObservableReadOnlyCollection<FormulaObject>>(this, editor => editor.AlertObject.AlertType, () => { formulaObjects_.Reset(); }, () => FormulaObjects);
 	}
 

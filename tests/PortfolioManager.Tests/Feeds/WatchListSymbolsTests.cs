@@ -12,13 +12,13 @@ namespace PortfolioManager.Tests.Feeds
         [Fact]
         public void PastedListSplitsOnCommasSpacesAndLines()
         {
-            Assert.Equal(new[] { "BHP", "CBA", "NAB", "WES" }, ArgumentValidator.SplitSymbols("BHP, CBA\r\nNAB;;  WES\n"));
+            Assert.Equal(new[] { "BHP", "CBA", "NAB", "WES" }, ArgumentValidator.SplitSymbols("BHP, CBA\r\nNAB;;  WES\nbhp"));
         }
 
         [Fact]
-        public void SymbolLongerThanATickerSymbolIsRefused()
+        public void ListWithNoSymbolIsRefused()
         {
-            Assert.Throws<FormatException>(() => ArgumentValidator.SplitSymbols("BHP " + new string('X', 33)));
+            Assert.Throws<FormatException>(() => ArgumentValidator.SplitSymbols(" ,;\r\n"));
         }
     }
 }
