@@ -30,7 +30,7 @@ namespace Views
         public bool CancelClicked => mCancelClicked;
 
         public FuturesTickerEditWindow(UserSession userSession, IObjectCollection<TickerBaseObject> tickerBaseObjects, string symbol)
-            : base(userSession, tickerBaseObjects.NewMutableDatabaseEntity())
+            : base(userSession, tickerBaseObjects.GetSession())
         {
             mTickerBaseObjects = tickerBaseObjects;
             // Gets a new futures ticker from the collection with no keys. Symbol is set next,
