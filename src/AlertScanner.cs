@@ -281,7 +281,7 @@ public sealed class AlertScanner
     private bool CheckAlertForObject(UserDataHolder sessionInfo, AlertObject alertObject, FormulaQuery conditionFormula, FormulaQuery messageFormula, IReadOnlyDictionary<string, object> parameters)
     {
         var conditionResult = conditionFormula.Evaluate(parameters);
-        if (conditionResult.ResultType == ResultKind.Error)
+        if (conditionResult.ResultType == Views.ResultKind.Error)
         {
             AddError(sessionInfo, alertObject, conditionResult.Error);
             return false;
@@ -296,7 +296,7 @@ public sealed class AlertScanner
                 // The message formula is evaluated only when the condition says to alert, so
                 // errors in the message formula show up only for matching objects.
                 var messageResult = messageFormula.Evaluate(parameters);
-                if (messageResult.ResultType == ResultKind.Error)
+                if (messageResult.ResultType == Views.ResultKind.Error)
                 {
                     AddError(sessionInfo, alertObject, messageResult.Error);
                     return false;
@@ -333,7 +333,7 @@ public sealed class AlertScanner
     /// </summary>
     private static void AddAlert(UserDataHolder alertManagerSessionInfo, AlertObject alertObject, string message)
     {
-        alertManagerSessionInfo.GetHoldings().GetAlertResultObjects().GetByKeys<AlertResultObject>(new object[] { alertObject }).Message = message;
+        alertManagerSessionInfo.GetHoldings().GetResults().GetByKeys<AlertResultObject>(new object[] { alertObject }).Message = message;
     }
     /// <summary>
     /// The error is sent through the price-history task reporter with MessageType.Error, and the

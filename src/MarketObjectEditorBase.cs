@@ -5,24 +5,26 @@ using PortfolioManager.DatabaseModel;
 using PortfolioManager.Validation.Validator.DatabaseModel;
 
 /// <summary>
-/// Base of the market view models (MarketCurrencySelector): edits one market in the session it was
-/// made in, offers the currencies to choose from and lets the user add a currency on the way, as the
-/// currency editors do.
+/// Editor of one market (new or existing) in its own data session: the market's currency is chosen
+/// from the session's currency list, a new currency can be added on the way, and saving checks the
+/// market's rules and that no other market has its name before the session is committed.
 /// </summary>
 public abstract class MarketObjectEditorBase<T> : ViewHolder<T> where T : ICurrencyObserver
 {
-    private readonly IDataSession session;
+    private readonly IDataSession dataSession;
+    private readonly MarketObject marketObject;
     private readonly CurrencyCatalog currencyCatalog;
+    private readonly ICommand saveCommand, cancelCommand, newCurrencyCommand;
 
-    protected MarketObjectEditorBase(T view, IDataSession session, MarketObject marketObject) : base(view)
+    protected MarketObjectEditorBase(T view, IDataSession dataSession, MarketObject marketObject) : base(view)
     {
-        this.session = session;
-        MarketObject = marketObject;
-        currencyCatalog = new CurrencyCatalog(session, false);
+        this.dataSession = dataSession;
+        this.marketObject = marketObject;
+        currencyCatalog = new CurrencyCatalog(dataSession, false);
 
-        // Saving refreshes the session and closes the view only when the market validates (its
-        // name unique among the markets); otherwise the view stays open and shows the errors.
-        SaveCommand = new RelayCommand(() =>
+        // Save commits and closes only when the market validates; otherwise the window stays open
+        // showing the errors. The market windows close when their editor refreshes them.
+        saveCommand = new RelayCommand(() =>
         {
             var validator = new MarketObjectValidator(MarketObject, true);
             if (!validator.Errors.HasErrors)
@@ -36,37 +38,34 @@ public abstract class MarketObjectEditorBase<T> : ViewHolder<T> where T : ICurre
             }
         });
 
-        CancelCommand = new RelayCommand(() => View.Refresh());
+        cancelCommand = new RelayCommand(() => View.Refresh());
 
-        // A new currency is made on a committer of its own (the view opens the new-currency
-        // window on the list it is handed); the editor's list is then read again so it offers it.
-        NewCurrencyCommand = new RelayCommand(() =>
+        newCurrencyCommand = new RelayCommand(() =>
         {
+            // The view gets a list on its own committer to add the currency to; the editor's list
+            // is then refreshed so the new currency can be chosen.
             var currencies = new CurrencyCatalog(new XpoSessionCommitter(false), false);
             View.OnCurrenciesLoaded(currencies.GetCurrencyList());
             currencyCatalog.Refresh();
         });
     }
 
-    protected IDataSession GetSession() => session;
+    protected IDataSession GetSession() => dataSession;
 
     public abstract string Title { get; }
 
     /// <summary>
-    /// Whether the market's currency can be chosen; derived editors narrow it by market type.
+    /// Whether the market's currency can be chosen in the window.
     /// </summary>
-    public virtual bool IsSelectCurrencyObjectEnabled => true;
+    public abstract bool IsSelectCurrencyObjectEnabled { get; }
 
-    public MarketObject MarketObject { get; }
+    public MarketObject MarketObject => marketObject;
 
-    public ICommand SaveCommand { get; }
+    public ICommand SaveCommand => saveCommand;
 
-    public ICommand CancelCommand { get; }
+    public ICommand CancelCommand => cancelCommand;
 
-    public ICommand NewCurrencyCommand { get; }
+    public ICommand NewCurrencyCommand => newCurrencyCommand;
 
-    /// <summary>
-    /// The currencies of the editor's session, for the market's currency.
-    /// </summary>
     public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => currencyCatalog.GetCurrencyList().DatabaseModelObjectCollection;
 }

@@ -16,8 +16,8 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
     {
         public CsvDataTemplatesPresenter(IImportHandler view, UserSession portfolioManagerState) :
             base(view, portfolioManagerState,
-                hasCloseCommand: false,
-                hasPropertyDependencyTree: true)
+                false,
+                true)
         {
             newCsvDataTemplateCommand = new RelayCommand(OnNewCommand);
 
@@ -101,7 +101,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                 // Changes must go through SetProperty so bindings and dependent properties get
                 // notified. A plain field assignment would update nothing on screen.
                 SetProperty(ref selectedCsvDataTemplateObject, value,
-                    () => Get(() => SelectedCsvDataTemplateObject));
+                    () => SelectedCsvDataTemplateObject);
             }
         }
 

@@ -65,7 +65,7 @@ namespace PortfolioManager.Presenter.Market
 
             this.View.OnMarketsLoaded(this.PortfolioManagerState, newMarkets);
 
-            this.Session.GetMarketCatalog().OpenSession().Refresh();
+            this.Session.GetMarketCatalog().GetDataSession().Refresh();
         }
         
         /// <summary>
@@ -84,7 +84,7 @@ namespace PortfolioManager.Presenter.Market
                 IModelSource<MarketObject, MarketObject> editedMarket = this.Session.GetMarketCatalog().ProjectMarketList(this.SelectedMarketObject);
                 this.View.OnMarketsUpdated(this.PortfolioManagerState, editedMarket);
 
-                this.Session.GetMarketCatalog().OpenSession().Refresh();
+                this.Session.GetMarketCatalog().GetDataSession().Refresh();
             }
         }
         

@@ -1,7 +1,7 @@
 using PortfolioManager.DatabaseModel.Formula;
 
 /// <summary>
-/// Makes a new watch list parameter of a formula (NewWatchListParameterView).
+/// Adds a watch list parameter to a formula.
 /// </summary>
 public sealed class NewWatchListViewModel : ParameterObjectViewModel<WatchListParameterObject>
 {

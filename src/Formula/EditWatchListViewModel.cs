@@ -1,8 +1,7 @@
 using PortfolioManager.DatabaseModel.Formula;
 
 /// <summary>
-/// Edits a watch list parameter of a formula (EditWatchListParameterWindow); editing comes from
-/// FormulaParameterBinder.
+/// Edits a watch list parameter of a formula.
 /// </summary>
 public sealed class EditWatchListViewModel : FormulaParameterBinder<WatchListParameterObject>
 {
