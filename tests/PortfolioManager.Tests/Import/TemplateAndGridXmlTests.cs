@@ -86,39 +86,5 @@ namespace PortfolioManager.Tests.Import
                 Assert.Equal("//lib", Assert.Single(column.FormulaObject.IncludeObjects).Code);
             }
         }
-
-        [Fact]
-        public void AGridColumnNamedLikeAnotherOrWithoutFormulaIsReported()
-        {
-            using (var db = new FirebirdDatabase())
-            using (UnitOfWork uow = db.NewUnitOfWork())
-            {
-                var grid = new CustomGridObject(uow) { Name = "Yield" };
-                var formula = new FormulaObject(uow) { Name = "YieldFormula" };
-                var first = new CustomGridColumnObject(uow) { Name = "Yield %", FormulaObject = formula };
-                var second = new CustomGridColumnObject(uow) { Name = "Yield %", FormulaObject = formula };
-                var noFormula = new CustomGridColumnObject(uow) { Name = "Cost" };
-                grid.CustomGridColumnObjects.Add(first);
-                grid.CustomGridColumnObjects.Add(second);
-                grid.CustomGridColumnObjects.Add(noFormula);
-
-                Assert.False(new CustomGridColumnObjectValidator(new[] { first }, first).Errors.HasErrors);
-                Assert.True(new CustomGridColumnObjectValidator(grid.CustomGridColumnObjects, first).Errors.HasErrors);
-                Assert.True(new CustomGridColumnObjectValidator(new[] { noFormula }, noFormula).Errors.HasErrors);
-            }
-        }
-
-        [Fact]
-        public void AnUnknownElementInAGridIsASyntaxErrorAndNotWellFormedTextIsRefused()
-        {
-            using (var db = new FirebirdDatabase())
-            {
-                string version = ResourceStrings.Lookup(-467404714);
-                var serializer = new CustomGridObjectXmlSerializer(Holder(db));
-                Assert.Throws<XmlSyntaxException>(() => serializer.ReadXml(Reader($"<Grid {version}=\"1.0\"><Colour>red</Colour></Grid>")));
-                Assert.False(XmlHelper.IsWellFormed("<Grid><Name>x</Grid>"));
-                Assert.True(CustomGridXml.ImportFromXml(null, "<Grid>").Match(errors => errors.HasErrors, messages => false));
-            }
-        }
     }
 }

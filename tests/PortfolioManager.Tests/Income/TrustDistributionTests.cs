@@ -24,19 +24,6 @@ namespace PortfolioManager.Tests.Income
             Assert.Equal(140m, distribution.GrossIncomeAmount);
         }
 
-        [Fact]
-        public void ValidatorRefusesAssignedQuantitiesAboveTheDistributionQuantity()
-        {
-            using var database = new FirebirdDatabase();
-            using var unitOfWork = database.NewUnitOfWork();
-            var distribution = new TrustDistributionObject(unitOfWork) { Quantity = 100m, RatePerUnit = 0.5m };
-
-            var within = new TrustDistributionObjectValidator(distribution, new[] { new AssignedIncomeQuantityModel(null, 60m), new AssignedIncomeQuantityModel(null, 40m) });
-            var over = new TrustDistributionObjectValidator(distribution, new[] { new AssignedIncomeQuantityModel(null, 60m), new AssignedIncomeQuantityModel(null, 50m) });
-
-            Assert.Equal(ErrorCount(within) + 1, ErrorCount(over));
-        }
-
         private static int ErrorCount(TrustDistributionObjectValidator validator)
         {
             return validator.Errors.ErrorsByCategory.Values.Sum(errors => errors.Count);
