@@ -33,7 +33,7 @@ namespace Views
         private TradeExpenseObject _selectedTradeExpenseObject;
         private TradingNoteObject _selectedTradingNoteObject;
 
-        public CloseForexTradeWindow2(UserSession a, IObjectCollection<CloseTradeBaseObject> b, OpenForexTradeObject o) : base(a, b.DatabaseModelObject)
+        public CloseForexTradeWindow2(UserSession a, IObjectCollection<CloseTradeBaseObject> b, OpenForexTradeObject o) : base(a, b.GetSession())
         {
             _businessModelState = new BusinessModelStateImpl(a, Session.GetSession());
             _propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);

@@ -38,7 +38,7 @@ namespace Views
 		/// <summary>
 		///     Konstruktor
 		/// </summary>
-		public CloseForexTradeWindow(UserSession portfolioManagerState, IPersistentObjectSet<CloseForexTradeObject> tradeObject) : base(portfolioManagerState, tradeObject.ElementObject())
+		public CloseForexTradeWindow(UserSession portfolioManagerState, IPersistentObjectSet<CloseForexTradeObject> tradeObject) : base(portfolioManagerState, tradeObject.GetSession())
 		{
 			// This must be assigned before m_UserSellQuantitiesList is built, because that list
 			// takes BusinessModelState.

@@ -112,7 +112,7 @@ namespace Views
         /// Initializes a new instance of the <see cref="CloseFuturesTradeWindow"/> class.
         /// </summary>
         public CloseFuturesTradeWindow(UserSession userSession, IPersistentObjectSet<CloseFuturesTradeObject> fuseCloseFuturesTradeObject)
-            : base(userSession, fuseCloseFuturesTradeObject.GetValue())
+            : base(userSession, fuseCloseFuturesTradeObject.GetSession())
         {
             // Session and state objects are created first because most later steps read them
             // through properties.

@@ -20,7 +20,7 @@ namespace Views
 
       public CloseShareMarginTradeWindow( UserSession a_portfolioManagerWindow,
                                           IPersistentObjectSet<CloseShareMarginTradeObject> a_closeShareMarginTradeNotification )
-         : base( a_portfolioManagerWindow, a_closeShareMarginTradeNotification.GetSelectedObject() )
+         : base( a_portfolioManagerWindow, a_closeShareMarginTradeNotification.GetSession() )
       {
          m_businessModelState = new BusinessModelStateImpl( a_portfolioManagerWindow, Session.GetSession() );
          m_PropertyChangedLinks = new PropertyChangedLinks( RaisePropertyChanged );

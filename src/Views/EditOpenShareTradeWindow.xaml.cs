@@ -56,7 +56,7 @@ namespace Views
         /// InitializeComponent runs last, so the XAML bindings read fully prepared state.
         /// </summary>
         public OpenShareTradeWindow3(UserSession modelState, IPersistentObjectSet<OpenShareTradeObject> tradeBindingList)
-            : base(modelState, tradeBindingList.SelectedBusinessObject())
+            : base(modelState, tradeBindingList.GetSession())
         {
             _BusinessModelState = new BusinessModelStateImpl(modelState, Session.GetSession());
             _PropertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
@@ -125,7 +125,7 @@ namespace Views
 
         public TradeViewModel CurrencyState => _CurrencyState;
 
-        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulaController().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection;
 
         public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
 

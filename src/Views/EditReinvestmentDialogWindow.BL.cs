@@ -44,7 +44,7 @@ namespace Views
         /// <summary>
         /// Die BrokerageFormula (Gebüührenmodelllisten)
         /// </summary>
-        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulaCache().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection;
 
         /// <summary>
         /// Die Geschäftsbanken

@@ -47,7 +47,7 @@ namespace Views
         /// <value>
         /// The brokerage formula objects.
         /// </value>
-        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulaRootObject().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection;
         /// <summary>
         /// Gets the active account objects.
         /// </summary>
@@ -82,7 +82,7 @@ namespace Views
         /// </summary>
         /// <param name="applicationSetteingState">The user session.</param>
         /// <param name="openShareTradeSession">The open share trade session.</param>
-        public OpenShareTradeWindow2(UserSession applicationSetteingState, IObjectCollection<OpenTradeBaseObject> openShareTradeSession) : base(applicationSetteingState, openShareTradeSession.GetWorkingDirectory())
+        public OpenShareTradeWindow2(UserSession applicationSetteingState, IObjectCollection<OpenTradeBaseObject> openShareTradeSession) : base(applicationSetteingState, openShareTradeSession.GetSession())
         {
             OpenShareTradeSession = openShareTradeSession;
             // The trade is looked up with an empty key array, so the session is expected to hold

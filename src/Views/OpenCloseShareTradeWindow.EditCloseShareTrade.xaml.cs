@@ -45,7 +45,7 @@ namespace Views
         /// </summary>
         public EditCloseShareTradeWindow(UserSession userSession,
             IPersistentObjectSet<CloseShareTradeObject> originalEditCloseShareTradeObject) : base(userSession,
-            originalEditCloseShareTradeObject.NoSortCriteria())
+            originalEditCloseShareTradeObject.GetSession())
         {
             _editBusinessModelState = new BusinessModelStateImpl(userSession, Session.GetSession());
 

@@ -43,7 +43,7 @@ namespace Views
 		private TradingNoteObject selectedTradingNoteObject;
 			
 		public OpenForexTradeWindow(UserSession session, IPersistentObjectSet<OpenForexTradeObject> openForexTradeObjects)
-			: base(session, openForexTradeObjects.GetDataSession())
+			: base(session, openForexTradeObjects.GetSession())
 		{
 			// The business model state wraps the data session the base constructor received, so
 			// both work on the same unit of changes.
@@ -226,7 +226,7 @@ namespace Views
 			{
 				// While no controller has been assigned, the getter falls back to the session's
 				// currency pair tickers on every read. That fallback is never stored in the field.
-				return currencyPairTickerAsTickerController ?? Session.GetCurrencyPairTickers();
+				return currencyPairTickerAsTickerController ?? Session.GetCurrencyPairTickerBases();
 			}
 
 			set

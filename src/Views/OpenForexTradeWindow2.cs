@@ -218,7 +218,7 @@ namespace Views
 		{
 			// If no collection has been assigned, the session's currency pair tickers are returned
 			// on each read without being stored.
-			get { return currencyPairTickers ?? Session.GetCurrencyPairTickers(); }
+			get { return currencyPairTickers ?? Session.GetCurrencyPairTickerBases(); }
 			// The setter raises a change, which also refreshes TickerBaseObjects through the
 			// dependency tree.
 			set { this.SetProperty(ref currencyPairTickers, value, () => this.Get(() => CurrencyPairTickerAsTickerController), new ValueWrapper12<TickerCollection<CurrencyPairTickerObject, TickerBaseObject>>(CurrencyPairTickerAsTickerController)); }

@@ -35,15 +35,15 @@ namespace Views
         /// runs last so bindings see fully linked state.
         /// </summary>
         public OpenFuturesTradeWindow(UserSession userSession, IPersistentObjectSet<OpenFuturesTradeObject> openFuturesTrade)
-            : base(userSession, openFuturesTrade.GetDataSession())
+            : base(userSession, openFuturesTrade.GetSession())
         {
-            m_BusinessModelState = new BusinessModelStateImpl(userSession, Session.GetDataSession());
+            m_BusinessModelState = new BusinessModelStateImpl(userSession, Session.GetSession());
             m_PropertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
             m_OpenFuturesTrade = openFuturesTrade;
             // OpenFuturesTradeObject resolves through m_OpenFuturesTrade, so this line depends on
             // the assignment just above it.
-            m_TradeExpenseRepository = new TradeExpenseRepository(Session.GetDataSession(), false, OpenFuturesTradeObject);
-            m_TradingNotesDataSource = new TradingNotesDataSource(Session.GetDataSession(), false, OpenFuturesTradeObject);
+            m_TradeExpenseRepository = new TradeExpenseRepository(Session.GetSession(), false, OpenFuturesTradeObject);
+            m_TradingNotesDataSource = new TradingNotesDataSource(Session.GetSession(), false, OpenFuturesTradeObject);
             // The change logger takes the trade and both the expense and note sessions, so those
             // two sources must already be constructed.
             m_ChangeLogger = OpenTradeQueries.CreateOpenTradeWithRecords(Session.UserObject, openFuturesTrade, openFuturesTrade.Current(), m_TradeExpenseRepository.TradeExpensesSession, m_TradingNotesDataSource.TradingNotesSession);
@@ -101,7 +101,7 @@ namespace Views
             // the window stays open and nothing is committed.
             if (!errors.HasErrors)
             {
-                Session.GetDataSession().CommitChanges();
+                Session.GetSession().CommitChanges();
                 Close();
                 return;
             }
@@ -174,7 +174,7 @@ namespace Views
 
         #region TradableView
 
-        public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCache().OrdinaryMarketObjects;
+        public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().OrdinaryMarketObjects;
 
         private TickerCollection<FuturesTickerObject, TickerBaseObject>? FuturesTickerAsTickerControllerBacking;
 
@@ -182,7 +182,7 @@ namespace Views
         {
             // Until a value is set, this falls back to the session's futures tickers. Setting it
             // to null brings that fallback back.
-            get => FuturesTickerAsTickerControllerBacking ?? Session.GetFuturesTickers();
+            get => FuturesTickerAsTickerControllerBacking ?? Session.GetFuturesTickerController();
             set => SetProperty(ref FuturesTickerAsTickerControllerBacking, value, () => FuturesTickerAsTickerController);
         }
 
@@ -196,13 +196,13 @@ namespace Views
 
         #region TradeConditionView
 
-        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection;
 
-        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetAccountCache().ActiveAccountObjects;
+        public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
 
-        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetMarketDataCache().GetCurrencies().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
-        public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetUserCache().ActiveTradeGroupObjects;
+        public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
 
         #endregion
 
@@ -262,7 +262,7 @@ namespace Views
         /// Loaded once on first read and then cached for the life of the window. Formulas added to
         /// the store afterwards do not appear here.
         /// </summary>
-        public ResultList<InstrumentFormulaObject> InstrumentFormulaObjects => InstrumentFormulaObjectsBacking ??= EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetDataSession().GetUnitOfWork(), false, InstrumentType.Futures));
+        public ResultList<InstrumentFormulaObject> InstrumentFormulaObjects => InstrumentFormulaObjectsBacking ??= EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().GetUnitOfWork(), false, InstrumentType.Futures));
 
         #endregion
 

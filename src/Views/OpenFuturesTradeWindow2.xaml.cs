@@ -38,7 +38,7 @@ namespace Views
 		/// accounts and market are applied, so those assignments pass through the registered links.
 		/// InitializeComponent runs last, so bindings attach to a fully initialised state.
 		/// </summary>
-		public OpenFuturesTradeWindow2(UserSession pMState, IObjectCollection<OpenTradeBaseObject> xoSessionable) : base(pMState, xoSessionable.GetSessionContainer())
+		public OpenFuturesTradeWindow2(UserSession pMState, IObjectCollection<OpenTradeBaseObject> xoSessionable) : base(pMState, xoSessionable.GetSession())
 		{
 			_backingBusinessModelState = new BusinessModelStateImpl(pMState, Session.GetSession());
 			_propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
@@ -214,7 +214,7 @@ namespace Views
 		public IBusinessModelState       BusinessModelState => _backingBusinessModelState;
 		public TradeStateHolder    UserInterfaceState => _backingUserInterfaceState;
 		public TradeViewModel         CurrencyState      => _backingCurrencyState;
-		public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetResult().DatabaseModelObjectCollection;
+		public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection;
 		public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
 		public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().OrdinaryMarketObjects;
 		/// <summary>

@@ -33,9 +33,9 @@ namespace Views
 
         #region Constructors
 
-        public OpenShareTradeWindow(UserSession state, IObjectCollection<OpenTradeBaseObject> openTradeXPCollection) : base(state, openTradeXPCollection.GetMappingObject())
+        public OpenShareTradeWindow(UserSession state, IObjectCollection<OpenTradeBaseObject> openTradeXPCollection) : base(state, openTradeXPCollection.GetSession())
         {
-            _businessModelState = new BusinessModelStateImpl(state, Session.CurrentSession());
+            _businessModelState = new BusinessModelStateImpl(state, Session.GetSession());
             _propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
 
             _openTradeXPCollection = openTradeXPCollection;
@@ -43,8 +43,8 @@ namespace Views
             // notes source are both built around this trade object.
             OpenShareTradeObject = openTradeXPCollection.GetByKeys<OpenShareTradeObject>();
 
-            _tradeExpenseRepository = new TradeExpenseRepository(Session.CurrentSession(), false, OpenShareTradeObject);
-            _tradingNotesDataSource = new TradingNotesDataSource(Session.CurrentSession(), false, OpenShareTradeObject);
+            _tradeExpenseRepository = new TradeExpenseRepository(Session.GetSession(), false, OpenShareTradeObject);
+            _tradingNotesDataSource = new TradingNotesDataSource(Session.GetSession(), false, OpenShareTradeObject);
 
             // This needs the sessions from the expense and note sources, so it can only run after
             // both of them exist.
@@ -98,7 +98,7 @@ namespace Views
         {
             get
             {
-                return Session.BrokerageFormulaObjectsPlus().GetRepository().DatabaseModelObjectCollection;
+                return Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection;
             }
         }
 
@@ -106,7 +106,7 @@ namespace Views
         {
             get
             {
-                return Session.ActiveAccountObjectsPlus().ActiveAccountObjects;
+                return Session.GetDividends().ActiveAccountObjects;
             }
         }
 
@@ -124,7 +124,7 @@ namespace Views
         {
             // While no controller has been set, the session's stock ticker collection is used.
             // Assigning null goes back to that fallback.
-            get { return _stockTickerAsTickerController ?? Session.StockTickerObjectsPlus(); }
+            get { return _stockTickerAsTickerController ?? Session.GetStockTickerController(); }
             set { SetProperty(ref _stockTickerAsTickerController, value, () => StockTickerAsTickerController); }
         }
         /// <summary>
@@ -137,7 +137,7 @@ namespace Views
         {
             get
             {
-                return Session.CurrencyObjectsPlus().GetCurrencyRepository().DatabaseModelObjectCollection;
+                return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
             }
         }
 
@@ -145,7 +145,7 @@ namespace Views
         {
             get
             {
-                return Session.ActiveTradeGroupObjectPlus().ActiveTradeGroupObjects;
+                return Session.GetTaxLots().ActiveTradeGroupObjects;
             }
         }
 
@@ -194,7 +194,7 @@ namespace Views
                 // window.
                 if (_instrumentFormulaObjects == null)
                 {
-                    _instrumentFormulaObjects = EnumerableExtensions.ToBufferedList(InstrumentFormulaStore.FindByInstrumentType(Session.CurrentSession().CreateUnitOfWork(), false, InstrumentType.Share));
+                    _instrumentFormulaObjects = EnumerableExtensions.ToBufferedList(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, InstrumentType.Share));
                 }
                 return _instrumentFormulaObjects;
             }
@@ -279,7 +279,7 @@ namespace Views
             // are shown and false keeps the window open with its edits.
             if (errors.HasErrors == false)
             {
-                Session.CurrentSession().SaveObjectChanges();
+                Session.GetSession().SaveObjectChanges();
                 return true;
             }
             ValidationDialogs.ShowErrors(this, (IReadOnlyErrors)errors);

@@ -35,7 +35,7 @@ namespace Views {
         private TradeExpenseObject _selectedTradeExpenseObject;
         private TradingNoteObject _selectedTradingNoteObject;
 
-        public OpenShareMarginTradeWindow2(UserSession userSession, IPersistentObjectSet<OpenShareMarginTradeObject> shareMarginTradeObjectSession) : base(userSession, shareMarginTradeObjectSession.GetParentSession()) {
+        public OpenShareMarginTradeWindow2(UserSession userSession, IPersistentObjectSet<OpenShareMarginTradeObject> shareMarginTradeObjectSession) : base(userSession, shareMarginTradeObjectSession.GetSession()) {
             // Created first because the property links and helpers set up further down may read
             // business state through this window.
             _businessModelState = new BusinessModelStateImpl(userSession, Session.GetSession());
@@ -97,7 +97,7 @@ namespace Views {
         public TradeStateHolder UserInterfaceState => _userInterfaceState;
         public TradeViewModel CurrencyState => _currencyState;
 
-        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetController().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<BrokerageFormulaObject> BrokerageFormulaObjects => Session.GetBrokerageFormulaCache().GetBrokerageFormulas().DatabaseModelObjectCollection;
         public ReadOnlyCustomBindingList<AccountObject> ActiveAccountObjects => Session.GetDividends().ActiveAccountObjects;
 
         public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().OrdinaryMarketObjects;

@@ -20,7 +20,7 @@ namespace Views
         PortfolioManager.DatabaseModel.OpenFuturesTradeObject openFuturesTradeObjectIn)
             : base(
                 portfolioManagerStateIn,
-                closeTradeBaseObjectSessionIn.GetUnderlyingSession())
+                closeTradeBaseObjectSessionIn.GetSession())
         {
             // Must be created before the sell-quantities list below, which reads it through
             // BusinessModelState.
