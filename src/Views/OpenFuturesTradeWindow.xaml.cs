@@ -101,7 +101,7 @@ namespace Views
             // the window stays open and nothing is committed.
             if (!errors.HasErrors)
             {
-                Session.GetSession().CommitChanges();
+                Session.GetSession().Refresh();
                 Close();
                 return;
             }
@@ -262,7 +262,7 @@ namespace Views
         /// Loaded once on first read and then cached for the life of the window. Formulas added to
         /// the store afterwards do not appear here.
         /// </summary>
-        public ResultList<InstrumentFormulaObject> InstrumentFormulaObjects => InstrumentFormulaObjectsBacking ??= EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().GetUnitOfWork(), false, InstrumentType.Futures));
+        public ResultList<InstrumentFormulaObject> InstrumentFormulaObjects => InstrumentFormulaObjectsBacking ??= EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, InstrumentType.Futures));
 
         #endregion
 

@@ -279,7 +279,7 @@ namespace Views
             // are shown and false keeps the window open with its edits.
             if (errors.HasErrors == false)
             {
-                Session.GetSession().SaveObjectChanges();
+                Session.GetSession().Refresh();
                 return true;
             }
             ValidationDialogs.ShowErrors(this, (IReadOnlyErrors)errors);
