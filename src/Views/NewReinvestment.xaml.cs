@@ -147,7 +147,7 @@ namespace Views
             {
                 // The note is removed from the notes session the grid is bound to, so the list
                 // updates without a reload.
-                TradingNoteManager.TradingNotesSession.DeleteObject(SelectedTradingNoteObject);
+                TradingNoteManager.TradingNotesSession.Remove(SelectedTradingNoteObject);
             }
         }
 

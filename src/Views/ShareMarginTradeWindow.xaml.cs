@@ -197,7 +197,7 @@ namespace Views {
         /// Lets the ticker combo box accept a typed value that is not yet in its list.
         /// </summary>
         private void ProcessNewValue(DependencyObject sender, ProcessNewValueEventArgs e) {
-            EditorHelper.HandleProcessNewValue(this, e);
+            EditorHelper.ProcessNewEditorValue(this, e);
         }
 
         private void OnClickCancel(object obj, RoutedEventArgs args) {
