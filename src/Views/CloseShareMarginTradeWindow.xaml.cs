@@ -64,6 +64,44 @@ namespace Views
          // soon as they are created.
          InitializeComponent();
       }
+
+      /// <summary>
+      /// Closes (sells) from an open share margin trade: a new close trade is made for it in the
+      /// close trades' session, and the lots to sell from are the open trade's, as the other close
+      /// windows take them.
+      /// </summary>
+      public CloseShareMarginTradeWindow( UserSession a_portfolioManagerWindow,
+                                          IObjectCollection<CloseTradeBaseObject> a_closeTrades,
+                                          OpenShareMarginTradeObject a_openShareMarginTradeObject )
+         : base( a_portfolioManagerWindow, a_closeTrades.GetSession() )
+      {
+         m_businessModelState = new BusinessModelStateImpl( a_portfolioManagerWindow, Session.GetSession() );
+         m_PropertyChangedLinks = new PropertyChangedLinks( RaisePropertyChanged );
+         m_CloseShareMarginTradeNotification = a_closeTrades.GetSession().GetChildCollection<CloseTradeBaseObject, CloseShareMarginTradeObject>(
+                                               a_closeTrades, ClosedTradesProvider.CreateShareMarginClose( a_closeTrades, a_openShareMarginTradeObject ) );
+         m_FirstOpenShareMarginTradeObject = a_openShareMarginTradeObject;
+         m_UserSellQuantitiesList = new UserSellQuantitiesList( BusinessModelState, AppSettingsStore.Instance.UserPortfolioManagementSettings.CloseTradeAssignmentStrategyType, ( OpenTradeBaseObject )a_openShareMarginTradeObject );
+         m_TradeExpensesCollection = new TradeExpenseRepository( Session.GetSession(), false, ( CloseTradeBaseObject )CloseShareMarginTradeObject );
+         m_TradingNotesCollection = new TradingNotesDataSource( Session.GetSession(), false, ( CloseTradeBaseObject )CloseShareMarginTradeObject );
+         m_CloseShareMarginTradeChangeLogger = ClosedTradesProvider.CreateCloseTrade<CloseShareMarginTradeObject>(
+                                               Session.UserObject,
+                                               ( IObjectEvents<CloseShareMarginTradeObject> )m_CloseShareMarginTradeNotification,
+                                               CloseShareMarginTradeObject,
+                                               m_TradeExpensesCollection.TradeExpensesSession,
+                                               m_TradingNotesCollection.TradingNotesSession );
+
+         m_UserInterfaceState = new TradeStateHolder();
+         m_CurrencyState = new TradeViewModel();
+
+         TradeWindowHelpers.ApplyTradeAccountAndCurrency( CurrencyState.TradeState, TradeObject );
+         TradeWindowHelpers.LinkTradeWindowProperties( m_PropertyChangedLinks, this );
+         CloseTradeWindowBinder.BindSelectedInstrumentFormula( m_PropertyChangedLinks, this );
+         CloseTradeWindowBinder.BindCloseTradeQuantities( m_PropertyChangedLinks, this );
+         TradeWindowHelpers.ApplyShareMarginDefaultFormula( this );
+         TradeFormStateUpdater.ApplyCurrencyConversionState( CurrencyState, UserInterfaceState );
+
+         InitializeComponent();
+      }
       #endregion
 
 

@@ -47,7 +47,7 @@ namespace Views
       : base(appState, true)
     {
       // Tickers are loaded once per dialog; new tickers appear only when the dialog is reopened.
-      tickerBaseObjects = Session.GetEvents().GetAllTickerBaseObjects(false);
+      tickerBaseObjects = Session.GetEvents().GetTickers(false);
 
       propLinks = new PropertyChangedLinker.PropertyChangedLinks(RaisePropertyChanged);
 
@@ -131,7 +131,7 @@ namespace Views
     /// </summary>
     private void RefreshOpenTrades()
     {
-      OpenTradeBaseObjects = OpenTradeQueries.GetOpenTrades(false, Session.UserObject, SelectedTickerBaseObject);
+      OpenTradeBaseObjects = OpenTradeQueries.GetTickerOpenTrades(false, Session.UserObject, SelectedTickerBaseObject);
     }
   }
 }
