@@ -28,7 +28,7 @@ public sealed class OpenFuturesTradeBindings
             () => (This.OutputFieldFormulas != null),
             delegate
             {
-                This.OutputFieldFormulas.SetParameterInAllOutputFieldFormulas(OutputBindingFunctions.TickSizeBindingFunction,
+                This.OutputFieldFormulas.SetParameterInAllOutputFieldFormulas(ResourceStrings.Lookup(-467519275),
                     This.OpenFuturesTradeObject.TickSize);
             }
         );
@@ -37,7 +37,7 @@ public sealed class OpenFuturesTradeBindings
             () => (This.OutputFieldFormulas != null),
             delegate
             {
-                This.OutputFieldFormulas.SetParameterInAllOutputFieldFormulas(OutputBindingFunctions.TickValueBindingFunction,
+                This.OutputFieldFormulas.SetParameterInAllOutputFieldFormulas(ResourceStrings.Lookup(-467519291),
                     This.OpenFuturesTradeObject.TickValue);
             }
         );
@@ -136,7 +136,7 @@ public sealed class OpenFuturesTradeBindings
                                         nestedSession.CreateNestedUnitOfWork().
                                         GetParentObject<FuturesTickerObject>(AddFuturesTickerObjectWindow.FuturesTickerObject);
 
-                                This.FuturesTickerAsTickerController.GetTickers().FetchOrConstructExistent(NewTicker);
+                                This.FuturesTickerAsTickerController.GetTickers().Add(NewTicker);
 
                                 (This.OpenTradeBaseObject.TickerBaseObject) =  NewTicker;
                             }
