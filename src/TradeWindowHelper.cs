@@ -89,7 +89,7 @@ public static class TradeWindowHelper
         {
             // Reload before anything reads the trade, so the dialog shows the stored values
             // instead of a cached copy that may be stale.
-            holder.GetEvents().GetAllOpenTrades().Reload(open);
+            open.Session.Reload(open);
             if (open is OpenShareTradeObject tmp)
             {
                 so = tmp;
@@ -105,7 +105,7 @@ public static class TradeWindowHelper
                 // trade uses the standard one.
                 if (open.IsIncomeReinvestment)
                 {
-                    DialogLauncher.ShowDialogSafely(() => { return new IncomeReinvestment_Open_Window(session, matching); }, owner);
+                    DialogLauncher.ShowDialogSafely(() => { return new EditReinvestmentDialogWindow(session, matching); }, owner);
                 }
                 else
                 {
@@ -149,11 +149,11 @@ public static class TradeWindowHelper
         {
             // Same order as for open trades: reload from storage first, then pick the dialog by
             // concrete type.
-            holder.GetGroups().GetClosedTrades().Reload(close);
+            close.Session.Reload(close);
             if (close is CloseShareTradeObject ss)
             {
                 var matching = holder.GetGroups().GetClosedTradeResult<CloseShareTradeObject>(ss);
-                DialogLauncher.ShowDialogSafely(() => { return new CloseShareTrade_Window(session, matching); }, owner);
+                DialogLauncher.ShowDialogSafely(() => { return new EditCloseShareTradeWindow(session, matching); }, owner);
                 return;
             }
 
@@ -167,7 +167,7 @@ public static class TradeWindowHelper
             if (close is CloseFuturesTradeObject sf) // futures trade
             {
                 var matching = holder.GetGroups().GetClosedTradeResult<CloseFuturesTradeObject>(sf);
-                DialogLauncher.ShowDialogSafely(() => { return new CloseFuturesTrade_Window(session, matching); }, owner);
+                DialogLauncher.ShowDialogSafely(() => { return new CloseFuturesTradeWindow(session, matching); }, owner);
                 return;
             }
             if (close is CloseForexTradeObject sfx) // forex trade
@@ -190,8 +190,8 @@ public static class TradeWindowHelper
             // The linked open trade is created before the reload and refresh, so the refreshed
             // collection includes it when the changes are committed below.
             OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(holder.UserObject, holder.GetEvents().GetAllOpenTrades());
-            holder.GetEvents().GetAllOpenTrades().Reload(open);
-            holder.GetEvents().GetAllOpenTrades().Refresh(open);
+            open.Session.Reload(open);
+            holder.GetEvents().GetAllOpenTrades().Remove(open);
             // Without this commit the created and refreshed state stays in the holder's session
             // and is lost with it.
             holder.GetSession().Refresh();
@@ -208,8 +208,8 @@ public static class TradeWindowHelper
             // Mirrors the open-trade path: create, reload, refresh, then commit, all in this
             // order.
             ClosedTradesProvider.CreateCloseTrade<CloseTradeBaseObject>(holder.UserObject, holder.GetGroups().GetClosedTrades());
-            holder.GetGroups().GetClosedTrades().Reload(close);
-            holder.GetGroups().GetClosedTrades().Refresh(close);
+            close.Session.Reload(close);
+            holder.GetGroups().GetClosedTrades().Remove(close);
             holder.GetSession().Refresh();
             return;
         }
@@ -221,7 +221,7 @@ public static class TradeWindowHelper
         var holder = new UserDataHolder(session.GetUserId(), false, true);
         if (holder.TryGetObject<OpenTradeBaseObject>(id, out var open))
         {
-            holder.GetEvents().GetAllOpenTrades().Reload(open);
+            open.Session.Reload(open);
             // Queries by the base type, so one clone dialog serves every kind of open trade,
             // unlike the per-type dialogs in EditOpenPortfolioEntry.
             var matching = holder.GetEvents().GetTradeCollectionQuery<OpenTradeBaseObject>(open);

@@ -45,3 +45,14 @@ namespace Views
         public static string ThisInstrumentTypeIsNotSupported => nameof(ThisInstrumentTypeIsNotSupported);
     }
 }
+
+/// <summary>
+/// Texts of TradeWindowHelper's unknown-trade-type error, as markers made of their keys.
+/// </summary>
+internal static class Captions
+{
+    internal static class General
+    {
+        public static string InvalidAssetCategory => nameof(InvalidAssetCategory);
+    }
+}
