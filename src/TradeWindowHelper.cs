@@ -187,8 +187,8 @@ public static class TradeWindowHelper
         var holder = new UserDataHolder(session.GetUserId(), false, true);
         if (holder.TryGetObject<OpenTradeBaseObject>(id, out var open))
         {
-            // The linked open trade is created before the reload and refresh, so the refreshed
-            // collection includes it when the changes are committed below.
+            // The change logger is linked before the trade is removed, so it records the deletion
+            // that is committed below.
             OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(holder.UserObject, holder.GetEvents().GetAllOpenTrades());
             open.Session.Reload(open);
             holder.GetEvents().GetAllOpenTrades().Remove(open);
@@ -205,7 +205,7 @@ public static class TradeWindowHelper
         var holder = new UserDataHolder(session.GetUserId(), false, true);
         if (holder.TryGetObject<CloseTradeBaseObject>(id, out CloseTradeBaseObject close))
         {
-            // Mirrors the open-trade path: create, reload, refresh, then commit, all in this
+            // Mirrors the open-trade path: link the logger, reload, remove, then commit, in this
             // order.
             ClosedTradesProvider.CreateCloseTrade<CloseTradeBaseObject>(holder.UserObject, holder.GetGroups().GetClosedTrades());
             close.Session.Reload(close);
