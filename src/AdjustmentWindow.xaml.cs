@@ -20,7 +20,7 @@ public sealed class AdjustmentDialogViewModel : PortfolioViewModelBase<IWindowDi
       _Ok = new RelayCommand(OkCommandExecute);
    }
 
-   public ReadOnlyCustomBindingList<StockTickerObject> StockTickerObjects => Session.GetStockTickers().GetBusinessModelCache().DatabaseModelObjectCollection;
+   public ReadOnlyCustomBindingList<StockTickerObject> StockTickerObjects => Session.GetStockTickers().GetTickers().DatabaseModelObjectCollection;
 
    public AdjustmentModel AdjustmentModel => _AdjustmentModel;
 
