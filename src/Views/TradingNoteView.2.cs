@@ -5,11 +5,6 @@ namespace Views
 {
     public sealed partial class TradingNoteView : ObservableViewBase
     {
-        public TradingNoteView()
-        {
-            this.InitializeComponent();
-        }
-
         /// <summary>
         /// Registered without metadata, so the default is null and changes raise no callback.
         /// </summary>

@@ -4,7 +4,7 @@ using System;
 using System.Windows;
 
 namespace Views {
-    public sealed class TradingNoteView : ObservableViewBase, System.Windows.Markup.IComponentConnector {
+    public sealed partial class TradingNoteView : ObservableViewBase, System.Windows.Markup.IComponentConnector {
         public static readonly DependencyProperty TradingNoteProperty = DependencyProperty.Register(global::ResourceStrings.Lookup(-467583900), typeof(TradingNoteViewModel2), typeof(TradingNoteView));
 
         public TradingNoteView() {
