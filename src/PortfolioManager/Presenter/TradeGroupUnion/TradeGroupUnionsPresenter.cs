@@ -28,7 +28,7 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 
 				// This runs only after the dialog call returns, so anything saved in the dialog is
 				// on screen once it closes.
-				this.Session.GetTradeGroupUnionController().CurrentDataSet().Refresh();
+				this.Session.GetTradeGroupUnionController().Refresh();
 			}, false);
 
 			this.editTradeGroupUnion = new RelayCommand(this.CreateEditTradeGroupUnionCommand, false);
@@ -94,7 +94,7 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 					TradeGroupUnionController.CreateTradeGroupUnionList(this.Session.UserObject, this.Session.GetTradeGroupUnionController().GetTradeGroupUnions());
 					this.Session.GetTradeGroupUnionController().GetTradeGroupUnions().Remove(this.SelectedTradeGroupUnionObject);
 
-					this.Session.GetTradeGroupUnionController().CurrentDataSet().Refresh();
+					this.Session.GetTradeGroupUnionController().Refresh();
 				}
 
 			}
@@ -111,7 +111,7 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 
 				this.View.OnTradeGroupsUpdated(this.PortfolioManagerState, tradeGroupUnionListDialog);
 
-				this.Session.GetTradeGroupUnionController().CurrentDataSet().Refresh();
+				this.Session.GetTradeGroupUnionController().Refresh();
 			}
 		}
 
