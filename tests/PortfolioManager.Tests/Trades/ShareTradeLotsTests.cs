@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using DevExpress.Xpo;
+using FluentValidation;
 using PortfolioManager.DatabaseModel;
 using PortfolioManager.Tests.Persistence;
 using PortfolioManager.Validation.Validator.DatabaseModel;
@@ -10,8 +11,8 @@ namespace PortfolioManager.Tests.Trades
 {
     /// <summary>
     /// A share position bought in two lots and sold in part, as the trade windows leave it in their
-    /// unit of work before saving: the open trade queries the close window reads and the open trade
-    /// validator the save button runs.
+    /// unit of work before saving: the open trade queries the close window reads and the save rules
+    /// the open trade validators run.
     /// </summary>
     public class ShareTradeLotsTests
     {
@@ -71,35 +72,27 @@ namespace PortfolioManager.Tests.Trades
         }
 
         [Fact]
-        public void ValidatorRefusesAnOpenDateThatIsNotBeforeTheFirstSale()
+        public void SaveRulesRefuseATradeWithoutAccountAndALotBelowWhatWasSold()
         {
             using var database = new FirebirdDatabase();
             using var unitOfWork = database.NewUnitOfWork();
             var user = new UserObject(unitOfWork);
             var ticker = new StockTickerObject(unitOfWork) { Symbol = "BHP" };
-            OpenShareTradeObject lot = Buy(unitOfWork, user, ticker, new DateTime(2024, 1, 10), 100, 10m);
-            Sell(unitOfWork, user, ticker, new DateTime(2024, 3, 11), lot, 60);
+            OpenShareTradeObject trade = Buy(unitOfWork, user, ticker, new DateTime(2024, 1, 10), 100, 10m);
 
-            Assert.False(new OpenShareTradeObjectValidator(lot).Errors.HasErrors);
+            Assert.True(new OpenShareTradeObjectRules().Validate(trade, o => o.IncludeRuleSets(TransactionAction.Save)).IsValid);
+            trade.AccountObject = null;
+            Assert.Contains(new OpenShareTradeObjectRules().Validate(trade, o => o.IncludeRuleSets(TransactionAction.Save)).Errors,
+                e => e.PropertyName == nameof(OpenShareTradeObject.AccountObject));
 
-            lot.TransactionDateTime = new DateTime(2024, 3, 11);
-            Assert.True(new OpenShareTradeObjectValidator(lot).Errors.HasErrors);
-        }
-
-        [Fact]
-        public void ValidatorRefusesANegativeQuantityAndATradeWithoutAccount()
-        {
-            using var database = new FirebirdDatabase();
-            using var unitOfWork = database.NewUnitOfWork();
-            var user = new UserObject(unitOfWork);
-            var ticker = new StockTickerObject(unitOfWork) { Symbol = "BHP" };
-
-            OpenShareTradeObject negative = Buy(unitOfWork, user, ticker, new DateTime(2024, 1, 10), -5, 10m);
-            Assert.True(new OpenShareTradeObjectValidator(negative).Errors.HasErrors);
-
-            OpenShareTradeObject noAccount = Buy(unitOfWork, user, ticker, new DateTime(2024, 1, 10), 5, 10m);
-            noAccount.AccountObject = null;
-            Assert.True(new OpenShareTradeObjectValidator(noAccount).Errors.HasErrors);
+            // 60 of the lot were sold: it may be edited down to 60 but not below.
+            OpenTradeQuantityObject lot = trade.OpenTradeQuantityObjects[0];
+            lot.MinQuantityAllowed = 60;
+            lot.Quantity = 60;
+            Assert.True(new OpenTradeQuantityValidator().Validate(lot, o => o.IncludeRuleSets(TransactionAction.Save)).IsValid);
+            lot.Quantity = 50;
+            Assert.Contains(new OpenTradeQuantityValidator().Validate(lot, o => o.IncludeRuleSets(TransactionAction.Save)).Errors,
+                e => e.PropertyName == nameof(OpenTradeQuantityObject.Quantity));
         }
     }
 }
