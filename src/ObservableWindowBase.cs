@@ -131,6 +131,25 @@ INotifyPropertyChanged
         return changed;
     }
 
+    /// <summary>
+    /// The expression names the property, e.g. () =&gt; Saved; some windows pass the value and the
+    /// expression as named arguments contextValue and context.
+    /// </summary>
+    public bool SetProperty<T>(ref T field, T contextValue, Expression<Func<T>> context)
+    {
+        return SetProperty<T>(ref field, contextValue, Get(context));
+    }
+
+    /// <summary>
+    /// The generator gives the property name, e.g. () =&gt; Get(() =&gt; Name). Ranked below the
+    /// expression form so that () =&gt; Name on a string property still means the expression.
+    /// </summary>
+    [System.Runtime.CompilerServices.OverloadResolutionPriority(-1)]
+    public bool SetProperty<T>(ref T field, T value, Func<string> propertyNameGenerator)
+    {
+        return SetProperty<T>(ref field, value, propertyNameGenerator());
+    }
+
     public bool SetProperty<PropertyT, AnonymousT>(ref PropertyT field, PropertyT value, Func<string> propertyName, AnonymousT extra)
     {
         PropertyChangeNotifier target = notifier;

@@ -86,7 +86,7 @@ namespace PortfolioManager.Util.Binding
         /// <summary>
         /// Returns true only when the value changed and a notification was raised.
         /// </summary>
-        public bool SetProperty<T>(ref T field, T value, string propertyName)
+        public bool SetProperty<T>(ref T field, T value, [CallerMemberName] string propertyName = null)
         {
             return _propertyChangeNotifier.SetProperty<T>(
                 ref field,
@@ -97,6 +97,16 @@ namespace PortfolioManager.Util.Binding
         public bool SetProperty<T>(ref T field, T value, Expression<Func<T>> propertyExpression)
         {
             return SetProperty<T>(ref field, value, Get(propertyExpression));
+        }
+
+        /// <summary>
+        /// The generator gives the property name, e.g. () =&gt; Get(() =&gt; Name). Ranked below the
+        /// expression form so that () =&gt; Name on a string property still means the expression.
+        /// </summary>
+        [OverloadResolutionPriority(-1)]
+        public bool SetProperty<T>(ref T field, T value, Func<string> propertyNameGenerator)
+        {
+            return SetProperty<T>(ref field, value, propertyNameGenerator());
         }
 
         public bool SetProperty<PropertyT, AnonymousT>(ref PropertyT field,
