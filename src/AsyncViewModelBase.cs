@@ -133,6 +133,14 @@ public abstract class AsyncViewModelBase<T0> : TrackingScopeProvider, IJobFactor
         latch.Release();
     }
 
+    /// <summary>
+    /// The panel loads its content for the first time once the panel manager shows it.
+    /// </summary>
+    public void OnUserControlAdded()
+    {
+        Refresh();
+    }
+
     public void Refresh()
     {
         RunTask(ResourceStrings.Lookup(-467535816), OnLoadingStarted, LoadSafely, OnLoadingCompleted);

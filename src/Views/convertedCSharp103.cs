@@ -206,7 +206,7 @@ namespace Views
                 TradeGroupSelector.TradeGroupObjectsProperty,
                 new System.Windows.DependencyProperty[]
                 {
-                    TradeGroupSelector.abjw,
+                    TradeGroupSelector.IntermediateSelectedTradeGroupObjectsProperty,
                     TradeGroupSelector.SelectedTradeGroupObjectsProperty
                 });
         }
