@@ -197,6 +197,21 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
 
     #endregion
 
+    /// <summary>
+    /// The open and update actions sit on the panel's bar as well as in the row menu; the date
+    /// range items follow ShowAll (RegulateMenuBarButtons).
+    /// </summary>
+    private void DefineMenuBarButtons()
+    {
+        AddPanelBar();
+        AddRowActionBarItem(ResourceStrings.Lookup(-467574022), ResourceStrings.Lookup(-467574129),
+            ResourceStrings.Lookup(-467574126), _openAccountListener);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467574205), ResourceStrings.Lookup(-467574166),
+            ResourceStrings.Lookup(-467574145), _updateAccountListener);
+        AddDateRangeBarItems(_gridViewPanelModel.DateTimeRange);
+        AddRefreshBarItem(_reloadListener);
+    }
+
     #region Columns
 
     public void BindGridColumns()

@@ -90,6 +90,22 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 	}
 
 	/// <summary>
+	/// The row actions that SelectedItemPropertyChangedAction toggles on the bar, the date range
+	/// items and the refresh button.
+	/// </summary>
+	private void InitializeViewPanelBarButtonContent()
+	{
+		AddPanelBar();
+		AddRowActionBarItem(ResourceStrings.Lookup(-467573289), ResourceStrings.Lookup(-467478784), ResourceStrings.Lookup(-467573257), _editDividendListener);
+		AddRowActionBarItem(ResourceStrings.Lookup(-467573341), ResourceStrings.Lookup(-467573439), ResourceStrings.Lookup(-467573402), _deleteDividendListener);
+		AddRowActionBarItem(ResourceStrings.Lookup(-467573488), ResourceStrings.Lookup(-467479103), ResourceStrings.Lookup(-467573465), _showIncomeTransactionListener);
+		AddRowActionBarItem(ResourceStrings.Lookup(-467576100), ResourceStrings.Lookup(-467576091), ResourceStrings.Lookup(-467576180), _showCashTransactionListener);
+		AddRowActionBarItem(ResourceStrings.Lookup(-467576160), ResourceStrings.Lookup(-467576245), ResourceStrings.Lookup(-467576225), _showDividendDetailsListener);
+		AddDateRangeBarItems(_modelContent.DateTimeRange);
+		AddRefreshBarItem(_refreshListener);
+	}
+
+	/// <summary>
 	/// Every row menu button starts disabled. SelectedItemPropertyChangedAction enables them once a
 	/// row is selected.
 	/// </summary>

@@ -189,6 +189,21 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     }
 
     /// <summary>
+    /// The row actions that _SetControlsBasedOnSelection toggles on the bar and the date range items
+    /// that _UpdateShowAllBarButtons follows.
+    /// </summary>
+    private void SetGridFormatting()
+    {
+        AddPanelBar();
+        AddRowActionBarItem(ResourceStrings.Lookup(EditDividendButtonNameId), ResourceStrings.Lookup(-467478749), ResourceStrings.Lookup(-467573257), _EditDividendBarButtonListener);
+        AddRowActionBarItem(ResourceStrings.Lookup(DeleteDividendButtonNameId), ResourceStrings.Lookup(-467576744), ResourceStrings.Lookup(-467573402), _DeleteDividendBarButtonListener);
+        AddRowActionBarItem(ResourceStrings.Lookup(AddDocumentButtonNameId), ResourceStrings.Lookup(-467479103), ResourceStrings.Lookup(-467573465), _AddDocumentBarButtonListener);
+        AddRowActionBarItem(ResourceStrings.Lookup(ShowDocumentButtonNameId), ResourceStrings.Lookup(-467576091), ResourceStrings.Lookup(-467576180), _ShowDocumentBarButtonListener);
+        AddRowActionBarItem(ResourceStrings.Lookup(DistributionsButtonNameId), ResourceStrings.Lookup(-467576245), ResourceStrings.Lookup(-467576225), _DistributionsBarButtonListener);
+        AddDateRangeBarItems(_gridViewPanelModel.DateTimeRange);
+    }
+
+    /// <summary>
     /// Sets the property linkings.
     /// </summary>
     private void SetPropertyLinkings()

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.ObjectModel;
+using System.Windows;
 using System.Windows.Threading;
+using PortfolioManager.Core;
 
 /// <summary>
 /// Base of the document panels that show business models in a grid (open and closed trades,
@@ -11,6 +13,7 @@ using System.Windows.Threading;
 public abstract class GridViewPanelBase<TRow, TModel> : AsyncViewModelBase<ListValuePair<TRow, TModel>>
 {
     private readonly UserSession userSession;
+    private readonly string name;
     private readonly GridBuilder<TRow> grid;
     private readonly ObservableCollection<TRow> rows;
 
@@ -22,6 +25,7 @@ public abstract class GridViewPanelBase<TRow, TModel> : AsyncViewModelBase<ListV
         : base(panelManager, userSession.BackgroundTaskQueue)
     {
         this.userSession = userSession;
+        this.name = name;
         grid = new GridBuilder<TRow>();
         rows = new ObservableCollection<TRow>();
         grid.SetItemsSource(rows);
@@ -35,6 +39,47 @@ public abstract class GridViewPanelBase<TRow, TModel> : AsyncViewModelBase<ListV
     protected GridBuilder<TRow> GetGrid()
     {
         return grid;
+    }
+
+    /// <summary>
+    /// The panel's own bar, named and captioned by the panel's name; the panels' bar items go
+    /// here unless they belong to a bar shared by several panels (refresh).
+    /// </summary>
+    protected void AddPanelBar()
+    {
+        CreateJob().AddBar(name, name, 0);
+    }
+
+    /// <summary>
+    /// A row action on the panel's bar as well: the same item name, caption and glyph as its row
+    /// cell button, so one BarItems lookup by that name finds it. It starts disabled like the row
+    /// buttons, until a row is selected.
+    /// </summary>
+    protected void AddRowActionBarItem(string itemName, string caption, string glyph, IWeakEventListener listener)
+    {
+        CreateJob().AddButton(name, itemName, caption, name, glyph, listener, item => item.IsEnabled = false);
+    }
+
+    /// <summary>
+    /// The start and end of the range the panel filters by, under the item names the panels look
+    /// up to enable them only while ShowAll is off.
+    /// </summary>
+    protected void AddDateRangeBarItems(ObservableDateTimeRange dateTimeRange)
+    {
+        CreateJob().AddDateEdit(name, ResourceStrings.Lookup(-467572055), ResourceStrings.Lookup(-467572055), name, null,
+            dateTimeRange, range => range.Start, null);
+        CreateJob().AddDateEdit(name, ResourceStrings.Lookup(-467572146), ResourceStrings.Lookup(-467572146), name, null,
+            dateTimeRange, range => range.End, null);
+    }
+
+    /// <summary>
+    /// The reload button on the refresh bar the panels share.
+    /// </summary>
+    protected void AddRefreshBarItem(IWeakEventListener listener)
+    {
+        CreateJob().AddBar(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571580), 0);
+        CreateJob().AddButton(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571668), ResourceStrings.Lookup(-467571580),
+            ResourceStrings.Lookup(-467571580), ResourceStrings.Lookup(-467572202), listener, null);
     }
 
     /// <summary>

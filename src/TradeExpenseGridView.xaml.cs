@@ -93,6 +93,16 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
             });
     }
 
+    /// <summary>
+    /// The date range items that UpdateBarItemStates follows and the reload button.
+    /// </summary>
+    private void AddBarButtons()
+    {
+        AddPanelBar();
+        AddDateRangeBarItems(tradeExpensesGridViewPanelModel.DateTimeRange);
+        AddRefreshBarItem(addTradeExpenseClickedEventHandler);
+    }
+
     private void UpdateBarItemStates()
     {
         // Both bar items are enabled only while ShowAll is off, so date filtering can be changed

@@ -98,6 +98,16 @@ public sealed partial class TradeGroupUnionsPanel : GridViewPanelBase<TradeGroup
         MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), _refreshTradeGridEventHandler, true);
     }
 
+    /// <summary>
+    /// The date range items (enabled by ToggleLoadParametersControlGroup) and the refresh button.
+    /// </summary>
+    private void InitializeBarItems()
+    {
+        AddPanelBar();
+        AddDateRangeBarItems(_tradeUnionsGridViewPanelModel.DateTimeRange);
+        AddRefreshBarItem(_refreshTradeGridMenuClickHandler);
+    }
+
     private void InitializeGridMenus()
     {
         GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(-467574238),

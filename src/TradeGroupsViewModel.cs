@@ -131,6 +131,15 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
     return new ListValuePair<TradeGroup, DividendViewModel>(viewModel.BusinessModels, DividendViewModel.CreateDefault());
   }
 
+  /// <summary>
+  /// The date range items that UpdateRibbonItems follows and the reload button.
+  /// </summary>
+  private void ConfigureViewOptions() {
+    AddPanelBar();
+    AddDateRangeBarItems(contentBasePanelModel.DateTimeRange);
+    AddRefreshBarItem(EditTradeGroupByTearSheetDefinitionHandle);
+  }
+
   private void UpdateRibbonItems() {
     // Both ribbon keys must match items already defined in RibbonDefinition, because the indexer
     // looks them up by key.

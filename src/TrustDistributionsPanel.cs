@@ -100,6 +100,22 @@ public sealed partial class TrustDistributionsPanel:
     MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), _messageReceivedEventHandler, true);
   }
 
+  /// <summary>
+  /// The row actions that UpdateSelectionDependentItems toggles on the bar, the date range items
+  /// and the refresh button.
+  /// </summary>
+  private void RegisterBarItems()
+  {
+    AddPanelBar();
+    AddRowActionBarItem(ResourceStrings.Lookup(-467582422), ResourceStrings.Lookup(-467479355), ResourceStrings.Lookup(-467582411), _showDetailItemClickEventHandler);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467581966), ResourceStrings.Lookup(-467582061), ResourceStrings.Lookup(-467582029), _deleteSelectedRecordMenuButtonItemClickEventHandler);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467573488), ResourceStrings.Lookup(-467479103), ResourceStrings.Lookup(-467573465), _viewInPortfolioGridMenuItemClickEventHandler);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467576100), ResourceStrings.Lookup(-467576091), ResourceStrings.Lookup(-467576180), _copyAssetNameToClipBoardMenuItemClickEventHandler);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467576160), ResourceStrings.Lookup(-467576245), ResourceStrings.Lookup(-467576225), _editItemClickEventHandler);
+    AddDateRangeBarItems(_gridViewMenuOptions.DateTimeRange);
+    AddRefreshBarItem(_refreshItemClickEventHandler);
+  }
+
   private void AddRowCellMenuButtons()
   {
     // Each row-cell button starts disabled. UpdateSelectionDependentItems enables it once a row is
