@@ -107,6 +107,18 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		});
 	}
 
+	/// <summary>
+	/// The edit and delete actions that UpdateMenuButtonEnabledState toggles on the bar, the date
+	/// range items that UpdateShowAllCompatibleMenus follows and the reload button.
+	/// </summary>
+	private void InitializeAccountGridViewPanelMenu() {
+		AddPanelBar();
+		AddRowActionBarItem(ResourceStrings.Lookup(-467570716), ResourceStrings.Lookup(-467471017), ResourceStrings.Lookup(-467570812), weakEditMenuButtonClickListener);
+		AddRowActionBarItem(ResourceStrings.Lookup(-467570767), ResourceStrings.Lookup(-467570857), ResourceStrings.Lookup(-467570828), weakDeleteMenuButtonClickListener);
+		AddDateRangeBarItems(accountGridViewPanelModel.DateTimeRange);
+		AddRefreshBarItem(weakRefreshMenuButtonClickListener);
+	}
+
 	private void InitializeRelations() {
 		GetGrid().AddConverterColumn(r => r.TransactionDate, ResourceStrings.Lookup(-467443449), null);
 		GetGrid().AddConverterColumn(r => r.Category, ResourceStrings.Lookup(-467416658), null);

@@ -192,6 +192,23 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   }
 
   /// <summary>
+  /// The row commands that the selection toggles on the bar, the date range and trade filter
+  /// items that ShowAll turns off, and the reload button.
+  /// </summary>
+  private void SetupRibbonMenu() {
+    AddPanelBar();
+    AddRowActionBarItem(ResourceStrings.Lookup(-467574804), ResourceStrings.Lookup(-467574795), ResourceStrings.Lookup(-467569130), _deleteOpenTradeListener);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467574883), ResourceStrings.Lookup(-467574853), ResourceStrings.Lookup(-467569130), _deleteCloseTradeListener);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467574976), ResourceStrings.Lookup(-467574932), ResourceStrings.Lookup(-467575029), _recalculateTradeListener);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467574995), ResourceStrings.Lookup(-467575614), ResourceStrings.Lookup(-467575581), _editTradeListener);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467575653), ResourceStrings.Lookup(-467575646), ResourceStrings.Lookup(-467576180), _showOpenTradeListener);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467575628), ResourceStrings.Lookup(-467575716), ResourceStrings.Lookup(-467575705), _showCloseTradeListener);
+    AddDateRangeBarItems(_closedTradesGridViewModel.DateTimeRange);
+    AddTradeFilterBarItem(_selectTradeFilterListener);
+    AddRefreshBarItem(_reloadListener);
+  }
+
+  /// <summary>
   /// Every row command starts disabled; SetGridRowsMenuItemEnabled turns them on once a row is
   /// selected.
   /// </summary>

@@ -73,6 +73,16 @@ public abstract class GridViewPanelBase<TRow, TModel> : AsyncViewModelBase<ListV
     }
 
     /// <summary>
+    /// The trade panels' button that picks the saved trade filters applied with the date range;
+    /// like the range it is enabled only while ShowAll is off.
+    /// </summary>
+    protected void AddTradeFilterBarItem(IWeakEventListener listener)
+    {
+        CreateJob().AddButton(name, ResourceStrings.Lookup(-467572281), ResourceStrings.Lookup(-467572281), name,
+            ResourceStrings.Lookup(-467572281), listener, null);
+    }
+
+    /// <summary>
     /// The reload button on the refresh bar the panels share.
     /// </summary>
     protected void AddRefreshBarItem(IWeakEventListener listener)

@@ -808,6 +808,33 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     }
 
     /// <summary>
+    /// The row actions that UpdateSelectedTradeButtons toggles on the bar, the date range and trade
+    /// filter items that UpdateShowAllButtons follows, the quote type the rows are priced by and
+    /// the reload button.
+    /// </summary>
+    private void SetupBarItems()
+    {
+        AddPanelBar();
+        AddRowActionBarItem(ResourceStrings.Lookup(-467574804), ResourceStrings.Lookup(-467574795), ResourceStrings.Lookup(-467569130), RemoveTradeActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467574976), ResourceStrings.Lookup(-467574932), ResourceStrings.Lookup(-467575029), RecalculateTradeActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467577042), ResourceStrings.Lookup(-467577650), ResourceStrings.Lookup(-467575581), TradeActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467575653), ResourceStrings.Lookup(-467575646), ResourceStrings.Lookup(-467576180), EditTradeActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467577618), ResourceStrings.Lookup(-467428033), ResourceStrings.Lookup(-467575705), CloseTradeActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467576300), ResourceStrings.Lookup(-467479536), ResourceStrings.Lookup(-467576265), AddAustralianDividendActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467576719), ResourceStrings.Lookup(-467479502), ResourceStrings.Lookup(-467576265), AddDividendActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467577614), ResourceStrings.Lookup(-467479082), ResourceStrings.Lookup(-467577700), AddTrustDistributionActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467577788), ResourceStrings.Lookup(-467577755), ResourceStrings.Lookup(-467577829), ShowTradeDetailsActionInterface);
+        AddDateRangeBarItems(SettingsModel.DateTimeRange);
+        AddTradeFilterBarItem(SelectFilterActionInterface);
+
+        CreateJob().AddBar(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569458), 0);
+        CreateJob().AddComboBoxEdit(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569549), ResourceStrings.Lookup(-467569640),
+            ResourceStrings.Lookup(-467569458), typeof(TickerQuotesType), SettingsModel, model => model.TickerQuotesType, null);
+
+        AddRefreshBarItem(ReloadTradesActionInterface);
+    }
+
+    /// <summary>
     /// Each button key here must match a key used in UpdateSelectedTradeButtons, or that lookup
     /// will not find the button.
     /// </summary>
