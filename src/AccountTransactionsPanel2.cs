@@ -142,8 +142,8 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 	protected override Optional<ListValuePair<IAccountTransaction, DividendViewModel>> CreateLoadTask() {
 		BusinessModelStateImpl readSettings = new BusinessModelStateImpl(GetUserSession());
 		if (!accountGridViewPanelReloadInfo.GetShowAll()) {
-			if (accountGridViewPanelReloadInfo.GetDateTimeRange().IsDefaultDateInfo(false)) {
-				readSettings.DataRange.SetValue(true, accountGridViewPanelReloadInfo.GetDateTimeRange());
+			if (accountGridViewPanelReloadInfo.GetDateTimeRange().IsValid(false)) {
+				readSettings.DataRange.ExtendRange(true, accountGridViewPanelReloadInfo.GetDateTimeRange());
 			} else {
 				LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
 			}

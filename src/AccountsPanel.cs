@@ -270,9 +270,9 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         // query.
         if (!_workingCopy.IsNotValid())
         {
-            if (_workingCopy.GetViewPanelModel().AreValidBaseValues(false))
+            if (_workingCopy.GetViewPanelModel().IsValid(false))
             {
-                queryConfiguration.DataRange.SetupAccountNonEssentialProperties(true, _workingCopy.GetViewPanelModel());
+                queryConfiguration.DataRange.ExtendRange(true, _workingCopy.GetViewPanelModel());
             }
             else
             {

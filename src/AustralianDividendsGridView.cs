@@ -172,7 +172,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 		{
 			if (_workingContent.GetDateTimeRange().IsValid(false))
 			{
-				modelState.DataRange.SetRange(true, _workingContent.GetDateTimeRange());
+				modelState.DataRange.ExtendRange(true, _workingContent.GetDateTimeRange());
 			}
 			else
 			{

@@ -89,8 +89,8 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
         {
             // With an invalid range, an error is shown and no filter is set, so all records still
             // load.
-            if (customViewModel.GetDateTimeRange().IsDebugModelValid(false))
-                dataSourceRange.DataRange.SetUpdateVisibilityFilter(true, customViewModel.GetDateTimeRange());
+            if (customViewModel.GetDateTimeRange().IsValid(false))
+                dataSourceRange.DataRange.ExtendRange(true, customViewModel.GetDateTimeRange());
             else LogMessage(MessageType.Error, indicators.Caption_Filter_IsInvalid);
         }
 

@@ -109,13 +109,13 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     protected override Optional<ListValuePair<Dividend, DividendViewModel>> CreateLoadTask()
     {
         BusinessModelStateImpl dataState = new BusinessModelStateImpl(GetUserSession());
-        // A query range is applied only when the panel is not itself working on a working copy.
-        if (!_gridViewPanelModelWorkingCopy.IsWorkingCopy())
+        // The date range is applied only while ShowAll is off.
+        if (!_gridViewPanelModelWorkingCopy.ShowAll())
         {
-            // An unsaved query is never used for loading. The user sees an error, and the loader
-            // is still built, just without a query range.
-            if (_gridViewPanelModelWorkingCopy.GetSelectedGQLQueryModel().IsSaved(false))
-                dataState.DataRange.SetGQLQueryModelForLoad(true, (IDateRange)_gridViewPanelModelWorkingCopy.GetSelectedGQLQueryModel());
+            // An invalid range is never used for loading. The user sees an error, and the loader
+            // is still built, just without a date range.
+            if (_gridViewPanelModelWorkingCopy.DateTimeRange().IsValid(false))
+                dataState.DataRange.ExtendRange(true, _gridViewPanelModelWorkingCopy.DateTimeRange());
             else
                 LogMessage(PortfolioManager.Core.MessageType.Error, ResourceStrings.Lookup(-467571948));
         }

@@ -342,10 +342,10 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         // buttons.
         if (SettingsSnapshot.GetShowAll() == false)
         {
-            // If no date option is chosen, an error message is shown but loading carries on
+            // If the date range is not valid, an error message is shown but loading carries on
             // without a date criterion. The user still sees trades, filtered only by status and
             // the list filter.
-            if (SettingsSnapshot.GetDateRange().GetIsAtleastOneOptionYes(false))
+            if (SettingsSnapshot.GetDateRange().IsValid(false))
             {
                 TradeLoader.TradeFilterList.AddItem(TradeFilterCriteria.ForDataRange(SettingsSnapshot.GetDateRange()));
             }

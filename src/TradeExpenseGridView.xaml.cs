@@ -141,7 +141,7 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
         {
             if(viewState.GetDateTimeRange().IsValid(false))
             {
-                controller.DataRange.SetSearchRangeData(true, viewState.GetDateTimeRange());
+                controller.DataRange.ExtendRange(true, viewState.GetDateTimeRange());
             }
             else
             {

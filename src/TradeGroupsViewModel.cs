@@ -112,7 +112,7 @@ public sealed partial class TradeGroupsViewModel : GridViewPanelBase<TradeGroup,
     if (!contentBasePanelModelWorkingCopy.GetShowAll()) {
       // An invalid range does not stop the load. It posts an error and continues with no date
       // filter, so the grid shows the unfiltered set.
-      if (contentBasePanelModel.DateTimeRange.ValidDateTimeRange(false))
+      if (contentBasePanelModel.DateTimeRange.IsValid(false))
         irrelvantFilters.TradeFilterList.AddItem(TradeFilterCriteria.ForDataRange(contentBasePanelModel.DateTimeRange));
       else
         LogMessage(MessageType.Error, "Unable to create filter from date range");

@@ -248,7 +248,7 @@ public sealed partial class TrustDistributionsPanel:
     {
       if (_gridViewMenuWorkingCopy.GetDateTimeRange().IsValid(false))
       {
-        state.DataRange.SetRange(true, _gridViewMenuWorkingCopy.GetDateTimeRange());
+        state.DataRange.ExtendRange(true, _gridViewMenuWorkingCopy.GetDateTimeRange());
       }
       else
       {
