@@ -243,7 +243,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 		// selected, and it does not apply the grid's date filter.
 		var dataHolder = new UserDataHolder(GetUserSession().GetUserId(), false, true);
 		DialogLauncher.ShowDialogSafely(
-			() => new AustralianDividendWindow2(GetUserSession(), dataHolder.GetSplits().GetAustralianDividendObjects()),
+			() => new AustralianDividendWindow2(GetUserSession(), dataHolder.GetSplits().Incomes()),
 			GetHost().GetOwnerWindow());
 	}
 
@@ -259,8 +259,8 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 			// elsewhere, the click does nothing and shows no message.
 			if (dataHolder.TryGetObject(GetGrid().SelectedItem.AustralianDividendObject.TypeSafeAustralianDividendObjectID, out obj))
 			{
-				dataHolder.GetSplits().GetAustralianDividendObjects().Load(obj);
-				var dividendObjects = dataHolder.GetSplits().GetEditCollection(obj);
+				dataHolder.GetSplits().Incomes().Load(obj);
+				var dividendObjects = dataHolder.GetSplits().GetIncomeByKey(obj);
 				DialogLauncher.ShowDialogSafely(() => new DividendObjectWindow(GetUserSession(), dividendObjects), GetHost().GetOwnerWindow());
 			}
 		}
@@ -277,8 +277,8 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 			AustralianDividendObject obj;
 			if (dataHolder.TryGetObject(GetGrid().SelectedItem.AustralianDividendObject.TypeSafeAustralianDividendObjectID, out obj))
 			{
-				dataHolder.GetSplits().GetAustralianDividendObjects().Load(obj);
-				dataHolder.GetSplits().GetAustralianDividendObjects().Refresh(obj);
+				dataHolder.GetSplits().Incomes().Load(obj);
+				dataHolder.GetSplits().Incomes().Refresh(obj);
 				// The changes are committed only when the object was found.
 				dataHolder.GetSession().Refresh();
 			}

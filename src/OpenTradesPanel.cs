@@ -713,7 +713,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     {
         DialogLauncher.ShowDialogSafely(() =>
         {
-            AustralianDividendWindow2 Window = new AustralianDividendWindow2(GetUserSession(), UserData.GetSplits().GetCollection());
+            AustralianDividendWindow2 Window = new AustralianDividendWindow2(GetUserSession(), UserData.GetSplits().Incomes());
             // The market is set before the ticker so the window's first page opens on the ticker's
             // own market.
             Window.ViewModel().IncomeWindowPageOneModel.SelectedMarketObject = StockTicker.MarketObject;
@@ -726,7 +726,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     {
         DialogLauncher.ShowDialogSafely(() =>
         {
-            NewDividendWindow Window = new NewDividendWindow(GetUserSession(), UserData.GetOptions().GetCollection());
+            NewDividendWindow Window = new NewDividendWindow(GetUserSession(), UserData.GetOptions().Incomes());
             Window.GetViewModel().IncomeWindowPageOneModel.SelectedMarketObject = StockTicker.MarketObject;
             Window.GetViewModel().DividendObject.StockTickerObject = StockTicker;
             return Window;
@@ -737,7 +737,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     {
         DialogLauncher.ShowDialogSafely(() =>
         {
-            TrustDistributionWindow Window = new TrustDistributionWindow(GetUserSession(), UserData.GetCashFlows().GetCollection());
+            TrustDistributionWindow Window = new TrustDistributionWindow(GetUserSession(), UserData.GetCashFlows().Incomes());
             Window.GetViewModel().IncomeWindowPageOneModel.SelectedMarketObject = StockTicker.MarketObject;
             Window.GetViewModel().TrustDistributionObject.StockTickerObject = StockTicker;
             return Window;

@@ -279,7 +279,7 @@ public sealed partial class TrustDistributionsPanel:
     // A fresh data holder is built on each click so the summary window sees the current stored
     // distributions rather than the grid's cached rows.
     UserDataHolder userData = new UserDataHolder(GetUserSession().GetUserId(), false, true);
-    DialogLauncher.ShowDialogSafely(() => new TrustDistributionWindow(GetUserSession(), userData.GetCashFlows().GetTrustDistributions()), GetHost().GetOwnerWindow());
+    DialogLauncher.ShowDialogSafely(() => new TrustDistributionWindow(GetUserSession(), userData.GetCashFlows().Incomes()), GetHost().GetOwnerWindow());
   }
 
   private void OnShowDetailItemClick(object sender, ItemClickEventArgs e)
@@ -294,8 +294,8 @@ public sealed partial class TrustDistributionsPanel:
       {
         // The object is included in the distributions collection before related distributions are
         // looked up or before it is deleted, so those operations work on a tracked member.
-        userData.GetCashFlows().GetTrustDistributions().Include(distributionObject);
-        IReadOnlyModelCollection<TrustDistributionObject, TrustDistributionObject> distributions = userData.GetCashFlows().GetRelatedDistributions(distributionObject);
+        userData.GetCashFlows().Incomes().Include(distributionObject);
+        IReadOnlyModelCollection<TrustDistributionObject, TrustDistributionObject> distributions = userData.GetCashFlows().GetIncomeByKey(distributionObject);
         DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow2(GetUserSession(), distributions), GetHost().GetOwnerWindow());
       }
     }
@@ -311,8 +311,8 @@ public sealed partial class TrustDistributionsPanel:
       TrustDistributionObject distributionObject;
       if (userData.TryGetObject(GetGrid().SelectedItem.TrustDistributionObject.TypeSafeTrustDistributionObjectID, out distributionObject))
       {
-        userData.GetCashFlows().GetTrustDistributions().Include(distributionObject);
-        userData.GetCashFlows().GetTrustDistributions().Delete(distributionObject);
+        userData.GetCashFlows().Incomes().Include(distributionObject);
+        userData.GetCashFlows().Incomes().Delete(distributionObject);
         // Changes are committed at once; the grid reloads only through the change message, not
         // here.
         userData.GetSession().Refresh();
