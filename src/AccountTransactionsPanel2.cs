@@ -151,7 +151,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 
 		// A missing account yields an empty optional after the error message, so the grid gets no
 		// rows rather than an exception.
-		if (!readSettings.BusinessModelCache.TryGetValue(readSettings, accountObjectID, out Account account)) {
+		if (!readSettings.BusinessModelCache.TryGetAccount(readSettings, accountObjectID, out Account account)) {
 			LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571228));
 			return OptionFactory.GetSharedInstance();
 		}

@@ -390,13 +390,13 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
         // updated, would never change on a ticker message, so indexing it would be wasted work.
         if (te.ToAccountCurrencyCurrencyConversionRate.IsConversionNeeded &&
             te.ToAccountCurrencyCurrencyConversionRate.CanUpdateConversionRate) {
-          var fromCurrency = te.ToAccountCurrencyCurrencyConversionRate.FromCurrency;
-          var toCurrency = te.ToAccountCurrencyCurrencyConversionRate.ToCurrency;
+          var fromCurrency = te.ToAccountCurrencyCurrencyConversionRate.BaseCurrency;
+          var toCurrency = te.ToAccountCurrencyCurrencyConversionRate.QuoteCurrency;
 
           // An expense is indexed only when the converter can name a currency pair ticker for its
           // from and to currencies; without one, no ticker message could ever match it, so it is
           // skipped and its rate stays as loaded.
-          if (businessModelState.CurrencyConverter.GetCurrencyPairTickerFor(fromCurrency, toCurrency, out var converter)) {
+          if (businessModelState.CurrencyConverter.TryGetExchangeRate(fromCurrency, toCurrency, out var converter)) {
             tickerAccountCurrencyConversionRateToUpdate.Add(converter.CurrencyPairTicker.TickerKey,
                                                             te);
             done = true;
@@ -409,10 +409,10 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
         // ticker message arrives.
         if (!done && te.ToTradeCurrencyCurrencyConversionRate.IsConversionNeeded &&
                      te.ToTradeCurrencyCurrencyConversionRate.CanUpdateConversionRate) {
-          var fromCurrency = te.ToTradeCurrencyCurrencyConversionRate.FromCurrency;
-          var toCurrency = te.ToTradeCurrencyCurrencyConversionRate.ToCurrency;
+          var fromCurrency = te.ToTradeCurrencyCurrencyConversionRate.BaseCurrency;
+          var toCurrency = te.ToTradeCurrencyCurrencyConversionRate.QuoteCurrency;
 
-          if (businessModelState.CurrencyConverter.GetCurrencyPairTickerFor(fromCurrency, toCurrency, out var converter))
+          if (businessModelState.CurrencyConverter.TryGetExchangeRate(fromCurrency, toCurrency, out var converter))
             tickerAccountCurrencyConversionRateToUpdate.Add(converter.CurrencyPairTicker.TickerKey,
                                                             te);
         }

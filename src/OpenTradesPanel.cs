@@ -372,7 +372,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                 Currency SourceCurrency = Trade.TickerCurrencyConversionRate.SourceCurrency;
                 Currency TargetCurrency = Trade.TickerCurrencyConversionRate.TargetCurrency;
 
-                if (TradeLoader.CurrencyConverter.TryGetCurrencyConverter(SourceCurrency, TargetCurrency, out CurrencyConverter3 CurrencyConverter))
+                if (TradeLoader.CurrencyConverter.TryGetExchangeRate(SourceCurrency, TargetCurrency, out CurrencyConverter3 CurrencyConverter))
                 {
                     TradeTickers.Add(CurrencyConverter.CurrencyPairTicker.TickerKey, Trade);
                 }
@@ -390,10 +390,10 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                 if (TradeExpense.ToAccountCurrencyCurrencyConversionRate.IsConversionNeeded &&
                     TradeExpense.ToAccountCurrencyCurrencyConversionRate.IsConversionNeeded)
                 {
-                    Currency SourceCurrency = TradeExpense.ToAccountCurrencyCurrencyConversionRate.SourceCurrency;
-                    Currency TargetCurrency = TradeExpense.ToAccountCurrencyCurrencyConversionRate.TargetCurrency;
+                    Currency SourceCurrency = TradeExpense.ToAccountCurrencyCurrencyConversionRate.BaseCurrency;
+                    Currency TargetCurrency = TradeExpense.ToAccountCurrencyCurrencyConversionRate.QuoteCurrency;
 
-                    if (TradeLoader.CurrencyConverter.TryGetCurrencyConverter(SourceCurrency, TargetCurrency, out CurrencyConverter3 CurrencyConverter))
+                    if (TradeLoader.CurrencyConverter.TryGetExchangeRate(SourceCurrency, TargetCurrency, out CurrencyConverter3 CurrencyConverter))
                     {
                         TradeCommissionTickers.Add(CurrencyConverter.CurrencyPairTicker.TickerKey, TradeExpense);
                         ConversionIsNeeded = true;
@@ -406,10 +406,10 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                     TradeExpense.ToTradeCurrencyCurrencyConversionRate.IsConversionNeeded &&
                     TradeExpense.ToTradeCurrencyCurrencyConversionRate.CanUpdateConversionRate)
                 {
-                    Currency TradeCurrency = TradeExpense.ToTradeCurrencyCurrencyConversionRate.SourceCurrency;
-                    Currency AccountCurrency = TradeExpense.ToTradeCurrencyCurrencyConversionRate.TargetCurrency;
+                    Currency TradeCurrency = TradeExpense.ToTradeCurrencyCurrencyConversionRate.BaseCurrency;
+                    Currency AccountCurrency = TradeExpense.ToTradeCurrencyCurrencyConversionRate.QuoteCurrency;
 
-                    if (TradeLoader.CurrencyConverter.TryGetCurrencyConverter(TradeCurrency, AccountCurrency, out CurrencyConverter3 CurrencyConverter))
+                    if (TradeLoader.CurrencyConverter.TryGetExchangeRate(TradeCurrency, AccountCurrency, out CurrencyConverter3 CurrencyConverter))
                     {
                         TradeCommissionTickers.Add(CurrencyConverter.CurrencyPairTicker.TickerKey, TradeExpense);
                     }
@@ -419,7 +419,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
 
         // The lookup captures a read-only view of the loader's cache, so it stays consistent with
         // the list returned alongside it.
-        TickerTradeLookup Lookup = new TickerTradeLookup(TradeLoader.BusinessModelCache.ToReadOnly(), TradeTickers, TradeCommissionTickers);
+        TickerTradeLookup Lookup = new TickerTradeLookup(TradeLoader.BusinessModelCache.GetTickerTradeBases(), TradeTickers, TradeCommissionTickers);
 
         // Binding the dispatcher lets later property changes on these models reach the grid on the
         // UI thread.
