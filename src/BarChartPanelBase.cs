@@ -229,9 +229,9 @@ public abstract class BarChartPanelBase : AsyncViewModelBase<IEnumerable<NamedSe
     }
 
     /// <inheritdoc />
-    protected override void HandleDependentStateReady()
+    protected override void OnLoadingStarted()
     {
-        base.HandleDependentStateReady();
+        base.OnLoadingStarted();
         // The subscription is disposed right after fetching, so it only lives for the duration of
         // this call.
         using (GetChartView().Subscribe())

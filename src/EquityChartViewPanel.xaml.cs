@@ -116,9 +116,9 @@ public sealed partial class EquityChartPanel : LineChartPanelBase
         }
     }
 
-    protected override void OnLoadContent()
+    protected override void OnLoadingStarted()
     {
-        base.OnLoadContent();
+        base.OnLoadingStarted();
 
         // Working copies are taken when content loads, so edits made after this point do not reach
         // the load task until the next load.

@@ -141,9 +141,9 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         });
     }
 
-    protected override void OnLoadContent()
+    protected override void OnLoadingStarted()
     {
-        base.OnLoadContent();
+        base.OnLoadingStarted();
 
         // Cards are rebuilt from scratch on each load. Callers refill the list through AddItemView
         // after this runs.
