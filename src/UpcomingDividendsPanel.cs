@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows;
 using DevExpress.Xpf.Bars;
 using PortfolioManager.BusinessModel;
@@ -243,9 +244,9 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
         if (_workingFilter.GetShowOnlyApplicable())
             objects = TickerCache.QueryStockTickersWithOpenTrades(state.Session.GetSession().CreateUnitOfWork(), false);
         else
-            objects = state.Session.GetStockTickers().GetCollection().DatabaseModelObjectCollection;
+            objects = state.Session.GetStockTickers().GetTickers().DatabaseModelObjectCollection;
 
-        var filter = new StockTickerList(state, objects);
+        var filter = new StockTickerList(state, objects.Select(stockTickerObject => state.BusinessModelCache.GetStockTicker(state, stockTickerObject)));
         var tickerDictionary = new Dictionary<TickerKey, StockTicker>();
         var tickerList = new ResultList<StockTicker>();
 
