@@ -197,7 +197,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		AccountTransactionList accountTransactionList = new AccountTransactionList(sessionCommitter, false, accountObject);
 		// The transaction is loaded into the list before its key is resolved, so the edit window
 		// gets a collection holding that row.
-		accountTransactionList.GetTransactions().Load(accountTransactionObject);
+		accountTransactionList.GetTransactions().Add(accountTransactionObject);
 		IReadOnlyModelCollection<AccountTransactionObject, AccountTransactionObject> transactionCollection = accountTransactionList.ResolveTransactionKey(accountTransactionObject);
 		DialogLauncher.ShowDialogSafely(() => new EditAccountTransactionWindow(GetUserSession(), transactionCollection), GetHost().GetOwnerWindow());
 	}
@@ -214,7 +214,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 
 		AccountTransactionList accountTransactionList = new AccountTransactionList(sessionCommitter, false, accountObject);
 		// The object must be loaded into the list before Remove can find it.
-		accountTransactionList.GetTransactions().Load(accountTransactionObject);
+		accountTransactionList.GetTransactions().Add(accountTransactionObject);
 		accountTransactionList.GetTransactions().Remove(accountTransactionObject);
 		// Refresh runs after the removal, in the same committer that fetched both objects.
 		sessionCommitter.Refresh();

@@ -259,7 +259,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 			// elsewhere, the click does nothing and shows no message.
 			if (dataHolder.TryGetObject(GetGrid().SelectedItem.AustralianDividendObject.TypeSafeAustralianDividendObjectID, out obj))
 			{
-				dataHolder.GetSplits().Incomes().Load(obj);
+				dataHolder.GetSplits().Incomes().Add(obj);
 				var dividendObjects = dataHolder.GetSplits().GetIncomeByKey(obj);
 				DialogLauncher.ShowDialogSafely(() => new DividendObjectWindow(GetUserSession(), dividendObjects), GetHost().GetOwnerWindow());
 			}
@@ -277,8 +277,8 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 			AustralianDividendObject obj;
 			if (dataHolder.TryGetObject(GetGrid().SelectedItem.AustralianDividendObject.TypeSafeAustralianDividendObjectID, out obj))
 			{
-				dataHolder.GetSplits().Incomes().Load(obj);
-				dataHolder.GetSplits().Incomes().Refresh(obj);
+				dataHolder.GetSplits().Incomes().Add(obj);
+				dataHolder.GetSplits().Incomes().Remove(obj);
 				// The changes are committed only when the object was found.
 				dataHolder.GetSession().Refresh();
 			}

@@ -299,7 +299,7 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
             {
                 // The object is attached to the dividend set before its details are requested from
                 // the same options.
-                dataHolder.GetOptions().Incomes().Attach(dividendObject);
+                dataHolder.GetOptions().Incomes().Add(dividendObject);
                 var details = dataHolder.GetOptions().GetIncomeByKey(dividendObject);
                 DialogLauncher.ShowDialogSafely(() => new DividendDetailsView(GetUserSession(), details), GetHost().GetOwnerWindow());
             }
@@ -323,8 +323,8 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
             {
                 // The object is attached first, so the set tracks it and can mark it deleted.
                 // Nothing is persisted until CommitChanges.
-                dataHolder.GetOptions().Incomes().Attach(dividendObject);
-                dataHolder.GetOptions().Incomes().Delete(dividendObject);
+                dataHolder.GetOptions().Incomes().Add(dividendObject);
+                dataHolder.GetOptions().Incomes().Remove(dividendObject);
                 dataHolder.GetSession().Refresh();
             }
         }

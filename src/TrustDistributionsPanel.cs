@@ -294,7 +294,7 @@ public sealed partial class TrustDistributionsPanel:
       {
         // The object is included in the distributions collection before related distributions are
         // looked up or before it is deleted, so those operations work on a tracked member.
-        userData.GetCashFlows().Incomes().Include(distributionObject);
+        userData.GetCashFlows().Incomes().Add(distributionObject);
         IReadOnlyModelCollection<TrustDistributionObject, TrustDistributionObject> distributions = userData.GetCashFlows().GetIncomeByKey(distributionObject);
         DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow2(GetUserSession(), distributions), GetHost().GetOwnerWindow());
       }
@@ -311,8 +311,8 @@ public sealed partial class TrustDistributionsPanel:
       TrustDistributionObject distributionObject;
       if (userData.TryGetObject(GetGrid().SelectedItem.TrustDistributionObject.TypeSafeTrustDistributionObjectID, out distributionObject))
       {
-        userData.GetCashFlows().Incomes().Include(distributionObject);
-        userData.GetCashFlows().Incomes().Delete(distributionObject);
+        userData.GetCashFlows().Incomes().Add(distributionObject);
+        userData.GetCashFlows().Incomes().Remove(distributionObject);
         // Changes are committed at once; the grid reloads only through the change message, not
         // here.
         userData.GetSession().Refresh();
