@@ -99,7 +99,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
                 // account before being passed to the launched action.
                 Dictionary<string, object> parameters = new Dictionary<string, object>();
 
-                AccountSerializer.Fill(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(parameters));
+                AccountSerializer.AppendAccountFields(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(parameters));
                 ActionLauncher.Launch(GetUserSession(), DomainCatalog.Current().GetAccountEntry(), parameters, GetHost().GetOwnerWindow());
             }
         }));
