@@ -8,6 +8,10 @@ using PortfolioManager.BusinessModel;
 
 public sealed class TradeExpenseProvider : TradeExpenseDateFilter
 {
+  public TradeExpenseProvider(IBusinessModelState state) : base(state, GetAllTradeExpenses(state))
+  {
+  }
+
   /// <summary>
   /// The query runs lazily. Each stored record inside the state's data range is mapped through the
   /// business model cache.
