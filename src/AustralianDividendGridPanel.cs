@@ -39,7 +39,7 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
         // the starting value.
         UpdateGridOutputButtonsState();
 
-        CreateJob().ViewContent = GetGridViewPanel().Grid;
+        CreateJob().ViewContent = GetGrid().Grid;
 
         SubscribeToEvents();
     }
@@ -58,6 +58,16 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
         });
 
         _refreshItemClickHandler = new WeakEventListener<DevExpress.Xpf.Bars.ItemClickEventArgs>((s, e) => Refresh());
+    }
+
+    /// <summary>
+    /// The date range items that UpdateGridOutputButtonsState follows and the refresh button.
+    /// </summary>
+    private void SetupGridMenu()
+    {
+        AddPanelBar();
+        AddDateRangeBarItems(_customGridViewPanelModel.DateTimeRange);
+        AddRefreshBarItem(_refreshItemClickHandler);
     }
 
     private void SetupPropertyChangeHandling()
@@ -79,7 +89,7 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
         // Read into a local so the whole load uses one snapshot even if a later refresh replaces
         // the field.
         var customWorkingViewPanelModel = _customWorkingViewPanelModel;
-        var sessionDataSource = new BusinessModelStateImpl(GetParentSessionData());
+        var sessionDataSource = new BusinessModelStateImpl(GetUserSession());
 
         // The date range is applied only when ShowAll is off; with ShowAll on, the session's range
         // is left unchanged.
@@ -88,7 +98,7 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
             // An invalid range is logged and skipped, so loading goes on with the session's range
             // instead of stopping.
             if (customWorkingViewPanelModel.GetDateTimeRange().IsValid(false))
-                sessionDataSource.DataRange.SetRange(true, (IDateRange)customWorkingViewPanelModel.GetDateTimeRange());
+                sessionDataSource.DataRange.ExtendRange(true, (IDateRange)customWorkingViewPanelModel.GetDateTimeRange());
             else
                 LogMessage(MessageType.Error, "The custom grid user interface settings is invalid. It has not set any selected accounts to view.");
         }

@@ -66,9 +66,17 @@ public abstract class GridViewPanelBase<TRow, TModel> : AsyncViewModelBase<ListV
     /// </summary>
     protected void AddDateRangeBarItems(ObservableDateTimeRange dateTimeRange)
     {
-        CreateJob().AddDateEdit(name, ResourceStrings.Lookup(-467572055), ResourceStrings.Lookup(-467572055), name, null,
+        AddDateRangeBarItems(dateTimeRange, ResourceStrings.Lookup(-467572055), ResourceStrings.Lookup(-467572146));
+    }
+
+    /// <summary>
+    /// The same items under the names a panel looks them up by.
+    /// </summary>
+    protected void AddDateRangeBarItems(ObservableDateTimeRange dateTimeRange, string startItemName, string endItemName)
+    {
+        CreateJob().AddDateEdit(name, startItemName, ResourceStrings.Lookup(-467572055), name, null,
             dateTimeRange, range => range.Start, null);
-        CreateJob().AddDateEdit(name, ResourceStrings.Lookup(-467572146), ResourceStrings.Lookup(-467572146), name, null,
+        CreateJob().AddDateEdit(name, endItemName, ResourceStrings.Lookup(-467572146), name, null,
             dateTimeRange, range => range.End, null);
     }
 
@@ -78,7 +86,12 @@ public abstract class GridViewPanelBase<TRow, TModel> : AsyncViewModelBase<ListV
     /// </summary>
     protected void AddTradeFilterBarItem(IWeakEventListener listener)
     {
-        CreateJob().AddButton(name, ResourceStrings.Lookup(-467572281), ResourceStrings.Lookup(-467572281), name,
+        AddTradeFilterBarItem(listener, ResourceStrings.Lookup(-467572281));
+    }
+
+    protected void AddTradeFilterBarItem(IWeakEventListener listener, string itemName)
+    {
+        CreateJob().AddButton(name, itemName, ResourceStrings.Lookup(-467572281), name,
             ResourceStrings.Lookup(-467572281), listener, null);
     }
 

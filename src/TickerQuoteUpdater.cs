@@ -24,6 +24,22 @@ public static class TickerQuoteUpdater
     }
 
     /// <summary>
+    /// The trade takes its ticker's latest quote of the given kind; false when the feed has none,
+    /// or only one older than the trade's buy time, and the trade keeps its price.
+    /// </summary>
+    public static bool TryUpdateTickerQuote(DataFeedSession dataFeed, TradeBase trade, TickerQuotesType quotesType)
+    {
+        if (QuoteSeriesLoader.TryGetQuote(dataFeed, trade.Ticker.TickerKey, quotesType, out var quote) && quote.DateTime >= trade.BuyDateTime)
+        {
+            trade.TickerPrice = DecimalConverter.ToNullableDecimal(quote.Close);
+            trade.TickerPriceDateTime = quote.DateTime;
+            return true;
+        }
+
+        return false;
+    }
+
+    /// <summary>
     /// Every trade takes the latest quote of the given kind, e.g. after the quote type changed.
     /// </summary>
     public static void UpdateAllListQuotes(DataFeedSession dataFeed, IReadOnlyDictionary<TickerKey, IReadOnlyCollection<TradeBase>> tradesByTicker,

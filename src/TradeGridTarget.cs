@@ -43,7 +43,7 @@ public sealed partial class TradeGridTarget : BasicTradeGridViewPanel<TickerKey,
 		// Syncs the filter buttons' enabled state with the initial ShowAll value, since the change
 		// link below fires only on later changes.
 		UpdateShowAllMode();
-		CreateJob().ViewContent = GetDockItem().Grid;
+		CreateJob().ViewContent = GetGrid().Grid;
 
 		RegisterForMessages();
 	}
@@ -82,6 +82,24 @@ public sealed partial class TradeGridTarget : BasicTradeGridViewPanel<TickerKey,
 		});
 		_FilterTradeBarItemClickHandler = new WeakEventListener<ItemClickEventArgs>(OpenTradeFilterWindow);
 		_CustomGridBarItemClickHandler = new WeakEventListener<ItemClickEventArgs>((sender, e) => Refresh());
+	}
+
+
+	/// <summary>
+	/// The items UpdateShowAllMode looks up by name (the date range and the trade filter window),
+	/// the quote type the rows are priced by and the reload button.
+	/// </summary>
+	private void SetupBarItems()
+	{
+		AddPanelBar();
+		AddDateRangeBarItems(_Model.DateTimeRange, "OpenFiltersWindowBarButtonItemName", "LoadFiltersWindowBarButtonItemName");
+		AddTradeFilterBarItem(_FilterTradeBarItemClickHandler, "SelectTradeFilterWindowBarButtonItemName");
+
+		CreateJob().AddBar(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569458), 0);
+		CreateJob().AddComboBoxEdit(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569549), ResourceStrings.Lookup(-467569640),
+			ResourceStrings.Lookup(-467569458), typeof(TickerQuotesType), _Model, model => model.TickerQuotesType, null);
+
+		AddRefreshBarItem(_CustomGridBarItemClickHandler);
 	}
 
 

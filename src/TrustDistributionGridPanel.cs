@@ -38,7 +38,7 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
         UpdateCaption();
         // ViewContent needs the grid, and UpdateCaption above already reads bar items from the
         // same job.
-        CreateJob().ViewContent = GetGridView().Grid;
+        CreateJob().ViewContent = GetGrid().Grid;
 
         AddListeners();
     }
@@ -65,6 +65,16 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
         });
     }
 
+    /// <summary>
+    /// The date range items that UpdateCaption follows and the reload button.
+    /// </summary>
+    private void InitializeBarItemListeners()
+    {
+        AddPanelBar();
+        AddDateRangeBarItems(model.DateTimeRange);
+        AddRefreshBarItem(showAllItemClickEventListener);
+    }
+
     private void InitializePropertyChangedLinks()
     {
         // The bar item state is recomputed whenever ShowAll changes.
@@ -81,22 +91,22 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
 
     protected override Optional<ListValuePair<DataRow2<TrustDistribution>, DividendViewModel>> LoadSourceRecords()
     {
-        var scope = new BusinessModelStateImpl(GetDatabaseSchema());
+        var scope = new BusinessModelStateImpl(GetUserSession());
 
         // Without ShowAll, the data range is limited to the snapshot's date range before any rows
         // are built.
         if (!cw.GetShowAll())
         {
-            if (cw.GetDateTimeRange().AvailableForWorkingCopy(false))
+            if (cw.GetDateTimeRange().IsValid(false))
             {
-                scope.DataRange.Refresh(true, cw.GetDateTimeRange()); //not so nice hack for working copy yearMonth list filtering
+                scope.DataRange.ExtendRange(true, cw.GetDateTimeRange()); //not so nice hack for working copy yearMonth list filtering
             }
             else
             {
                 LogMessage(MessageType.Error, "Filtter ülesütése is kirim hatoságp boldt!");
             }
             
-            scope.DataRange.Refresh(true, cw.GetDateTimeRange()); //not so nice hack for working copy yearMonth list filtering
+            scope.DataRange.ExtendRange(true, cw.GetDateTimeRange()); //not so nice hack for working copy yearMonth list filtering
         }
 
         // If the grid definition cannot be found, an empty result is returned after logging,
@@ -163,9 +173,9 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
     /// </summary>
     private void UpdateCaption()
     {
-        var showAllBarItem = CreateJob().BarItems[BarItemName.ShowAllItem];
+        var showAllBarItem = CreateJob().BarItems[ResourceStrings.Lookup(-467572055)];
         showAllBarItem.IsEnabled = !model.ShowAll;
 
-        CreateJob().BarItems[BarItemName.ChooseYearMonthListItem].IsEnabled = !model.ShowAll;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467572146)].IsEnabled = !model.ShowAll;
     }
 }
