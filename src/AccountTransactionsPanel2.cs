@@ -107,6 +107,18 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		});
 	}
 
+	/// <summary>
+	/// The edit and delete actions that UpdateMenuButtonEnabledState toggles on the bar, the date
+	/// range items that UpdateShowAllCompatibleMenus follows and the reload button.
+	/// </summary>
+	private void InitializeAccountGridViewPanelMenu() {
+		AddPanelBar();
+		AddRowActionBarItem(ResourceStrings.Lookup(-467570716), ResourceStrings.Lookup(-467471017), ResourceStrings.Lookup(-467570812), weakEditMenuButtonClickListener);
+		AddRowActionBarItem(ResourceStrings.Lookup(-467570767), ResourceStrings.Lookup(-467570857), ResourceStrings.Lookup(-467570828), weakDeleteMenuButtonClickListener);
+		AddDateRangeBarItems(accountGridViewPanelModel.DateTimeRange);
+		AddRefreshBarItem(weakRefreshMenuButtonClickListener);
+	}
+
 	private void InitializeRelations() {
 		GetGrid().AddConverterColumn(r => r.TransactionDate, ResourceStrings.Lookup(-467443449), null);
 		GetGrid().AddConverterColumn(r => r.Category, ResourceStrings.Lookup(-467416658), null);
@@ -130,8 +142,8 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 	protected override Optional<ListValuePair<IAccountTransaction, DividendViewModel>> CreateLoadTask() {
 		BusinessModelStateImpl readSettings = new BusinessModelStateImpl(GetUserSession());
 		if (!accountGridViewPanelReloadInfo.GetShowAll()) {
-			if (accountGridViewPanelReloadInfo.GetDateTimeRange().IsDefaultDateInfo(false)) {
-				readSettings.DataRange.SetValue(true, accountGridViewPanelReloadInfo.GetDateTimeRange());
+			if (accountGridViewPanelReloadInfo.GetDateTimeRange().IsValid(false)) {
+				readSettings.DataRange.ExtendRange(true, accountGridViewPanelReloadInfo.GetDateTimeRange());
 			} else {
 				LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571948));
 			}
@@ -139,7 +151,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 
 		// A missing account yields an empty optional after the error message, so the grid gets no
 		// rows rather than an exception.
-		if (!readSettings.BusinessModelCache.TryGetValue(readSettings, accountObjectID, out Account account)) {
+		if (!readSettings.BusinessModelCache.TryGetAccount(readSettings, accountObjectID, out Account account)) {
 			LogMessage(MessageType.Error, ResourceStrings.Lookup(-467571228));
 			return OptionFactory.GetSharedInstance();
 		}
@@ -185,7 +197,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 		AccountTransactionList accountTransactionList = new AccountTransactionList(sessionCommitter, false, accountObject);
 		// The transaction is loaded into the list before its key is resolved, so the edit window
 		// gets a collection holding that row.
-		accountTransactionList.GetTransactions().Load(accountTransactionObject);
+		accountTransactionList.GetTransactions().Add(accountTransactionObject);
 		IReadOnlyModelCollection<AccountTransactionObject, AccountTransactionObject> transactionCollection = accountTransactionList.ResolveTransactionKey(accountTransactionObject);
 		DialogLauncher.ShowDialogSafely(() => new EditAccountTransactionWindow(GetUserSession(), transactionCollection), GetHost().GetOwnerWindow());
 	}
@@ -202,7 +214,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 
 		AccountTransactionList accountTransactionList = new AccountTransactionList(sessionCommitter, false, accountObject);
 		// The object must be loaded into the list before Remove can find it.
-		accountTransactionList.GetTransactions().Load(accountTransactionObject);
+		accountTransactionList.GetTransactions().Add(accountTransactionObject);
 		accountTransactionList.GetTransactions().Remove(accountTransactionObject);
 		// Refresh runs after the removal, in the same committer that fetched both objects.
 		sessionCommitter.Refresh();

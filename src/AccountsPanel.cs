@@ -99,7 +99,7 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
                 // account before being passed to the launched action.
                 Dictionary<string, object> parameters = new Dictionary<string, object>();
 
-                AccountSerializer.Fill(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(parameters));
+                AccountSerializer.AppendAccountFields(GetGrid().SelectedItem, SequenceExtensions.ToSingleEnumerable(parameters));
                 ActionLauncher.Launch(GetUserSession(), DomainCatalog.Current().GetAccountEntry(), parameters, GetHost().GetOwnerWindow());
             }
         }));
@@ -197,6 +197,21 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
 
     #endregion
 
+    /// <summary>
+    /// The open and update actions sit on the panel's bar as well as in the row menu; the date
+    /// range items follow ShowAll (RegulateMenuBarButtons).
+    /// </summary>
+    private void DefineMenuBarButtons()
+    {
+        AddPanelBar();
+        AddRowActionBarItem(ResourceStrings.Lookup(-467574022), ResourceStrings.Lookup(-467574129),
+            ResourceStrings.Lookup(-467574126), _openAccountListener);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467574205), ResourceStrings.Lookup(-467574166),
+            ResourceStrings.Lookup(-467574145), _updateAccountListener);
+        AddDateRangeBarItems(_gridViewPanelModel.DateTimeRange);
+        AddRefreshBarItem(_reloadListener);
+    }
+
     #region Columns
 
     public void BindGridColumns()
@@ -255,9 +270,9 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
         // query.
         if (!_workingCopy.IsNotValid())
         {
-            if (_workingCopy.GetViewPanelModel().AreValidBaseValues(false))
+            if (_workingCopy.GetViewPanelModel().IsValid(false))
             {
-                queryConfiguration.DataRange.SetupAccountNonEssentialProperties(true, _workingCopy.GetViewPanelModel());
+                queryConfiguration.DataRange.ExtendRange(true, _workingCopy.GetViewPanelModel());
             }
             else
             {

@@ -90,6 +90,22 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 	}
 
 	/// <summary>
+	/// The row actions that SelectedItemPropertyChangedAction toggles on the bar, the date range
+	/// items and the refresh button.
+	/// </summary>
+	private void InitializeViewPanelBarButtonContent()
+	{
+		AddPanelBar();
+		AddRowActionBarItem(ResourceStrings.Lookup(-467573289), ResourceStrings.Lookup(-467478784), ResourceStrings.Lookup(-467573257), _editDividendListener);
+		AddRowActionBarItem(ResourceStrings.Lookup(-467573341), ResourceStrings.Lookup(-467573439), ResourceStrings.Lookup(-467573402), _deleteDividendListener);
+		AddRowActionBarItem(ResourceStrings.Lookup(-467573488), ResourceStrings.Lookup(-467479103), ResourceStrings.Lookup(-467573465), _showIncomeTransactionListener);
+		AddRowActionBarItem(ResourceStrings.Lookup(-467576100), ResourceStrings.Lookup(-467576091), ResourceStrings.Lookup(-467576180), _showCashTransactionListener);
+		AddRowActionBarItem(ResourceStrings.Lookup(-467576160), ResourceStrings.Lookup(-467576245), ResourceStrings.Lookup(-467576225), _showDividendDetailsListener);
+		AddDateRangeBarItems(_modelContent.DateTimeRange);
+		AddRefreshBarItem(_refreshListener);
+	}
+
+	/// <summary>
 	/// Every row menu button starts disabled. SelectedItemPropertyChangedAction enables them once a
 	/// row is selected.
 	/// </summary>
@@ -156,7 +172,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 		{
 			if (_workingContent.GetDateTimeRange().IsValid(false))
 			{
-				modelState.DataRange.SetRange(true, _workingContent.GetDateTimeRange());
+				modelState.DataRange.ExtendRange(true, _workingContent.GetDateTimeRange());
 			}
 			else
 			{
@@ -227,7 +243,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 		// selected, and it does not apply the grid's date filter.
 		var dataHolder = new UserDataHolder(GetUserSession().GetUserId(), false, true);
 		DialogLauncher.ShowDialogSafely(
-			() => new AustralianDividendWindow2(GetUserSession(), dataHolder.GetSplits().GetAustralianDividendObjects()),
+			() => new AustralianDividendWindow2(GetUserSession(), dataHolder.GetSplits().Incomes()),
 			GetHost().GetOwnerWindow());
 	}
 
@@ -243,8 +259,8 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 			// elsewhere, the click does nothing and shows no message.
 			if (dataHolder.TryGetObject(GetGrid().SelectedItem.AustralianDividendObject.TypeSafeAustralianDividendObjectID, out obj))
 			{
-				dataHolder.GetSplits().GetAustralianDividendObjects().Load(obj);
-				var dividendObjects = dataHolder.GetSplits().GetEditCollection(obj);
+				dataHolder.GetSplits().Incomes().Add(obj);
+				var dividendObjects = dataHolder.GetSplits().GetIncomeByKey(obj);
 				DialogLauncher.ShowDialogSafely(() => new DividendObjectWindow(GetUserSession(), dividendObjects), GetHost().GetOwnerWindow());
 			}
 		}
@@ -261,8 +277,8 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 			AustralianDividendObject obj;
 			if (dataHolder.TryGetObject(GetGrid().SelectedItem.AustralianDividendObject.TypeSafeAustralianDividendObjectID, out obj))
 			{
-				dataHolder.GetSplits().GetAustralianDividendObjects().Load(obj);
-				dataHolder.GetSplits().GetAustralianDividendObjects().Refresh(obj);
+				dataHolder.GetSplits().Incomes().Add(obj);
+				dataHolder.GetSplits().Incomes().Remove(obj);
 				// The changes are committed only when the object was found.
 				dataHolder.GetSession().Refresh();
 			}

@@ -109,13 +109,13 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
     protected override Optional<ListValuePair<Dividend, DividendViewModel>> CreateLoadTask()
     {
         BusinessModelStateImpl dataState = new BusinessModelStateImpl(GetUserSession());
-        // A query range is applied only when the panel is not itself working on a working copy.
-        if (!_gridViewPanelModelWorkingCopy.IsWorkingCopy())
+        // The date range is applied only while ShowAll is off.
+        if (!_gridViewPanelModelWorkingCopy.ShowAll())
         {
-            // An unsaved query is never used for loading. The user sees an error, and the loader
-            // is still built, just without a query range.
-            if (_gridViewPanelModelWorkingCopy.GetSelectedGQLQueryModel().IsSaved(false))
-                dataState.DataRange.SetGQLQueryModelForLoad(true, (IDateRange)_gridViewPanelModelWorkingCopy.GetSelectedGQLQueryModel());
+            // An invalid range is never used for loading. The user sees an error, and the loader
+            // is still built, just without a date range.
+            if (_gridViewPanelModelWorkingCopy.DateTimeRange().IsValid(false))
+                dataState.DataRange.ExtendRange(true, _gridViewPanelModelWorkingCopy.DateTimeRange());
             else
                 LogMessage(PortfolioManager.Core.MessageType.Error, ResourceStrings.Lookup(-467571948));
         }
@@ -186,6 +186,21 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
         GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(ShowDocumentButtonNameId), ResourceStrings.Lookup(-467576091), ResourceStrings.Lookup(-467576180), _ShowDocumentBarButtonListener, _InitializeBarButtonContent);
         GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(DistributionsButtonNameId), ResourceStrings.Lookup(-467576245), ResourceStrings.Lookup(-467576225), _DistributionsBarButtonListener, _InitializeBarButtonContent);
         GetGrid().AddRowCellMenuButton(ResourceStrings.Lookup(LaunchActionButtonNameId), ResourceStrings.Lookup(-467573812), ResourceStrings.Lookup(-467573778), _LaunchActionBarButtonListener, _InitializeBarButtonContent);
+    }
+
+    /// <summary>
+    /// The row actions that _SetControlsBasedOnSelection toggles on the bar and the date range items
+    /// that _UpdateShowAllBarButtons follows.
+    /// </summary>
+    private void SetGridFormatting()
+    {
+        AddPanelBar();
+        AddRowActionBarItem(ResourceStrings.Lookup(EditDividendButtonNameId), ResourceStrings.Lookup(-467478749), ResourceStrings.Lookup(-467573257), _EditDividendBarButtonListener);
+        AddRowActionBarItem(ResourceStrings.Lookup(DeleteDividendButtonNameId), ResourceStrings.Lookup(-467576744), ResourceStrings.Lookup(-467573402), _DeleteDividendBarButtonListener);
+        AddRowActionBarItem(ResourceStrings.Lookup(AddDocumentButtonNameId), ResourceStrings.Lookup(-467479103), ResourceStrings.Lookup(-467573465), _AddDocumentBarButtonListener);
+        AddRowActionBarItem(ResourceStrings.Lookup(ShowDocumentButtonNameId), ResourceStrings.Lookup(-467576091), ResourceStrings.Lookup(-467576180), _ShowDocumentBarButtonListener);
+        AddRowActionBarItem(ResourceStrings.Lookup(DistributionsButtonNameId), ResourceStrings.Lookup(-467576245), ResourceStrings.Lookup(-467576225), _DistributionsBarButtonListener);
+        AddDateRangeBarItems(_gridViewPanelModel.DateTimeRange);
     }
 
     /// <summary>
@@ -284,8 +299,8 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
             {
                 // The object is attached to the dividend set before its details are requested from
                 // the same options.
-                dataHolder.GetOptions().GetDividendSet().Attach(dividendObject);
-                var details = dataHolder.GetOptions().GetDividendDetails(dividendObject);
+                dataHolder.GetOptions().Incomes().Add(dividendObject);
+                var details = dataHolder.GetOptions().GetIncomeByKey(dividendObject);
                 DialogLauncher.ShowDialogSafely(() => new DividendDetailsView(GetUserSession(), details), GetHost().GetOwnerWindow());
             }
         }
@@ -308,8 +323,8 @@ public sealed partial class DividendsGridPanel : GridViewPanelBase<Dividend, Div
             {
                 // The object is attached first, so the set tracks it and can mark it deleted.
                 // Nothing is persisted until CommitChanges.
-                dataHolder.GetOptions().GetDividendSet().Attach(dividendObject);
-                dataHolder.GetOptions().GetDividendSet().Delete(dividendObject);
+                dataHolder.GetOptions().Incomes().Add(dividendObject);
+                dataHolder.GetOptions().Incomes().Remove(dividendObject);
                 dataHolder.GetSession().Refresh();
             }
         }

@@ -342,10 +342,10 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         // buttons.
         if (SettingsSnapshot.GetShowAll() == false)
         {
-            // If no date option is chosen, an error message is shown but loading carries on
+            // If the date range is not valid, an error message is shown but loading carries on
             // without a date criterion. The user still sees trades, filtered only by status and
             // the list filter.
-            if (SettingsSnapshot.GetDateRange().GetIsAtleastOneOptionYes(false))
+            if (SettingsSnapshot.GetDateRange().IsValid(false))
             {
                 TradeLoader.TradeFilterList.AddItem(TradeFilterCriteria.ForDataRange(SettingsSnapshot.GetDateRange()));
             }
@@ -372,7 +372,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                 Currency SourceCurrency = Trade.TickerCurrencyConversionRate.SourceCurrency;
                 Currency TargetCurrency = Trade.TickerCurrencyConversionRate.TargetCurrency;
 
-                if (TradeLoader.CurrencyConverter.TryGetCurrencyConverter(SourceCurrency, TargetCurrency, out CurrencyConverter3 CurrencyConverter))
+                if (TradeLoader.CurrencyConverter.TryGetExchangeRate(SourceCurrency, TargetCurrency, out CurrencyConverter3 CurrencyConverter))
                 {
                     TradeTickers.Add(CurrencyConverter.CurrencyPairTicker.TickerKey, Trade);
                 }
@@ -390,10 +390,10 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                 if (TradeExpense.ToAccountCurrencyCurrencyConversionRate.IsConversionNeeded &&
                     TradeExpense.ToAccountCurrencyCurrencyConversionRate.IsConversionNeeded)
                 {
-                    Currency SourceCurrency = TradeExpense.ToAccountCurrencyCurrencyConversionRate.SourceCurrency;
-                    Currency TargetCurrency = TradeExpense.ToAccountCurrencyCurrencyConversionRate.TargetCurrency;
+                    Currency SourceCurrency = TradeExpense.ToAccountCurrencyCurrencyConversionRate.BaseCurrency;
+                    Currency TargetCurrency = TradeExpense.ToAccountCurrencyCurrencyConversionRate.QuoteCurrency;
 
-                    if (TradeLoader.CurrencyConverter.TryGetCurrencyConverter(SourceCurrency, TargetCurrency, out CurrencyConverter3 CurrencyConverter))
+                    if (TradeLoader.CurrencyConverter.TryGetExchangeRate(SourceCurrency, TargetCurrency, out CurrencyConverter3 CurrencyConverter))
                     {
                         TradeCommissionTickers.Add(CurrencyConverter.CurrencyPairTicker.TickerKey, TradeExpense);
                         ConversionIsNeeded = true;
@@ -406,10 +406,10 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                     TradeExpense.ToTradeCurrencyCurrencyConversionRate.IsConversionNeeded &&
                     TradeExpense.ToTradeCurrencyCurrencyConversionRate.CanUpdateConversionRate)
                 {
-                    Currency TradeCurrency = TradeExpense.ToTradeCurrencyCurrencyConversionRate.SourceCurrency;
-                    Currency AccountCurrency = TradeExpense.ToTradeCurrencyCurrencyConversionRate.TargetCurrency;
+                    Currency TradeCurrency = TradeExpense.ToTradeCurrencyCurrencyConversionRate.BaseCurrency;
+                    Currency AccountCurrency = TradeExpense.ToTradeCurrencyCurrencyConversionRate.QuoteCurrency;
 
-                    if (TradeLoader.CurrencyConverter.TryGetCurrencyConverter(TradeCurrency, AccountCurrency, out CurrencyConverter3 CurrencyConverter))
+                    if (TradeLoader.CurrencyConverter.TryGetExchangeRate(TradeCurrency, AccountCurrency, out CurrencyConverter3 CurrencyConverter))
                     {
                         TradeCommissionTickers.Add(CurrencyConverter.CurrencyPairTicker.TickerKey, TradeExpense);
                     }
@@ -419,7 +419,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
 
         // The lookup captures a read-only view of the loader's cache, so it stays consistent with
         // the list returned alongside it.
-        TickerTradeLookup Lookup = new TickerTradeLookup(TradeLoader.BusinessModelCache.ToReadOnly(), TradeTickers, TradeCommissionTickers);
+        TickerTradeLookup Lookup = new TickerTradeLookup(TradeLoader.BusinessModelCache.GetTickerTradeBases(), TradeTickers, TradeCommissionTickers);
 
         // Binding the dispatcher lets later property changes on these models reach the grid on the
         // UI thread.
@@ -713,7 +713,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     {
         DialogLauncher.ShowDialogSafely(() =>
         {
-            AustralianDividendWindow2 Window = new AustralianDividendWindow2(GetUserSession(), UserData.GetSplits().GetCollection());
+            AustralianDividendWindow2 Window = new AustralianDividendWindow2(GetUserSession(), UserData.GetSplits().Incomes());
             // The market is set before the ticker so the window's first page opens on the ticker's
             // own market.
             Window.ViewModel().IncomeWindowPageOneModel.SelectedMarketObject = StockTicker.MarketObject;
@@ -726,7 +726,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     {
         DialogLauncher.ShowDialogSafely(() =>
         {
-            NewDividendWindow Window = new NewDividendWindow(GetUserSession(), UserData.GetOptions().GetCollection());
+            NewDividendWindow Window = new NewDividendWindow(GetUserSession(), UserData.GetOptions().Incomes());
             Window.GetViewModel().IncomeWindowPageOneModel.SelectedMarketObject = StockTicker.MarketObject;
             Window.GetViewModel().DividendObject.StockTickerObject = StockTicker;
             return Window;
@@ -737,7 +737,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     {
         DialogLauncher.ShowDialogSafely(() =>
         {
-            TrustDistributionWindow Window = new TrustDistributionWindow(GetUserSession(), UserData.GetCashFlows().GetCollection());
+            TrustDistributionWindow Window = new TrustDistributionWindow(GetUserSession(), UserData.GetCashFlows().Incomes());
             Window.GetViewModel().IncomeWindowPageOneModel.SelectedMarketObject = StockTicker.MarketObject;
             Window.GetViewModel().TrustDistributionObject.StockTickerObject = StockTicker;
             return Window;
@@ -805,6 +805,33 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     private static void DisableItem(BarButtonItem Item)
     {
         Item.IsEnabled = false;
+    }
+
+    /// <summary>
+    /// The row actions that UpdateSelectedTradeButtons toggles on the bar, the date range and trade
+    /// filter items that UpdateShowAllButtons follows, the quote type the rows are priced by and
+    /// the reload button.
+    /// </summary>
+    private void SetupBarItems()
+    {
+        AddPanelBar();
+        AddRowActionBarItem(ResourceStrings.Lookup(-467574804), ResourceStrings.Lookup(-467574795), ResourceStrings.Lookup(-467569130), RemoveTradeActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467574976), ResourceStrings.Lookup(-467574932), ResourceStrings.Lookup(-467575029), RecalculateTradeActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467577042), ResourceStrings.Lookup(-467577650), ResourceStrings.Lookup(-467575581), TradeActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467575653), ResourceStrings.Lookup(-467575646), ResourceStrings.Lookup(-467576180), EditTradeActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467577618), ResourceStrings.Lookup(-467428033), ResourceStrings.Lookup(-467575705), CloseTradeActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467576300), ResourceStrings.Lookup(-467479536), ResourceStrings.Lookup(-467576265), AddAustralianDividendActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467576719), ResourceStrings.Lookup(-467479502), ResourceStrings.Lookup(-467576265), AddDividendActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467577614), ResourceStrings.Lookup(-467479082), ResourceStrings.Lookup(-467577700), AddTrustDistributionActionInterface);
+        AddRowActionBarItem(ResourceStrings.Lookup(-467577788), ResourceStrings.Lookup(-467577755), ResourceStrings.Lookup(-467577829), ShowTradeDetailsActionInterface);
+        AddDateRangeBarItems(SettingsModel.DateTimeRange);
+        AddTradeFilterBarItem(SelectFilterActionInterface);
+
+        CreateJob().AddBar(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569458), 0);
+        CreateJob().AddComboBoxEdit(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569549), ResourceStrings.Lookup(-467569640),
+            ResourceStrings.Lookup(-467569458), typeof(TickerQuotesType), SettingsModel, model => model.TickerQuotesType, null);
+
+        AddRefreshBarItem(ReloadTradesActionInterface);
     }
 
     /// <summary>

@@ -93,6 +93,16 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
             });
     }
 
+    /// <summary>
+    /// The date range items that UpdateBarItemStates follows and the reload button.
+    /// </summary>
+    private void AddBarButtons()
+    {
+        AddPanelBar();
+        AddDateRangeBarItems(tradeExpensesGridViewPanelModel.DateTimeRange);
+        AddRefreshBarItem(addTradeExpenseClickedEventHandler);
+    }
+
     private void UpdateBarItemStates()
     {
         // Both bar items are enabled only while ShowAll is off, so date filtering can be changed
@@ -131,7 +141,7 @@ public sealed partial class TradeExpensesGridPanel : GridViewPanelBase<Portfolio
         {
             if(viewState.GetDateTimeRange().IsValid(false))
             {
-                controller.DataRange.SetSearchRangeData(true, viewState.GetDateTimeRange());
+                controller.DataRange.ExtendRange(true, viewState.GetDateTimeRange());
             }
             else
             {

@@ -100,6 +100,22 @@ public sealed partial class TrustDistributionsPanel:
     MessageManager.GetInstance().Subscribe(Views.MessageType.ReloadIncomes, GetSession(), _messageReceivedEventHandler, true);
   }
 
+  /// <summary>
+  /// The row actions that UpdateSelectionDependentItems toggles on the bar, the date range items
+  /// and the refresh button.
+  /// </summary>
+  private void RegisterBarItems()
+  {
+    AddPanelBar();
+    AddRowActionBarItem(ResourceStrings.Lookup(-467582422), ResourceStrings.Lookup(-467479355), ResourceStrings.Lookup(-467582411), _showDetailItemClickEventHandler);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467581966), ResourceStrings.Lookup(-467582061), ResourceStrings.Lookup(-467582029), _deleteSelectedRecordMenuButtonItemClickEventHandler);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467573488), ResourceStrings.Lookup(-467479103), ResourceStrings.Lookup(-467573465), _viewInPortfolioGridMenuItemClickEventHandler);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467576100), ResourceStrings.Lookup(-467576091), ResourceStrings.Lookup(-467576180), _copyAssetNameToClipBoardMenuItemClickEventHandler);
+    AddRowActionBarItem(ResourceStrings.Lookup(-467576160), ResourceStrings.Lookup(-467576245), ResourceStrings.Lookup(-467576225), _editItemClickEventHandler);
+    AddDateRangeBarItems(_gridViewMenuOptions.DateTimeRange);
+    AddRefreshBarItem(_refreshItemClickEventHandler);
+  }
+
   private void AddRowCellMenuButtons()
   {
     // Each row-cell button starts disabled. UpdateSelectionDependentItems enables it once a row is
@@ -232,7 +248,7 @@ public sealed partial class TrustDistributionsPanel:
     {
       if (_gridViewMenuWorkingCopy.GetDateTimeRange().IsValid(false))
       {
-        state.DataRange.SetRange(true, _gridViewMenuWorkingCopy.GetDateTimeRange());
+        state.DataRange.ExtendRange(true, _gridViewMenuWorkingCopy.GetDateTimeRange());
       }
       else
       {
@@ -263,7 +279,7 @@ public sealed partial class TrustDistributionsPanel:
     // A fresh data holder is built on each click so the summary window sees the current stored
     // distributions rather than the grid's cached rows.
     UserDataHolder userData = new UserDataHolder(GetUserSession().GetUserId(), false, true);
-    DialogLauncher.ShowDialogSafely(() => new TrustDistributionWindow(GetUserSession(), userData.GetCashFlows().GetTrustDistributions()), GetHost().GetOwnerWindow());
+    DialogLauncher.ShowDialogSafely(() => new TrustDistributionWindow(GetUserSession(), userData.GetCashFlows().Incomes()), GetHost().GetOwnerWindow());
   }
 
   private void OnShowDetailItemClick(object sender, ItemClickEventArgs e)
@@ -278,8 +294,8 @@ public sealed partial class TrustDistributionsPanel:
       {
         // The object is included in the distributions collection before related distributions are
         // looked up or before it is deleted, so those operations work on a tracked member.
-        userData.GetCashFlows().GetTrustDistributions().Include(distributionObject);
-        IReadOnlyModelCollection<TrustDistributionObject, TrustDistributionObject> distributions = userData.GetCashFlows().GetRelatedDistributions(distributionObject);
+        userData.GetCashFlows().Incomes().Add(distributionObject);
+        IReadOnlyModelCollection<TrustDistributionObject, TrustDistributionObject> distributions = userData.GetCashFlows().GetIncomeByKey(distributionObject);
         DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow2(GetUserSession(), distributions), GetHost().GetOwnerWindow());
       }
     }
@@ -295,8 +311,8 @@ public sealed partial class TrustDistributionsPanel:
       TrustDistributionObject distributionObject;
       if (userData.TryGetObject(GetGrid().SelectedItem.TrustDistributionObject.TypeSafeTrustDistributionObjectID, out distributionObject))
       {
-        userData.GetCashFlows().GetTrustDistributions().Include(distributionObject);
-        userData.GetCashFlows().GetTrustDistributions().Delete(distributionObject);
+        userData.GetCashFlows().Incomes().Add(distributionObject);
+        userData.GetCashFlows().Incomes().Remove(distributionObject);
         // Changes are committed at once; the grid reloads only through the change message, not
         // here.
         userData.GetSession().Refresh();
