@@ -1,0 +1,24 @@
+using System.Collections.Generic;
+using PortfolioManager.BusinessModel;
+
+/// <summary>
+/// Copies a trade group union's fields into each given parameter dictionary, under the names of
+/// the domain catalog's trade group union entry.
+/// </summary>
+public static class TradeGroupUnionSerializer
+{
+    public static void Serialize(TradeGroupUnion tradeGroupUnion, IEnumerable<IDictionary<string, object>> fieldDictionaries)
+    {
+        AppendTradeGroupUnionFields(tradeGroupUnion, fieldDictionaries);
+    }
+
+    public static void AppendTradeGroupUnionFields(TradeGroupUnion tradeGroupUnion, IEnumerable<IDictionary<string, object>> fieldDictionaries)
+    {
+        var values = new Dictionary<string, object>
+        {
+            [ResourceStrings.Lookup(-467430428)] = tradeGroupUnion.Name,
+            [ResourceStrings.Lookup(-467417051)] = tradeGroupUnion.Description,
+        };
+        DomainFieldWriter.Write(DomainCatalog.Current().GetTradeGroupUnionEntry(), fieldDictionaries, values);
+    }
+}
