@@ -52,6 +52,29 @@ public static class TickerFilePaths
     }
 
     /// <summary>
+    /// Empties the ticker's stored quotes of each chosen kind (the ticker manager's reload), so the
+    /// next feed run fetches them again.
+    /// </summary>
+    public static void ClearQuotes(DataSource dataSource, TickerKey tickerKey, IEnumerable<TickerQuotesType> quoteTypes)
+    {
+        foreach (TickerQuotesType quoteType in quoteTypes.Distinct())
+        {
+            switch (quoteType)
+            {
+                case TickerQuotesType.EndOfDay:
+                    dataSource.GetEndOfDayQuotes(tickerKey).Clear();
+                    break;
+                case TickerQuotesType.Realtime:
+                    dataSource.GetRealtimeQuotes(tickerKey).Clear();
+                    break;
+                case TickerQuotesType.Tick:
+                    dataSource.GetTickQuotes(tickerKey).Clear();
+                    break;
+            }
+        }
+    }
+
+    /// <summary>
     /// Writes only the quotes not stored yet, oldest first, and marks them stored, so a snapshot
     /// written twice adds nothing the second time.
     /// </summary>

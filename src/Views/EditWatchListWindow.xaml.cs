@@ -16,7 +16,7 @@ namespace Views
         checkId:
         "UnusedMemberInSuper.Global",
         Justification = "Just another view.")]
-    public sealed partial class EditWatchListWindow
+    public sealed partial class EditWatchListWindow : ManagerWindowBase
     {
         #region Properties
 
@@ -28,7 +28,7 @@ namespace Views
         /// <value>
         ///     The WatchListObjects.
         /// </value>
-        public ReadOnlyCustomBindingList<WatchListObject> WatchListObjects => Session.GetWatchListDataSource()
+        public ReadOnlyCustomBindingList<WatchListObject> WatchListObjects => Session.GetCurrencies()
                                                                                       .GetWatchLists()
                                                                                       .DatabaseModelObjectCollection;
         #endregion
@@ -93,7 +93,7 @@ namespace Views
 
             // The source is created before the dialog opens so that the editor has an object set
             // to fill in.
-            watchListSource = Session.GetWatchListDataSource().CreateWatchListSource();
+            watchListSource = Session.GetCurrencies().CreateWatchListSource();
 
             // The save below runs only after this call returns.
             DialogLauncher.ShowDialogSafely(
@@ -102,7 +102,7 @@ namespace Views
 
             // The database is saved however the editor was closed; nothing here checks whether
             // anything changed.
-            Session.GetDatabaseManager().SaveToDatabase();
+            Session.GetSession().CreateUnitOfWork().CommitChanges();
         }
         #endregion
 
@@ -121,11 +121,11 @@ namespace Views
                 {
                     WatchListDataSource.CreateWatchListForUser(
                         Session.UserObject,
-                        (IObjectEvents<WatchListObject>)Session.GetWatchListDataSource().GetWatchLists());
+                        (IObjectEvents<WatchListObject>)Session.GetCurrencies().GetWatchLists());
 
-                    Session.GetWatchListDataSource().GetWatchLists().Remove(this.SelectedWatchListObject);
+                    Session.GetCurrencies().GetWatchLists().Remove(this.SelectedWatchListObject);
 
-                    Session.GetDatabaseManager().SaveToDatabase();
+                    Session.GetSession().CreateUnitOfWork().CommitChanges();
                 }
             }
         }
@@ -147,12 +147,12 @@ namespace Views
                 DialogLauncher.ShowDialogSafely(
                     () => new AddEditWatchListView(
                         this.PortfolioManagerState,
-                        Session.GetWatchListDataSource().DeleteWatchList(this.SelectedWatchListObject)),
+                        Session.GetCurrencies().DeleteWatchList(this.SelectedWatchListObject)),
                     this);
 
                 // As in AddButtonClicked, the save runs after the dialog returns, whatever its
                 // outcome.
-                Session.GetDatabaseManager().SaveToDatabase();
+                Session.GetSession().CreateUnitOfWork().CommitChanges();
             }
         }
         #endregion
