@@ -30,9 +30,9 @@ public sealed class TransactionsViewModel : ViewModelBase {
         result.AddRange(userData.GetEvents().GetBuyTrades());
         result.AddRange(userData.GetGroups().GetPendingTradeCollection());
         result.AddRange(userData.GetGoals().GetItems());
-        result.AddRange(userData.GetSplits().GetItems());
-        result.AddRange(userData.GetOptions().GetItems());
-        result.AddRange(userData.GetCashFlows().GetItems());
+        result.AddRange(userData.GetSplits().GetPendingIncomes());
+        result.AddRange(userData.GetOptions().GetPendingIncomes());
+        result.AddRange(userData.GetCashFlows().GetPendingIncomes());
         return result;
     }
 

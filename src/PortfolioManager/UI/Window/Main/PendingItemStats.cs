@@ -60,7 +60,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 			() => Count);
 
 		PropertyChangedLinks distributionLinks = GetPropertyChangedLinks();
-		ReadOnlyCustomBindingList<TrustDistributionObject> distributions = this.session.GetCashFlows().nmk();
+		ReadOnlyCustomBindingList<TrustDistributionObject> distributions = this.session.GetCashFlows().GetPendingIncomes();
 		ParameterExpression distributionList = Expression.Parameter(
 			typeof(ReadOnlyCustomBindingList<TrustDistributionObject>),
 			ResourceStrings.GetMessage(-467423972));
@@ -74,7 +74,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 		PropertyChangedLinks australianDividendLinks = GetPropertyChangedLinks();
 		// Dividends and distributions are matched to their lists by the session accessor called,
 		// not by the name of the method on the result, since three of them call the same method.
-		ReadOnlyCustomBindingList<AustralianDividendObject> australianDividends = this.session.GetSplits().nmk();
+		ReadOnlyCustomBindingList<AustralianDividendObject> australianDividends = this.session.GetSplits().GetPendingIncomes();
 		ParameterExpression australianDividendList = Expression.Parameter(
 			typeof(ReadOnlyCustomBindingList<AustralianDividendObject>),
 			ResourceStrings.GetMessage(-467423972));
@@ -86,7 +86,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 			() => Count);
 
 		PropertyChangedLinks dividendLinks = GetPropertyChangedLinks();
-		ReadOnlyCustomBindingList<DividendObject> dividends = this.session.GetOptions().nmk();
+		ReadOnlyCustomBindingList<DividendObject> dividends = this.session.GetOptions().GetPendingIncomes();
 		ParameterExpression dividendList = Expression.Parameter(
 			typeof(ReadOnlyCustomBindingList<DividendObject>),
 			ResourceStrings.GetMessage(-467423972));
@@ -111,7 +111,7 @@ public class PendingItemStats : PortfolioManager.Util.Binding.SimpleBindableObje
 			// Adding a seventh list here also needs a matching subscription in the constructor, or
 			// screens will not refresh when that list changes.
 			return showCloseTrades + showOpenTrades + session.GetGoals().GetPendingTradeExpenses().Count +
-				session.GetCashFlows().nmk().Count + session.GetSplits().nmk().Count + session.GetOptions().nmk().Count;
+				session.GetCashFlows().GetPendingIncomes().Count + session.GetSplits().GetPendingIncomes().Count + session.GetOptions().GetPendingIncomes().Count;
 		}
 	}
 }
