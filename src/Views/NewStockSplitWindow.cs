@@ -50,7 +50,7 @@ namespace Views
             get
             {
                 // Read from the session cache on each access rather than stored in the window.
-                return this.Session.GetStockTickers().GetStockTickerCache().DatabaseModelObjectCollection;
+                return this.Session.GetStockTickers().GetTickers().DatabaseModelObjectCollection;
             }
         }
 

@@ -28,7 +28,7 @@ namespace Views
             return this.presenter;
         }
 
-        public void OnFormulasUpdated(UserSession session, IPersistentObjectSet<PortfolioManager.DatabaseModel.Formula.FormulaObject> formulas)
+        public void ShowFormulaEditor(UserSession session, IPersistentObjectSet<PortfolioManager.DatabaseModel.Formula.FormulaObject> formulas)
         {
             var launcher = new WindowLauncher { Context = session, Formulas = formulas };
             DialogLauncher.ShowDialogSafely(launcher.CreateWindow, this);

@@ -52,7 +52,7 @@ namespace Views
             return false;
         }
 
-        public void OnDomainEntryAdded(UserSession session, IObjectSet<TestingDataSetObject> dataSets, DomainEntryBase oPi)
+        public void ShowReportDataDialog(UserSession session, IObjectSet<TestingDataSetObject> dataSets, DomainEntryBase oPi)
         {
             DialogLauncher.ShowDialogSafely(() => new TestingDataSetWindow(session, dataSets, oPi), this);
         }

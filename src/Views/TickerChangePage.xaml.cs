@@ -33,7 +33,7 @@ namespace Views
 
         public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects
         {
-            get => Session.GetTickerCache().ycf().DatabaseModelObjectCollection;
+            get => Session.GetTickerCache().GetTickers().DatabaseModelObjectCollection;
         }
 
         private void SubmitButton_OnClick(object sender, RoutedEventArgs e)
