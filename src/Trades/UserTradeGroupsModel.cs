@@ -53,6 +53,22 @@ public sealed class UserTradeGroupsModel : ViewModelBase2
         return _backingDataSource.Value;
     }
 
+    /// <summary>
+    /// A query on the user's trade groups in which a new group is made (the trade group manager's "new").
+    /// </summary>
+    public IObjectSet<TradeGroupObject> GetTradeGroupQuery()
+    {
+        return GetDataSession().CreateQuery(GetTradeGroupObjects());
+    }
+
+    /// <summary>
+    /// The given trade group, seen through a child source of the user's groups (the manager's "edit").
+    /// </summary>
+    public IModelSource<TradeGroupObject, TradeGroupObject> BuildTradeGroupMapping(TradeGroupObject tradeGroup)
+    {
+        return GetDataSession().GetChildSource(GetTradeGroupObjects(), tradeGroup);
+    }
+
     public ReadOnlyCustomBindingList<TradeGroupObject> ActiveTradeGroupObjects => _activeTradeGroupList.Value.GetFilteredView();
 
     public ReadOnlyCustomBindingList<TradeGroupObject> InactiveTradeGroupObjects => _inactiveTradeGroupList.Value.GetFilteredView();

@@ -40,7 +40,7 @@ namespace PortfolioManager.Presenter.TradeGroup
         {
             // Read fresh from the data session on every get instead of being cached, so the grid
             // shows whatever collection the session holds now.
-            get { return Session.GetTaxLots().GetTradeGroups().DatabaseModelObjectCollection; }
+            get { return Session.GetTaxLots().GetTradeGroupObjects().DatabaseModelObjectCollection; }
         }
         /// <summary>
         /// Selected trade group.
@@ -84,7 +84,7 @@ namespace PortfolioManager.Presenter.TradeGroup
             View.OnTradeGroupsAdded(PortfolioManagerState, tradeGroupTransactionObject);
             // The report refreshes right after the view call, and this runs even when no selection
             // has been made.
-            Session.GetTaxLots().GetReportingService().RefreshReport();
+            Session.GetTaxLots().Refresh();
         }
         /// <summary>
         /// Edits an existing object, updating the view appropriately.
@@ -97,7 +97,7 @@ namespace PortfolioManager.Presenter.TradeGroup
             {
                 var tradeGroupTransactionObject = Session.GetTaxLots().BuildTradeGroupMapping(SelectedTradeGroupObject);
                 View.OnTradeGroupsChanged(PortfolioManagerState, tradeGroupTransactionObject);
-                Session.GetTaxLots().GetReportingService().RefreshReport();
+                Session.GetTaxLots().Refresh();
             }
         }
         /// <summary>
@@ -111,11 +111,11 @@ namespace PortfolioManager.Presenter.TradeGroup
             {
                 // The user's trade group collection is built from the session's trade groups
                 // before the delete, and the delete then works on that same collection.
-                UserTradeGroupsModel.CreateTradeGroupCollection(Session.UserObject, Session.GetTaxLots().GetTradeGroups());
-                Session.GetTaxLots().GetTradeGroups().Delete(SelectedTradeGroupObject);
+                UserTradeGroupsModel.CreateTradeGroupCollection(Session.UserObject, Session.GetTaxLots().GetTradeGroupObjects());
+                Session.GetTaxLots().GetTradeGroupObjects().Remove(SelectedTradeGroupObject);
                 // The report refreshes only when the delete went ahead, so a cancelled
                 // confirmation leaves the reports as they were.
-                Session.GetTaxLots().GetReportingService().RefreshReport();
+                Session.GetTaxLots().Refresh();
             }
         }
         #endregion
