@@ -63,13 +63,13 @@ namespace Views
             // Each quote kind lives in its own table, named from the same key, so the three stores
             // are independent.
             var eodTableName = key.ToTableName();
-            endOfDayStore = PortfolioManagerState.GetInstance().GetTickerEodData(eodTableName);
+            endOfDayStore = PortfolioManagerState.GetQuoteCache().GetEndOfDayQuotes(key);
 
             var rtTableName = key.ToRtTableName();
-            realtimeStore = PortfolioManagerState.GetInstance().GetTickerRtData(rtTableName);
+            realtimeStore = PortfolioManagerState.GetQuoteCache().GetRealtimeQuotes(key);
 
             var tickTableName = key.ToTickTableName();
-            tickStore = PortfolioManagerState.GetInstance().GetTickerTickData(tickTableName);
+            tickStore = PortfolioManagerState.GetQuoteCache().GetTickQuotes(key);
 
             // Each list is ordered by DateTime, so quotes added later are placed in date order
             // rather than appended.

@@ -53,7 +53,7 @@ namespace Views
           Session.UserObject,
           (IObjectEvents<MarketTradingHoursTemplateObject>)marketTradingHoursTemplateDatabaseModelObjectCollection,
           m_MarketTradingHoursTemplateObject,
-          m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.GetCollection());
+          m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.GetPeriodCollection());
 
       // The links are created before BindTimeZoneSelection because that call receives them; moving
       // this line later would hand it a null.
@@ -109,7 +109,7 @@ namespace Views
       Object sender,
       RoutedEventArgs e)
     {
-      var removalRequest = m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.GetObjectSet();
+      var removalRequest = m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.CreatePeriodSet();
 
       // The dialog is built by a factory delegate so that DialogLauncher controls when the window
       // is constructed and shown, with this window as its owner.
@@ -126,7 +126,7 @@ namespace Views
       // action does nothing further.
       if (ValidationDialogs.ValidateObject(this, SelectedMarketTradingHoursPeriodObject))
       {
-        var changeRequest = m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.GetModelSource(
+        var changeRequest = m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.LoadPeriod(
           SelectedMarketTradingHoursPeriodObject);
 
         DialogLauncher.ShowDialogSafely(
@@ -144,7 +144,7 @@ namespace Views
       if (ValidationDialogs.ValidateObject(this, SelectedMarketTradingHoursPeriodObject) &&
         ValidationDialogs.ConfirmAction(this))
       {
-        m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.GetCollection().Remove(
+        m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.GetPeriodCollection().Remove(
           SelectedMarketTradingHoursPeriodObject);
       }
     }
@@ -174,7 +174,7 @@ namespace Views
     {
       // This exposes the manager's read-only binding list, so the UI cannot change the periods
       // directly. Changes go through the manager and the period dialogs.
-      get { return m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.GetCollection().DatabaseModelObjectCollection; }
+      get { return m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.GetPeriodCollection().DatabaseModelObjectCollection; }
     }
 
     public MarketTradingHoursPeriodObject SelectedMarketTradingHoursPeriodObject
