@@ -107,7 +107,7 @@ namespace Views
         /// Markets offered for selection, read from the session repositories on each access.
         /// </summary>
         public ReadOnlyCustomBindingList<MarketObject> MarketObjects =>
-            Session.GetRepositories().GetMarketObjects().DatabaseModelObjectCollection;
+            Session.GetMarketCatalog().GetAllMarkets().DatabaseModelObjectCollection;
 
         public ImportTickerSymbolsFromListModel Model => model;
 

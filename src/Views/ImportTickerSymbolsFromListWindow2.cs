@@ -25,7 +25,7 @@ namespace Views
             InitializeComponent();
         }
 
-        public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().GetMarkets().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().GetAllMarkets().DatabaseModelObjectCollection;
 
         public ImportTickerSymbolsFromListModel Model => model;
 
