@@ -35,7 +35,7 @@ namespace PortfolioManager.Presenter.DataFeed
                     // cancelled check leaves the feed list unchanged.
                     if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedActiveDataFeed) && EntityValidator.ConfirmAction(View.GetDialogService()))
                     {
-                        Session.GetActiveDataFeedController().DeleteDataFeed(SelectedActiveDataFeed);
+                        Session.GetActiveDataFeedController().RemoveDataFeed(SelectedActiveDataFeed);
                     }
                 });
 
@@ -45,7 +45,7 @@ namespace PortfolioManager.Presenter.DataFeed
                 {
                     if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedActiveDataFeed))
                     {
-                        Session.GetActiveDataFeedController().IncreasePriority(SelectedActiveDataFeed);
+                        Session.GetActiveDataFeedController().MoveUp(SelectedActiveDataFeed);
                     }
                 });
 
@@ -53,7 +53,7 @@ namespace PortfolioManager.Presenter.DataFeed
                 {
                     if (EntityValidator.ValidateEntity(View.GetDialogService(), SelectedActiveDataFeed))
                     {
-                        Session.GetActiveDataFeedController().DecreasePriority(SelectedActiveDataFeed);
+                        Session.GetActiveDataFeedController().MoveDown(SelectedActiveDataFeed);
                     }
                 });
         }

@@ -34,7 +34,7 @@ namespace PortfolioManager.Presenter.DataFeed
         private readonly ICommand                   _editPluginSettingsCommand;
 
         public EditDataFeedPresenter(IPluginSettingsConsumer view, UserSession portfolioManagerState, DataFeedManager dataFeedController, ActiveDataFeed activeDataFeed)
-            : base(view, portfolioManagerState, dataFeedController.GetDataContext(), false)
+            : base(view, portfolioManagerState, dataFeedController.GetDataSession(), false)
         {
             _dataFeedManager = dataFeedController;
             _isSaved = false;
@@ -44,7 +44,7 @@ namespace PortfolioManager.Presenter.DataFeed
             // closing can restore every later change with CancelEdit.
             ActiveDataFeed.DataFeedSettings.BeginEdit();
 
-            _marketObjects = Session.GetSession().GetRefreshedMarketObjectSessionData().DatabaseModelObjectCollection;
+            _marketObjects = Session.GetMarketCatalog().GetAllMarkets().DatabaseModelObjectCollection;
 
             // The stored market key must resolve to a market in the session. Without it there is
             // no market to show, so the dialog refuses to open.
@@ -190,7 +190,7 @@ namespace PortfolioManager.Presenter.DataFeed
         {
             if (ActiveDataFeed.DataFeedSettings.PluginSettingsType == ExpressionMode.Simple)
             {
-                View.EditSimplePluginSettings(ActiveDataFeed.DataFeedSettings.SimplePluginSettings);
+                View.OnObjectSettingsChanged(ActiveDataFeed.DataFeedSettings.SimplePluginSettings);
             }
             else if (ActiveDataFeed.DataFeedSettings.PluginSettingsType == ExpressionMode.Custom)
             {

@@ -28,11 +28,11 @@ namespace PortfolioManager.Presenter.DataFeed
         private readonly ICommand                        _editPluginSettingsCommand;
 
         public NewDataFeedPresenter(IObjectSettingsConsumer view, UserSession portfolioManagerState, DataFeedManager dataFeedController)
-            : base(view, portfolioManagerState, dataFeedController.GetDataContext(), false)
+            : base(view, portfolioManagerState, dataFeedController.GetDataSession(), false)
         {
             _dataFeedManager = dataFeedController;
 
-            _marketObjects = Session.GetSession().GetRefreshedMarketObjectSessionData().DatabaseModelObjectCollection;
+            _marketObjects = Session.GetMarketCatalog().GetAllMarkets().DatabaseModelObjectCollection;
 
             // The lazy subscription has to be registered before the links are wired, so that
             // choosing a plugin creates its settings.
@@ -214,7 +214,7 @@ namespace PortfolioManager.Presenter.DataFeed
             {
                 if (DataFeedSettings.PluginSettingsType == ExpressionMode.Simple)
                 {
-                    View.EditSimplePluginSettings(DataFeedSettings.SimplePluginSettings);
+                    View.OnObjectSettingsChanged(DataFeedSettings.SimplePluginSettings);
                 }
                 else if (DataFeedSettings.PluginSettingsType == ExpressionMode.Custom)
                 {

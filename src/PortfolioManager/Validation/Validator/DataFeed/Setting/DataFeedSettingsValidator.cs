@@ -15,11 +15,11 @@ namespace PortfolioManager.Validation.Validator.DataFeed.Setting
       // throws rather than passing with no plugin checks.
       if (value.PluginSettingsType == ExpressionMode.Simple)
       {
-        ObjectSettingsValidator pluginSettings = new ObjectSettingsValidator(nameof(IDataFeedSettings) + "." + nameof(IDataFeedSettings.PluginSettings) ,value.SimplePluginSettings.Settings);
+        ObjectSettingsValidator pluginSettings = new ObjectSettingsValidator(nameof(IDataFeedSettings) + "." + nameof(IDataFeedSettings.SimplePluginSettings) ,value.SimplePluginSettings.Settings);
         MergeErrors(pluginSettings.Errors);
       }
       else if (value.PluginSettingsType == ExpressionMode.Custom)
-        ValidateObject<ICustomPluginSettings, CustomPluginSettingsValidator>(nameof(IDataFeedSettings) + "." + nameof(IDataFeedSettings.PluginSettings), value.CustomPluginSettings, "Value");
+        ValidateObject<ICustomPluginSettings, CustomPluginSettingsValidator>(nameof(IDataFeedSettings) + "." + nameof(IDataFeedSettings.CustomPluginSettings), value.CustomPluginSettings, "Value");
       else
         throw new InvalidEnumException(value.PluginSettingsType, "Unknown PluginSettingsTypeEnum");
     }
