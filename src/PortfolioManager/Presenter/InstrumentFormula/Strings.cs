@@ -1,4 +1,4 @@
-namespace Views
+namespace PortfolioManager.Presenter.InstrumentFormula
 {
     /// <summary>
     /// The file dialog texts of the instrument formula manager's export and import. They are the
