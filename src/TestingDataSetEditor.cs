@@ -25,17 +25,17 @@ public abstract class TestingDataSetEditor<TModel> : PortfolioViewModelBase<TMod
 
 	public TestingDataSetObject TestingDataSetObject => testingDataSetObject;
 
-	public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().rqa().DatabaseModelObjectCollection;
+	public ReadOnlyCustomBindingList<MarketObject> MarketObjects => Session.GetMarketCatalog().GetAllMarkets().DatabaseModelObjectCollection;
 
-	public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => Session.GetTickerCache().ycf().DatabaseModelObjectCollection;
+	public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects => Session.GetTickerCache().GetTickers().DatabaseModelObjectCollection;
 
 	public ReadOnlyCustomBindingList<AccountObject> AccountObjects => Session.GetDividends().ActiveAccountObjects;
 
 	public ReadOnlyCustomBindingList<TradeGroupObject> TradeGroupObjects => Session.GetTaxLots().ActiveTradeGroupObjects;
 
-	public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().wzu().DatabaseModelObjectCollection;
+	public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
-	public ReadOnlyCustomBindingList<WatchListObject> WatchListObjects => Session.GetCurrencies().xam().DatabaseModelObjectCollection;
+	public ReadOnlyCustomBindingList<WatchListObject> WatchListObjects => Session.GetCurrencies().GetWatchLists().DatabaseModelObjectCollection;
 
 	protected TestingDataSetEditor(TModel modelObject, UserSession session, IDataSession viewCallback, TestingDataSetObject testingDataSetObject)
 		: base(modelObject, session, viewCallback, false)
@@ -49,20 +49,20 @@ public abstract class TestingDataSetEditor<TModel> : PortfolioViewModelBase<TMod
 			if (testingDataSetObjectValidator.Errors.HasErrors)
 			{
 				// When there are errors the view stays open, so the user can correct the input.
-				EntityValidator.ShowValidationErrors(View.__n204b6e968bced88edbf3d5cc(), testingDataSetObjectValidator.Errors);
+				EntityValidator.ShowValidationErrors(View.GetDialogService(), testingDataSetObjectValidator.Errors);
 			}
 			else
 			{
 				// Refresh runs before the view is closed, so lists bound elsewhere see the saved
 				// data.
 				Session.GetSession().Refresh();
-				View.__n0e47650f353b277f456c9f81();
+				View.Close();
 			}
 		});
 		cancelCommand = new RelayCommand(delegate
 		{
 			// Cancel closes the view without validating or refreshing.
-			View.__n0e47650f353b277f456c9f81();
+			View.Close();
 		});
 	}
 }
