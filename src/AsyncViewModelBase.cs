@@ -56,15 +56,6 @@ public abstract class AsyncViewModelBase<T0> : TrackingScopeProvider, IJobFactor
         return job;
     }
 
-    /// <summary>
-    /// The document panel manager calls this once the panel is shown: the panel's first load
-    /// (a load still running from the opening handler drops it).
-    /// </summary>
-    public virtual void OnUserControlAdded()
-    {
-        Refresh();
-    }
-
     protected void LogError(string message, Exception exception)
     {
         CreateJob().AddStatusMessage(MessageType.Error, message);
