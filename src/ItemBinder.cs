@@ -14,11 +14,13 @@ public static class ItemBinder
 
     public static void AppendTradeGroupFields(TradeGroup tradeGroup, IEnumerable<IDictionary<string, object>> fieldDictionaries)
     {
-        // The names are the catalog's own markers for the entry's name and description variables.
+        // The names are the catalog's own markers for the entry's name, description and currency code.
         var values = new Dictionary<string, object>
         {
             [ResourceStrings.Lookup(-467430428)] = tradeGroup.Name,
             [ResourceStrings.Lookup(-467417051)] = tradeGroup.Description,
+            // The entry's third text is the currency code, as in the account entry.
+            [ResourceStrings.Lookup(-467529402)] = tradeGroup.Currency.Code,
         };
         DomainFieldWriter.Write(DomainCatalog.Current().GetTradeGroupEntry(), fieldDictionaries, values);
     }

@@ -18,6 +18,8 @@ public static class TradeGroupUnionSerializer
         {
             [ResourceStrings.Lookup(-467430428)] = tradeGroupUnion.Name,
             [ResourceStrings.Lookup(-467417051)] = tradeGroupUnion.Description,
+            // The entry's third text is the currency code, as in the account entry.
+            [ResourceStrings.Lookup(-467529402)] = tradeGroupUnion.Currency.Code,
         };
         DomainFieldWriter.Write(DomainCatalog.Current().GetTradeGroupUnionEntry(), fieldDictionaries, values);
     }
