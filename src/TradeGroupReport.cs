@@ -8,7 +8,7 @@ public sealed class TradeGroupReport : EditViewModelBase<IViewHost>
 
     private readonly ModelChangeLogger<TradeGroupObject> _tradeGroupCollection;
 
-    public TradeGroupReport(IViewHost view, UserSession session, IObjectCollection<TradeGroupObject> tradeGroupObjects) : base(view, session, tradeGroupObjects.GetSource(), CreateDefaultTradeGroupObject(tradeGroupObjects))
+    public TradeGroupReport(IViewHost view, UserSession session, IObjectCollection<TradeGroupObject> tradeGroupObjects) : base(view, session, tradeGroupObjects.GetSession(), CreateDefaultTradeGroupObject(tradeGroupObjects))
     {
         _tradeGroupObjects = tradeGroupObjects;
         _tradeGroupCollection = UserTradeGroupsModel.CreateTradeGroupCollection(Session.UserObject, tradeGroupObjects);

@@ -99,6 +99,6 @@ public abstract class TradeGroupUnionEditorBase<T> : PortfolioViewModelBase<T> w
     {
         // The trade groups come through the session's trade model on each read, as a read-only
         // list.
-        get { return Session.GetTaxLots().GetTradeGroupCollection().DatabaseModelObjectCollection; }
+        get { return Session.GetTaxLots().GetTradeGroupObjects().DatabaseModelObjectCollection; }
     }
 }

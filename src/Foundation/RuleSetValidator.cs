@@ -6,6 +6,11 @@ using FluentValidation;
 /// </summary>
 public abstract class RuleSetValidator<T> : AbstractValidator<T>
 {
+    /// <summary>
+    /// The program's default rule set: the name the other rule classes (DateTimeValidator, the
+    /// import page rules) give their rules.
+    /// </summary>
+    protected static string RULESET_DEFAULT => ResourceStrings.Lookup(-467416225);
 }
 
 /// <summary>
