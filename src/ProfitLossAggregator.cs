@@ -1,3 +1,5 @@
+using PortfolioManager.Core.Quote;
+using PortfolioManager.Core;
 using System;
 using System.Linq;
 using PortfolioManager.BusinessModel;
@@ -9,6 +11,14 @@ using PortfolioManager.BusinessModel;
 public sealed class ProfitLossAggregator
     : CurrencyTradeCalculator<DividendViewModel>
 {
+    /// <summary>
+    /// Positions are valued at the quotes' closing prices.
+    /// </summary>
+    public ProfitLossAggregator(BusinessModelStateImpl data, TradesList trades, TickerQuotesType quoteType, Currency currency, DateRange period)
+        : base(data, trades, quoteType, QuoteFieldType.Close, currency, period)
+    {
+    }
+
     #region Protected Members
 
     /// <summary>

@@ -1,3 +1,5 @@
+using PortfolioManager.Core.Quote;
+using PortfolioManager.Core;
 using PortfolioManager.BusinessModel;
 using System;
 using System.Linq;
@@ -7,6 +9,14 @@ using System.Linq;
 /// </summary>
 public sealed class ProfitLossIndicator : CurrencyTradeCalculator<ViewState>
 {
+    /// <summary>
+    /// Positions are valued at the quotes' closing prices.
+    /// </summary>
+    public ProfitLossIndicator(BusinessModelStateImpl data, TradesList trades, TickerQuotesType quoteType, Currency currency, DateRange period)
+        : base(data, trades, quoteType, QuoteFieldType.Close, currency, period)
+    {
+    }
+
     protected override ViewState CreateContext()
     {
         return new ViewState();

@@ -37,7 +37,7 @@ public abstract class TradePerformanceCalculator<T0, T1> where T0 : class
 		this.businessModelState = state;
 		// Quotes are fetched once per distinct ticker; each trade later reads its column by ticker
 		// index.
-		TimeSeriesMatrix engine = QuoteSeriesBuilder.BuildValueSeries(this.GetBusinessModelState().PortfolioManagerState.GetQuoteSource(), (from d in trades.BusinessModels
+		TimeSeriesMatrix engine = QuoteSeriesBuilder.BuildValueSeries(this.GetBusinessModelState().PortfolioManagerState.GetNotifier(), (from d in trades.BusinessModels
 		select d.Ticker.TickerKey).Distinct(), quotesType, fieldType, range);
 		this.valuationEngine = engine;
 		this.trades = trades;
@@ -91,7 +91,7 @@ public abstract class TradePerformanceCalculator<T0, T1> where T0 : class
 						{
 							// With no quote for that date the trade is valued at its buy price, or
 							// zero when that is unset.
-							double buyPrice = decimal.ToDouble(position.GetTrade().BuyPrice.GetValueOrDefault());
+							double buyPrice = decimal.ToDouble(position.GetTrade().BuyPrice.ValueOrDefault);
 							double tradeValue = this.ComputeAtTickerPrice(position.GetTrade(), keyValuePair.Key, buyPrice);
 							values[i] = tradeValue;
 						}
