@@ -39,7 +39,7 @@ namespace Views
             }
         }
 
-        public ReadOnlyCustomBindingList<TradeGroupUnionObject> TradeGroupUnionObjects => UnitOfWork.GetTradeGroupUnionController().GetTradeGroupUnionObjects().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<TradeGroupUnionObject> TradeGroupUnionObjects => UnitOfWork.GetTradeGroupUnionController().GetTradeGroupUnions().DatabaseModelObjectCollection;
 
         /// <summary>
         /// Same rule as the trade group selection, feeding the filter's trade group union IDs.
@@ -53,7 +53,7 @@ namespace Views
             }
         }
 
-        public ReadOnlyCustomBindingList<WatchListObject> WatchListObjects => UnitOfWork.GetCurrencies().GetWatchListObjects().DatabaseModelObjectCollection;
+        public ReadOnlyCustomBindingList<WatchListObject> WatchListObjects => UnitOfWork.GetCurrencies().GetWatchLists().DatabaseModelObjectCollection;
 
         /// <summary>
         /// Clearing this to null leaves the filter's watch list ID unchanged, since the link only

@@ -59,19 +59,19 @@ namespace Views
                 this,
                 x => x.SelectedTradeGroupObjects.Reduce(),
                 () => SelectedTradeGroupObjects != null,
-                () => TradesFilterModel.SelectedTradeGroupObjectIDs = SelectedTradeGroupObjects.Select(so => so.TypeSafeTradeGroupObjectID).ToBufferedList());
+                () => { TradesFilterModel.SelectedTradeGroupObjectIDs = SelectedTradeGroupObjects.Select(so => so.TypeSafeTradeGroupObjectID).ToBufferedList(); });
 
             PropertyChangedLinks.Subscribe(
                 this,
                 x => x.SelectedTradeGroupUnionObjects.Reduce(),
                 () => SelectedTradeGroupUnionObjects != null,
-                () => TradesFilterModel.SelectedTradeGroupUnionObjectIDs = SelectedTradeGroupUnionObjects.Select(so => so.TypeSafeTradeGroupUnionObjectID).ToBufferedList());
+                () => { TradesFilterModel.SelectedTradeGroupUnionObjectIDs = SelectedTradeGroupUnionObjects.Select(so => so.TypeSafeTradeGroupUnionObjectID).ToBufferedList(); });
 
             PropertyChangedLinks.SubscribeLazy(
                 this,
                 x => x.SelectedWatchListObject,
                 () => SelectedWatchListObject != null,
-                () => TradesFilterModel.SelectedWatchListObjectID = SelectedWatchListObject.TypeSafeWatchListObjectID);
+                () => { TradesFilterModel.SelectedWatchListObjectID = SelectedWatchListObject.TypeSafeWatchListObjectID; });
         }
 
         private void Init(TradesFilterModel filter)
