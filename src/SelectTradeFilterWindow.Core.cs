@@ -11,12 +11,12 @@ using MessageType = PortfolioManager.Core.MessageType;
 public sealed partial class SummaryPanelCoordinator : SummaryView
 {
   /// <summary>
-  /// Settings changed, so both working copies are taken again; the next load then filters with the
-  /// new values instead of the copies made before.
+  /// A load starts, so both working copies are taken again; the load then filters with the current
+  /// values instead of the copies made before.
   /// </summary>
-  protected override void OnApplicationPropertiesChanged()
+  protected override void OnLoadingStarted()
   {
-    base.OnApplicationPropertiesChanged();
+    base.OnLoadingStarted();
     filterSettings = summaryModel.MakeWorkingCopy();
     filterController = tradesFilterModel.MakeWorkingCopy();
   }
@@ -100,7 +100,7 @@ public sealed partial class SummaryPanelCoordinator : SummaryView
               tasks.TradeFilterList.AddItem(dateRangeFilter);
               // The state's data range is set only together with the date filter, so both carry
               // the same range.
-              tasks.DataRange.SetDataRange(true, filterSettings.GetDateTimeRange());
+              tasks.DataRange.ExtendRange(true, filterSettings.GetDateTimeRange());
           }
           else
           {

@@ -103,7 +103,7 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
         {
             TextBlock labelControl = getLabelControl(viewElement);
 
-            IClickablePropertyLabel viewElementTyped = (IClickablePropertyLabel) viewElement;
+            IClickablePropertyBindingLabel viewElementTyped = (IClickablePropertyBindingLabel) viewElement;
 
 
             Run run = new Run();
@@ -183,7 +183,7 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
         }
         else
         {
-            throw new Exception(Format(PortfolioManager.Resources.errMsg_ViewConfigurationNotSupported, MethodBase.GetCurrentMethod().DeclaringType.Name, type));
+            throw new Exception(Format(PortfolioManager.Resources.SummaryViewResources.errMsg_ViewConfigurationNotSupported, MethodBase.GetCurrentMethod().DeclaringType.Name, type));
         }
     }
 
@@ -235,7 +235,7 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
         }
         else
         {
-            throw new Exception(Format(PortfolioManager.Resources.errMsg_ViewConfigurationNotSupported, MethodBase.GetCurrentMethod().DeclaringType.Name, type));
+            throw new Exception(Format(PortfolioManager.Resources.SummaryViewResources.errMsg_ViewConfigurationNotSupported, MethodBase.GetCurrentMethod().DeclaringType.Name, type));
         }
 
         return valueControl;
@@ -282,9 +282,9 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
     /// <summary>
     /// The base is cleared first, and then every summary panel is dropped.
     /// </summary>
-    protected override void ClearElements()
+    protected override void OnLoadingStarted()
     {
-        base.ClearElements();
+        base.OnLoadingStarted();
         _summaryContent.Clear();
     }
 
@@ -414,7 +414,7 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
             $@"
 <Grid
     Margin='0,0,0,0'
-    Width='{{{{DynamicResource {PortfolioManager.Resources.eSize_ExpanderWidth}}}}}'
+    Width='{{{{DynamicResource {PortfolioManager.Resources.SummaryViewResources.eSize_ExpanderWidth}}}}}'
     xmlns='http://schemas.microsoft.com/winfx/2006/xaml/presentation'
     xmlns:x='http://schemas.microsoft.com/winfx/2006/xaml'
     HorizontalAlignment='Stretch'
@@ -430,7 +430,7 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
     
             <Expander.Header>
                 <TextBlock FontWeight='Bold' Margin='1,1,3,1' VerticalAlignment='Center' ToolTip='{{0}}'>
-                {PortfolioManager.Resources.eUIElement_ItemsLabelPrefix}<Run Text='{{{{Binding ItemsCountText, Mode=OneWay}}}}'/><Run Text=')' FontWeight='Normal'/>
+                {PortfolioManager.Resources.SummaryViewResources.eUIElement_ItemsLabelPrefix}<Run Text='{{{{Binding ItemsCountText, Mode=OneWay}}}}'/><Run Text=')' FontWeight='Normal'/>
                 </TextBlock>
             </Expander.Header>
 
