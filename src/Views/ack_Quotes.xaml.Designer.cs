@@ -107,7 +107,7 @@ namespace Views {
             public IPersistentObjectSet<PortfolioManager.DatabaseModel.OpenShareTradeObject> OpenShareTrades;
 
             internal System.Windows.Window CreateOpenShareWindow() {
-                return new OpenShareTradeWindow(this.Session, this.OpenShareTrades);
+                return new EditReinvestmentDialogWindow(this.Session, this.OpenShareTrades);
             }
         }
 
