@@ -18,7 +18,9 @@ public sealed class TradeExpenseProvider : TradeExpenseDateFilter
   /// </summary>
   private static IEnumerable<TradeExpense> GetAllTradeExpenses(IBusinessModelState state)
   {
-    return from o in state.Session.Query<TradeExpenseObject>(false, state.DataRange)
+    // The user's booked (not pending) expenses, as the income lists read their incomes.
+    return from o in state.Session.GetGoals().TradeExpensesSession.DatabaseModelObjectCollection
+           where !o.IsPending && state.DataRange.IsDateAllowed(o.TransactionDateTime)
            select state.BusinessModelCache.GetTradeExpense(state, o);
   }
 }
