@@ -73,22 +73,6 @@ public sealed class UserTradeGroupsModel : ViewModelBase2
 
     public ReadOnlyCustomBindingList<TradeGroupObject> InactiveTradeGroupObjects => _inactiveTradeGroupList.Value.GetFilteredView();
 
-    /// <summary>
-    /// A query over the user's trade groups from which the new-group window creates its group.
-    /// </summary>
-    public IObjectSet<TradeGroupObject> GetTradeGroupQuery()
-    {
-        return GetDataSession().CreateQuery<TradeGroupObject>(GetTradeGroupObjects());
-    }
-
-    /// <summary>
-    /// The one trade group the edit window works on, in a session of its own.
-    /// </summary>
-    public IModelSource<TradeGroupObject, TradeGroupObject> BuildTradeGroupMapping(TradeGroupObject tradeGroupObject)
-    {
-        return GetDataSession().GetChildSource<TradeGroupObject, TradeGroupObject>(GetTradeGroupObjects(), tradeGroupObject);
-    }
-
     public static ModelChangeLogger<TradeGroupObject> CreateTradeGroupCollection(UserObject userObject, IObjectEvents<TradeGroupObject> objectEvents)
     {
         return new ModelChangeLogger<TradeGroupObject>(userObject, false, ResourceStrings.Lookup(-467433133), objectEvents);
