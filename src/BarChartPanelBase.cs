@@ -175,7 +175,7 @@ public abstract class BarChartPanelBase : AsyncViewModelBase<IEnumerable<NamedSe
 
         switch (chartEngineType)
         {
-            case BarChartEngineType.Sdk:
+            case BarChartEngineType.DXCharts:
                 SetChartView(new ChartSeriesHost());
                 m_settings = ChartSeriesHost.CreateSettings();
                 m_chartEngine = ChartSeriesHost.CreateChartEngine();
@@ -193,11 +193,11 @@ public abstract class BarChartPanelBase : AsyncViewModelBase<IEnumerable<NamedSe
 
         // Stored settings are loaded into the fresh settings object only when some exist for this
         // user and engine; otherwise the engine's defaults stay.
-        if (PluginSettingsEditor.HasSavedSettings(GetDataSource().GetSession().GetUserKey(), false, m_chartEngine))
+        if (PluginSettingsEditor.HasSavedSettings(GetDataSource().GetSession(), false, m_chartEngine))
         {
             var settingsEditor = new PluginSettingsEditor(GetDataSource().GetSession(), m_chartEngine, false);
             settingsEditor.LoadSettings(m_settings.Settings);
-            settingsEditor.GetTransaction().Commit();
+            settingsEditor.GetDataSession().Refresh();
         }
 
         // Settings are applied to the view before the first render, so the chart never draws with
@@ -313,7 +313,7 @@ public abstract class BarChartPanelBase : AsyncViewModelBase<IEnumerable<NamedSe
 
         var settingsEditor = new PluginSettingsEditor(GetDataSource().GetSession(), m_chartEngine, false);
         settingsEditor.SaveSettings(m_settings.Settings);
-        settingsEditor.GetTransaction().Commit();
+        settingsEditor.GetDataSession().Refresh();
     }
 
     /// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DevExpress.Xpf.Charts;
+using DevExpress.Xpf.Printing;
 using Range = DevExpress.Xpf.Charts.Range;
 using PortfolioManager.ObjectSetting;
 using PortfolioManager.TimeSeries;
@@ -125,16 +126,16 @@ public sealed class ChartSeriesHost : SimpleBindableObject, ITimeSeriesSource, I
         var series = this.GetOrCreateSeries(title);
 
         series.DataSource = timeSeries;
-        // Binds by member name, so renaming XProperty or Value on the series type changes what the
+        // Binds by member name, so renaming DateTime or Value on the point type changes what the
         // chart reads.
-        series.ArgumentDataMember = nameof(timeSeries.XProperty);
-        series.ValueDataMember = nameof(timeSeries.Value);
+        series.ArgumentDataMember = nameof(DataPoint<double>.DateTime);
+        series.ValueDataMember = nameof(DataPoint<double>.Value);
         return OptionFactory.GetSharedInstance();
     }
 
     public IDisposable Subscribe()
     {
-        return new ChartUpdateScope(this.chartControl);
+        return new ChartInitScope(this.chartControl);
     }
 
     /// <summary>

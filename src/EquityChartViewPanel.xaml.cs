@@ -136,7 +136,7 @@ public sealed partial class EquityChartPanel : LineChartPanelBase
     {
         // A load runs only with a valid date range and a base currency; otherwise no series is
         // produced and an error is logged.
-        if (m_WorkingCopy.GetDateTimeRange().IsValidState(false) && !(m_WorkingCopy.GetBaseCurrency() == null))
+        if (m_WorkingCopy.GetDateTimeRange().IsValid(false) && !(m_WorkingCopy.GetBaseCurrency() == null))
         {
             TickerQuotesType tickerQuotesType = GetWorkingCopy().GetTickerQuotesType();
 
@@ -175,7 +175,7 @@ public sealed partial class EquityChartPanel : LineChartPanelBase
                 {
                     ProfitLossAggregator generator = new ProfitLossAggregator(task, tradeList, tickerQuotesType, task.BusinessModelCache.GetCurrency(outCurrency), m_WorkingCopy.GetDateTimeRange());
                     ValueTimeSeries seriesItem = generator.CalculateSeries();
-                    SeriesEntry dataSeries = new SeriesEntry { ItemName = $"{nameof(SeriesEntry.ItemName)}_{i}", DataSeriesItem = seriesItem };
+                    SeriesEntry dataSeries = new SeriesEntry { Name = $"ItemName_{i}", Series = seriesItem };
 
                     list.Add(dataSeries);
                 }
@@ -198,7 +198,7 @@ public sealed partial class EquityChartPanel : LineChartPanelBase
     {
         DialogLauncher.ShowDialogSafely(() =>
         {
-            Views.SelectTradeFilterDialog dialog = new Views.SelectTradeFilterDialog(GetEnvironment().GetUserId(), m_TradesFilter);
+            Views.SelectTradeFilterWindow dialog = new Views.SelectTradeFilterWindow(GetEnvironment().GetUserId(), m_TradesFilter);
             return dialog;
         }, GetHost().GetOwnerWindow());
     }

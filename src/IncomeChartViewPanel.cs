@@ -40,9 +40,9 @@ public sealed partial class IncomeChartViewPanel : BarChartPanelBase
 	}
 
 
-	protected override void UpdateWorkingCopies()
+	protected override void OnLoadingStarted()
 	{
-		base.UpdateWorkingCopies();
+		base.OnLoadingStarted();
 		_ModelWorkingCopy = _Model.MakeWorkingCopy();
 	}
 
@@ -66,13 +66,13 @@ public sealed partial class IncomeChartViewPanel : BarChartPanelBase
 			}
 
 			// The data range and the trade filter both follow the same working-copy date range.
-			state.DataRange.DateToData(true, _ModelWorkingCopy.GetDateTimeRange());
+			state.DataRange.ExtendRange(true, _ModelWorkingCopy.GetDateTimeRange());
 			state.TradeFilterList.AddItem(TradeFilterCriteria.ForDataRange(_ModelWorkingCopy.GetDateTimeRange()));
 
 			var customSeriesPoints = new ResultList<NamedSeries>();
 
 
-			IEnumerable<IncomeBaseObject> incomesCollections = IncomeCollection<IncomeBaseObject, IncomeBaseObject>.CalculateNoneNakedIncomes(false, state.Session.UserObject, _ModelWorkingCopy.GetDateTimeRange());
+			IEnumerable<IncomeBaseObject> incomesCollections = IncomeCollection<IncomeBaseObject, IncomeBaseObject>.FindIntersectingObjects(false, state.Session.UserObject, _ModelWorkingCopy.GetDateTimeRange());
 
 			var incomeCollection = new IncomeItemMapper(state, baseCurrency, incomesCollections);
 

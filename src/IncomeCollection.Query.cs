@@ -10,7 +10,7 @@ public partial class IncomeCollection<TDataType, TIncomeType>
     /// whose ex-income date lies in the period (bounds included). A period without both ends set
     /// limits nothing.
     /// </summary>
-    protected static IEnumerable<TIncomeType> FindIntersectingObjects(bool isPending, UserObject user, IDateRange period)
+    public static IEnumerable<TIncomeType> FindIntersectingObjects(bool isPending, UserObject user, IDateRange period)
     {
         bool limitDates = period != null && period.IsValid(true);
         return new XPQuery<TIncomeType>(user.Session)

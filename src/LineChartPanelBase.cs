@@ -163,7 +163,7 @@ public abstract class LineChartPanelBase : AsyncViewModelBase<IEnumerable<Series
         // branch must set all three because later code uses them as a matching set.
         switch (chartEngineType)
         {
-            case LineChartEngineType.Dxc:
+            case LineChartEngineType.DXCharts:
                 _chartEngine = new LineChartViewModel2();
                 _chartSettingsType = LineChartViewModel2.CreateObjectSettings();
                 _chartSettingsTypeId = LineChartViewModel2.CreateChartEngine();
@@ -183,11 +183,11 @@ public abstract class LineChartPanelBase : AsyncViewModelBase<IEnumerable<Series
 
         // Saved settings are loaded into the settings object only when they exist for this engine
         // key, so a first run keeps the defaults.
-        if (PluginSettingsEditor.HasSavedSettings(GetDataLoader().GetSession().GetStore(), false, _chartSettingsTypeId))
+        if (PluginSettingsEditor.HasSavedSettings(GetDataLoader().GetSession(), false, _chartSettingsTypeId))
         {
             var settingsEditor = new PluginSettingsEditor(GetDataLoader().GetSession(), _chartSettingsTypeId, false);
-            settingsEditor.Load(_chartSettingsType.Settings);
-            settingsEditor.GetTransaction().Commit();
+            settingsEditor.LoadSettings(_chartSettingsType.Settings);
+            settingsEditor.GetDataSession().Refresh();
         }
 
         // Restore Settings
@@ -261,7 +261,7 @@ public abstract class LineChartPanelBase : AsyncViewModelBase<IEnumerable<Series
         {
             foreach (var ticker in r.Value)
             {
-                var addSeriesResponse = _chartEngine.LoadSeries(ticker.Symbol, ticker.Series);
+                var addSeriesResponse = _chartEngine.LoadSeries(ticker.Name, ticker.Series);
                 // A value here signals a failure for that one series; other series still load, and
                 // an unknown error kind throws.
                 if (addSeriesResponse.HasValue())
@@ -293,7 +293,7 @@ public abstract class LineChartPanelBase : AsyncViewModelBase<IEnumerable<Series
     {
         // Settings are applied and saved only when the dialog was shown and not cancelled, so
         // cancelling changes neither the chart nor the store.
-        if (DialogLauncher.TryShowDialog<ChartSettingsDialog>(CreateSettingsDialog, out var settingsDialog, GetHost().GetOwnerWindow())
+        if (DialogLauncher.TryShowDialog<ObjectSettingsDialog>(CreateSettingsDialog, out var settingsDialog, GetHost().GetOwnerWindow())
             && !settingsDialog.CancelClicked)
         {
             // The dialog edits the settings object directly, so it is reapplied and rendered
@@ -302,8 +302,8 @@ public abstract class LineChartPanelBase : AsyncViewModelBase<IEnumerable<Series
             _chartEngine.Render();
 
             var settingsEditor = new PluginSettingsEditor(GetDataLoader().GetSession(), _chartSettingsTypeId, false);
-            settingsEditor.Save(_chartSettingsType.Settings);
-            settingsEditor.GetTransaction().Commit();
+            settingsEditor.SaveSettings(_chartSettingsType.Settings);
+            settingsEditor.GetDataSession().Refresh();
         }
     }
 
@@ -351,8 +351,8 @@ public abstract class LineChartPanelBase : AsyncViewModelBase<IEnumerable<Series
     /// <summary>
     /// Creates the chart settings dialog.
     /// </summary>
-    private ChartSettingsDialog CreateSettingsDialog()
+    private ObjectSettingsDialog CreateSettingsDialog()
     {
-        return new ChartSettingsDialog(_chartSettingsType);
+        return new ObjectSettingsDialog(_chartSettingsType);
     }
 }

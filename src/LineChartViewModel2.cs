@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using DevExpress.Xpf.Charts;
+using DevExpress.Xpf.Printing;
 using Range = DevExpress.Xpf.Charts.Range;
 using PortfolioManager.ObjectSetting;
 using PortfolioManager.TimeSeries;

@@ -74,7 +74,7 @@ public sealed partial class MaximumDrawdownChartViewModel : LineChartPanelBase
 
    private void UpdateDateTimeRange()
    {
-      TimeSpan padding = DateOffsets.GetPadding();
+      TimeSpan padding = DateOffsets.GetRangeMargin();
 
       switch (this.GetViewModel().TickerQuotesType)
       {
@@ -100,9 +100,9 @@ public sealed partial class MaximumDrawdownChartViewModel : LineChartPanelBase
       throw new InvalidEnumException(this.GetViewModel().TickerQuotesType, "Unsupported ticker quotes type");
    }
 
-   protected override void PrepareWorkingCopy()
+   protected override void OnLoadingStarted()
    {
-      base.PrepareWorkingCopy();
+      base.OnLoadingStarted();
 
       this.m_settings = this.m_chartModel.MakeWorkingCopy();
       // Snapshots are taken here so that dialog edits during a load cannot change the filters that

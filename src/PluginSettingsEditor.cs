@@ -24,6 +24,14 @@ public sealed class PluginSettingsEditor
         _inTransaction = inTransaction;
     }
 
+    /// <summary>
+    /// Whether settings were saved under the key, so a first run keeps the defaults.
+    /// </summary>
+    public static bool HasSavedSettings(IDataSession session, bool inTransaction, ChartEngine key)
+    {
+        return new PluginSettingsEditor(session, key, inTransaction).FindRecord() != null;
+    }
+
     public IDataSession GetDataSession()
     {
         return _session;
