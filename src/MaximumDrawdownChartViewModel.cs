@@ -53,7 +53,7 @@ public sealed partial class MaximumDrawdownChartViewModel : LineChartPanelBase
    {
       this.m_alwaysShowAllTrades = new WeakEventListener<ItemClickEventArgs>((sender, item) =>
       {
-         // Clearing the saved filters leaves only the temporary filter, which PrepareWorkingCopy
+         // Clearing the saved filters leaves only the temporary filter, which OnLoadingStarted
          // always appends.
          this.m_allTradeFilters.Clear();
          this.Refresh();
@@ -61,7 +61,7 @@ public sealed partial class MaximumDrawdownChartViewModel : LineChartPanelBase
       this.m_confirmTradeFilter = new WeakEventListener<ItemClickEventArgs>((sender, item) =>
       {
          // A filter is confirmed only when a temporary copy exists; before the first
-         // PrepareWorkingCopy the field is null and the click does nothing.
+         // OnLoadingStarted the field is null and the click does nothing.
          if (this.m_tempTradeFilter != null)
          {
             this.m_allTradeFilters.Add(this.m_tempTradeFilter);
