@@ -649,4 +649,20 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
     }
   }
   #endregion
+
+  /// <summary>
+  /// Opens the editor of the selected trade: the close trade when the trade is sold, otherwise the
+  /// open trade.
+  /// </summary>
+  private void OnEditTradeClick(object sender, ItemClickEventArgs e) {
+    if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
+      TradeBase trade = GetGrid().SelectedItem;
+      if (trade.IsSold) {
+        TradeWindowHelper.EditClosePortfolioEntry(GetHost().GetOwnerWindow(), GetUserSession(), trade.CloseTradeBaseObject.TypeSafeCloseTradeBaseObjectID);
+        return;
+      }
+
+      TradeWindowHelper.EditOpenPortfolioEntry(GetHost().GetOwnerWindow(), GetUserSession(), trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
+    }
+  }
 }

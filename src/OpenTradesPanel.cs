@@ -1025,4 +1025,25 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
             Column => Column.SetVisible(false));
     }
     #endregion
+
+    /// <summary>
+    /// The button of the closed trades grid's edit-trade command (same glyph): opens the editor of
+    /// the selected trade, the close trade when it is sold, otherwise the open trade.
+    /// </summary>
+    private void OnTradeActionClick(object sender, ItemClickEventArgs e)
+    {
+        if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem))
+        {
+            TradeBase Trade = GetGrid().SelectedItem;
+            if (Trade.IsSold)
+            {
+                TradeWindowHelper.EditClosePortfolioEntry(GetHost().GetOwnerWindow(), GetUserSession(),
+                    Trade.CloseTradeBaseObject.TypeSafeCloseTradeBaseObjectID);
+                return;
+            }
+
+            TradeWindowHelper.EditOpenPortfolioEntry(GetHost().GetOwnerWindow(), GetUserSession(),
+                Trade.OpenTradeBaseObject.TypeSafeOpenTradeBaseObjectID);
+        }
+    }
 }
