@@ -21,7 +21,7 @@ public sealed class SerializationHelper
     public static IEither<Errors, IEnumerable<ImportedFormula>> ImportAlert(TypeSafeObjectID<UserObject> usr,
                                                                             string routine)
     {
-        // Blank or malformed text is answered by wsd without reading any XML.
+        // Blank or malformed text is answered by EmptyImport without reading any XML.
         if (!string.IsNullOrWhiteSpace(routine) && XmlHelper.IsWellFormed(routine))
         {
             // Input is read as an element fragment, matching the single AlertObject root that
@@ -34,13 +34,13 @@ public sealed class SerializationHelper
                 XmlResolver = null,
             })
             {
-                var unitOfCalculation = new UserDataHolder(usr: usr,
-                                                           isEdit: false,
-                                                           isLiveBlockade: false);
+                var unitOfCalculation = new UserDataHolder(leadUser: usr,
+                                                           editMode: false,
+                                                           loadOnlyNeededForSmoothWorking: false);
 
                 var reader = new AlertSerializer(uoc: unitOfCalculation);
 
-                // XmlSyntaxException maps to wsf and any other read failure to wse; in both cases
+                // XmlSyntaxException maps to FromXmlSyntaxError and any other read failure to FromException; in both cases
                 // nothing is validated or stored.
                 try
                 {
@@ -48,27 +48,27 @@ public sealed class SerializationHelper
                 }
                 catch (XmlSyntaxException ex)
                 {
-                    return ResultFactory.wsf(ex);
+                    return ResultFactory.FromXmlSyntaxError(ex);
                 }
                 catch (Exception ex)
                 {
-                    return ResultFactory.wse(ex);
+                    return ResultFactory.FromException(ex);
                 }
 
                 var alert = reader.AlertObject;
                 var errors = new Errors();
-                var validator = new AlertObjectValidator(alert: alert,
-                                                         isRuntime: true);
+                var validator = new AlertObjectValidator(dataObject: alert,
+                                                         checkDuplicates: true);
 
                 // Validator errors and both formula checks are collected before deciding, so one
                 // import reports every problem at once.
                 errors.AddErrors(validator.Errors);
 
-                var test = ResultFactory.wry(alert.ConditionFormulaObject);
+                var test = ResultFactory.ValidateFormula(alert.ConditionFormulaObject);
 
                 errors.AddErrors(test);
 
-                test = ResultFactory.wry(alert.MessageFormulaObject);
+                test = ResultFactory.ValidateFormula(alert.MessageFormulaObject);
 
                 errors.AddErrors(test);
 
@@ -81,13 +81,13 @@ public sealed class SerializationHelper
 
                 // Condition and message formulas are processed one after the other into the same
                 // message list.
-                ResultFactory.wrz<AlertObject>(unitOfCalculation.GetSession().CreateUnitOfWork(),
+                ResultFactory.ImportFormulas<AlertObject>(unitOfCalculation.GetSession().CreateUnitOfWork(),
                                                resultMessages,
                                                SequenceExtensions.ToSingleEnumerable(alert),
                                                a => a.ConditionFormulaObject,
                                                (a, formula) => a.ConditionFormulaObject = formula);
 
-                ResultFactory.wrz<AlertObject>(unitOfCalculation.GetSession().CreateUnitOfWork(),
+                ResultFactory.ImportFormulas<AlertObject>(unitOfCalculation.GetSession().CreateUnitOfWork(),
                                                resultMessages,
                                                SequenceExtensions.ToSingleEnumerable(alert),
                                                a => a.MessageFormulaObject,
@@ -98,7 +98,7 @@ public sealed class SerializationHelper
                 unitOfCalculation.GetSession().Refresh();
 
                 var message = new ImportedFormula(messageType: MessageType.Info,
-                                                  text: "Die Routine wurde gespeichert");
+                                                  errorMessage: "Die Routine wurde gespeichert");
 
                 resultMessages.Add(item: message);
 
@@ -107,7 +107,7 @@ public sealed class SerializationHelper
         }
         else
         {
-            return ResultFactory.wsd();
+            return ResultFactory.EmptyImport();
         }
     }
 
