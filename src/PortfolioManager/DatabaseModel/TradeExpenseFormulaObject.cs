@@ -11,7 +11,7 @@ namespace PortfolioManager.DatabaseModel
   /// A named trade expense formula belonging to a brokerage formula, which can be switched on or
   /// off and sorted.
   /// </summary>
-  public class TradeExpenseFormulaObject : ModelObjectBase, ICustomGridColumn
+  public class TradeExpenseFormulaObject : ModelObjectBase, ICustomGridColumn, IOrdered
   {
     public TradeExpenseFormulaObject(UnitOfWork unitOfWork) : base(unitOfWork)
     {
