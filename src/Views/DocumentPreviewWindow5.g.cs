@@ -20,6 +20,14 @@ namespace Views
         private readonly bool _enableWatermarkEditing;
 
         /// <summary>
+        /// Preview of one trade, titled with the given text and no subtitle.
+        /// </summary>
+        public DocumentPreviewWindow5(bool isReadOnly, string title, ShareMarginTrade trade)
+            : this(isReadOnly, title, string.Empty, new[] { trade })
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance.
         /// </summary>
         /// <param name="disableWatermarkAssignment">

@@ -17,6 +17,14 @@ namespace Views
 
         #region Constructor.
         /// <summary>
+        /// Preview of one trade, titled with the given text and no subtitle.
+        /// </summary>
+        public DocumentPreviewWindow4(bool isReadOnly, string title, ShareMarginTrade trade)
+            : this(isReadOnly, title, string.Empty, new[] { trade })
+        {
+        }
+
+        /// <summary>
         /// Private, so instances are made only from inside this class.
         /// </summary>
         private DocumentPreviewWindow4(

@@ -7,6 +7,12 @@ namespace Views {
         private readonly bool isReadOnly;
 
         /// <summary>
+        /// Preview of one trade, titled with the given text and no subtitle.
+        /// </summary>
+        public DocumentPreviewWindow2(bool isReadOnly, string title, FuturesMarginTrade trade) : this(isReadOnly, title, string.Empty, new[] { trade }) {
+        }
+
+        /// <summary>
         /// Same construction as PrintPreviewWindow; read-only windows export at once and keep the
         /// watermark option disabled.
         /// </summary>

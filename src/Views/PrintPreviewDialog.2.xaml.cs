@@ -10,6 +10,14 @@ namespace Views
 	public sealed class DocumentPreviewWindow3 : DXWindow, System.Windows.Markup.IComponentConnector
 	{
 		/// <summary>
+		/// Preview of one trade, titled with the given text and no subtitle.
+		/// </summary>
+		public DocumentPreviewWindow3(bool isReadOnly, string title, ForexMarginTrade trade)
+			: this(isReadOnly, title, string.Empty, new[] { trade })
+		{
+		}
+
+		/// <summary>
 		/// The watermark bar item is enabled only when the window is not in export-only mode.
 		/// </summary>
 		private DocumentPreviewWindow3(bool exportOnly, string title, string reportName, IReadOnlyList<ForexMarginTrade> trades)

@@ -7,6 +7,12 @@ namespace Views {
 		private readonly bool isReadOnly;
 
 		/// <summary>
+		/// Preview of one trade, titled with the given text and no subtitle.
+		/// </summary>
+		public PrintPreviewWindow(bool isReadOnly, string title, FuturesMarginTrade trade) : this(isReadOnly, title, string.Empty, new[] { trade }) {
+		}
+
+		/// <summary>
 		/// Private, so instances are only created from inside this class; the flag fixes the
 		/// watermark option for the window's lifetime.
 		/// </summary>
