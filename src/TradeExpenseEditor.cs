@@ -71,7 +71,7 @@ public abstract class TradeExpenseEditor<TEntity> : PortfolioViewModelBase<TEnti
         {
             BaseDomainEntry scalarBaseDomainEntry = DomainCatalog.Current().GetDefaultPositionEntry();
 
-            return Session.TransactionScopeContext().GetFormulaObjects(scalarBaseDomainEntry);
+            return Session.TransactionScopeContext().GetFormulasForGroup(scalarBaseDomainEntry);
         });
     }
 

@@ -3,6 +3,10 @@
 /// </summary>
 public interface EditableEntityBase : IReferenceDataListener
 {
+    /// <summary>
+    /// Where the expense editor shows its validation errors: the window's own dialog service.
+    /// </summary>
+    IMessageDialogService GetOwner() => GetDialogService();
 }
 
 /// <summary>
