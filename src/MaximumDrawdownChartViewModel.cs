@@ -53,7 +53,7 @@ public sealed partial class MaximumDrawdownChartViewModel : LineChartPanelBase
    {
       this.m_alwaysShowAllTrades = new WeakEventListener<ItemClickEventArgs>((sender, item) =>
       {
-         // Clearing the saved filters leaves only the temporary filter, which PrepareWorkingCopy
+         // Clearing the saved filters leaves only the temporary filter, which OnLoadingStarted
          // always appends.
          this.m_allTradeFilters.Clear();
          this.Refresh();
@@ -61,7 +61,7 @@ public sealed partial class MaximumDrawdownChartViewModel : LineChartPanelBase
       this.m_confirmTradeFilter = new WeakEventListener<ItemClickEventArgs>((sender, item) =>
       {
          // A filter is confirmed only when a temporary copy exists; before the first
-         // PrepareWorkingCopy the field is null and the click does nothing.
+         // OnLoadingStarted the field is null and the click does nothing.
          if (this.m_tempTradeFilter != null)
          {
             this.m_allTradeFilters.Add(this.m_tempTradeFilter);
@@ -74,7 +74,7 @@ public sealed partial class MaximumDrawdownChartViewModel : LineChartPanelBase
 
    private void UpdateDateTimeRange()
    {
-      TimeSpan padding = DateOffsets.GetPadding();
+      TimeSpan padding = DateOffsets.GetRangeMargin();
 
       switch (this.GetViewModel().TickerQuotesType)
       {
@@ -100,9 +100,9 @@ public sealed partial class MaximumDrawdownChartViewModel : LineChartPanelBase
       throw new InvalidEnumException(this.GetViewModel().TickerQuotesType, "Unsupported ticker quotes type");
    }
 
-   protected override void PrepareWorkingCopy()
+   protected override void OnLoadingStarted()
    {
-      base.PrepareWorkingCopy();
+      base.OnLoadingStarted();
 
       this.m_settings = this.m_chartModel.MakeWorkingCopy();
       // Snapshots are taken here so that dialog edits during a load cannot change the filters that
