@@ -122,6 +122,18 @@ public sealed class StockRecord : ITickerIdentity, IComparable<ITickerIdentity>
         return string.Compare(TickerSymbol, other.TickerSymbol, true);
     }
 
+    // SecurityCatalog finds a record with List.IndexOf and a name-only TickerKey2, so a record
+    // equals any ticker with the same symbol (case ignored), as it sorts.
+    public override bool Equals(object obj)
+    {
+        return obj is ITickerIdentity other && CompareTo(other) == 0;
+    }
+
+    public override int GetHashCode()
+    {
+        return StringComparer.OrdinalIgnoreCase.GetHashCode(TickerSymbol ?? string.Empty);
+    }
+
     public string GetFilePath(DirectoryInfo directory)
     {
         var fileName = string.Format(ResourceStrings.Lookup(-467506122), GetSortRank());

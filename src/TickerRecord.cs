@@ -103,6 +103,18 @@ public sealed class TickerRecord : ITickerIdentity, IComparable<ITickerIdentity>
         return string.Compare(this.TickerSymbol, other.TickerSymbol, true);
     }
 
+    // SecurityCatalog finds a record with List.IndexOf and a name-only TickerKey2, so a record
+    // equals any ticker with the same symbol (case ignored), as it sorts.
+    public override bool Equals(object obj)
+    {
+        return obj is ITickerIdentity other && CompareTo(other) == 0;
+    }
+
+    public override int GetHashCode()
+    {
+        return StringComparer.OrdinalIgnoreCase.GetHashCode(TickerSymbol ?? string.Empty);
+    }
+
     /// <summary>
     /// The file name comes from the sort rank, so two records with the same rank share one path.
     /// </summary>

@@ -96,6 +96,18 @@ public sealed class TickerRecord2 : ITickerIdentity, IComparable<ITickerIdentity
         return String.Compare(this.TickerSymbol, other.TickerSymbol, true);
     }
 
+    // SecurityCatalog finds a record with List.IndexOf and a name-only TickerKey2, so a record
+    // equals any ticker with the same symbol (case ignored), as it sorts.
+    public override bool Equals(object obj)
+    {
+        return obj is ITickerIdentity other && CompareTo(other) == 0;
+    }
+
+    public override int GetHashCode()
+    {
+        return StringComparer.OrdinalIgnoreCase.GetHashCode(TickerSymbol ?? string.Empty);
+    }
+
     public string GetFilePath(DirectoryInfo directory)
     {
         // Ranks above 255 map to "SB", all others (including 255 and negatives) to "SW".

@@ -26,6 +26,8 @@ namespace PortfolioManager.Tests.Feeds
                 var catalog = new SecurityCatalog(dir);
 
                 Assert.Equal(new[] { "AAPL", "MSFT" }, catalog.GetTickerSymbols());
+                Assert.True(catalog.ContainsTicker("msft"));
+                Assert.False(catalog.ContainsTicker("IBM"));
             }
             finally
             {
