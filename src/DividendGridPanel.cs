@@ -43,7 +43,7 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
         // Sets the initial enabled state of the security options, since the lazy subscription only
         // reacts to later ShowAll changes.
         OnDividendGridVariableChanged();
-        GetViewbar().ViewContent = GetContentViews().Grid;
+        CreateJob().ViewContent = GetGrid().Grid;
         SubscribeIncomeReload();
     }
 
@@ -65,6 +65,19 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
         incomeReloadSetListener = new WeakEventListener<ItemClickEventArgs>((sender, args) => Refresh());
     }
     
+    /// <summary>
+    /// The ShowAll check box, the date range items that OnDividendGridVariableChanged enables only
+    /// while it is off (under the keys it looks them up by) and the refresh button.
+    /// </summary>
+    private void SetupShowDividendsCheckbox()
+    {
+        AddPanelBar();
+        AddShowAllBarItem(originalModel, model => model.ShowAll, nameof(indicators.Caption_ShowAll), indicators.Caption_ShowAll);
+        AddDateRangeBarItems(originalModel.DateTimeRange, nameof(indicators.Caption_AllSecurities),
+            nameof(indicators.Caption_DividendBalancesToShowOnlyChosenSecurity));
+        AddRefreshBarItem(incomeReloadSetListener);
+    }
+    
     private void SetupPropertyChangedListeners()
     {
         var links = GetPropertyChangedLinks();
@@ -83,7 +96,7 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
     /// <inheritdoc />
     protected override Optional<ListValuePair<DataRow2<Dividend>, DividendViewModel>> LoadSourceRecords()
     {
-        var dataSourceRange = new BusinessModelStateImpl(GetSession());
+        var dataSourceRange = new BusinessModelStateImpl(GetUserSession());
         
         if (!customViewModel.GetShowAll())
         {
@@ -155,12 +168,12 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
         const string caption = nameof(indicators.Caption_AllSecurities);
         const string caption2 = nameof(indicators.Caption_DividendBalancesToShowOnlyChosenSecurity);
         
-        var allSecuritiesItem = GetViewbar().BarItems[caption];
+        var allSecuritiesItem = CreateJob().BarItems[caption];
         // Both security-selection options are disabled while ShowAll is on and enabled again when
         // it is off.
         allSecuritiesItem.IsEnabled = !originalModel.ShowAll;
         
-        var chosenSecurityItem = GetViewbar().BarItems[caption2];
+        var chosenSecurityItem = CreateJob().BarItems[caption2];
         chosenSecurityItem.IsEnabled = !originalModel.ShowAll;
     }
 }

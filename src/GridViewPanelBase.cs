@@ -81,6 +81,14 @@ public abstract class GridViewPanelBase<TRow, TModel> : AsyncViewModelBase<ListV
     }
 
     /// <summary>
+    /// A check box on the panel's bar bound to the model's ShowAll switch.
+    /// </summary>
+    protected void AddShowAllBarItem<T>(T model, System.Linq.Expressions.Expression<Func<T, object>> showAll, string itemName, string caption)
+    {
+        CreateJob().AddCheckEdit(name, itemName, caption, name, model, showAll);
+    }
+
+    /// <summary>
     /// The trade panels' button that picks the saved trade filters applied with the date range;
     /// like the range it is enabled only while ShowAll is off.
     /// </summary>
