@@ -1,4 +1,6 @@
 using DevExpress.Xpf.Bars;
+using PortfolioManager.BusinessModel;
+using PortfolioManager.Core;
 using PortfolioManager.UI.ViewPanel.Summary;
 using PortfolioManager.UI.Window.SelectTradeFilter;
 using PortfolioManager.Util.PropertyChangedLinker;
@@ -41,6 +43,39 @@ public sealed partial class SummaryPanelCoordinator : SummaryView
     {
         onItemClickFirst = new WeakEventListener<ItemClickEventArgs>(OnRefreshClick);
         onItemClickSecond = new WeakEventListener<ItemClickEventArgs>(OnFilterClick);
+    }
+
+    /// <summary>
+    /// The reload button on the refresh bar the panels share; its click reaches OnRefreshClick.
+    /// </summary>
+    private void InitializeComponent()
+    {
+        CreateJob().AddBar(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571580), 0);
+        CreateJob().AddButton(ResourceStrings.Lookup(-467571465), ResourceStrings.Lookup(-467571668), ResourceStrings.Lookup(-467571580),
+            ResourceStrings.Lookup(-467571580), ResourceStrings.Lookup(-467572202), onItemClickFirst, null);
+    }
+
+    /// <summary>
+    /// The filter items bound to the summary model: the trade status choice, the date range and the
+    /// saved trade filters button, under the names UpdateBarItemStates looks up; then the quote type
+    /// whose change reloads the view.
+    /// </summary>
+    private void InitializeTradesFilterViewPanelModel()
+    {
+        string filterBar = ResourceStrings.Lookup(-467572281);
+        CreateJob().AddBar(filterBar, filterBar, 0);
+        CreateJob().AddComboBoxEdit(filterBar, ResourceStrings.Lookup(-467572718), ResourceStrings.Lookup(-467572718),
+            filterBar, typeof(TradeFilterModeType), summaryModel, model => model.TradeFilterModeType, null);
+        CreateJob().AddDateEdit(filterBar, ResourceStrings.Lookup(-467572055), ResourceStrings.Lookup(-467572055), filterBar, null,
+            summaryModel.DateTimeRange, range => range.Start, null);
+        CreateJob().AddDateEdit(filterBar, ResourceStrings.Lookup(-467572146), ResourceStrings.Lookup(-467572146), filterBar, null,
+            summaryModel.DateTimeRange, range => range.End, null);
+        CreateJob().AddButton(filterBar, ResourceStrings.Lookup(-467572281), ResourceStrings.Lookup(-467572281), filterBar,
+            ResourceStrings.Lookup(-467572281), onItemClickSecond, null);
+
+        CreateJob().AddBar(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569458), 0);
+        CreateJob().AddComboBoxEdit(ResourceStrings.Lookup(-467568859), ResourceStrings.Lookup(-467569549), ResourceStrings.Lookup(-467569640),
+            ResourceStrings.Lookup(-467569458), typeof(TickerQuotesType), summaryModel, model => model.TickerQuotesType, null);
     }
 
     private void LinkPropertyChanges()
