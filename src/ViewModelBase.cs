@@ -82,7 +82,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
             return returnFEl;
         });
         _browserDictionary.Add(typeof(OpenForexTradeObject), (object obj) => {
-            var returnFEl = new OpenForexBrowser2();
+            var returnFEl = new PlainTickerWindow();
             returnFEl.DataContext = obj;
             BeginConfirmOpenTrade(obj, returnFEl);
             BeginRemoveOpenTrade(obj, returnFEl);
@@ -121,7 +121,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         // Trade expense cards wire only Confirm and an edit that opens the owning trade. No remove
         // handler is attached.
         _browserDictionary.Add(typeof(TradeExpenseObject), (object obj) => {
-            var returnFEl = new TradeExpenseBrowser();
+            var returnFEl = new ButtonPairControl();
             returnFEl.DataContext = obj;
             BeginConfirmTradeExpense(obj, returnFEl);
             BeginEditTradeExpenseOwner(obj, returnFEl);
@@ -201,7 +201,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
 
     private FrameworkElement GetAustralianDividendObjectDataBrowser(object a)
     {
-        var b = new AustralianDividendBrowser();
+        var b = new ActionButtonsView();
         b.DataContext = a;
         BeginConfirmAustralianDividend(a, b);
         BeginRemoveAustralianDividend(a, b);
@@ -247,7 +247,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
 
     private FrameworkElement GetDividendObjectDataBrowser(object a)
     {
-        var b = new DividendBrowser();
+        var b = new ActionButtonsView();
         b.DataContext = a;
         BeginConfirmDividend(a, b);
         BeginRemoveDividend(a, b);
@@ -333,7 +333,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
 
     private FrameworkElement GetCloseShareTradeObjectDataBrowser(object a)
     {
-        var returnFEl = new CloseShareBrowser3();
+        var returnFEl = new ActionDialog();
         returnFEl.DataContext = a;
         BeginConfirmCloseTrade(a, returnFEl);
         BeginRemoveCloseTrade(a, returnFEl);
@@ -379,7 +379,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
 
     private FrameworkElement GetOpenShareTradeObjectDataBrowser(object a)
     {
-        var b = new OpenShareBrowser3();
+        var b = new PlainTickerWindow();
         b.DataContext = a;
         BeginConfirmOpenTrade(a, b);
         BeginRemoveOpenTrade(a, b);
@@ -444,7 +444,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         {
             // Reloading before the change means IsPending is set on the stored state, not on a
             // possibly stale copy.
-            session.GetGroups().GetClosedTrades().Reload(trade);
+            session.GetGroups().GetClosedTrades().Add(trade);
             trade.IsPending = false;
             // The change is written only here. If the id is not found, nothing is committed and
             // only an error is logged.
@@ -462,8 +462,8 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         {
             // Remove reloads and then calls Refresh on the collection before committing. The
             // commit must come last so both steps are saved together.
-            session.GetGroups().GetClosedTrades().Reload(trade);
-            session.GetGroups().GetClosedTrades().Refresh(trade);
+            session.GetGroups().GetClosedTrades().Add(trade);
+            session.GetGroups().GetClosedTrades().Remove(trade);
             session.GetGroups().GetDataSession().Refresh();
             return;
         }
@@ -476,7 +476,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         if (session.TryGetObject<CloseTradeBaseObject>(id, out trade))
         {
             // The object is reloaded so the dialog opens on current data.
-            session.GetGroups().GetClosedTrades().Reload(trade);
+            session.GetGroups().GetClosedTrades().Add(trade);
             var shareTrade = trade as CloseShareTradeObject;
             if (shareTrade != null)
             {
@@ -499,7 +499,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
     {
         // The window is created inside the factory lambda that is passed to ShowDialogSafely. The
         // record is fetched from the same session that loaded the trade.
-        DialogLauncher.ShowDialogSafely(() => new CloseShareTradeWindow(GetMainContext(), session.GetGroups().GetClosedTradeResult<CloseShareTradeObject>(trade)), GetHost().GetOwnerWindow());
+        DialogLauncher.ShowDialogSafely(() => new EditCloseShareTradeWindow(GetMainContext(), session.GetGroups().GetClosedTradeResult<CloseShareTradeObject>(trade)), GetHost().GetOwnerWindow());
     }
     private void ShowCloseShareMarginTradeWindow(UserDataHolder session, CloseShareMarginTradeObject trade)
     {
@@ -514,7 +514,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         {
             // The trade is reloaded from the open-trades collection before its pending flag is
             // cleared.
-            session.GetEvents().GetOpenTrades().Reload(trade);
+            session.GetEvents().GetAllOpenTrades().Add(trade);
             trade.IsPending = false;
             return;
         }
@@ -526,8 +526,8 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         OpenTradeBaseObject trade;
         if (session.TryGetObject<OpenTradeBaseObject>(id, out trade))
         {
-            session.GetEvents().GetOpenTrades().Reload(trade);
-            session.GetEvents().GetOpenTrades().Refresh(trade);
+            session.GetEvents().GetAllOpenTrades().Add(trade);
+            session.GetEvents().GetAllOpenTrades().Remove(trade);
             session.GetSession().Refresh();
             return;
         }
@@ -539,7 +539,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         OpenTradeBaseObject trade;
         if (session.TryGetObject<OpenTradeBaseObject>(id, out trade))
         {
-            session.GetEvents().GetOpenTrades().Reload(trade);
+            session.GetEvents().GetAllOpenTrades().Add(trade);
             var shareTrade = trade as OpenShareTradeObject;
             if (shareTrade != null)
             {
@@ -565,7 +565,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         // check must come before the general share-trade window.
         if (trade.IsIncomeReinvestment)
         {
-            DialogLauncher.ShowDialogSafely(() => new IncomeReinvestmentWindow(GetMainContext(), tradeRecord), GetHost().GetOwnerWindow());
+            DialogLauncher.ShowDialogSafely(() => new EditReinvestmentDialogWindow(GetMainContext(), tradeRecord), GetHost().GetOwnerWindow());
             return;
         }
         DialogLauncher.ShowDialogSafely(() => new OpenShareTradeWindow3(GetMainContext(), tradeRecord), GetHost().GetOwnerWindow());
@@ -584,7 +584,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         {
             // Expenses are reloaded from TradeExpensesSession before the pending flag is cleared,
             // and the change is then committed through GetSession().
-            session.GetGoals().TradeExpensesSession.Reload(expense);
+            session.GetGoals().TradeExpensesSession.Add(expense);
             expense.IsPending = false;
             session.GetSession().Refresh();
             return;
@@ -600,10 +600,10 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         AustralianDividendObject dividend;
         if (session.TryGetObject<AustralianDividendObject>(id, out dividend))
         {
-            // Australian dividends are reloaded through GetSplits().GetObjects(), and plain
+            // Australian dividends are reloaded through GetSplits().Incomes(), and plain
             // dividends below through GetOptions(). Each kind must use its own collection for
             // Reload, Refresh and GetObjectResult.
-            session.GetSplits().GetObjects().Reload(dividend);
+            session.GetSplits().Incomes().Add(dividend);
             dividend.IsPending = false;
             session.GetSession().Refresh();
             return;
@@ -616,8 +616,8 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         AustralianDividendObject dividend;
         if (session.TryGetObject<AustralianDividendObject>(id, out dividend))
         {
-            session.GetSplits().GetObjects().Reload(dividend);
-            session.GetSplits().GetObjects().Refresh(dividend);
+            session.GetSplits().Incomes().Add(dividend);
+            session.GetSplits().Incomes().Remove(dividend);
             session.GetSession().Refresh();
             return;
         }
@@ -629,10 +629,10 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         AustralianDividendObject dividend;
         if (session.TryGetObject<AustralianDividendObject>(id, out dividend))
         {
-            session.GetSplits().GetObjects().Reload(dividend);
+            session.GetSplits().Incomes().Add(dividend);
             // The record passed to the dialog comes from the same collection the dividend was
             // reloaded from.
-            var dividendRecord = session.GetSplits().GetObjectResult(dividend);
+            var dividendRecord = session.GetSplits().GetIncomeByKey(dividend);
             DialogLauncher.ShowDialogSafely(() => new DividendObjectWindow(GetMainContext(), dividendRecord), GetHost().GetOwnerWindow());
             return;
         }
@@ -645,7 +645,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         DividendObject dividend;
         if (session.TryGetObject<DividendObject>(id, out dividend))
         {
-            session.GetOptions().GetObjects().Reload(dividend);
+            session.GetOptions().Incomes().Add(dividend);
             dividend.IsPending = false;
             session.GetSession().Refresh();
             return;
@@ -658,8 +658,8 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         DividendObject dividend;
         if (session.TryGetObject<DividendObject>(id, out dividend))
         {
-            session.GetOptions().GetObjects().Reload(dividend);
-            session.GetOptions().GetObjects().Refresh(dividend);
+            session.GetOptions().Incomes().Add(dividend);
+            session.GetOptions().Incomes().Remove(dividend);
             session.GetSession().Refresh();
             return;
         }
@@ -671,8 +671,8 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         DividendObject dividend;
         if (session.TryGetObject<DividendObject>(id, out dividend))
         {
-            session.GetOptions().GetObjects().Reload(dividend);
-            var dividendRecord = session.GetOptions().GetObjectResult(dividend);
+            session.GetOptions().Incomes().Add(dividend);
+            var dividendRecord = session.GetOptions().GetIncomeByKey(dividend);
             DialogLauncher.ShowDialogSafely(() => new DividendDetailsView(GetMainContext(), dividendRecord), GetHost().GetOwnerWindow());
             return;
         }
@@ -685,9 +685,9 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         TrustDistributionObject distribution;
         if (session.TryGetObject<TrustDistributionObject>(id, out distribution))
         {
-            // Trust distributions are reloaded through GetCashFlows().GetObjects() before the flag
+            // Trust distributions are reloaded through GetCashFlows().Incomes() before the flag
             // change is committed.
-            session.GetCashFlows().GetObjects().Reload(distribution);
+            session.GetCashFlows().Incomes().Add(distribution);
             distribution.IsPending = false;
             session.GetSession().Refresh();
             return;
@@ -700,8 +700,8 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         TrustDistributionObject distribution;
         if (session.TryGetObject<TrustDistributionObject>(id, out distribution))
         {
-            session.GetCashFlows().GetObjects().Reload(distribution);
-            session.GetCashFlows().GetObjects().Refresh(distribution);
+            session.GetCashFlows().Incomes().Add(distribution);
+            session.GetCashFlows().Incomes().Remove(distribution);
             session.GetSession().Refresh();
             return;
         }
@@ -713,9 +713,9 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         TrustDistributionObject distribution;
         if (session.TryGetObject<TrustDistributionObject>(id, out distribution))
         {
-            session.GetCashFlows().GetObjects().Reload(distribution);
+            session.GetCashFlows().Incomes().Add(distribution);
             // The record is fetched after the reload, so the edit window opens on current data.
-            var trustRecord = session.GetCashFlows().GetObjectResult(distribution);
+            var trustRecord = session.GetCashFlows().GetIncomeByKey(distribution);
             DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow2(GetMainContext(), trustRecord), GetHost().GetOwnerWindow());
             return;
         }
