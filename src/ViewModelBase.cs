@@ -460,7 +460,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         CloseTradeBaseObject trade;
         if (session.TryGetObject<CloseTradeBaseObject>(id, out trade))
         {
-            // Remove reloads and then calls Refresh on the collection before committing. The
+            // Remove adds the trade to the collection and then removes it before committing. The
             // commit must come last so both steps are saved together.
             session.GetGroups().GetClosedTrades().Add(trade);
             session.GetGroups().GetClosedTrades().Remove(trade);
