@@ -53,9 +53,6 @@ public sealed class CurrencyCatalog : ViewModelBase2
         return S.GetChildSource<PortfolioManager.DatabaseModel.CurrencyObject, PortfolioManager.DatabaseModel.CurrencyObject>(GetCurrencyList(), X);
     }
 
-    // The ticker and trade windows ask for the same list under this name.
-    public IObjectCollection<PortfolioManager.DatabaseModel.CurrencyObject> GetCurrencies() => GetCurrencyList();
-
     public IObjectCollection<PortfolioManager.DatabaseModel.CurrencyObject> GetCurrencyList()
     {
         var This = this;

@@ -8,8 +8,6 @@ public interface IViewHost2 {
     IMessageDialogService GetDialogService();
     // The presenters ask for the same service under this name.
     IMessageDialogService GetMessageDialogService() => GetDialogService();
-    // The markets presenter asks for it as the owner of its dialogs.
-    IMessageDialogService ReturnWindow() => GetDialogService();
     void Refresh();
     void SetCursor(Cursor cursor);
 }

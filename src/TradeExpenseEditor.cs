@@ -93,7 +93,7 @@ public abstract class TradeExpenseEditor<TEntity> : PortfolioViewModelBase<TEnti
     public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects
     {
         // Fetched from the repository on every get.
-        get { return Session.GetTags().GetCurrencies().DatabaseModelObjectCollection; }
+        get { return Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection; }
     }
 
     public TradeExpenseFormulaObject TradeExpenseFormulaObject
