@@ -1,15 +1,6 @@
 using System;
-using System.Collections.Generic;
-using System.Data;
-using System.Linq;
 using System.Threading;
-using PortfolioManager.DatabaseModel;
-using PortfolioManager.DatabaseModel.ImportTransaction;
 using PortfolioManager.ImportTransaction.Core;
-using PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate;
-using PortfolioManager.Util;
-using PortfolioManager.Util.DateTimeParse;
-using PortfolioManager.Validation.Validator.ImportTransaction.Core;
 using Xunit;
 
 namespace PortfolioManager.Tests.Import

@@ -1,8 +1,6 @@
-using System.Linq;
 using PortfolioManager.DatabaseModel;
 using PortfolioManager.Presenter.Income.Common;
 using PortfolioManager.Tests.Persistence;
-using PortfolioManager.Validation.Validator.DatabaseModel;
 using Xunit;
 
 namespace PortfolioManager.Tests.Income
@@ -22,11 +20,6 @@ namespace PortfolioManager.Tests.Income
             Assert.Equal(125m, distribution.TotalIncomeAmount);
             Assert.Equal(113m, distribution.NetIncomeAmount);
             Assert.Equal(140m, distribution.GrossIncomeAmount);
-        }
-
-        private static int ErrorCount(TrustDistributionObjectValidator validator)
-        {
-            return validator.Errors.ErrorsByCategory.Values.Sum(errors => errors.Count);
         }
     }
 }
