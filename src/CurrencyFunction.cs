@@ -33,7 +33,7 @@ public sealed class CurrencyFunction : IFunction
         // Each call creates a new unit of work from the session's source.
         if (CurrencyCatalog.TryFindByCode(state.Session.GetSession().CreateUnitOfWork(), false, currency, out var currencyAsset))
         {
-            return state.BusinessModelCache.GetOrCreateCurrency(currencyAsset);
+            return state.BusinessModelCache.GetCurrency(currencyAsset);
         }
 
         throw new Exception(PortfolioManager.Properties.Resources.CurrencyNotFound + currency);

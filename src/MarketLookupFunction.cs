@@ -44,6 +44,6 @@ public sealed class MarketLookupFunction : IFunction
 
         MarketObject marketObject;
 
-        return businessModelState.Session.TryGetObject(marketId, out marketObject) ? businessModelState.BusinessModelCache.LazyMarket(businessModelState, marketObject) : throw new Exception(string.Format(ResourceStrings.Lookup(-467525621), ResourceStrings.Lookup(-467433307), marketId.Oid));
+        return businessModelState.Session.TryGetObject(marketId, out marketObject) ? businessModelState.BusinessModelCache.GetMarket(businessModelState, marketObject) : throw new Exception(string.Format(ResourceStrings.Lookup(-467525621), ResourceStrings.Lookup(-467433307), marketId.Oid));
     }
 }

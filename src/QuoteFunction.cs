@@ -39,7 +39,7 @@ public sealed class QuoteFunction : IFunction
         IReadOnlyQuote readOnlyQuote;
         // A missing last quote is not an error; callers get an empty quote of the requested type
         // instead of null or an exception.
-        if (QuoteSeriesLoader.TryGetQuote(modelState.PortfolioManagerState.LastQuotes(), tickerKey, quoteType, out readOnlyQuote))
+        if (QuoteSeriesLoader.TryGetQuote(modelState.PortfolioManagerState.GetNotifier(), tickerKey, quoteType, out readOnlyQuote))
         {
             return readOnlyQuote;
         }

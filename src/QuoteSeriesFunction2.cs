@@ -32,7 +32,7 @@ public sealed class QuoteSeriesFunction2 : IFunction {
 
         // When the repository has no matching series, an empty series is returned instead of an
         // exception, so a formula sees no quotes rather than a failure.
-        if(QuoteSeriesLoader.TryGetQuoteSeriesBySymbol(state.PortfolioManagerState.GetQuotesRepository(), sourceName, tickerName, quotesType, out var quotesSource)) {
+        if(QuoteSeriesLoader.TryGetQuoteSeriesBySymbol(state.PortfolioManagerState.GetNotifier(), sourceName, tickerName, quotesType, out var quotesSource)) {
             return quotesSource;
         }
 

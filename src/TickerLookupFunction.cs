@@ -37,6 +37,6 @@ public sealed class TickerLookupFunction : IFunction {
             throw new Exception(string.Format(ResourceStrings.Lookup(-467526874), ResourceStrings.Lookup(-467415163), key.Oid));
         }
 
-        return uw.BusinessModelCache.Evaluate(uw, ticker);
+        return uw.BusinessModelCache.GetTickerBase(uw, ticker);
     }
 }

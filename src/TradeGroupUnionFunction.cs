@@ -54,7 +54,7 @@ public sealed class TradeGroupUnionFunction : IFunction
 		TradeGroupUnionObject tradeGroupUnionObject;
 		if (businessModel.Session.TryGetObject(tradeGroupUnionID, out tradeGroupUnionObject))
 		{
-			return businessModel.BusinessModelCache.TradeGroupUnion(businessModel, tradeGroupUnionObject);
+			return businessModel.BusinessModelCache.GetTradeGroupUnion(businessModel, tradeGroupUnionObject);
 		}
 
 		// The message uses the function name "PEG", not the type of object that was looked up.
