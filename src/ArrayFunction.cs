@@ -8,6 +8,11 @@ using System.Linq;
 /// </summary>
 internal sealed class ArrayFunction : FunctionBase
 {
+    private ArrayFunction(Context context)
+        : base(context, null, context.Category, false)
+    {
+    }
+
     #region Public Method(s)
 
     public static ArrayFunction Create(Context context)

@@ -13,6 +13,9 @@ public partial class AttributeSet {
     private System.Nullable<bool> isExempt;
     
     private FormulaValue amount;
+
+    public AttributeSet() {
+    }
     
     public AttributeSet(FormulaValue value, System.Nullable<bool> isIncluded, System.Nullable<bool> creditFlag, System.Nullable<bool> isExempt) {
         this.Value = value;

@@ -6,6 +6,8 @@ internal sealed class CompositeNode2 : FunctionBase, IExpressionCombiner {
     private FormulaValue primaryTarget;
     private FormulaValue secondaryTarget;
     private FormulaValue[] items;
+    public CompositeNode2(Context context) : base(context, null, context.Category, false) {
+    }
     public FormulaValue GetPrimaryTarget() {
         return primaryTarget;
     }
@@ -36,9 +38,9 @@ internal sealed class CompositeNode2 : FunctionBase, IExpressionCombiner {
         // and leaves out the secondary target.
         return GetPrimaryTarget().As<IExpressionCombiner>(OnCreateTargetMismatch).Create(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Union(GetItems(), constructorArgs)));
     }
-    public override bool Matches(FormulaValue condition) {
+    public override bool HasLoop(FormulaValue condition) {
         // Matching is passed on to the primary target only.
-        return GetPrimaryTarget().As<FunctionBase>(OnMatchTargetMismatch).Matches(condition);
+        return GetPrimaryTarget().As<FunctionBase>(OnMatchTargetMismatch).HasLoop(condition);
     }
     /// <summary>
     /// Each mismatch handler throws with this node's definition text, so As never goes on with a

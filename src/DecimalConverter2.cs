@@ -15,6 +15,13 @@ internal sealed class DecimalConverter2
         }
         return evaluate.ToExpression().Evaluate(option);
     }
+    public static FormulaValue ToPrimitive(FormulaValue value, ConvertOption option) => Coerce(value, option);
+    public static bool ToBoolean(FormulaValue value) => IsTruthy(value);
+    public static double ToNumber(FormulaValue value) => ToDouble(value);
+    public static uint ToUInt32(FormulaValue value) => ToUInt(value);
+    public static decimal zkc(FormulaValue value) => ToDecimal(value);
+    public static string zkh(FormulaValue value) => ToText(value);
+    public static ExpressionDefinition GetEffectiveKind(FormulaValue value) => GetKind(value);
     public static bool IsTruthy(FormulaValue value) {
         if(value.IsBool()) {
             return value.GetBool();
@@ -218,7 +225,7 @@ internal sealed class DecimalConverter2
     public static ExpressionDefinition GetKind(FormulaValue node) {
         if(node.IsProperty()) {
             IExpressionSource property = node.GetProperty<IExpressionSource>();
-            if(property != null) return property.GetKind();
+            if(property != null) return property.GetDefinition();
             // A property without an IExpressionSource reports Object.
             return ExpressionDefinition.Object;
         }

@@ -1,5 +1,5 @@
 internal static class DefaultSettings {
-    public static readonly FormulaValue DefaultMode = FormulaValue.Default;
+    public static readonly FormulaValue DefaultMode = FormulaValue.Null;
     /// <summary>
     /// Label text is resolved once, when the class is first used.
     /// </summary>

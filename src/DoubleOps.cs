@@ -4,9 +4,23 @@ using System;
 /// A number object of the formula runtime: an object that holds a primitive number (the number
 /// prototype is one, holding 0).
 /// </summary>
-internal class DoubleOps : FormulaExpression
+internal class DoubleOps : FormulaExpression, IExpressionSource
 {
     private FormulaValue primitiveValue = FormulaValue.Undefined;
+
+    public DoubleOps(Context context)
+        : base(context)
+    {
+    }
+
+    public override string GetName()
+    {
+        return "Number";
+    }
+
+    ExpressionDefinition IExpressionSource.GetDefinition() => ExpressionDefinition.Double;
+
+    FormulaValue IExpressionSource.GetValue() => primitiveValue;
 
     /// <summary>
     /// The number held; undefined until one is set.

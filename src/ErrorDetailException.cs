@@ -157,6 +157,6 @@ internal sealed class ErrorDetailException : Exception
         {
             builder.AppendFormat(ResourceStrings.GetMessage(-467421232), context.Unit);
         }
-        builder.AppendFormat(ResourceStrings.GetMessage(-467421201), context.Start.Line, context.Start.Column);
+        builder.AppendFormat(ResourceStrings.GetMessage(-467421201), context.Start.Row, context.Start.Column);
     }
 }

@@ -9,5 +9,9 @@ public enum ExpressionDefinition
     Boolean = 3,
     String = 4,
     Number = 5,
-    Object = 6
+    Object = 6,
+    Decimal = 7,
+    Double = 8,
+    Empty = None,
+    Reference = Object
 }

@@ -35,7 +35,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
             if (amount < decimal.Zero)
                 return (FormulaValue)(ResourceStrings.Lookup(-467442407) + FormatDecimal(-amount));
 
-            return (FormulaValue)amount.ToString(ResourceStrings.Lookup(-467442415), pku().lah().tjo());
+            return (FormulaValue)amount.ToString(ResourceStrings.Lookup(-467442415), pku().GetCulture());
         })), true, false, true);
         ply(ResourceStrings.Lookup(-467442766), (FormulaValue)(FormulaExpression)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(Unwrap)), true, false, true);
     }

@@ -11,7 +11,7 @@ internal sealed partial class FormulaNode2 : MessageEnvelope
         var node = new FormulaNode2(context);
         node.SetParentScope(context.GetRuntime().GetGlobalScope());
         node.SetRequest((FormulaValue)false);
-        node.SetReadOnly(true);
+        node.SetExtensible(true);
         node.DefineMember(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)command, true, false, true);
         return node;
     }

@@ -42,6 +42,16 @@ public sealed class FormulaValue
         this.value = value;
     }
 
+    public FormulaValue(string value)
+        : this(ValueKind.String, value)
+    {
+    }
+
+    public FormulaValue(FormulaExpression value)
+        : this(ValueKind.Object, value)
+    {
+    }
+
     public ValueKind Kind => kind;
 
     public ExpressionDefinition GetKind()
@@ -53,7 +63,8 @@ public sealed class FormulaValue
             case ValueKind.Boolean: return ExpressionDefinition.Boolean;
             case ValueKind.String: return ExpressionDefinition.String;
             case ValueKind.Object: return ExpressionDefinition.Object;
-            default: return ExpressionDefinition.Number;
+            case ValueKind.Double: return ExpressionDefinition.Double;
+            default: return ExpressionDefinition.Decimal;
         }
     }
 
@@ -373,4 +384,73 @@ public sealed class FormulaValue
     public bool ShouldAlert => IsBool() && GetBool();
 
     public string GetText() => ToString();
+
+    // The readings of the formula runtime's built-ins (Context): a value holding a runtime object
+    // is extended, every other value is built in; casts hand a failing value to the given action.
+
+    public static FormulaValue Create(Context context, object value) => FromObject(value);
+
+    public bool IsExtended() => value is FormulaExpression;
+
+    public bool IsProperty() => IsExtended();
+
+    public bool IsBuiltIn() => !IsExtended();
+
+    public bool IsEmpty() => IsUndefined();
+
+    public FormulaExpression AsExtended() => (FormulaExpression)value;
+
+    public FormulaExpression ToExpression() => AsExtended();
+
+    public string AsString() => GetString();
+
+    public double AsDouble() => GetDouble();
+
+    public decimal AsDecimal() => GetDecimal();
+
+    public bool AsBoolean() => GetBool();
+
+    public bool Is<T>() where T : class => value is T;
+
+    public T GetProperty<T>() where T : class => value as T;
+
+    /// <summary>
+    /// The held object as T; otherwise the action (when given) is called with this value, and null
+    /// comes back if it returns.
+    /// </summary>
+    public T TryCast<T>(Action<FormulaValue> fail = null) where T : class
+    {
+        if (value is T result)
+        {
+            return result;
+        }
+        fail?.Invoke(this);
+        return null;
+    }
+
+    public T As<T>(Action<FormulaValue> fail = null) where T : class => TryCast<T>(fail);
+
+    public T Cast<T>(Action<FormulaValue> fail) where T : class => TryCast<T>(fail);
+
+    public T CastOrFail<T>(Action<FormulaValue> fail) where T : class => TryCast<T>(fail);
+
+    // The same readings under the names the number, decimal and function built-ins call them.
+
+    public bool yos() => IsDouble();
+
+    public bool yot() => IsDecimal();
+
+    public bool yoq() => IsExtended();
+
+    public FormulaExpression yph() => AsExtended();
+
+    public double ypf() => GetDouble();
+
+    public decimal ypg() => GetDecimal();
+
+    public bool ypc<T>() where T : class => Is<T>();
+
+    public T ypa<T>(Action<FormulaValue> fail) where T : class => TryCast<T>(fail);
+
+    public T ypb<T>() where T : class => TryCast<T>();
 }

@@ -19,7 +19,7 @@ internal sealed class LazyConfigNode : FormulaExpression
         _loader = loader;
     }
 
-    public override string DisplayName => ResourceStrings.Lookup(-467440471);
+    public override string GetName() => ResourceStrings.Lookup(-467440471);
 
     public bool IsReadOnly()
     {

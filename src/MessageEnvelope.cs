@@ -2,12 +2,16 @@ internal class MessageEnvelope : FormulaExpression, IExpressionSource
 {
    private FormulaValue request;
 
+   public MessageEnvelope(Context context) : base(context)
+   {
+   }
+
    public override string GetName()
    {
       return "Property";
    }
 
-   ExpressionDefinition IExpressionSource.__n8dde6917aa34caee7e13513d()
+   ExpressionDefinition IExpressionSource.GetDefinition()
    {
       // Identifies this source kind to IExpressionSource consumers through a fixed enum value.
       return (ExpressionDefinition)3;

@@ -8,7 +8,7 @@ internal sealed partial class NumberPrototype : DoubleOps
     /// Sets the prototype's value to 0 and registers the constructor. Member functions are added
     /// separately by RegisterMembers.
     /// </summary>
-    public static NumberPrototype Create(Context context, ii constructor)
+    public static NumberPrototype Create(Context context, NumberConstructor constructor)
     {
         NumberPrototype prototype = new NumberPrototype(context);
         prototype.pky(context.kzn().kkg());
@@ -112,7 +112,7 @@ internal sealed partial class NumberPrototype : DoubleOps
             return (FormulaValue)ResourceStrings.Lookup(-467447223);
         }
 
-        return (FormulaValue)number.ToString(ResourceStrings.Lookup(-467442415), pku().lah().tjo());
+        return (FormulaValue)number.ToString(ResourceStrings.Lookup(-467442415), pku().GetCulture());
     }
 
     private FormulaValue ValueOfFunction(FormulaValue thisValue, FormulaValue[] args)
@@ -183,7 +183,7 @@ internal sealed partial class NumberPrototype : DoubleOps
     {
         double number = ValueOfFunction(thisValue, ArrayHelper2.fda).ypf();
         // Radix defaults to 10 when the argument is absent, and must be between 2 and 36.
-        int radix = ReferenceEquals(ArrayHelper2.fdc(args, 0), FormulaValue.yoe)
+        int radix = ReferenceEquals(ArrayHelper2.fdc(args, 0), FormulaValue.Undefined)
             ? 10
             : (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(args, 0));
         if (radix < 2 || radix > 36)

@@ -46,7 +46,7 @@ internal sealed class ProfileStore : SettingsStoreBase
 
         if (throwIfMissing)
         {
-            throw new ErrorDetailException(MissingSettingError().Describe());
+            throw new ErrorDetailException(GetContext().lae());
         }
 
         return StoreDefaults.DefaultSortOrder;

@@ -3,6 +3,10 @@
 /// </summary>
 internal abstract class SettingsStoreBase : FormulaExpression
 {
+    protected SettingsStoreBase(Context context) : base(context)
+    {
+    }
+
     public abstract bool ContainsSetting(string name);
     public abstract void StoreFlag(string name, bool value);
     /// <summary>

@@ -1,6 +1,6 @@
 internal static class StoreDefaults
 {
-	public static readonly FormulaValue DefaultSortOrder = FormulaValue.yoe;
+	public static readonly FormulaValue DefaultSortOrder = FormulaValue.Undefined;
 
 	/// <summary>
 	/// This title is resolved once, when the class is first initialized, and stays fixed after

@@ -6,7 +6,11 @@ internal class StringCharacterSource : FormulaExpression, IExpressionSource
 {
     private FormulaValue _source;
 
-    public override string GetTypeName()
+    public StringCharacterSource(Context context) : base(context)
+    {
+    }
+
+    public override string GetName()
     {
         return ResourceStrings.Lookup(-467444749);
     }
@@ -35,7 +39,7 @@ internal class StringCharacterSource : FormulaExpression, IExpressionSource
     /// An index past the end gives the empty set. For "abc", index 1 gives "b" and index 3 gives
     /// the empty set.
     /// </summary>
-    public override AttributeSet GetAt(uint index)
+    public override AttributeSet Lookup(uint index)
     {
         string text = this.GetSource().AsString();
         if (text.Length <= index)
@@ -59,7 +63,7 @@ internal class StringCharacterSource : FormulaExpression, IExpressionSource
             .Concat(base.EnumerateEntries());
     }
 
-    public override AttributeSet GetByKey(string key)
+    public override AttributeSet Lookup(string key)
     {
         // This key is blocked before the base lookup, so here it never resolves.
         if (key == ResourceStrings.Lookup(-467444918))
@@ -67,7 +71,7 @@ internal class StringCharacterSource : FormulaExpression, IExpressionSource
             return AttributeSet.Empty;
         }
         // Base attributes take priority over numeric keys. Any other key must parse as an index.
-        AttributeSet attribute = base.GetByKey(key);
+        AttributeSet attribute = base.Lookup(key);
         if (!ReferenceEquals(attribute, AttributeSet.Empty))
         {
             return attribute;
@@ -77,6 +81,6 @@ internal class StringCharacterSource : FormulaExpression, IExpressionSource
         {
             return AttributeSet.Empty;
         }
-        return this.GetAt(index);
+        return this.Lookup(index);
     }
 }

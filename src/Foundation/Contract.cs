@@ -6,10 +6,18 @@ public sealed class Contract
 {
     private readonly FormulaValue function;
 
-    public Contract(FormulaValue function)
+    private readonly DateSpan span;
+
+    public Contract(FormulaValue function, DateSpan span = null)
     {
         this.function = function;
+        this.span = span;
     }
 
     public FormulaValue GetFormulaValue() => function;
+
+    /// <summary>
+    /// Where in the formula's text the call stands.
+    /// </summary>
+    public DateSpan GetSpan() => span;
 }

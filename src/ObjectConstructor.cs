@@ -1,0 +1,57 @@
+/// <summary>
+/// The runtime's Object constructor: called or constructed with an object it gives that object,
+/// with a primitive the primitive's wrapper object, and otherwise a new empty object whose
+/// prototype is the object prototype every object inherits from.
+/// </summary>
+internal sealed class ObjectConstructor : FunctionBase, IExpressionCombiner
+{
+    private FormulaExpression prototypeObject;
+
+    private ObjectConstructor(Context context)
+        : base(context, null, null, false)
+    {
+    }
+
+    public static ObjectConstructor Create(Context context)
+    {
+        var constructor = new ObjectConstructor(context);
+        constructor.prototypeObject = new FormulaExpression(context);
+        constructor.prototypeObject.FastAddProperty(ResourceStrings.Lookup(-467440584), constructor, true, false, true);
+        constructor.FastAddProperty(ResourceStrings.Lookup(-467440394), 1, false, false, false);
+        constructor.FastAddProperty(ResourceStrings.Lookup(-467440455), constructor.prototypeObject, false, false, false);
+        return constructor;
+    }
+
+    public FormulaExpression GetPrototypeObject() => prototypeObject;
+
+    public FormulaExpression kkg() => prototypeObject;
+
+    public FormulaExpression GetPrototype() => prototypeObject;
+
+    public FormulaExpression GetGlobalScope() => prototypeObject;
+
+    public FormulaExpression GetSettings() => prototypeObject;
+
+    public override FormulaValue Invoke(FormulaValue target, FormulaValue[] arguments)
+    {
+        return Create(arguments);
+    }
+
+    public FormulaExpression Create(FormulaValue[] arguments)
+    {
+        var value = ArrayHelper2.GetItem(arguments, 0);
+        if (value.IsExtended())
+        {
+            return value.AsExtended();
+        }
+        if (!value.IsNull())
+        {
+            return DecimalConverter2.ToConstant(GetContext(), value);
+        }
+        var created = new FormulaExpression(GetContext());
+        created.SetPrototype(prototypeObject);
+        return created;
+    }
+
+    public FormulaExpression Construct(FormulaValue[] arguments) => Create(arguments);
+}
