@@ -337,12 +337,25 @@ internal static class FormulaInterop
     }
 
     /// <summary>
-    /// The binary operators. Decimal numbers stay decimal (money amounts keep their digits); a
-    /// double on either side, a division by zero or an overflow gives a double. '+' joins text when
-    /// either side is a string. Comparison of two strings is by ordinal, of others by number.
+    /// The binary operators. Numbers, text, truth values, null, undefined and the runtime's objects
+    /// go by the runtime's rules (DynamicArithmetic): decimal wins over double, '+' joins text when
+    /// either side is text, and a decimal division by zero is an error. With a .NET object on either
+    /// side, decimal numbers stay decimal; a double on either side, a division by zero or an
+    /// overflow gives a double; comparison of two strings is by ordinal, of others by number.
     /// </summary>
     public static FormulaValue Operate(string op, FormulaValue left, FormulaValue right)
     {
+        if ((!left.IsObject() || left.IsExtended()) && (!right.IsObject() || right.IsExtended()))
+        {
+            try
+            {
+                return OperateRuntime(op, left, right);
+            }
+            catch (ArithmeticException exception)
+            {
+                throw new FormulaRuntimeException(exception.Message, 0, 0, exception);
+            }
+        }
         switch (op)
         {
             case "==":
@@ -402,6 +415,30 @@ internal static class FormulaInterop
         }
         throw new FormulaRuntimeException("Unknown operator '" + op + "'", 0, 0);
     }
+
+    private static FormulaValue OperateRuntime(string op, FormulaValue left, FormulaValue right)
+    {
+        switch (op)
+        {
+            case "==": return DynamicArithmetic.LooseEquals(left, right);
+            case "!=": return !DynamicArithmetic.LooseEquals(left, right);
+            case "===": return DynamicArithmetic.StrictEquals(left, right);
+            case "!==": return !DynamicArithmetic.StrictEquals(left, right);
+            case "+": return DynamicArithmetic.Add(left, right);
+            case "-": return DynamicArithmetic.Subtract(left, right);
+            case "*": return DynamicArithmetic.Multiply(left, right);
+            case "/": return DynamicArithmetic.Divide(left, right);
+            case "%": return DynamicArithmetic.Modulo(left, right);
+            // An unordered pair (a NaN) gives undefined, which is false for every comparison.
+            case "<": return DynamicArithmetic.CompareLessThan(left, right, true).IsTrue();
+            case ">": return DynamicArithmetic.CompareLessThan(right, left, false).IsTrue();
+            case "<=": return IsFalse(DynamicArithmetic.CompareLessThan(right, left, false));
+            case ">=": return IsFalse(DynamicArithmetic.CompareLessThan(left, right, true));
+        }
+        throw new FormulaRuntimeException("Unknown operator '" + op + "'", 0, 0);
+    }
+
+    private static bool IsFalse(FormulaValue order) => order.IsBool() && !order.GetBool();
 
     /// <summary>
     /// A date or another object with no number in it joins as text with '+', as in JavaScript.

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// One formula's source text and the variables it is evaluated with: enum types, the registered
-/// functions, domain objects and parameter values. The text is parsed once, on the first
-/// evaluation; each evaluation runs on a fresh level of names, so what a run declares or assigns
-/// is gone at the next run.
+/// One formula's source text and the variables it is evaluated with: the runtime's built-ins, enum
+/// types, the registered functions, domain objects and parameter values. The text is parsed once,
+/// on the first evaluation; each evaluation runs on a fresh level of names, so what a run declares
+/// or assigns is gone at the next run.
 /// </summary>
 public sealed class FormulaScript
 {
@@ -19,6 +19,11 @@ public sealed class FormulaScript
     {
         this.source = source ?? string.Empty;
         FormulaBuiltins.Declare(variables);
+        // The runtime's built-in objects (Object, Number, String, Date, JSON, the errors, ...).
+        foreach (var global in new Context().GetGlobal().EnumerateEntries())
+        {
+            variables.Declare(global.Key, global.Value.Value);
+        }
     }
 
     public string Source => source;
@@ -69,6 +74,10 @@ public sealed class FormulaScript
             return new ErrorResult(exception);
         }
         catch (FormulaRuntimeException exception)
+        {
+            return new ErrorResult(exception);
+        }
+        catch (ErrorDetailException exception)
         {
             return new ErrorResult(exception);
         }
