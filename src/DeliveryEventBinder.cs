@@ -2,15 +2,15 @@
 /// Handlers are delivered through the weak event base, so listeners are not kept alive by the
 /// source.
 /// </summary>
-public sealed class DeliveryEventBinder : WeakEventManagerBase<DeliveryEventBinder, dj>
+public sealed class DeliveryEventBinder : WeakEventManagerBase<DeliveryEventBinder, DispatcherEventRelay>
 {
-	protected override void OnSourceAttached(dj source)
+	protected override void OnSourceAttached(DispatcherEventRelay source)
 	{
-		source.fkd(new ObjectEventHandler(DeliverEvent));
+		source.AddHandler(new ObjectEventHandler(DeliverEvent));
 	}
 
-	protected override void OnSourceDetached(dj source)
+	protected override void OnSourceDetached(DispatcherEventRelay source)
 	{
-		source.fke(new ObjectEventHandler(DeliverEvent));
+		source.RemoveHandler(new ObjectEventHandler(DeliverEvent));
 	}
 }

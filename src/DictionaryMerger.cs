@@ -14,7 +14,7 @@ internal sealed class DictionaryMerger
         {
             foreach (KeyValuePair<TKey, IReadOnlyCollection<TValue>> pair in dictionary)
             {
-                result.Add(pair.Key, pair.Value);
+                result.AddValues(pair.Key, pair.Value);
             }
         }
         return result;

@@ -39,9 +39,9 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
         ((INotifyPropertyChanged) _collection).PropertyChanged += this.__PropertyChanged;
         _backupCollection = new ItemCollection2<T>();
         _collectionToBackupCallback = null;
-        __collectionChangedEvent = PropertyDependencyTree<Dispatcher, NotifyCollectionChangedEventHandler>.swy(
+        __collectionChangedEvent = PropertyDependencyTree<Dispatcher, NotifyCollectionChangedEventHandler>.Create(
             () => new HashSet<NotifyCollectionChangedEventHandler>());
-        __PropertyChangedEvent = PropertyDependencyTree<Dispatcher, PropertyChangedEventHandler>.swy(
+        __PropertyChangedEvent = PropertyDependencyTree<Dispatcher, PropertyChangedEventHandler>.Create(
             () => new HashSet<PropertyChangedEventHandler>());
         _collectionSnapshotGeneration = _generation;
         _collectionSnapshot = new ListSnapshot<T>(_collection);
@@ -260,14 +260,14 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
             // Handlers are grouped by the subscribing thread's dispatcher, so callbacks come back
             // on that thread. This is null for threads that have no dispatcher.
             using (this.__readerWriterLock.AcquireUpgradeableReadLock())
-                this.__collectionChangedEvent.sxb(Dispatcher.FromThread(Thread.CurrentThread), value);
+                this.__collectionChangedEvent.Add(Dispatcher.FromThread(Thread.CurrentThread), value);
         }
 
         remove
         {
             CheckNotDisposed();
             using (this.__readerWriterLock.AcquireUpgradeableReadLock())
-                this.__collectionChangedEvent.sxi(Dispatcher.FromThread(Thread.CurrentThread), value);
+                this.__collectionChangedEvent.Remove(Dispatcher.FromThread(Thread.CurrentThread), value);
         }
     }
 
@@ -277,14 +277,14 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
         {
             CheckNotDisposed();
             using (this.__readerWriterLock.AcquireUpgradeableReadLock())
-                this.__PropertyChangedEvent.sxb(Dispatcher.FromThread(Thread.CurrentThread), value);
+                this.__PropertyChangedEvent.Add(Dispatcher.FromThread(Thread.CurrentThread), value);
         }
 
         remove
         {
             CheckNotDisposed();
             using (this.__readerWriterLock.AcquireUpgradeableReadLock())
-                this.__PropertyChangedEvent.sxi(Dispatcher.FromThread(Thread.CurrentThread), value);
+                this.__PropertyChangedEvent.Remove(Dispatcher.FromThread(Thread.CurrentThread), value);
         }
     }
 

@@ -16,7 +16,7 @@ public sealed class DispatcherEventRelay
     private readonly SyncLockRunner subscribers;
     private readonly UniqueIntKey owner;
     private readonly bool @switch;
-    private tk state;
+    private SubscriptionState state;
 
     public DispatcherEventRelay(Dispatcher currentDispatcher, UniqueIntKey owner,
         IWeakEventListener listener, bool @switch)
@@ -26,7 +26,7 @@ public sealed class DispatcherEventRelay
         this.currentDispatcher = currentDispatcher;
         this.owner = owner;
         this.@switch = @switch;
-        SetState(default(tk));
+        SetState(default(SubscriptionState));
         WeakEventManagerBase<DeliveryEventBinder, DispatcherEventRelay>.AddListener(this, listener);
     }
 
@@ -82,12 +82,12 @@ public sealed class DispatcherEventRelay
         return @switch;
     }
 
-    public tk GetState()
+    public SubscriptionState GetState()
     {
         return state;
     }
 
-    public void SetState(tk a)
+    public void SetState(SubscriptionState a)
     {
         state = a;
     }

@@ -7,7 +7,7 @@ internal class MessageEnvelope : FormulaExpression, IExpressionSource
       return "Property";
    }
 
-   ExpressionDefinition IExpressionSource.__n8dde6917aa34caee7e13513d()
+   ExpressionDefinition IExpressionSource.GetDefinition()
    {
       // Identifies this source kind to IExpressionSource consumers through a fixed enum value.
       return (ExpressionDefinition)3;

@@ -9,7 +9,7 @@ public sealed class SqlExecutionCommand : MigrationBase {
     protected override void MigrateUp() {
         // Runs inside the migration's transaction, so a failure rolls back together with the rest
         // of this schema step.
-        GetConnection().Execute(ResourceStrings.Lookup(-467515610), new ParameterValue<int>(0), GetTransaction());
+        GetConnection().Execute(ResourceStrings.Lookup(-467515610), new SingleValueTuple<int>(0), GetTransaction());
     }
 
     /// <inheritdoc/>

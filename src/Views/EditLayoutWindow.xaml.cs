@@ -139,14 +139,14 @@ namespace Views
             // The validator checks the current layout object with fromUIContext set to true; its
             // Errors decide whether the save may go ahead.
             validator = new LayoutObjectValidator(
-                model: this.LayoutObject,
-                fromUIContext: true);
+                layoutObject: this.LayoutObject,
+                checkForUniqueness: true);
 
             // The order is save, then Saved = true, then Close, so Saved is already true when the
             // window closes and anything reading it during or after closing sees the save.
             if (!validator.Errors.HasErrors)
             {
-                Session.GetDatabaseManager().SaveToDatabase();
+                Session.GetSession().CreateUnitOfWork().CommitChanges();
                 this.Saved = true;
                 this.Close();
             }

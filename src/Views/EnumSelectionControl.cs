@@ -42,7 +42,7 @@ namespace Views {
                 return this._enumMembers;
             }
             private set {
-                this.SetProperty<System.Collections.Generic.IReadOnlyList<SelectOption>, PropertyValueGetter<System.Collections.Generic.IReadOnlyList<SelectOption>>>(ref this._enumMembers, value, new System.Func<string>(this.GetEnumMembersPropertyName), () => this.EnumMembers);
+                this.SetProperty<System.Collections.Generic.IReadOnlyList<SelectOption>, PropertyValueGetter<System.Collections.Generic.IReadOnlyList<SelectOption>>>(ref this._enumMembers, value, new System.Func<string>(this.GetEnumMembersPropertyName), new PropertyValueGetter<System.Collections.Generic.IReadOnlyList<SelectOption>>(this.EnumMembers));
             }
         }
         

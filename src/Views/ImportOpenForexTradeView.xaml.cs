@@ -26,7 +26,7 @@ namespace Views
             _userInterfaceState = new TradeStateHolder();
 
             _propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
-            DependencyLinker.LinkPropertyChanged(_propertyChangedLinks, this);
+            ImportTradeViewBinder.BindTradeBaseView(_propertyChangedLinks, this);
             InitializeComponent();
         }
 

@@ -101,7 +101,7 @@ namespace Views
         /// Shares the AccountSelector property, so one value flows to both through binding.
         /// </summary>
         public static readonly DependencyProperty AccountObjectsProperty =
-            AccountSelector.AccountObjectsOwner.AddOwner(typeof(ImportOpenShareMarginTradeView));
+            AccountLookUpView.AccountObjectsOwner.AddOwner(typeof(ImportOpenShareMarginTradeView));
 
         public ResultList<TradeGroupObject> TradeGroupObjects
         {

@@ -20,7 +20,7 @@ namespace Views
 		/// view and the child target the same property.
 		/// </summary>
 		public static readonly DependencyProperty TickerBaseObjectsProperty = TickerLookUpView.TickerBaseObjectsProperty.AddOwner(typeof(ImportTransactionView));
-		public static readonly DependencyProperty AccountObjectsProperty = AllocationViewControl.AccountObjectsProperty.AddOwner(typeof(ImportTransactionView));
+		public static readonly DependencyProperty AccountObjectsProperty = AccountLookUpView.AccountObjectsOwner.AddOwner(typeof(ImportTransactionView));
 		/// <summary>
 		/// Registered as IEnumerable of TradeGroupObject, but the getter below casts to ResultList,
 		/// so a value of another enumerable type throws on read.
