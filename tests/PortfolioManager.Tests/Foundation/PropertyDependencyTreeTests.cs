@@ -17,5 +17,20 @@ namespace PortfolioManager.Tests.Foundation
             Assert.False(index.ContainsKey("a"));
             Assert.False(index.Remove("a", 2));
         }
+
+        [Fact]
+        public void MergingKeepsTheValuesOfAKeyFromEveryDictionary()
+        {
+            var first = new PropertyDependencyTree<string, int>();
+            first.Add("a", 1);
+            var second = new PropertyDependencyTree<string, int>();
+            second.Add("a", 2);
+            second.Add("b", 3);
+
+            var merged = DictionaryMerger.Merge(new System.Collections.Generic.IReadOnlyDictionary<string, System.Collections.Generic.IReadOnlyCollection<int>>[] { first, second });
+
+            Assert.Equal(new[] { 1, 2 }, merged["a"]);
+            Assert.Equal(new[] { 3 }, merged["b"]);
+        }
     }
 }
