@@ -30,6 +30,8 @@ public sealed class Context
 
     private readonly DataFeedNode referenceError;
 
+    private readonly ArrayConstructor arrayConstructor;
+
     private readonly FormulaExpression global;
 
     private readonly ExecutionScope globalScope;
@@ -78,6 +80,7 @@ public sealed class Context
         global.FastAddProperty("TypeError", typeError, true, false, true);
         global.FastAddProperty("RangeError", rangeError, true, false, true);
         global.FastAddProperty("ReferenceError", referenceError, true, false, true);
+        arrayConstructor = ArrayConstructor.Create(this);
     }
 
     /// <summary>
@@ -108,6 +111,8 @@ public sealed class Context
     internal FunctionConstructor GetDataContext() => functionConstructor;
 
     internal FunctionConstructor GetBusinessModelState() => functionConstructor;
+
+    internal ArrayConstructor GetArrayConstructor() => arrayConstructor;
 
     internal ConcatenateFunction GetStringFactory() => stringConstructor;
 

@@ -21,10 +21,13 @@ internal static class FormulaInterop
 
         private readonly MethodInfo[] methods;
 
+        private readonly OverloadResolver resolver;
+
         public BoundMethod(object target, MethodInfo[] methods)
         {
             this.target = target;
             this.methods = methods;
+            resolver = new OverloadResolver(methods);
         }
 
         public override string GetName()
@@ -37,23 +40,30 @@ internal static class FormulaInterop
             return methods[0].Name;
         }
 
+        /// <summary>
+        /// The overload whose parameter types the arguments have exactly wins; otherwise the first
+        /// the arguments convert to, a params method last (its extra arguments packed in an array).
+        /// </summary>
         public FormulaValue Invoke(FormulaValue thisValue, FormulaValue[] arguments)
         {
-            foreach (var method in methods.OrderBy(m => m.GetParameters().Length))
+            foreach (var match in resolver.GetMatches(Runtime.Value, arguments))
             {
-                var parameters = method.GetParameters();
-                if (parameters.Length != arguments.Length)
+                if (TryConvertArguments(match.Target.Parameters, match.Arguments, out var converted))
                 {
-                    continue;
-                }
-                if (TryConvertArguments(parameters, arguments, out var converted))
-                {
-                    return CallClr(() => method.Invoke(target, converted));
+                    return CallClr(() => match.Target.Method.GetMethod().Invoke(target, converted));
                 }
             }
             throw new FormulaRuntimeException("No form of '" + methods[0].Name + "' takes these " + arguments.Length + " argument(s)", 0, 0);
         }
     }
+
+    /// <summary>
+    /// The runtime (built-in objects) the .NET interop classes work with: OverloadResolver packs
+    /// params arguments into its arrays.
+    /// </summary>
+    private static readonly Lazy<Context> Runtime = new Lazy<Context>(() => new Context());
+
+    private static readonly System.Collections.Concurrent.ConcurrentDictionary<FieldInfo, FieldAccessor> FieldAccessors = new System.Collections.Concurrent.ConcurrentDictionary<FieldInfo, FieldAccessor>();
 
     public static FormulaValue GetMember(FormulaValue target, FormulaValue key)
     {
@@ -110,7 +120,7 @@ internal static class FormulaInterop
         var field = FindField(instanceType, name, BindingFlags.Instance);
         if (field != null)
         {
-            return FormulaValue.FromObject(field.GetValue(value));
+            return FieldAccessors.GetOrAdd(field, f => new FieldAccessor(f)).GetValue(null, value);
         }
         var methods = FindMethods(instanceType, name, BindingFlags.Instance);
         if (methods.Length > 0)
@@ -144,7 +154,7 @@ internal static class FormulaInterop
         var field = FindField(type, name, BindingFlags.Static);
         if (field != null)
         {
-            return FormulaValue.FromObject(field.GetValue(null));
+            return FieldAccessors.GetOrAdd(field, f => new FieldAccessor(f)).GetValue(null, null);
         }
         var methods = FindMethods(type, name, BindingFlags.Static);
         if (methods.Length > 0)
@@ -301,6 +311,21 @@ internal static class FormulaInterop
             {
                 return false;
             }
+        }
+        if (type.IsArray && raw is ArrayObject array)
+        {
+            var elements = array.GetElements();
+            var items = Array.CreateInstance(type.GetElementType(), elements.Length);
+            for (int i = 0; i < elements.Length; i++)
+            {
+                if (!TryConvert(elements[i], type.GetElementType(), out var item))
+                {
+                    return false;
+                }
+                items.SetValue(item, i);
+            }
+            result = items;
+            return true;
         }
         if (raw != null)
         {

@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using Fasterflect;
+using MethodInvoker = Fasterflect.MethodInvoker;
 
 /// <summary>
 /// Binds one value to a single-parameter public indexer of the model type, using the bound property
@@ -89,15 +90,15 @@ internal sealed class IndexedPropertyBinding : AttributeSet, IChangeNotifier {
 			// A filter result of false makes the value read as empty without touching the indexer.
 			if (indexFilterInvoker != null && !(bool)indexFilterInvoker(modelObject, array))
 			{
-				return FormulaValue.yoe;
+				return FormulaValue.Undefined;
 			}
 			try
 			{
-				return FormulaValue.ypn(context, getterInvoker.Value(modelObject, array));
+				return FormulaValue.Create(context, getterInvoker.Value(modelObject, array));
 			}
 			catch
 			{
-				return FormulaValue.yoe;
+				return FormulaValue.Undefined;
 			}
 		}
 		set

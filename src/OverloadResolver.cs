@@ -45,7 +45,7 @@ internal sealed class OverloadResolver {
             bool matches = true;
             MethodCacheEntry entry = applicable[index];
             packedArguments[index] = entry.IsValid ? PackArguments(context, entry.Parameters, arguments) : arguments;
-            var values = packedArguments[index].Select((FormulaValue value) => value.ypo()).ToArray();
+            var values = packedArguments[index].Select((FormulaValue value) => value.ToObject()).ToArray();
             for (int position = 0; position < values.Length; position++) {
                 object value = values[position];
                 Type parameterType = entry.Parameters[position].ParameterType;
@@ -88,12 +88,12 @@ internal sealed class OverloadResolver {
         int fixedCount = parameters.Length - 1;
         List<FormulaValue> leading = arguments.Take(fixedCount).ToList<FormulaValue>();
         List<FormulaValue> rest = arguments.Skip(fixedCount).ToList<FormulaValue>();
-        // A single trailing value for which yon() is true is passed through unpacked.
-        if (rest.Count == 1 && CollectionHelpers.FirstOrDefaultList<FormulaValue>(rest).yon()) {
+        // A single trailing value that is already an array is passed through unpacked.
+        if (rest.Count == 1 && CollectionHelpers.FirstOrDefaultList<FormulaValue>(rest).Is<ArrayObject>()) {
             return arguments;
         }
-        FormulaExpression packed = context.kzp().__n2330caa5e1fe9046fb61dd16(ArrayHelper2.fda);
-        context.kzp().hia().ibi(packed, rest.ToArray());
+        FormulaExpression packed = context.GetArrayConstructor().Construct(ArrayHelper2.fda);
+        context.GetArrayConstructor().GetPrototypeObject().Push(packed, rest.ToArray());
         // The packed value takes the params slot, so the result has parameters.Length elements.
         leading.Add(packed);
         return leading.ToArray();

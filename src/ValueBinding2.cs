@@ -4,28 +4,28 @@
 internal sealed class ValueBinding2 : AttributeSet, IChangeNotifier
 {
     private readonly Context m_context;
-    private readonly dmc m_binding;
+    private readonly PropertyAccessor m_binding;
     /// <summary>
     /// Null until NotifyChanged is called; Value always reads and writes against the source passed
     /// most recently.
     /// </summary>
     private object m_source;
 
-    public ValueBinding2(Context context, dmc binding)
+    public ValueBinding2(Context context, PropertyAccessor binding)
     {
         m_context = context;
         m_binding = binding;
-        SetIsIncluded(binding.xts());
+        SetIsIncluded(binding.IsWritable());
     }
 
     public override FormulaValue Value
     {
-        get { return m_binding.xtu(m_context, m_source); }
+        get { return m_binding.GetValue(m_context, m_source); }
         set
         {
             // The assigned value is converted before it is written to the source.
-            object amount = AttributeSet.ConvertAmount(m_context, value, m_binding.xtr());
-            m_binding.xtv(m_context, m_source, amount);
+            object amount = AttributeSet.ConvertAmount(m_context, value, m_binding.PropertyType);
+            m_binding.SetValue(m_context, m_source, amount);
         }
     }
 
