@@ -49,7 +49,7 @@ namespace PortfolioManager.Tests.Formula
         [Fact]
         public void FieldIsReadThroughItsAccessor()
         {
-            Assert.Equal(250m, Run("p.Units * 1").GetDecimal());
+            Assert.Equal(250m, Run("p.Units").GetDecimal());
         }
     }
 }
