@@ -4,7 +4,7 @@ using System.Globalization;
 
 /// <summary>
 /// The formula runtime: builds the built-in objects (Object, Function, String, Number, Decimal,
-/// Boolean, the error constructors) and the global object that holds them, and hands them to the
+/// Boolean, Date, JSON, the error constructors) and the global object that holds them, and hands them to the
 /// built-ins that ask for each other. A formula script (FormulaScript) runs with the global object's
 /// properties as names.
 /// </summary>
@@ -21,6 +21,10 @@ public sealed class Context
     private readonly ValueFunction decimalConstructor;
 
     private readonly NodeCommand booleanConstructor;
+
+    private readonly DateFunctions dateConstructor;
+
+    private readonly ExpressionFunction json;
 
     private readonly DataFeedNode error;
 
@@ -51,6 +55,8 @@ public sealed class Context
         numberConstructor = NumberConstructor.Create(this);
         decimalConstructor = ValueFunction.Create(this);
         booleanConstructor = NodeCommand.Create(this);
+        dateConstructor = DateFunctions.Create(this);
+        json = ExpressionFunction.Create(this);
         error = DataFeedNode.Create(this, ResourceStrings.Lookup(-467439702));
         typeError = DataFeedNode.Create(this, "TypeError");
         rangeError = DataFeedNode.Create(this, "RangeError");
@@ -62,6 +68,8 @@ public sealed class Context
         decimalConstructor.AddConstants();
         decimalConstructor.Operand().RegisterFunctions();
         booleanConstructor.GetPrototypeObject().RegisterOperators();
+        dateConstructor.RegisterFunctions();
+        json.RegisterFunctions();
         foreach (var node in new[] { error, typeError, rangeError, referenceError })
         {
             node.Initialize();
@@ -74,6 +82,8 @@ public sealed class Context
         global.FastAddProperty("Number", numberConstructor, true, false, true);
         global.FastAddProperty("Decimal", decimalConstructor, true, false, true);
         global.FastAddProperty("Boolean", booleanConstructor, true, false, true);
+        global.FastAddProperty("Date", dateConstructor, true, false, true);
+        global.FastAddProperty("JSON", json, true, false, true);
         global.FastAddProperty("Error", error, true, false, true);
         global.FastAddProperty("TypeError", typeError, true, false, true);
         global.FastAddProperty("RangeError", rangeError, true, false, true);

@@ -113,9 +113,9 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
 
             var primitive = DecimalConverter2.Coerce(first, ConvertOption.None);
 
-            // When yor holds, the value goes through ParseDate; otherwise its number is used
+            // When it is a string, the value goes through ParseDate; otherwise its number is used
             // directly as milliseconds.
-            if (primitive.yor())
+            if (primitive.IsString())
             {
                 double parsed = this.ParseDate(StoreDefaults.DefaultSortOrder,
                                                ArrayHelper2.fdb(new FormulaValue[] { primitive })).ypf();

@@ -28,6 +28,22 @@ internal sealed partial class ValueFunction
     public FormulaExpression Construct(decimal value) => BuildNode(value);
 }
 
+internal sealed partial class DateFunctions
+{
+    private DateFunctions(Context context)
+        : base(context, null, context.Category, false)
+    {
+    }
+}
+
+internal sealed partial class ExpressionFunction
+{
+    private ExpressionFunction(Context context)
+        : base(context)
+    {
+    }
+}
+
 internal sealed partial class FormulaFunctions
 {
     private FormulaFunctions(Context context)
