@@ -9,9 +9,8 @@ using System.Text.Json;
 /// <summary>
 /// The JSON parser of the runtime (JSON.parse): JSON text as runtime values. Objects are new objects
 /// of the Object constructor with one writable, enumerable and configurable property per member
-/// (a repeated name keeps its last value); numbers are doubles. The runtime has no Array
-/// constructor, so an array is an object with its elements under the indexes 0, 1, ... and a
-/// length property. Text that is not JSON throws the type error with the reader's message.
+/// (a repeated name keeps its last value); arrays are arrays of the Array constructor; numbers are
+/// doubles. Text that is not JSON throws the type error with the reader's message.
 /// </summary>
 internal sealed class bcz
 {
@@ -58,14 +57,13 @@ internal sealed class bcz
                 }
                 return target;
             case JsonTokenType.StartArray:
-                var array = context.GetObjectFactory().Construct(ArrayHelper2.Empty);
-                int length = 0;
+                var elements = new List<FormulaValue>();
                 while (reader.Read() && reader.TokenType != JsonTokenType.EndArray)
                 {
-                    array.FastAddProperty(length.ToString(CultureInfo.InvariantCulture), ReadValue(ref reader), true, true, true);
-                    length++;
+                    elements.Add(ReadValue(ref reader));
                 }
-                array.FastAddProperty(ResourceStrings.Lookup(-467440394), (double)length, true, false, false);
+                var array = context.GetArrayConstructor().Construct(ArrayHelper2.Empty);
+                context.GetArrayConstructor().GetPrototypeObject().Push(array, elements.ToArray());
                 return array;
             case JsonTokenType.String:
                 return reader.GetString();
