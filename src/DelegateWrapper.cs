@@ -45,12 +45,12 @@ internal sealed class DelegateWrapper : FunctionBase
             {
                 try
                 {
-                    values[index] = pku().kzi().Convert(ArrayHelper2.fdc(arguments, index).ypo(), parameterType, CultureInfo.InvariantCulture);
+                    values[index] = pku().kzi().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), parameterType, CultureInfo.InvariantCulture);
                 }
                 catch (InvalidCastException)
                 {
                     string message = string.Format(ResourceStrings.Lookup(-467423201), parameter.Name, parameterType.Name);
-                    new ErrorDetailException(pku().lac(), message);
+                    throw new ErrorDetailException(pku().lac(), message);
                 }
             }
         }
@@ -90,19 +90,19 @@ internal sealed class DelegateWrapper : FunctionBase
                     }
                     else
                     {
-                        rest.SetValue(pku().kzi().Convert(ArrayHelper2.fdc(arguments, index).ypo(), elementType, CultureInfo.InvariantCulture), restIndex);
+                        rest.SetValue(pku().kzi().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), elementType, CultureInfo.InvariantCulture), restIndex);
                     }
                 }
             }
             catch (InvalidCastException)
             {
                 string message = string.Format(ResourceStrings.Lookup(-467423201), paramArrayParameter.Name, elementType.Name);
-                new ErrorDetailException(pku().lac(), message);
+                throw new ErrorDetailException(pku().lac(), message);
             }
 
             values[paramArrayIndex] = rest;
         }
 
-        return FormulaValue.ypn(pku(), wrappedDelegate.DynamicInvoke(values));
+        return FormulaValue.Create(pku(), wrappedDelegate.DynamicInvoke(values));
     }
 }

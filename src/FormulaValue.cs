@@ -388,7 +388,11 @@ public sealed class FormulaValue
     // The readings of the formula runtime's built-ins (Context): a value holding a runtime object
     // is extended, every other value is built in; casts hand a failing value to the given action.
 
-    public static FormulaValue Create(Context context, object value) => FromObject(value);
+    /// <summary>
+    /// A .NET value the runtime hands to a formula: a delegate becomes a runtime function
+    /// (DelegateWrapper), anything else is wrapped as FromObject wraps it.
+    /// </summary>
+    public static FormulaValue Create(Context context, object value) => value is Delegate function && context != null ? new DelegateWrapper(context, function) : FromObject(value);
 
     public bool IsExtended() => value is FormulaExpression;
 
