@@ -102,6 +102,24 @@ namespace PortfolioManager.Tests.Formula
         }
 
         [Fact]
+        public void RuntimeBuiltInsAndItsOperatorRulesRunInAFormula()
+        {
+            // A double from the runtime's Number times a decimal gives a decimal: decimal wins.
+            var product = CsvServices.CreateFormulaScript("Number('2.5') * Quantity").Evaluate(Values(("Quantity", 2)));
+            Assert.True(product.Value.IsDecimal());
+            Assert.Equal(5m, product.Value.GetDecimal());
+
+            var byZero = CsvServices.CreateFormulaScript("1 / (Price - Price)").Evaluate(Values(("Price", 3m)));
+            Assert.Equal(Views.ResultKind.Error, byZero.ResultType);
+            Assert.StartsWith("Line 1, column 1: ", byZero.Error.Exception.Message);
+
+            // An error the runtime throws (JSON's parse of text that is not JSON) is the result's error.
+            var script = CsvServices.CreateFormulaScript("JSON[Parse]('{')");
+            script.AddVariable("Parse", ".ýű…đ()");
+            Assert.IsType<ErrorDetailException>(script.Evaluate().Error.Exception);
+        }
+
+        [Fact]
         public void ValuesOfOneRunDoNotStayForTheNext()
         {
             var script = CsvServices.CreateFormulaScript("Rate = Rate * 2; Rate");
