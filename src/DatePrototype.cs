@@ -60,11 +60,11 @@ internal sealed class aa : blp
     public static aa epj(Context context, DateFunctions functions)
     {
         var prototype = new aa(context);
-        prototype.pky(context.kzn().kkg());
-        prototype.pkw(true);
-        prototype.ply(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)functions, true, false, true);
-        prototype.ply(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(context, prototype.epm), true, false, true);
-        prototype.ply(ResourceStrings.Lookup(-467442766), (FormulaValue)(FormulaExpression)new DelegateFunction(context, prototype.ValueOf), true, false, true);
+        prototype.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
+        prototype.SetExtensible(true);
+        prototype.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)functions, true, false, true);
+        prototype.FastAddProperty(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(context, prototype.epm), true, false, true);
+        prototype.FastAddProperty(ResourceStrings.Lookup(-467442766), (FormulaValue)(FormulaExpression)new DelegateFunction(context, prototype.ValueOf), true, false, true);
         return prototype;
     }
 
@@ -143,7 +143,7 @@ internal sealed class aa : blp
     /// </summary>
     public FormulaValue epm(FormulaValue thisValue, FormulaValue[] arguments)
     {
-        double time = thisValue.ypa<blp>(value => throw new ErrorDetailException(pku().lac())).GetTimeValue();
+        double time = thisValue.TryCast<blp>(value => throw new ErrorDetailException(GetContext().GetTypeError())).GetTimeValue();
         if (double.IsNaN(time))
         {
             return "Invalid Date";
@@ -175,7 +175,7 @@ internal sealed class aa : blp
     /// </summary>
     private FormulaValue ValueOf(FormulaValue thisValue, FormulaValue[] arguments)
     {
-        return thisValue.ypa<blp>(value => throw new ErrorDetailException(pku().lac())).GetTimeValue();
+        return thisValue.TryCast<blp>(value => throw new ErrorDetailException(GetContext().GetTypeError())).GetTimeValue();
     }
 
     private static bool IsFinite(double value)

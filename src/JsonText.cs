@@ -39,7 +39,7 @@ internal sealed class bcz
         }
         catch (Exception exception) when (exception is JsonException || exception is InvalidOperationException || exception is FormatException)
         {
-            throw new ErrorDetailException(context.lac(), exception.Message);
+            throw new ErrorDetailException(context.GetTypeError(), exception.Message);
         }
     }
 
@@ -197,7 +197,7 @@ internal sealed class cxi
     {
         if (stack.Contains(value))
         {
-            throw new ErrorDetailException(context.lac());
+            throw new ErrorDetailException(context.GetTypeError());
         }
         stack.Add(value);
         string stepBack = indent;
