@@ -64,6 +64,7 @@ public sealed class Context
         rangeError = DataFeedNode.Create(this, "RangeError");
         referenceError = DataFeedNode.Create(this, "ReferenceError");
 
+        objectConstructor.RegisterFunctions();
         ((ArrayFunction)functionConstructor.GetPrototypeObject()).RegisterFunctions();
         stringConstructor.RegisterFunction();
         numberConstructor.GetPrototypeObject().RegisterMembers();

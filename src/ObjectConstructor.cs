@@ -22,6 +22,25 @@ internal sealed class ObjectConstructor : FunctionBase, IExpressionCombiner
         return constructor;
     }
 
+    /// <summary>
+    /// getOwnPropertyDescriptor(object, name) gives an own property as a description object (or
+    /// undefined); defineProperty(object, name, description) defines one from such an object.
+    /// </summary>
+    public void RegisterFunctions()
+    {
+        FastAddProperty("getOwnPropertyDescriptor", new DelegateFunction(GetContext(), (thisObject, arguments) =>
+        {
+            var target = ArrayHelper2.GetItem(arguments, 0).TryCast<FormulaExpression>(value => throw new ErrorDetailException(GetContext().GetTypeError()));
+            return AttributeSet.ToPayload(GetContext(), target.Lookup(DecimalConverter2.ToText(ArrayHelper2.GetItem(arguments, 1))));
+        }, 2), true, false, true);
+        FastAddProperty("defineProperty", new DelegateFunction(GetContext(), (thisObject, arguments) =>
+        {
+            var target = ArrayHelper2.GetItem(arguments, 0).TryCast<FormulaExpression>(value => throw new ErrorDetailException(GetContext().GetTypeError()));
+            target.DefineOwnProperty(DecimalConverter2.ToText(ArrayHelper2.GetItem(arguments, 1)), AttributeSet.FromPayload(GetContext(), ArrayHelper2.GetItem(arguments, 2)), true);
+            return target;
+        }, 3), true, false, true);
+    }
+
     public FormulaExpression GetPrototypeObject() => prototypeObject;
 
     public FormulaExpression kkg() => prototypeObject;

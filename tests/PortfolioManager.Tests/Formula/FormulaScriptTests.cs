@@ -120,6 +120,22 @@ namespace PortfolioManager.Tests.Formula
         }
 
         [Fact]
+        public void DefinedPropertyKeepsItsFlagsAndAMixedDescriptionIsRefused()
+        {
+            // The description's member names (value, get) are hidden strings: the formula gets them as V and G.
+            var script = CsvServices.CreateFormulaScript(
+                "var o = Object(); var d = Object(); d[V] = 5; if (Mixed) d[G] = function () { return 1; };\n" +
+                "Object.defineProperty(o, 'x', d); if (Write) o.x = 7; Object.getOwnPropertyDescriptor(o, 'x')[V] + o.x");
+            script.AddVariable("V", ResourceStrings.Lookup(-467419778));
+            script.AddVariable("G", ResourceStrings.Lookup(-467420173));
+
+            Assert.Equal(10m, script.Evaluate(Values(("Mixed", false), ("Write", false))).Value.GetDecimal());
+            // Not writable (the flag was not given), so the assignment is refused.
+            Assert.IsType<ErrorDetailException>(script.Evaluate(Values(("Mixed", false), ("Write", true))).Error.Exception);
+            Assert.IsType<ErrorDetailException>(script.Evaluate(Values(("Mixed", true), ("Write", false))).Error.Exception);
+        }
+
+        [Fact]
         public void ValuesOfOneRunDoNotStayForTheNext()
         {
             var script = CsvServices.CreateFormulaScript("Rate = Rate * 2; Rate");
