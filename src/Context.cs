@@ -50,7 +50,7 @@ public sealed class Context
         functionConstructor = FunctionConstructor.Create(this);
         objectConstructor.SetPrototype(functionConstructor.GetPrototypeObject());
         global = objectConstructor.Create(ArrayHelper2.Empty);
-        globalScope = new ExecutionScope(new ProfileStore(this, global, false), null);
+        globalScope = new ExecutionScope(new ProfileStore(this, global, false));
         functionConstructor.SetThrowTypeError(new UnimplementedFunction(this));
 
         stringConstructor = ConcatenateFunction.Create(this);

@@ -1,22 +1,15 @@
 /// <summary>
-/// A level of names of the runtime: the store that holds its names and the level around it (null
-/// for the global level).
+/// A level of names of the runtime: the store that holds its names (the global level's store holds
+/// the global object's properties).
 /// </summary>
 internal sealed class ExecutionScope
 {
     private readonly SettingsStoreBase store;
 
-    private readonly ExecutionScope outer;
-
-    public ExecutionScope(SettingsStoreBase store, ExecutionScope outer)
+    public ExecutionScope(SettingsStoreBase store)
     {
         this.store = store;
-        this.outer = outer;
     }
-
-    public SettingsStoreBase GetStore() => store;
-
-    public ExecutionScope GetOuter() => outer;
 
     /// <summary>
     /// The type error of the runtime this level belongs to.

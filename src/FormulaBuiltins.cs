@@ -10,68 +10,32 @@ using System.Linq;
 /// </summary>
 internal static class FormulaBuiltins
 {
-    /// <summary>
-    /// A function made in .NET that takes and gives formula values.
-    /// </summary>
-    private sealed class NativeFunction : FormulaExpression, IFunctionInvoker
+    private static FormulaValue Function(Context context, Func<FormulaValue, FormulaValue[], FormulaValue> body)
     {
-        private readonly string name;
-
-        private readonly Func<FormulaValue, FormulaValue[], FormulaValue> body;
-
-        public NativeFunction(string name, Func<FormulaValue, FormulaValue[], FormulaValue> body)
-        {
-            this.name = name;
-            this.body = body;
-        }
-
-        public override string GetName()
-        {
-            return "Function";
-        }
-
-        public override string GetFunctionName()
-        {
-            return name;
-        }
-
-        public FormulaValue Invoke(FormulaValue target, FormulaValue[] arguments)
-        {
-            return body(target, arguments);
-        }
+        return (FormulaExpression)new DelegateFunction(context, body);
     }
 
-    private static FormulaValue Function(string name, Func<FormulaValue, FormulaValue[], FormulaValue> body)
-    {
-        return (FormulaExpression)new NativeFunction(name, body);
-    }
-
-    private static FormulaValue Argument(FormulaValue[] arguments, int index)
-    {
-        return index < arguments.Length ? arguments[index] : FormulaValue.Undefined;
-    }
-
-    public static void Declare(FormulaEnvironment environment)
+    public static void Declare(FormulaEnvironment environment, Context context)
     {
         var math = new FormulaExpression();
         math.SetMember("PI", Math.PI);
         math.SetMember("E", Math.E);
-        math.SetMember("abs", Function("abs", (self, a) => Unary(Argument(a, 0), Math.Abs, Math.Abs)));
-        math.SetMember("floor", Function("floor", (self, a) => Unary(Argument(a, 0), Math.Floor, Math.Floor)));
-        math.SetMember("ceil", Function("ceil", (self, a) => Unary(Argument(a, 0), Math.Ceiling, Math.Ceiling)));
+        math.SetMember("abs", Function(context, (self, a) => Unary(ArrayHelper2.GetItem(a, 0), Math.Abs, Math.Abs)));
+        math.SetMember("floor", Function(context, (self, a) => Unary(ArrayHelper2.GetItem(a, 0), Math.Floor, Math.Floor)));
+        math.SetMember("ceil", Function(context, (self, a) => Unary(ArrayHelper2.GetItem(a, 0), Math.Ceiling, Math.Ceiling)));
         // Half-way values go up, as in JavaScript: round(2.5) is 3 and round(-2.5) is -2.
-        math.SetMember("round", Function("round", (self, a) => Unary(Argument(a, 0), m => Math.Floor(m + 0.5m), d => Math.Floor(d + 0.5))));
-        math.SetMember("max", Function("max", (self, a) => Extreme(a, 1)));
-        math.SetMember("min", Function("min", (self, a) => Extreme(a, -1)));
-        math.SetMember("pow", Function("pow", (self, a) => Math.Pow(Argument(a, 0).ToNumber(), Argument(a, 1).ToNumber())));
-        math.SetMember("sqrt", Function("sqrt", (self, a) => Math.Sqrt(Argument(a, 0).ToNumber())));
-        math.SetMember("log", Function("log", (self, a) => Math.Log(Argument(a, 0).ToNumber())));
-        math.SetMember("exp", Function("exp", (self, a) => Math.Exp(Argument(a, 0).ToNumber())));
+        math.SetMember("round", Function(context, (self, a) => Unary(ArrayHelper2.GetItem(a, 0), m => Math.Floor(m + 0.5m), d => Math.Floor(d + 0.5))));
+        math.SetMember("max", Function(context, (self, a) => Extreme(a, 1)));
+        math.SetMember("min", Function(context, (self, a) => Extreme(a, -1)));
+        math.SetMember("pow", Function(context, (self, a) => Math.Pow(ArrayHelper2.GetItem(a, 0).ToNumber(), ArrayHelper2.GetItem(a, 1).ToNumber())));
+        math.SetMember("sqrt", Function(context, (self, a) => Math.Sqrt(ArrayHelper2.GetItem(a, 0).ToNumber())));
+        math.SetMember("log", Function(context, (self, a) => Math.Log(ArrayHelper2.GetItem(a, 0).ToNumber())));
+        math.SetMember("exp", Function(context, (self, a) => Math.Exp(ArrayHelper2.GetItem(a, 0).ToNumber())));
         environment.Declare("Math", (FormulaExpression)math);
 
-        environment.Declare("parseFloat", Function("parseFloat", (self, a) => ParseNumber(Argument(a, 0).ToString(), false)));
-        environment.Declare("parseInt", Function("parseInt", (self, a) => ParseNumber(Argument(a, 0).ToString(), true)));
-        environment.Declare("isNaN", Function("isNaN", (self, a) => double.IsNaN(Argument(a, 0).ToNumber())));
+        environment.Declare("parseFloat", Function(context, (self, a) => ParseNumber(ArrayHelper2.GetItem(a, 0).ToString(), false)));
+        environment.Declare("parseInt", Function(context, (self, a) => ParseNumber(ArrayHelper2.GetItem(a, 0).ToString(), true)));
+        environment.Declare("isNaN", Function(context, (self, a) => double.IsNaN(ArrayHelper2.GetItem(a, 0).ToNumber())));
     }
 
     private static FormulaValue Unary(FormulaValue value, Func<decimal, decimal> onDecimal, Func<double, double> onDouble)
@@ -130,7 +94,7 @@ internal static class FormulaBuiltins
     /// <summary>
     /// The methods of a number or a string value, if the name is one of them.
     /// </summary>
-    public static bool TryGetPrimitiveMember(FormulaValue target, string name, out FormulaValue member)
+    public static bool TryGetPrimitiveMember(Context context, FormulaValue target, string name, out FormulaValue member)
     {
         member = null;
         if (target.IsNumber())
@@ -138,10 +102,10 @@ internal static class FormulaBuiltins
             switch (name)
             {
                 case "toFixed":
-                    member = Function(name, (self, a) => ToFixed(target, Argument(a, 0).IsUndefined() ? 0 : (int)Argument(a, 0).ToNumber()));
+                    member = Function(context, (self, a) => ToFixed(target, ArrayHelper2.GetItem(a, 0).IsUndefined() ? 0 : (int)ArrayHelper2.GetItem(a, 0).ToNumber()));
                     return true;
                 case "toString":
-                    member = Function(name, (self, a) => target.ToString());
+                    member = Function(context, (self, a) => target.ToString());
                     return true;
             }
         }
@@ -151,22 +115,22 @@ internal static class FormulaBuiltins
             switch (name)
             {
                 case "toUpperCase":
-                    member = Function(name, (self, a) => text.ToUpperInvariant());
+                    member = Function(context, (self, a) => text.ToUpperInvariant());
                     return true;
                 case "toLowerCase":
-                    member = Function(name, (self, a) => text.ToLowerInvariant());
+                    member = Function(context, (self, a) => text.ToLowerInvariant());
                     return true;
                 case "trim":
-                    member = Function(name, (self, a) => text.Trim());
+                    member = Function(context, (self, a) => text.Trim());
                     return true;
                 case "indexOf":
-                    member = Function(name, (self, a) => text.IndexOf(Argument(a, 0).ToString(), StringComparison.Ordinal));
+                    member = Function(context, (self, a) => text.IndexOf(ArrayHelper2.GetItem(a, 0).ToString(), StringComparison.Ordinal));
                     return true;
                 case "substring":
-                    member = Function(name, (self, a) => Substring(text, Argument(a, 0), Argument(a, 1)));
+                    member = Function(context, (self, a) => Substring(text, ArrayHelper2.GetItem(a, 0), ArrayHelper2.GetItem(a, 1)));
                     return true;
                 case "toString":
-                    member = Function(name, (self, a) => text);
+                    member = Function(context, (self, a) => text);
                     return true;
             }
         }

@@ -59,7 +59,7 @@ internal static class FormulaInterop
 
     /// <summary>
     /// The runtime (built-in objects) the .NET interop classes work with: OverloadResolver packs
-    /// params arguments into its arrays.
+    /// params arguments into its arrays, and the methods of numbers and text are its functions.
     /// </summary>
     private static readonly Lazy<Context> Runtime = new Lazy<Context>(() => new Context());
 
@@ -73,7 +73,7 @@ internal static class FormulaInterop
         {
             return formulaObject.ResolveName(name);
         }
-        if (FormulaBuiltins.TryGetPrimitiveMember(target, name, out var primitiveMember))
+        if (FormulaBuiltins.TryGetPrimitiveMember(Runtime.Value, target, name, out var primitiveMember))
         {
             return primitiveMember;
         }

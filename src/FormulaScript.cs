@@ -18,9 +18,10 @@ public sealed class FormulaScript
     public FormulaScript(string source)
     {
         this.source = source ?? string.Empty;
-        FormulaBuiltins.Declare(variables);
+        var context = new Context();
+        FormulaBuiltins.Declare(variables, context);
         // The runtime's built-in objects (Object, Number, String, Date, JSON, the errors, ...).
-        foreach (var global in new Context().GetGlobal().EnumerateEntries())
+        foreach (var global in context.GetGlobal().EnumerateEntries())
         {
             variables.Declare(global.Key, global.Value.Value);
         }
