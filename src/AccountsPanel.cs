@@ -156,9 +156,9 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
             throw new BusinessException(ResourceStrings.Lookup(-467571299));
         }
 
-        // The account is removed from the holder's collection before the read-only collection is
-        // built from it for the edit window.
-        dataHolder.GetDividends().GetAccounts().Remove(accountObject);
+        // The account is put in the holder's collection before the read-only collection is built
+        // from it for the edit window.
+        dataHolder.GetDividends().GetAccounts().Add(accountObject);
 
         IReadOnlyModelCollection<AccountObject, AccountObject> accountObjectRef = dataHolder.GetDividends().GetReadOnlyCollection(accountObject);
 
@@ -188,9 +188,8 @@ public sealed partial class AccountsPanel : GridViewPanelBase<Account, DividendV
             throw new BusinessException(ResourceStrings.Lookup(-467571299));
         }
 
-        // Removing and re-adding the same object, then committing, is how this code writes the
-        // account back; the order stays remove, add, commit.
-        dataHolder.GetDividends().GetAccounts().Remove(accountObject);
+        // Marking the account for saving and committing is how this code writes it back.
+        accountObject.Save();
         dataHolder.GetDividends().GetAccounts().Add(accountObject);
         dataHolder.GetSession().Refresh();
     }

@@ -79,7 +79,7 @@ public sealed class DecimalParameterEntry : FormulaParameterBase
     public override void WriteXml(XmlWriter writer)
     {
         // Attributes must be written before the first child element, so Version has to come first.
-        writer.WriteAttributeString("Version", SchemaVersion.ToString());
+        writer.WriteAttributeString(ResourceStrings.Lookup(-467404714), SchemaVersion.ToString());
         writer.WriteElementString("Name", DecimalParameterObject.Name);
         writer.WriteElementString("Description", DecimalParameterObject.Description);
         // WriteValue with a decimal writes the invariant XML form that ReadXml expects.

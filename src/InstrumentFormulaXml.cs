@@ -91,7 +91,7 @@ public sealed class InstrumentFormulaXml : ObjectXmlSerializer {
 
 	public override void WriteXml(XmlWriter writer) {
 		// Attributes must be written before any child element.
-		writer.WriteAttributeString("Version", SchemaVersion.ToString());
+		writer.WriteAttributeString(ResourceStrings.Lookup(-467404714), SchemaVersion.ToString());
 
 		writer.WriteElementString(nameof(InstrumentFormulaObject.Name), InstrumentFormulaObject.Name);
 		writer.WriteElementString(nameof(InstrumentFormulaObject.Description), InstrumentFormulaObject.Description);

@@ -135,13 +135,10 @@ public abstract class PortfolioCollectionBase<T> : IObjectCollection<T> where T 
 
     public void Add(T item) => Attach(item);
 
-    public void Add(IEnumerable<T> items)
-    {
-        foreach (T item in items)
-        {
-            Attach(item);
-        }
-    }
+    /// <summary>
+    /// Deletes the records: the interface's list member is the list form of Remove.
+    /// </summary>
+    public void Add(IEnumerable<T> items) => RefreshItems(items);
 
     bool IObjectCollection<T>.Contains(T item) => IsTracked(item);
 

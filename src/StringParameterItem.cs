@@ -69,7 +69,7 @@ public sealed class StringParameterItem : FormulaParameterBase
   /// </summary>
   public override void WriteXml(XmlWriter writer)
   {
-    writer.WriteAttributeString("Version", FormatVersion.ToString());
+    writer.WriteAttributeString(ResourceStrings.Lookup(-467404714), FormatVersion.ToString());
     writer.WriteElementString("Name", this.StringParameterObject.Name);
     writer.WriteElementString("Description", this.StringParameterObject.Description);
     writer.WriteElementString("DefaultValue", this.StringParameterObject.DefaultValue);

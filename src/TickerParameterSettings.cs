@@ -55,7 +55,7 @@ public sealed class TickerParameterSettings : FormulaParameterBase {
     public override void WriteXml(XmlWriter writer) {
         // Writes the version as an attribute, which ReadXml checks against SchemaVersion before
         // reading the child elements.
-        writer.WriteAttributeString("Version", SchemaVersion.ToString());
+        writer.WriteAttributeString(ResourceStrings.Lookup(-467404714), SchemaVersion.ToString());
 
         writer.WriteElementString("Name", TickerParameterObject.Name);
         writer.WriteElementString("Description", TickerParameterObject.Description);

@@ -67,7 +67,7 @@ public sealed class TradeGroupUnionsParameter : FormulaParameterBase
 	/// </summary>
 	public override void WriteXml(XmlWriter writer)
 	{
-		writer.WriteAttributeString("Version", XmlVersion.ToString());
+		writer.WriteAttributeString(ResourceStrings.Lookup(-467404714), XmlVersion.ToString());
 		writer.WriteElementString("Name", TradeGroupUnionsParameterObject.Name);
 		writer.WriteElementString("Description", TradeGroupUnionsParameterObject.Description);
 	}

@@ -114,5 +114,5 @@ public static class XmlElementNames
 /// </summary>
 public static class XmlAttributeNames
 {
-    public const string Version = "Version";
+    public static readonly string Version = ResourceStrings.Lookup(-467404714);
 }

@@ -260,7 +260,7 @@ namespace Views
 					{
 						suggestions.Add(new SuggestionItem(ResourceStrings.Lookup(-467548056), ResourceStrings.Lookup(-467548154), new Action<Window>(this.OnSaveNewAccount)));
 					}
-					if (this.Session.UserObject.DefaultAccountObject == null)
+					if (this.Session.UserObject.DefaultBrokerageFormulaObject == null)
 					{
 						suggestions.Add(new SuggestionItem(ResourceStrings.Lookup(-467547710), ResourceStrings.Lookup(-467547651), new Action<Window>(this.ShowNewBrokerageStep)));
 					}

@@ -71,7 +71,7 @@ namespace DevExpress.Xpo
             ClassInfo = Session.GetClassInfo(GetType());
             if (Session.TakeLoadingConstruction())
             {
-                IsLoading = true;
+                IsLoadingValue = true;
                 return;
             }
             Session.RegisterNewObject(this);
@@ -85,14 +85,20 @@ namespace DevExpress.Xpo
         public XPClassInfo ClassInfo { get; }
 
         [Browsable(false), NonPersistent]
-        public bool IsLoading { get; internal set; }
+        public bool IsLoading => IsLoadingValue;
+
+        internal bool IsLoadingValue { get; set; }
 
         [Browsable(false), NonPersistent]
-        public bool IsDeleted { get; internal set; }
+        public bool IsDeleted => IsDeletedValue;
+
+        internal bool IsDeletedValue { get; set; }
 
         /// <summary>True once the object left its session (e.g. a new object dropped by a rollback).</summary>
         [Browsable(false), NonPersistent]
-        public bool IsInvalidated { get; internal set; }
+        public bool IsInvalidated => IsInvalidatedValue;
+
+        internal bool IsInvalidatedValue { get; set; }
 
         /// <summary>Set to a non-null value when the object is deleted with deferred deletion.</summary>
         [Browsable(false), NonPersistent]
@@ -261,14 +267,14 @@ namespace DevExpress.Xpo
         internal void LoadMember(XPMemberInfo member, object value)
         {
             bool wasLoading = IsLoading;
-            IsLoading = true;
+            IsLoadingValue = true;
             try
             {
                 member.SetValue(this, value);
             }
             finally
             {
-                IsLoading = wasLoading;
+                IsLoadingValue = wasLoading;
             }
         }
 

@@ -271,7 +271,7 @@ namespace DevExpress.Xpo
             }
             ObjectDeleting?.Invoke(this, new ObjectManipulationEventArgs(this, o));
             o.OnDeleting();
-            o.IsDeleted = true;
+            o.IsDeletedValue = true;
             deleted.Add(o);
             foreach (var member in o.ClassInfo.Members)
             {
@@ -366,7 +366,7 @@ namespace DevExpress.Xpo
             }
             foreach (var o in newObjects.Where(o => o.IsDeleted))
             {
-                o.IsInvalidated = true;
+                o.IsInvalidatedValue = true;
             }
             // Raised while the commit's lists still stand, so IsNewObject tells inserted objects from updated ones.
             foreach (var o in toInsert.Concat(toUpdate))
@@ -410,11 +410,11 @@ namespace DevExpress.Xpo
                 {
                     FixAssociation(o, member, member.GetValue(o), null);
                 }
-                o.IsInvalidated = true;
+                o.IsInvalidatedValue = true;
             }
             foreach (var o in deleted.Where(o => !newSet.Contains(o)))
             {
-                o.IsDeleted = false;
+                o.IsDeletedValue = false;
             }
             foreach (var change in Enumerable.Reverse(linkChanges).ToList())
             {
@@ -654,7 +654,7 @@ namespace DevExpress.Xpo
                 o.LoadMember(pair.First, value);
                 FixAssociation(o, pair.First, old, value);
             }
-            o.IsDeleted = o.GCRecordValue != null;
+            o.IsDeletedValue = o.GCRecordValue != null;
         }
 
         /// <summary>Returns the object for a stored row: the one in the identity map, or a new one filled from the row.</summary>
@@ -675,8 +675,8 @@ namespace DevExpress.Xpo
             {
                 o.LoadMember(columns[i], ResolveStoredValue(columns[i], row[i]));
             }
-            o.IsDeleted = o.GCRecordValue != null;
-            o.IsLoading = false;
+            o.IsDeletedValue = o.GCRecordValue != null;
+            o.IsLoadingValue = false;
             o.OnLoaded();
             return o;
         }
@@ -855,8 +855,8 @@ namespace DevExpress.Xpo
             toParent[nested] = source;
             nested.OnLoading();
             CopyFromParent(source, nested);
-            nested.IsDeleted = source.IsDeleted;
-            nested.IsLoading = false;
+            nested.IsDeletedValue = source.IsDeleted;
+            nested.IsLoadingValue = false;
             nested.OnLoaded();
             return nested;
         }

@@ -58,7 +58,7 @@ namespace PortfolioManager.DatabaseModel
                     var oldValue = _currencyConversionRateObject;
                     // Keeps the rate object's side of the association in step before the change is
                     // raised with the old and new values.
-                    AssociationHelper.SetAssociation(this, ref _currencyConversionRateObject, "CurrencyConversionRateObject", value);
+                    AssociationHelper.SetAssociation(this, ref _currencyConversionRateObject, nameof(AccountTransactionObject), value);
                     OnChanged(nameof(CurrencyConversionRateObject), oldValue, value);
                 }
             }

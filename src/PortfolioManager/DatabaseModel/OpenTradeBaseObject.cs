@@ -100,7 +100,7 @@ namespace PortfolioManager.DatabaseModel {
                     CurrencyConversionRateObject oldValue = this._CurrencyConversionRateObject;
                     // Updates the back-reference on both the old and the new rate object, which a
                     // plain SetPropertyValue would not do for this one-to-one link.
-                    AssociationHelper.SetAssociation<CurrencyConversionRateObject, OpenTradeBaseObject>(this, ref this._CurrencyConversionRateObject, "CurrencyConversionRateObject", value);
+                    AssociationHelper.SetAssociation<CurrencyConversionRateObject, OpenTradeBaseObject>(this, ref this._CurrencyConversionRateObject, nameof(OpenTradeBaseObject), value);
                     // Raised after the association is updated so listeners see the new value
                     // already in place.
                     OnChanged(nameof(CurrencyConversionRateObject), oldValue, value);

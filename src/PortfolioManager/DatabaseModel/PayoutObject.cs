@@ -61,7 +61,7 @@ namespace PortfolioManager.DatabaseModel
                 if (!EqualityComparer<CurrencyConversionRateObject>.Default.Equals(currencyConversionRateObject, value))
                 {
                     var oldValue = currencyConversionRateObject;
-                    AssociationHelper.SetAssociation(this, ref currencyConversionRateObject, nameof(CurrencyConversionRateObject), value);
+                    AssociationHelper.SetAssociation(this, ref currencyConversionRateObject, nameof(PayoutObject), value);
                     OnChanged(nameof(CurrencyConversionRateObject), oldValue, value);
                 }
             }

@@ -144,7 +144,7 @@ namespace PortfolioManager.DatabaseModel {
                     // The association is routed through AssociationHelper rather than
                     // SetPropertyValue because the rate object is aggregated and has to be linked
                     // to this owner.
-                    AssociationHelper.SetAssociation(this, ref _ToTradeCurrencyCurrencyConversionRateObject, nameof(ToTradeCurrencyCurrencyConversionRateObject), value);
+                    AssociationHelper.SetAssociation(this, ref _ToTradeCurrencyCurrencyConversionRateObject, nameof(CurrencyConversionRateObject.ToTradeCurrencyTradeExpenseObject), value);
                     // The old value is captured before the reference is replaced, so subscribers
                     // receive both the previous and the new rate object.
                     OnChanged(nameof(ToTradeCurrencyCurrencyConversionRateObject), oldValue, value);
@@ -179,7 +179,7 @@ namespace PortfolioManager.DatabaseModel {
             set {
                 if(!EqualityComparer<CurrencyConversionRateObject>.Default.Equals(_ToAccountCurrencyCurrencyConversionRateObject, value)) {
                     var oldValue = _ToAccountCurrencyCurrencyConversionRateObject;
-                    AssociationHelper.SetAssociation(this, ref _ToAccountCurrencyCurrencyConversionRateObject, nameof(ToAccountCurrencyCurrencyConversionRateObject), value);
+                    AssociationHelper.SetAssociation(this, ref _ToAccountCurrencyCurrencyConversionRateObject, nameof(CurrencyConversionRateObject.ToAccountCurrencyTradeExpenseObject), value);
                     OnChanged(nameof(ToAccountCurrencyCurrencyConversionRateObject), oldValue, value);
                 }
             }

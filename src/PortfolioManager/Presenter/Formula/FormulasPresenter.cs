@@ -32,7 +32,7 @@ namespace PortfolioManager.Presenter.Formula
                     FormulaListViewModel.CreateFormulaForUser(Session.UserObject,
                         (IObjectEvents<FormulaObject>)Session.TransactionScopeContext().GetFormulaStore());
                 
-                    Session.TransactionScopeContext().GetFormulaStore().Add(SelectedFormulaObject);
+                    Session.TransactionScopeContext().GetFormulaStore().Remove(SelectedFormulaObject);
                     Session.GetSession().Refresh();
                 }
             });

@@ -31,7 +31,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
 				if (EntityValidator.ValidateEntity(dialogService, SelectedTestingDataSetObject) && EntityValidator.ConfirmAction(View.GetMessageDialogService()))
 				{
 					TestingDataSetProvider.CreateSearch(Session.UserObject, Session.GetTestingDataSetProvider().GetLazyDataSet());
-					Session.GetTestingDataSetProvider().GetLazyDataSet().Add(SelectedTestingDataSetObject);
+					Session.GetTestingDataSetProvider().GetLazyDataSet().Remove(SelectedTestingDataSetObject);
 					Session.GetSession().HasChanges();
 				}
 			});
