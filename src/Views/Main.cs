@@ -609,7 +609,11 @@ namespace Views
 		private void OnBackupClick(object sender, ItemClickEventArgs e)
 		{
 			PortfolioFileRotator rotator = new PortfolioFileRotator(AppSettingsStore.Instance.DeveloperGeneralSettings.GetExpandedDatabaseFilePath(), AppSettingsStore.Instance.UserGeneralSettings.GetExpandedDatabaseBackupDirectoryPath(), AppSettingsStore.Instance.DeveloperGeneralSettings.MaximumDatabaseRollingBackups);
-			DialogLauncher.ShowDialogSafely(() => new SelectRollingFileBackupWindow(rotator), this);
+			// As at a failed start, the picked backup is restored only when the user confirmed the choice.
+			if (DialogLauncher.TryShowDialog(() => new SelectRollingFileBackupWindow(rotator), out SelectRollingFileBackupWindow window, this) && !window.GetPresenter().CancelClicked)
+			{
+				rotator.RestoreBackup(window.GetPresenter().SelectedBackupFileItem.Number);
+			}
 		}
 
 		private void OnDashboardClick(object sender, ItemClickEventArgs e)
