@@ -73,7 +73,13 @@ namespace Views
             IReadOnlyDeveloperGeneralSettings databaseSettings = AppSettingsStore.Instance.DeveloperGeneralSettings;
             string databaseName = databaseSettings.GetExpandedDatabaseFilePath();
             string backupDirectory = AppSettingsStore.Instance.UserGeneralSettings.GetExpandedDatabaseBackupDirectoryPath();
-            // The rotator is built before the database is touched, because a failed start needs it
+            // A first run has no database file yet: it is created with its schema here, the only
+            // path that may create it, before the rotator needs the file and the migrations run.
+            if (!System.IO.File.Exists(databaseName))
+            {
+                StartupBootstrap.InitializeDataLayer();
+            }
+            // The rotator is built before the migrations touch the database, because a failed start needs it
             // to offer a rollback.
             PortfolioFileRotator databaseBackupManager = new PortfolioFileRotator(databaseName, backupDirectory, databaseSettings.MaximumDatabaseRollingBackups);
 
