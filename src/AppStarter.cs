@@ -8,6 +8,8 @@ internal static class AppStarter
     [STAThread]
     private static void Main()
     {
+        // The log configuration ships next to the program; it is loaded before anything logs.
+        log4net.Config.XmlConfigurator.Configure(new System.IO.FileInfo(System.IO.Path.Combine(AppContext.BaseDirectory, "log4net.config")));
         Program.Main();
     }
 }
