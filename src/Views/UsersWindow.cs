@@ -84,11 +84,11 @@ namespace Views
 			DialogLauncher.ShowDialogSafely(() => new CurrenciesWindow(), this);
 		}
 
-		// The chosen user's main window opens under the licence state, whose demo-mode checks the
-		// user's session makes; the chooser closes only when it opened.
+		// The chosen user's main window opens only when the licence state allows that user; the
+		// chooser closes only when it opened.
 		bool IUserObjectObserver.IsUserContentAllowed(TypeSafeObjectID<UserObject> userId, ContentModel content)
 		{
-			return TryShowUserPortfolio(userId, content);
+			return content.IsUserContentAllowed(userId) && TryShowUserPortfolio(userId, content);
 		}
 
 		private void OnDashboardItemClick(object sender, ItemClickEventArgs e)
