@@ -317,6 +317,13 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
     private readonly ICommand testCommand;
     private void OnTestCommand()
     {
+        // The formula runs against live session data with the current parameter and include lists,
+        // not saved copies, and with the default values of its domain's variables.
+        TestFormula(baseFormula => baseFormula.ExecuteWithValues(new Dictionary<string, object>()));
+    }
+
+    private void TestFormula(Func<FormulaQuery, Result<FormulaValue>> execute)
+    {
         // Validation also copies the editor text into FormulaObject.Code, so the formula is tested
         // with what is on screen.
         if (!ValidateFormulaObject())
@@ -334,10 +341,7 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
             return;
         }
 
-        var baseFormula = CreateBaseFormula(code);
-        // The formula runs against live session data with the current parameter and include lists,
-        // not saved copies, and with the default values of its domain's variables.
-        var testResult = baseFormula.ExecuteWithValues(new Dictionary<string, object>());
+        var testResult = execute(CreateBaseFormula(code));
 
         if (testResult.ResultType == ResultType.Valid)
         {
@@ -351,8 +355,16 @@ public abstract class FormulaEditorBase<T> : PortfolioViewModelBase<T>,
     }
 
     private readonly ICommand evaluateSelectionCommand;
+    /// <summary>
+    /// The formula runs with the values of the testing data set the user picks; its result is
+    /// shown as a test's.
+    /// </summary>
     private void OnEvaluateSelectionCommand()
     {
+        if (View.TryGetTestingDataSet(PortfolioManagerState, out TestingDataSetObject testingDataSet))
+        {
+            TestFormula(baseFormula => baseFormula.ExecuteWithTestingData(testingDataSet));
+        }
     }
 
     private readonly ICommand saveCommand;
