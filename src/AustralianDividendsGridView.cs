@@ -287,12 +287,12 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 
 	private void ShowIncomeTransactionBarButton_ItemClick(object sender, ItemClickEventArgs e)
 	{
-		DividendActions.ShowIncomeTransaction(GetHost().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
+		DividendActions.ShowIncomeTransaction(GetHost(), GetUserSession(), GetGrid().SelectedItem);
 	}
 
 	private void ShowCashTransactionBarButton_ItemClick(object sender, ItemClickEventArgs e)
 	{
-		DividendActions.ShowCashTransaction(GetHost().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
+		DividendActions.ShowCashTransaction(GetHost(), GetUserSession(), GetGrid().SelectedItem);
 	}
 
 	private void ShowDividendDetailsBarButton_ItemClick(object sender, ItemClickEventArgs e)

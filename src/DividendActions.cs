@@ -1,4 +1,6 @@
+using System.Linq;
 using System.Windows;
+using PortfolioManager.DatabaseModel;
 
 /// <summary>
 /// Row actions shared by the income grids (dividends, Australian dividends, trust
@@ -7,8 +9,9 @@ using System.Windows;
 /// the row again and shows the usual message when there is none.
 /// </summary>
 /// <remarks>
-/// Incomes hold no documents and no link to a transaction or a portfolio grid row in this
-/// program, so those actions only check the selection; no window is made up for them.
+/// The view actions open, through the panel manager, the panel that already lists the record.
+/// Incomes hold no documents in this program, so the document actions only check the selection;
+/// no window is made up for them.
 /// </remarks>
 public static class DividendActions
 {
@@ -23,9 +26,15 @@ public static class DividendActions
         }
     }
 
-    public static void ViewInPortfolioGrid(Window owner, UserSession session, IncomeModel income)
+    /// <summary>
+    /// The open trades of the income's ticker.
+    /// </summary>
+    public static void ViewInPortfolioGrid(DocumentPanelManager host, UserSession session, IncomeModel income)
     {
-        ValidationDialogs.ValidateNotNull(owner, income);
+        if (ValidationDialogs.ValidateNotNull(host.GetOwnerWindow(), income))
+        {
+            host.AddDocument(() => new OpenTradesPanel(host, session, new PortfolioFilter(TradeFilterCriteria.ForTicker(income.StockTicker.TickerKey)), true), string.Format(ResourceStrings.Lookup(-467546128), income.StockTicker.Symbol));
+        }
     }
 
     public static void AddDocument(Window owner, UserSession session, IncomeModel income)
@@ -38,13 +47,29 @@ public static class DividendActions
         ValidationDialogs.ValidateNotNull(owner, income);
     }
 
-    public static void ShowIncomeTransaction(Window owner, UserSession session, IncomeModel income)
+    /// <summary>
+    /// The transactions list, which lists the pending incomes.
+    /// </summary>
+    public static void ShowIncomeTransaction(DocumentPanelManager host, UserSession session, IncomeModel income)
     {
-        ValidationDialogs.ValidateNotNull(owner, income);
+        if (ValidationDialogs.ValidateNotNull(host.GetOwnerWindow(), income))
+        {
+            host.AddDocument(() => new TransactionsViewModel(host, session), ResourceStrings.Lookup(-467546440));
+        }
     }
 
-    public static void ShowCashTransaction(Window owner, UserSession session, IncomeModel income)
+    /// <summary>
+    /// The account transactions of each account the income was paid out to; an income not paid
+    /// out opens none.
+    /// </summary>
+    public static void ShowCashTransaction(DocumentPanelManager host, UserSession session, IncomeModel income)
     {
-        ValidationDialogs.ValidateNotNull(owner, income);
+        if (ValidationDialogs.ValidateNotNull(host.GetOwnerWindow(), income))
+        {
+            foreach (AccountObject account in income.IncomeBaseObject.PayoutObjects.Select(payout => payout.AccountObject).Distinct())
+            {
+                host.AddDocument(() => new AccountTransactionsPanel2(host, session, account.TypeSafeAccountObjectID), string.Format(ResourceStrings.Lookup(-467546170), account.Name));
+            }
+        }
     }
 }

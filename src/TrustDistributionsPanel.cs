@@ -324,7 +324,7 @@ public sealed partial class TrustDistributionsPanel:
   {
     // Unlike edit and delete, no null check is made here; these actions depend on the button being
     // disabled while no row is selected.
-    DividendActions.ViewInPortfolioGrid(GetHost().GetOwnerWindow(), GetUserSession(), GetGrid().SelectedItem);
+    DividendActions.ViewInPortfolioGrid(GetHost(), GetUserSession(), GetGrid().SelectedItem);
   }
 
   private void OnCopyAssetNameToClipBoardMenuItemClick(object sender, ItemClickEventArgs e)
