@@ -1,8 +1,11 @@
 using System;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Windows;
 using System.Windows.Threading;
 using PortfolioManager.Core;
+using PortfolioManager.DatabaseModel;
+using PortfolioManager.UI.ViewPanel.Grid;
 
 /// <summary>
 /// Base of the document panels that show business models in a grid (open and closed trades,
@@ -16,6 +19,7 @@ public abstract class GridViewPanelBase<TRow, TModel> : AsyncViewModelBase<ListV
     private readonly string name;
     private readonly GridBuilder<TRow> grid;
     private readonly ObservableCollection<TRow> rows;
+    private LayoutModule layoutModule;
 
     /// <summary>
     /// The name identifies the panel (for example one custom grid among several); the panel's
@@ -43,11 +47,19 @@ public abstract class GridViewPanelBase<TRow, TModel> : AsyncViewModelBase<ListV
 
     /// <summary>
     /// The panel's own bar, named and captioned by the panel's name; the panels' bar items go
-    /// here unless they belong to a bar shared by several panels (refresh).
+    /// here unless they belong to a bar shared by several panels (refresh). The layout bar follows:
+    /// the grid's layouts are kept as the user's layouts under the panel's name, and once the grid
+    /// is first shown, with its columns, its original is kept and the default layout loaded.
     /// </summary>
     protected void AddPanelBar()
     {
         CreateJob().AddBar(name, name, 0);
+        layoutModule = new LayoutModule(GetHost().GetOwnerWindow(), CreateJob(), userSession, LayoutType.BasicGridView, name,
+            layoutData => grid.Grid.RestoreLayoutFromStream(new MemoryStream(layoutData)),
+            () => { MemoryStream stream = new MemoryStream(); grid.Grid.SaveLayoutToStream(stream); return stream.ToArray(); });
+        RoutedEventHandler loaded = null;
+        loaded = (sender, e) => { grid.Grid.Loaded -= loaded; layoutModule.SaveOriginalAndLoadDefaultLayout(); };
+        grid.Grid.Loaded += loaded;
     }
 
     /// <summary>

@@ -7,6 +7,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.ComponentModel;
+using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows;
@@ -14,6 +15,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
+using System.Xml.Linq;
 using DevExpress.Data;
 using DevExpress.Utils;
 using DevExpress.Xpf.Bars;
@@ -232,6 +234,37 @@ namespace DevExpress.Xpf.Grid
 
         /// <summary>Asked for the values of unbound columns (and told of edits to them).</summary>
         public event GridColumnDataEventHandler CustomUnboundColumnData;
+
+        /// <summary>
+        /// Writes the layout of the columns as XML: for each column, by its place in Columns, its
+        /// display position, whether it is shown and its width when one is set.
+        /// </summary>
+        public void SaveLayoutToStream(Stream stream)
+        {
+            new XElement("Layout", Columns.Select((column, index) => new XElement("Column",
+                new XAttribute("Index", index),
+                new XAttribute("DisplayIndex", _hosts[column].DisplayIndex),
+                new XAttribute("Visible", column.Visible),
+                new XAttribute("Width", _hosts[column].Width.IsAbsolute ? _hosts[column].Width.Value : double.NaN)))).Save(stream);
+        }
+
+        /// <summary>
+        /// Restores a layout written by SaveLayoutToStream; a column it does not name keeps its own.
+        /// </summary>
+        public void RestoreLayoutFromStream(Stream stream)
+        {
+            foreach (XElement element in XElement.Load(stream).Elements("Column").OrderBy(element => (int)element.Attribute("DisplayIndex")))
+            {
+                int index = (int)element.Attribute("Index");
+                if (index < Columns.Count)
+                {
+                    Columns[index].Visible = (bool)element.Attribute("Visible");
+                    Columns[index].Width = (double)element.Attribute("Width");
+                    _hosts[Columns[index]].ApplyWidth((View as TableView)?.AutoWidth ?? false);
+                    _hosts[Columns[index]].DisplayIndex = Math.Min((int)element.Attribute("DisplayIndex"), _dataGrid.Columns.Count - 1);
+                }
+            }
+        }
 
         /// <summary>Works out every total summary anew and shows them in the footer.</summary>
         public void UpdateTotalSummary()
