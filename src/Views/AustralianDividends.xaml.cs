@@ -32,6 +32,13 @@ namespace Views
             return viewModel;
         }
 
+        private void OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            // The view model's commands work on its own list of the rows selected here.
+            foreach (AustralianDividendObject o in e.RemovedItems) viewModel.SelectedAustralianDividendObjects.Remove(o);
+            foreach (AustralianDividendObject o in e.AddedItems) viewModel.SelectedAustralianDividendObjects.Add(o);
+        }
+
         // ReSharper disable ImplicitNullDelegateParameter
 
         public void OnAustralianDividendsLoaded(UserSession session, IObjectCollection<AustralianDividendObject> dividends)

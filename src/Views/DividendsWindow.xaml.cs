@@ -27,6 +27,13 @@ namespace Views
             return _viewModel;
         }
 
+        private void OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            // The view model's commands work on its own list of the rows selected here.
+            foreach (DividendObject o in e.RemovedItems) _viewModel.SelectedDividendObjects.Remove(o);
+            foreach (DividendObject o in e.AddedItems) _viewModel.SelectedDividendObjects.Add(o);
+        }
+
         /// <summary>
         /// Each observer callback opens a modal dialog owned by this window, and the launcher
         /// builds the window inside the factory so a failure is handled by the launcher.

@@ -20,6 +20,13 @@ namespace Views
 
 		public FindAndAddMissingDividendsPresenter GetPresenter () => _presenter;
 
+		private void OnSelectionChanged (object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+		{
+			// The presenter adds the dividends of its own list of the rows selected here.
+			foreach (PortfolioManager.BusinessModel.HistoricalDividend d in e.RemovedItems) _presenter.SelectedHistoricalDividends.Remove (d);
+			foreach (PortfolioManager.BusinessModel.HistoricalDividend d in e.AddedItems) _presenter.SelectedHistoricalDividends.Add (d);
+		}
+
 		Dispatcher IViewHost2.Dispatcher => Dispatcher;
 
 		void IViewHost2.Refresh ()

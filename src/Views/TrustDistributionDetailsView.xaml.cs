@@ -21,6 +21,12 @@ namespace Views
         {
             return viewModel;
         }
+        private void OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            // The view model's commands work on its own list of the rows selected here.
+            foreach (TrustDistributionObject o in e.RemovedItems) viewModel.SelectedTrustDistributionObjects.Remove(o);
+            foreach (TrustDistributionObject o in e.AddedItems) viewModel.SelectedTrustDistributionObjects.Add(o);
+        }
         public void OnTrustDistributionsLoaded(UserSession session, IObjectCollection<TrustDistributionObject> distributions)
         {
             // Each listener callback opens its window modally with this dialog as owner.

@@ -5,17 +5,17 @@ namespace Views
 {
     /// <summary>
     /// The accounts list of AccountsPresenter (new, edit, delete, default, transactions), opened
-    /// from the main menu. No XAML of the program lays it out: the window holds the presenter as its
-    /// data context and opens the new account, edit account and account transactions windows it
-    /// asks for.
+    /// from the main menu. The window holds the presenter as its data context and opens the new
+    /// account, edit account and account transactions windows it asks for.
     /// </summary>
     [ViewName("Accounts")]
-    public sealed class AccountsWindow : TradingDialogs, IAccountObserver
+    public sealed partial class AccountsWindow : TradingDialogs, IAccountObserver
     {
         private readonly AccountsPresenter presenter;
 
         public AccountsWindow(UserSession session)
         {
+            InitializeComponent();
             presenter = new AccountsPresenter(this, session);
             DataContext = GetPresenter();
         }
