@@ -76,6 +76,13 @@ namespace Views
             InitializeComponent();
         }
 
+        private void OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            // Delete and reload act on this list of the rows selected in the grid.
+            foreach (TickerBaseObject ticker in e.RemovedItems) selectedTickerBaseObjects.Remove(ticker);
+            foreach (TickerBaseObject ticker in e.AddedItems) selectedTickerBaseObjects.Add(ticker);
+        }
+
         private void AddTickerButton_Click(object sender, RoutedEventArgs e)
         {
             IObjectSet<TickerBaseObject> tickerResults = Session.GetTickerCache().CreateTickerResults();
