@@ -13,10 +13,9 @@ namespace Views
     using System.Windows.Threading;
 
     [CommandName("CsvDataTemplates")]
-    public sealed class CsvDataTemplatesWindow : TradingDialogs, IWindowFrame, IBindableView, IDispatcherHost, IComponentConnector
+    public sealed partial class CsvDataTemplatesWindow : TradingDialogs, IWindowFrame, IBindableView, IDispatcherHost, IComponentConnector
     {
         private readonly CsvDataTemplatesPresenter _presenter;
-        private bool _contentLoaded;
 
         public CsvDataTemplatesWindow(UserSession source)
         {
@@ -107,37 +106,11 @@ namespace Views
             return false;
         }
 
-        /// <summary>
-        /// The _contentLoaded guard makes repeat calls no-ops, so the XAML is loaded into this
-        /// instance at most once.
-        /// </summary>
-        [DebuggerNonUserCode(), GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {
-                return;
-            }
-
-            _contentLoaded = true;
-            Uri resourceLocater = new Uri("/PortfolioManager;component/presenter/csvdatatemplate/view/csvdatatemplates" +
-                ".xaml", UriKind.Relative);
-            Application.LoadComponent(this, resourceLocater);
-        }
-
         [DebuggerNonUserCode(),
          GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
         internal Delegate CreateEventDelegate(Type delegateType, string handler)
         {
             return Delegate.CreateDelegate(delegateType, this, handler);
-        }
-
-        [EditorBrowsable(EditorBrowsableState.Never), GeneratedCode("PresentationBuildTasks", "4.0.0.0"),
-         DebuggerNonUserCode()]
-        void IComponentConnector.Connect(int connectionId, object target)
-        {
-            // No named elements are wired here; the call only marks the content as loaded.
-            _contentLoaded = true;
         }
 
         /// <summary>

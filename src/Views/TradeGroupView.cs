@@ -7,7 +7,7 @@ using System.Windows;
 namespace Views {
     using PortfolioManager.BusinessModel;
 
-    public sealed class TradeGroupView : ObservableViewBase, System.Windows.Markup.IComponentConnector {
+    public sealed partial class TradeGroupView : ObservableViewBase, System.Windows.Markup.IComponentConnector {
         public static readonly DependencyProperty IsPrintingModeProperty = DependencyProperty.Register(global::ResourceStrings.Lookup(-467596008), typeof(bool), typeof(TradeGroupView), new PropertyMetadata(defaultValue: false));
 
         public TradeGroupView() {
@@ -43,27 +43,6 @@ namespace Views {
             set {
                 this.SetValue(TradeGroupView.TradeGroupsProperty, value);
             }
-        }
-
-        private bool contentLoaded;
-
-        [System.Diagnostics.DebuggerNonUserCode]
-        [System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (this.contentLoaded) {
-                return;
-            }
-
-            this.contentLoaded = true;
-            System.Uri uri = new System.Uri("/PortfolioManager;component/datafeeds/positions/positionstablecontrol.xaml", System.UriKind.Relative);
-            System.Windows.Application.LoadComponent(this, uri);
-        }
-
-        [System.Diagnostics.DebuggerNonUserCode]
-        [System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            this.contentLoaded = true;
         }
     }
 }

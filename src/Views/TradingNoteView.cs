@@ -20,27 +20,6 @@ namespace Views {
             }
         }
 
-        private bool contentLoaded;
-
-        [System.Diagnostics.DebuggerNonUserCode]
-        [System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent() {
-            if (this.contentLoaded) {
-                return;
-            }
-
-            this.contentLoaded = true;
-            System.Uri uri = new System.Uri("/PortfolioManager;component/datafeeds/orderpad/tradingnote.xaml", System.UriKind.Relative);
-            System.Windows.Application.LoadComponent(this, uri);
-        }
-
-        [System.Diagnostics.DebuggerNonUserCode]
-        [System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target) {
-            this.contentLoaded = true;
-        }
-
         [System.Diagnostics.DebuggerNonUserCode]
         [System.CodeDom.Compiler.GeneratedCode("PresentationBuildTasks", "4.0.0.0")]
         internal System.Delegate _CreateDelegate(System.Type delegateType, string handler) {

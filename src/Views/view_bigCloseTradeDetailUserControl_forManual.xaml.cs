@@ -10,7 +10,7 @@ using System.Windows;
 
 namespace Views
 {
-    public sealed class ImportCloseTradeDetailView : ObservableViewBase, IFinalImportTradeBaseDetailViewControl, System.Windows.Markup.IComponentConnector
+    public sealed partial class ImportCloseTradeDetailView : ObservableViewBase, IFinalImportTradeBaseDetailViewControl, System.Windows.Markup.IComponentConnector
     {
         // PROPERTIES
 
@@ -80,33 +80,6 @@ namespace Views
         #endregion
 
         #region IComponentConnector
-
-        bool _contentLoaded;
-
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/PortfolioManager;component/_edit_static/c12_importtransaction/windowimporttransaction/_views/view_bigclosetradedetailusercontrol_formanual.xaml", System.UriKind.Relative);
-
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-        }
-
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            this._contentLoaded = true;
-        }
 
         [System.CodeDom.Compiler.GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
         [System.Diagnostics.DebuggerNonUserCodeAttribute()]
