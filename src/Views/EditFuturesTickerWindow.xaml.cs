@@ -1,4 +1,5 @@
 using System.Windows;
+using PortfolioManager.Collection.BindingList;
 using PortfolioManager.DatabaseModel;
 using PortfolioManager.Validation.Validator.DatabaseModel;
 
@@ -25,6 +26,8 @@ namespace Views
         }
 
         public FuturesTickerObject FuturesTickerObject => tickerSet.Current();
+
+        public ReadOnlyCustomBindingList<CurrencyObject> CurrencyObjects => Session.GetTags().GetCurrencyList().DatabaseModelObjectCollection;
 
         private void OkButton_Click(object sender, RoutedEventArgs e)
         {
