@@ -5,6 +5,7 @@ using PortfolioManager.Util.PropertyChangedLinker;
 using PortfolioManager.Validation.Validator.UI.Window.SelectTradeFilter;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
 
 namespace Views
 {
@@ -119,6 +120,16 @@ namespace Views
         private void Close_Cancel(object sender, RoutedEventArgs e)
         {
             Close();
+        }
+
+        private void TradeGroupObjects_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            SelectedTradeGroupObjects = ((ListBox)sender).SelectedItems.Cast<TradeGroupObject>().ToSnapshotList();
+        }
+
+        private void TradeGroupUnionObjects_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            SelectedTradeGroupUnionObjects = ((ListBox)sender).SelectedItems.Cast<TradeGroupUnionObject>().ToSnapshotList();
         }
 
         /// <summary>
