@@ -84,5 +84,10 @@ namespace Views
             // are already synced.
             InitializeComponent();
         }
+
+        private void OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+        {
+            IntermediateSelectedTradeGroupUnionObjects = ((System.Windows.Controls.ListBox)sender).SelectedItems.Cast<object>().ToBufferedList();
+        }
     }
 }

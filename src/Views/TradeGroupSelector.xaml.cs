@@ -81,6 +81,11 @@ namespace Views
 			}
 		}
 
+		private void OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
+		{
+			IntermediateSelectedTradeGroupObjects = EnumerableExtensions.ToBufferedList(((System.Windows.Controls.ListBox)sender).SelectedItems.Cast<object>());
+		}
+
 		public IList<TradeGroupObject> SelectedTradeGroupObjects
 		{
 			get { return (IList<TradeGroupObject>)GetValue(SelectedTradeGroupObjectsProperty); }
