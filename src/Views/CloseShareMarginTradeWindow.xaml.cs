@@ -218,7 +218,7 @@ namespace Views
       {
          // The action runs only if the selected note validates and the user confirms.
          if( ValidationDialogs.ValidateObject( this, SelectedTradingNoteObject ) && ValidationDialogs.ConfirmAction( this ) )
-            m_TradingNotesCollection.TradingNotesSession.Add( SelectedTradingNoteObject );
+            m_TradingNotesCollection.TradingNotesSession.Remove( SelectedTradingNoteObject );
       }
       #endregion
 
