@@ -187,7 +187,7 @@ namespace Views
       {
          // The action runs only if the selection validates and the user confirms.
          if( ValidationDialogs.ValidateObject( this, SelectedTradeExpenseObject ) && ValidationDialogs.ConfirmAction( this ) )
-            m_TradeExpensesCollection.TradeExpensesSession.Add( SelectedTradeExpenseObject );
+            m_TradeExpensesCollection.TradeExpensesSession.Remove( SelectedTradeExpenseObject );
       }
 
       private void AddTradeExpenseButton_OnClick( object a_sender, System.Windows.RoutedEventArgs a_eventArgs )
