@@ -87,7 +87,28 @@ namespace Views
 
         private void OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
         {
-            IntermediateSelectedTradeGroupUnionObjects = ((System.Windows.Controls.ListBox)sender).SelectedItems.Cast<object>().ToBufferedList();
+            if (!isSelectingList)
+            {
+                IntermediateSelectedTradeGroupUnionObjects = ((System.Windows.Controls.ListBox)sender).SelectedItems.Cast<object>().ToBufferedList();
+            }
         }
+
+        // Shows the selection the control was given before the user changes it.
+        private void OnListLoaded(object sender, RoutedEventArgs e)
+        {
+            var list = (System.Windows.Controls.ListBox)sender;
+            isSelectingList = true;
+            list.SelectedItems.Clear();
+            foreach (var item in IntermediateSelectedTradeGroupUnionObjects ?? new List<object>())
+            {
+                if (list.Items.Contains(item))
+                {
+                    list.SelectedItems.Add(item);
+                }
+            }
+            isSelectingList = false;
+        }
+
+        private bool isSelectingList;
     }
 }

@@ -83,8 +83,23 @@ namespace Views
 
 		private void OnSelectionChanged(object sender, System.Windows.Controls.SelectionChangedEventArgs e)
 		{
-			IntermediateSelectedTradeGroupObjects = EnumerableExtensions.ToBufferedList(((System.Windows.Controls.ListBox)sender).SelectedItems.Cast<object>());
+			if (!_selectingList)
+				IntermediateSelectedTradeGroupObjects = EnumerableExtensions.ToBufferedList(((System.Windows.Controls.ListBox)sender).SelectedItems.Cast<object>());
 		}
+
+		// Shows the selection the control was given before the user changes it.
+		private void OnListLoaded(object sender, RoutedEventArgs e)
+		{
+			var list = (System.Windows.Controls.ListBox)sender;
+			_selectingList = true;
+			list.SelectedItems.Clear();
+			foreach (var item in IntermediateSelectedTradeGroupObjects ?? new List<object>())
+				if (list.Items.Contains(item))
+					list.SelectedItems.Add(item);
+			_selectingList = false;
+		}
+
+		private bool _selectingList;
 
 		public IList<TradeGroupObject> SelectedTradeGroupObjects
 		{
