@@ -102,8 +102,8 @@ public sealed class TickerCache : ViewModelBase2
     }
 
     /// <summary>
-    /// Runs for every object the collection reports as created, including deleted tickers pushed
-    /// through RegisterTickerFactories.
+    /// Runs for every object the collection reports as created, and for the marked tickers that
+    /// RegisterTickerFactories deletes.
     /// </summary>
     private static void OnTickerCreated(object sender, ValueEventArgs<TickerBaseObject> e)
     {
@@ -217,8 +217,8 @@ public sealed class TickerCache : ViewModelBase2
     }
 
     /// <summary>
-    /// Loads every ticker already marked for deletion and passes it through Add, so OnTickerCreated
-    /// runs for each one and its files are removed.
+    /// Loads every ticker already marked for deletion and passes it through Add, which deletes it, so
+    /// OnTickerCreated runs for each one and its files are removed.
     /// </summary>
     public static void RegisterTickerFactories()
     {
@@ -228,8 +228,8 @@ public sealed class TickerCache : ViewModelBase2
             XPQuery<TickerBaseObject> vQuery = new XPQuery<TickerBaseObject>(unitOfWork);
             return vQuery.TransformExpression(d => d.MarkedForDeletionRecord != null);
         });
-        deletedTickers.AddCreatedHandler(OnTickerCreated);
-        // The collection's own loaded objects are re-added to raise the created handler for each;
+        deletedTickers.AddDeletedHandler(OnTickerCreated);
+        // The collection's own loaded objects are passed to Add to delete each and raise the handler;
         // the Refresh after it reloads from the database.
         deletedTickers.Add((IEnumerable<TickerBaseObject>)deletedTickers.DatabaseModelObjectCollection);
         committer.Refresh();
