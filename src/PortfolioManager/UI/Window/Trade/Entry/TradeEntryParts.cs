@@ -85,7 +85,7 @@ namespace PortfolioManager.UI.Window.Trade.Entry.Util
         public TradingNoteTab()
         {
             var list = new ListBox();
-            list.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("TradingNotesSession"));
+            list.SetBinding(ItemsControl.ItemsSourceProperty, new Binding("TradingNotesSession.DatabaseModelObjectCollection"));
             list.SetBinding(System.Windows.Controls.Primitives.Selector.SelectedItemProperty, new Binding("SelectedTradingNoteObject") { Mode = BindingMode.TwoWay });
             Content = list;
         }
