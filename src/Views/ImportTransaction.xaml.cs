@@ -774,15 +774,15 @@ namespace Views
             }
         }
 
-        /// <summary>
-        /// Clears only on the path that came through the mapping page. When mapping was skipped,
-        /// this page is not on the way back.
-        /// </summary>
         private void TradeGroupObjects_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             _page5Model.SelectedTradeGroupObjects = ((ListBox)sender).SelectedItems.Cast<TradeGroupObject>().ToList();
         }
 
+        /// <summary>
+        /// Clears only on the path that came through the mapping page. When mapping was skipped,
+        /// this page is not on the way back.
+        /// </summary>
         private void Page_5_OnBack()
         {
             if (PreviewPage.NextPage == MappingPage)

@@ -124,13 +124,41 @@ namespace Views
 
         private void TradeGroupObjects_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            SelectedTradeGroupObjects = ((ListBox)sender).SelectedItems.Cast<TradeGroupObject>().ToSnapshotList();
+            if (!isSelectingList)
+            {
+                SelectedTradeGroupObjects = ((ListBox)sender).SelectedItems.Cast<TradeGroupObject>().ToSnapshotList();
+            }
         }
 
         private void TradeGroupUnionObjects_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            SelectedTradeGroupUnionObjects = ((ListBox)sender).SelectedItems.Cast<TradeGroupUnionObject>().ToSnapshotList();
+            if (!isSelectingList)
+            {
+                SelectedTradeGroupUnionObjects = ((ListBox)sender).SelectedItems.Cast<TradeGroupUnionObject>().ToSnapshotList();
+            }
         }
+
+        private void TradeGroupObjects_Loaded(object sender, RoutedEventArgs e) => SelectList((ListBox)sender, SelectedTradeGroupObjects);
+
+        private void TradeGroupUnionObjects_Loaded(object sender, RoutedEventArgs e) => SelectList((ListBox)sender, SelectedTradeGroupUnionObjects);
+
+        // Shows the selection loaded from the filter before the user changes it; the guard keeps
+        // the selection handlers from writing it back into the filter.
+        private void SelectList(ListBox list, System.Collections.IEnumerable items)
+        {
+            isSelectingList = true;
+            list.SelectedItems.Clear();
+            foreach (var item in items)
+            {
+                if (list.Items.Contains(item))
+                {
+                    list.SelectedItems.Add(item);
+                }
+            }
+            isSelectingList = false;
+        }
+
+        private bool isSelectingList;
 
         /// <summary>
         ///     If window close with the button OK, the content changes are permanently committed
