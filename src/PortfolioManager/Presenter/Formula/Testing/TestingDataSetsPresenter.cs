@@ -32,7 +32,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
 				{
 					TestingDataSetProvider.CreateSearch(Session.UserObject, Session.GetTestingDataSetProvider().GetLazyDataSet());
 					Session.GetTestingDataSetProvider().GetLazyDataSet().Remove(SelectedTestingDataSetObject);
-					Session.GetSession().HasChanges();
+					Session.GetSession().Refresh();
 				}
 			});
 			_EditCommand = new RelayCommand(OnEdit);
