@@ -185,7 +185,8 @@ public sealed class AlphaVantageDataFeed2 : RealtimeDataFeedBase
         
         var parameters = new NameValueCollection
         {
-            {"function", string.Format("TIME_SERIES_INTRADAY_EXTENDED", GetMarket().MarketName, investmentPosition.Symbol)},
+            {"function", "TIME_SERIES_INTRADAY_EXTENDED"},
+            {"symbol", string.Format("{0}:{1}", GetMarket().MarketName, investmentPosition.Symbol)},
             {"interval", GetInterval()},
             {"outputsize", outputsize},
             {"apikey", GetApiKey()}
