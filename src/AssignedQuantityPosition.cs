@@ -36,9 +36,8 @@ public sealed class AssignedQuantityPosition : FilterableBusinessModelList<Assig
         });
 
         // For each group, the weight is its share of total quantity, multiplied by the plain mean
-        // cost of its trades in base currency. The weighted sum is then divided by the number of
-        // groups. Example: groups of 30 and 10 with means of 4 and 8 give 0.75*4 + 0.25*8 = 5, and
-        // 5 / 2 = 2.5.
+        // cost of its trades in base currency. The weighted sum is the result. Example: groups of
+        // 30 and 10 with means of 4 and 8 give 0.75*4 + 0.25*8 = 5.
         WeightedAverageCostBasisPriceValue = new DeferredValue<Money>(() =>
         {
             decimal? sum = decimal.Zero;
@@ -59,7 +58,7 @@ public sealed class AssignedQuantityPosition : FilterableBusinessModelList<Assig
                 sum += product;
             }
 
-            return new Money(BaseCurrency, DecimalMath.SafeDivide(sum, BusinessModels.Count));
+            return new Money(BaseCurrency, sum);
         });
     }
 
