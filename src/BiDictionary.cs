@@ -33,6 +33,10 @@ public sealed class BiDictionary<TKeyA, TKeyB, TValue> : IEnumerable<KeyValuePai
     {
         // A first key holds at most one second key; associating a new one drops the old second
         // key's mapping, so it no longer resolves.
+        if (dicKeyAForKeyB.TryGetValue(key, out var keyaOld) && !EqualityComparer<TKeyA>.Default.Equals(keyaOld, keya))
+        {
+            this.dicKeyBForKeyA.Remove(keyaOld);
+        }
         if (dicKeyBForKeyA.TryGetValue(keya, out var keybOld))
         {
             if (!this.comparerKeyB.Equals(keybOld, key))
@@ -44,8 +48,8 @@ public sealed class BiDictionary<TKeyA, TKeyB, TValue> : IEnumerable<KeyValuePai
         }
         else
         {
-            // The second key may already point at another first key; it is overwritten here, but
-            // that first key's reverse entry is left in place.
+            // The second key may already point at another first key; it is overwritten here, and
+            // that first key's reverse entry was removed above.
             this.dicKeyAForKeyB[key] = keya;
             this.dicKeyBForKeyA[keya] = key;
         }
