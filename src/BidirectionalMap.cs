@@ -70,10 +70,15 @@ public sealed class BidirectionalMap<TKey, TAlternate, TValue> : IEnumerable<Key
 	/// <summary>
 	/// Caller must hold the write lock. Re-associating a key drops its old alternate first, so a
 	/// stale alternate never keeps pointing at the key. An alternate already bound to another key
-	/// is overwritten in one map only.
+	/// is moved to this key in both maps.
 	/// </summary>
 	private void AssociateCore(TAlternate alternate, TKey key)
 	{
+		TKey previousKey;
+		if (_keysByAlternate.TryGetValue(alternate, out previousKey))
+		{
+			_alternatesByKey.Remove(previousKey);
+		}
 		TAlternate existing;
 		bool found = _alternatesByKey.TryGetValue(key, out existing);
 		if (found)
