@@ -54,21 +54,21 @@ public sealed class BindingMarkup
 
     /// <summary>
     /// Example: with ElementName rendering as txt, mode TwoWay and path Value, the output is
-    /// {Binding ElementName=txt BindingMode=TwoWay Path=Value}. The doubled brace in the format
+    /// {Binding ElementName=txt, Mode=TwoWay, Path=Value}. The doubled brace in the format
     /// string emits one literal brace.
     /// </summary>
     public string BuildMarkup()
     {
         System.Text.StringBuilder bldr = new System.Text.StringBuilder();
-        bldr.AppendFormat("{{Binding ElementName={0} BindingMode={1}", GetSource().JoinItems(), GetMode());
+        bldr.AppendFormat("{{Binding ElementName={0}, Mode={1}", GetSource().JoinItems(), GetMode());
 
         // A whitespace-only format is still written, whereas a whitespace-only path is dropped
         // below. SecurityElement.Escape turns <, >, &, " and ' into XML entities.
         if (!string.IsNullOrEmpty(GetStringFormat()))
-            bldr.AppendFormat(" StringFormat={0}", System.Security.SecurityElement.Escape(GetStringFormat()));
+            bldr.AppendFormat(", StringFormat={0}", System.Security.SecurityElement.Escape(GetStringFormat()));
 
         if (!string.IsNullOrWhiteSpace(GetPath()))
-            bldr.AppendFormat(" Path={0}", System.Security.SecurityElement.Escape(GetPath()));
+            bldr.AppendFormat(", Path={0}", System.Security.SecurityElement.Escape(GetPath()));
 
         bldr.Append('}');
 
