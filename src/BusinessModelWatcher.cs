@@ -231,9 +231,9 @@ internal sealed class BusinessModelWatcher
     /// </summary>
     private bool IsInPeriod(ExpressionLeaf period, CacheItem item)
     {
-        // The first component must equal the start's exactly, so items are only matched against a
-        // start on that same first component.
-        if (!(item.msk() == period.Data.svz.wgn && item.msl() >= period.Data.svz.wgo))
+        // The item must not lie before the start: a greater first component qualifies, an equal one
+        // needs a second component at or past the start's.
+        if (!(item.msk() > period.Data.svz.wgn || (item.msk() == period.Data.svz.wgn && item.msl() >= period.Data.svz.wgo)))
         {
             return false;
         }
