@@ -361,12 +361,12 @@ public abstract class ChangeTracker<T> where T : ModelObjectBase {
             var openTradeObject = (OpenTradeBaseObject)modelObject;
             var numberFormatInfo = CultureHelper.GetCultureOrDefault(openTradeObject.TickerBaseObject.CurrencyObject.CultureName);
             // The price pattern is built from the currency's DisplayPrecision. A precision of 2
-            // gives "0.0000.00".
-            var priceFormat = $"0.{new String('0', 4)}.{new String('0', openTradeObject.TickerBaseObject.CurrencyObject.DisplayPrecision)}";
+            // gives "0.00".
+            var priceFormat = $"0.{new String('0', openTradeObject.TickerBaseObject.CurrencyObject.DisplayPrecision)}";
             var quantityFormat = AppSettingsStore.Instance.UserGeneralSettings.GetTradeQuantityValueDisplayFormatString(2);
-            // Double braces keep {0}, {1} and {2} as placeholders, while the quantity and price
-            // patterns are inserted directly into the format string.
-            var format = $"Open {{0}} {{1}} {quantityFormat} {{2}} @ {priceFormat}";
+            // Double braces keep {0}, {1}, {3} and {4} as placeholders, while the quantity pattern
+            // is inserted directly and the price pattern formats {4}.
+            var format = $"Open {{0}} {{1}} {quantityFormat} {{3}} @ {{4:{priceFormat}}}";
             // Formats with the culture of the ticker's currency, so decimal separators follow that
             // currency and not the user's locale.
             return String.Format(numberFormatInfo, format, EnumDisplayCache.GetDisplay(openTradeObject.PositionType).Display.ToLower(), EnumDisplayCache.GetDisplay(openTradeObject.InstrumentType).Display.ToLower(), openTradeObject.OriginalOpenTradeQuantityObject.Quantity, openTradeObject.TickerBaseObject.Symbol, openTradeObject.OriginalOpenTradeQuantityObject.Price);
@@ -375,8 +375,8 @@ public abstract class ChangeTracker<T> where T : ModelObjectBase {
             var closeTradeObject = (CloseTradeBaseObject)modelObject;
             var numberFormatInfo = CultureHelper.GetCultureOrDefault(closeTradeObject.TickerBaseObject.CurrencyObject.CultureName);
             var quantityFormat = AppSettingsStore.Instance.UserGeneralSettings.GetTradeQuantityValueDisplayFormatString(2);
-            var priceFormat = $"0.{new String('0', 4)}.{new String('0', closeTradeObject.TickerBaseObject.CurrencyObject.DisplayPrecision)}";
-            var format = $"Close {{0}} {{1}} {quantityFormat} {{2}} @ {priceFormat}";
+            var priceFormat = $"0.{new String('0', closeTradeObject.TickerBaseObject.CurrencyObject.DisplayPrecision)}";
+            var format = $"Close {{0}} {{1}} {quantityFormat} {{3}} @ {{4:{priceFormat}}}";
             // The position type comes from the first linked open trade, and the quantity is the
             // sum of all close quantity records.
             return String.Format(numberFormatInfo, format, EnumDisplayCache.GetDisplay(closeTradeObject.FirstOpenTradeBaseObject.PositionType).Display.ToLower(), EnumDisplayCache.GetDisplay(closeTradeObject.InstrumentType).Display.ToLower(), closeTradeObject.CloseTradeQuantityObjects.Sum(x => x.Quantity), closeTradeObject.TickerBaseObject.Symbol, closeTradeObject.Price);
