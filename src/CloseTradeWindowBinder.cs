@@ -52,9 +52,9 @@ public sealed class CloseTradeWindowBinder
                 window.OutputFieldFormulas.EndParameterUpdate();
             });
 
-        // This link watches TotalQuantityToSell again rather than TotalQuantityAvailable, so the
-        // available quantity is refreshed only when the quantity to sell changes.
-        links.SubscribeLazy(window.UserSellQuantitiesList, quantities => quantities.TotalQuantityToSell,
+        // This link watches TotalQuantityAvailable, so the available quantity is refreshed
+        // whenever it changes.
+        links.SubscribeLazy(window.UserSellQuantitiesList, quantities => quantities.TotalQuantityAvailable,
             () => window.OutputFieldFormulas != null,
             () =>
             {
