@@ -156,8 +156,8 @@ public sealed class NestedObjectView<T0, T1> : ModelEventSourceBase<T0, T1>, IMo
 		_nestedModelObject = _session.CreateNestedUnitOfWork().GetNestedObject<T1>((T1) (object) modelObject);
 		_nestedCollection = new DeferredValue<ReadOnlyCollection<T0>>(CreateNestedCollection);
 
-		// Any property change on the nested copy stamps UpdatedAt with the local time.
-		_propertyChangedListener = new WeakEventListener<PropertyChangedEventArgs>(new EventHandler<PropertyChangedEventArgs>((_, _1) => _nestedModelObject.UpdatedAt = DateTime.Now));
+		// Any property change on the nested copy other than UpdatedAt itself stamps UpdatedAt with the local time.
+		_propertyChangedListener = new WeakEventListener<PropertyChangedEventArgs>(new EventHandler<PropertyChangedEventArgs>((_, e) => { if (e.PropertyName != nameof(ModelObjectBase.UpdatedAt)) _nestedModelObject.UpdatedAt = DateTime.Now; }));
 		_objectDeletingListener = new WeakEventListener<ObjectManipulationEventArgs>(new EventHandler<ObjectManipulationEventArgs>(OnObjectDeleting));
 		_objectSavedListener = new WeakEventListener<ObjectManipulationEventArgs>(new EventHandler<ObjectManipulationEventArgs>(OnObjectSaved));
 		_sessionEventListener = new WeakEventListener<ValueEventArgs<IDataSession>>(new EventHandler<ValueEventArgs<IDataSession>>(OnSessionEvent));
@@ -228,7 +228,7 @@ public sealed class NestedObjectView<T0, T1> : ModelEventSourceBase<T0, T1>, IMo
 	}
 
 	public override void Refresh() {
-		_nestedModelObject.Delete();
+		_nestedModelObject.Reload2();
 	}
 
 	public override T1 Current() {
