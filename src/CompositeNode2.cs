@@ -27,16 +27,16 @@ internal sealed class CompositeNode2 : FunctionBase, IExpressionCombiner {
         this.items = a;
     }
     public override FormulaValue Invoke(FormulaValue @this, FormulaValue[] selfConstructorArgs) {
-        // Union removes duplicate values, which matches by equality, so an argument equal to one
-        // of the bound items is passed only once. Bound items come first. A target that is not a
+        // Concat keeps every value, so all call arguments are passed after the bound items,
+        // duplicates included. Bound items come first. A target that is not a
         // FunctionBase goes to OnInvokeTargetMismatch.
         return GetPrimaryTarget().As<FunctionBase>(OnInvokeTargetMismatch)
-                    .Invoke(GetSecondaryTarget(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Union(GetItems(), selfConstructorArgs)));
+                    .Invoke(GetSecondaryTarget(), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(GetItems(), selfConstructorArgs)));
     }
     public FormulaExpression Create(FormulaValue[] constructorArgs) {
-        // Uses the same Union rule as Invoke, but checks the target against IExpressionCombiner
+        // Uses the same Concat rule as Invoke, but checks the target against IExpressionCombiner
         // and leaves out the secondary target.
-        return GetPrimaryTarget().As<IExpressionCombiner>(OnCreateTargetMismatch).Create(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Union(GetItems(), constructorArgs)));
+        return GetPrimaryTarget().As<IExpressionCombiner>(OnCreateTargetMismatch).Create(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Concat(GetItems(), constructorArgs)));
     }
     public override bool HasLoop(FormulaValue condition) {
         // Matching is passed on to the primary target only.
