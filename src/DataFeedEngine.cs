@@ -308,7 +308,11 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 		m_DataFeedProcessorTimer.Resume();
 		// This takes a snapshot of the list. Completed tasks are removed only by
 		// CleanUpCompletedTask on the timer thread.
-		Task.WaitAll(m_ExecutingDataFeedTasks.ToArray());
+		Task[] executingTasks;
+		lock (m_ExecutingDataFeedTasks) {
+			executingTasks=m_ExecutingDataFeedTasks.ToArray();
+		}
+		Task.WaitAll(executingTasks);
 	}
 
 	public void Stop() {
@@ -452,13 +456,15 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 	/// not break the iteration.
 	/// </summary>
 	private void CleanUpCompletedTask() {
-		LinkedListNode<Task> node=m_ExecutingDataFeedTasks.First;
-		while (node!=null) {
-			LinkedListNode<Task> next=node.Next;
-			if (node.Value.IsCompleted || node.Value.IsFaulted || node.Value.IsCanceled) {
-				node.List.Remove(node);
+		lock (m_ExecutingDataFeedTasks) {
+			LinkedListNode<Task> node=m_ExecutingDataFeedTasks.First;
+			while (node!=null) {
+				LinkedListNode<Task> next=node.Next;
+				if (node.Value.IsCompleted || node.Value.IsFaulted || node.Value.IsCanceled) {
+					node.List.Remove(node);
+				}
+				node=next;
 			}
-			node=next;
 		}
 	}
 
@@ -475,6 +481,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 		while (GetPendingUpdates().TryDequeue(out PriceQuery request)) {
 			// If pending stop then bail out
 			if (m_PendingStop) {
+				GetPendingUpdates().Enqueue(request);
 				break;
 			}
 
@@ -523,7 +530,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								request, 
 								usedDataFeedInstance,
 								usedDataFeedGroupInfo});
-							m_ExecutingDataFeedTasks.AddLast(currentTask);
+							lock (m_ExecutingDataFeedTasks) { m_ExecutingDataFeedTasks.AddLast(currentTask); }
 						}
 						break;
 					case DownloadKind.DownloadTickerInfoData: {
@@ -539,7 +546,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								request, 
 								usedDataFeedInstance,
 								usedDataFeedGroupInfo});
-							m_ExecutingDataFeedTasks.AddLast(currentTask);
+							lock (m_ExecutingDataFeedTasks) { m_ExecutingDataFeedTasks.AddLast(currentTask); }
 						}
 						break;
 					case DownloadKind.DownloadHistoricalDividendData: {
@@ -555,7 +562,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								request, 
 								usedDataFeedInstance,
 								usedDataFeedGroupInfo});
-							m_ExecutingDataFeedTasks.AddLast(currentTask);
+							lock (m_ExecutingDataFeedTasks) { m_ExecutingDataFeedTasks.AddLast(currentTask); }
 						}
 						break;
 					case DownloadKind.DownloadRealtimeData: {
@@ -571,7 +578,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								request, 
 								usedDataFeedInstance,
 								usedDataFeedGroupInfo});
-							m_ExecutingDataFeedTasks.AddLast(currentTask);
+							lock (m_ExecutingDataFeedTasks) { m_ExecutingDataFeedTasks.AddLast(currentTask); }
 						}
 						break;
 					case DownloadKind.DownloadTickData: {
@@ -587,7 +594,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 								request, 
 								usedDataFeedInstance,
 								usedDataFeedGroupInfo});
-							m_ExecutingDataFeedTasks.AddLast(currentTask);
+							lock (m_ExecutingDataFeedTasks) { m_ExecutingDataFeedTasks.AddLast(currentTask); }
 						}
 						break;
 					default:
