@@ -134,10 +134,9 @@ public sealed class DataFeedQueue
             return SelectionStatus.IsEnabledAndReadyForQueueToClosePricesEntryList;
         }
 
-        // && binds tighter than ||. The standby stays if it is enabled and not set to disable at
-        // the limit, or if its error count is at most MaxErrors. With MaxErrors 5, 5 errors keeps
-        // it and 6 does not.
-        if (!GetStandby().IsPluginDisabled() && !GetStandby().DataFeedSettings.CommonSettings.DisableWhenMaxErrorsReached || GetStandby().GetExceptionCounter() <= GetStandby().DataFeedSettings.CommonSettings.MaxErrors)
+        // The standby stays if it is enabled and either not set to disable at the limit or its
+        // error count is below MaxErrors. With MaxErrors 5, 4 errors keeps it and 5 does not.
+        if (!GetStandby().IsPluginDisabled() && (!GetStandby().DataFeedSettings.CommonSettings.DisableWhenMaxErrorsReached || GetStandby().GetExceptionCounter() < GetStandby().DataFeedSettings.CommonSettings.MaxErrors))
         {
             SetPaused(false);
             return SelectionStatus.IsNone;
@@ -147,9 +146,9 @@ public sealed class DataFeedQueue
         if (requests.Count > 1)
         {
             var unusedDataFeedWorker = requests.Peek();
-            // Uses < where the standby check uses <=, so a backup with exactly MaxErrors errors is
+            // Uses < like the standby check, so a backup with exactly MaxErrors errors is
             // not taken.
-            if (!unusedDataFeedWorker.IsPluginDisabled() && !unusedDataFeedWorker.DataFeedSettings.CommonSettings.DisableWhenMaxErrorsReached || unusedDataFeedWorker.GetExceptionCounter() < unusedDataFeedWorker.DataFeedSettings.CommonSettings.MaxErrors)
+            if (!unusedDataFeedWorker.IsPluginDisabled() && (!unusedDataFeedWorker.DataFeedSettings.CommonSettings.DisableWhenMaxErrorsReached || unusedDataFeedWorker.GetExceptionCounter() < unusedDataFeedWorker.DataFeedSettings.CommonSettings.MaxErrors))
             {
                 // Now we can use the other data feed item
                 SetActive(GetStandby());
