@@ -198,9 +198,10 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
         {
             var tickerKey = (TickerKey)openTradeBaseObject.TickerBaseObject;
 
-            // AddOrUpdate, not GetOrAdd: an existing entry has its layout reapplied from the
-            // current trade, so changes in sold status or window settings reach it. Currency and
-            // plain tickers below keep the options they were created with.
+            // AddOrUpdate, not GetOrAdd: the first trade of a ticker in this pass replaces the
+            // layout left from an earlier pass, so changes in sold status or window settings reach
+            // it; later trades of the same ticker add their options to it. Currency and plain
+            // tickers below keep the options they were created with.
             GetSession().GetTickData().AddOrUpdate(tickerKey, key =>
             {
                 var portfolioContext = new PortfolioContext((MarketObjectId)openTradeBaseObject.TickerBaseObject.MarketObject);
@@ -210,7 +211,14 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
                 return portfolioContext;
             }, (key, portfolioContext) =>
             {
-                ApplyOpenTradeDownloadOptions(portfolioContext.GetLayout(), openTradeBaseObject);
+                if (result.Contains(key))
+                {
+                    ApplyOpenTradeDownloadOptions(portfolioContext.GetLayout(), openTradeBaseObject);
+                }
+                else
+                {
+                    portfolioContext.SetLayout(CreateOpenTradeDownloadOptions(openTradeBaseObject));
+                }
 
                 return portfolioContext;
             });
