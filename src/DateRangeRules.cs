@@ -38,6 +38,9 @@ public sealed class DateRangeRules : DateSelectionHostBase {
             result.Add(GetDateSelection());
             return result;
         }
+        if (!GetDateSelection().IsValid(true)) {
+            return result;
+        }
 
         if (range.EndDate.Value.Date < GetDateSelection().EndDate.Value.Date) {
             // Range ends 10 Jan, selection ends 20 Jan: the tail is 11–20 Jan.
