@@ -83,9 +83,9 @@ internal sealed class DecimalConverter2
             else
                 try {
                     // The prefix is two characters long, hence Substring(2). The hex digits must
-                    // fit an int, otherwise the OverflowException handler below answers.
+                    // fit a uint, otherwise the OverflowException handler below answers.
                     if(sValue.StartsWith(ResourceStrings.Lookup(-467445630), StringComparison.OrdinalIgnoreCase))
-                        return int.Parse(sValue.Substring(2), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
+                        return uint.Parse(sValue.Substring(2), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
                     else {
                         // Safe to index because empty text returned 0 above.
                         char chr = sValue[0];
@@ -142,7 +142,7 @@ internal sealed class DecimalConverter2
                 return 0;
             try {
                 if(sValue.StartsWith(ResourceStrings.Lookup(-467445630), StringComparison.OrdinalIgnoreCase))
-                    return (decimal)int.Parse(sValue.Substring(2), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
+                    return (decimal)uint.Parse(sValue.Substring(2), System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture);
                 else {
                     char currentChar = sValue[0];
                     if(currentChar == '-' || currentChar == '+' || currentChar == '.' || Char.IsDigit(currentChar)) {
