@@ -19,7 +19,7 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
     /// Per-thread generation of the last notification delivered on this thread. Read uses it to
     /// pick the live list or the backup.
     /// </summary>
-    [ThreadStatic] private int? __dispatchedGeneration;
+    private readonly ThreadLocal<int?> __dispatchedGeneration = new ThreadLocal<int?>();
     private int _generation;
     private readonly ItemCollection2<T> _collection;
     private readonly ItemCollection2<T> _backupCollection;
@@ -69,7 +69,7 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
                     {
                         // Stamped inside the queued action so the UI thread marks itself current
                         // only once the event actually reaches it.
-                        __dispatchedGeneration = this._generation;
+                        __dispatchedGeneration.Value = this._generation;
                         foreach (NotifyCollectionChangedEventHandler handler in pair.Value)
                             handler(this, e);
                     }));
@@ -78,7 +78,7 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
             }
             else
             {
-                this.__dispatchedGeneration = this._generation;
+                this.__dispatchedGeneration.Value = this._generation;
                 foreach (NotifyCollectionChangedEventHandler handler in pair.Value)
                     handler(this, e);
             }
@@ -103,7 +103,7 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
                 DispatcherOperation a = pair.Key.BeginInvoke(DispatcherPriority.DataBind,
                     new Action(() =>
                     {
-                        __dispatchedGeneration = this._generation;
+                        __dispatchedGeneration.Value = this._generation;
                         foreach (PropertyChangedEventHandler handler in pair.Value)
                             handler(this, e);
                     }));
@@ -112,7 +112,7 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
             }
             else
             {
-                this.__dispatchedGeneration = this._generation;
+                this.__dispatchedGeneration.Value = this._generation;
                 foreach (PropertyChangedEventHandler handler in pair.Value)
                     handler(this, e);
             }
@@ -242,13 +242,13 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
         {
             // A thread that never received a notification is pinned to the current generation and
             // treated as up to date.
-            if (!__dispatchedGeneration.HasValue)
+            if (!__dispatchedGeneration.Value.HasValue)
             {
-                __dispatchedGeneration = this._generation;
+                __dispatchedGeneration.Value = this._generation;
                 return true;
             }
 
-            return (__dispatchedGeneration.Value == this._generation);
+            return (__dispatchedGeneration.Value.Value == this._generation);
         }
     }
 
