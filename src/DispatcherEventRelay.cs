@@ -107,9 +107,12 @@ public sealed class DispatcherEventRelay
             {
                 if (!currentDispatcher.CheckAccess())
                 {
-                    DispatcherOperation operation = currentDispatcher.BeginInvoke(b, DispatcherPriority.Background,
-                        new object[] { this, parameter });
-                    queue.Enqueue(operation);
+                    lock (queue)
+                    {
+                        DispatcherOperation operation = currentDispatcher.BeginInvoke(b, DispatcherPriority.Background,
+                            new object[] { this, parameter });
+                        queue.Enqueue(operation);
+                    }
                     return;
                 }
             }
@@ -122,24 +125,37 @@ public sealed class DispatcherEventRelay
     {
         // Removes finished or aborted operations from the front only. It stops at the first
         // pending one, so queue order is kept.
-        while (queue.Count > 0)
+        lock (queue)
         {
-            DispatcherOperation a = queue.Peek();
-            if (a.Status != DispatcherOperationStatus.Aborted &&
-                a.Status != DispatcherOperationStatus.Completed)
+            while (queue.Count > 0)
             {
-                break;
-            }
+                DispatcherOperation a = queue.Peek();
+                if (a.Status != DispatcherOperationStatus.Aborted &&
+                    a.Status != DispatcherOperationStatus.Completed)
+                {
+                    break;
+                }
 
-            queue.Dequeue();
+                queue.Dequeue();
+            }
         }
     }
 
     public void WaitForPending()
     {
-        while (queue.Count > 0)
+        while (true)
         {
-            DispatcherOperation a = queue.Dequeue();
+            DispatcherOperation a;
+            lock (queue)
+            {
+                if (queue.Count == 0)
+                {
+                    break;
+                }
+
+                a = queue.Dequeue();
+            }
+
             if (a.Status != DispatcherOperationStatus.Aborted)
             {
                 if (a.Status != DispatcherOperationStatus.Completed)
