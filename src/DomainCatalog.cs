@@ -494,6 +494,10 @@ public sealed class DomainCatalog
 		// Variables must be gathered first, because the id index is built from the keys of the
 		// finished tree. Swapping these two calls would index an unbuilt tree.
 		this.m_DomainValues = BuildDomainValues(entries);
+		// The instrument and position shares children have no rows of their own, so they are
+		// added here with only the variables inherited from their parents.
+		this.m_DomainValues.AddValues(this.c_InstrumentSharesProperties, this.m_DomainValues[this.c_InstrumentProperties]);
+		this.m_DomainValues.AddValues(this.c_PositionSharesProperties, this.m_DomainValues[this.c_PositionProperties]);
 		this.m_DomainsById = BuildDomainsById(this.m_DomainValues);
 	}
 
