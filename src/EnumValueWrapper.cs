@@ -103,7 +103,7 @@ internal sealed partial class EnumValueWrapper : TypedValue
                 break;
 
             case 8:
-                this.SetEnumValue((Enum)Enum.ToObject(this._enum.GetType(), ((DecimalNumber)obj).GetDecimal()));
+                this.SetEnumValue((Enum)Enum.ToObject(this._enum.GetType(), TypedValueConversion.ToInt64(((DecimalNumber)obj).GetDecimal())));
                 break;
 
             default:
