@@ -7,7 +7,7 @@ public sealed class ExecuteSqlMigration : MigrationBase
 	{
 		// Runs inside the migration's transaction so it commits or rolls back with the schema
 		// version.
-		this.GetConnection().Execute("INSERT INTO SecurityParentChild (ParentId, ChildId) VALUES(ParentId, ChildId)", new ThrottleSettings<bool, int, int>(false, 1, 1), this.GetTransaction(), null, null);
+		this.GetConnection().Execute("INSERT INTO SecurityParentChild (ParentId, ChildId) VALUES(@ParentId, @ChildId)", new { ParentId = 1, ChildId = 1 }, this.GetTransaction(), null, null);
 	}
 
 	/// <summary>
