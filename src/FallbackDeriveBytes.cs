@@ -49,7 +49,9 @@ sealed class FallbackDeriveBytes : DeriveBytes {
         if (buf is null) {
             // A fresh managed instance restarts the byte stream, so output after a failure comes
             // from its start.
-            m_Impl = new ManagedDeriveBytes(m_Password, m_Salt, m_IterationCount);
+            if (!(m_Impl is ManagedDeriveBytes)) {
+                m_Impl = new ManagedDeriveBytes(m_Password, m_Salt, m_IterationCount);
+            }
             buf = m_Impl.GetBytes(cb);
         }
 
