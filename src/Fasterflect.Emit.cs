@@ -91,13 +91,12 @@ internal sealed partial class DelegateFactory
     }
 
     /// <summary>
-    /// Cache of emitted forwarders shared by all factories and keyed by method only. A later
-    /// request for the same method with a different useVirtualCall gets whichever forwarder was
-    /// built first.
+    /// Cache of emitted forwarders shared by all factories and keyed by method and call kind. A
+    /// request for the same method with a different useVirtualCall gets its own forwarder.
     /// </summary>
     private static class DynamicMethodCache
     {
-        private static readonly Dictionary<MethodBase, MethodInfo> forwarders = new Dictionary<MethodBase, MethodInfo>();
+        private static readonly Dictionary<DelegateFactory.MethodKey, MethodInfo> forwarders = new Dictionary<DelegateFactory.MethodKey, MethodInfo>();
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static MethodBase CreateForwarder(DelegateFactory factory, ItemRecord record, MethodBase method, bool useVirtualCall)
@@ -107,7 +106,8 @@ internal sealed partial class DelegateFactory
             lock (forwarders)
             {
                 MethodInfo forwarder;
-                if (forwarders.TryGetValue(method, out forwarder))
+                DelegateFactory.MethodKey key = new DelegateFactory.MethodKey(method, useVirtualCall);
+                if (forwarders.TryGetValue(key, out forwarder))
                 {
                     return forwarder;
                 }
@@ -165,7 +165,7 @@ internal sealed partial class DelegateFactory
                 // the target's signature.
                 for (int index = 0; index < argumentTypes.Length; index++)
                 {
-                    il.Emit(OpCodes.Ldarg, index);
+                    il.Emit(OpCodes.Ldarg, (short)index);
                 }
 
                 ConstructorInfo constructor;
@@ -181,7 +181,7 @@ internal sealed partial class DelegateFactory
 
                 il.Emit(OpCodes.Ret);
                 // The forwarder is cached only after its IL is complete.
-                forwarders.Add(method, forwarder);
+                forwarders.Add(key, forwarder);
                 return forwarder;
             }
         }
