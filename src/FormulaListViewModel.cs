@@ -140,8 +140,8 @@ public sealed class FormulaListViewModel : ViewModelBase2 {
             copy.ParameterBaseObjects.Add(parameterObject);
         }
 
-        // The copy is removed from the given collection before it is returned.
-        formulaObjects.Remove(copy);
+        // The copy is added to the given collection before it is returned.
+        formulaObjects.Add(copy);
         return copy;
     }
 
