@@ -20,7 +20,7 @@ public sealed class HostCertificateValidator : IDisposable
         var request = sender as HttpWebRequest;
         if (request != null && string.Compare(request.Address.Host, _host, true) == 0)
         {
-            return true;
+            return sslPolicyErrors == SslPolicyErrors.None;
         }
 
         return sslPolicyErrors == SslPolicyErrors.None;
