@@ -19,13 +19,13 @@ public sealed class ImportTickerSymbolsValidator : AbstractValidator<ImportTicke
 		// A currency-pair import requires an FX market.
 		RuleFor(x => x.SelectedMarketObject)
 			.NotNull()
-			.Must(m => m.MarketType == MarketType.FX)
+			.Must(m => m == null || m.MarketType == MarketType.FX)
 			.When(x => x.TickerType == TickerType.CurrencyPair)
 			.WithMessage(x => DescribeMarketAndTickerType(x));
 		// Every other ticker type requires an ordinary market.
 		RuleFor(x => x.SelectedMarketObject)
 			.NotNull()
-			.Must(m => m.MarketType == MarketType.Ordinary)
+			.Must(m => m == null || m.MarketType == MarketType.Ordinary)
 			.When(x => !(x.TickerType == TickerType.CurrencyPair))
 			.WithMessage(x => DescribeMarketAndTickerType(x));
 		// The symbol list must be non-null and between 1 and 65536 characters long.
