@@ -15,11 +15,11 @@ public sealed class ImportTickersFromMetastockDataDirectoryValidator : AbstractV
         RuleSet(ResourceStrings.Lookup(-467416225), () =>
         {
             RuleFor(x => x.SelectedMarketObject).NotNull().WithName("Market Object");
-            // Currency pairs may only go into an FX market; the NotNull here keeps the Must and
-            // message from touching a null market object.
+            // Currency pairs may only go into an FX market; the Must passes a null market object
+            // so that only the NotNull reports it and the message never touches it.
             RuleFor(x => x.SelectedMarketObject)
                 .NotNull()
-                .Must(z => z.MarketType == MarketType.FX)
+                .Must(z => z == null || z.MarketType == MarketType.FX)
                 .When(z => z.TickerType == TickerType.CurrencyPair)
                 .WithMessage(z => string.Format("{0} can only contain {1}",
                     EnumDisplayCache.GetDisplay(z.SelectedMarketObject.MarketType).Display,
@@ -27,7 +27,7 @@ public sealed class ImportTickersFromMetastockDataDirectoryValidator : AbstractV
             // Every ticker type other than currency pair needs an Ordinary market.
             RuleFor(x => x.SelectedMarketObject)
                 .NotNull()
-                .Must(z => z.MarketType == MarketType.Ordinary)
+                .Must(z => z == null || z.MarketType == MarketType.Ordinary)
                 .When(z => z.TickerType != TickerType.CurrencyPair)
                 .WithMessage(z => string.Format("{0} can only contain {1}",
                     EnumDisplayCache.GetDisplay(z.SelectedMarketObject.MarketType).Display,
