@@ -29,7 +29,7 @@ public sealed class LineReader : IEnumerable<string>
     private Func<long, byte, bool> LineBy;
 
     /// Limit of bytes skipped while looking for the start of a character
-    private const int PreByteSize = 3;
+    private const int PreByteSize = 4;
 
     /// <summary>
     /// The LineReader constructor initializes the fields of the LineReader class
@@ -109,8 +109,8 @@ public sealed class LineReader : IEnumerable<string>
             if (fileEncoding is UnicodeEncoding && (remainingLength & 0x01) != 0)
                 throw new InvalidDataException("Invalid length of a UNICODE file!");
             /// One block plus the bytes carried over from the previous block
-            byte[] tempBuffer = new byte[maxBytesPerRow + 2];
-            // Sized for a full block plus the two carried bytes.
+            byte[] tempBuffer = new byte[maxBytesPerRow + 3];
+            // Sized for a full block plus the three carried bytes.
             char[] tempCharBuffer = new char[fileEncoding.GetMaxCharCount(tempBuffer.Length)];
             /// Number of bytes at the beginning of the last block which do not start a character
             int preByteLength = 0;
@@ -147,7 +147,7 @@ public sealed class LineReader : IEnumerable<string>
                 /// Skip the bytes which do not start a character
                 {
                     int startsAt;
-                    // At most two bytes may be skipped; more, or a block with no character start,
+                    // At most three bytes may be skipped; more, or a block with no character start,
                     // throws.
                     for (startsAt = 0; !LineBy(remainingLength + startsAt, tempBuffer[startsAt]);)
                         if (++startsAt == PreByteSize || startsAt == bytesRead)
