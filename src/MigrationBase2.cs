@@ -97,7 +97,7 @@ internal abstract class MigrationBase2 : ITimedValue<DbConnection>
 
             object obj = dbCommand.ExecuteScalar();
 
-            if (obj == null)
+            if (obj == null || obj is DBNull)
             {
                 return version;
             }
