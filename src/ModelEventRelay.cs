@@ -18,6 +18,6 @@ public sealed class ModelEventRelay<T> : WeakEventManagerBase<ModelEventRelay<T>
 
     protected override void OnSourceDetached(IObjectEvents<T> source)
     {
-        source.AddDeletedHandler(new EventHandler<ValueEventArgs<T>>(DeliverEvent));
+        source.RemoveDeletedHandler(new EventHandler<ValueEventArgs<T>>(DeliverEvent));
     }
 }
