@@ -8,8 +8,8 @@ using System.Linq;
 public sealed class NonBlankStringList
 {
 	/// <summary>
-	/// One shared instance is returned by Empty(), so TryAdd on it changes what every later Empty()
-	/// caller sees.
+	/// A shared empty instance. Empty() returns a new instance on each call, so TryAdd on it does not
+	/// change what other Empty() callers see.
 	/// </summary>
 	private static readonly NonBlankStringList _empty = new NonBlankStringList(Array.Empty<string>());
 	private readonly ResultList<string> _list;
@@ -25,7 +25,7 @@ public sealed class NonBlankStringList
 	/// </summary>
 	public NonBlankStringList(NonBlankStringList list, params string[] strings) => _list = list.GetItems().Concat(strings.Where(s => !string.IsNullOrWhiteSpace(s))).ToBufferedList();
 
-	public static NonBlankStringList Empty() => _empty;
+	public static NonBlankStringList Empty() => new NonBlankStringList(Array.Empty<string>());
 
 	public IReadOnlyList<string> GetItems() => _list;
 
