@@ -18,6 +18,16 @@ public sealed class ObservableReadOnlyCollection<T0> : ReadOnlyCollection<T0>, I
 
     public ObservableReadOnlyCollection(IList<T0> list) : base(list)
     {
+        var observable = list as INotifyCollectionChanged;
+        if (observable != null)
+        {
+            observable.CollectionChanged += this.SomeListChangedEventHandler;
+        }
+        var notifying = list as INotifyPropertyChanged;
+        if (notifying != null)
+        {
+            notifying.PropertyChanged += this.SomeListPropertyChangedEventHandler;
+        }
     }
 
     event NotifyCollectionChangedEventHandler INotifyCollectionChanged.CollectionChanged
