@@ -34,7 +34,7 @@ public sealed class ObservedModelObject<ParentObjectT, ObjectT> : ModelEventSour
 
     #region Overrides
     public override void Refresh() {
-        mModelObject.Delete();
+        mModelObject.Reload2();
     }
 
     public override ObjectT Current() {
