@@ -77,7 +77,7 @@ public sealed class OpenShareTradeWindowHelper
 
             // A cancelled dialog leaves the list and the trade unchanged, but the typed text still
             // counts as handled.
-            if (!tickerWindow.CancelClicked)
+            if (tickerWindow != null && !tickerWindow.CancelClicked)
             {
                 // The new ticker is fetched back into the parent session before it is added to the
                 // list and put on the trade.
