@@ -66,7 +66,8 @@ public static class OpenTradeQuantityAllocator
         if (openTradeQuantityType == typeof(OpenTradeQuantityObject))
         {
             //不需要调整变量
-            currentQuantityItem.Quantity = itemToAdjustTo.Quantity;
+            currentQuantityItem.QuantitySoldPreviously = itemToAdjustTo.QuantitySoldPreviously + itemToAdjustTo.QuantitySoldWithPendingIncluded;
+            currentQuantityItem.Quantity = itemToAdjustTo.QuantityUnsold;
             currentQuantityItem.Price = itemToAdjustTo.Price;
             return;
         }
