@@ -231,14 +231,14 @@ public sealed partial class OpenTradeQueries : ViewModelBase2 {
 			return @for;
 		});
 
-		// Keeps only the closing trades whose quantity list is empty after the unlink. A closing
-		// trade that still holds quantities for other positions stays.
-		var allCloseEntries = allCloseTradesLinked.Select(CachedDelegates.Instance.GetCloseBase).Where(not => not.CloseTradeQuantityObjects.Count == 0).ToList();
+		// Collects the closing trades; only those whose quantity list is empty after the delete
+		// are removed below. A closing trade that still holds quantities for other positions stays.
+		var allCloseEntries = allCloseTradesLinked.Select(CachedDelegates.Instance.GetCloseBase).ToList();
 
 		// The closing quantities are deleted before their closing trades. The ToList copy means
 		// the delete doesn't run against the live collection it changes.
 		Entity.UnitOfWork.Delete(allCloseTradesLinked.ToList());
-		Entity.UnitOfWork.Delete(allCloseEntries);
+		Entity.UnitOfWork.Delete(allCloseEntries.Where(not => not.CloseTradeQuantityObjects.Count == 0).ToList());
 	}
 
 	/// <summary>
