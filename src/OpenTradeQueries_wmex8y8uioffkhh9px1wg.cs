@@ -20,6 +20,6 @@ public sealed partial class OpenTradeQueries : ViewModelBase2 {
 	/// This uses the same open-trade filter restricted to one ticker, and returns the trades
 	/// themselves.
 	/// </summary>
-	public static IEnumerable<OpenTradeBaseObject> GetOpenTradesForTicker(bool inTransaction, UserObject user, TickerBaseObject ticker, DateTime asOfDate, bool flag) => new XPQuery<OpenTradeBaseObject>((Session)user.UnitOfWork, inTransaction).Where(otbo => otbo.UserObject == user && !otbo.IsPending && !otbo.IsIncomePending && (otbo.TransactionDateTime.Date < asOfDate) && (otbo.CurrentOpenTradeQuantityObject.SoldStatus == 0 || otbo.CurrentOpenTradeQuantityObject.LastSoldDateTime.Value.Date >= asOfDate.Date) && (otbo is OpenShareTradeObject || otbo is OpenShareMarginTradeObject) && otbo.TickerBaseObject == ticker);
+	public static IEnumerable<OpenTradeBaseObject> GetOpenTradesForTicker(bool inTransaction, UserObject user, TickerBaseObject ticker, DateTime asOfDate, bool flag) => new XPQuery<OpenTradeBaseObject>((Session)user.UnitOfWork, inTransaction).Where(otbo => otbo.UserObject == user && !otbo.IsPending && !otbo.IsIncomePending && (otbo.TransactionDateTime.Date < asOfDate.Date) && (otbo.CurrentOpenTradeQuantityObject.SoldStatus == 0 || otbo.CurrentOpenTradeQuantityObject.LastSoldDateTime.Value.Date >= asOfDate.Date) && (otbo is OpenShareTradeObject || otbo is OpenShareMarginTradeObject) && otbo.TickerBaseObject == ticker);
 	public IEnumerable<TickerBaseObject> GetTickers(bool inTransaction) => GetOpenTradeTickers(inTransaction, user);
 }
