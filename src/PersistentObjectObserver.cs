@@ -20,8 +20,8 @@ public sealed class PersistentObjectObserver<T0> : ObjectObserverBase<T0>
     public PersistentObjectObserver(IDataSession session, T0 modelObject) {
         this.session = session;
         this.modelObject = modelObject;
-        // Any property change stamps the local time on the object.
-        this.propertyChangedListener = new WeakEventListener<PropertyChangedEventArgs>((sender, e) => { this.modelObject.UpdatedAt = DateTime.Now; });
+        // Any property change other than UpdatedAt itself stamps the local time on the object.
+        this.propertyChangedListener = new WeakEventListener<PropertyChangedEventArgs>((sender, e) => { if (e.PropertyName != nameof(ModelObjectBase.UpdatedAt)) this.modelObject.UpdatedAt = DateTime.Now; });
         this.objectDeletingListener = new WeakEventListener<ObjectManipulationEventArgs>(OnObjectDeleting);
         this.objectSavedListener = new WeakEventListener<ObjectManipulationEventArgs>(OnObjectSaved);
         this.sessionChangingListener = new WeakEventListener<ValueEventArgs<IDataSession>>(OnSessionChanging);
