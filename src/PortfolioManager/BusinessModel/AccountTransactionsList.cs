@@ -203,6 +203,7 @@ namespace PortfolioManager.BusinessModel
                     GetPropertyChangedLinks().SubscribeLazy<AccountTransactionsList, Dictionary<string, AccountTransactionsList>, CategoryBalanceCollection>(
                         this,
                         accountTransactionsList => accountTransactionsList.GroupedByCategory,
+                        () => { _balanceGroupedByCategory.Reset(); },
                         () => BalanceGroupedByCategory
                     )
             );
