@@ -179,13 +179,13 @@ namespace PortfolioManager.BusinessModel
 
 			#region TotalTradeExpenseAmountInTradeCurrency
 
-			// The trade-currency totals use the same NaN filter and change links as the
-			// account-currency totals. Only the summed amount and the result currency differ.
+			// The trade-currency totals use the same change links as the account-currency totals.
+			// Only the NaN-filtered and summed amount and the result currency differ.
 			_totalTradeExpenseAmountInTradeCurrencyLazy = new DeferredValue<Money>(() =>
 				new Money(
 					TradeCurrency,
 					BusinessModels
-						.Where(a => !a.AmountInAccountCurrency.IsNaN)
+						.Where(a => !a.AmountInTradeCurrency.IsNaN)
 						.Sum(a => a.AmountInTradeCurrency.Value)
 				),
 				null,
@@ -204,7 +204,7 @@ namespace PortfolioManager.BusinessModel
 				new Money(
 					TradeCurrency,
 					BusinessModels
-					    .Where(a => a.TradeExpenseType == TradeExpenseType.Brokerage && !a.AmountInAccountCurrency.IsNaN)
+					    .Where(a => a.TradeExpenseType == TradeExpenseType.Brokerage && !a.AmountInTradeCurrency.IsNaN)
 						.Sum(a => a.AmountInTradeCurrency.Value)
 				),
 				null,
@@ -229,7 +229,7 @@ namespace PortfolioManager.BusinessModel
 				new Money(
 					TradeCurrency,
 					BusinessModels
-					    .Where(a => a.TradeExpenseType == TradeExpenseType.Margin && !a.AmountInAccountCurrency.IsNaN)
+					    .Where(a => a.TradeExpenseType == TradeExpenseType.Margin && !a.AmountInTradeCurrency.IsNaN)
 						.Sum(a => a.AmountInTradeCurrency.Value)
 				),
 				null,
@@ -254,7 +254,7 @@ namespace PortfolioManager.BusinessModel
 				new Money(
 					TradeCurrency,
 					BusinessModels
-					    .Where(a => a.TradeExpenseType == TradeExpenseType.Other && !a.AmountInAccountCurrency.IsNaN)
+					    .Where(a => a.TradeExpenseType == TradeExpenseType.Other && !a.AmountInTradeCurrency.IsNaN)
 						.Sum(a => a.AmountInTradeCurrency.Value)
 				),
 				null,
