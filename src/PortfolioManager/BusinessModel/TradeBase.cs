@@ -85,10 +85,10 @@ namespace PortfolioManager.BusinessModel
 				_creditAccount = new DeferredValue<Account>(() => BusinessModelState.BusinessModelCache.GetAccount(BusinessModelState, CloseTradeBaseObject.AccountObject));
 				_closeTradeTradingNotes = new DeferredValue<TradingNoteList>(() => new TradingNoteList(BusinessModelState, CloseTradeBaseObject));
 
-				// The buy price of a sold trade is the price of the original open quantity, while
-				// the cost basis below uses the quantity this sale closed against, scaled by the
+				// The buy price of a sold trade is the price of the open quantity this sale closed
+				// against, and the cost basis below scales that price by the
 				// adjustment ratio. Example: price 10 with ratio 0.5 gives a cost basis of 5.
-				_buyPrice = new Money(BuyCurrencyConversionRate.BaseCurrency, OpenTradeBaseObject.OriginalOpenTradeQuantityObject.Price);
+				_buyPrice = new Money(BuyCurrencyConversionRate.BaseCurrency, CloseTradeQuantityObject.OpenTradeQuantityObject.Price);
 				_costBasisPrice = new Money(BuyCurrencyConversionRate.BaseCurrency, (CloseTradeQuantityObject.OpenTradeQuantityObject.Price * openTradePriceAdjustmentRatio));
 				_sellTradeExpensesType = SellTradeExpensesType.Real;
 				_selectedSellCurrencyConversionRateType = SellCurrencyConversionRateType.Real;
