@@ -197,14 +197,13 @@ namespace PortfolioManager.BusinessModel
         }
 
         /// <summary>
-        /// AmountInTradeCurrency is reset when the account-currency rate's ConversionRate changes,
-        /// not the trade-currency rate.
+        /// AmountInTradeCurrency is reset when the trade-currency rate's ConversionRate changes.
         /// </summary>
         private void SubscribeAmountInTradeCurrency()
         {
             GetPropertyChangedLinks().SubscribeLazy<TradeExpense, decimal, Money>(
                 this,
-                x => x.ToAccountCurrencyCurrencyConversionRate.ConversionRate,
+                x => x.ToTradeCurrencyCurrencyConversionRate.ConversionRate,
                 AccountPriceChanged,
                 () => AmountInTradeCurrency);
         }
@@ -243,7 +242,7 @@ namespace PortfolioManager.BusinessModel
                 x => x.ToAccountCurrencyCurrencyConversionRate.ConversionRate,
                 () => TradeExpenseObject.IsToAccountCurrencyCurrencyConversionRateViaTradeCurrencyCurrencyConversionRate,
                 TradeCurrencyOrTradeCurrencyToAccountCurrencyCurrencyConversionRatePriceChanged,
-                () => AmountInTradeCurrency);
+                () => AmountInAccountCurrency);
         }
 
         private void TradeCurrencyOrTradeCurrencyToAccountCurrencyCurrencyConversionRatePriceChanged()
