@@ -43,15 +43,14 @@ namespace PortfolioManager.BusinessModel
 
         private void LinkAverageProfitWithIncome()
         {
-            // This link targets AverageProfit, while the count link below targets
-            // AverageProfitWithIncome.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, trades => trades.TotalProfitWithIncome, OnTotalProfitWithIncomeChanged, () => AverageProfit);
+            // This link and the count link below both target AverageProfitWithIncome.
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, trades => trades.TotalProfitWithIncome, OnTotalProfitWithIncomeChanged, () => AverageProfitWithIncome);
             GetPropertyChangedLinks().SubscribeLazy<TradesList, int, Money>(this, trades => trades.ProfitableWithIncomeTradesCount, OnProfitableWithIncomeTradesCountChanged, () => AverageProfitWithIncome);
         }
 
         private void OnTotalProfitWithIncomeChanged()
         {
-            ExchangeCost.Reset();
+            WithholdingTax.Reset();
         }
 
         private void OnProfitableWithIncomeTradesCountChanged()
@@ -283,9 +282,9 @@ namespace PortfolioManager.BusinessModel
 
         private void LinkAnnualizedPercentProfitLoss()
         {
-            // The dependency is on the sell range only; a change to the buy range does not trigger
-            // this link.
+            // The dependency is on both the sell range and the buy range.
             GetPropertyChangedLinks().SubscribeLazy(this, trades => trades.SellDateTimeRange, OnAnnualizedPercentProfitLossChanged, () => AnnualizedPercentProfitLoss);
+            GetPropertyChangedLinks().SubscribeLazy(this, trades => trades.BuyDateTimeRange, OnAnnualizedPercentProfitLossChanged, () => AnnualizedPercentProfitLoss);
             GetPropertyChangedLinks().SubscribeLazy<TradesList, decimal?, decimal?>(this, trades => trades.TotalPercentProfitLoss, OnTotalPercentProfitLossChanged, () => AnnualizedPercentProfitLoss);
         }
 
