@@ -17,9 +17,9 @@ namespace PortfolioManager.BusinessModel
             // exponent.
             double tradesDays = period.TotalDays;
             decimal? ret;
-            // The result stays null when the total percent figure is null; otherwise the
-            // with-income total is annualized.
-            if (TotalPercentProfitLoss != null)
+            // The result stays null when the with-income total percent figure is null; otherwise
+            // the with-income total is annualized.
+            if (TotalPercentProfitLossWithIncome != null)
                 ret =
                     AverageCalculator.Pow((decimal.One + TotalPercentProfitLossWithIncome.Value),
                         new decimal(365) / Convert.ToDecimal(tradesDays)) - decimal.One;
@@ -29,8 +29,8 @@ namespace PortfolioManager.BusinessModel
         }
 
         /// <summary>
-        /// Marks the annualized figure for recalculation when the sell date range or the
-        /// with-income total changes. Subscriptions are lazy, so the figure is recomputed on next
+        /// Marks the annualized figure for recalculation when the sell date range, the buy date
+        /// range or the with-income total changes. Subscriptions are lazy, so the figure is recomputed on next
         /// read rather than at once.
         /// </summary>
         private void LinkAnnualizedPercentProfitLoss2()
@@ -42,6 +42,10 @@ namespace PortfolioManager.BusinessModel
 
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, _ => _.TotalPercentProfitLossWithIncome, NotifyBuyDateRangeChanged,
+                    () => AnnualizedPercentProfitLossWithIncome);
+
+            GetPropertyChangedLinks()
+                .SubscribeLazy(this, _ => _.BuyDateTimeRange, NotifyBuyDateRangeChanged,
                     () => AnnualizedPercentProfitLossWithIncome);
         }
 
@@ -100,7 +104,7 @@ namespace PortfolioManager.BusinessModel
         {
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, _ => _.TotalInitialMarginWithCosts, NotifyInitialMarginWithCostsChanged,
-                    () => TotalPercentProfitLoss);
+                    () => TotalPercentProfitLossWithIncome);
 
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, _ => _.TotalProfitLossWithIncome, NotifyTotalProfitLossWithIncomeChanged2,
@@ -109,7 +113,7 @@ namespace PortfolioManager.BusinessModel
 
         private void NotifyInitialMarginWithCostsChanged()
         {
-            WeightedAverageValue.Invalidate();
+            MaxDrawdown.Invalidate();
         }
 
         private void NotifyTotalProfitLossWithIncomeChanged2()
