@@ -221,6 +221,9 @@ namespace PortfolioManager.BusinessModel
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
                 x => x.TotalProfitLoss,
                 NotifyAverageProfitLossChanged, () => AverageProfitLoss);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, int, Money>(this,
+                x => x.Count,
+                NotifyAverageProfitLossChanged, () => AverageProfitLoss);
         }
 
         private void NotifyAverageProfitLossChanged()
@@ -239,6 +242,9 @@ namespace PortfolioManager.BusinessModel
             // Subscribes to the list's own TotalProfitLossWithIncome rather than to the items.
             GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this,
                 x => x.TotalProfitLossWithIncome,
+                NotifyAverageProfitLossWithIncomeChanged, () => AverageProfitLossWithIncome);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, int, Money>(this,
+                x => x.Count,
                 NotifyAverageProfitLossWithIncomeChanged, () => AverageProfitLossWithIncome);
         }
 
