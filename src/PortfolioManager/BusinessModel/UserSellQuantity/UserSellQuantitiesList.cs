@@ -175,12 +175,12 @@ namespace PortfolioManager.BusinessModel.UserSellQuantity
 
                 foreach (var businessModel in Sort(_closeTradeAssignmentStrategyType, _positionType, BusinessModels))
                 {
-                    // The remainder only shrinks, so the first lot it reaches zero on ends the
-                    // walk. Lots after that keep whatever QuantityToSell they already had. A zero
-                    // or negative request assigns nothing at all.
+                    // The remainder only shrinks, so once it reaches zero every later lot is
+                    // cleared to zero. A zero or negative request clears every lot.
                     if (quantityToSellLeftToAssign <= 0)
                     {
-                        break;
+                        businessModel.QuantityToSell = 0;
+                        continue;
                     }
 
                     // Each lot takes at most what is still unsold on it. Example: a request of 150
