@@ -649,7 +649,9 @@ namespace PortfolioManager.Collection.BindingList
                 {
                     // Binary search only works on the sorted property; any other property falls
                     // through to a linear scan with Equals.
-                    return BinarySearchHelper.BinarySearch<T>(this, element => CompareValues(element, key, _linq_sortPropertyGetValue));
+                    return BinarySearchHelper.BinarySearch<T>(this, element => SortDirection == ListSortDirection.Descending
+                        ? -CompareValues(element, key, _linq_sortPropertyGetValue)
+                        : CompareValues(element, key, _linq_sortPropertyGetValue));
                 }
             }
             var _linq_searchPropertyGetValue = ReflectionExtensions.CreatePropertyGetter<T, object>(property.Name);
@@ -899,7 +901,7 @@ namespace PortfolioManager.Collection.BindingList
             int index = _lastChangeIndex;
             if (index < 0 ||
                 index >= Count ||
-                !this[index].Equals(item))
+                !Equals(this[index], item))
             {
                 index = IndexOf(item);
                 _lastChangeIndex = index;
