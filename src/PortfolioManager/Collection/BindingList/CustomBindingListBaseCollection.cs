@@ -202,8 +202,8 @@ namespace PortfolioManager.Collection.BindingList
                 if (index == _list.Count - 1)
                 {
                     var item = _list[index];
-                    // This drops every position recorded for the item, not only the last one.
-                    _index.Remove(item);
+                    // Only the entry at this position is dropped; earlier positions of the item stay.
+                    _index.Remove(item, index);
                 }
                 else
                 {
