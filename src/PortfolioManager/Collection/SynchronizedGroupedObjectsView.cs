@@ -67,9 +67,10 @@ namespace PortfolioManager.Collection {
 						break; }
 					case ListChangedType.ItemAdded: {
 						ObjectT sourceObject = (ObjectT)e.GetSourceObject();
-						// New objects are not put into the map, so later edits to them are ignored
-						// until the next reset.
-						this.OnItemAdded(sourceObject);
+						// New objects are put into the map, so later edits to them are tracked.
+						GroupT addedKey = this.GetGroupForObjet(sourceObject);
+						this.Map[sourceObject.TemporaryKey] = addedKey;
+						this.OnItemAdded(addedKey, sourceObject);
 						break; }
 					case ListChangedType.ItemDeleted: {
 						ObjectT sourceObject = (ObjectT)e.GetSourceObject();
