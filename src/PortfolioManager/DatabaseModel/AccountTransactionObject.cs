@@ -78,9 +78,9 @@ namespace PortfolioManager.DatabaseModel
         public decimal Amount
         {
             get { return this._value; }
-            // The change is raised under the name "Value" rather than "Amount"; listeners on
-            // "Amount" are not notified by this setter.
-            set { base.SetPropertyValue("Value", ref this._value, value); }
+            // The change is raised under the name "Amount"; listeners on
+            // "Amount" are notified by this setter.
+            set { base.SetPropertyValue("Amount", ref this._value, value); }
         }
         private decimal _value;
 
