@@ -198,13 +198,13 @@ namespace PortfolioManager.DatabaseModel
         }
 
         /// <summary>
-        /// Liefert zurueck, ob Quell- und Zielwaehrung denselben Waehrungscode haben.
+        /// Liefert zurueck, ob Quell- und Zielwaehrung unterschiedliche Waehrungscodes haben.
         /// </summary>
         public bool IsConversionNeeded
         {
             // Both SourceCurrencyObject and TargetCurrencyObject must be set before this is read.
             // Otherwise reading Code throws a NullReferenceException.
-            get { return SourceCurrencyObject.Code == TargetCurrencyObject.Code; }
+            get { return SourceCurrencyObject.Code != TargetCurrencyObject.Code; }
         }
     }
 }
