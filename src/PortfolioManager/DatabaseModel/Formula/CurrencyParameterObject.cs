@@ -44,7 +44,8 @@ namespace PortfolioManager.DatabaseModel.Formula
 
         public override ParameterBaseObject CreateParameterObjectCopy()
         {
-            DateTimeParameterObject parameterObject = CreateDateTimeParameterObjectCopy();
+            CurrencyParameterObject parameterObject = new CurrencyParameterObject(UnitOfWork);
+            ParameterBaseObject.Map(parameterObject, this);
             return parameterObject;
         }
 
@@ -57,7 +58,7 @@ namespace PortfolioManager.DatabaseModel.Formula
 
         public override void MapFrom(ParameterBaseObject parameterBaseObject)
         {
-            MapFrom((DateTimeParameterObject) parameterBaseObject);
+            ParameterBaseObject.Map(this, (CurrencyParameterObject) parameterBaseObject);
         }
 
         public void MapFrom(DateTimeParameterObject dateTimeParameterObject)
