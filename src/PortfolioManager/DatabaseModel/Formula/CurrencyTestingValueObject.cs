@@ -35,7 +35,7 @@ namespace PortfolioManager.DatabaseModel.Formula
         }
 
         /// <inheritdoc />
-        public override object ValueAsObject => this.Value.TypeSafeCurrencyObjectID;
+        public override object ValueAsObject => this.Value?.TypeSafeCurrencyObjectID;
 
         /// <summary>
         /// Explicit loading fetches the currency together with this object rather than on first
