@@ -35,7 +35,7 @@ namespace PortfolioManager.DatabaseModel.Formula
         /// <summary>
         /// Gets the value.
         /// </summary>
-        public override object ValueAsObject => Value.TypeSafeMarketObjectID;
+        public override object ValueAsObject => Value?.TypeSafeMarketObjectID;
 
         /// <summary>
         /// Gets or sets the value.
