@@ -218,10 +218,10 @@ namespace PortfolioManager.Presenter.DataFeed
                 }
                 else if (DataFeedSettings.PluginSettingsType == ExpressionMode.Custom)
                 {
-                    // Custom settings are reset to the plugin's defaults every time the editor
-                    // opens, so earlier custom edits in this dialog are overwritten. The edit
+                    // Custom settings fall back to the plugin's defaults only when none are set
+                    // yet (null or empty), so earlier custom edits in this dialog are kept. The edit
                     // presenter does not do this reset.
-                    DataFeedSettings.CustomPluginSettings.Settings = DataFeedSettings.CustomPluginSettings.DefaultSettings;
+                    DataFeedSettings.CustomPluginSettings.Settings = string.IsNullOrEmpty(DataFeedSettings.CustomPluginSettings.Settings) ? DataFeedSettings.CustomPluginSettings.DefaultSettings : DataFeedSettings.CustomPluginSettings.Settings;
 
                     View.OnPluginSettingsChanged(DataFeedSettings.CustomPluginSettings);
                 }
