@@ -319,6 +319,11 @@ namespace PortfolioManager.Util.PropertyChangedLinker
         private void AddHandler(EnumerableCache link, IMessageSubscriber handler)
         {
             link.GetSequence().Add(handler);
+            foreach (IRepository<object> itemReference in link.GetEntries().Keys)
+            {
+                var item = new DataSourceHolder(itemReference);
+                AddMappedHandler(item, handler);
+            }
         }
 
         private void AddPropertyHandler(PropertyLink link, string propertyName, IMessageSubscriber handler)
@@ -456,18 +461,16 @@ namespace PortfolioManager.Util.PropertyChangedLinker
 
         private bool TryGetEnumerableLink(PropertyLink source, Type fromType, string fromPath, out EnumerableCache link)
         {
-            if (!TryGetChildEnumerableLink(source, fromType, fromPath, out link))
-                return false;
+            bool exists = TryGetChildEnumerableLink(source, fromType, fromPath, out link);
             link.SetMapping(EitherFactory.Left<PropertyLink, EnumerableCache>(source));
-            return true;
+            return exists;
         }
 
         private bool TryGetEnumerableLink(EnumerableCache source, Type fromType, string fromPath, out EnumerableCache link)
         {
-            if (!TryGetChildEnumerableLink(source, fromType, fromPath, out link))
-                return false;
+            bool exists = TryGetChildEnumerableLink(source, fromType, fromPath, out link);
             link.SetMapping(EitherFactory.Right<PropertyLink, EnumerableCache>(source));
-            return true;
+            return exists;
         }
 
         /// <summary>
@@ -663,6 +666,8 @@ namespace PortfolioManager.Util.PropertyChangedLinker
             {
                 EnumerableCache destLink = CloneEnumerableLink(link);
                 item.Value.GetAuxiliaryEntries().Add(destLink.GetPropertyName(), destLink);
+                var itemSource = new DataSourceHolder(item.Key);
+                AddMappedEnumerableLink(itemSource, destLink);
                 LoadEnumerableLink(item.Key, destLink);
             }
         }
@@ -753,6 +758,8 @@ namespace PortfolioManager.Util.PropertyChangedLinker
             {
                 PropertyLink destLink = ClonePropertyLink(link);
                 item.Value.GetEntries().Add(destLink.GetPropertyName(), destLink);
+                var itemSource = new DataSourceHolder(item.Key);
+                AddMappedPropertyLink(itemSource, destLink);
                 LoadPropertyLink<object>(item.Key, destLink);
             }
         }
