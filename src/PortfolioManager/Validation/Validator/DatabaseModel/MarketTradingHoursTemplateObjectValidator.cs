@@ -17,12 +17,13 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel
             // Periods are converted in their stored order and not sorted.
             List<TradingWindow> festWeeklyTimeRanges = marketTradingHoursTemplateObject.MarketTradingHoursPeriodObjects.Select( marketTradingHoursPeriodObject => marketTradingHoursPeriodObject.ToWeeklyTimeRange() ).ToList();
 
-            // Only neighbouring pairs are compared, so an overlap between periods that are not
-            // next to each other in the list is not found; one error is added for each overlapping
+            // Every pair of periods is compared, so an overlap is found whatever the order of
+            // the list; one error is added for each overlapping
             // pair.
             for ( int i = 1; i < festWeeklyTimeRanges.Count; i++ )
+            for ( int j = 0; j < i; j++ )
             {
-                if ( festWeeklyTimeRanges[i - 1].Overlaps( festWeeklyTimeRanges[i] ) )
+                if ( festWeeklyTimeRanges[j].Overlaps( festWeeklyTimeRanges[i] ) )
                     AddError( objectName, "Configuration of Trading Hours for the Template appears to have include overlapping Trading Hours." );
             }
 
