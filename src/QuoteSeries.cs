@@ -86,6 +86,7 @@ public class QuoteSeries<T> where T : IReadOnlyQuote
                 using (_LoadLock.AcquireWriteLock())
                 {
                     _LoadAllQuotesIfNeeded();
+                    _ClearRetrievedQuotes();
                 }
             }
 
