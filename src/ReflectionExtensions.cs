@@ -39,12 +39,12 @@ public static class ReflectionExtensions {
 
     public static bool MatchesStaticMethods(Type type, MethodRequirement[] methods) {
         var typeMethods = type.GetMethods(BindingFlags.Static | BindingFlags.Public | BindingFlags.FlattenHierarchy);
-        // Overloaded static methods share one name, so ToDictionary throws ArgumentException for
-        // any type that has them.
-        var methodsByName = typeMethods.ToDictionary(m => m.Name);
+        // Overloaded static methods share one name, so they are grouped by name and a requirement
+        // matches when any overload fits.
+        var methodsByName = typeMethods.ToLookup(m => m.Name);
 
         foreach (var method in methods) {
-            if (!methodsByName.TryGetValue(method.GetName(), out var typeMethod)) {
+            if (!methodsByName.Contains(method.GetName())) {
                 // The same inverted check as for properties: an absent method fails the match only
                 // when it is not required.
                 if (!method.GetIsRequired())
@@ -52,19 +52,25 @@ public static class ReflectionExtensions {
                 continue;
             }
 
-            if (typeMethod.ReturnType != method.GetReturnType())
+            if (!methodsByName[method.GetName()].Any(typeMethod => _matchesSignature(typeMethod, method)))
                 return false;
+        }
+        return true;
+    }
 
-            var parameters = typeMethod.GetParameters();
-            // Parameter types are compared positionally and exactly; a method with the right types
-            // in a different order does not match.
-            if (parameters.Length != method.GetParameterTypes().Length)
+    private static bool _matchesSignature(MethodInfo typeMethod, MethodRequirement method) {
+        if (typeMethod.ReturnType != method.GetReturnType())
+            return false;
+
+        var parameters = typeMethod.GetParameters();
+        // Parameter types are compared positionally and exactly; a method with the right types
+        // in a different order does not match.
+        if (parameters.Length != method.GetParameterTypes().Length)
+            return false;
+
+        for (var i = 0; i < method.GetParameterTypes().Length; i++) {
+            if (method.GetParameterTypes()[i] != parameters[i].ParameterType)
                 return false;
-
-            for (var i = 0; i < method.GetParameterTypes().Length; i++) {
-                if (method.GetParameterTypes()[i] != parameters[i].ParameterType)
-                    return false;
-            }
         }
         return true;
     }
@@ -72,9 +78,9 @@ public static class ReflectionExtensions {
     public static bool IsInstantiable<T>() => IsInstantiable(typeof(T));
 
     public static bool IsInstantiable(Type type) {
-        // Primitive types count as instantiable because they have an implicit default value,
+        // Value types count as instantiable because they have an implicit default value,
         // though GetConstructor finds no parameterless constructor on them.
-        if (type.IsPrimitive)
+        if (type.IsValueType)
             return true;
 
         var constructor = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.CreateInstance, null, new Type[0], null);
@@ -111,9 +117,9 @@ public static class ReflectionExtensions {
     private static string[] _getChainPropertiesNames(Expression exp) {
         MethodCallExpression outerExpression = null;
         var answer = new List<string>();
-        // The walk stops only at a ParameterExpression. A chain rooted in a constant or captured
-        // variable, as in a Func<T> closure, hits a ConstantExpression and throws.
-        while(exp.NodeType != ExpressionType.Parameter) {
+        // The walk stops at a ParameterExpression, at a ConstantExpression such as a Func<T>
+        // closure, or at the missing target of a static member.
+        while(exp != null && exp.NodeType != ExpressionType.Parameter && exp.NodeType != ExpressionType.Constant) {
             var callExpression = exp as MethodCallExpression;
             if (null != callExpression) {
                 outerExpression = callExpression;
@@ -286,6 +292,8 @@ public static class ReflectionExtensions {
         var answer = new Dictionary<string, object>();
 
         foreach (var property in properties) {
+            if (property.GetIndexParameters().Length > 0)
+                continue;
             var propertyValue = property.GetValue(o);
             // Add throws on duplicate names, which happens when a derived class hides a base
             // property and both appear in the list.
