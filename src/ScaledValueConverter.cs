@@ -104,7 +104,7 @@ public sealed class ScaledValueConverter : TypeConverter
 
     public override bool CanConvertTo(ITypeDescriptorContext context, Type destinationType)
     {
-        // Advertises only double? as a target, but ConvertTo itself only produces strings.
-        return destinationType == typeof(double?);
+        // Advertises string as the target, matching what ConvertTo produces.
+        return destinationType == typeof(string);
     }
 }
