@@ -3,6 +3,7 @@ using PortfolioManager.Core;
 using PortfolioManager.DataFeed.Core.Plugin;
 using System.Collections.Generic;
 using System.Collections.Specialized;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using log4net;
@@ -144,9 +145,9 @@ public sealed class ScrapedDividendDataFeed : HistoricalDividendDataFeedBase
             // and "£0.40" becomes "0.40".
             cell = Regex.Replace(cell, @"[^\de\+\-.,]", string.Empty);
 
-            // Uses the current culture, so whether ',' reads as a group or decimal separator
-            // depends on the machine.
-            if (decimal.TryParse(cell, out result))
+            // Uses the invariant culture, so ',' reads as a group separator and '.' as the decimal
+            // separator on every machine.
+            if (decimal.TryParse(cell, NumberStyles.Number, CultureInfo.InvariantCulture, out result))
             {
                 return true;
             }
