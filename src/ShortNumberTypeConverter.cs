@@ -95,9 +95,9 @@ public sealed class ShortNumberTypeConverter : TypeConverter
     if (valueLong >= Thousand)
       return (valueLong / (Double)Thousand).ToString(valueFormat, culture) + @"B";
 
-    // Negative values never reach a unit and fall through here. Zero formats as an empty string
-    // under this pattern.
-    return valueLong.ToString(@"#,###");
+    // Negative values and zero never reach a unit and fall through here. They are written as a
+    // plain integer in the given culture.
+    return valueLong.ToString(culture);
   }
 
   public override Boolean CanConvertFrom(ITypeDescriptorContext context, Type sourceType)
@@ -107,7 +107,7 @@ public sealed class ShortNumberTypeConverter : TypeConverter
 
   public override Boolean CanConvertTo(ITypeDescriptorContext context, Type destinationType)
   {
-    // Only Int64? is reported as a target, although ConvertTo itself produces strings.
-    return destinationType == typeof(Int64?);
+    // String is reported as a target, since ConvertTo produces strings; Int64? is also reported.
+    return destinationType == typeof(String) || destinationType == typeof(Int64?);
   }
 }
