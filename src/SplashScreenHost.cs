@@ -87,6 +87,11 @@ public class SplashScreenHost : IDisposable
     public virtual void OnExit(Window parent)
     {
         EnsureNotDisposed();
+		if ((_Thread.ThreadState & System.Threading.ThreadState.Unstarted) == 0)
+		{
+			ScheduleClose();
+			return;
+		}
 		_Wait.Reset(); ;
 		_Thread.Start();
 		_Wait.Wait();
