@@ -25,7 +25,7 @@ internal static class StringExtensions
         } while (lineCount < line);
 
         // A line number of 0 or less still reads once, so lineCount is 1 and never matches.
-        return lineCount == line ? text : string.Empty;
+        return lineCount == line ? text ?? string.Empty : string.Empty;
     }
 
     /// <summary>
