@@ -97,8 +97,16 @@ public sealed class SyncLockRunner
             if (this.lockTaken)
             {
                 // If the action throws, the constructor fails before the using block owns the
-                // scope, so this lock is not released by Dispose.
-                action();
+                // scope, so the lock is released here before the exception propagates.
+                try
+                {
+                    action();
+                }
+                catch
+                {
+                    this.ReleaseLock();
+                    throw;
+                }
             }
         }
 
