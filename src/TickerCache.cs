@@ -120,7 +120,7 @@ public sealed class TickerCache : ViewModelBase2
         EnsureTickers(GetTickers(), market, tickerType, symbols);
     }
 
-    private static void EnsureTickers(IObjectCollection<TickerBaseObject> tickerCollection, MarketObject market, TickerType tickerType, string[] symbols)
+    private void EnsureTickers(IObjectCollection<TickerBaseObject> tickerCollection, MarketObject market, TickerType tickerType, string[] symbols)
     {
         // Every market and symbol pair already loaded goes into this set, so a symbol repeated in
         // the input array, or one already present, creates only one ticker.
@@ -165,7 +165,7 @@ public sealed class TickerCache : ViewModelBase2
                     default:
                         throw new InvalidEnumException(tickerType, ResourceStrings.Lookup(-467433359));
                 }
-                unloadedTicker.MarketObject = market;
+                unloadedTicker.MarketObject = GetLocalObject<MarketObject>(market);
                 // Symbols are cut to 32 characters here, matching the truncation used by every
                 // lookup query below.
                 unloadedTicker.Symbol = StringExtensions.Truncate(symbol, 32);
