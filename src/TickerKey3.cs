@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 
 /// <summary>
-/// Equality, hashing and ordering all use the concatenation MarketCode + SymbolCode. So ("AB","C")
-/// and ("A","BC") compare equal.
+/// Equality, hashing and ordering all use MarketCode, then SymbolCode, compared separately. So ("AB","C")
+/// and ("A","BC") compare unequal.
 /// </summary>
 public sealed class TickerKey3 : IEquatable<TickerKey3>, IEqualityComparer<TickerKey3>, IComparer<TickerKey3>, IComparable<TickerKey3>
 {
@@ -34,7 +34,7 @@ public sealed class TickerKey3 : IEquatable<TickerKey3>, IEqualityComparer<Ticke
 
     public override int GetHashCode()
     {
-        return (this.MarketCode() + this.SymbolCode()).GetHashCode();
+        return unchecked(((this.MarketCode() ?? "").GetHashCode() * 31) + (this.SymbolCode() ?? "").GetHashCode());
     }
     
     private static int Single_CompareTo(TickerKey3 x, TickerKey3 y)
@@ -46,8 +46,11 @@ public sealed class TickerKey3 : IEquatable<TickerKey3>, IEqualityComparer<Ticke
             return -1;
         if ((object)y == null)
             return 1;
-        // Uses string.CompareTo, which is culture-sensitive rather than ordinal.
-        return (x.MarketCode() + x.SymbolCode()).CompareTo(y.MarketCode() + y.SymbolCode());
+        // Uses string.Compare, which is culture-sensitive rather than ordinal.
+        int c = string.Compare(x.MarketCode(), y.MarketCode());
+        if (c != 0)
+            return c;
+        return string.Compare(x.SymbolCode(), y.SymbolCode());
     }
 
     public static bool operator ==(TickerKey3 x, TickerKey3 y)
