@@ -425,9 +425,9 @@ public sealed class TimeSeriesStore<T> : IDisposable
                 return new DateRange();
             if (_arquivoDbDiario.Count <= count)
                 return GetRange(0L, _arquivoDbDiario.Count - 1L);
-            // This starts count plus one records from the end, so for Count 10 and count 3 the
-            // range is from index 6 to index 9.
-            long firstIndex = _arquivoDbDiario.Count - count - 1L;
+            // This starts count records from the end, so for Count 10 and count 3 the
+            // range is from index 7 to index 9.
+            long firstIndex = _arquivoDbDiario.Count - count;
             long lastIndex = _arquivoDbDiario.Count - 1L;
             return GetRange(firstIndex, lastIndex);
         }
