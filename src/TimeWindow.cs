@@ -64,9 +64,9 @@ public sealed class TimeWindow
     public bool IsValid()
     {
         bool hasBothTimes = this.HasToTime() && this.HasFromTime();
-        // Both values are read before the presence check is applied, so a window with an unset end
-        // still reads it here.
-        bool isOrdered = this.ToTime() > this.FromTime();
+        // Both values are read only after the presence check passes, so an unset end is never
+        // read here.
+        bool isOrdered = hasBothTimes && this.ToTime() > this.FromTime();
         // An end equal to the start is not valid; windows that cross midnight, such as 22:00 to
         // 02:00, are also not valid.
         return hasBothTimes & isOrdered;
