@@ -156,8 +156,8 @@ public sealed class TradeBuilder
                 var reportedForPositions = ProcessCloseTrade(pbs, filter, closeTradeBaseObject.CloseTradeBaseObject, reportedPositions, tradeContainsExpenseJudgments, lTrades);
                 if (reportedForPositions)
                 {
-                    // The sold quantity is carried through every adjustment row from this index
-                    // onward, so a sale made before a percentage adjustment is scaled the same way
+                    // The sold quantity is carried through every adjustment row after this index,
+                    // so a sale made before a percentage adjustment is scaled the same way
                     // the holding was.
                     quantitySold += CalculateUnsoldQuantities(openTradeQuantityObjects, count, closeTradeBaseObject.Quantity);
                 }
@@ -176,10 +176,10 @@ public sealed class TradeBuilder
     static decimal CalculateUnsoldQuantities(IReadOnlyList<OpenTradeQuantityObject> openTradeQuantityObjects, int index, decimal quantity)
     {
         OpenTradeQuantityAdjustmentObject unadjustedOpenTransactionQuantityObject = null;
-        // Adjustments run in list order from index onward, each applying its percentage and then
+        // Adjustments run in list order after index, each applying its percentage and then
         // its rounding. Example: 100 sold, then a 0.5 adjustment rounded Up, gives 50; with 0.333
         // and Down, 33.3 floors to 33.
-        for (var i = index; i < openTradeQuantityObjects.Count; ++i)
+        for (var i = index + 1; i < openTradeQuantityObjects.Count; ++i)
         {
             unadjustedOpenTransactionQuantityObject = openTradeQuantityObjects[i] as OpenTradeQuantityAdjustmentObject;
             if (unadjustedOpenTransactionQuantityObject == null) continue;
