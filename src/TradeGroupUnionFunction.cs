@@ -18,7 +18,7 @@ public sealed class TradeGroupUnionFunction : IFunction
 	{
 		get
 		{
-			return "Price Earnings to Growth Ratio";
+			return "Trade Group Union";
 		}
 	}
 
