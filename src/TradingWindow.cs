@@ -73,6 +73,7 @@ public sealed class TradingWindow : IComparable<TradingWindow> {
     /// </summary>
     public bool Wraps() {
         bool bothSet = HasEnd() && HasStart();
+        if (!bothSet) return false;
         var sameDay = End().GetEntry() == Start().GetEntry();
         var endAfterStart = End().GetTimestamp() > Start().GetTimestamp();
         if (sameDay) return bothSet & endAfterStart;
