@@ -96,7 +96,7 @@ public sealed class UpdateChecker
     /// treats as not found.
     /// </summary>
     private static readonly Regex PatternVersion = new Regex(
-        @"Version(\s*)(?<Version>(X|d+)(.)(Y|d+))",
+        @"Version(\s*)(?<Version>(X|\d+)(.)(Y|\d+))",
         RegexOptions.Compiled | RegexOptions.CultureInvariant,
         matchTimeout: System.TimeSpan.FromSeconds(5.0));
 
