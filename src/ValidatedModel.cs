@@ -68,14 +68,20 @@ public sealed class ValidatedModel
 	}
 
 	/// <summary>
-	/// Every change revalidates everything. Events go out only for properties that currently fail,
-	/// once per failure, so a property with two failures is raised twice and one that just became
-	/// valid gets no event.
+	/// Every change revalidates everything. Events go out for properties that currently fail,
+	/// once per failure, so a property with two failures is raised twice, and once for each
+	/// property that just became valid.
 	/// </summary>
 	private void OnSourcePropertyChanged(object sender, PropertyChangedEventArgs e)
 	{
 		DataErrorsChangedEventArgs @event;
+		var previousResult = this.validationResult;
 		this.Revalidate();
+		foreach (var name in previousResult.Errors.Select(f => f.PropertyName).Distinct())
+		{
+			if (!this.failuresByProperty.TryGetValue(name, out _))
+				this.OnErrorsChanged(new DataErrorsChangedEventArgs(name));
+		}
 		if (this.validationResult.IsValid)
 		{
 			return;
