@@ -21,9 +21,9 @@ namespace Views
         #region TradeGroupUnionObjects
 
         public static readonly DependencyProperty TradeGroupUnionObjectsProperty = DependencyProperty.Register("TradeGroupUnionObjects", typeof(System.Collections.Generic.IEnumerable<TradeGroupUnionObject>), typeof(TradeGroupUnionView));
-        public System.Collections.Generic.IEnumerable<TradeGroupObject> TradeGroupUnionObjects
+        public System.Collections.Generic.IEnumerable<TradeGroupUnionObject> TradeGroupUnionObjects
         {
-            get { return (System.Collections.Generic.IEnumerable<TradeGroupObject>)GetValue(TradeGroupUnionObjectsProperty); }
+            get { return (System.Collections.Generic.IEnumerable<TradeGroupUnionObject>)GetValue(TradeGroupUnionObjectsProperty); }
             set { this.SetValue(TradeGroupUnionObjectsProperty, value); }
         }
 
