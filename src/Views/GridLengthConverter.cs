@@ -14,9 +14,8 @@ namespace Views
         {
             if (NumericTypeChecks.IsNumeric(value))
             {
-                // The unboxing cast throws unless the boxed value is exactly a double, even when
-                // the check accepts other numeric types.
-                return new global::System.Windows.GridLength((double)value);
+                // Any numeric type the check accepts is converted to a double for the pixel length.
+                return new global::System.Windows.GridLength(global::System.Convert.ToDouble(value, culture));
             }
             // Non-numeric input, including null, passes through unchanged.
             return value;
