@@ -79,7 +79,7 @@ namespace Views
             if (openFileDialog.ShowDialog() == add)
                 try
                 {
-                    using (var fileStream = new FileStream(openFileDialog.FileName, FileMode.Open))
+                    using (var fileStream = new FileStream(openFileDialog.FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                     {
                         var streamReader = new StreamReader(fileStream);
                         // The whole file replaces any text already entered; it is not appended.
