@@ -601,8 +601,8 @@ namespace Views
 
         /// <summary>
         /// Builds the intermediate trades and picks the next page. Row errors go to the errors
-        /// page. Trades that still fail validation go to the mapping page. When all trades pass,
-        /// the user is told and mapping is skipped for the review page.
+        /// page. Trades that still fail validation go to the review page, which shows their errors
+        /// and refuses Next while any fails. When all trades pass, the review page is skipped.
         /// </summary>
         private void Page_2_OnNext(CancelEventArgs e)
         {
@@ -676,8 +676,10 @@ namespace Views
                 generateTradesFunc.Wait(_cancellationTokenSource.Token);
                 var generateTradesResult = generateTradesFunc.Result;
 
-                // Appends to the existing list, which is never cleared in the code shown. Going
-                // back and forward again adds the trades a second time.
+                // The existing list is emptied first, so going back and forward again does not
+                // add the trades a second time.
+                _intermediateTradesModel.OpenTrades.Clear();
+                _intermediateTradesModel.CloseTrades.Clear();
                 AddIntermediateTrades(generateTradesResult);
 
                 _page3Model.ErrorsByRow = errorsByRow;
@@ -1014,13 +1016,21 @@ namespace Views
                         if (assignQuantity == 0)
                             return;
 
-                        // Checked against the open trade's free quantity only. When an existing
+                        // Checked against the open trade's free quantity. When an existing
                         // pairing is reassigned, its current amount still counts as used. For
                         // example, with 10 free and 5 already paired, entering 12 is refused even
                         // though the pair would only rise by 7.
                         if (assignQuantity > _page9Model.SelectedOpenTrade.QuantityUnassigned)
                         {
                             DXMessageBox.Show(this, StringLiteral.Open_Position_Does_Not_Contain_Enough_Quantity, StringLiteral.Import_Error, MessageBoxButton.OK, MessageBoxImage.Hand);
+                            return;
+                        }
+
+                        // The close trade's free quantity is checked the same way, and a negative
+                        // quantity is refused.
+                        if (assignQuantity < 0 || assignQuantity > _page9Model.SelectedImportCloseTradeBase.QuantityUnassigned)
+                        {
+                            DXMessageBox.Show(this, StringLiteral.The_Text_Is_Not_A_Valid_Quantity_, StringLiteral.Import_Error, MessageBoxButton.OK, MessageBoxImage.Hand);
                             return;
                         }
 
