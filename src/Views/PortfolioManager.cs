@@ -69,6 +69,7 @@ namespace Views {
                 this.AddExceptionNode(details);
                 // The loop ends when the chain has no further inner details.
                 details = details.GetInner();
+                exception = exception.InnerException;
                 level = (level + 1);
             }
         }
