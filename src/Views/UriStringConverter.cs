@@ -11,9 +11,14 @@ namespace Views
             // A null value is not a string, so it passes through unchanged.
             if (value is string)
             {
-                // Throws UriFormatException for relative or malformed text; the binding does not
-                // catch it here.
-                return new System.Uri((string)value);
+                // Relative or malformed text cannot be converted; the binding then falls back to
+                // its fallback or default value.
+                System.Uri uri;
+                if (System.Uri.TryCreate((string)value, System.UriKind.Absolute, out uri))
+                {
+                    return uri;
+                }
+                return DependencyProperty.UnsetValue;
             }
             return value;
         }
