@@ -93,7 +93,7 @@ namespace Views
 
 		private void OnDashboardItemClick(object sender, ItemClickEventArgs e)
 		{
-			DialogLauncher.ShowDialogSafely(() => new HelpWindow(), this);
+			ShowDashboard();
 		}
 
 		[DebuggerNonUserCode]
