@@ -30,7 +30,7 @@ public static class YahooFinanceMarketRegistry
             new YahooFinanceMarket("AMX", string.Empty, 0),
             new YahooFinanceMarket("AS", ".AS", 15),
             new YahooFinanceMarket("AT", ".AT", 15),
-            new YahooFinanceMarket("NAS", ".TW", 20),
+            new YahooFinanceMarket("NAS", string.Empty, 20),
             new YahooFinanceMarket("AX", ".AX", 15),
             new YahooFinanceMarket("???", string.Empty, 0),
             new YahooFinanceMarket("BA", ".BA", 15),
