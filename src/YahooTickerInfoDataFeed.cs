@@ -113,14 +113,20 @@ public sealed class YahooTickerInfoDataFeed : TickerInfoDataDataFeedBase
         JToken quoteResponseToken = jObject.GetValue(@"quoteResponse");
 
         // Mails the raw reply so an unexpected response shape can be examined. SendAMessage
-        // returns normally, so execution carries on to the next statement.
+        // returns normally, and the request then fails with a DataFeedException.
         if (quoteResponseToken == null)
+        {
             SendAMessage(downloadedYahooText);
+            throw new DataFeedException("Yahoo returned an unexpected response.");
+        }
 
         YahooQuoteResponse yahooQuoteResponse = quoteResponseToken.ToObject<YahooQuoteResponse>();
 
         if (yahooQuoteResponse == null)
+        {
             SendAMessage(downloadedYahooText);
+            throw new DataFeedException("Yahoo returned an unexpected response.");
+        }
 
         // A null Error means the service accepted the ticker. First() throws if the data list is
         // empty.
