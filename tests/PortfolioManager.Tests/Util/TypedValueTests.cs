@@ -29,6 +29,14 @@ namespace PortfolioManager.Tests.Util
         }
 
         [Fact]
+        public void ADecimalHeldAsObjectCombinesIntoAnEnum()
+        {
+            var number = TypedValue.Create(2m, typeof(object));
+
+            Assert.Equal(DayOfWeek.Tuesday, TypedValue.Create(DayOfWeek.Sunday, null).Combine(number).GetValue());
+        }
+
+        [Fact]
         public void TextDoesNotCombineIntoANumber()
         {
             var text = TypedValue.Create("1", null);
