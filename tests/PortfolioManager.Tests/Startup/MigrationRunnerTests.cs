@@ -1,4 +1,5 @@
 using System;
+using System.Data.Common;
 using System.Linq;
 using System.Reflection;
 using Dapper;
@@ -45,6 +46,20 @@ namespace PortfolioManager.Tests.Startup
                 {
                     Assert.Empty(RecordedVersions(connection));
                 }
+            }
+        }
+
+        [Fact]
+        public void TheSecurityParentChildMigrationInsertsItsRow()
+        {
+            using (TempDatabase database = new TempDatabase())
+            using (FbConnection connection = database.Open())
+            {
+                connection.Execute("CREATE TABLE SecurityParentChild (ParentId INTEGER, ChildId INTEGER)");
+                IMigrationRunner<DbConnection> migration = new ExecuteSqlMigration();
+                migration.RunMigration(new ClientContext<DbConnection>(connection, new ActivityLogger(), MigrationDirection.Up));
+
+                Assert.Equal((1, 1), connection.QuerySingle<(int, int)>("SELECT ParentId, ChildId FROM SecurityParentChild"));
             }
         }
 
