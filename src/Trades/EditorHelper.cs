@@ -54,7 +54,7 @@ public static class EditorHelper
                 return newTickerWindow;
             }, out tickerWindow, window.This);
 
-            if (!tickerWindow.CancelClicked)
+            if (tickerWindow != null && !tickerWindow.CancelClicked)
             {
                 StockTickerObject stockTickerObject = nestedSession.CreateNestedUnitOfWork().GetParentObject<StockTickerObject>(tickerWindow.StockTickerObject);
                 window.StockTickerAsTickerController.GetTickers().Add(stockTickerObject);
