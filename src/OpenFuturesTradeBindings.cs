@@ -128,7 +128,7 @@ public sealed class OpenFuturesTradeBindings
                                 },
                                 out AddFuturesTickerObjectWindow, This.This);
 
-                            if (AddFuturesTickerObjectWindow.CancelClicked == false)
+                            if (AddFuturesTickerObjectWindow != null && AddFuturesTickerObjectWindow.CancelClicked == false)
                             {
                                 // The saved ticker is taken back into the parent session before it
                                 // is placed in the controller's list and on the trade.
