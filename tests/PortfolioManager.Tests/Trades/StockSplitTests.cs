@@ -33,5 +33,22 @@ namespace PortfolioManager.Tests.Trades
             Assert.Equal(0.5m, split.FractionalQuantity);
             Assert.Equal(40m, split.Price);
         }
+
+        [Fact]
+        public void APlainLotAfterAPartSaleTakesOnlyTheUnsoldBalance()
+        {
+            using var database = new FirebirdDatabase();
+            using var unitOfWork = database.NewUnitOfWork();
+            var bought = new OpenTradeQuantityObject(unitOfWork) { Order = 0, Quantity = 100, Price = 20m };
+            var sale = new CloseShareTradeObject(unitOfWork) { IsPending = false };
+            new CloseTradeQuantityObject(unitOfWork) { OpenTradeQuantityObject = bought, CloseTradeBaseObject = sale, Quantity = 40 };
+            var next = new OpenTradeQuantityObject(unitOfWork) { Order = 1 };
+
+            OpenTradeQuantityAllocator.AllocateQuantities(new[] { next, bought }, false);
+
+            // 40 of the 100 were sold from the first lot, so the next lot holds the other 60.
+            Assert.Equal(60m, next.Quantity);
+            Assert.Equal(40m, next.QuantitySoldPreviously);
+        }
     }
 }
