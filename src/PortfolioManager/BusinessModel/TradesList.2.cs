@@ -28,7 +28,7 @@ namespace PortfolioManager.BusinessModel
         foreach (TradeBase t in this.BusinessModels)
           range.ExtendRange(false, new DateTime[] { t.BuyDateTime });
         return range;
-      });
+      }, null, () => links.SubscribeLazy<TradesList, DateTime, IDateRange>(this, t => EnumerableExtensions.Reduce(t.BusinessModels).BuyDateTime, () => TradeSummary.Reset(), () => BuyDateTimeRange));
       sellDateTimeRange = new DeferredValue<IDateRange>(() =>
       {
         // Uses SelectedSellDateTime rather than a fixed sell date, so the range moves when the
