@@ -30,9 +30,9 @@ namespace PortfolioManager.DatabaseModel.Formula
         }
 
         /// <summary>
-        /// Needs Value to be set; a null Value throws on this read.
+        /// A null Value gives null.
         /// </summary>
-        public override object ValueAsObject => Value.TypeSafeAccountObjectID;
+        public override object ValueAsObject => Value?.TypeSafeAccountObjectID;
 
         private AccountObject _Value;
 
