@@ -19,9 +19,9 @@ namespace PortfolioManager.DatabaseModel.Formula {
         }
 
         /// <summary>
-        /// Throws NullReferenceException when Value is not set.
+        /// Gives null when Value is not set.
         /// </summary>
-        public override object ValueAsObject { get { return Value.TypeSafeWatchListObjectID; } }
+        public override object ValueAsObject { get { return Value?.TypeSafeWatchListObjectID; } }
 
         WatchListObject _Value;
         [Association("Value-WatchListTestingValueObjects"), ExplicitLoading]
