@@ -30,8 +30,8 @@ namespace PortfolioManager.DatabaseModel.Formula
 
   public override object ValueAsObject
   {
-   // Throws NullReferenceException when Value is not set.
-   get { return Value.TickerKey; }
+   // Gives null when Value is not set.
+   get { return Value?.TickerKey; }
   }
 
   /// <summary>
