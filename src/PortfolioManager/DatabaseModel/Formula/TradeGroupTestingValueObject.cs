@@ -30,14 +30,14 @@ namespace PortfolioManager.DatabaseModel.Formula
 
 		#region Value
 		/// <summary>
-		/// Unlike the saved value, this returns the typed ID rather than the object, so a null
-		/// Value throws here.
+		/// Unlike the saved value, this returns the typed ID rather than the object; a null
+		/// Value gives null.
 		/// </summary>
 		public override object ValueAsObject
 		{
 			get
 			{
-				return this.Value.TypeSafeTradeGroupObjectID;
+				return this.Value?.TypeSafeTradeGroupObjectID;
 			}
 		}
 
