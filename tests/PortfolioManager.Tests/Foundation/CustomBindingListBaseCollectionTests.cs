@@ -32,5 +32,15 @@ namespace PortfolioManager.Tests.Foundation
             list.CopyTo(target, 1);
             Assert.Equal(new[] { 0, 1, 2, 3 }, target);
         }
+
+        [Fact]
+        public void RemovingTheLastOfTwoEqualItemsKeepsTheEarlierOneFindable()
+        {
+            var list = new CustomBindingListBaseCollection<string>(new[] { "EUR", "USD", "EUR" });
+
+            list.RemoveAt(2);
+
+            Assert.Equal(0, list.IndexOf("EUR"));
+        }
     }
 }
