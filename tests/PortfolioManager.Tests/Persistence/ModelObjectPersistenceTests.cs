@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using DevExpress.Xpo;
+using PortfolioManager.DatabaseModel;
 using PortfolioManager.DatabaseModel.ImportTransaction;
 using Xunit;
 
@@ -36,6 +37,30 @@ namespace PortfolioManager.Tests.Persistence
                 Assert.NotEqual(default, template.CreatedAt);
                 Assert.Equal(new[] { "Type", "Instrument" }, template.CsvDataColumnObjects.OrderBy(c => c.ColumnIndex).Select(c => c.ColumnName));
                 Assert.All(template.CsvDataColumnObjects, c => Assert.Same(template, c.CsvDataTemplateObject));
+            }
+        }
+
+        [Fact]
+        public void EditedAccountTransactionAmountIsSaved()
+        {
+            using var database = new FirebirdDatabase();
+            long transactionOid;
+            using (var unitOfWork = database.NewUnitOfWork())
+            {
+                var transaction = new AccountTransactionObject(unitOfWork) { Amount = 100m, Description = "Deposit" };
+                unitOfWork.CommitChanges();
+                transactionOid = transaction.Oid;
+            }
+
+            using (var unitOfWork = database.NewUnitOfWork())
+            {
+                unitOfWork.GetObjectByKey<AccountTransactionObject>(transactionOid).Amount = 250m;
+                unitOfWork.CommitChanges();
+            }
+
+            using (var unitOfWork = database.NewUnitOfWork())
+            {
+                Assert.Equal(250m, unitOfWork.GetObjectByKey<AccountTransactionObject>(transactionOid).Amount);
             }
         }
 
