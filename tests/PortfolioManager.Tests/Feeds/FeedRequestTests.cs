@@ -57,6 +57,21 @@ namespace PortfolioManager.Tests.Feeds
             Assert.False(registry.IsRegistered(typeof(string)));
         }
 
+        // The engine runs queued commands through TryRunExclusive on a timer thread; a command
+        // that throws must not leave the lock held, or every later tick and Stop/Start is shut out.
+        [Fact]
+        public void ACommandRunThatThrowsReleasesTheEngineLock()
+        {
+            var runner = new SyncLockRunner();
+            Assert.Throws<InvalidOperationException>(() => runner.TryRunExclusive(() => throw new InvalidOperationException()));
+
+            var ranOnAnotherThread = false;
+            var timerThread = new System.Threading.Thread(() => ranOnAnotherThread = runner.TryRunExclusive(() => { }));
+            timerThread.Start();
+            timerThread.Join();
+            Assert.True(ranOnAnotherThread);
+        }
+
         [Fact]
         public void FactoryArgumentsMustMatchTheirTypes()
         {
