@@ -75,7 +75,9 @@ public sealed class YahooFinanceDataFeed : TickDataFeedBase
 		nameValueCollection.Add("symbol", tickerBaseObject.Symbol + this.GetMarket().TickerSymbolSuffix);
 
 		Uri downloadTickQuoteUri = this.downloadTickQuoteTemplate.BindByName(this.yahooFinanceQuoteUri, nameValueCollection);
-		var messageResult = JObject.Parse(this.webClient.DownloadString(downloadTickQuoteUri)).GetValue("quoteResponse").ToObject<YahooQuoteResponse>();
+		JToken quoteResponseToken = JObject.Parse(this.webClient.DownloadString(downloadTickQuoteUri)).GetValue("quoteResponse");
+		if (quoteResponseToken == null) { throw new DataFeedException("Yahoo returned an unexpected response."); }
+		var messageResult = quoteResponseToken.ToObject<YahooQuoteResponse>();
 
 		ResultList<IQuoteSnapshot> tickQuoteDataSortedList = new ResultList<IQuoteSnapshot>();
 		if (messageResult.Error == null)
