@@ -62,5 +62,15 @@ namespace PortfolioManager.Tests.Feeds
                 Assert.Equal(0.24m, record.RatePerUnit);
             }
         }
+
+        // The Yahoo feeds append the chosen market's suffix to the symbol; Nasdaq symbols go as
+        // they are.
+        [Fact]
+        public void NasdaqMarketAddsNoSuffix()
+        {
+            var nasdaq = Array.Find(YahooFinanceMarketRegistry.GetYahooMarkets(), market => market.MarketName == "NAS");
+
+            Assert.Equal("MSFT", "MSFT" + nasdaq.TickerSymbolSuffix);
+        }
     }
 }
