@@ -56,7 +56,7 @@ public sealed class ForexTradeBindings
 				return newDialog;
 			}, out dialog, window.This);
 
-			if (!dialog.CancelClicked)
+			if (dialog != null && !dialog.CancelClicked)
 			{
 				// Brings the new ticker back into the parent session before adding it to the list
 				// and the trade.
