@@ -28,9 +28,9 @@ public abstract class OpenTradeBaseValidator<T> : AbstractValidator<T> where T :
     }
 }
 
-public sealed class UserObjectValidator2 : AbstractValidator<UserObject>
+public sealed class UserObjectRules : AbstractValidator<UserObject>
 {
-    public UserObjectValidator2()
+    public UserObjectRules()
     {
         this.RuleSet(ResourceStrings.Lookup(-467416225), () =>
         {

@@ -4,9 +4,9 @@ using PortfolioManager.UI.Window.ImportTransaction;
 /// <summary>
 /// Rules live in a named rule set, so they run only when validation asks for that set.
 /// </summary>
-public sealed class Page1ModelValidator2 : AbstractValidator<Page1Model>
+public sealed class Page1ModelRules : AbstractValidator<Page1Model>
 {
-    public Page1ModelValidator2()
+    public Page1ModelRules()
     {
         RuleSet(ResourceStrings.Lookup(-467416225), () =>
         {

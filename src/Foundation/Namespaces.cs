@@ -1075,7 +1075,7 @@ namespace PortfolioManager.Utilities.Cryptography
 namespace PortfolioManager.Utility.Assert
 {
     /// <summary>
-    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsValidator2.cs, YahooEndOfDayFeed.cs.
+    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsRules.cs, YahooEndOfDayFeed.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -1085,7 +1085,7 @@ namespace PortfolioManager.Utility.Assert
 namespace PortfolioManager.Utility.Synchronisation
 {
     /// <summary>
-    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsValidator2.cs, YahooEndOfDayFeed.cs.
+    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsRules.cs, YahooEndOfDayFeed.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -1095,7 +1095,7 @@ namespace PortfolioManager.Utility.Synchronisation
 namespace PortfolioManager.Utility.Workflow
 {
     /// <summary>
-    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsValidator2.cs, YahooEndOfDayFeed.cs.
+    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsRules.cs, YahooEndOfDayFeed.cs.
     /// </summary>
     internal static class NamespaceDoc
     {

@@ -21,7 +21,7 @@ namespace PortfolioManager.Validation.Validator.AppSetting
     {
         public UserTickerDataSettingsValidator(IReadOnlyUserTickerDataSettings settings)
         {
-            ValidateObject<IReadOnlyUserTickerDataSettings, UserTickerDataSettingsValidator2>(nameof(UserTickerDataSettings), settings, "Default");
+            ValidateObject<IReadOnlyUserTickerDataSettings, UserTickerDataSettingsRules>(nameof(UserTickerDataSettings), settings, "Default");
         }
     }
 
@@ -32,7 +32,7 @@ namespace PortfolioManager.Validation.Validator.AppSetting
     {
         public UserDataFeedSettingsValidator(IReadOnlyUserDataFeedSettings settings)
         {
-            ValidateObject<IReadOnlyUserDataFeedSettings, UserDataFeedSettingsValidator2>(nameof(UserDataFeedSettings), settings, "NumericUpDown");
+            ValidateObject<IReadOnlyUserDataFeedSettings, UserDataFeedSettingsRules>(nameof(UserDataFeedSettings), settings, "NumericUpDown");
         }
     }
 

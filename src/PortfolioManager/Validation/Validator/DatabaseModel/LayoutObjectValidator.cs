@@ -12,7 +12,7 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel
         {
             string objectName = string.IsNullOrWhiteSpace( layoutObject.Name ) ? "New Layout" : string.Format( "Layout {0}", layoutObject.Name );
 
-            if ( !ValidateObject<LayoutObject, LayoutObjectValidator2>( objectName, layoutObject, new[] { TransactionAction.Save } ) )
+            if ( !ValidateObject<LayoutObject, LayoutObjectRules>( objectName, layoutObject, new[] { TransactionAction.Save } ) )
                 return;
 
             // This layout is excluded by reference, as the query may return it.

@@ -12,7 +12,7 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel
         {
             string objectName = string.IsNullOrWhiteSpace( marketObject.Name ) ? "New Market" : string.Format( "Market {0}", marketObject.Name );
 
-            if ( !ValidateObject<MarketObject, MarketObjectValidator2>( objectName, marketObject, new[] { TransactionAction.Save } ) )
+            if ( !ValidateObject<MarketObject, MarketObjectRules>( objectName, marketObject, new[] { TransactionAction.Save } ) )
                 return;
 
             // Names are compared again after the query, so only exact matches count as duplicates.

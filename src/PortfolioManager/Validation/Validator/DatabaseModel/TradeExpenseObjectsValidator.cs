@@ -17,7 +17,7 @@ public sealed class TradeExpenseObjectsValidator : ValidatorBase
         {
             item = tradeExpenseObject;
             string text = ((!string.IsNullOrWhiteSpace(item.Name)) ? string.Format(ResourceStrings.Lookup(-467643777), item.Name) : ResourceStrings.Lookup(-467430703));
-            if (ValidateObject<TradeExpenseObject, TradeExpenseValidator2>(text, item, ResourceStrings.Lookup(-467416225)))
+            if (ValidateObject<TradeExpenseObject, TradeExpenseObjectRules>(text, item, ResourceStrings.Lookup(-467416225)))
             {
                 // A cost with its own date may not be earlier than the trade itself; costs without
                 // a separate date are not compared.

@@ -12,7 +12,7 @@ public sealed class WatchListObjectValidator : ValidatorBase
     public WatchListObjectValidator(WatchListObject item, bool checkIfDuplicate)
     {
         string name = ((!string.IsNullOrWhiteSpace(item.Name)) ? string.Format(ResourceStrings.Lookup(-467546251), item.Name) : ResourceStrings.Lookup(-467431502));
-        if (ValidateObject<WatchListObject, WatchListObjectValidator2>(name, item, ResourceStrings.Lookup(-467416225)) && checkIfDuplicate && WatchListDataSource.QueryWatchListsByName(item.UnitOfWork, true, item.Name).Any((WatchListObject other) => other != item))
+        if (ValidateObject<WatchListObject, WatchListObjectRules>(name, item, ResourceStrings.Lookup(-467416225)) && checkIfDuplicate && WatchListDataSource.QueryWatchListsByName(item.UnitOfWork, true, item.Name).Any((WatchListObject other) => other != item))
         {
             AddError(name, ResourceStrings.Lookup(-467644352));
         }

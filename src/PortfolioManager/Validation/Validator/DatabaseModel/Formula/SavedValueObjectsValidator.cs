@@ -43,7 +43,7 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel.Formula
                         case TradeGroupSavedValueObject tradeGroupSavedValueObject:
                             // The result of each check is ignored, since a saved value has no
                             // further checks to skip.
-                            ValidateObject<TradeGroupSavedValueObject, TradeGroupValidator2>(tradeGroupSavedValueObject.TradeGroupParameterObject.Name, tradeGroupSavedValueObject, "Name");
+                            ValidateObject<TradeGroupSavedValueObject, TradeGroupSavedValueRules>(tradeGroupSavedValueObject.TradeGroupParameterObject.Name, tradeGroupSavedValueObject, "Name");
                             break;
                         case TradeGroupUnionSavedValueObject tradeGroupUnionSavedValueObject:
                             ValidateObject<TradeGroupUnionSavedValueObject, TradeGroupUnionSavedValueRules>(tradeGroupUnionSavedValueObject.TradeGroupUnionParameterObject.Name, tradeGroupUnionSavedValueObject, "Name");

@@ -21,7 +21,7 @@ public sealed class Page1ModelValidator : ValidatorBase
 
     public Page1ModelValidator(Page1Model item)
     {
-        if (ValidateObject<Page1Model, Page1ModelValidator2>(ResourceStrings.Lookup(-467644118), item, ResourceStrings.Lookup(-467416225)))
+        if (ValidateObject<Page1Model, Page1ModelRules>(ResourceStrings.Lookup(-467644118), item, ResourceStrings.Lookup(-467416225)))
         {
             // Columns mapped to None are ignored, both in the duplicate check and in the required
             // check.

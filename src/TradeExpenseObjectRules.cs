@@ -5,9 +5,9 @@ using FluentValidation;
 /// Rules run only when this rule set is requested by name; a plain Validate call applies none of
 /// them.
 /// </summary>
-public sealed class TradeExpenseValidator2 : AbstractValidator<TradeExpenseObject>
+public sealed class TradeExpenseObjectRules : AbstractValidator<TradeExpenseObject>
 {
-    public TradeExpenseValidator2()
+    public TradeExpenseObjectRules()
     {
             this.RuleSet(ResourceStrings.Lookup(-467416225), () => {
                 RuleFor(c => c.Name).NotNull().Length(1, 64).WithName(ResourceStrings.Lookup(-467430428));

@@ -9,7 +9,7 @@ using Views;
 /// <summary>
 /// Validates the user ticker data settings.
 /// </summary>
-public sealed class UserTickerDataSettingsValidator2 : AbstractValidator<IReadOnlyUserTickerDataSettings>
+public sealed class UserTickerDataSettingsRules : AbstractValidator<IReadOnlyUserTickerDataSettings>
 {
     #region private methods
 
@@ -44,7 +44,7 @@ public sealed class UserTickerDataSettingsValidator2 : AbstractValidator<IReadOn
     /// <summary>
     /// Initializes the validator.
     /// </summary>
-    public UserTickerDataSettingsValidator2()
+    public UserTickerDataSettingsRules()
     {
         this.RuleSet("Default", () =>
         {

@@ -5,9 +5,9 @@ using PortfolioManager.DatabaseModel;
 /// <summary>
 /// Validates market records; the rules apply only when a caller asks for this rule set by name.
 /// </summary>
-public sealed class MarketObjectValidator2 : AbstractValidator<MarketObject>
+public sealed class MarketObjectRules : AbstractValidator<MarketObject>
 {
-    public MarketObjectValidator2()
+    public MarketObjectRules()
     {
         RuleSet(ResourceStrings.Lookup(-467416225), () =>
         {

@@ -5,9 +5,9 @@ using PortfolioManager.DatabaseModel;
 /// Applies only when the named rule set is requested; a plain Validate call without that rule set
 /// checks none of these rules.
 /// </summary>
-public sealed class PayoutObjectValidator2 : AbstractValidator<PayoutObject>
+public sealed class PayoutObjectRules : AbstractValidator<PayoutObject>
 {
-    public PayoutObjectValidator2()
+    public PayoutObjectRules()
     {
         RuleSet(ResourceStrings.Lookup(-467416225), delegate
         {

@@ -4,9 +4,9 @@ using PortfolioManager.AppSetting;
 /// <summary>
 /// Only the rules in the "NumericUpDown" rule set run, and only when that set is requested.
 /// </summary>
-public sealed class UserDataFeedSettingsValidator2 : AbstractValidator<IReadOnlyUserDataFeedSettings>
+public sealed class UserDataFeedSettingsRules : AbstractValidator<IReadOnlyUserDataFeedSettings>
 {
-	public UserDataFeedSettingsValidator2()
+	public UserDataFeedSettingsRules()
 	{
 		RuleSet("NumericUpDown", AddNumericUpDownRules);
 	}

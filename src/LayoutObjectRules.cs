@@ -1,9 +1,9 @@
 using FluentValidation;
 using PortfolioManager.DatabaseModel;
 
-public sealed class LayoutObjectValidator2 : AbstractValidator<LayoutObject>
+public sealed class LayoutObjectRules : AbstractValidator<LayoutObject>
 {
-    public LayoutObjectValidator2()
+    public LayoutObjectRules()
     {
         RuleSet("SaveLayout", () =>
         {

@@ -1,9 +1,9 @@
 using FluentValidation;
 using PortfolioManager.DatabaseModel;
 
-public sealed class WatchListObjectValidator2 : AbstractValidator<WatchListObject>
+public sealed class WatchListObjectRules : AbstractValidator<WatchListObject>
 {
-    public WatchListObjectValidator2()
+    public WatchListObjectRules()
     {
         // These rules run only when the "Composite" rule set is requested.
         RuleSet(@"Composite", delegate ()
