@@ -1,9 +1,9 @@
 using FluentValidation;
 using PortfolioManager.ImportTransaction.Core.TradeModel.Final;
 
-public sealed class OpenForexTradeValidator4 : OpenMarginTradeValidator<ImportOpenForexTrade>
+public sealed class ImportOpenForexTradeRules : OpenMarginTradeValidator<ImportOpenForexTrade>
 {
-  public OpenForexTradeValidator4()
+  public ImportOpenForexTradeRules()
   {
     this.RuleSet(ResourceStrings.Lookup(-467416225), this.AddLotSizeRules);
   }

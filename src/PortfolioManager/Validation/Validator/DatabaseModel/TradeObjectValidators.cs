@@ -26,14 +26,14 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel
         }
     }
 
-    public sealed class OpenShareMarginTradeObjectValidator : OpenTradeBaseObjectValidator<OpenShareMarginTradeObject, OpenShareMarginTradeValidator2>
+    public sealed class OpenShareMarginTradeObjectValidator : OpenTradeBaseObjectValidator<OpenShareMarginTradeObject, OpenShareMarginTradeObjectRules>
     {
         public OpenShareMarginTradeObjectValidator(OpenShareMarginTradeObject openShareMarginTradeObject) : base("Share Margin Trade", openShareMarginTradeObject)
         {
         }
     }
 
-    public sealed class OpenFuturesTradeObjectValidator : OpenTradeBaseObjectValidator<OpenFuturesTradeObject, OpenFuturesTradeValidator2>
+    public sealed class OpenFuturesTradeObjectValidator : OpenTradeBaseObjectValidator<OpenFuturesTradeObject, OpenFuturesTradeObjectRules>
     {
         public OpenFuturesTradeObjectValidator(OpenFuturesTradeObject openFuturesTradeObject) : base("Futures Trade", openFuturesTradeObject)
         {

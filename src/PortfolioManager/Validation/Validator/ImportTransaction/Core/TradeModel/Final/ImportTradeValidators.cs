@@ -51,7 +51,7 @@ public sealed class ImportOpenFuturesTradeValidator : ImportTradeBaseValidator<I
     }
 }
 
-public sealed class ImportOpenForexTradeValidator : ImportTradeBaseValidator<ImportOpenForexTrade, OpenForexTradeValidator4>
+public sealed class ImportOpenForexTradeValidator : ImportTradeBaseValidator<ImportOpenForexTrade, ImportOpenForexTradeRules>
 {
     public ImportOpenForexTradeValidator(ImportOpenForexTrade item) : base(item)
     {

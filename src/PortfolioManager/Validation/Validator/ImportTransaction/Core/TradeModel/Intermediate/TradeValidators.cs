@@ -28,7 +28,7 @@ public sealed class IntermediateTradeRules<T> : AbstractValidator<T> where T : T
 /// <summary>
 /// Futures add a positive tick size and tick value to the margin rules.
 /// </summary>
-public sealed class IntermediateOpenFuturesTradeRules : OpenMarginTradeValidator2<OpenFuturesTrade>
+public sealed class IntermediateOpenFuturesTradeRules : IntermediateOpenMarginTradeRules<OpenFuturesTrade>
 {
     public IntermediateOpenFuturesTradeRules()
     {
@@ -47,7 +47,7 @@ public sealed class IntermediateOpenFuturesTradeRules : OpenMarginTradeValidator
 public abstract class IntermediateTradeValidator<ObjectT> : ValidatorBase where ObjectT : TradeBase
 {
     /// <summary>
-    /// The rule set of the margin rules (OpenMarginTradeValidator2).
+    /// The rule set of the margin rules (IntermediateOpenMarginTradeRules).
     /// </summary>
     private const string MarginRuleSet = "MarginConstraints";
 
@@ -79,7 +79,7 @@ public sealed class OpenShareMarginTradeValidator : IntermediateTradeValidator<O
 {
     public OpenShareMarginTradeValidator(OpenShareMarginTrade item) : base(item)
     {
-        ValidateMargin<OpenMarginTradeValidator2<OpenShareMarginTrade>>(item);
+        ValidateMargin<IntermediateOpenMarginTradeRules<OpenShareMarginTrade>>(item);
     }
 }
 
@@ -95,7 +95,7 @@ public sealed class OpenForexTradeValidator : IntermediateTradeValidator<OpenFor
 {
     public OpenForexTradeValidator(OpenForexTrade item) : base(item)
     {
-        ValidateMargin<OpenForexTradeValidator2>(item);
+        ValidateMargin<IntermediateOpenForexTradeRules>(item);
     }
 }
 

@@ -7,9 +7,9 @@ using PortfolioManager.Util;
 /// <summary>
 /// Share margin trades need only the shared margin-trade rules.
 /// </summary>
-public sealed class OpenShareMarginTradeValidator2 : OpenMarginTradeBaseValidator<OpenShareMarginTradeObject> {
+public sealed class OpenShareMarginTradeObjectRules : OpenMarginTradeBaseValidator<OpenShareMarginTradeObject> {
 
-	public OpenShareMarginTradeValidator2() {
+	public OpenShareMarginTradeObjectRules() {
 		// The rule set is kept empty so callers naming it still work.
 		RuleSet(ResourceStrings.Lookup(-467416225), () => {
 		});

@@ -7,9 +7,9 @@ using PortfolioManager.Util;
 /// <summary>
 /// Futures margin trades add tick rules on top of the shared margin-trade rules.
 /// </summary>
-public sealed class OpenFuturesTradeValidator2 : OpenMarginTradeBaseValidator<OpenFuturesTradeObject> {
+public sealed class OpenFuturesTradeObjectRules : OpenMarginTradeBaseValidator<OpenFuturesTradeObject> {
 
-	public OpenFuturesTradeValidator2() {
+	public OpenFuturesTradeObjectRules() {
 		RuleSet(ResourceStrings.Lookup(-467416225), () => {
 			// Zero or negative tick size or value is rejected.
 			RuleFor(p => p.TickSize).GreaterThan(decimal.Zero).WithName(ResourceStrings.Lookup(-467581202));

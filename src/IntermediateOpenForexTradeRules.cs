@@ -2,9 +2,9 @@ using System.Linq;
 using FluentValidation;
 using PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate;
 
-public sealed class OpenForexTradeValidator2 : OpenMarginTradeValidator2<OpenForexTrade>
+public sealed class IntermediateOpenForexTradeRules : IntermediateOpenMarginTradeRules<OpenForexTrade>
 {
-	public OpenForexTradeValidator2()
+	public IntermediateOpenForexTradeRules()
 	{
 		// These rules run only when validation is called with this rule set name.
 		this.RuleSet("PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate.OpenForexTrade", () => {

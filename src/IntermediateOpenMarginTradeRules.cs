@@ -1,8 +1,8 @@
 using FluentValidation;
 using PortfolioManager.ImportTransaction.Core.TradeModel.Intermediate;
 
-public class OpenMarginTradeValidator2<T> : ValidatorBase<T> where T : OpenMarginTradeBase {
-    public OpenMarginTradeValidator2() {
+public class IntermediateOpenMarginTradeRules<T> : ValidatorBase<T> where T : OpenMarginTradeBase {
+    public IntermediateOpenMarginTradeRules() {
         // Both rules belong to the MarginConstraints rule set and only run when that set is
         // requested.
         RuleSet("MarginConstraints", () => {
