@@ -2,7 +2,7 @@ using FluentValidation;
 
 using PortfolioManager.DatabaseModel;
 
-public sealed class CurrencyPairValidator : ValidatorBase2<CurrencyPairTickerObject>
+public sealed class CurrencyPairValidator : TickerRulesBase<CurrencyPairTickerObject>
 {
     public CurrencyPairValidator()
     {

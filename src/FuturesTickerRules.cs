@@ -6,7 +6,7 @@ using PortfolioManager.DatabaseModel;
 /// contract needs a currency (the market's, or its own when it trades in another one), and a tick
 /// size or tick value, once given, is more than zero.
 /// </summary>
-public sealed class FuturesTickerRules : ValidatorBase2<FuturesTickerObject>
+public sealed class FuturesTickerRules : TickerRulesBase<FuturesTickerObject>
 {
     public FuturesTickerRules()
     {

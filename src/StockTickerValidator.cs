@@ -6,7 +6,7 @@ using PortfolioManager.Validation.Validator.DatabaseModel.Ticker;
 /// <summary>
 /// Checks stored market and dividend figures of a stock; every numeric figure must be zero or more.
 /// </summary>
-public sealed class StockTickerValidator : ValidatorBase2<StockTickerObject>
+public sealed class StockTickerValidator : TickerRulesBase<StockTickerObject>
 {
     public StockTickerValidator()
     {

@@ -16,7 +16,7 @@ public abstract class RuleSetValidator<T> : AbstractValidator<T>
 /// <summary>
 /// The same rule base, under the name the ticker rule classes use.
 /// </summary>
-public abstract class ValidatorBase2<T> : RuleSetValidator<T>
+public abstract class TickerRulesBase<T> : RuleSetValidator<T>
 {
 }
 

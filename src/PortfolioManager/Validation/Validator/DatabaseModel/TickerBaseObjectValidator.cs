@@ -7,7 +7,7 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel;
 /// Runs ValidatorT's rules on a ticker, then optionally rejects a symbol already used on the same
 /// market.
 /// </summary>
-public class TickerBaseObjectValidator<ObjectT, ValidatorT> : ValidatorBase where ObjectT : TickerBaseObject where ValidatorT : ValidatorBase2<ObjectT>, new()
+public class TickerBaseObjectValidator<ObjectT, ValidatorT> : ValidatorBase where ObjectT : TickerBaseObject where ValidatorT : TickerRulesBase<ObjectT>, new()
 {
     public TickerBaseObjectValidator(string name, ObjectT item, bool checkIfDuplicate)
     {
