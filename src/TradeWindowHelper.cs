@@ -109,14 +109,14 @@ public static class TradeWindowHelper
                 }
                 else
                 {
-                    DialogLauncher.ShowDialogSafely(() => { return new OpenShareTradeWindow3(session, matching); }, owner);
+                    DialogLauncher.ShowDialogSafely(() => { return new EditOpenShareTradeWindow(session, matching); }, owner);
                 }
                 return;
             }
             if (open is OpenShareMarginTradeObject sm) // share margin trade
             {
                 var matching = holder.GetEvents().GetTradeCollectionQuery<OpenShareMarginTradeObject>(sm);
-                DialogLauncher.ShowDialogSafely(() => { return new OpenShareMarginTradeWindow2(session, matching); }, owner);
+                DialogLauncher.ShowDialogSafely(() => { return new EditOpenShareMarginTradeWindow(session, matching); }, owner);
                 return;
             }
 

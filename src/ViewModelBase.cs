@@ -568,12 +568,12 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
             DialogLauncher.ShowDialogSafely(() => new EditReinvestmentDialogWindow(GetMainContext(), tradeRecord), GetHost().GetOwnerWindow());
             return;
         }
-        DialogLauncher.ShowDialogSafely(() => new OpenShareTradeWindow3(GetMainContext(), tradeRecord), GetHost().GetOwnerWindow());
+        DialogLauncher.ShowDialogSafely(() => new EditOpenShareTradeWindow(GetMainContext(), tradeRecord), GetHost().GetOwnerWindow());
     }
     private void ShowOpenShareMarginTradeWindow(UserDataHolder session, OpenShareMarginTradeObject trade)
     {
         var tradeRecord = session.GetEvents().GetTradeCollectionQuery<OpenShareMarginTradeObject>(trade);
-        DialogLauncher.ShowDialogSafely(() => new OpenShareMarginTradeWindow2(GetMainContext(), tradeRecord), GetHost().GetOwnerWindow());
+        DialogLauncher.ShowDialogSafely(() => new EditOpenShareMarginTradeWindow(GetMainContext(), tradeRecord), GetHost().GetOwnerWindow());
     }
 
     private void ConfirmTradeExpense(TypeSafeObjectID<TradeExpenseObject> id)

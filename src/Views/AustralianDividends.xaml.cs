@@ -67,7 +67,7 @@ namespace Views
         public void OnOpenTradesLoaded(UserSession session, IObjectCollection<OpenTradeBaseObject> trades)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new OpenShareTradeWindow2(session, trades),
+                () => new NewReinvestmentWindow(session, trades),
                 this);
         }
 

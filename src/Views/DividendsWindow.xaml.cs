@@ -55,7 +55,7 @@ namespace Views
 
         public void OnOpenTradesLoaded(UserSession session, IObjectCollection<OpenTradeBaseObject> openTrades)
         {
-            DialogLauncher.ShowDialogSafely(() => new OpenShareTradeWindow2(session, openTrades), this);
+            DialogLauncher.ShowDialogSafely(() => new NewReinvestmentWindow(session, openTrades), this);
         }
 
         public void OnDividendIdsRemoved(UserSession session, TypeSafeObjectID<DividendObject> dividendId)

@@ -16,7 +16,7 @@ using PortfolioManager.Validation.Validator.DatabaseModel;
 namespace Views
 {
     [ViewName("EditOpenShareTrade")]
-    public sealed partial class OpenShareTradeWindow3 : ManagerWindowBase, IOpenShareTradeWindow
+    public sealed partial class EditOpenShareTradeWindow : ManagerWindowBase, IOpenShareTradeWindow
     {
         #region Fields
         private readonly IPersistentObjectSet<OpenShareTradeObject> _OpenShareTradeBindingList;
@@ -55,7 +55,7 @@ namespace Views
         /// before the market is assigned, so that assignment reaches the linked handlers.
         /// InitializeComponent runs last, so the XAML bindings read fully prepared state.
         /// </summary>
-        public OpenShareTradeWindow3(UserSession modelState, IPersistentObjectSet<OpenShareTradeObject> tradeBindingList)
+        public EditOpenShareTradeWindow(UserSession modelState, IPersistentObjectSet<OpenShareTradeObject> tradeBindingList)
             : base(modelState, tradeBindingList.GetSession())
         {
             _BusinessModelState = new BusinessModelStateImpl(modelState, Session.GetSession());

@@ -10,7 +10,7 @@ using PortfolioManager.Collection.BindingList;
 namespace Views
 {
     [ViewName("NewReinvestment")]
-    public sealed partial class OpenShareTradeWindow2 : ManagerWindowBase, IOpenShareTradeViewModel, INotifyPropertyChanged
+    public sealed partial class NewReinvestmentWindow : ManagerWindowBase, IOpenShareTradeViewModel, INotifyPropertyChanged
 	{
         readonly PropertyChangedLinks PropertyChangedLinks;
 
@@ -78,11 +78,11 @@ namespace Views
         public TradingNoteObject SelectedTradingNoteObject { get => _SelectedTradingNoteObject; set => SetProperty(ref _SelectedTradingNoteObject, value, () => SelectedTradingNoteObject); }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="OpenShareTradeWindow2"/> class.
+        /// Initializes a new instance of the <see cref="NewReinvestmentWindow"/> class.
         /// </summary>
         /// <param name="applicationSetteingState">The user session.</param>
         /// <param name="openShareTradeSession">The open share trade session.</param>
-        public OpenShareTradeWindow2(UserSession applicationSetteingState, IObjectCollection<OpenTradeBaseObject> openShareTradeSession) : base(applicationSetteingState, openShareTradeSession.GetSession())
+        public NewReinvestmentWindow(UserSession applicationSetteingState, IObjectCollection<OpenTradeBaseObject> openShareTradeSession) : base(applicationSetteingState, openShareTradeSession.GetSession())
         {
             OpenShareTradeSession = openShareTradeSession;
             // The trade is looked up with an empty key array, so the session is expected to hold

@@ -43,10 +43,10 @@ namespace Views
                     DialogLauncher.ShowDialogSafely(() => new OpenShareMarginTradeWindow(this.PortfolioManagerState, userDataHolder.GetEvents().GetAllOpenTrades()), this);
                     break;
                 case InstrumentType.Futures:
-                    DialogLauncher.ShowDialogSafely(() => new OpenFuturesTradeWindow2(this.PortfolioManagerState, userDataHolder.GetEvents().GetAllOpenTrades()), this);
+                    DialogLauncher.ShowDialogSafely(() => new NewOpenFuturesTradeWindow(this.PortfolioManagerState, userDataHolder.GetEvents().GetAllOpenTrades()), this);
                     break;
                 case InstrumentType.Forex:
-                    DialogLauncher.ShowDialogSafely(() => new OpenForexTradeWindow2(this.PortfolioManagerState, userDataHolder.GetEvents().GetAllOpenTrades()), this);
+                    DialogLauncher.ShowDialogSafely(() => new NewOpenForexTradeWindow(this.PortfolioManagerState, userDataHolder.GetEvents().GetAllOpenTrades()), this);
                     break;
                 // An enum value with no case here throws before the close check runs, so the
                 // dialog stays open.

@@ -14,7 +14,7 @@ using PortfolioManager.Validation.Validator.DatabaseModel;
 
 namespace Views {
     [ViewName("EditOpenShareMarginTrade")]
-    public sealed partial class OpenShareMarginTradeWindow2 : ManagerWindowBase, IOpenShareMarginTradeWindow, IOpenMarginTradeWindow, IOpenTradeWindow, ITradeWindow, INotifyPropertyChanged {
+    public sealed partial class EditOpenShareMarginTradeWindow : ManagerWindowBase, IOpenShareMarginTradeWindow, IOpenMarginTradeWindow, IOpenTradeWindow, ITradeWindow, INotifyPropertyChanged {
         private readonly IPersistentObjectSet<OpenShareMarginTradeObject> _openShareMarginTradeObjectSession;
 
         private readonly TradeExpenseRepository _openTradeControllerInternal;
@@ -35,7 +35,7 @@ namespace Views {
         private TradeExpenseObject _selectedTradeExpenseObject;
         private TradingNoteObject _selectedTradingNoteObject;
 
-        public OpenShareMarginTradeWindow2(UserSession userSession, IPersistentObjectSet<OpenShareMarginTradeObject> shareMarginTradeObjectSession) : base(userSession, shareMarginTradeObjectSession.GetSession()) {
+        public EditOpenShareMarginTradeWindow(UserSession userSession, IPersistentObjectSet<OpenShareMarginTradeObject> shareMarginTradeObjectSession) : base(userSession, shareMarginTradeObjectSession.GetSession()) {
             // Created first because the property links and helpers set up further down may read
             // business state through this window.
             _businessModelState = new BusinessModelStateImpl(userSession, Session.GetSession());

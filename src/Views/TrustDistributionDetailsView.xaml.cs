@@ -42,7 +42,7 @@ namespace Views
         }
         public void OnOpenTradesLoaded(UserSession session, IObjectCollection<OpenTradeBaseObject> trades)
         {
-            DialogLauncher.ShowDialogSafely(() => new OpenShareTradeWindow2(session, trades), this);
+            DialogLauncher.ShowDialogSafely(() => new NewReinvestmentWindow(session, trades), this);
         }
         public void OnTrustDistributionIdRemoved(UserSession session, TypeSafeObjectID<TrustDistributionObject> id)
         {

@@ -89,7 +89,7 @@ namespace Views {
             public IObjectCollection<PortfolioManager.DatabaseModel.OpenTradeBaseObject> OpenTrades;
 
             internal System.Windows.Window CreateOpenTradeWindow() {
-                return new OpenShareTradeWindow2(this.Session, this.OpenTrades);
+                return new NewReinvestmentWindow(this.Session, this.OpenTrades);
             }
         }
 

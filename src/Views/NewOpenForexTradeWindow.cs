@@ -11,7 +11,7 @@ using PortfolioManager.Util.PropertyChangedLinker;
 namespace Views
 {
 	[ViewName("NewOpenForexTrade")]
-	public sealed partial class OpenForexTradeWindow2 : ManagerWindowBase, IOpenForexTradeWindow, IOpenMarginTradeWindow, IOpenTradeWindow, ITradeWindow, INotifyPropertyChanged
+	public sealed partial class NewOpenForexTradeWindow : ManagerWindowBase, IOpenForexTradeWindow, IOpenMarginTradeWindow, IOpenTradeWindow, ITradeWindow, INotifyPropertyChanged
 	{
 		private readonly IObjectCollection<OpenTradeBaseObject> openTradeRecords;
 		private readonly TradeExpenseRepository tradeExpenseRepository;
@@ -30,7 +30,7 @@ namespace Views
 		private TradeExpenseObject selectedTradeExpenseObject;
 		private TradingNoteObject selectedTradingNoteObject;
 
-		public OpenForexTradeWindow2(UserSession userSession, IObjectCollection<OpenTradeBaseObject> records) : base(userSession, records.GetSession())
+		public NewOpenForexTradeWindow(UserSession userSession, IObjectCollection<OpenTradeBaseObject> records) : base(userSession, records.GetSession())
 		{
 			businessModelState = new BusinessModelStateImpl(userSession, Session.GetSession());
 			propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
@@ -172,7 +172,7 @@ namespace Views
 				// The next window gets the same records collection and is owned by this window's
 				// owner, not by this window, so closing this one does not take it along. It is
 				// opened before Close.
-				DialogLauncher.ShowDialogSafely(() => new OpenForexTradeWindow2(PortfolioManagerState, openTradeRecords), Owner);
+				DialogLauncher.ShowDialogSafely(() => new NewOpenForexTradeWindow(PortfolioManagerState, openTradeRecords), Owner);
 				Close();
 			}
 		}

@@ -13,7 +13,7 @@ using System.Windows;
 namespace Views
 {
 	[ViewName("NewOpenFuturesTrade")]
-	public sealed partial class OpenFuturesTradeWindow2 : ManagerWindowBase, IOpenFuturesTradeWindow, IOpenMarginTradeWindow, IOpenTradeWindow, ITradeWindow, INotifyPropertyChanged
+	public sealed partial class NewOpenFuturesTradeWindow : ManagerWindowBase, IOpenFuturesTradeWindow, IOpenMarginTradeWindow, IOpenTradeWindow, ITradeWindow, INotifyPropertyChanged
 	{
 		private readonly IObjectCollection<OpenTradeBaseObject> _xoSessionable;
 		private readonly TradeExpenseRepository _openTradeBaseObjectSession;
@@ -38,7 +38,7 @@ namespace Views
 		/// accounts and market are applied, so those assignments pass through the registered links.
 		/// InitializeComponent runs last, so bindings attach to a fully initialised state.
 		/// </summary>
-		public OpenFuturesTradeWindow2(UserSession pMState, IObjectCollection<OpenTradeBaseObject> xoSessionable) : base(pMState, xoSessionable.GetSession())
+		public NewOpenFuturesTradeWindow(UserSession pMState, IObjectCollection<OpenTradeBaseObject> xoSessionable) : base(pMState, xoSessionable.GetSession())
 		{
 			_backingBusinessModelState = new BusinessModelStateImpl(pMState, Session.GetSession());
 			_propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
@@ -115,7 +115,7 @@ namespace Views
 		{
 			if (OnSaveAndCloneTrade())
 			{
-				DialogLauncher.ShowDialogSafely(() => new OpenFuturesTradeWindow2(PortfolioManagerState, _xoSessionable), Owner);
+				DialogLauncher.ShowDialogSafely(() => new NewOpenFuturesTradeWindow(PortfolioManagerState, _xoSessionable), Owner);
 				Close();
 			}
 		}
