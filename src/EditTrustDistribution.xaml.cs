@@ -6,7 +6,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("EditTrustDistribution")]
-public sealed class TrustDistributionEditWindow2 : WizardWindowBase2, ITrustDistributionOwner, ISortOrderProvider, IReferenceDataListener, IViewHost2 {
+public sealed class EditTrustDistributionWindow : TrustDistributionWindowBase, ITrustDistributionOwner, ISortOrderProvider, IReferenceDataListener, IViewHost2 {
 
     private readonly TrustDistributionDialog _viewModel;
 
@@ -14,7 +14,7 @@ public sealed class TrustDistributionEditWindow2 : WizardWindowBase2, ITrustDist
     /// The view model is created before DataContext is set, so bindings see the same instance
     /// GetViewModel returns.
     /// </summary>
-    public TrustDistributionEditWindow2(UserSession session, IPersistentObjectSet<TrustDistributionObject> col) {
+    public EditTrustDistributionWindow(UserSession session, IPersistentObjectSet<TrustDistributionObject> col) {
         _viewModel = new TrustDistributionDialog(this, session, col);
         this.DataContext = GetViewModel();
     }

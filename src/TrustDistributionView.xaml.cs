@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 [ViewName("NewTrustDistribution")]
-public sealed class TrustDistributionWindow : Views.WizardWindowBase2, IEditorContext, ISortOrderProvider, IReferenceDataListener, IViewHost2
+public sealed class TrustDistributionWindow : Views.TrustDistributionWindowBase, IEditorContext, ISortOrderProvider, IReferenceDataListener, IViewHost2
 {
     private readonly TrustDistributionEditor _viewModel;
 

@@ -296,7 +296,7 @@ public sealed partial class TrustDistributionsPanel:
         // looked up or before it is deleted, so those operations work on a tracked member.
         userData.GetCashFlows().Incomes().Add(distributionObject);
         IReadOnlyModelCollection<TrustDistributionObject, TrustDistributionObject> distributions = userData.GetCashFlows().GetIncomeByKey(distributionObject);
-        DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow2(GetUserSession(), distributions), GetHost().GetOwnerWindow());
+        DialogLauncher.ShowDialogSafely(() => new EditTrustDistributionWindow(GetUserSession(), distributions), GetHost().GetOwnerWindow());
       }
     }
   }

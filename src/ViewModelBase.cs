@@ -716,7 +716,7 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
             session.GetCashFlows().Incomes().Add(distribution);
             // The record is fetched after the reload, so the edit window opens on current data.
             var trustRecord = session.GetCashFlows().GetIncomeByKey(distribution);
-            DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow2(GetMainContext(), trustRecord), GetHost().GetOwnerWindow());
+            DialogLauncher.ShowDialogSafely(() => new EditTrustDistributionWindow(GetMainContext(), trustRecord), GetHost().GetOwnerWindow());
             return;
         }
         LogMessage(MessageType.Error, string.Format(ResourceStrings.Lookup(-467553497), id.Oid));

@@ -34,7 +34,7 @@ namespace Views
         }
         public void OnTrustDistributionsUpdated(UserSession session, IPersistentObjectSet<TrustDistributionObject> distribution)
         {
-            DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow2(session, distribution), this);
+            DialogLauncher.ShowDialogSafely(() => new EditTrustDistributionWindow(session, distribution), this);
         }
         public void OnPayoutsLoaded(UserSession session, IObjectCollection<PayoutObject> payouts)
         {

@@ -3,9 +3,9 @@ using System.Windows.Threading;
 
 namespace Views
 {
-	public abstract partial class WizardWindowBase2 : TradingDialogs, ISortOrderProvider, IReferenceDataListener, IViewHost2
+	public abstract partial class TrustDistributionWindowBase : TradingDialogs, ISortOrderProvider, IReferenceDataListener, IViewHost2
 	{
-		public WizardWindowBase2()
+		public TrustDistributionWindowBase()
 		{
 			this.InitializeComponent();
 		}
