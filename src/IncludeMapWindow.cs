@@ -4,11 +4,11 @@ using PortfolioManager.DatabaseModel.Formula;
 using Views;
 
 /// <summary>
-/// Dialog that edits a stored include of a formula; the editor and name list come from MainWindow2,
+/// Dialog that edits a stored include of a formula; the editor and name list come from IncludeWindowBase,
 /// as for the new-include window (IncludeWindow).
 /// </summary>
 [ViewName("EditInclude")]
-public sealed class IncludeMapWindow : MainWindow2, EditorContext2, INameList, IReferenceDataListener, IViewHost2
+public sealed class IncludeMapWindow : IncludeWindowBase, EditorContext2, INameList, IReferenceDataListener, IViewHost2
 {
     private readonly EditIncludeObjectEditor viewModel;
 

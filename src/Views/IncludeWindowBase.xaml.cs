@@ -7,9 +7,9 @@ using System.Windows.Threading;
 
 namespace Views
 {
-   public abstract partial class MainWindow2 : TradingDialogs, INameList, IReferenceDataListener, IViewHost2
+   public abstract partial class IncludeWindowBase : TradingDialogs, INameList, IReferenceDataListener, IViewHost2
    {
-      protected MainWindow2()
+      protected IncludeWindowBase()
       : base()
       {
          // Creates the editor, which every other member here uses.
