@@ -6,7 +6,7 @@ using PortfolioManager.DatabaseModel;
 using PortfolioManager.Validation.Validator.DatabaseModel;
 
 /// <summary>
-/// Base of the output field formula editors (OutputFieldFormulaEditor, OutputFieldFormulaViewModel2):
+/// Base of the output field formula editors (OutputFieldFormulaEditor, EditOutputFieldFormulaViewModel):
 /// edits one output field of an instrument formula; save checks it by its rules and against the
 /// names of the other fields before the data session is refreshed and the editor closed.
 /// </summary>

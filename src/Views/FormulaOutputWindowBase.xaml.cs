@@ -12,7 +12,7 @@ namespace Views {
         public void OnObjectsChanged(UserSession session, IReadOnlyModelCollection<OutputFieldFormulaObject, OutputFieldFormulaObject> formulas) {
             // The editor is built inside the factory so that DialogLauncher, with this window as
             // owner, controls when it is created and shown.
-            DialogLauncher.ShowDialogSafely(() => new OutputFieldFormulaEditor2(session, formulas), this);
+            DialogLauncher.ShowDialogSafely(() => new EditOutputFieldFormulaWindow(session, formulas), this);
         }
 
         public void OnObjectsInserted(UserSession session, IObjectCollection<OutputFieldFormulaObject> formulas) {

@@ -4,9 +4,9 @@ using PortfolioManager.DatabaseModel;
 /// Edits the output field formula the collection holds as its current object; the others of the
 /// collection are what it is checked against.
 /// </summary>
-public sealed class OutputFieldFormulaViewModel2 : DistinctSortedTypeHierarchyWrapper<IEditorView>
+public sealed class EditOutputFieldFormulaViewModel : DistinctSortedTypeHierarchyWrapper<IEditorView>
 {
-    public OutputFieldFormulaViewModel2(IEditorView view, UserSession session, IReadOnlyModelCollection<OutputFieldFormulaObject, OutputFieldFormulaObject> formulas)
+    public EditOutputFieldFormulaViewModel(IEditorView view, UserSession session, IReadOnlyModelCollection<OutputFieldFormulaObject, OutputFieldFormulaObject> formulas)
         : base(view, session, formulas.GetSession(), formulas.GetModels(), formulas.Current())
     {
     }

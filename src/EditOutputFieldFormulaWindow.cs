@@ -5,18 +5,18 @@ using PortfolioManager.DatabaseModel;
 /// The view name lets this window be resolved as the output-field formula editor.
 /// </summary>
 [ViewName("EditOutputFieldFormula")]
-public sealed class OutputFieldFormulaEditor2 : Views.OutputFieldFormulaWindow, IEditorView, IWindowView, IReferenceDataListener, IViewHost2
+public sealed class EditOutputFieldFormulaWindow : Views.OutputFieldFormulaWindow, IEditorView, IWindowView, IReferenceDataListener, IViewHost2
 {
-    private readonly OutputFieldFormulaViewModel2 viewModel;
+    private readonly EditOutputFieldFormulaViewModel viewModel;
 
-    public OutputFieldFormulaEditor2(UserSession session, IReadOnlyModelCollection<OutputFieldFormulaObject, OutputFieldFormulaObject> formulas)
+    public EditOutputFieldFormulaWindow(UserSession session, IReadOnlyModelCollection<OutputFieldFormulaObject, OutputFieldFormulaObject> formulas)
     {
-        viewModel = new OutputFieldFormulaViewModel2(this, session, formulas);
+        viewModel = new EditOutputFieldFormulaViewModel(this, session, formulas);
         // The view model is built before DataContext is set, so bindings see a complete model.
         DataContext = GetViewModel();
     }
 
-    public OutputFieldFormulaViewModel2 GetViewModel()
+    public EditOutputFieldFormulaViewModel GetViewModel()
     {
         return viewModel;
     }
