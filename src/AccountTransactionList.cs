@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using DevExpress.Xpo;
 using PortfolioManager.DatabaseModel;
 
-public sealed partial class AccountTransactionList : ViewModelBase2
+public sealed partial class AccountTransactionList : DataSourceBase
 {
 	private readonly DeferredValue<IObjectCollection<AccountTransactionObject>> accountTransactionDataSource;
 	private readonly AccountObject currentAccount;

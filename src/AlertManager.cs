@@ -6,7 +6,7 @@ using PortfolioManager.Collection.BindingList;
 using PortfolioManager.DatabaseModel;
 using Views;
 
-public sealed class AlertManager : ViewModelBase2
+public sealed class AlertManager : DataSourceBase
 {
     /// <summary>
     /// Both collections load on first use; the active list is built on top of the full list.

@@ -3,7 +3,7 @@ using DevExpress.Xpo;
 using PortfolioManager.DatabaseModel;
 using Views;
 
-public sealed class AlertResultsViewModel2 : ViewModelBase2 {
+public sealed class AlertResultsViewModel2 : DataSourceBase {
     private readonly DeferredValue<IObjectCollection<AlertResultObject>> results;
 
     /// <summary>
@@ -23,7 +23,7 @@ public sealed class AlertResultsViewModel2 : ViewModelBase2 {
             AlertResultObject result = new AlertResultObject(unitOfWork);
             // The user is re-fetched inside the target unit of work so the new result does not
             // reference an object from another session.
-            result.UserObject = ViewModelBase2.GetObjectInSession<UserObject>(unitOfWork, user);
+            result.UserObject = DataSourceBase.GetObjectInSession<UserObject>(unitOfWork, user);
             result.AlertObject = (AlertObject) arguments[0];
             return result;
         });
@@ -32,7 +32,7 @@ public sealed class AlertResultsViewModel2 : ViewModelBase2 {
     private DeferredValue<IObjectCollection<AlertResultObject>> CreateResultsLoader(IDataSession session, UserObject user) {
         return new DeferredValue<IObjectCollection<AlertResultObject>>(() => {
             IObjectCollection<AlertResultObject> collection = session.GetCollection<AlertResultObject>(unitOfWork =>
-                new XPQuery<AlertResultObject>(unitOfWork).TransformExpression(x => x.UserObject == ViewModelBase2.GetObjectInSession<UserObject>(unitOfWork, user)));
+                new XPQuery<AlertResultObject>(unitOfWork).TransformExpression(x => x.UserObject == DataSourceBase.GetObjectInSession<UserObject>(unitOfWork, user)));
             collection.RegisterCollection(typeof(AlertResultObject), CreateFactory(user));
             // Comparing second to first sorts newest first, e.g. a result created later appears
             // above an earlier one.

@@ -9,7 +9,7 @@ using Views;
 /// Caches the brokerage formula collection, loading it on first use and refreshing it when a
 /// brokerage formula reload is signalled.
 /// </summary>
-public sealed class BrokerageFormulaCache : ViewModelBase2
+public sealed class BrokerageFormulaCache : DataSourceBase
 {
 	#region Private Variables
 	private readonly DeferredValue<IObjectCollection<BrokerageFormulaObject>> lazyBrokerageFormulas;

@@ -10,7 +10,7 @@ using PortfolioManager.DatabaseModel;
 using PortfolioManager.DatabaseModel.TradingNote;
 using Views;
 
-public sealed class ClosedTradesProvider : ViewModelBase2
+public sealed class ClosedTradesProvider : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<CloseTradeBaseObject>> _closedTrades;
     private DeferredValue<UnitOfWorkObjectList<CloseTradeBaseObject>> _pendingTrades;

@@ -15,7 +15,7 @@ using PortfolioManager.DatabaseModel.ImportTransaction;
 /// Caches the current user's CSV import templates and reloads them when the ReloadCsvDataTemplates
 /// trigger fires.
 /// </summary>
-public sealed class CsvDataTemplateCache : ViewModelBase2
+public sealed class CsvDataTemplateCache : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<CsvDataTemplateObject>> csvDataTemplateObjectCollection;
 

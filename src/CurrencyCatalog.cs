@@ -5,7 +5,7 @@ using System;
 using System.ComponentModel;
 using DevExpress.Xpo;
 
-public sealed class CurrencyCatalog : ViewModelBase2
+public sealed class CurrencyCatalog : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<PortfolioManager.DatabaseModel.CurrencyObject>> currencies;
     public CurrencyCatalog(IDataSession session, bool multi) : base(session, multi)

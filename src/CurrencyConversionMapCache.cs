@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel;
 using Views;
 
 /// <summary>Provides cached access to CurrencyConversionMapObject objects</summary>
-public sealed class CurrencyConversionMapCache : ViewModelBase2
+public sealed class CurrencyConversionMapCache : DataSourceBase
 {
     /// <summary>
     /// Created lazily on first GetCurrencyMaps call; every query, editor and remover shares this

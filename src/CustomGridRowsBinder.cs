@@ -25,7 +25,7 @@ public sealed class CustomGridRowsBinder
         // The list is filled before the listener is added, so the first snapshot exists before any
         // change event arrives.
         SelectableCustomGridObjectCollectionPopulator();
-        WeakEventManagerBase<EventBinding, ViewModelBase2>.AddListener(this._customGridListController, this._eventHandler);
+        WeakEventManagerBase<EventBinding, DataSourceBase>.AddListener(this._customGridListController, this._eventHandler);
     }
 
 

@@ -14,7 +14,7 @@ using Views;
 /// Holds the user's saved data feeds and the feed plugins that can back them. Every collection is
 /// deferred, so nothing is queried or scanned by reflection until it is first read.
 /// </summary>
-public sealed class DataFeedManager : ViewModelBase2
+public sealed class DataFeedManager : DataSourceBase
 {
     private readonly DeferredValue<Dictionary<string, DataFeedPluginInfo>> _dataFeedPluginsInfoToId;
     private readonly DeferredValue<ItemCollection2<DataFeedPluginInfo>> _dataFeedPluginsInfo;

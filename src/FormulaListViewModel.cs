@@ -12,7 +12,7 @@ using PortfolioManager.Formula.Parameter;
 /// View model for the formula list; the store and its grouped view are both created lazily, on
 /// first access.
 /// </summary>
-public sealed class FormulaListViewModel : ViewModelBase2 {
+public sealed class FormulaListViewModel : DataSourceBase {
     private readonly DeferredValue<IObjectCollection<FormulaObject>> _formulaStore;
     private readonly DeferredValue<SynchronizedGroupedObjectsView<BaseDomainEntry, FormulaObject>> _groupedFormulas;
 

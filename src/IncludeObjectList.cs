@@ -8,7 +8,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// Include objects of one formula, loaded on first use and sorted ascending by the property whose
 /// name comes from the resource lookup.
 /// </summary>
-public sealed class IncludeObjectList : ViewModelBase2
+public sealed class IncludeObjectList : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<IncludeObject>> includeObjectModifier;
 

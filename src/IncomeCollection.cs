@@ -9,7 +9,7 @@ using PortfolioManager.Util.PropertyChangedLinker;
 using PortfolioManager.Collection.BindingList;
 using PortfolioManager.Presenter.Income.Common;
 
-public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 where TDataType : TIncomeType
+public partial class IncomeCollection<TDataType, TIncomeType> : DataSourceBase where TDataType : TIncomeType
                                                                   where TIncomeType : IncomeBaseObject
 {
     private readonly PropertyChangedLinks m_PropertyChangedLinks = new PropertyChangedLinks(p => throw new NotSupportedException());
@@ -40,14 +40,14 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
 
             // Only incomes of this user that are TDataType are matched. TIncomeType rows of other
             // subtypes are left out.
-            return qeueryable.TransformExpression(r => r.UserObject == ViewModelBase2.GetObjectInSession(session, userObject) && r is TDataType);
+            return qeueryable.TransformExpression(r => r.UserObject == DataSourceBase.GetObjectInSession(session, userObject) && r is TDataType);
         });
         var instanceCreator = new Func<UnitOfWork, object[], TIncomeType>((session, objects) =>
         {
             // New instances come from the factory passed to the constructor and get this user set
             // before they are returned.
             var createdInstance = (TIncomeType)m_FunctCreateUser(session);
-            createdInstance.UserObject = ViewModelBase2.GetObjectInSession(session, userObject);
+            createdInstance.UserObject = DataSourceBase.GetObjectInSession(session, userObject);
             return createdInstance;
         });
 
@@ -121,7 +121,7 @@ public partial class IncomeCollection<TDataType, TIncomeType> : ViewModelBase2 w
     {
         // The same query serves both lists and differs only in isPending, so every income of this
         // user appears in exactly one of them.
-        var query = new Func<UnitOfWork, XPQuery<TIncomeType>, IQueryable<TIncomeType>>((session, queryable) => queryable.Where(r => r.UserObject == ViewModelBase2.GetObjectInSession(session, userObject) && r.IsPending == isPending && r is TIncomeType));
+        var query = new Func<UnitOfWork, XPQuery<TIncomeType>, IQueryable<TIncomeType>>((session, queryable) => queryable.Where(r => r.UserObject == DataSourceBase.GetObjectInSession(session, userObject) && r.IsPending == isPending && r is TIncomeType));
         // Each list gets its own unit of work, separate from the one passed to the constructor.
         var collection = new UnitOfWorkObjectList<TIncomeType>(unitOfWork.CreateUnitOfWork(), new SessionQueryCache<TIncomeType>(query));
 

@@ -5,7 +5,7 @@ using DevExpress.Xpo;
 using PortfolioManager.BusinessModel;
 using PortfolioManager.DatabaseModel;
 
-public sealed class IncomePayoutCollection : ViewModelBase2 {
+public sealed class IncomePayoutCollection : DataSourceBase {
     private readonly DeferredValue<IObjectCollection<PayoutObject>> dataSource_;
     public IncomePayoutCollection(IDataSession session, bool filterPredicateIsAware, IncomeBaseObject income) : base(session, filterPredicateIsAware) {
         dataSource_ = createDataSource(session, income);

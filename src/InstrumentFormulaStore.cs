@@ -11,7 +11,7 @@ using Views;
 /// Holds the instrument formula collection for one data session, loading it only on first use and
 /// reloading it on the formula reload target.
 /// </summary>
-public sealed class InstrumentFormulaStore : ViewModelBase2
+public sealed class InstrumentFormulaStore : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<InstrumentFormulaObject>> formulas;
 

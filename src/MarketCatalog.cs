@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using Views;
 
 
-public sealed class MarketCatalog : ViewModelBase2
+public sealed class MarketCatalog : DataSourceBase
 {
 	private readonly DeferredValue<IObjectCollection<MarketObject>> _MarketObjectCollectionBackingField;
 	private readonly DeferredValue<FilteredBindingList<MarketObject>> _MarketObjectsBackingField;

@@ -8,7 +8,7 @@ using System.Linq;
 using Views;
 using MessageType = PortfolioManager.Core.MessageType;
 
-public sealed partial class OpenTradeQueries : ViewModelBase2
+public sealed partial class OpenTradeQueries : DataSourceBase
 {
     #region Save Open Trade
 

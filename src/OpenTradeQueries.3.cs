@@ -7,7 +7,7 @@ using DevExpress.Xpo;
 
 using PortfolioManager.DatabaseModel;
 
-public sealed partial class OpenTradeQueries : ViewModelBase2
+public sealed partial class OpenTradeQueries : DataSourceBase
 {
     public static IEnumerable<OpenTradeBaseObject> GetOpenTrades(UnitOfWork unitOfWork, bool inTransaction, UserObject userObject, InstrumentType InstrumentType, PositionType PositionType, TickerBaseObject TickerBaseObject)
     {

@@ -10,7 +10,7 @@ using System.Linq;
 
 #endregion
 
-public sealed partial class OpenTradeQueries : ViewModelBase2
+public sealed partial class OpenTradeQueries : DataSourceBase
 {
     #region Public Methods and Operators
 

@@ -12,7 +12,7 @@ using System.Linq;
 /// <summary>
 /// The open trade queries object
 /// </summary>
-public sealed partial class OpenTradeQueries : ViewModelBase2
+public sealed partial class OpenTradeQueries : DataSourceBase
 {
     #region Expression Generators
 

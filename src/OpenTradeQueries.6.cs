@@ -7,7 +7,7 @@ using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 using PortfolioManager.Resources.Languages;
 
-public sealed partial class OpenTradeQueries : ViewModelBase2
+public sealed partial class OpenTradeQueries : DataSourceBase
 {
     #region TradeGroup Queonyenabler - Local use only, don't use elsewhere
 

@@ -5,7 +5,7 @@ using System;
 using System.Linq;
 using System.Linq.Expressions;
 
-public sealed partial class OpenTradeQueries : ViewModelBase2
+public sealed partial class OpenTradeQueries : DataSourceBase
 {
     /// <summary>
     /// Appends a condition on the open quantity's TargetType: non-zero when nonZeroTarget is true,

@@ -5,7 +5,7 @@ using DevExpress.Data.Filtering;
 using DevExpress.Xpo;
 using PortfolioManager.DatabaseModel;
 
-public sealed partial class OpenTradeQueries : ViewModelBase2
+public sealed partial class OpenTradeQueries : DataSourceBase
 {
     #region static methods
 
@@ -103,7 +103,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
             var query = new XPQuery<OpenTradeBaseObject>(uow);
             // Income-pending trades are always excluded; the user is re-fetched into this session
             // because XPO criteria need objects from the same session.
-            return query.TransformExpression(o => o.UserObject == ViewModelBase2.GetObjectInSession(uow, User)
+            return query.TransformExpression(o => o.UserObject == DataSourceBase.GetObjectInSession(uow, User)
                                                   && o.IsIncomePending == false);
         }
     }
@@ -132,7 +132,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
         {
             // Pending and non-pending trades are kept apart by matching IsPending exactly;
             // income-pending trades are always left out.
-            return query.Where(o => o.UserObject == ViewModelBase2.GetObjectInSession(uow, User)
+            return query.Where(o => o.UserObject == DataSourceBase.GetObjectInSession(uow, User)
                                     && o.IsIncomePending == false
                                     && o.IsPending == IsPending);
         }
@@ -212,8 +212,8 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
             // both taken into the given session.
             string criteria = ResourceStrings.Lookup(-467429560);
             return CriteriaOperator.Parse(criteria,
-                ViewModelBase2.GetObjectInSession(uow, User),
-                ViewModelBase2.GetObjectInSession(uow, Income));
+                DataSourceBase.GetObjectInSession(uow, User),
+                DataSourceBase.GetObjectInSession(uow, Income));
         }
     }
 

@@ -6,7 +6,7 @@ using DevExpress.Xpo;
 using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 
-public sealed partial class OpenTradeQueries : ViewModelBase2
+public sealed partial class OpenTradeQueries : DataSourceBase
 {
     private sealed partial class IncomeFilterContext
     {
@@ -16,8 +16,8 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
             // still maps User and Income into the session it is given, so the parameters never
             // carry objects from another unit of work.
             var criteria = CriteriaCache ?? (CriteriaCache = session => CriteriaOperator.Parse(ResourceStrings.GetMessage(-467430154),
-                ViewModelBase2.GetObjectInSession(session, User),
-                ViewModelBase2.GetObjectInSession(session, Income),
+                DataSourceBase.GetObjectInSession(session, User),
+                DataSourceBase.GetObjectInSession(session, Income),
                 IncomePending));
 
             // Each call opens its own unit of work, so the returned list owns that session and its
@@ -74,7 +74,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
             // Only the user's trades that are not tied to pending income and whose current
             // quantity is not sold at all are kept; partly or fully sold trades drop out.
             return query.Where(controlOpenTradeObject
-                => controlOpenTradeObject.UserObject == ViewModelBase2.GetObjectInSession(context.Session, User) &&
+                => controlOpenTradeObject.UserObject == DataSourceBase.GetObjectInSession(context.Session, User) &&
                    controlOpenTradeObject.IsIncomePending == false &&
                    (OpenTradeSoldStatus)(controlOpenTradeObject.CurrentOpenTradeQuantityObject).SoldStatus == OpenTradeSoldStatus.None);
         }
@@ -92,8 +92,8 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
             // Like the pending income query, but limited to trades of one income whose sold status
             // is None, with every parameter mapped into the list's own session.
             var criteria = CriteriaCache ?? (CriteriaCache = session => CriteriaOperator.Parse(ResourceStrings.GetMessage(-467429620),
-                ViewModelBase2.GetObjectInSession(session, User),
-                ViewModelBase2.GetObjectInSession(session, IncomeBase),
+                DataSourceBase.GetObjectInSession(session, User),
+                DataSourceBase.GetObjectInSession(session, IncomeBase),
                 OpenTradeSoldStatus.None));
 
             var openTrades = new UnitOfWorkObjectList<OpenTradeBaseObject>(Provider.CreateUnitOfWork(), criteria);
@@ -115,7 +115,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
             var shareTradeObject = new OpenShareTradeObject(unitOfWork);
             // The income is mapped into this unit of work first, so the trade never links to an
             // object from another session.
-            var incomeBaseObject = ViewModelBase2.GetObjectInSession(unitOfWork, IncomeBase);
+            var incomeBaseObject = DataSourceBase.GetObjectInSession(unitOfWork, IncomeBase);
             OpenTradeQueries.InitializeOpenTrade(unitOfWork, Owner, shareTradeObject);
             shareTradeObject.OpenShareTradeTransactionType = OpenShareTradeTransactionType.IncomeReinvestment;
             shareTradeObject.IncomeBaseObject = incomeBaseObject;

@@ -8,7 +8,7 @@ using PortfolioManager.DatabaseModel;
 using PortfolioManager.Util;
 using Views;
 
-public sealed partial class OpenTradeQueries : ViewModelBase2 {
+public sealed partial class OpenTradeQueries : DataSourceBase {
 	private UserObject user;
 	private PropertyChangedLinker.PropertyChangedLinks propertyChangedLinks;
 	private DeferredValue<IObjectCollection<OpenTradeBaseObject>> ProcessedOpenTrades;

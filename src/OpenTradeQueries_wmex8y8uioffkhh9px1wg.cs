@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-public sealed partial class OpenTradeQueries : ViewModelBase2 {
+public sealed partial class OpenTradeQueries : DataSourceBase {
 	/// <summary>
 	/// A trade counts as open on the given day when it was made on an earlier day and is either
 	/// unsold (SoldStatus 0) or last sold on that day or later. The join keeps only stock tickers,

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Linq.Expressions;
 
-public sealed partial class OpenTradeQueries : ViewModelBase2
+public sealed partial class OpenTradeQueries : DataSourceBase
 {
 	static IEnumerable<OpenTradeBaseObject> GetOpenTrades2(UnitOfWork uow, bool isLightDb, UserObject userObject, IFilterSource tradeQuery)
 	{

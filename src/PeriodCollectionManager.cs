@@ -6,7 +6,7 @@ using PortfolioManager.DatabaseModel;
 /// time); a period made through the collection belongs to that template. The template windows list,
 /// add, edit and split the periods through it.
 /// </summary>
-public sealed class PeriodCollectionManager : ViewModelBase2
+public sealed class PeriodCollectionManager : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<MarketTradingHoursPeriodObject>> _periods;
 

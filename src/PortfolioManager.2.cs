@@ -18,7 +18,7 @@ using Microsoft.Win32.SafeHandles;
 using SciChart.Charting.Visuals;
 using SciChart.Core.Framework;
 
-public sealed class WatchListDataSource : ViewModelBase2
+public sealed class WatchListDataSource : DataSourceBase
 {
 	private readonly DeferredValue<IObjectCollection<PortfolioManager.DatabaseModel.WatchListObject>> watchLists;
 
@@ -47,7 +47,7 @@ public sealed class WatchListDataSource : ViewModelBase2
 			});
 			// Symbol reloads use an id-keyed partial update instead of a full reload, matching
 			// items by the key parts of their watch-list id.
-			this.WatchCollection<PortfolioManager.DatabaseModel.WatchListObject>(collection, delegate(ViewModelBase2.ChangeArgs<PortfolioManager.DatabaseModel.WatchListObject> args)
+			this.WatchCollection<PortfolioManager.DatabaseModel.WatchListObject>(collection, delegate(DataSourceBase.ChangeArgs<PortfolioManager.DatabaseModel.WatchListObject> args)
 			{
 				args.SetFullReload(false);
 				args.SetIdSelector((PortfolioManager.DatabaseModel.WatchListObject watchList) => watchList.TypeSafeWatchListObjectID.ToStrings());

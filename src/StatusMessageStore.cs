@@ -9,7 +9,7 @@ using PortfolioManager.DatabaseModel;
 /// The status messages of one user's session. New messages go into the session's unit of work and
 /// are saved with its next commit; acknowledging only marks them, clearing deletes and commits.
 /// </summary>
-public sealed class StatusMessageStore : ViewModelBase2
+public sealed class StatusMessageStore : DataSourceBase
 {
     private const int MaxMessageLength = 512;
 
@@ -24,7 +24,7 @@ public sealed class StatusMessageStore : ViewModelBase2
             CriteriaOperator getCriteria(UnitOfWork u)
             {
                 var xpQuery = new XPQuery<StatusMessageObject>(u);
-                return xpQuery.TransformExpression(m => m.UserObject == ViewModelBase2.GetObjectInSession(u, userObject));
+                return xpQuery.TransformExpression(m => m.UserObject == DataSourceBase.GetObjectInSession(u, userObject));
             }
 
             var dataSource = parent.GetCollection<StatusMessageObject>(getCriteria);
@@ -45,7 +45,7 @@ public sealed class StatusMessageStore : ViewModelBase2
         var unitOfWork = GetDataSession().CreateUnitOfWork();
         new StatusMessageObject(unitOfWork)
         {
-            UserObject = ViewModelBase2.GetObjectInSession(unitOfWork, _userObject),
+            UserObject = DataSourceBase.GetObjectInSession(unitOfWork, _userObject),
             IsPublic = isPublic,
             MessageType = messageType,
             Message = message != null && message.Length > MaxMessageLength ? message.Substring(0, MaxMessageLength) : message,
@@ -77,7 +77,7 @@ public sealed class StatusMessageStore : ViewModelBase2
         foreach (var statusMessage in statusMessages)
         {
             _messages.Value.Remove(statusMessage);
-            ViewModelBase2.GetObjectInSession(unitOfWork, statusMessage).Delete();
+            DataSourceBase.GetObjectInSession(unitOfWork, statusMessage).Delete();
         }
         unitOfWork.CommitChanges();
     }

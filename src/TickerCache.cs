@@ -7,7 +7,7 @@ using PortfolioManager.Core;
 using PortfolioManager.DatabaseModel;
 using Views;
 
-public sealed class TickerCache : ViewModelBase2
+public sealed class TickerCache : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<TickerBaseObject>> TickerBaseObjectCollection;
 

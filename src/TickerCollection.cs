@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DevExpress.Xpo;
 using PortfolioManager.DatabaseModel;
 
-public sealed class TickerCollection<T0, T1> : ViewModelBase2 where T0 : T1 where T1 : TickerBaseObject
+public sealed class TickerCollection<T0, T1> : DataSourceBase where T0 : T1 where T1 : TickerBaseObject
 {
 	private readonly DeferredValue<IObjectCollection<T1>> _Tickers;
 	private readonly Func<UnitOfWork, T0>                 _Create;

@@ -7,7 +7,7 @@ using System.ComponentModel;
 /// Lists one brokerage's trade expense formulas in display order and lets the user move them up or
 /// down.
 /// </summary>
-public sealed class TradeExpenseByBrokerage : ViewModelBase2 {
+public sealed class TradeExpenseByBrokerage : DataSourceBase {
 
     private readonly DeferredValue<IObjectCollection<TradeExpenseFormulaObject>> tradeExpenseFormulaObjects;
 

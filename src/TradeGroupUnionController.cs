@@ -12,7 +12,7 @@ using Views;
 /// Supplies one user's trade group unions, loaded only on first use, with open and closed views
 /// filtered from the same backing collection.
 /// </summary>
-public sealed class TradeGroupUnionController : ViewModelBase2
+public sealed class TradeGroupUnionController : DataSourceBase
 {
     private readonly DeferredValue<FilteredBindingList<TradeGroupUnionObject>> _activeTradeGroupUnionList;
     private readonly DeferredValue<FilteredBindingList<TradeGroupUnionObject>> _inactiveTradeGroupUnionList;
@@ -33,7 +33,7 @@ public sealed class TradeGroupUnionController : ViewModelBase2
     {
         // New objects are tied to the user as seen from the session that creates them, not the
         // instance passed to the constructor.
-        return new ObjectFactory<TradeGroupUnionObject>((s, a) => new TradeGroupUnionObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, userObject) });
+        return new ObjectFactory<TradeGroupUnionObject>((s, a) => new TradeGroupUnionObject(s) { UserObject = DataSourceBase.GetObjectInSession(s, userObject) });
     }
 
     private DeferredValue<IObjectCollection<TradeGroupUnionObject>> CreateBackingDataSourceLazyLoader(IDataSession parent, UserObject userObject)
@@ -45,7 +45,7 @@ public sealed class TradeGroupUnionController : ViewModelBase2
             CriteriaOperator getCriteria(UnitOfWork u)
             {
                 var xpQuery = new XPQuery<TradeGroupUnionObject>(u);
-                return xpQuery.TransformExpression(t1 => t1.UserObject == ViewModelBase2.GetObjectInSession(u, userObject));
+                return xpQuery.TransformExpression(t1 => t1.UserObject == DataSourceBase.GetObjectInSession(u, userObject));
             }
 
             var dataSource = parent.GetCollection<TradeGroupUnionObject>(getCriteria);

@@ -9,7 +9,7 @@ using Views;
 /// <summary>
 /// Пользователи.
 /// </summary>
-public sealed class UserDefaultsManager : ViewModelBase2
+public sealed class UserDefaultsManager : DataSourceBase
 {
     /// <summary>
     /// Built lazily, so the users are queried only on first access through GetUsers.

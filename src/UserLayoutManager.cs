@@ -10,7 +10,7 @@ using PortfolioManager.DatabaseModel;
 
 #endregion
 
-public sealed partial class UserLayoutManager : ViewModelBase2
+public sealed partial class UserLayoutManager : DataSourceBase
 {
     #region Instance Management
 

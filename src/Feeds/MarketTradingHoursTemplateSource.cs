@@ -10,7 +10,7 @@ using PortfolioManager.DatabaseModel;
 /// and the deletion marking the templates manager uses (a marked template is deleted at the next
 /// start).
 /// </summary>
-public sealed class MarketTradingHoursTemplateSource : ViewModelBase2
+public sealed class MarketTradingHoursTemplateSource : DataSourceBase
 {
 	private readonly DeferredValue<IObjectCollection<MarketTradingHoursTemplateObject>> _templates;
 

@@ -9,7 +9,7 @@ using PortfolioManager.DatabaseModel;
 /// The symbols of one watch list being edited, sorted by symbol, and adding a batch of symbols of
 /// one market without repeating those the list already has.
 /// </summary>
-public sealed class WatchListSymbolsSource : ViewModelBase2
+public sealed class WatchListSymbolsSource : DataSourceBase
 {
     private readonly WatchListObject _watchList;
     private readonly DeferredValue<IObjectCollection<SymbolObject>> _symbols;

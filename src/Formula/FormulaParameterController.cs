@@ -6,7 +6,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// Parameters of one formula, loaded on first use. A new parameter of any kind is made for the
 /// formula as the creating unit of work sees it.
 /// </summary>
-public sealed class FormulaParameterController : ViewModelBase2
+public sealed class FormulaParameterController : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<ParameterBaseObject>> parameters;
 

@@ -8,7 +8,7 @@ using PortfolioManager.DatabaseModel;
 /// The output fields of one instrument formula, loaded on first use in their order. A new field
 /// is made for the instrument formula as the creating unit of work sees it, after the last one.
 /// </summary>
-public sealed class OutputFieldFormulaList : ViewModelBase2
+public sealed class OutputFieldFormulaList : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<OutputFieldFormulaObject>> outputFields;
 

@@ -9,7 +9,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// The testing data sets of one user, loaded on first use. A new set belongs to that user as the
 /// creating unit of work sees it.
 /// </summary>
-public sealed class TestingDataSetProvider : ViewModelBase2
+public sealed class TestingDataSetProvider : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<TestingDataSetObject>> dataSets;
 

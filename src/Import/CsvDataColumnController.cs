@@ -7,7 +7,7 @@ using PortfolioManager.DatabaseModel.ImportTransaction;
 /// columns made through it belong to the template, columns not yet saved included), a working set
 /// for the new-column window and a one-column source for the edit-column window.
 /// </summary>
-public sealed class CsvDataColumnController : ViewModelBase2
+public sealed class CsvDataColumnController : DataSourceBase
 {
     private readonly CsvDataTemplateObject _template;
     private readonly DeferredValue<IObjectCollection<CsvDataColumnObject>> _columns;

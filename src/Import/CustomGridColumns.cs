@@ -7,7 +7,7 @@ using PortfolioManager.DatabaseModel;
 /// (columns not yet saved included; a new column goes last), a working set for the new-column
 /// window, a one-column source for the edit-column window, and moving a column up or down.
 /// </summary>
-public sealed class CustomGridColumns : ViewModelBase2
+public sealed class CustomGridColumns : DataSourceBase
 {
     private readonly CustomGridObject _grid;
     private readonly DeferredValue<IObjectCollection<CustomGridColumnObject>> _columns;

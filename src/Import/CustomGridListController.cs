@@ -9,7 +9,7 @@ using PortfolioManager.DatabaseModel;
 /// the editing sets the custom grids manager opens (a new grid, or one grid with its columns) and
 /// the change loggers of the grid windows.
 /// </summary>
-public sealed class CustomGridListController : ViewModelBase2
+public sealed class CustomGridListController : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<CustomGridObject>> _gridViews;
     private readonly UserObject _user;

@@ -12,7 +12,7 @@ using Views;
 /// Supplies one user's accounts, loaded only on first use, with open and closed views filtered
 /// from the same backing collection.
 /// </summary>
-public sealed class AccountManager : ViewModelBase2
+public sealed class AccountManager : DataSourceBase
 {
     private readonly DeferredValue<FilteredBindingList<AccountObject>> _activeAccountList;
     private readonly DeferredValue<FilteredBindingList<AccountObject>> _inactiveAccountList;
@@ -37,12 +37,12 @@ public sealed class AccountManager : ViewModelBase2
             CriteriaOperator getCriteria(UnitOfWork u)
             {
                 var xpQuery = new XPQuery<AccountObject>(u);
-                return xpQuery.TransformExpression(a => a.UserObject == ViewModelBase2.GetObjectInSession(u, userObject));
+                return xpQuery.TransformExpression(a => a.UserObject == DataSourceBase.GetObjectInSession(u, userObject));
             }
 
             var dataSource = parent.GetCollection<AccountObject>(getCriteria);
             // A new account belongs to the user as seen from the session that creates it.
-            dataSource.RegisterCollection(typeof(AccountObject), new ObjectFactory<AccountObject>((s, a) => new AccountObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, userObject) }));
+            dataSource.RegisterCollection(typeof(AccountObject), new ObjectFactory<AccountObject>((s, a) => new AccountObject(s) { UserObject = DataSourceBase.GetObjectInSession(s, userObject) }));
             WatchCollection(dataSource, new[] { Views.MessageType.ReloadAccounts });
 
             return dataSource;

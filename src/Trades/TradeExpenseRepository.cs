@@ -12,7 +12,7 @@ using Views;
 /// ones (imported but not yet confirmed) as a filtered view, or the expenses of one open or close
 /// trade, where a new expense is created already attached to that trade.
 /// </summary>
-public sealed class TradeExpenseRepository : ViewModelBase2
+public sealed class TradeExpenseRepository : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<TradeExpenseObject>> _tradeExpenses;
     private readonly DeferredValue<FilteredBindingList<TradeExpenseObject>> _pendingTradeExpenses;
@@ -21,7 +21,7 @@ public sealed class TradeExpenseRepository : ViewModelBase2
     {
         _tradeExpenses = new DeferredValue<IObjectCollection<TradeExpenseObject>>(() =>
         {
-            var dataSource = parent.GetCollection<TradeExpenseObject>(u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.UserObject == ViewModelBase2.GetObjectInSession(u, userObject)));
+            var dataSource = parent.GetCollection<TradeExpenseObject>(u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.UserObject == DataSourceBase.GetObjectInSession(u, userObject)));
             WatchCollection(dataSource, new[] { Views.MessageType.ReloadTradeExpenses });
             return dataSource;
         });
@@ -31,14 +31,14 @@ public sealed class TradeExpenseRepository : ViewModelBase2
     }
 
     public TradeExpenseRepository(IDataSession parent, bool readOnly, OpenTradeBaseObject openTrade)
-        : this(parent, readOnly, u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.OpenTradeBaseObject == ViewModelBase2.GetObjectInSession(u, openTrade)),
-            (s, a) => new TradeExpenseObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, openTrade.UserObject), OpenTradeBaseObject = ViewModelBase2.GetObjectInSession(s, openTrade), TradeExpenseOwnerType = TradeExpenseOwnerType.OpenTrade })
+        : this(parent, readOnly, u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.OpenTradeBaseObject == DataSourceBase.GetObjectInSession(u, openTrade)),
+            (s, a) => new TradeExpenseObject(s) { UserObject = DataSourceBase.GetObjectInSession(s, openTrade.UserObject), OpenTradeBaseObject = DataSourceBase.GetObjectInSession(s, openTrade), TradeExpenseOwnerType = TradeExpenseOwnerType.OpenTrade })
     {
     }
 
     public TradeExpenseRepository(IDataSession parent, bool readOnly, CloseTradeBaseObject closeTrade)
-        : this(parent, readOnly, u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.CloseTradeBaseObject == ViewModelBase2.GetObjectInSession(u, closeTrade)),
-            (s, a) => new TradeExpenseObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, closeTrade.UserObject), CloseTradeBaseObject = ViewModelBase2.GetObjectInSession(s, closeTrade), TradeExpenseOwnerType = TradeExpenseOwnerType.CloseTrade })
+        : this(parent, readOnly, u => new XPQuery<TradeExpenseObject>(u).TransformExpression(e => e.CloseTradeBaseObject == DataSourceBase.GetObjectInSession(u, closeTrade)),
+            (s, a) => new TradeExpenseObject(s) { UserObject = DataSourceBase.GetObjectInSession(s, closeTrade.UserObject), CloseTradeBaseObject = DataSourceBase.GetObjectInSession(s, closeTrade), TradeExpenseOwnerType = TradeExpenseOwnerType.CloseTrade })
     {
     }
 

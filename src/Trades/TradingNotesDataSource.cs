@@ -8,19 +8,19 @@ using System;
 /// Supplies the trading notes of one open or close trade from one session; a note added through
 /// it is created already attached to that trade.
 /// </summary>
-public sealed class TradingNotesDataSource : ViewModelBase2
+public sealed class TradingNotesDataSource : DataSourceBase
 {
     private readonly DeferredValue<IObjectCollection<TradingNoteObject>> _tradingNotes;
 
     public TradingNotesDataSource(IDataSession parent, bool readOnly, OpenTradeBaseObject openTrade)
-        : this(parent, readOnly, u => new XPQuery<TradingNoteObject>(u).TransformExpression(n => n.OpenTradeBaseObject == ViewModelBase2.GetObjectInSession(u, openTrade)),
-            (s, a) => new TradingNoteObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, openTrade.UserObject), OpenTradeBaseObject = ViewModelBase2.GetObjectInSession(s, openTrade), TradingNoteOwnerType = TradingNoteOwnerType.OpenTrade })
+        : this(parent, readOnly, u => new XPQuery<TradingNoteObject>(u).TransformExpression(n => n.OpenTradeBaseObject == DataSourceBase.GetObjectInSession(u, openTrade)),
+            (s, a) => new TradingNoteObject(s) { UserObject = DataSourceBase.GetObjectInSession(s, openTrade.UserObject), OpenTradeBaseObject = DataSourceBase.GetObjectInSession(s, openTrade), TradingNoteOwnerType = TradingNoteOwnerType.OpenTrade })
     {
     }
 
     public TradingNotesDataSource(IDataSession parent, bool readOnly, CloseTradeBaseObject closeTrade)
-        : this(parent, readOnly, u => new XPQuery<TradingNoteObject>(u).TransformExpression(n => n.CloseTradeBaseObject == ViewModelBase2.GetObjectInSession(u, closeTrade)),
-            (s, a) => new TradingNoteObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, closeTrade.UserObject), CloseTradeBaseObject = ViewModelBase2.GetObjectInSession(s, closeTrade), TradingNoteOwnerType = TradingNoteOwnerType.CloseTrade })
+        : this(parent, readOnly, u => new XPQuery<TradingNoteObject>(u).TransformExpression(n => n.CloseTradeBaseObject == DataSourceBase.GetObjectInSession(u, closeTrade)),
+            (s, a) => new TradingNoteObject(s) { UserObject = DataSourceBase.GetObjectInSession(s, closeTrade.UserObject), CloseTradeBaseObject = DataSourceBase.GetObjectInSession(s, closeTrade), TradingNoteOwnerType = TradingNoteOwnerType.CloseTrade })
     {
     }
 

@@ -11,7 +11,7 @@ using Views;
 /// Supplies one user's trade groups, loaded only on first use, with open and closed views
 /// filtered from the same backing collection.
 /// </summary>
-public sealed class UserTradeGroupsModel : ViewModelBase2
+public sealed class UserTradeGroupsModel : DataSourceBase
 {
     private readonly DeferredValue<FilteredBindingList<TradeGroupObject>> _activeTradeGroupList;
     private readonly DeferredValue<FilteredBindingList<TradeGroupObject>> _inactiveTradeGroupList;
@@ -36,12 +36,12 @@ public sealed class UserTradeGroupsModel : ViewModelBase2
             CriteriaOperator getCriteria(UnitOfWork u)
             {
                 var xpQuery = new XPQuery<TradeGroupObject>(u);
-                return xpQuery.TransformExpression(t => t.UserObject == ViewModelBase2.GetObjectInSession(u, userObject));
+                return xpQuery.TransformExpression(t => t.UserObject == DataSourceBase.GetObjectInSession(u, userObject));
             }
 
             var dataSource = parent.GetCollection<TradeGroupObject>(getCriteria);
             // A new trade group belongs to the user as seen from the session that creates it.
-            dataSource.RegisterCollection(typeof(TradeGroupObject), new ObjectFactory<TradeGroupObject>((s, a) => new TradeGroupObject(s) { UserObject = ViewModelBase2.GetObjectInSession(s, userObject) }));
+            dataSource.RegisterCollection(typeof(TradeGroupObject), new ObjectFactory<TradeGroupObject>((s, a) => new TradeGroupObject(s) { UserObject = DataSourceBase.GetObjectInSession(s, userObject) }));
             WatchCollection(dataSource, new[] { Views.MessageType.ReloadTradeGroups });
 
             return dataSource;

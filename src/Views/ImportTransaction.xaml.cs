@@ -257,7 +257,7 @@ namespace Views
             }
 
             tickerBaseObject.Symbol = tickerIdentifier.TickerSymbol;
-            tickerBaseObject.MarketObject = ViewModelBase2.GetObjectInSession(unitOfWork, marketObject);
+            tickerBaseObject.MarketObject = DataSourceBase.GetObjectInSession(unitOfWork, marketObject);
             return true;
         }
 

@@ -9,7 +9,7 @@ using PortfolioManager.DatabaseModel;
 /// for a data session. A source reloads itself when one of its reload messages is published, and
 /// tells its listeners after every refresh.
 /// </summary>
-public abstract class ViewModelBase2
+public abstract class DataSourceBase
 {
     private readonly IDataSession dataSession;
     private readonly UniqueIntKey subscriptionKey;
@@ -20,7 +20,7 @@ public abstract class ViewModelBase2
     /// The flag the sources pass with their session (read-only, cached, ...) is not read back by
     /// any of them.
     /// </summary>
-    protected ViewModelBase2(IDataSession dataSession, bool inTransaction)
+    protected DataSourceBase(IDataSession dataSession, bool inTransaction)
     {
         this.dataSession = dataSession;
         this.subscriptionKey = UniqueIntKey.Next();
