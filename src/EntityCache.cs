@@ -44,7 +44,7 @@ public sealed class EntityCache
     private Dictionary<TypeSafeObjectID<PayoutObject>, IncomePayout> payouts;
     private Dictionary<TypeSafeObjectID<OpenTradeQuantityAdjustmentObject>, QuantityAdjustmentViewModel> adjustments;
     private Dictionary<TypeSafeObjectID<CurrencyConversionMapObject>, CurrencyConverter3> currencyConversionMaps;
-    private Dictionary<TypeSafeObjectID<TradingNoteObject>, TradingNoteViewModel2> tradingNotes;        
+    private Dictionary<TypeSafeObjectID<TradingNoteObject>, TradingNoteModel> tradingNotes;        
     /// <summary>
     /// Filled only through AddCloseTradeQuantity; no getter here creates these entries.
     /// </summary>
@@ -88,7 +88,7 @@ public sealed class EntityCache
     public IReadOnlyDictionary<TypeSafeObjectID<PayoutObject>, IncomePayout> GetPayouts() => payouts;
     public IReadOnlyDictionary<TypeSafeObjectID<OpenTradeQuantityAdjustmentObject>, QuantityAdjustmentViewModel> Adjustments => adjustments;
     public IReadOnlyDictionary<TypeSafeObjectID<CurrencyConversionMapObject>, CurrencyConverter3> GetCurrencyConversionMaps() => currencyConversionMaps;
-    public IReadOnlyDictionary<TypeSafeObjectID<TradingNoteObject>, TradingNoteViewModel2> TradingNotes => tradingNotes;
+    public IReadOnlyDictionary<TypeSafeObjectID<TradingNoteObject>, TradingNoteModel> TradingNotes => tradingNotes;
 	
 	public IReadOnlyDictionary<TypeSafeObjectID<CloseTradeQuantityObject>, TradeBase> GetCloseTradeQuantities() => closeTradeBases;
     public IReadOnlyDictionary<TypeSafeObjectID<OpenTradeBaseObject>, TradeBase> GetOpenTradeBases() => openTradeBases;
@@ -120,7 +120,7 @@ public sealed class EntityCache
         adjustments = new Dictionary<TypeSafeObjectID<OpenTradeQuantityAdjustmentObject>, QuantityAdjustmentViewModel>();
         customGridColumns = new Dictionary<TypeSafeObjectID<CustomGridColumnObject>, CustomGridColumn>();
         currencyConversionMaps = new Dictionary<TypeSafeObjectID<CurrencyConversionMapObject>, CurrencyConverter3>();
-        tradingNotes = new Dictionary<TypeSafeObjectID<TradingNoteObject>, TradingNoteViewModel2>();			
+        tradingNotes = new Dictionary<TypeSafeObjectID<TradingNoteObject>, TradingNoteModel>();			
         closeTradeBases = new Dictionary<TypeSafeObjectID<CloseTradeQuantityObject>, TradeBase>();
         openTradeBases = new Dictionary<TypeSafeObjectID<OpenTradeBaseObject>, TradeBase>();
         tradesByTickerKey = new PropertyDependencyTree<TickerKey, TradeBase>();
@@ -859,7 +859,7 @@ public sealed class EntityCache
         return customGridColumn;
     }
 
-    public bool TryGetTradingNote(IBusinessModelState businessModelState, TypeSafeObjectID<TradingNoteObject> tradingNoteId, out TradingNoteViewModel2 tradingNote)
+    public bool TryGetTradingNote(IBusinessModelState businessModelState, TypeSafeObjectID<TradingNoteObject> tradingNoteId, out TradingNoteModel tradingNote)
     {
         if (Database.TryGetObject(tradingNoteId, out var tradingNoteObject))
         {
@@ -871,11 +871,11 @@ public sealed class EntityCache
         return false;
     }
 
-    public TradingNoteViewModel2 GetTradingNote(IBusinessModelState businessModelState, TradingNoteObject tradingNoteObject)
+    public TradingNoteModel GetTradingNote(IBusinessModelState businessModelState, TradingNoteObject tradingNoteObject)
     {
         if (!tradingNotes.TryGetValue(tradingNoteObject.TypeSafeTradingNoteObjectID, out var tradingNote))
         {
-            tradingNote = new TradingNoteViewModel2(businessModelState, tradingNoteObject);
+            tradingNote = new TradingNoteModel(businessModelState, tradingNoteObject);
             tradingNotes.Add(tradingNote.TradingNoteObject.TypeSafeTradingNoteObjectID, tradingNote);
         }
 

@@ -1,6 +1,6 @@
 using PortfolioManager.BusinessModel;
 
-public sealed class TradingNoteList : FilterableBusinessModelList<TradingNoteViewModel2>
+public sealed class TradingNoteList : FilterableBusinessModelList<TradingNoteModel>
 {
 	public TradingNoteList(IBusinessModelState businessModelState, PortfolioManager.DatabaseModel.OpenTradeBaseObject openTradeBaseObject)
 		: this(businessModelState, openTradeBaseObject.TradingNoteObjects)

@@ -5,15 +5,15 @@ using System.Windows;
 
 namespace Views {
     public sealed partial class TradingNoteView : ObservableViewBase, System.Windows.Markup.IComponentConnector {
-        public static readonly DependencyProperty TradingNoteProperty = DependencyProperty.Register(global::ResourceStrings.Lookup(-467583900), typeof(TradingNoteViewModel2), typeof(TradingNoteView));
+        public static readonly DependencyProperty TradingNoteProperty = DependencyProperty.Register(global::ResourceStrings.Lookup(-467583900), typeof(TradingNoteModel), typeof(TradingNoteView));
 
         public TradingNoteView() {
             this.InitializeComponent();
         }
 
-        public TradingNoteViewModel2 TradingNote {
+        public TradingNoteModel TradingNote {
             get {
-                return (TradingNoteViewModel2)this.GetValue(TradingNoteProperty);
+                return (TradingNoteModel)this.GetValue(TradingNoteProperty);
             }
             set {
                 this.SetValue(TradingNoteProperty, value);

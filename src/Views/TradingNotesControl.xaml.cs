@@ -20,11 +20,11 @@ namespace Views
 		/// consumers must allow for that.
 		/// </summary>
 		public static readonly DependencyProperty TradingNotesProperty =
-			DependencyProperty.Register(nameof(TradingNotes), typeof(IEnumerable<TradingNoteViewModel2>), typeof(TradingNotesControl));
+			DependencyProperty.Register(nameof(TradingNotes), typeof(IEnumerable<TradingNoteModel>), typeof(TradingNotesControl));
 
-		public IEnumerable<TradingNoteViewModel2> TradingNotes
+		public IEnumerable<TradingNoteModel> TradingNotes
 		{
-			get => (IEnumerable<TradingNoteViewModel2>)GetValue(TradingNotesProperty);
+			get => (IEnumerable<TradingNoteModel>)GetValue(TradingNotesProperty);
 			set => SetValue(TradingNotesProperty, value);
 		}
     }

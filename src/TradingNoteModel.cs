@@ -6,9 +6,9 @@ using PortfolioManager.DatabaseModel.TradingNote;
 /// Read-only view of one trading note; every display property reads straight through to the wrapped
 /// object, so changes to it show on the next read.
 /// </summary>
-public sealed class TradingNoteViewModel2 : BusinessModelMember {
+public sealed class TradingNoteModel : BusinessModelMember {
     private readonly TradingNoteObject tradingNoteObject_;
-    public TradingNoteViewModel2(IBusinessModelState businessState, TradingNoteObject tradingNoteObject) : base(businessState) {
+    public TradingNoteModel(IBusinessModelState businessState, TradingNoteObject tradingNoteObject) : base(businessState) {
         tradingNoteObject_ = tradingNoteObject;
         this.Initialize();
     }
@@ -35,7 +35,7 @@ public sealed class TradingNoteViewModel2 : BusinessModelMember {
     /// </summary>
     public override bool Equals(object otherObject) {
         if (otherObject != null && GetType() == otherObject.GetType()) {
-            var otherWrapper = (TradingNoteViewModel2) otherObject;
+            var otherWrapper = (TradingNoteModel) otherObject;
             return TradingNoteObject.TypeSafeTradingNoteObjectID == otherWrapper.TradingNoteObject.TypeSafeTradingNoteObjectID;
         }
         return false;
