@@ -164,9 +164,9 @@ public abstract class LineChartPanelBase : AsyncViewModelBase<IEnumerable<Series
         switch (chartEngineType)
         {
             case LineChartEngineType.DXCharts:
-                _chartEngine = new LineChartViewModel2();
-                _chartSettingsType = LineChartViewModel2.CreateObjectSettings();
-                _chartSettingsTypeId = LineChartViewModel2.CreateChartEngine();
+                _chartEngine = new DXChartsLineChart();
+                _chartSettingsType = DXChartsLineChart.CreateObjectSettings();
+                _chartSettingsTypeId = DXChartsLineChart.CreateChartEngine();
                 break;
 
             case LineChartEngineType.SciCharts:

@@ -865,7 +865,7 @@ namespace PortfolioManager.UI.Text
 namespace PortfolioManager.UI.Util
 {
     /// <summary>
-    /// Named by the using lines of LineChartViewModel2.cs, CloseForexTradeObjectWindow.xaml.cs.
+    /// Named by the using lines of DXChartsLineChart.cs, CloseForexTradeObjectWindow.xaml.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -975,7 +975,7 @@ namespace PortfolioManager.Util.Binding
 namespace PortfolioManager.Util.CodeDesign
 {
     /// <summary>
-    /// Named by the using lines of LineChartViewModel2.cs.
+    /// Named by the using lines of DXChartsLineChart.cs.
     /// </summary>
     internal static class NamespaceDoc
     {

@@ -16,7 +16,7 @@ using PortfolioManager.UI.Util;
 /// <summary>
 /// Line chart that displays data using the Developer Express ChartControl from the DXCharts library
 /// </summary>
-public sealed class LineChartViewModel2 : SimpleBindableObject, IHistoryLoader, IChartHost, IWindowHost2, IIntervalListener {
+public sealed class DXChartsLineChart : SimpleBindableObject, IHistoryLoader, IChartHost, IWindowHost2, IIntervalListener {
    private readonly ChartControl m_ChartControl;
    private readonly XYDiagram2D m_Diagram;
    private readonly Dictionary<string, LineSeries2D> m_SeriesNameToSeriesMap = new Dictionary<string, LineSeries2D>();
@@ -25,7 +25,7 @@ public sealed class LineChartViewModel2 : SimpleBindableObject, IHistoryLoader, 
    /// <summary>
    /// Default constructor
    /// </summary>
-   public LineChartViewModel2() {
+   public DXChartsLineChart() {
       m_ChartControl = new ChartControl();
 
       m_Diagram = new XYDiagram2D { EnableAxisXNavigation = true };
@@ -272,7 +272,7 @@ public sealed class LineChartViewModel2 : SimpleBindableObject, IHistoryLoader, 
    /// <returns></returns>
    public static IObjectSettings CreateObjectSettings() {
 
-      var builder = new SettingsRegistry<LineChartViewModel2>();
+      var builder = new SettingsRegistry<DXChartsLineChart>();
 
       builder.AddSetting( "SeriesLabelsVisible", // SettingName
                           ResourceStrings.Lookup( -467484486 ),
