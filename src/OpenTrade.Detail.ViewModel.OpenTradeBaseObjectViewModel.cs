@@ -6,14 +6,14 @@ using PortfolioManager.Validation.Validator.DatabaseModel;
 /// <summary>
 /// Edits the current open trade and saves only when its quantity passes validation.
 /// </summary>
-public sealed class OpenTradeEditViewModel : PortfolioViewModelBase<ViewContext2> {
+public sealed class OpenTradeEditViewModel : PortfolioViewModelBase<IOpenTradeEditView> {
 
 	private readonly IPersistentObjectSet<OpenTradeBaseObject> _objects;
 	private readonly ModelChangeLogger<OpenTradeBaseObject> _changeLogger;
 	private readonly ICommand _saveCommand;
 	private readonly ICommand _cancelCommand;
 
-	public OpenTradeEditViewModel(ViewContext2 view, UserSession session, IPersistentObjectSet<OpenTradeBaseObject> objects) : base(view, session, objects.GetSession(), false) {
+	public OpenTradeEditViewModel(IOpenTradeEditView view, UserSession session, IPersistentObjectSet<OpenTradeBaseObject> objects) : base(view, session, objects.GetSession(), false) {
 		_objects = objects;
 		// Kept so changes to the open trade set are logged for the user while the editor exists.
 		_changeLogger = OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>) objects);

@@ -1,7 +1,7 @@
 /// <summary>
 /// Host of the open trade editor.
 /// </summary>
-public interface ViewContext2 : IReferenceDataListener
+public interface IOpenTradeEditView : IReferenceDataListener
 {
     void Close();
 }
