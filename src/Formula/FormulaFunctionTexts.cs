@@ -2,7 +2,7 @@ namespace PortfolioManager.Resources
 {
     /// <summary>
     /// The exception texts of the formula language's series functions (ValueSeriesFunction,
-    /// QuoteSeriesFunction2). The program's texts are not in its sources and none are made up
+    /// QuoteSeriesLookupFunction). The program's texts are not in its sources and none are made up
     /// here: each gives its own name as a marker. Partial: other areas may add their own texts.
     /// </summary>
     internal static partial class Exceptions

@@ -3,7 +3,7 @@ using PortfolioManager.BusinessModel;
 using PortfolioManager.Formula.Core;
 using PortfolioManager.TimeSeries;
 
-public sealed class TimeSeriesFunction2 : IFunction {
+public sealed class SimpleAverageFunction : IFunction {
     public static string Name => ResourceStrings.Lookup(-467526550);
 
     public static string Description => ResourceStrings.Lookup(-467526544);

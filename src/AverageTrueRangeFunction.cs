@@ -3,7 +3,7 @@ using PortfolioManager.BusinessModel;
 using PortfolioManager.Formula.Core;
 using PortfolioManager.TimeSeries;
 
-public sealed class ValueSeriesFunction2 : IFunction
+public sealed class AverageTrueRangeFunction : IFunction
 {
     public static string Name => ResourceStrings.Lookup(-467525009);
 

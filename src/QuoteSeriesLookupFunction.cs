@@ -5,7 +5,7 @@ using PortfolioManager.Formula.Core;
 using PortfolioManager.TimeSeries;
 using Resources = PortfolioManager.Resources;
 
-public sealed class QuoteSeriesFunction2 : IFunction {
+public sealed class QuoteSeriesLookupFunction : IFunction {
     public static string Name => "EvaluateQuotes";
     public static string Description => "Get the quotes of the ticker of the ticker type from the period into the QuoteTimeSeries";
     public static string[] ParameterNames => new[] { "sourceName", "tickerName", "quotesType" };
