@@ -21,6 +21,6 @@ public sealed class CsvClipboardSourcePlugin : ICsvSourcePlugin
         if (string.IsNullOrWhiteSpace(_text))
             return new ErrorResult("The clipboard holds no text.");
 
-        return ValueWrapper7.Wrap(_text);
+        return ValueResult.Wrap(_text);
     }
 }

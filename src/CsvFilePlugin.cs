@@ -21,6 +21,6 @@ public sealed class CsvFilePlugin : ICsvSourcePlugin
         if (!File.Exists(_filePath))
             return (Result<string>)new ErrorResult("No file exits on path " + _filePath);
         
-        return ValueWrapper7.Wrap(File.ReadAllText(_filePath));
+        return ValueResult.Wrap(File.ReadAllText(_filePath));
     }
 }

@@ -244,7 +244,7 @@ public sealed class CsvImportHelper
 
 					} while (csvReader.Read());
 
-					return ValueWrapper7.Wrap(table);
+					return ValueResult.Wrap(table);
 				}
 				catch (Exception exception)
 				{

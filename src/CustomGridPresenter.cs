@@ -175,7 +175,7 @@ public abstract class CustomGridPresenter< T> : GridViewPanelBase< RecordView< T
 		var record = new RecordView< T>( row.GetSource());
 		var error = applyValues( record, row.Data);
 		if ( error.HasValue()) { return error.Value; }
-		return ValueWrapper7.Wrap( record);
+		return ValueResult.Wrap( record);
 	}
 	////////////////////////////////////////////////////////////////////////////////////////////
 	private Optional< ErrorResult> applyValues( RecordView< T> record, Result< object>[] values) {

@@ -9,7 +9,7 @@ internal static class DelegateInvoker
     {
         try
         {
-            return ValueWrapper7.Wrap<T>(func());
+            return ValueResult.Wrap<T>(func());
         }
         catch (Exception ex)
         {

@@ -22,7 +22,7 @@ public sealed class FileCsvSourcePlugin : ICsvSourcePlugin
             var csvValue = csvContext.Evaluate();
             if (csvValue.ResultType == Views.ResultKind.Value)
             {
-                return ValueWrapper7.Wrap <string>(csvValue.Value.ToString());
+                return ValueResult.Wrap <string>(csvValue.Value.ToString());
             }
 
             return csvValue.Error;

@@ -140,7 +140,7 @@ public sealed class ResultConverter
 		FormulaValue value = result.Value;
 		if (value.IsString())
 		{
-			return ValueWrapper7.Wrap<string>(value.GetString());
+			return ValueResult.Wrap<string>(value.GetString());
 		}
 		return new ErrorResult("json_value_not_string");
 	}
@@ -154,14 +154,14 @@ public sealed class ResultConverter
 		FormulaValue value = result.Value;
 		if (value.IsDecimal())
 		{
-			return ValueWrapper7.Wrap<decimal>(value.GetDecimal());
+			return ValueResult.Wrap<decimal>(value.GetDecimal());
 		}
 		if (value.IsNumber())
 		{
 			// Non-decimal numbers go through double. A double that gives a null decimal yields 0
 			// rather than an error.
 			decimal? nullable = DecimalConverter.ToNullableDecimal(value.GetDouble());
-			return ValueWrapper7.Wrap<decimal>(nullable.GetValueOrDefault());
+			return ValueResult.Wrap<decimal>(nullable.GetValueOrDefault());
 		}
 		return new ErrorResult("json_value_not_number");
 	}

@@ -526,7 +526,7 @@ public sealed class TradeImporter
                 var parsed = value(v, param);
                 if (parsed.HasValue())
                 {
-                    return ValueWrapper7.Wrap(parsed.Value);
+                    return ValueResult.Wrap(parsed.Value);
                 }
                 return new ErrorResult(string.Format("The value '{1}' of {0} cannot be interpreted.", EnumDisplayCache.GetDisplay(fieldType).Display, v));
             }
@@ -551,7 +551,7 @@ public sealed class TradeImporter
                 var parsed = value(v, param);
                 if (parsed.HasValue())
                 {
-                    return ValueWrapper7.Wrap(parsed);
+                    return ValueResult.Wrap(parsed);
                 }
                 return new ErrorResult(string.Format("The value '{1}' of {0} cannot be interpreted.", EnumDisplayCache.GetDisplay(fieldType).Display, v));
             }

@@ -153,7 +153,7 @@ namespace PortfolioManager.BusinessModel
             // result rather than thrown.
             var expressionResult = this.expressionExtendedEvaluator.Evaluate((IReadOnlyDictionary<string, object>)this.Parameters);
             if (expressionResult.ResultType == ResultType.Ok)
-                return ValueWrapper7.Wrap<object>(ValueConverter2.ConvertValue(expressionResult.Value));
+                return ValueResult.Wrap<object>(FormulaValueConverter.ConvertValue(expressionResult.Value));
             return (Result<object>)expressionResult.Error;
         }
         #endregion

@@ -127,7 +127,7 @@ namespace PortfolioManager.BusinessModel
             // Result rather than assume a value.
             if (formulaResult.ResultType == FormulaResultType.Value)
             {
-                return ValueWrapper7.Wrap<object>(ValueConverter2.ToObject(formulaResult.Value));
+                return ValueResult.Wrap<object>(FormulaValueConverter.ToObject(formulaResult.Value));
             }
 
             return formulaResult.Error;

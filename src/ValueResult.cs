@@ -1,4 +1,4 @@
-internal sealed class ValueWrapper7
+internal sealed class ValueResult
 {
     /// <summary>
     /// Puts the value into a Result; null is passed through as given.
