@@ -80,14 +80,14 @@ public sealed class WeakValueCache<T0, T1>
 /// Equality and hash depend only on the key, so two holders of equal keys behave as one dictionary
 /// key.
 /// </summary>
-internal sealed class ValueHolder25<T0>
+internal sealed class QuoteHolder<T0>
 {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private readonly T0 _Key;
     public T0 TormeDexFSI => _Key;
 
     [System.Diagnostics.DebuggerHidden]
-    public ValueHolder25(T0 key)
+    public QuoteHolder(T0 key)
     {
         _Key = key;
     }
@@ -95,7 +95,7 @@ internal sealed class ValueHolder25<T0>
     [System.Diagnostics.DebuggerHidden]
     public override bool Equals(object obj)
     {
-        if (obj is ValueHolder25<T0> o && o != null)
+        if (obj is QuoteHolder<T0> o && o != null)
             return EqualityComparer<T0>.Default.Equals(_Key, o._Key);
         return false;
     }

@@ -22,6 +22,6 @@ public sealed class TickerQuote<T0> : SimpleBindableObject where T0 : TickerBase
         get { return wmz; }
 
         // Only Quote raises a change notification; Ticker is fixed when the object is built.
-        set { SetProperty(ref wmz, value, () => Get(() => Quote), new ValueHolder25<IReadOnlyQuote>(Quote)); }
+        set { SetProperty(ref wmz, value, () => Get(() => Quote), new QuoteHolder<IReadOnlyQuote>(Quote)); }
     }
 }

@@ -51,9 +51,9 @@ public sealed class PropertyValueGetter<T>
 }
 
 /// <summary>Key of the currency pair tickers.</summary>
-public sealed class ValueWrapper12<T>
+public sealed class CurrencyPairTickersHolder<T>
 {
-    public ValueWrapper12(T value)
+    public CurrencyPairTickersHolder(T value)
     {
         Value = value;
     }

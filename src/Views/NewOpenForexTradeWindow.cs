@@ -221,7 +221,7 @@ namespace Views
 			get { return currencyPairTickers ?? Session.GetCurrencyPairTickerBases(); }
 			// The setter raises a change, which also refreshes TickerBaseObjects through the
 			// dependency tree.
-			set { this.SetProperty(ref currencyPairTickers, value, () => this.Get(() => CurrencyPairTickerAsTickerController), new ValueWrapper12<TickerCollection<CurrencyPairTickerObject, TickerBaseObject>>(CurrencyPairTickerAsTickerController)); }
+			set { this.SetProperty(ref currencyPairTickers, value, () => this.Get(() => CurrencyPairTickerAsTickerController), new CurrencyPairTickersHolder<TickerCollection<CurrencyPairTickerObject, TickerBaseObject>>(CurrencyPairTickerAsTickerController)); }
 		}
 
 		public ReadOnlyCustomBindingList<TickerBaseObject> TickerBaseObjects

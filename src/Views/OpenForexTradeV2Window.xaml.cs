@@ -235,7 +235,7 @@ namespace Views
 					ref currencyPairTickerAsTickerController,
 					value,
 					() => this.Get(() => CurrencyPairTickerAsTickerController),
-					new ValueWrapper12<TickerCollection<CurrencyPairTickerObject, TickerBaseObject>>(CurrencyPairTickerAsTickerController));
+					new CurrencyPairTickersHolder<TickerCollection<CurrencyPairTickerObject, TickerBaseObject>>(CurrencyPairTickerAsTickerController));
 			}
 		}
 		

@@ -578,7 +578,7 @@ namespace PortfolioManager.Collection.BindingList
         public PropertyDescriptor SortProperty
         {
             get { return _sortProperty; }
-            private set { this.SetProperty(ref _sortProperty, value, SortPropertyGetExpr, new ValueHolder33<PropertyDescriptor>(SortProperty)); }
+            private set { this.SetProperty(ref _sortProperty, value, SortPropertyGetExpr, new SortPropertyTag<PropertyDescriptor>(SortProperty)); }
         }
 
         ListSortDirection IBindingList.SortDirection => SortDirection;

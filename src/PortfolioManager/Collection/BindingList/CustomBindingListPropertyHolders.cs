@@ -11,9 +11,9 @@ namespace PortfolioManager.Collection.BindingList
         public T Count { get; }
     }
 
-    internal sealed class ValueHolder33<T>
+    internal sealed class SortPropertyTag<T>
     {
-        public ValueHolder33(T value) { this.SortProperty = value; }
+        public SortPropertyTag(T value) { this.SortProperty = value; }
 
         public T SortProperty { get; }
     }

@@ -62,7 +62,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
 			{
 				// The accessor is built from the getter while the arguments are evaluated, before
 				// SetProperty assigns, so it carries the previous selection.
-				SetProperty<TestingDataSetObject, PropertyAccessor2<TestingDataSetObject>>(ref _SelectedTestingDataSetObject, value, CaptionText, new PropertyAccessor2<TestingDataSetObject>(SelectedTestingDataSetObject));
+				SetProperty<TestingDataSetObject, TestingDataSetHolder<TestingDataSetObject>>(ref _SelectedTestingDataSetObject, value, CaptionText, new TestingDataSetHolder<TestingDataSetObject>(SelectedTestingDataSetObject));
 			}
 		}
 

@@ -3,9 +3,9 @@
 /// selected data set: SetProperty caches the property's name by this type
 /// (SelectedTestingDataSetObject).
 /// </summary>
-public sealed class PropertyAccessor2<T>
+public sealed class TestingDataSetHolder<T>
 {
-    public PropertyAccessor2(T selected)
+    public TestingDataSetHolder(T selected)
     {
         Selected = selected;
     }
