@@ -28,7 +28,7 @@ namespace PortfolioManager.Util.PropertyChangedLinker
             {
                 CounterWithItems enumerableLinkHandler;
                 var enumerable = (IEnumerable)@object;
-                IRepository<IEnumerable> enumerableSource = new ValueHolder24<IEnumerable>(enumerable);
+                IRepository<IEnumerable> enumerableSource = new InMemoryRepository<IEnumerable>(enumerable);
                 // A collection that no link tracks any more still reaches the flush at the end, so
                 // names already queued are still delivered.
                 if (_enumerableLinkHandlers.TryGetValue(enumerableSource, out enumerableLinkHandler))
@@ -67,7 +67,7 @@ namespace PortfolioManager.Util.PropertyChangedLinker
             // hooked, and after that its handlers run.
             _weakSourcePropertyChanged = new WeakEventListener<PropertyChangedEventArgs>(new EventHandler<PropertyChangedEventArgs>((sender, args) =>
             {
-                IRepository<object> sourceReference = new ValueHolder24<object>(sender);
+                IRepository<object> sourceReference = new InMemoryRepository<object>(sender);
                 var source = new DataSourceHolder(sourceReference);
                 CacheState propertyLinkHandler;
                 // Each object that gets a listener is registered in _propertyLinkHandlers first,

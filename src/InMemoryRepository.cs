@@ -1,11 +1,11 @@
 /// <summary>
 /// Holds a single value in memory.
 /// </summary>
-public sealed class ValueHolder24<T> : IRepository<T> where T : class
+public sealed class InMemoryRepository<T> : IRepository<T> where T : class
 {
     private T _value;
 
-    public ValueHolder24(T value)
+    public InMemoryRepository(T value)
     {
         _value = value;
     }
