@@ -55,7 +55,7 @@ public sealed class SecurityCatalog
 	{
 		using (var reader = new RecordReader(Path.Combine(_applicationSettingsDirectoryInfo.FullName, FileNames.Data.Path)))
 		{
-			var header = RecordHeader3.ReadHeader(reader);
+			var header = MasterFileHeader.ReadHeader(reader);
 			// The header's key count sets how many records are read in sequence; the reader must
 			// sit just past the header.
 			for (var i = 0; i < header.GetKeyCount(); i++)
@@ -97,7 +97,7 @@ public sealed class SecurityCatalog
 				var header = FileHeader.Read(reader);
 				for (var i = 0; i < header.GetKeyCount(); i++)
 				{
-					var record = TickerRecord2.ReadFrom(reader);
+					var record = XMasterRecord.ReadFrom(reader);
 					_applicationSettingDatabases.Add(record);
 				}
 			}
@@ -112,7 +112,7 @@ public sealed class SecurityCatalog
 	{
 		// Lookup builds a key from the name alone and relies on the list's IndexOf equality to
 		// match a loaded record.
-		ITickerIdentity dc = new TickerKey2(name);
+		ITickerIdentity dc = new TickerSymbolKey(name);
 		if (_applicationSettingDatabases.IndexOf(dc) < 0)
 		{
 			return false;
@@ -128,7 +128,7 @@ public sealed class SecurityCatalog
 
 	public PriceHistoryFile GetSecurityView(string name)
 	{
-		ITickerIdentity dummy = new TickerKey2(name);
+		ITickerIdentity dummy = new TickerSymbolKey(name);
 		var index = _applicationSettingDatabases.IndexOf(dummy);
 		if (index < 0)
 		{

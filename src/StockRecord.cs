@@ -122,7 +122,7 @@ public sealed class StockRecord : ITickerIdentity, IComparable<ITickerIdentity>
         return string.Compare(TickerSymbol, other.TickerSymbol, true);
     }
 
-    // SecurityCatalog finds a record with List.IndexOf and a name-only TickerKey2, so a record
+    // SecurityCatalog finds a record with List.IndexOf and a name-only TickerSymbolKey, so a record
     // equals any ticker with the same symbol (case ignored), as it sorts.
     public override bool Equals(object obj)
     {

@@ -103,7 +103,7 @@ public sealed class TickerRecord : ITickerIdentity, IComparable<ITickerIdentity>
         return string.Compare(this.TickerSymbol, other.TickerSymbol, true);
     }
 
-    // SecurityCatalog finds a record with List.IndexOf and a name-only TickerKey2, so a record
+    // SecurityCatalog finds a record with List.IndexOf and a name-only TickerSymbolKey, so a record
     // equals any ticker with the same symbol (case ignored), as it sorts.
     public override bool Equals(object obj)
     {

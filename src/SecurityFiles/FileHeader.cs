@@ -2,7 +2,7 @@ using System.IO;
 
 /// <summary>
 /// The header of the user master file: a 32-bit key count followed by skipped bytes, like the
-/// other master headers (RecordHeader3, StreamOffsetReader). After Read the reader is positioned
+/// other master headers (MasterFileHeader, StreamOffsetReader). After Read the reader is positioned
 /// just past the header, at the first record.
 /// </summary>
 public sealed class FileHeader : IKeyCounter

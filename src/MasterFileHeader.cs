@@ -1,4 +1,4 @@
-public sealed class RecordHeader3 : IKeyCounter
+public sealed class MasterFileHeader : IKeyCounter
 {
     private int count;
 
@@ -16,9 +16,9 @@ public sealed class RecordHeader3 : IKeyCounter
     /// Reads the key count, then skips the rest of the header so the reader ends at the first
     /// record.
     /// </summary>
-    public static RecordHeader3 ReadHeader(RecordReader reader)
+    public static MasterFileHeader ReadHeader(RecordReader reader)
     {
-        var instance = new RecordHeader3();
+        var instance = new MasterFileHeader();
 
         instance.SetKeyCount(reader.ReadInt32());
         // The remaining 52 header bytes are skipped unread; the header spans 56 bytes in all.

@@ -5,9 +5,9 @@ using System.IO;
 /// A lookup key that carries only a ticker symbol; SecurityCatalog builds one from a name to find
 /// the loaded record with that symbol. Symbols match case-insensitively, as the records sort.
 /// </summary>
-public sealed class TickerKey2 : ITickerIdentity
+public sealed class TickerSymbolKey : ITickerIdentity
 {
-    public TickerKey2(string tickerSymbol)
+    public TickerSymbolKey(string tickerSymbol)
     {
         TickerSymbol = tickerSymbol;
     }

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-public sealed class TickerRecord2 : ITickerIdentity, IComparable<ITickerIdentity>
+public sealed class XMasterRecord : ITickerIdentity, IComparable<ITickerIdentity>
 {
     private int _sortRank;
     private string _exchangeCode;
@@ -60,9 +60,9 @@ public sealed class TickerRecord2 : ITickerIdentity, IComparable<ITickerIdentity
     /// each read starts where the previous one ended and the final skip leaves the reader at the
     /// next record.
     /// </summary>
-    public static TickerRecord2 ReadFrom(RecordReader r)
+    public static XMasterRecord ReadFrom(RecordReader r)
     {
-        TickerRecord2 screen = new TickerRecord2();
+        XMasterRecord screen = new XMasterRecord();
 
         r.Seek(1, SeekOrigin.Current);
         screen.TickerSymbol = r.ReadString(15);
@@ -96,7 +96,7 @@ public sealed class TickerRecord2 : ITickerIdentity, IComparable<ITickerIdentity
         return String.Compare(this.TickerSymbol, other.TickerSymbol, true);
     }
 
-    // SecurityCatalog finds a record with List.IndexOf and a name-only TickerKey2, so a record
+    // SecurityCatalog finds a record with List.IndexOf and a name-only TickerSymbolKey, so a record
     // equals any ticker with the same symbol (case ignored), as it sorts.
     public override bool Equals(object obj)
     {
