@@ -13,7 +13,7 @@ public sealed class TimeSeriesStore<T> : IDisposable
     private readonly ReaderWriterLockWrapper _fileSync;
     private readonly MemoryMappedViewAccessor _memoryMappedViewAccessor;
     private readonly IVersionedRecord<T> _packager;
-    private readonly RecordHeader2 _header;
+    private readonly TimeSeriesStoreHeader _header;
     private readonly CacheFileHeader<T> _arquivoDbDiario;
     private readonly string _path;
 
@@ -24,7 +24,7 @@ public sealed class TimeSeriesStore<T> : IDisposable
         _fileSync = new ReaderWriterLockWrapper();
         _path = path;
         _packager = recordType;
-        _header = new RecordHeader2(CURRENT_VERSION);
+        _header = new TimeSeriesStoreHeader(CURRENT_VERSION);
         if (_header.Version > CURRENT_VERSION)
             throw new VersionMismatchException(ResourceStrings.Lookup(-467481158));
         _arquivoDbDiario = new CacheFileHeader<T>(recordType);

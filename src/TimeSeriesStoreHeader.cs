@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-public sealed class RecordHeader2 : IStreamWriter
+public sealed class TimeSeriesStoreHeader : IStreamWriter
 {
     /// <summary>
     /// Written before the version and checked on read to reject streams that are not in this
@@ -13,7 +13,7 @@ public sealed class RecordHeader2 : IStreamWriter
     private long position;
     private long length;
 
-    public RecordHeader2(Version version)
+    public TimeSeriesStoreHeader(Version version)
     {
         Version = version;
     }
