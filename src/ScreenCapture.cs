@@ -58,9 +58,9 @@ public sealed class ScreenCapture
 
         [DllImport("user32.dll")]
         public static extern IntPtr GetWindowRect(IntPtr hWnd,
-                                                  ref Rect2 rect);
+                                                  ref RECT rect);
 
-        public struct Rect2
+        public struct RECT
         {
             public readonly int Left;
 
@@ -84,8 +84,8 @@ public sealed class ScreenCapture
         var hdcSrc = UserNative.GetWindowDC(windowHandle);
 
         // get the size
-        UserNative.Rect2 windowRect; // left, top, right, bottom;
-        windowRect = new UserNative.Rect2();
+        UserNative.RECT windowRect; // left, top, right, bottom;
+        windowRect = new UserNative.RECT();
         UserNative.GetWindowRect(windowHandle,
                                  ref windowRect);
         // Size comes from the screen rectangle; for example Left 100 and Right 900 give a width of
