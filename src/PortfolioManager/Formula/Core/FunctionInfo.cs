@@ -15,7 +15,7 @@ namespace PortfolioManager.Formula.Core
 
         private readonly string _Description;
 
-        private readonly TypeDescriptor2 _FunctionReturnTypeInfo;
+        private readonly ReturnTypeDescriptor _FunctionReturnTypeInfo;
 
         private readonly IReadOnlyList<NamedTypeDescriptor> _FunctionParameterInfoList;
 
@@ -27,7 +27,7 @@ namespace PortfolioManager.Formula.Core
         {
             _Name = name;
             _Description = description;
-            _FunctionReturnTypeInfo = new TypeDescriptor2(returnType);
+            _FunctionReturnTypeInfo = new ReturnTypeDescriptor(returnType);
             // The return and parameter types are converted to descriptors once, here in the
             // constructor, so later reads of the function details do no conversion.
             _FunctionParameterInfoList = ConvertToInfoList(parameterTypes, parameterNames);
@@ -55,7 +55,7 @@ namespace PortfolioManager.Formula.Core
 
         public string Description => _Description;
 
-        public TypeDescriptor2 ReturnDetail => _FunctionReturnTypeInfo;
+        public ReturnTypeDescriptor ReturnDetail => _FunctionReturnTypeInfo;
 
         public IReadOnlyList<NamedTypeDescriptor> ParameterDetails => _FunctionParameterInfoList;
 

@@ -3,13 +3,13 @@ using System;
 /// <summary>
 /// Holds a type and defers its readable name until TypePrettyPrinted is first read.
 /// </summary>
-public sealed class TypeDescriptor2
+public sealed class ReturnTypeDescriptor
 {
 	private readonly Type targetType;
 		
 	private readonly DeferredValue<string> prettyName;
 		
-	public TypeDescriptor2(Type type)
+	public ReturnTypeDescriptor(Type type)
 	{
 		this.targetType = type;
 		this.prettyName = new DeferredValue<string>(() => TypeNameMap.GetTypeName(type));
