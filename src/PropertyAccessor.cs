@@ -3,7 +3,7 @@ using System.Reflection;
 using System.Linq.Expressions;
 
 /// <summary>
-/// Reads and writes one .NET property for the formula runtime (ValueBinding2), as FieldAccessor
+/// Reads and writes one .NET property for the formula runtime (BoundPropertyValue), as FieldAccessor
 /// does for a field.
 /// </summary>
 internal sealed class PropertyAccessor

@@ -1,7 +1,7 @@
 /// <summary>
 /// Attribute whose value is read from and written to a bound source object.
 /// </summary>
-internal sealed class ValueBinding2 : AttributeSet, IChangeNotifier
+internal sealed class BoundPropertyValue : AttributeSet, IChangeNotifier
 {
     private readonly Context m_context;
     private readonly PropertyAccessor m_binding;
@@ -11,7 +11,7 @@ internal sealed class ValueBinding2 : AttributeSet, IChangeNotifier
     /// </summary>
     private object m_source;
 
-    public ValueBinding2(Context context, PropertyAccessor binding)
+    public BoundPropertyValue(Context context, PropertyAccessor binding)
     {
         m_context = context;
         m_binding = binding;
