@@ -1,10 +1,10 @@
-internal sealed class KeyBox2<T0>
+internal sealed class PropertyChangedEvent<T0>
 {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private readonly T0 key;
 
     [System.Diagnostics.DebuggerHidden]
-    public KeyBox2(T0 Key)
+    public PropertyChangedEvent(T0 Key)
     {
         this.key = Key;
     }
@@ -21,7 +21,7 @@ internal sealed class KeyBox2<T0>
     [System.Diagnostics.DebuggerHidden]
     public override bool Equals(object obj)
     {
-        var that = obj as KeyBox2<T0>;
+        var that = obj as PropertyChangedEvent<T0>;
         // Equality depends only on the wrapped key, and a null or differently typed argument is
         // never equal.
         return that != null && System.Collections.Generic.EqualityComparer<T0>.Default.Equals(this.key, that.key);

@@ -1,10 +1,10 @@
-internal sealed class ValueBox13<T0>
+internal sealed class ResizedEvent<T0>
 {
     [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
     private readonly T0 value;
 
     [System.Diagnostics.DebuggerHidden]
-    public ValueBox13(T0 Value)
+    public ResizedEvent(T0 Value)
     {
         this.value = Value;
     }
@@ -21,7 +21,7 @@ internal sealed class ValueBox13<T0>
     [System.Diagnostics.DebuggerHidden]
     public override bool Equals(object obj)
     {
-        var that = obj as ValueBox13<T0>;
+        var that = obj as ResizedEvent<T0>;
         // Equality depends only on the wrapped value, and a null or differently typed argument is
         // never equal.
         return that != null && System.Collections.Generic.EqualityComparer<T0>.Default.Equals(this.value, that.value);
