@@ -1,7 +1,7 @@
 /// <summary>
 /// The value is taken as seconds: 3L.ToMilliseconds() gives 3000.
 /// </summary>
-public static class TimeUnitExtensions2
+public static class Int64TimeUnitExtensions
 {
     /// <summary>
     /// Above about 9.2 billion seconds the product no longer fits in a long.
