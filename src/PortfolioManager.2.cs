@@ -18,7 +18,7 @@ using Microsoft.Win32.SafeHandles;
 using SciChart.Charting.Visuals;
 using SciChart.Core.Framework;
 
-public sealed class WatchListDataSource : ViewModelBase2
+public sealed class WatchListDataSource : DataSourceBase
 {
 	private readonly DeferredValue<IObjectCollection<PortfolioManager.DatabaseModel.WatchListObject>> watchLists;
 
@@ -47,7 +47,7 @@ public sealed class WatchListDataSource : ViewModelBase2
 			});
 			// Symbol reloads use an id-keyed partial update instead of a full reload, matching
 			// items by the key parts of their watch-list id.
-			this.WatchCollection<PortfolioManager.DatabaseModel.WatchListObject>(collection, delegate(ViewModelBase2.ChangeArgs<PortfolioManager.DatabaseModel.WatchListObject> args)
+			this.WatchCollection<PortfolioManager.DatabaseModel.WatchListObject>(collection, delegate(DataSourceBase.ChangeArgs<PortfolioManager.DatabaseModel.WatchListObject> args)
 			{
 				args.SetFullReload(false);
 				args.SetIdSelector((PortfolioManager.DatabaseModel.WatchListObject watchList) => watchList.TypeSafeWatchListObjectID.ToStrings());
@@ -140,7 +140,7 @@ public sealed class ResultConverter
 		FormulaValue value = result.Value;
 		if (value.IsString())
 		{
-			return ValueWrapper7.Wrap<string>(value.GetString());
+			return ValueResult.Wrap<string>(value.GetString());
 		}
 		return new ErrorResult("json_value_not_string");
 	}
@@ -154,14 +154,14 @@ public sealed class ResultConverter
 		FormulaValue value = result.Value;
 		if (value.IsDecimal())
 		{
-			return ValueWrapper7.Wrap<decimal>(value.GetDecimal());
+			return ValueResult.Wrap<decimal>(value.GetDecimal());
 		}
 		if (value.IsNumber())
 		{
 			// Non-decimal numbers go through double. A double that gives a null decimal yields 0
 			// rather than an error.
 			decimal? nullable = DecimalConverter.ToNullableDecimal(value.GetDouble());
-			return ValueWrapper7.Wrap<decimal>(nullable.GetValueOrDefault());
+			return ValueResult.Wrap<decimal>(nullable.GetValueOrDefault());
 		}
 		return new ErrorResult("json_value_not_number");
 	}

@@ -755,7 +755,7 @@ namespace PortfolioManager.Resource.Language
 namespace PortfolioManager.Resources.Languages
 {
     /// <summary>
-    /// Named by the using lines of CustomCsvConfigurationValidator.cs, OpenTradeQueries.2.cs, PayoutViewModelBase.cs, QuoteSeriesFunction2.cs, ValueSeriesFunction.cs, CloseFuturesTradeWindow.xaml.cs.
+    /// Named by the using lines of CustomCsvConfigurationValidator.cs, OpenTradeQueries.2.cs, PayoutViewModelBase.cs, QuoteSeriesLookupFunction.cs, ValueSeriesFunction.cs, CloseFuturesTradeWindow.xaml.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -865,7 +865,7 @@ namespace PortfolioManager.UI.Text
 namespace PortfolioManager.UI.Util
 {
     /// <summary>
-    /// Named by the using lines of LineChartViewModel2.cs, CloseForexTradeObjectWindow.xaml.cs.
+    /// Named by the using lines of DXChartsLineChart.cs, CloseForexTradeObjectWindow.xaml.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -975,7 +975,7 @@ namespace PortfolioManager.Util.Binding
 namespace PortfolioManager.Util.CodeDesign
 {
     /// <summary>
-    /// Named by the using lines of LineChartViewModel2.cs.
+    /// Named by the using lines of DXChartsLineChart.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -1075,7 +1075,7 @@ namespace PortfolioManager.Utilities.Cryptography
 namespace PortfolioManager.Utility.Assert
 {
     /// <summary>
-    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsValidator2.cs, YahooEndOfDayFeed.cs.
+    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsRules.cs, YahooEndOfDayFeed.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -1085,7 +1085,7 @@ namespace PortfolioManager.Utility.Assert
 namespace PortfolioManager.Utility.Synchronisation
 {
     /// <summary>
-    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsValidator2.cs, YahooEndOfDayFeed.cs.
+    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsRules.cs, YahooEndOfDayFeed.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -1095,7 +1095,7 @@ namespace PortfolioManager.Utility.Synchronisation
 namespace PortfolioManager.Utility.Workflow
 {
     /// <summary>
-    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsValidator2.cs, YahooEndOfDayFeed.cs.
+    /// Named by the using lines of DataFeedSubscriptions.cs, LookupCache.cs, CrashReportPresenter.cs, InstallAuthenticatedLicensePresenter.cs, TradeExpenseFormulaSerializer.cs, UserTickerDataSettingsRules.cs, YahooEndOfDayFeed.cs.
     /// </summary>
     internal static class NamespaceDoc
     {

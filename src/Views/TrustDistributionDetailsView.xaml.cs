@@ -34,7 +34,7 @@ namespace Views
         }
         public void OnTrustDistributionsUpdated(UserSession session, IPersistentObjectSet<TrustDistributionObject> distribution)
         {
-            DialogLauncher.ShowDialogSafely(() => new TrustDistributionEditWindow2(session, distribution), this);
+            DialogLauncher.ShowDialogSafely(() => new EditTrustDistributionWindow(session, distribution), this);
         }
         public void OnPayoutsLoaded(UserSession session, IObjectCollection<PayoutObject> payouts)
         {
@@ -42,7 +42,7 @@ namespace Views
         }
         public void OnOpenTradesLoaded(UserSession session, IObjectCollection<OpenTradeBaseObject> trades)
         {
-            DialogLauncher.ShowDialogSafely(() => new OpenShareTradeWindow2(session, trades), this);
+            DialogLauncher.ShowDialogSafely(() => new NewReinvestmentWindow(session, trades), this);
         }
         public void OnTrustDistributionIdRemoved(UserSession session, TypeSafeObjectID<TrustDistributionObject> id)
         {
