@@ -15,7 +15,7 @@ namespace PortfolioManager.Aggregation
 namespace PortfolioManager.BusinessModel.DataAccess.DeleteHandlers
 {
     /// <summary>
-    /// Named by the using lines of TradesList.9.cs.
+    /// Named by the using lines of TradesList.ProfitLoss.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -25,7 +25,7 @@ namespace PortfolioManager.BusinessModel.DataAccess.DeleteHandlers
 namespace PortfolioManager.BusinessModel.DataAccess.SaveHandlers
 {
     /// <summary>
-    /// Named by the using lines of TradesList.9.cs.
+    /// Named by the using lines of TradesList.ProfitLoss.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -35,7 +35,7 @@ namespace PortfolioManager.BusinessModel.DataAccess.SaveHandlers
 namespace PortfolioManager.BusinessModel.DataAccess.Validation
 {
     /// <summary>
-    /// Named by the using lines of TradesList.9.cs.
+    /// Named by the using lines of TradesList.ProfitLoss.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -45,7 +45,7 @@ namespace PortfolioManager.BusinessModel.DataAccess.Validation
 namespace PortfolioManager.BusinessModel.Exceptions
 {
     /// <summary>
-    /// Named by the using lines of TradesList.9.cs.
+    /// Named by the using lines of TradesList.ProfitLoss.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -55,7 +55,7 @@ namespace PortfolioManager.BusinessModel.Exceptions
 namespace PortfolioManager.BusinessModel.Persistent
 {
     /// <summary>
-    /// Named by the using lines of TradesList.9.cs.
+    /// Named by the using lines of TradesList.ProfitLoss.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -385,7 +385,7 @@ namespace PortfolioManager.DatabaseModel.Objects.CorporateActions
 namespace PortfolioManager.DatabaseModel.Portfolio
 {
     /// <summary>
-    /// Named by the using lines of TradesList.4.cs.
+    /// Named by the using lines of TradesList.PropertiesAndDateRanges.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -415,7 +415,7 @@ namespace PortfolioManager.DatabaseModel.Series
 namespace PortfolioManager.DatabaseModel.StockExchange
 {
     /// <summary>
-    /// Named by the using lines of TradesList.4.cs.
+    /// Named by the using lines of TradesList.PropertiesAndDateRanges.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -465,7 +465,7 @@ namespace PortfolioManager.Dynamic
 namespace PortfolioManager.Enums
 {
     /// <summary>
-    /// Named by the using lines of TradesList.5.cs.
+    /// Named by the using lines of TradesList.TradeCountsAndDaysHeld.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -505,7 +505,7 @@ namespace PortfolioManager.Framework.Utility
 namespace PortfolioManager.IBApi
 {
     /// <summary>
-    /// Named by the using lines of TradesList.6.cs.
+    /// Named by the using lines of TradesList.DaysHeldAndNetLiquidation.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -565,7 +565,7 @@ namespace PortfolioManager.Localization.UI
 namespace PortfolioManager.Model.Accounts
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -575,7 +575,7 @@ namespace PortfolioManager.Model.Accounts
 namespace PortfolioManager.Model.Broker
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -585,7 +585,7 @@ namespace PortfolioManager.Model.Broker
 namespace PortfolioManager.Model.Currencies
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -595,7 +595,7 @@ namespace PortfolioManager.Model.Currencies
 namespace PortfolioManager.Model.Data
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -605,7 +605,7 @@ namespace PortfolioManager.Model.Data
 namespace PortfolioManager.Model.Database
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -615,7 +615,7 @@ namespace PortfolioManager.Model.Database
 namespace PortfolioManager.Model.Events
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -625,7 +625,7 @@ namespace PortfolioManager.Model.Events
 namespace PortfolioManager.Model.Flags
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -635,7 +635,7 @@ namespace PortfolioManager.Model.Flags
 namespace PortfolioManager.Model.Markets
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -645,7 +645,7 @@ namespace PortfolioManager.Model.Markets
 namespace PortfolioManager.Model.Trading
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -655,7 +655,7 @@ namespace PortfolioManager.Model.Trading
 namespace PortfolioManager.Model.Transactions
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -665,7 +665,7 @@ namespace PortfolioManager.Model.Transactions
 namespace PortfolioManager.Model.Utility
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -675,7 +675,7 @@ namespace PortfolioManager.Model.Utility
 namespace PortfolioManager.Model.Utils
 {
     /// <summary>
-    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.15.cs, TradesList.5.cs, TradesList.6.cs, TradesList.7.cs, MarketInfo.cs.
+    /// Named by the using lines of AccountTransactionBuilder.cs, TradesList.Risk.cs, TradesList.TradeCountsAndDaysHeld.cs, TradesList.DaysHeldAndNetLiquidation.cs, TradesList.NetAmountsAndInitialExposure.cs, MarketInfo.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -695,7 +695,7 @@ namespace PortfolioManager.Parameters
 namespace PortfolioManager.Presentation.Pages.Asset
 {
     /// <summary>
-    /// Named by the using lines of TradesList.4.cs.
+    /// Named by the using lines of TradesList.PropertiesAndDateRanges.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -985,7 +985,7 @@ namespace PortfolioManager.Util.CodeDesign
 namespace PortfolioManager.Util.EventHandlers
 {
     /// <summary>
-    /// Named by the using lines of TradesList.5.cs.
+    /// Named by the using lines of TradesList.TradeCountsAndDaysHeld.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -995,7 +995,7 @@ namespace PortfolioManager.Util.EventHandlers
 namespace PortfolioManager.Util.Extensions
 {
     /// <summary>
-    /// Named by the using lines of TradesList.5.cs, TradesList.9.cs.
+    /// Named by the using lines of TradesList.TradeCountsAndDaysHeld.cs, TradesList.ProfitLoss.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -1045,7 +1045,7 @@ namespace PortfolioManager.Util.Storage
 namespace PortfolioManager.Util.Types
 {
     /// <summary>
-    /// Named by the using lines of TradesList.9.cs.
+    /// Named by the using lines of TradesList.ProfitLoss.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
