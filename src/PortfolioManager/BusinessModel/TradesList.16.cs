@@ -1,6 +1,0 @@
-namespace PortfolioManager.BusinessModel
-{
-    public partial class TradesList : FilterableBusinessModelList<TradeBase>
-    {
-    }
-}
