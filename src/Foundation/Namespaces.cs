@@ -755,7 +755,7 @@ namespace PortfolioManager.Resource.Language
 namespace PortfolioManager.Resources.Languages
 {
     /// <summary>
-    /// Named by the using lines of CustomCsvConfigurationValidator.cs, OpenTradeQueries.2.cs, PayoutViewModelBase.cs, QuoteSeriesFunction2.cs, ValueSeriesFunction.cs, CloseFuturesTradeWindow.xaml.cs.
+    /// Named by the using lines of CustomCsvConfigurationValidator.cs, OpenTradeQueries.SaveAndAdjust.cs, PayoutViewModelBase.cs, QuoteSeriesFunction2.cs, ValueSeriesFunction.cs, CloseFuturesTradeWindow.xaml.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
