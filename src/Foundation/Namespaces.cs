@@ -515,7 +515,7 @@ namespace PortfolioManager.IBApi
 namespace PortfolioManager.ImportTransaction.Base
 {
     /// <summary>
-    /// Named by the using lines of view_bigCloseTradeDetailUserControl_forManual.xaml.cs.
+    /// Named by the using lines of ImportCloseTradeDetailView.xaml.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -1015,7 +1015,7 @@ namespace PortfolioManager.Util.IO
 namespace PortfolioManager.Util.Logging
 {
     /// <summary>
-    /// Named by the using lines of view_bigCloseTradeDetailUserControl_forManual.xaml.cs.
+    /// Named by the using lines of ImportCloseTradeDetailView.xaml.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
