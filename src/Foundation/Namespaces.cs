@@ -5,7 +5,7 @@
 namespace PortfolioManager.Aggregation
 {
     /// <summary>
-    /// Named by the using lines of BusinessModelState.TradeExpense.cs.
+    /// Named by the using lines of TradeExpenseProvider.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
