@@ -7,7 +7,7 @@ using PortfolioManager.Formula.Core;
 /// <summary>
 /// Formula function that turns an account identifier into a business-model Account.
 /// </summary>
-public sealed class AccountLookupFunction2 : IFunction
+public sealed class AccountLookupFunction : IFunction
 {
     public static string Name
     {
