@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-internal static class Ascii85Decoder2
+internal static class Ascii85Decoder
 {
    // Ascii85 table values
    private static readonly uint[] zsb = { 52200625, 614125, 7225, 85, 1 };
