@@ -150,14 +150,14 @@ internal sealed class ValueWrapper15<T>
 /// <summary>
 /// Same value-equality pattern, wrapping an item.
 /// </summary>
-internal sealed class ItemWrapper2<T>
+internal sealed class ItemWrapper<T>
 {
-  public ItemWrapper2(T tgt) { this.Item = tgt; }
+  public ItemWrapper(T tgt) { this.Item = tgt; }
 
   public T Item { get; }
   public override bool Equals(object obj)
   {
-    var other = obj as ItemWrapper2<T>;
+    var other = obj as ItemWrapper<T>;
     return other != null && EqualityComparer<T>.Default.Equals(this.Item, other.Item);
   }
 
