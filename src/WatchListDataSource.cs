@@ -167,14 +167,14 @@ public sealed class ResultConverter
 	}
 }
 
-public sealed class ChartUpdateScope2 : IDisposable
+public sealed class ChartUpdateScope : IDisposable
 {
 	private bool disposed;
 	private readonly SciChartSurface surface;
 
 	private readonly IUpdateSuspender updateSuspender;
 
-	public ChartUpdateScope2(SciChartSurface surface)
+	public ChartUpdateScope(SciChartSurface surface)
 	{
 		this.disposed = false;
 		this.surface = surface;
@@ -200,7 +200,7 @@ public sealed class ChartUpdateScope2 : IDisposable
 		// ContextIdle runs the one-second zoom animation after pending layout and render work, so
 		// the zoom uses the final data ranges.
 		TimeSpan timeSpan = TimeSpan.FromSeconds(1.0);
-		((DispatcherObject)this.surface).Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action<SciChartSurface, TimeSpan>(ChartUpdateScope2.ZoomExtents), this.surface, new object[]
+		((DispatcherObject)this.surface).Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action<SciChartSurface, TimeSpan>(ChartUpdateScope.ZoomExtents), this.surface, new object[]
 		{
 			timeSpan
 		});

@@ -115,7 +115,7 @@ namespace Views
         /// Dispose the returned scope to resume chart updates.
         /// </summary>
         public IDisposable SuspendUpdates() {
-            var suspender = new ChartUpdateScope2(this.chartSurface);
+            var suspender = new ChartUpdateScope(this.chartSurface);
             return suspender;
         }
     }
