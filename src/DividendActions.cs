@@ -68,7 +68,7 @@ public static class DividendActions
         {
             foreach (AccountObject account in income.IncomeBaseObject.PayoutObjects.Select(payout => payout.AccountObject).Distinct())
             {
-                host.AddDocument(() => new AccountTransactionsPanel2(host, session, account.TypeSafeAccountObjectID), string.Format(ResourceStrings.Lookup(-467546170), account.Name));
+                host.AddDocument(() => new AccountTransactionsGridPanel(host, session, account.TypeSafeAccountObjectID), string.Format(ResourceStrings.Lookup(-467546170), account.Name));
             }
         }
     }

@@ -793,7 +793,7 @@ namespace Views
 			// The format string takes the account name as its first argument. The title is fixed
 			// at click time, while the factory reads the captured account when it runs.
 			string title = string.Format(ResourceStrings.Lookup(-467546170), accountObject.Name);
-			Func<IJobFactory> factory = () => new AccountTransactionsPanel2(this.documentPanelManager, this.PortfolioManagerState, accountObject.TypeSafeAccountObjectID);
+			Func<IJobFactory> factory = () => new AccountTransactionsGridPanel(this.documentPanelManager, this.PortfolioManagerState, accountObject.TypeSafeAccountObjectID);
 			this.documentPanelManager.AddDocument(factory, title);
 		}
 

@@ -9,7 +9,7 @@ using PortfolioManager.Util;
 using Views;
 using MessageType = PortfolioManager.Core.MessageType;
 
-public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccountTransaction, DividendViewModel> {
+public sealed partial class AccountTransactionsGridPanel : GridViewPanelBase<IAccountTransaction, DividendViewModel> {
 	/// <summary>
 	/// Every reload request and every edit or delete is matched against this account ID; messages
 	/// naming another account are ignored.
@@ -35,7 +35,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 	/// Listeners must exist before the menus and message subscription that take them, and the menus
 	/// must exist before their enabled state is first set.
 	/// </summary>
-	public AccountTransactionsPanel2(DocumentPanelManager documentPanelManager, UserSession userSession, TypeSafeObjectID<AccountObject> accountObjectID) : base(documentPanelManager, userSession, ResourceStrings.Lookup(-467570748)) {
+	public AccountTransactionsGridPanel(DocumentPanelManager documentPanelManager, UserSession userSession, TypeSafeObjectID<AccountObject> accountObjectID) : base(documentPanelManager, userSession, ResourceStrings.Lookup(-467570748)) {
 		this.accountObjectID = accountObjectID;
 		accountGridViewPanelModel = new AccountGridViewPanelModel();
 		CreateEventListeners();
