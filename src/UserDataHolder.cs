@@ -53,7 +53,7 @@ public sealed class UserDataHolder
         testingDataSetProvider = new DeferredValue<TestingDataSetProvider>(() => new TestingDataSetProvider(sessionCreator, editMode, user.Value));
         formulaListViewModel = new DeferredValue<FormulaListViewModel>(() => new FormulaListViewModel(sessionCreator, editMode));
         alertManager = new DeferredValue<AlertManager>(() => new AlertManager(sessionCreator, editMode));
-        alertResultsViewModel = new DeferredValue<AlertResultsViewModel2>(() => new AlertResultsViewModel2(sessionCreator, editMode, user.Value));
+        alertResultsViewModel = new DeferredValue<AlertResultStore>(() => new AlertResultStore(sessionCreator, editMode, user.Value));
         accountManager = new DeferredValue<AccountManager>(() => new AccountManager(sessionCreator, editMode, user.Value));
         statusMessageStore = new DeferredValue<StatusMessageStore>(() => new StatusMessageStore(sessionCreator, editMode, user.Value));
         instrumentFormulaStore = new DeferredValue<InstrumentFormulaStore>(() => new InstrumentFormulaStore(sessionCreator, editMode));
@@ -89,7 +89,7 @@ public sealed class UserDataHolder
     DeferredValue<TestingDataSetProvider> testingDataSetProvider;
     DeferredValue<FormulaListViewModel> formulaListViewModel;
     DeferredValue<AlertManager> alertManager;
-    DeferredValue<AlertResultsViewModel2> alertResultsViewModel;
+    DeferredValue<AlertResultStore> alertResultsViewModel;
     DeferredValue<AccountManager> accountManager;
     DeferredValue<StatusMessageStore> statusMessageStore;
     DeferredValue<InstrumentFormulaStore> instrumentFormulaStore;
@@ -141,7 +141,7 @@ public sealed class UserDataHolder
         return alertManager.Value;
     }
 
-    public AlertResultsViewModel2 GetHoldings()
+    public AlertResultStore GetHoldings()
     {
         return alertResultsViewModel.Value;
     }

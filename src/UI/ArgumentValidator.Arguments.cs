@@ -2,7 +2,7 @@ using System;
 
 /// <summary>
 /// Static helpers the windows call by this name. This piece holds the argument check of the object
-/// factories (AlertResultsViewModel2): the arguments a factory is handed must match the types it
+/// factories (AlertResultStore): the arguments a factory is handed must match the types it
 /// expects, one by one.
 /// </summary>
 public static partial class ArgumentValidator

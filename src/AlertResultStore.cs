@@ -3,14 +3,14 @@ using DevExpress.Xpo;
 using PortfolioManager.DatabaseModel;
 using Views;
 
-public sealed class AlertResultsViewModel2 : DataSourceBase {
+public sealed class AlertResultStore : DataSourceBase {
     private readonly DeferredValue<IObjectCollection<AlertResultObject>> results;
 
     /// <summary>
     /// Results are loaded lazily on first access, and the view listens for the reload alert results
     /// message.
     /// </summary>
-    public AlertResultsViewModel2(IDataSession a, bool b, UserObject o) : base(a, b) {
+    public AlertResultStore(IDataSession a, bool b, UserObject o) : base(a, b) {
         this.results = this.CreateResultsLoader(a, o);
         this.SubscribeReload(Views.MessageType.ReloadAlertResults);
     }
