@@ -33,7 +33,7 @@ internal sealed class ArrayFunction : FunctionBase
         FastAddProperty(ResourceStrings.Lookup(-467445245), new DelegateFunction(GetContext(), (thisObject, arguments) =>
         {
             IFunctionInvoker function = thisObject.TryCast<IFunctionInvoker>(ThrowCallTypeError);
-            FormulaValue thisArgument = ArrayHelper2.At(arguments, 0);
+            FormulaValue thisArgument = FormulaArguments.At(arguments, 0);
 
             // The first argument becomes this; the rest are passed on, and with no arguments the
             // empty array is passed unchanged.
@@ -58,7 +58,7 @@ internal sealed class ArrayFunction : FunctionBase
     {
         // Binding anything that is not callable raises a type error before any object is built.
         IFunctionInvoker target = thisObject.TryCast<IFunctionInvoker>(ThrowBindTypeError);
-        FormulaValue thisArgument = ArrayHelper2.At(arguments, 0);
+        FormulaValue thisArgument = FormulaArguments.At(arguments, 0);
 
         var boundFunction = new CompositeNode2(GetContext());
         boundFunction.SetExtensible(true);
@@ -103,13 +103,13 @@ internal sealed class ArrayFunction : FunctionBase
         {
             throw new ErrorDetailException(GetContext().GetTypeError());
         });
-        FormulaValue thisArgument = ArrayHelper2.At(arguments, 0);
-        FormulaValue argumentArray = ArrayHelper2.At(arguments, 1);
+        FormulaValue thisArgument = FormulaArguments.At(arguments, 0);
+        FormulaValue argumentArray = FormulaArguments.At(arguments, 1);
 
         // Those two marker values mean no argument array, so the function is called with no
         // arguments.
         if (ReferenceEquals(argumentArray, DefaultSettings.DefaultMode) || ReferenceEquals(argumentArray, StoreDefaults.DefaultSortOrder))
-            return function.Invoke(thisArgument, ArrayHelper2.Empty);
+            return function.Invoke(thisArgument, FormulaArguments.Empty);
 
         FormulaExpression argumentObject = argumentArray.TryCast<FormulaExpression>(value =>
         {

@@ -226,7 +226,7 @@ public partial class AttributeSet {
         if ((attributes == Empty)) {
             return StoreDefaults.DefaultSortOrder;
         }
-        FormulaExpression expression = context.GetObjectFactory().Construct(ArrayHelper2.Empty);
+        FormulaExpression expression = context.GetObjectFactory().Construct(FormulaArguments.Empty);
         // The choice of shape follows HasAnyValue. A set holding only franked or unfranked
         // accessors therefore writes those, and missing entries are filled with the default value.
         if (attributes.HasAnyValue()) {

@@ -31,7 +31,7 @@ internal sealed partial class ConcatenateFunction : FunctionBase, IExpressionCom
   {
     var characters = new char[arguments.Length];
     for (var index = 0; index < characters.Length; index++)
-      characters[index] = (char)DecimalConverter2.ToNumber(ArrayHelper2.GetItem(arguments, index));
+      characters[index] = (char)DecimalConverter2.ToNumber(FormulaArguments.GetItem(arguments, index));
     return (FormulaValue)new string(characters);
   }
 
@@ -42,14 +42,14 @@ internal sealed partial class ConcatenateFunction : FunctionBase, IExpressionCom
     if (arguments.Length == 0)
       return FormulaValue.Empty;
 
-    return (FormulaValue)DecimalConverter2.ToText(ArrayHelper2.GetItem(arguments, 0));
+    return (FormulaValue)DecimalConverter2.ToText(FormulaArguments.GetItem(arguments, 0));
   }
 
   public FormulaExpression Create(FormulaValue[] arguments)
   {
     // Follows the same rule as Invoke: no arguments gives Empty, and otherwise only the first
     // argument is used.
-    var value = arguments.Length == 0 ? FormulaValue.Empty : ArrayHelper2.GetItem(arguments, 0);
+    var value = arguments.Length == 0 ? FormulaValue.Empty : FormulaArguments.GetItem(arguments, 0);
     return CreateNode(value);
   }
 

@@ -49,7 +49,7 @@ public sealed class Context
         objectConstructor = ObjectConstructor.Create(this);
         functionConstructor = FunctionConstructor.Create(this);
         objectConstructor.SetPrototype(functionConstructor.GetPrototypeObject());
-        global = objectConstructor.Create(ArrayHelper2.Empty);
+        global = objectConstructor.Create(FormulaArguments.Empty);
         globalScope = new ExecutionScope(new ProfileStore(this, global, false));
         functionConstructor.SetThrowTypeError(new UnimplementedFunction(this));
 

@@ -38,9 +38,9 @@ internal sealed partial class DataFeedNode : FunctionBase, IExpressionCombiner
         ErrorDetail detail = new ErrorDetail(GetContext(), name);
         detail.SetSource(GetSettings());
         detail.SetIsReadOnly(true);
-        if (!ArrayHelper2.GetItem(args, 0).IsEmpty())
+        if (!FormulaArguments.GetItem(args, 0).IsEmpty())
         {
-            detail.SetParameter(ResourceStrings.Lookup(-467442399), (FormulaValue)DecimalConverter2.ToText(ArrayHelper2.GetItem(args, 0)), false);
+            detail.SetParameter(ResourceStrings.Lookup(-467442399), (FormulaValue)DecimalConverter2.ToText(FormulaArguments.GetItem(args, 0)), false);
         }
         return detail;
     }

@@ -10,7 +10,7 @@ internal sealed class DelegateInvoker2 : FunctionBase {
 	/// DefaultSettings.DefaultMode.
 	/// </summary>
 	public override FormulaValue Invoke(FormulaValue value, FormulaValue[] validateablePropertyValues) {
-		validationAction_(value, ArrayHelper2.GetElement(validateablePropertyValues, 0));
+		validationAction_(value, FormulaArguments.GetElement(validateablePropertyValues, 0));
 		return DefaultSettings.DefaultMode;
 	}
 }

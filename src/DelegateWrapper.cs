@@ -39,13 +39,13 @@ internal sealed class DelegateWrapper : FunctionBase
             // invariant culture.
             if (parameterType == typeof(FormulaValue))
             {
-                values[index] = ArrayHelper2.fdc(arguments, index);
+                values[index] = FormulaArguments.fdc(arguments, index);
             }
             else
             {
                 try
                 {
-                    values[index] = pku().kzi().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), parameterType, CultureInfo.InvariantCulture);
+                    values[index] = pku().kzi().Convert(FormulaArguments.fdc(arguments, index).ToObject(), parameterType, CultureInfo.InvariantCulture);
                 }
                 catch (InvalidCastException)
                 {
@@ -86,11 +86,11 @@ internal sealed class DelegateWrapper : FunctionBase
                     int restIndex = index - paramArrayIndex;
                     if (elementType == typeof(FormulaValue))
                     {
-                        rest.SetValue(ArrayHelper2.fdc(arguments, index), restIndex);
+                        rest.SetValue(FormulaArguments.fdc(arguments, index), restIndex);
                     }
                     else
                     {
-                        rest.SetValue(pku().kzi().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), elementType, CultureInfo.InvariantCulture), restIndex);
+                        rest.SetValue(pku().kzi().Convert(FormulaArguments.fdc(arguments, index).ToObject(), elementType, CultureInfo.InvariantCulture), restIndex);
                     }
                 }
             }

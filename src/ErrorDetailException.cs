@@ -6,7 +6,7 @@ internal sealed class ErrorDetailException : Exception
     internal ErrorDetailException(DataFeedNode node)
         : base(string.Empty)
     {
-        Error = (FormulaValue)node.Create(ArrayHelper2.Empty);
+        Error = (FormulaValue)node.Create(FormulaArguments.Empty);
     }
 
     /// <summary>

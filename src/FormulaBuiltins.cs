@@ -20,22 +20,22 @@ internal static class FormulaBuiltins
         var math = new FormulaExpression();
         math.SetMember("PI", Math.PI);
         math.SetMember("E", Math.E);
-        math.SetMember("abs", Function(context, (self, a) => Unary(ArrayHelper2.GetItem(a, 0), Math.Abs, Math.Abs)));
-        math.SetMember("floor", Function(context, (self, a) => Unary(ArrayHelper2.GetItem(a, 0), Math.Floor, Math.Floor)));
-        math.SetMember("ceil", Function(context, (self, a) => Unary(ArrayHelper2.GetItem(a, 0), Math.Ceiling, Math.Ceiling)));
+        math.SetMember("abs", Function(context, (self, a) => Unary(FormulaArguments.GetItem(a, 0), Math.Abs, Math.Abs)));
+        math.SetMember("floor", Function(context, (self, a) => Unary(FormulaArguments.GetItem(a, 0), Math.Floor, Math.Floor)));
+        math.SetMember("ceil", Function(context, (self, a) => Unary(FormulaArguments.GetItem(a, 0), Math.Ceiling, Math.Ceiling)));
         // Half-way values go up, as in JavaScript: round(2.5) is 3 and round(-2.5) is -2.
-        math.SetMember("round", Function(context, (self, a) => Unary(ArrayHelper2.GetItem(a, 0), m => Math.Floor(m + 0.5m), d => Math.Floor(d + 0.5))));
+        math.SetMember("round", Function(context, (self, a) => Unary(FormulaArguments.GetItem(a, 0), m => Math.Floor(m + 0.5m), d => Math.Floor(d + 0.5))));
         math.SetMember("max", Function(context, (self, a) => Extreme(a, 1)));
         math.SetMember("min", Function(context, (self, a) => Extreme(a, -1)));
-        math.SetMember("pow", Function(context, (self, a) => Math.Pow(ArrayHelper2.GetItem(a, 0).ToNumber(), ArrayHelper2.GetItem(a, 1).ToNumber())));
-        math.SetMember("sqrt", Function(context, (self, a) => Math.Sqrt(ArrayHelper2.GetItem(a, 0).ToNumber())));
-        math.SetMember("log", Function(context, (self, a) => Math.Log(ArrayHelper2.GetItem(a, 0).ToNumber())));
-        math.SetMember("exp", Function(context, (self, a) => Math.Exp(ArrayHelper2.GetItem(a, 0).ToNumber())));
+        math.SetMember("pow", Function(context, (self, a) => Math.Pow(FormulaArguments.GetItem(a, 0).ToNumber(), FormulaArguments.GetItem(a, 1).ToNumber())));
+        math.SetMember("sqrt", Function(context, (self, a) => Math.Sqrt(FormulaArguments.GetItem(a, 0).ToNumber())));
+        math.SetMember("log", Function(context, (self, a) => Math.Log(FormulaArguments.GetItem(a, 0).ToNumber())));
+        math.SetMember("exp", Function(context, (self, a) => Math.Exp(FormulaArguments.GetItem(a, 0).ToNumber())));
         environment.Declare("Math", (FormulaExpression)math);
 
-        environment.Declare("parseFloat", Function(context, (self, a) => ParseNumber(ArrayHelper2.GetItem(a, 0).ToString(), false)));
-        environment.Declare("parseInt", Function(context, (self, a) => ParseNumber(ArrayHelper2.GetItem(a, 0).ToString(), true)));
-        environment.Declare("isNaN", Function(context, (self, a) => double.IsNaN(ArrayHelper2.GetItem(a, 0).ToNumber())));
+        environment.Declare("parseFloat", Function(context, (self, a) => ParseNumber(FormulaArguments.GetItem(a, 0).ToString(), false)));
+        environment.Declare("parseInt", Function(context, (self, a) => ParseNumber(FormulaArguments.GetItem(a, 0).ToString(), true)));
+        environment.Declare("isNaN", Function(context, (self, a) => double.IsNaN(FormulaArguments.GetItem(a, 0).ToNumber())));
     }
 
     private static FormulaValue Unary(FormulaValue value, Func<decimal, decimal> onDecimal, Func<double, double> onDouble)
@@ -102,7 +102,7 @@ internal static class FormulaBuiltins
             switch (name)
             {
                 case "toFixed":
-                    member = Function(context, (self, a) => ToFixed(target, ArrayHelper2.GetItem(a, 0).IsUndefined() ? 0 : (int)ArrayHelper2.GetItem(a, 0).ToNumber()));
+                    member = Function(context, (self, a) => ToFixed(target, FormulaArguments.GetItem(a, 0).IsUndefined() ? 0 : (int)FormulaArguments.GetItem(a, 0).ToNumber()));
                     return true;
                 case "toString":
                     member = Function(context, (self, a) => target.ToString());
@@ -124,10 +124,10 @@ internal static class FormulaBuiltins
                     member = Function(context, (self, a) => text.Trim());
                     return true;
                 case "indexOf":
-                    member = Function(context, (self, a) => text.IndexOf(ArrayHelper2.GetItem(a, 0).ToString(), StringComparison.Ordinal));
+                    member = Function(context, (self, a) => text.IndexOf(FormulaArguments.GetItem(a, 0).ToString(), StringComparison.Ordinal));
                     return true;
                 case "substring":
-                    member = Function(context, (self, a) => Substring(text, ArrayHelper2.GetItem(a, 0), ArrayHelper2.GetItem(a, 1)));
+                    member = Function(context, (self, a) => Substring(text, FormulaArguments.GetItem(a, 0), FormulaArguments.GetItem(a, 1)));
                     return true;
                 case "toString":
                     member = Function(context, (self, a) => text);

@@ -162,7 +162,7 @@ public class FormulaExpression
         if (property.HasAmount())
         {
             var getter = property.GetFranked();
-            return getter == null || !getter.Is<IFunctionInvoker>() ? FormulaValue.Undefined : getter.As<IFunctionInvoker>().Invoke(ToFormulaValue(), ArrayHelper2.Empty);
+            return getter == null || !getter.Is<IFunctionInvoker>() ? FormulaValue.Undefined : getter.As<IFunctionInvoker>().Invoke(ToFormulaValue(), FormulaArguments.Empty);
         }
         return property.Value ?? FormulaValue.Undefined;
     }
@@ -389,7 +389,7 @@ public class FormulaExpression
             var function = ResolveName(name);
             if (function.Is<IFunctionInvoker>())
             {
-                var result = function.As<IFunctionInvoker>().Invoke(ToFormulaValue(), ArrayHelper2.Empty);
+                var result = function.As<IFunctionInvoker>().Invoke(ToFormulaValue(), FormulaArguments.Empty);
                 if (result.IsBuiltIn())
                 {
                     return result;

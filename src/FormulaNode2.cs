@@ -42,7 +42,7 @@ internal sealed partial class FormulaNode2 : MessageEnvelope
     {
         string result;
         // Picks one of two fixed strings according to the request flag.
-        if (GetRequestValue(value, ArrayHelper2.EmptyValues).IsTrue())
+        if (GetRequestValue(value, FormulaArguments.EmptyValues).IsTrue())
         {
             result = ResourceStrings.Lookup(-467442856);
         }

@@ -48,7 +48,7 @@ internal sealed class bcz
         switch (reader.TokenType)
         {
             case JsonTokenType.StartObject:
-                var target = context.GetObjectFactory().Construct(ArrayHelper2.Empty);
+                var target = context.GetObjectFactory().Construct(FormulaArguments.Empty);
                 while (reader.Read() && reader.TokenType == JsonTokenType.PropertyName)
                 {
                     string name = reader.GetString();
@@ -62,7 +62,7 @@ internal sealed class bcz
                 {
                     elements.Add(ReadValue(ref reader));
                 }
-                var array = context.GetArrayConstructor().Construct(ArrayHelper2.Empty);
+                var array = context.GetArrayConstructor().Construct(FormulaArguments.Empty);
                 context.GetArrayConstructor().GetPrototypeObject().Push(array, elements.ToArray());
                 return array;
             case JsonTokenType.String:
@@ -139,7 +139,7 @@ internal sealed class cxi
         {
             gap = space.GetString().Length > 10 ? space.GetString().Substring(0, 10) : space.GetString();
         }
-        var wrapper = context.GetObjectFactory().Construct(ArrayHelper2.Empty);
+        var wrapper = context.GetObjectFactory().Construct(FormulaArguments.Empty);
         wrapper.FastAddProperty(string.Empty, value, true, true, true);
         string text = Write(string.Empty, wrapper);
         return text == null ? FormulaValue.Undefined : (FormulaValue)text;

@@ -66,7 +66,7 @@ internal sealed class LazyConfigNode : FormulaExpression
         {
             self.AddEntry(ResourceStrings.Lookup(-467440394), (FormulaValue)length, true, false, true);
 
-            FormulaExpression map = context.GetObjectFactory().Construct(ArrayHelper2.EmptyValues);
+            FormulaExpression map = context.GetObjectFactory().Construct(FormulaArguments.EmptyValues);
             var mappedNames = new HashSet<string>();
 
             // With an empty args array, length - 1 is -1, and comparing it with a uint index

@@ -30,13 +30,13 @@ internal sealed class ObjectConstructor : FunctionBase, IExpressionCombiner
     {
         FastAddProperty("getOwnPropertyDescriptor", new DelegateFunction(GetContext(), (thisObject, arguments) =>
         {
-            var target = ArrayHelper2.GetItem(arguments, 0).TryCast<FormulaExpression>(value => throw new ErrorDetailException(GetContext().GetTypeError()));
-            return AttributeSet.ToPayload(GetContext(), target.Lookup(DecimalConverter2.ToText(ArrayHelper2.GetItem(arguments, 1))));
+            var target = FormulaArguments.GetItem(arguments, 0).TryCast<FormulaExpression>(value => throw new ErrorDetailException(GetContext().GetTypeError()));
+            return AttributeSet.ToPayload(GetContext(), target.Lookup(DecimalConverter2.ToText(FormulaArguments.GetItem(arguments, 1))));
         }, 2), true, false, true);
         FastAddProperty("defineProperty", new DelegateFunction(GetContext(), (thisObject, arguments) =>
         {
-            var target = ArrayHelper2.GetItem(arguments, 0).TryCast<FormulaExpression>(value => throw new ErrorDetailException(GetContext().GetTypeError()));
-            target.DefineOwnProperty(DecimalConverter2.ToText(ArrayHelper2.GetItem(arguments, 1)), AttributeSet.FromPayload(GetContext(), ArrayHelper2.GetItem(arguments, 2)), true);
+            var target = FormulaArguments.GetItem(arguments, 0).TryCast<FormulaExpression>(value => throw new ErrorDetailException(GetContext().GetTypeError()));
+            target.DefineOwnProperty(DecimalConverter2.ToText(FormulaArguments.GetItem(arguments, 1)), AttributeSet.FromPayload(GetContext(), FormulaArguments.GetItem(arguments, 2)), true);
             return target;
         }, 3), true, false, true);
     }
@@ -58,7 +58,7 @@ internal sealed class ObjectConstructor : FunctionBase, IExpressionCombiner
 
     public FormulaExpression Create(FormulaValue[] arguments)
     {
-        var value = ArrayHelper2.GetItem(arguments, 0);
+        var value = FormulaArguments.GetItem(arguments, 0);
         if (value.IsExtended())
         {
             return value.AsExtended();

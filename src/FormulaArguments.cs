@@ -2,7 +2,7 @@
 /// Argument lists of the formula runtime's built-in functions: the empty list, and reading an
 /// argument by position where a missing argument reads as undefined (or as the given default).
 /// </summary>
-internal static class ArrayHelper2
+internal static class FormulaArguments
 {
     /// <summary>
     /// The empty argument list, shared by every call that passes no arguments.
