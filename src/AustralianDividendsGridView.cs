@@ -243,7 +243,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 		// selected, and it does not apply the grid's date filter.
 		var dataHolder = new UserDataHolder(GetUserSession().GetUserId(), false, true);
 		DialogLauncher.ShowDialogSafely(
-			() => new AustralianDividendWindow2(GetUserSession(), dataHolder.GetSplits().Incomes()),
+			() => new NewAustralianDividendWindow(GetUserSession(), dataHolder.GetSplits().Incomes()),
 			GetHost().GetOwnerWindow());
 	}
 

@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("NewAustralianDividend")]
-public sealed class AustralianDividendWindow2 : WizardWindowBase, AustralianDividendModel, IRecordCounter, IReferenceDataListener, IViewHost2
+public sealed class NewAustralianDividendWindow : WizardWindowBase, AustralianDividendModel, IRecordCounter, IReferenceDataListener, IViewHost2
 {
   /// <summary>
   /// Created once in the constructor and returned by ViewModel(), so the DataContext and every
@@ -11,7 +11,7 @@ public sealed class AustralianDividendWindow2 : WizardWindowBase, AustralianDivi
   /// </summary>
   readonly AustralianDividendPage viewModel;
 
-  public AustralianDividendWindow2(UserSession session, IObjectCollection<AustralianDividendObject> dividendsNewEditRow)
+  public NewAustralianDividendWindow(UserSession session, IObjectCollection<AustralianDividendObject> dividendsNewEditRow)
   {
     viewModel = new AustralianDividendPage(this, session, dividendsNewEditRow);
 

@@ -713,7 +713,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     {
         DialogLauncher.ShowDialogSafely(() =>
         {
-            AustralianDividendWindow2 Window = new AustralianDividendWindow2(GetUserSession(), UserData.GetSplits().Incomes());
+            NewAustralianDividendWindow Window = new NewAustralianDividendWindow(GetUserSession(), UserData.GetSplits().Incomes());
             // The market is set before the ticker so the window's first page opens on the ticker's
             // own market.
             Window.ViewModel().IncomeWindowPageOneModel.SelectedMarketObject = StockTicker.MarketObject;

@@ -326,7 +326,7 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
         {
             // The window receives the splits from the new session that also holds the ticker
             // object.
-            var window = new AustralianDividendWindow2(GetUserSession(), session.GetSplits().Incomes());
+            var window = new NewAustralianDividendWindow(GetUserSession(), session.GetSplits().Incomes());
 
             window.ViewModel().IncomeWindowPageOneModel.SelectedMarketObject = stockTickerObject.MarketObject;
             window.ViewModel().AustralianDividendObject.StockTickerObject = stockTickerObject;

@@ -46,7 +46,7 @@ namespace Views
             // Each listener callback opens its own dialog with this window as owner; the factory
             // lambda defers construction to the launcher.
             DialogLauncher.ShowDialogSafely(
-                () => new AustralianDividendWindow2(session, dividends),
+                () => new NewAustralianDividendWindow(session, dividends),
                 this);
         }
 
