@@ -7,7 +7,7 @@ using Views;
 /// Interaction logic for the Australian dividend distributions window
 /// </summary>
 [ViewName( "AustralianDividendDistributions" )]
-public sealed partial class AustralianDividendWindow3 : TradeDetailsWindowBase,
+public sealed partial class AustralianDividendDistributionsWindow : TradeDetailsWindowBase,
                                                         IComponentConnector2,
                                                         IPayoutObserver,
                                                         IReferenceDataListener,
@@ -18,7 +18,7 @@ public sealed partial class AustralianDividendWindow3 : TradeDetailsWindowBase,
    /// Builds the view model over the given session and dividend object, then makes it the binding
    /// source.
    /// </summary>
-   public AustralianDividendWindow3( UserSession commandHandlerContext, TypeSafeObjectID<AustralianDividendObject> australianDividendObjectID ) {
+   public AustralianDividendDistributionsWindow( UserSession commandHandlerContext, TypeSafeObjectID<AustralianDividendObject> australianDividendObjectID ) {
       // Must run first so the XAML elements exist before the view model is created with this
       // window.
       InitializeComponent();

@@ -302,7 +302,7 @@ public sealed partial class AustralianDividendsGridView : GridViewPanelBase<Aust
 			// The ID is read before the window factory runs, so the window opens for the row that
 			// was selected at click time.
 			var objectId = GetGrid().SelectedItem.AustralianDividendObject.TypeSafeAustralianDividendObjectID;
-			DialogLauncher.ShowDialogSafely(() => new AustralianDividendWindow3(GetUserSession(), objectId), GetHost().GetOwnerWindow());
+			DialogLauncher.ShowDialogSafely(() => new AustralianDividendDistributionsWindow(GetUserSession(), objectId), GetHost().GetOwnerWindow());
 		}
 	}
 

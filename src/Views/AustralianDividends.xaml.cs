@@ -74,7 +74,7 @@ namespace Views
         public void OnAustralianDividendIdRemoved(UserSession session, TypeSafeObjectID<AustralianDividendObject> dividendId)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new AustralianDividendWindow3(session, dividendId),
+                () => new AustralianDividendDistributionsWindow(session, dividendId),
                 this);
         }
 
