@@ -2,7 +2,7 @@ using PortfolioManager.DatabaseModel;
 using System.Windows.Threading;
 
 [ViewName("NewAlert")]
-public sealed class AlertWindow : Views.BaseWindow2, PageContext, IViewComponent, IReferenceDataListener, IViewHost2 {
+public sealed class AlertWindow : Views.SharedBaseWindow, PageContext, IViewComponent, IReferenceDataListener, IViewHost2 {
     private readonly AlertsPage alertsPage;
 
     public AlertWindow(UserSession session, IObjectCollection<AlertObject> alerts) {

@@ -7,7 +7,7 @@ using Views;
 /// DataContext in the constructor.
 /// </summary>
 [ViewName("EditAlert")]
-public sealed class EditAlertWindow : BaseWindow2, IFormView, IViewComponent, IReferenceDataListener, IViewHost2
+public sealed class EditAlertWindow : SharedBaseWindow, IFormView, IViewComponent, IReferenceDataListener, IViewHost2
 {
     private readonly EditAlertViewModel _ViewModel;
     public EditAlertWindow(UserSession PortfolioManagerState, IPersistentObjectSet<AlertObject> Identifier)

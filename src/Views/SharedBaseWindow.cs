@@ -6,11 +6,11 @@ using System.Windows.Markup;
 
 namespace Views
 {
-    public abstract class BaseWindow2 : TradingDialogs, IViewComponent, IReferenceDataListener, IViewHost2, IComponentConnector
+    public abstract class SharedBaseWindow : TradingDialogs, IViewComponent, IReferenceDataListener, IViewHost2, IComponentConnector
     {
         #region Constructors
 
-        protected BaseWindow2()
+        protected SharedBaseWindow()
         {
             InitializeComponent();
         }
