@@ -9,19 +9,19 @@ using Views;
 [ViewName("NewBoolParameter")]
 public sealed partial class NewBoolParameterWindow : ParameterDialogBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2 {
 
-    private readonly BoolParameterEditor2 _viewModel;
+    private readonly NewBoolParameterViewModel _viewModel;
 
     public NewBoolParameterWindow(UserSession session, IObjectCollection<ParameterBaseObject> col)
     {
         InitializeComponent();
         // InitializeComponent runs first so the controls exist before the view model and
         // DataContext are attached.
-        _viewModel = new BoolParameterEditor2(this, session, col);
+        _viewModel = new NewBoolParameterViewModel(this, session, col);
 
         this.DataContext = GetViewModel();
     }
 
-    public BoolParameterEditor2 GetViewModel() {
+    public NewBoolParameterViewModel GetViewModel() {
         return _viewModel;
     }
 

@@ -1,8 +1,8 @@
 using PortfolioManager.DatabaseModel.Formula;
 
-public sealed class BoolParameterEditor2 : ParameterObjectViewModel<BoolParameterObject>
+public sealed class NewBoolParameterViewModel : ParameterObjectViewModel<BoolParameterObject>
 {
-    public BoolParameterEditor2(IParameterEditor editor, UserSession session, IObjectCollection<ParameterBaseObject> parameters)
+    public NewBoolParameterViewModel(IParameterEditor editor, UserSession session, IObjectCollection<ParameterBaseObject> parameters)
         : base(editor, session, parameters)
     {
     }
