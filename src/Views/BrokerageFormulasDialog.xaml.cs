@@ -32,7 +32,7 @@ namespace Views {
         public void OnBrokerageFormulasLoaded(UserSession session, IObjectCollection<BrokerageFormulaObject> formulas) {
             // Each handler opens its window through ShowDialogSafely with this dialog as owner,
             // passing a factory so the window is only built inside that call.
-            DialogLauncher.ShowDialogSafely(() => new BrokerageFormulaView2(session, formulas), this);
+            DialogLauncher.ShowDialogSafely(() => new NewBrokerageFormulaWindow(session, formulas), this);
         }
 
         public void OnBrokerageFormulasUpdated(UserSession session, IPersistentObjectSet<BrokerageFormulaObject> formulas) {

@@ -5,7 +5,7 @@ namespace Views
 {
     /// <summary>
     /// The brokerage formula manager's "edit" window: BrokerageFormulaEditor's view, the twin of
-    /// BrokerageFormulaView2. No file lays it out, so it has its view model as data context and no
+    /// NewBrokerageFormulaWindow. No file lays it out, so it has its view model as data context and no
     /// content of its own; Refresh closes it.
     /// </summary>
     [ViewName("EditBrokerageFormula")]

@@ -291,7 +291,7 @@ namespace Views
 			UserDataHolder dataHolder = new UserDataHolder(this.PortfolioManagerState.GetUserId(), false, true);
 			IObjectSet<BrokerageFormulaObject> brokerageFormulas = dataHolder.GetBrokerageFormulaCache().GetFormulaQuery();
 			// ShowDialogSafely is modal, so the session is disposed below only after the dialog has closed.
-			DialogLauncher.ShowDialogSafely(() => new BrokerageFormulaView2(this.PortfolioManagerState, brokerageFormulas), owner);
+			DialogLauncher.ShowDialogSafely(() => new NewBrokerageFormulaWindow(this.PortfolioManagerState, brokerageFormulas), owner);
 			dataHolder.GetSession().Dispose();
 		}
 

@@ -7,10 +7,10 @@ using Views;
 /// dispatcher and close it.
 /// </summary>
 [ViewName("NewBrokerageFormula")]
-public sealed class BrokerageFormulaView2 : DialogWindow, EditorContext, IExpenseFormulaObserver, IReferenceDataListener, IViewHost2 {
+public sealed class NewBrokerageFormulaWindow : DialogWindow, EditorContext, IExpenseFormulaObserver, IReferenceDataListener, IViewHost2 {
     private readonly BrokerageFormulaView viewModel;
 
-    public BrokerageFormulaView2(UserSession a, IObjectCollection<BrokerageFormulaObject> b) {
+    public NewBrokerageFormulaWindow(UserSession a, IObjectCollection<BrokerageFormulaObject> b) {
         this.viewModel = new BrokerageFormulaView(this, a, b);
         this.DataContext = this.GetViewModel();
     }
