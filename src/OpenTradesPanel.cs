@@ -672,7 +672,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
         if (OpenTrade is OpenForexTradeObject)
         {
             DialogLauncher.ShowDialogSafely(
-                () => new CloseForexTradeWindow2(GetUserSession(), UserData.GetGroups().GetClosedTrades(), (OpenForexTradeObject)OpenTrade),
+                () => new NewCloseForexTradeWindow(GetUserSession(), UserData.GetGroups().GetClosedTrades(), (OpenForexTradeObject)OpenTrade),
                 GetHost().GetOwnerWindow());
             return;
         }

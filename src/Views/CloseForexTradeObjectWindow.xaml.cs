@@ -14,7 +14,7 @@ using System.Windows;
 namespace Views
 {
     [ViewName("NewCloseForexTrade")]
-    public sealed partial class CloseForexTradeWindow2 : ManagerWindowBase, ITradeEntryForexWindow, IMarginTradeWindow, ICloseTradeWindow, ITradeWindow
+    public sealed partial class NewCloseForexTradeWindow : ManagerWindowBase, ITradeEntryForexWindow, IMarginTradeWindow, ICloseTradeWindow, ITradeWindow
     {
         private readonly IObjectCollection<CloseTradeBaseObject> _session;
         private readonly TradeExpenseRepository _tradeExpenseRepository;
@@ -33,7 +33,7 @@ namespace Views
         private TradeExpenseObject _selectedTradeExpenseObject;
         private TradingNoteObject _selectedTradingNoteObject;
 
-        public CloseForexTradeWindow2(UserSession a, IObjectCollection<CloseTradeBaseObject> b, OpenForexTradeObject o) : base(a, b.GetSession())
+        public NewCloseForexTradeWindow(UserSession a, IObjectCollection<CloseTradeBaseObject> b, OpenForexTradeObject o) : base(a, b.GetSession())
         {
             _businessModelState = new BusinessModelStateImpl(a, Session.GetSession());
             _propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);

@@ -95,7 +95,7 @@ namespace Views
           }
           else if (selectedTradeObject is OpenForexTradeObject openForexTradeObject)
           {
-            DialogLauncher.ShowDialogSafely(() => new CloseForexTradeWindow2(PortfolioManagerState, userData.GetGroups().GetClosedTrades(), openForexTradeObject), this);
+            DialogLauncher.ShowDialogSafely(() => new NewCloseForexTradeWindow(PortfolioManagerState, userData.GetGroups().GetClosedTrades(), openForexTradeObject), this);
           }
           else
           {
