@@ -64,12 +64,12 @@ public sealed class DependencyPropertyRegistrar : TradeGroupSelectionControl
 	});
 }
 [ViewName("EditCsvDataTemplate")]
-public sealed class CsvDataTemplateEditor2 : ImportMappingWindowBase, IEditTemplateView, IImportColumnObserver, IReferenceDataListener, IViewHost2
+public sealed class EditCsvDataTemplateWindow : ImportMappingWindowBase, IEditTemplateView, IImportColumnObserver, IReferenceDataListener, IViewHost2
 {
 	private readonly CsvDataTemplateController controller;
 
 	[SuppressMessage("Microsoft.Usage", "CA2214:DoNotCallOverridableMethodsInConstructors")]
-	public CsvDataTemplateEditor2(UserSession session, IPersistentObjectSet<CsvDataTemplateObject> templates)
+	public EditCsvDataTemplateWindow(UserSession session, IPersistentObjectSet<CsvDataTemplateObject> templates)
 	{
 		// The controller must exist before DataContext is set, because GetViewModel just returns
 		// this field.

@@ -153,7 +153,7 @@ namespace Views
             public IPersistentObjectSet<CsvDataTemplateObject> Templates;
 
             internal Window CreateImportWindow() =>
-            new CsvDataTemplateEditor2(Owner, Templates);
+            new EditCsvDataTemplateWindow(Owner, Templates);
         }
 
         private sealed class TemplateClosure
