@@ -33,7 +33,7 @@ namespace Views
         /// Each callback passes a factory, so the dialog is built only inside
         /// DialogLauncher.ShowDialogSafely, with this window passed alongside.
         /// </summary>
-        public void OnCustomGridsLoaded(UserSession session, IObjectCollection<CustomGridObject> customGridObject) => DialogLauncher.ShowDialogSafely(() => new CustomGridWindow2(session, customGridObject), this);
+        public void OnCustomGridsLoaded(UserSession session, IObjectCollection<CustomGridObject> customGridObject) => DialogLauncher.ShowDialogSafely(() => new NewCustomGridWindow(session, customGridObject), this);
 
         public void OnCustomGridsUpdated(UserSession session, IPersistentObjectSet<CustomGridObject> customGridObjectWithOwner) => DialogLauncher.ShowDialogSafely(() => new CustomGridWindow(session, customGridObjectWithOwner), this);
 

@@ -3,11 +3,11 @@ using PortfolioManager.DatabaseModel;
 using Views;
 
 [ViewName("NewCustomGrid")]
-public sealed class CustomGridWindow2 : DevelopersSettingsEditorView, ICustomGridWindow, ICustomGridColumnObserver, IReferenceDataListener, IViewHost2
+public sealed class NewCustomGridWindow : DevelopersSettingsEditorView, ICustomGridWindow, ICustomGridColumnObserver, IReferenceDataListener, IViewHost2
 {
     private readonly CustomGridView _viewModel;
 
-    public CustomGridWindow2(UserSession session, IObjectCollection<CustomGridObject> gridObjects)
+    public NewCustomGridWindow(UserSession session, IObjectCollection<CustomGridObject> gridObjects)
     {
         _viewModel = new CustomGridView(this, session, gridObjects);
         // The data context is set after the view model exists, so bindings see it from the first
