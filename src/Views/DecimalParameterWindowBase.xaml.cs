@@ -3,9 +3,9 @@ using System.Windows.Threading;
 
 namespace Views
 {
-	public abstract partial class ComponentWindowBase2 : TradingDialogs, IViewHost3, IReferenceDataListener, IViewHost2
+	public abstract partial class DecimalParameterWindowBase : TradingDialogs, IViewHost3, IReferenceDataListener, IViewHost2
 	{
-		protected ComponentWindowBase2()
+		protected DecimalParameterWindowBase()
 		{
 			this.InitializeComponent();
 		}
