@@ -5,7 +5,7 @@ using System.Windows.Threading;
 /// Window that hosts the trade group edit page; the page is its data context.
 /// </summary>
 [ViewName("EditTradeGroup")]
-public sealed class EditTradeGroupWindow : Views.ComponentWindowBase3, IWindowView, IComponentHost, IReferenceDataListener, IViewHost2
+public sealed class EditTradeGroupWindow : Views.TradeGroupWindowBase, IWindowView, IComponentHost, IReferenceDataListener, IViewHost2
 {
     #region Field(s)
 

@@ -6,7 +6,7 @@ using System.Windows.Threading;
 /// Interaction logic for NewTradeGroupWindow.xaml
 /// </summary>
 [ViewName("NewTradeGroup")]
-public sealed partial class NewTradeGroupWindow : Views.ComponentWindowBase3, IViewHost, IComponentHost, IReferenceDataListener, IViewHost2
+public sealed partial class NewTradeGroupWindow : Views.TradeGroupWindowBase, IViewHost, IComponentHost, IReferenceDataListener, IViewHost2
 {
     private readonly TradeGroupReport _viewModel;
 

@@ -2,9 +2,9 @@ using System.Windows;
 
 namespace Views
 {
-    public abstract partial class ComponentWindowBase3 : TradingDialogs, IComponentHost, IBindableView, IDispatcherHost
+    public abstract partial class TradeGroupWindowBase : TradingDialogs, IComponentHost, IBindableView, IDispatcherHost
     {
-        protected ComponentWindowBase3()
+        protected TradeGroupWindowBase()
         {
             // Runs the XAML initialisation shared by all derived component windows before their
             // own constructors.
