@@ -25,10 +25,10 @@ public sealed class BusinessModelStateImpl : IBusinessModelState
         // be set before them.
         _businessModelCache = new EntityCache(Session);
         _options = new DefaultTradeOptions();
-        var cc = new BusinessModelState2(PortfolioManagerState, Session);
+        var cc = new NonConvertingBusinessModelState(PortfolioManagerState, Session);
         // Options is read here, so _options must already be assigned; the quote type is fixed at
         // construction and later option changes are not seen.
-        _currencyConverter = new CurrencyConverter4(cc, Options.GetQuotesType());
+        _currencyConverter = new QuoteSeriesCurrencyConverter(cc, Options.GetQuotesType());
         // Starts with no filter criteria rather than null, so callers can use the list right away.
         _tradeFilterList = new PortfolioFilter(Array.Empty<TradeFilterCriteria>());
         _dataRange = new DateRange();
@@ -40,8 +40,8 @@ public sealed class BusinessModelStateImpl : IBusinessModelState
         _session = new UserDataHolder(PortfolioManagerState.GetUserId(), session, false);
         _businessModelCache = new EntityCache(Session);
         _options = new DefaultTradeOptions();
-        var cc = new BusinessModelState2(PortfolioManagerState, Session);
-        _currencyConverter = new CurrencyConverter4(cc, Options.GetQuotesType());
+        var cc = new NonConvertingBusinessModelState(PortfolioManagerState, Session);
+        _currencyConverter = new QuoteSeriesCurrencyConverter(cc, Options.GetQuotesType());
         _tradeFilterList = new PortfolioFilter(Array.Empty<TradeFilterCriteria>());
         _dataRange = new DateRange();
     }
@@ -52,8 +52,8 @@ public sealed class BusinessModelStateImpl : IBusinessModelState
         _session = new UserDataHolder(PortfolioManagerState.GetUserId(), session, false);
         _businessModelCache = new EntityCache(Session);
         _options = GetOptions(configureOptions);
-        var cc = new BusinessModelState2(PortfolioManagerState, Session);
-        _currencyConverter = new CurrencyConverter4(cc, Options.GetQuotesType());
+        var cc = new NonConvertingBusinessModelState(PortfolioManagerState, Session);
+        _currencyConverter = new QuoteSeriesCurrencyConverter(cc, Options.GetQuotesType());
         _tradeFilterList = new PortfolioFilter(Array.Empty<TradeFilterCriteria>());
         _dataRange = new DateRange();
     }
@@ -64,8 +64,8 @@ public sealed class BusinessModelStateImpl : IBusinessModelState
         _session = new UserDataHolder(PortfolioManagerState.GetUserId(), false, false);
         _businessModelCache = new EntityCache(Session);
         _options = GetOptions(configureOptions);
-        var cc = new BusinessModelState2(PortfolioManagerState, Session);
-        _currencyConverter = new CurrencyConverter4(cc, Options.GetQuotesType());
+        var cc = new NonConvertingBusinessModelState(PortfolioManagerState, Session);
+        _currencyConverter = new QuoteSeriesCurrencyConverter(cc, Options.GetQuotesType());
         _tradeFilterList = new PortfolioFilter(Array.Empty<TradeFilterCriteria>());
         _dataRange = new DateRange();
     }

@@ -4,7 +4,7 @@ using PortfolioManager.BusinessModel;
 /// <summary>
 /// Currency converter that keeps amounts unchanged.
 /// </summary>
-public sealed class CurrencyConverter2 : ICurrencyConverter
+public sealed class IdentityCurrencyConverter : ICurrencyConverter
 {
     /// <summary>
     /// Converts the money into the given currency.

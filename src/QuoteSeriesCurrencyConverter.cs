@@ -10,13 +10,13 @@ using PortfolioManager.TimeSeries;
 /// Converts money using exchange-rate quote series of one quote type. Currency-pair lookups are
 /// cached per instance, misses included.
 /// </summary>
-public sealed class CurrencyConverter4 : ICurrencyConverter
+public sealed class QuoteSeriesCurrencyConverter : ICurrencyConverter
 {
     private readonly IBusinessModelState businessModelState;
     private readonly TickerQuotesType quotesType;
     private readonly Dictionary<TickerKey3, CurrencyConverter3> exchangeRates;
 
-    public CurrencyConverter4(BusinessModelState2 state, TickerQuotesType type)
+    public QuoteSeriesCurrencyConverter(NonConvertingBusinessModelState state, TickerQuotesType type)
     {
         businessModelState = state;
         quotesType = type;

@@ -5,7 +5,7 @@ using Dapper;
 /// Holds shared session state: the two injected session objects plus defaults built once in the
 /// constructor.
 /// </summary>
-public sealed class BusinessModelState2 : PortfolioManager.BusinessModel.IBusinessModelState
+public sealed class NonConvertingBusinessModelState : PortfolioManager.BusinessModel.IBusinessModelState
 {
     private readonly UserSession _portfolioManagerState;
     private readonly UserDataHolder _applicationSession;
@@ -15,14 +15,14 @@ public sealed class BusinessModelState2 : PortfolioManager.BusinessModel.IBusine
     private readonly PortfolioFilter _tradeFilterList;
     private readonly DateRange _dataRange;
 
-    public BusinessModelState2(UserSession portfolioManagerState, UserDataHolder applicationSession)
+    public NonConvertingBusinessModelState(UserSession portfolioManagerState, UserDataHolder applicationSession)
     {
         _portfolioManagerState = portfolioManagerState;
         _applicationSession = applicationSession;
         // The entity cache is built from the same application session that Session exposes.
         _businessModelCache = new EntityCache(applicationSession);
         _dataExtraction = new DefaultTradeOptions();
-        _currencyConverter = new CurrencyConverter2();
+        _currencyConverter = new IdentityCurrencyConverter();
         // Starts with an empty filter list and a default date range; both fields are readonly, so
         // they are never replaced after construction.
         _tradeFilterList = new PortfolioFilter(Array.Empty<TradeFilterCriteria>());
