@@ -43,7 +43,7 @@ public sealed class EntityCache
     private Dictionary<TypeSafeObjectID<IncomeBaseObject>, IncomeModel> incomes;
     private Dictionary<TypeSafeObjectID<PayoutObject>, IncomePayout> payouts;
     private Dictionary<TypeSafeObjectID<OpenTradeQuantityAdjustmentObject>, QuantityAdjustmentViewModel> adjustments;
-    private Dictionary<TypeSafeObjectID<CurrencyConversionMapObject>, CurrencyConverter3> currencyConversionMaps;
+    private Dictionary<TypeSafeObjectID<CurrencyConversionMapObject>, CurrencyConversionMap> currencyConversionMaps;
     private Dictionary<TypeSafeObjectID<TradingNoteObject>, TradingNoteModel> tradingNotes;        
     /// <summary>
     /// Filled only through AddCloseTradeQuantity; no getter here creates these entries.
@@ -87,7 +87,7 @@ public sealed class EntityCache
     public IReadOnlyDictionary<TypeSafeObjectID<IncomeBaseObject>, IncomeModel> GetIncomeBases() => incomes;
     public IReadOnlyDictionary<TypeSafeObjectID<PayoutObject>, IncomePayout> GetPayouts() => payouts;
     public IReadOnlyDictionary<TypeSafeObjectID<OpenTradeQuantityAdjustmentObject>, QuantityAdjustmentViewModel> Adjustments => adjustments;
-    public IReadOnlyDictionary<TypeSafeObjectID<CurrencyConversionMapObject>, CurrencyConverter3> GetCurrencyConversionMaps() => currencyConversionMaps;
+    public IReadOnlyDictionary<TypeSafeObjectID<CurrencyConversionMapObject>, CurrencyConversionMap> GetCurrencyConversionMaps() => currencyConversionMaps;
     public IReadOnlyDictionary<TypeSafeObjectID<TradingNoteObject>, TradingNoteModel> TradingNotes => tradingNotes;
 	
 	public IReadOnlyDictionary<TypeSafeObjectID<CloseTradeQuantityObject>, TradeBase> GetCloseTradeQuantities() => closeTradeBases;
@@ -119,7 +119,7 @@ public sealed class EntityCache
         payouts = new Dictionary<TypeSafeObjectID<PayoutObject>, IncomePayout>();
         adjustments = new Dictionary<TypeSafeObjectID<OpenTradeQuantityAdjustmentObject>, QuantityAdjustmentViewModel>();
         customGridColumns = new Dictionary<TypeSafeObjectID<CustomGridColumnObject>, CustomGridColumn>();
-        currencyConversionMaps = new Dictionary<TypeSafeObjectID<CurrencyConversionMapObject>, CurrencyConverter3>();
+        currencyConversionMaps = new Dictionary<TypeSafeObjectID<CurrencyConversionMapObject>, CurrencyConversionMap>();
         tradingNotes = new Dictionary<TypeSafeObjectID<TradingNoteObject>, TradingNoteModel>();			
         closeTradeBases = new Dictionary<TypeSafeObjectID<CloseTradeQuantityObject>, TradeBase>();
         openTradeBases = new Dictionary<TypeSafeObjectID<OpenTradeBaseObject>, TradeBase>();
@@ -133,7 +133,7 @@ public sealed class EntityCache
     public bool TryGetCurrencyConversionMap(
         IBusinessModelState businessModelState,
         TypeSafeObjectID<CurrencyConversionMapObject> currencyConversionMapId,
-        out CurrencyConverter3 currencyConversionMap)
+        out CurrencyConversionMap currencyConversionMap)
     {
         if (Database.TryGetObject(currencyConversionMapId, out var currencyConversionMapObject))
         {
@@ -150,11 +150,11 @@ public sealed class EntityCache
     /// afterwards; businessModelState is used only on that first call and ignored on later ones.
     /// The same cache-or-create rule holds for every Get* method in this class.
     /// </summary>
-    public CurrencyConverter3 GetCurrencyConversionMap(IBusinessModelState businessModelState, CurrencyConversionMapObject currencyConversionMapObject)
+    public CurrencyConversionMap GetCurrencyConversionMap(IBusinessModelState businessModelState, CurrencyConversionMapObject currencyConversionMapObject)
     {
         if (!currencyConversionMaps.TryGetValue(currencyConversionMapObject.TypeSafeCurrencyConversionMapObjectID, out var currencyConversionMap))
         {
-            currencyConversionMap = new CurrencyConverter3(businessModelState, currencyConversionMapObject);
+            currencyConversionMap = new CurrencyConversionMap(businessModelState, currencyConversionMapObject);
             // Add is reached only after TryGetValue missed, so a duplicate key here would mean the
             // wrapper reports an id different from the one just looked up; Dictionary.Add would
             // then throw ArgumentException.

@@ -46,7 +46,7 @@ public sealed class IdentityCurrencyConverter : ICurrencyConverter
     /// <param name="toCurrency">The target currency.</param>
     /// <param name="exchangeRate">The exchange rate, if found.</param>
     /// <returns><c>true</c> if a rate was found.</returns>
-    public bool TryGetExchangeRate(Currency fromCurrency, Currency toCurrency, out CurrencyConverter3 exchangeRate)
+    public bool TryGetExchangeRate(Currency fromCurrency, Currency toCurrency, out CurrencyConversionMap exchangeRate)
     {
         // A rate is never found, so callers always take their false path and must not read the
         // null rate.

@@ -76,7 +76,7 @@ public interface ICurrencyConverter
     /// </summary>
     Money Convert( Money money, Currency targetCurrency, DateTime dateTime );
     decimal Convert( decimal amount, Currency sourceCurrency, Currency targetCurrency, DateTime dateTime );
-    bool TryGetExchangeRate( Currency sourceCurrency, Currency targetCurrency, out CurrencyConverter3 exchangeRate );
+    bool TryGetExchangeRate( Currency sourceCurrency, Currency targetCurrency, out CurrencyConversionMap exchangeRate );
 }
 
 public enum DataFeedUpdateKind

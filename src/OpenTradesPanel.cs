@@ -372,7 +372,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                 Currency SourceCurrency = Trade.TickerCurrencyConversionRate.SourceCurrency;
                 Currency TargetCurrency = Trade.TickerCurrencyConversionRate.TargetCurrency;
 
-                if (TradeLoader.CurrencyConverter.TryGetExchangeRate(SourceCurrency, TargetCurrency, out CurrencyConverter3 CurrencyConverter))
+                if (TradeLoader.CurrencyConverter.TryGetExchangeRate(SourceCurrency, TargetCurrency, out CurrencyConversionMap CurrencyConverter))
                 {
                     TradeTickers.Add(CurrencyConverter.CurrencyPairTicker.TickerKey, Trade);
                 }
@@ -393,7 +393,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                     Currency SourceCurrency = TradeExpense.ToAccountCurrencyCurrencyConversionRate.BaseCurrency;
                     Currency TargetCurrency = TradeExpense.ToAccountCurrencyCurrencyConversionRate.QuoteCurrency;
 
-                    if (TradeLoader.CurrencyConverter.TryGetExchangeRate(SourceCurrency, TargetCurrency, out CurrencyConverter3 CurrencyConverter))
+                    if (TradeLoader.CurrencyConverter.TryGetExchangeRate(SourceCurrency, TargetCurrency, out CurrencyConversionMap CurrencyConverter))
                     {
                         TradeCommissionTickers.Add(CurrencyConverter.CurrencyPairTicker.TickerKey, TradeExpense);
                         ConversionIsNeeded = true;
@@ -409,7 +409,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
                     Currency TradeCurrency = TradeExpense.ToTradeCurrencyCurrencyConversionRate.BaseCurrency;
                     Currency AccountCurrency = TradeExpense.ToTradeCurrencyCurrencyConversionRate.QuoteCurrency;
 
-                    if (TradeLoader.CurrencyConverter.TryGetExchangeRate(TradeCurrency, AccountCurrency, out CurrencyConverter3 CurrencyConverter))
+                    if (TradeLoader.CurrencyConverter.TryGetExchangeRate(TradeCurrency, AccountCurrency, out CurrencyConversionMap CurrencyConverter))
                     {
                         TradeCommissionTickers.Add(CurrencyConverter.CurrencyPairTicker.TickerKey, TradeExpense);
                     }

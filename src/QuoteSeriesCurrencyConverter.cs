@@ -14,14 +14,14 @@ public sealed class QuoteSeriesCurrencyConverter : ICurrencyConverter
 {
     private readonly IBusinessModelState businessModelState;
     private readonly TickerQuotesType quotesType;
-    private readonly Dictionary<TickerKey3, CurrencyConverter3> exchangeRates;
+    private readonly Dictionary<TickerKey3, CurrencyConversionMap> exchangeRates;
 
     public QuoteSeriesCurrencyConverter(NonConvertingBusinessModelState state, TickerQuotesType type)
     {
         businessModelState = state;
         quotesType = type;
 
-        exchangeRates = new Dictionary<TickerKey3, CurrencyConverter3>();
+        exchangeRates = new Dictionary<TickerKey3, CurrencyConversionMap>();
     }
 
     public Money Convert(Money money, Currency targetCurrency, System.DateTime date)
@@ -71,7 +71,7 @@ public sealed class QuoteSeriesCurrencyConverter : ICurrencyConverter
         return amount;
     }
 
-    public bool TryGetExchangeRate(Currency sourceCurrency, Currency targetCurrency, out CurrencyConverter3 rate)
+    public bool TryGetExchangeRate(Currency sourceCurrency, Currency targetCurrency, out CurrencyConversionMap rate)
     {
         TickerKey3 key = new TickerKey3(sourceCurrency.Code, targetCurrency.Code);
         // Misses are stored as null so later calls skip the map search. Entries are never removed

@@ -7,19 +7,19 @@ using PortfolioManager.DatabaseModel;
 /// <summary>
 ///   Represents a working set of locally maintained conversion rates.
 /// </summary>
-public sealed class CurrencyConverter3 : BusinessModelMember
+public sealed class CurrencyConversionMap : BusinessModelMember
 {
     /// <summary>
-    ///   Construct an instance of <see cref="CurrencyConverter3"/>.
+    ///   Construct an instance of <see cref="CurrencyConversionMap"/>.
     /// </summary>
     /// <param name="businessModelState">
     ///   The <see cref="IBusinessModelState"/> that provides access to the containing model structure.
     /// </param>
     /// <param name="currencyConversionMapObject">
     ///   A <see cref="PortfolioManager.DatabaseModel.CurrencyConversionMapObject"/> that defines the structure to build
-    ///   the <see cref="CurrencyConverter3"/>.
+    ///   the <see cref="CurrencyConversionMap"/>.
     /// </param>
-    public CurrencyConverter3(IBusinessModelState businessModelState, CurrencyConversionMapObject currencyConversionMapObject)
+    public CurrencyConversionMap(IBusinessModelState businessModelState, CurrencyConversionMapObject currencyConversionMapObject)
         : base(businessModelState)
     {
         m_CurrencyConversionMapObject = currencyConversionMapObject;
@@ -118,7 +118,7 @@ public sealed class CurrencyConverter3 : BusinessModelMember
 
     /// <summary>
     ///   The <see cref="PortfolioManager.DatabaseModel.CurrencyConversionMapObject"/> that contains the data that the
-    ///   <see cref="CurrencyConverter3"/> encapsulates.
+    ///   <see cref="CurrencyConversionMap"/> encapsulates.
     /// </summary>
     public CurrencyConversionMapObject CurrencyConversionMapObject
     {
@@ -174,8 +174,8 @@ public sealed class CurrencyConverter3 : BusinessModelMember
     FormulaQuery m_CurrencyConversionFormula;
 
     /// <summary>
-    ///   An override of Equals that returns true if the passed in object is a <see cref="CurrencyConverter3"/>,
-    ///   and the <see cref="CurrencyConversionMapObject"/> is the same database row as the passed <see cref="CurrencyConverter3"/>.
+    ///   An override of Equals that returns true if the passed in object is a <see cref="CurrencyConversionMap"/>,
+    ///   and the <see cref="CurrencyConversionMapObject"/> is the same database row as the passed <see cref="CurrencyConversionMap"/>.
     /// </summary>
     /// <param name="obj">
     ///   A <see cref="Object"/>.
@@ -190,8 +190,8 @@ public sealed class CurrencyConverter3 : BusinessModelMember
         // separate instances.
         if ((obj != null) && (GetType() == obj.GetType()))
         {
-            CurrencyConverter3 newCurrencyConversionMap
-                = (CurrencyConverter3)obj;
+            CurrencyConversionMap newCurrencyConversionMap
+                = (CurrencyConversionMap)obj;
 
             // Equality compares the type safe ID while GetHashCode below uses Oid. Both must name
             // the same row, or equal converters could hash differently.
