@@ -8,7 +8,7 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel
     public CurrencyObjectValidator(CurrencyObject dataObject, bool checkDuplicates)
     {
       string errorSource = string.IsNullOrWhiteSpace(dataObject.Name) ? "Currency" : string.Format("Currency '{0}'", dataObject.Name);
-      if (ValidateObject<CurrencyObject, CurrencyObjectValidator2>(errorSource, dataObject, "Value"))
+      if (ValidateObject<CurrencyObject, CurrencyObjectRules>(errorSource, dataObject, "Value"))
       {
         if (checkDuplicates)
         {

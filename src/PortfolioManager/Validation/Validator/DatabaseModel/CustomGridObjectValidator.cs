@@ -15,7 +15,7 @@ namespace PortfolioManager.Validation.Validator.DatabaseModel
 
             // When the rule-based check on the name fails, the duplicate query is skipped, so an
             // empty or invalid name is never looked up.
-            if (!ValidateObject<CustomGridObject, CustomGridObjectValidator2>(widgetName, cgo, "Name"))
+            if (!ValidateObject<CustomGridObject, CustomGridObjectRules>(widgetName, cgo, "Name"))
             {
                 return;
             }

@@ -9,7 +9,7 @@ namespace PortfolioManager.Validation.Validator.DataFeed.Setting
     {
       // The base settings are validated first; value is then read directly, so a null value is not
       // guarded here.
-      ValidateObject<IDataFeedSettings, DataFeedSettingsValidator2>(nameof(IDataFeedSettings), value, "Value");
+      ValidateObject<IDataFeedSettings, DataFeedSettingsRules>(nameof(IDataFeedSettings), value, "Value");
 
       // Plugin settings are checked by the validator that matches the mode; any other mode value
       // throws rather than passing with no plugin checks.

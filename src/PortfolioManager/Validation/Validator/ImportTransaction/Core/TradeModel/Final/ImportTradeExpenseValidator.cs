@@ -11,7 +11,7 @@ public sealed class ImportTradeExpenseValidator : ValidatorBase
     public ImportTradeExpenseValidator(ImportTradeExpense item)
     {
         string text = string.Format(ResourceStrings.Lookup(-467644385), item.Name);
-        ValidateObject<ImportTradeExpense, ImportTradeExpenseValidator2>(text, item, ResourceStrings.Lookup(-467416225));
+        ValidateObject<ImportTradeExpense, ImportTradeExpenseRules>(text, item, ResourceStrings.Lookup(-467416225));
         if (item.IsTransactionDateTimeDifferent && item.TransactionDateTime < item.ImportTradeBase.TransactionDateTime)
         {
             AddError(text, ResourceStrings.Lookup(-467644381));

@@ -37,14 +37,14 @@ public sealed class ImportOpenShareTradeValidator : ImportTradeBaseValidator<Imp
     }
 }
 
-public sealed class ImportOpenShareMarginTradeValidator : ImportTradeBaseValidator<ImportOpenShareMarginTrade, ImportOpenShareMarginTradeValidator2>
+public sealed class ImportOpenShareMarginTradeValidator : ImportTradeBaseValidator<ImportOpenShareMarginTrade, ImportOpenShareMarginTradeRules>
 {
     public ImportOpenShareMarginTradeValidator(ImportOpenShareMarginTrade item) : base(item)
     {
     }
 }
 
-public sealed class ImportOpenFuturesTradeValidator : ImportTradeBaseValidator<ImportOpenFuturesTrade, ImportOpenFuturesTradeValidator2>
+public sealed class ImportOpenFuturesTradeValidator : ImportTradeBaseValidator<ImportOpenFuturesTrade, ImportOpenFuturesTradeRules>
 {
     public ImportOpenFuturesTradeValidator(ImportOpenFuturesTrade item) : base(item)
     {

@@ -2,9 +2,9 @@ using FluentValidation;
 
 using PortfolioManager.ImportTransaction.Core.TradeModel.Final;
 
-public sealed class ImportTradeExpenseValidator2 : AbstractValidator<ImportTradeExpense>
+public sealed class ImportTradeExpenseRules : AbstractValidator<ImportTradeExpense>
 {
-    public ImportTradeExpenseValidator2()
+    public ImportTradeExpenseRules()
     {
         // These rules run only when this named rule set is chosen.
         RuleSet(ResourceStrings.Lookup(-467416225), DefineRules);

@@ -6,9 +6,9 @@ using System;
 /// Adds positive-value checks to the open margin trade rules, grouped in a named rule set so they
 /// run only when that set is requested.
 /// </summary>
-public sealed class ImportOpenShareMarginTradeValidator2 : OpenMarginTradeValidator<ImportOpenShareMarginTrade>
+public sealed class ImportOpenShareMarginTradeRules : OpenMarginTradeValidator<ImportOpenShareMarginTrade>
 {
-    public ImportOpenShareMarginTradeValidator2() {
+    public ImportOpenShareMarginTradeRules() {
         this.RuleSet(ResourceStrings.Lookup(-467416225), new Action(this.AddPositiveValueRules));
         return;
     }

@@ -6,9 +6,9 @@ using PortfolioManager.DatabaseModel;
 /// a name of 1 to 64 and a code of 1 to 12 characters and a culture name of at most 12, as the
 /// columns allow, and a display precision that is not negative.
 /// </summary>
-public sealed class CurrencyObjectValidator2 : AbstractValidator<CurrencyObject>
+public sealed class CurrencyObjectRules : AbstractValidator<CurrencyObject>
 {
-    public CurrencyObjectValidator2()
+    public CurrencyObjectRules()
     {
         RuleSet("Value", () =>
         {

@@ -6,9 +6,9 @@ using System;
 /// Adds positive-value checks to the open futures trade rules in a named rule set, so they run only
 /// when that set is requested.
 /// </summary>
-public sealed class ImportOpenFuturesTradeValidator2 : OpenMarginTradeValidator<ImportOpenFuturesTrade>
+public sealed class ImportOpenFuturesTradeRules : OpenMarginTradeValidator<ImportOpenFuturesTrade>
 {
-    public ImportOpenFuturesTradeValidator2() {
+    public ImportOpenFuturesTradeRules() {
         this.RuleSet(ResourceStrings.Lookup(-467416225), new Action(this.AddPositiveValueRules));
         return;
     }

@@ -2,9 +2,9 @@ using FluentValidation;
 using FluentValidation.Results;
 using PortfolioManager.DatabaseModel;
 
-public sealed class CustomGridObjectValidator2 : AbstractValidator<CustomGridObject>
+public sealed class CustomGridObjectRules : AbstractValidator<CustomGridObject>
 {
-    public CustomGridObjectValidator2()
+    public CustomGridObjectRules()
     {
         // These rules run only when the "create" rule set is requested; a plain validation call
         // skips them.
