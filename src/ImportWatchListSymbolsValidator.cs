@@ -1,9 +1,9 @@
 using FluentValidation;
 using PortfolioManager.UI.Window.WatchList;
 
-public sealed class ImportTickerSymbolsValidator2 : AbstractValidator<ImportTickerSymbolsFromListModel> {
+public sealed class ImportWatchListSymbolsValidator : AbstractValidator<ImportTickerSymbolsFromListModel> {
     #region Constructors
-    public ImportTickerSymbolsValidator2() {
+    public ImportWatchListSymbolsValidator() {
         // These rules run only when the validator is invoked with this rule set; a plain
         // validation call without the rule set skips them.
         RuleSet(ResourceStrings.Lookup(-467416225), () => {
