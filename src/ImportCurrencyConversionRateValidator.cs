@@ -6,9 +6,9 @@ using PortfolioManager.ImportTransaction.Core.TradeModel.Final;
 /// Rules apply only when this rule set is requested by name; a plain Validate call runs none of
 /// them.
 /// </summary>
-public sealed class CurrencyConversionRateValidator2 : AbstractValidator<CurrencyConversionRate>
+public sealed class ImportCurrencyConversionRateValidator : AbstractValidator<CurrencyConversionRate>
 {
-    public CurrencyConversionRateValidator2()
+    public ImportCurrencyConversionRateValidator()
     {
         RuleSet(ResourceStrings.GetMessage(-467416225), () =>
         {
