@@ -76,8 +76,8 @@ public sealed class ParentChangeRelay<TKey, T> : ChangeTracker<T>, IObjectListSo
             {
                 // For a saved record only current values are shown, while an updated record
                 // further down shows before and after pairs.
-                ChangeRecord2 businessModelAction =
-                    new ChangeRecord2(this.GetCollectionName() + ResourceStrings.Lookup(-467521568) + realName +
+                ChangeSummary businessModelAction =
+                    new ChangeSummary(this.GetCollectionName() + ResourceStrings.Lookup(-467521568) + realName +
                                       ResourceStrings.Lookup(-467521632));
 
                 this.PreviousOrCurrentValues(action.GetOldValues(), businessModelAction.PropertyChanges);
@@ -88,8 +88,8 @@ public sealed class ParentChangeRelay<TKey, T> : ChangeTracker<T>, IObjectListSo
             }
             else if (action.GetState() == SaveState.Updated)
             {
-                ChangeRecord2 businessModelAction =
-                    new ChangeRecord2(this.GetCollectionName() + ResourceStrings.Lookup(-467521568) + realName +
+                ChangeSummary businessModelAction =
+                    new ChangeSummary(this.GetCollectionName() + ResourceStrings.Lookup(-467521568) + realName +
                                       ResourceStrings.Lookup(-467521651));
 
                 this.PreviousValues(action.GetOldValues(), businessModelAction.PropertyChanges);

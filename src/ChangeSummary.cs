@@ -4,7 +4,7 @@ using System.ComponentModel;
 /// <summary>
 /// A change can be tracked
 /// </summary>
-public sealed class ChangeRecord2
+public sealed class ChangeSummary
 {
     private readonly String _description;
     private readonly System.Collections.Generic.Dictionary<String, Object> _propertyChanges;
@@ -12,7 +12,7 @@ public sealed class ChangeRecord2
     /// <summary>
     /// Holds the description and starts with an empty map of property names to values.
     /// </summary>
-    public ChangeRecord2(String description)
+    public ChangeSummary(String description)
     {
         this._description = description;
         this._propertyChanges = new System.Collections.Generic.Dictionary<String, Object>();
