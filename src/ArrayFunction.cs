@@ -60,7 +60,7 @@ internal sealed class ArrayFunction : FunctionBase
         IFunctionInvoker target = thisObject.TryCast<IFunctionInvoker>(ThrowBindTypeError);
         FormulaValue thisArgument = FormulaArguments.At(arguments, 0);
 
-        var boundFunction = new CompositeNode2(GetContext());
+        var boundFunction = new BoundFunction(GetContext());
         boundFunction.SetExtensible(true);
         boundFunction.SetPrimaryTarget(thisObject);
         boundFunction.SetSecondaryTarget(thisArgument);

@@ -2,11 +2,11 @@
 /// Binds a target function and a list of leading arguments, then passes calls and expression
 /// creation on to the target with those arguments joined to the caller's arguments.
 /// </summary>
-internal sealed class CompositeNode2 : FunctionBase, IExpressionCombiner {
+internal sealed class BoundFunction : FunctionBase, IExpressionCombiner {
     private FormulaValue primaryTarget;
     private FormulaValue secondaryTarget;
     private FormulaValue[] items;
-    public CompositeNode2(Context context) : base(context, null, context.Category, false) {
+    public BoundFunction(Context context) : base(context, null, context.Category, false) {
     }
     public FormulaValue GetPrimaryTarget() {
         return primaryTarget;
