@@ -1,7 +1,7 @@
 /// <summary>
 /// Guarded expression; IsNegated inverts the condition.
 /// </summary>
-internal sealed class ConditionalExpression2 : ExpressionLeaf
+internal sealed class GuardedExpression : ExpressionLeaf
 {
     public ComponentBase Component;
     public FieldExpression Condition;
