@@ -2,7 +2,7 @@ using System.Text.RegularExpressions;
 
 /// <summary>
 /// Builds the pattern that finds a value written between an opening and a closing marker, such
-/// as a parameter in a CSV column header. The value is captured in the group CsvColumnMapper2
+/// as a parameter in a CSV column header. The value is captured in the group ColumnToFieldMapBuilder
 /// reads.
 /// </summary>
 public static class RegexFactory

@@ -510,9 +510,9 @@ namespace Views
                         columnResolvers = new Dictionary<string, CsvColumnResolver>();
                     }
 
-                    var columnToFieldMaps = CsvColumnMapper2.BuildColumnMappings(getCsvResult.Value);
-                    CsvColumnMapper2.AssignFieldTypes(columnToFieldMaps);
-                    CsvColumnMapper2.ApplyColumnMetadata(columnToFieldMaps, columnResolvers);
+                    var columnToFieldMaps = ColumnToFieldMapBuilder.BuildColumnMappings(getCsvResult.Value);
+                    ColumnToFieldMapBuilder.AssignFieldTypes(columnToFieldMaps);
+                    ColumnToFieldMapBuilder.ApplyColumnMetadata(columnToFieldMaps, columnResolvers);
 
                     _page1Model.ErrorsByRow = await ValidateRowsAsync(PortfolioManagerState, getCsvResult.Value, columnToFieldMaps, columnResolvers, _cancellationTokenSource.Token);
 

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using PortfolioManager.DatabaseModel.ImportTransaction;
 using PortfolioManager.ImportTransaction.Core;
 
-public sealed class CsvColumnMapper2
+public sealed class ColumnToFieldMapBuilder
 {
     public static IList<ColumnToFieldMap> BuildColumnMappings(DataTable firstRecordDataTable)
     {
