@@ -1,6 +1,6 @@
 using PortfolioManager.DatabaseModel;
 
-public sealed class UserItemDescriptor : CurrencyEditorBase2<IWindowHost>
+public sealed class UserItemDescriptor : UserEditorBase<IWindowHost>
 {
     private readonly IPersistentObjectSet<UserObject> userObjects;
 

@@ -1,7 +1,7 @@
 using System;
 using PortfolioManager.DatabaseModel;
 
-public sealed class UserOwnerViewModel : CurrencyEditorBase2<IUserNoteSource> {
+public sealed class UserOwnerViewModel : UserEditorBase<IUserNoteSource> {
     private readonly IObjectCollection<UserObject> userObject_;
     private readonly UserObject user_;
     public UserOwnerViewModel(IUserNoteSource noteSource, IObjectCollection<UserObject> userObject) : base(noteSource, userObject.GetSession()) {

@@ -4,13 +4,13 @@ using PortfolioManager.Collection.BindingList;
 using PortfolioManager.DatabaseModel;
 using PortfolioManager.Validation.Validator.DatabaseModel;
 
-public abstract class CurrencyEditorBase2<T0> : ViewHolder<T0> where T0 : ICurrencyListener
+public abstract class UserEditorBase<T0> : ViewHolder<T0> where T0 : ICurrencyListener
 {
     private readonly CurrencyCatalog currencyObjectFunctions;
     private readonly IDataSession    dataSession;
     private readonly ICommand        saveCommand, cancelCommand, newCurrencyCommand;
 
-    protected CurrencyEditorBase2(T0 currencyListener, IDataSession dataSession) : base(currencyListener)
+    protected UserEditorBase(T0 currencyListener, IDataSession dataSession) : base(currencyListener)
     {
         this.dataSession = dataSession;
 
