@@ -5,19 +5,19 @@ using System.Windows.Threading;
 [ViewName("EditCurrencyParameter")]
 public sealed partial class EditCurrencyParameterWindow : Views.ParameterViewBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
 {
-    private readonly CurrencyParameterDescriptor2 viewModel;
+    private readonly EditCurrencyParameterViewModel viewModel;
 
     public EditCurrencyParameterWindow(UserSession session, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> parameterObjects)
     {
         this.InitializeComponent();
 
-        this.viewModel = new CurrencyParameterDescriptor2(this, session, parameterObjects);
+        this.viewModel = new EditCurrencyParameterViewModel(this, session, parameterObjects);
 
         // Bound only once the view model exists.
         this.DataContext = this.GetViewModel();
     }
 
-    public CurrencyParameterDescriptor2 GetViewModel()
+    public EditCurrencyParameterViewModel GetViewModel()
     {
         return this.viewModel;
     }
