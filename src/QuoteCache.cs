@@ -24,7 +24,7 @@ public sealed class QuoteCache
     [JsonProperty("Meta Data")]
     public TimeSeriesMetadata MetaData { get; set; }
 
-    public Dictionary<DateTime, DailyPriceBar2> RealtimeQuoteByDate { get; set; }
+    public Dictionary<DateTime, IntradayPriceBar> RealtimeQuoteByDate { get; set; }
 
     /// <summary>
     /// Runs after Json.NET fills the extension data, so every unmatched property is available here.
@@ -38,12 +38,12 @@ public sealed class QuoteCache
             // ignored.
             if (!kvp.Key.StartsWith(ResourceStrings.Lookup(-467406609))) continue;
 
-            RealtimeQuoteByDate = _additionalData[kvp.Key].ToObject<Dictionary<DateTime, DailyPriceBar2>>();
+            RealtimeQuoteByDate = _additionalData[kvp.Key].ToObject<Dictionary<DateTime, IntradayPriceBar>>();
             return;
         }
 
         // No matching key leaves an empty dictionary rather than null, so callers can enumerate
         // without a check.
-        RealtimeQuoteByDate = new Dictionary<DateTime, DailyPriceBar2>();
+        RealtimeQuoteByDate = new Dictionary<DateTime, IntradayPriceBar>();
     }
 }

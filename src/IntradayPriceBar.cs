@@ -4,7 +4,7 @@ using Newtonsoft.Json;
 /// Json.NET maps each numbered feed key to a property by name; renaming a property leaves the
 /// mapping intact.
 /// </summary>
-public sealed class DailyPriceBar2
+public sealed class IntradayPriceBar
 {
     private double open;
     private double high;
