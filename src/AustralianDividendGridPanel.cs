@@ -84,7 +84,7 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
         _customWorkingViewPanelModel = _customGridViewPanelModel.MakeWorkingCopy();
     }
 
-    protected override Optional<ListValuePair<DataRow2<AustralianDividend>, DividendViewModel>> LoadSourceRecords()
+    protected override Optional<ListValuePair<CustomGridRow<AustralianDividend>, DividendViewModel>> LoadSourceRecords()
     {
         // Read into a local so the whole load uses one snapshot even if a later refresh replaces
         // the field.
@@ -111,18 +111,18 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
             return OptionFactory.GetSharedInstance();
         }
 
-        return new ListValuePair<DataRow2<AustralianDividend>, DividendViewModel>(CreateCustomGridRows(sessionDataSource, customGridObject), DividendViewModel.CreateDefault());
+        return new ListValuePair<CustomGridRow<AustralianDividend>, DividendViewModel>(CreateCustomGridRows(sessionDataSource, customGridObject), DividendViewModel.CreateDefault());
     }
 
     /// <summary>
     /// Builds one row per dividend, with one calculated value per custom column in column order.
     /// </summary>
-    private static System.Collections.Generic.IReadOnlyList<DataRow2<AustralianDividend>> CreateCustomGridRows(BusinessModelStateImpl sessionDataSource, CustomGridObject customGridObject)
+    private static System.Collections.Generic.IReadOnlyList<CustomGridRow<AustralianDividend>> CreateCustomGridRows(BusinessModelStateImpl sessionDataSource, CustomGridObject customGridObject)
     {
         var relateModelList = new AustralianDividendsList(sessionDataSource,
             sessionDataSource.Session.UserObject.CurrencyObject);
 
-        var list = new ResultList<DataRow2<AustralianDividend>>();
+        var list = new ResultList<CustomGridRow<AustralianDividend>>();
 
         var workingCustomGridContent = new CustomGridBinding(sessionDataSource, customGridObject);
         // Sorted and buffered once so every row's values line up with the same column positions.
@@ -133,7 +133,7 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
         {
             var outputValues = CreateOutputValues(orderedColumnCollection, relateModelObject);
 
-            var relateGridRowObject = new DataRow2<AustralianDividend>(relateModelObject, outputValues);
+            var relateGridRowObject = new CustomGridRow<AustralianDividend>(relateModelObject, outputValues);
             list.Add(relateGridRowObject);
         }
 

@@ -13,7 +13,7 @@ public abstract class CustomGridPresenter< T> : GridViewPanelBase< RecordView< T
 	private readonly ItemCollection2< RecordView< T>> _items;
 	private readonly TypeSafeObjectID< CustomGridObject> _customGridObjectID;
 	
-	protected abstract Optional< ListValuePair< DataRow2< T>, DividendViewModel>> LoadSourceRecords();
+	protected abstract Optional< ListValuePair< CustomGridRow< T>, DividendViewModel>> LoadSourceRecords();
 	////////////////////////////////////////////////////////////////////////////////////////////
 	protected CustomGridPresenter( DocumentPanelManager panelManager, UserSession session, TypeSafeObjectID< CustomGridObject> customGridObjectID) : base( panelManager, session, string.Format( ResourceStrings.Lookup( -467574756), customGridObjectID.Oid)) {
 		_items = new ItemCollection2< RecordView< T>>();
@@ -171,7 +171,7 @@ public abstract class CustomGridPresenter< T> : GridViewPanelBase< RecordView< T
 		}
 	}
 	////////////////////////////////////////////////////////////////////////////////////////////
-	private Result< RecordView< T>> createRecord( DataRow2< T> row) {
+	private Result< RecordView< T>> createRecord( CustomGridRow< T> row) {
 		var record = new RecordView< T>( row.GetSource());
 		var error = applyValues( record, row.Data);
 		if ( error.HasValue()) { return error.Value; }

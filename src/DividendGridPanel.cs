@@ -94,7 +94,7 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
     }
 
     /// <inheritdoc />
-    protected override Optional<ListValuePair<DataRow2<Dividend>, DividendViewModel>> LoadSourceRecords()
+    protected override Optional<ListValuePair<CustomGridRow<Dividend>, DividendViewModel>> LoadSourceRecords()
     {
         var dataSourceRange = new BusinessModelStateImpl(GetUserSession());
         
@@ -116,13 +116,13 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
         }
 
         var filtered = MakeFilteredModel(dataSourceRange, dbGridObject);
-        return new ListValuePair<DataRow2<Dividend>, DividendViewModel>(filtered, DividendViewModel.CreateDefault());
+        return new ListValuePair<CustomGridRow<Dividend>, DividendViewModel>(filtered, DividendViewModel.CreateDefault());
     }
     
-    private static IReadOnlyList<DataRow2<Dividend>> MakeFilteredModel(BusinessModelStateImpl dataSourceRange, CustomGridObject dbGridObject)
+    private static IReadOnlyList<CustomGridRow<Dividend>> MakeFilteredModel(BusinessModelStateImpl dataSourceRange, CustomGridObject dbGridObject)
     {
         var loader = new BusinessModelLoader(dataSourceRange, dataSourceRange.Session.UserObject.CurrencyObject);
-        var result = new ResultList<DataRow2<Dividend>>();
+        var result = new ResultList<CustomGridRow<Dividend>>();
         var customGrids = new CustomGridBinding(dataSourceRange, dbGridObject);
         // Columns are sorted by Order once and buffered, so every row uses the same column
         // sequence.
@@ -132,7 +132,7 @@ public sealed partial class DividendGridPanel : CustomGridPresenter<Dividend>
         {
             var model = loader.BusinessModels[i];
             var outcome = CustomModelGridConfigParameterConverter(visibleColumnsInOrder, model);
-            var converted = new DataRow2<Dividend>(model, outcome);
+            var converted = new CustomGridRow<Dividend>(model, outcome);
             result.Add(converted);
         }
 

@@ -126,7 +126,7 @@ public sealed partial class TradeGridTarget : BasicTradeGridViewPanel<TickerKey,
 	}
 
 
-	protected override Optional<ListValuePair<DataRow2<TradeBase>, DividendViewModel>> LoadTrades()
+	protected override Optional<ListValuePair<CustomGridRow<TradeBase>, DividendViewModel>> LoadTrades()
 	{
 		var state = new BusinessModelStateImpl(GetUserSession(), cs =>
 		{
@@ -158,14 +158,14 @@ public sealed partial class TradeGridTarget : BasicTradeGridViewPanel<TickerKey,
 			return OptionFactory.GetSharedInstance();
 		}
 
-		return new ListValuePair<DataRow2<TradeBase>, DividendViewModel>(GenerateBusinessObjects(state, gridObject), DividendViewModel.CreateEmpty());
+		return new ListValuePair<CustomGridRow<TradeBase>, DividendViewModel>(GenerateBusinessObjects(state, gridObject), DividendViewModel.CreateEmpty());
 	}
 
 
-	private static IReadOnlyList<DataRow2<TradeBase>> GenerateBusinessObjects(BusinessModelStateImpl state, CustomGridObject gridObject)
+	private static IReadOnlyList<CustomGridRow<TradeBase>> GenerateBusinessObjects(BusinessModelStateImpl state, CustomGridObject gridObject)
 	{
 		var openTrades = new TradesList(state, state.Session.UserObject.CurrencyObject);
-		var bindingItems = new ResultList<DataRow2<TradeBase>>();
+		var bindingItems = new ResultList<CustomGridRow<TradeBase>>();
 
 		var polls = new CustomGridBinding(state, gridObject);
 		// Columns are sorted by Order once, so index i of every value array matches the same
@@ -177,7 +177,7 @@ public sealed partial class TradeGridTarget : BasicTradeGridViewPanel<TickerKey,
 			var trade = openTrades.BusinessModels[i];
 
 			var values = GenerateBusinessValues(cache, trade);
-			var bindignItem = new DataRow2<TradeBase>(trade, values);
+			var bindignItem = new CustomGridRow<TradeBase>(trade, values);
 
 			bindingItems.Add(bindignItem);
 		}

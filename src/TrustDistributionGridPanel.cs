@@ -89,7 +89,7 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
         cw = model.MakeWorkingCopy();
     }
 
-    protected override Optional<ListValuePair<DataRow2<TrustDistribution>, DividendViewModel>> LoadSourceRecords()
+    protected override Optional<ListValuePair<CustomGridRow<TrustDistribution>, DividendViewModel>> LoadSourceRecords()
     {
         var scope = new BusinessModelStateImpl(GetUserSession());
 
@@ -118,14 +118,14 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
             return OptionFactory.GetSharedInstance();
         }
 
-        return new ListValuePair<DataRow2<TrustDistribution>, DividendViewModel>(GetRowDatas(scope, customTrustDistributionGridObject), DividendViewModel.CreateDefault());
+        return new ListValuePair<CustomGridRow<TrustDistribution>, DividendViewModel>(GetRowDatas(scope, customTrustDistributionGridObject), DividendViewModel.CreateDefault());
     }
 
-    private static IReadOnlyList<DataRow2<TrustDistribution>> GetRowDatas(BusinessModelStateImpl scope, CustomGridObject gridGridObject)
+    private static IReadOnlyList<CustomGridRow<TrustDistribution>> GetRowDatas(BusinessModelStateImpl scope, CustomGridObject gridGridObject)
     {
         var trustFundDividendList = new TrustDistributionsList(scope, scope.Session.UserObject.CurrencyObject);
 
-        var result = new ResultList<DataRow2<TrustDistribution>>();
+        var result = new ResultList<CustomGridRow<TrustDistribution>>();
 
         var cgc = new CustomGridBinding(scope, gridGridObject);
 
@@ -139,7 +139,7 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
 
             var columeValueList = GetColumnValues(customGridColumellistSorted, td); 
 
-            var rd = new DataRow2<TrustDistribution>(td, columeValueList);
+            var rd = new CustomGridRow<TrustDistribution>(td, columeValueList);
             result.Add(rd);
         }
 

@@ -32,7 +32,7 @@ public sealed class TradeExpenseGridTarget : CustomGridPresenter<ITradeExpense>
         viewState = model.MakeWorkingCopy();
     }
 
-    protected override Optional<ListValuePair<DataRow2<ITradeExpense>, DividendViewModel>> LoadSourceRecords()
+    protected override Optional<ListValuePair<CustomGridRow<ITradeExpense>, DividendViewModel>> LoadSourceRecords()
     {
         var state = new BusinessModelStateImpl(GetUserSession());
         if (!viewState.GetShowAll())
@@ -55,7 +55,7 @@ public sealed class TradeExpenseGridTarget : CustomGridPresenter<ITradeExpense>
 
         var expenses = new TradeExpenseProvider(state);
         var columns = new CustomGridBinding(state, customGridObject).BusinessModels.OrderBy(column => column.Order).ToBufferedList();
-        var rows = new ResultList<DataRow2<ITradeExpense>>();
+        var rows = new ResultList<CustomGridRow<ITradeExpense>>();
         foreach (ITradeExpense expense in expenses.BusinessModels)
         {
             var values = new Result<object>[columns.Count];
@@ -69,9 +69,9 @@ public sealed class TradeExpenseGridTarget : CustomGridPresenter<ITradeExpense>
                 values[index] = column.CalculatedOutput;
             }
 
-            rows.Add(new DataRow2<ITradeExpense>(expense, values));
+            rows.Add(new CustomGridRow<ITradeExpense>(expense, values));
         }
 
-        return new ListValuePair<DataRow2<ITradeExpense>, DividendViewModel>(rows, DividendViewModel.CreateDefault());
+        return new ListValuePair<CustomGridRow<ITradeExpense>, DividendViewModel>(rows, DividendViewModel.CreateDefault());
     }
 }

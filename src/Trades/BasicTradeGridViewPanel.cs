@@ -20,7 +20,7 @@ public abstract class BasicTradeGridViewPanel<TKey, T> : CustomGridPresenter<T>
         recordsByKey = new Dictionary<TKey, IReadOnlyList<RecordView<T>>>();
     }
 
-    protected abstract Optional<ListValuePair<DataRow2<T>, DividendViewModel>> LoadTrades();
+    protected abstract Optional<ListValuePair<CustomGridRow<T>, DividendViewModel>> LoadTrades();
 
     /// <summary>
     /// Takes the settings a load reads; runs as each load starts, before the rows are asked for.
@@ -29,7 +29,7 @@ public abstract class BasicTradeGridViewPanel<TKey, T> : CustomGridPresenter<T>
     {
     }
 
-    protected override sealed Optional<ListValuePair<DataRow2<T>, DividendViewModel>> LoadSourceRecords()
+    protected override sealed Optional<ListValuePair<CustomGridRow<T>, DividendViewModel>> LoadSourceRecords()
     {
         return LoadTrades();
     }
