@@ -39,7 +39,7 @@ internal sealed class ArrayConstructor : FunctionBase, IExpressionCombiner
         if (arguments.Length == 1 && arguments[0].IsNumber())
         {
             // new Array(3): the length, not an element; it must be a whole number a length holds.
-            var length = DecimalConverter2.ToUInt32(arguments[0]);
+            var length = FormulaTypeConversion.ToUInt32(arguments[0]);
             if (length != arguments[0].ToNumber())
             {
                 throw new ErrorDetailException(GetContext().lad());
@@ -71,7 +71,7 @@ internal sealed class ArrayPrototype : FormulaExpression
     public FormulaValue Push(FormulaExpression target, FormulaValue[] values)
     {
         var lengthName = ResourceStrings.Lookup(-467440394);
-        uint length = DecimalConverter2.ToUInt32(target.ResolveName(lengthName));
+        uint length = FormulaTypeConversion.ToUInt32(target.ResolveName(lengthName));
         foreach (var value in values)
         {
             target.SetValue(length, value, true);
@@ -104,7 +104,7 @@ internal sealed class ArrayObject : FormulaExpression
     /// </summary>
     public FormulaValue[] GetElements()
     {
-        var elements = new FormulaValue[DecimalConverter2.ToUInt32(ResolveName(ResourceStrings.Lookup(-467440394)))];
+        var elements = new FormulaValue[FormulaTypeConversion.ToUInt32(ResolveName(ResourceStrings.Lookup(-467440394)))];
         for (uint index = 0; index < elements.Length; index++)
         {
             elements[index] = ResolveIndex(index);

@@ -72,7 +72,7 @@ internal sealed class ArrayFunction : FunctionBase
         {
             // The bound length is the target's length minus the bound arguments, at least 0; a
             // target of length 3 bound with two extra arguments gives 1.
-            double length = DecimalConverter2.ToNumber(targetFunction.ResolveName(ResourceStrings.Lookup(-467440394))) - (arguments.Length - 1);
+            double length = FormulaTypeConversion.ToNumber(targetFunction.ResolveName(ResourceStrings.Lookup(-467440394))) - (arguments.Length - 1);
             boundFunction.FastAddProperty(ResourceStrings.Lookup(-467440394), Math.Max(length, 0d), false, false, false);
         }
         else
@@ -118,7 +118,7 @@ internal sealed class ArrayFunction : FunctionBase
 
         // Reads length, then elements named "0" up to length - 1, so any object with a length
         // works as an argument list.
-        uint length = DecimalConverter2.ToUInt32(argumentObject.ResolveName(ResourceStrings.Lookup(-467440394)));
+        uint length = FormulaTypeConversion.ToUInt32(argumentObject.ResolveName(ResourceStrings.Lookup(-467440394)));
         var items = new List<FormulaValue>();
         for (int index = 0; index < length; index++)
         {

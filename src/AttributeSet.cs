@@ -178,17 +178,17 @@ public partial class AttributeSet {
         // null, which later reads as "unspecified" rather than false.
         AttributeSet result = new AttributeSet();
         if (expression.HasProperty(ResourceStrings.Lookup(-467419899))) {
-            result.SetCreditFlag(new System.Nullable<bool>(DecimalConverter2.ToBoolean(expression.GetProperty(ResourceStrings.Lookup(-467419899)))));
+            result.SetCreditFlag(new System.Nullable<bool>(FormulaTypeConversion.ToBoolean(expression.GetProperty(ResourceStrings.Lookup(-467419899)))));
         }
         if (expression.HasProperty(ResourceStrings.Lookup(-467419862))) {
-            result.SetIsExempt(new System.Nullable<bool>(DecimalConverter2.ToBoolean(expression.GetProperty(ResourceStrings.Lookup(-467419862)))));
+            result.SetIsExempt(new System.Nullable<bool>(FormulaTypeConversion.ToBoolean(expression.GetProperty(ResourceStrings.Lookup(-467419862)))));
         }
         if (hasValue) {
             FormulaValue value = expression.GetProperty(ResourceStrings.Lookup(-467419778));
             result.Value = value;
         }
         if (expression.HasProperty(ResourceStrings.Lookup(-467419894))) {
-            result.SetIsIncluded(new System.Nullable<bool>(DecimalConverter2.ToBoolean(expression.GetProperty(ResourceStrings.Lookup(-467419894)))));
+            result.SetIsIncluded(new System.Nullable<bool>(FormulaTypeConversion.ToBoolean(expression.GetProperty(ResourceStrings.Lookup(-467419894)))));
         }
         if (hasFranked) {
             FormulaValue franked = expression.GetProperty(ResourceStrings.Lookup(-467420173));

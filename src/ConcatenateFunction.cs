@@ -31,7 +31,7 @@ internal sealed partial class ConcatenateFunction : FunctionBase, IExpressionCom
   {
     var characters = new char[arguments.Length];
     for (var index = 0; index < characters.Length; index++)
-      characters[index] = (char)DecimalConverter2.ToNumber(FormulaArguments.GetItem(arguments, index));
+      characters[index] = (char)FormulaTypeConversion.ToNumber(FormulaArguments.GetItem(arguments, index));
     return (FormulaValue)new string(characters);
   }
 
@@ -42,7 +42,7 @@ internal sealed partial class ConcatenateFunction : FunctionBase, IExpressionCom
     if (arguments.Length == 0)
       return FormulaValue.Empty;
 
-    return (FormulaValue)DecimalConverter2.ToText(FormulaArguments.GetItem(arguments, 0));
+    return (FormulaValue)FormulaTypeConversion.ToText(FormulaArguments.GetItem(arguments, 0));
   }
 
   public FormulaExpression Create(FormulaValue[] arguments)
@@ -76,7 +76,7 @@ internal sealed partial class ConcatenateFunction : FunctionBase, IExpressionCom
     }
     else
     {
-      var text = DecimalConverter2.ToText(value);
+      var text = FormulaTypeConversion.ToText(value);
       source.SetSource((FormulaValue)text);
       source.DefineProperty(ResourceStrings.Lookup(-467440394), (FormulaValue)text.Length, false, false, false);
     }

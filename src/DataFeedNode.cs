@@ -40,7 +40,7 @@ internal sealed partial class DataFeedNode : FunctionBase, IExpressionCombiner
         detail.SetIsReadOnly(true);
         if (!FormulaArguments.GetItem(args, 0).IsEmpty())
         {
-            detail.SetParameter(ResourceStrings.Lookup(-467442399), (FormulaValue)DecimalConverter2.ToText(FormulaArguments.GetItem(args, 0)), false);
+            detail.SetParameter(ResourceStrings.Lookup(-467442399), (FormulaValue)FormulaTypeConversion.ToText(FormulaArguments.GetItem(args, 0)), false);
         }
         return detail;
     }

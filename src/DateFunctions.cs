@@ -111,7 +111,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
                 return first.yph();
             }
 
-            var primitive = DecimalConverter2.Coerce(first, ConvertOption.None);
+            var primitive = FormulaTypeConversion.Coerce(first, ConvertOption.None);
 
             // When it is a string, the value goes through ParseDate; otherwise its number is used
             // directly as milliseconds.
@@ -123,7 +123,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
                 return this.ToDateValue(parsed);
             }
 
-            return this.ToDateValue(DecimalConverter2.ToDouble(primitive));
+            return this.ToDateValue(FormulaTypeConversion.ToDouble(primitive));
         }
 
         double time = this.ComputeTime(arguments, false);
@@ -176,7 +176,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     private FormulaValue ParseDate(FormulaValue thisValue,
                                    FormulaValue[] arguments)
     {
-        string text = DecimalConverter2.ToText(FormulaArguments.fdc(arguments, 0));
+        string text = FormulaTypeConversion.ToText(FormulaArguments.fdc(arguments, 0));
 
         DateTime parsed;
 
@@ -261,7 +261,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         // the whole result NaN before any field is read.
         for (int index = 0; index < arguments.Length; index++)
         {
-            double number = DecimalConverter2.ToDouble(FormulaArguments.fdc(arguments, index));
+            double number = FormulaTypeConversion.ToDouble(FormulaArguments.fdc(arguments, index));
 
             if (double.IsNaN(number) || number > int.MaxValue || number < int.MinValue)
             {
@@ -269,15 +269,15 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
             }
         }
 
-        double year = DecimalConverter2.ToWholeDouble(FormulaArguments.fdc(arguments, 0));
-        double month = DecimalConverter2.ToWholeDouble(FormulaArguments.fdc(arguments, 1));
+        double year = FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 0));
+        double month = FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 1));
         // Missing trailing parts default to day 1 and zero time, so two arguments, year and month,
         // are enough.
-        double day = arguments.Length > 2 ? DecimalConverter2.ToWholeDouble(FormulaArguments.fdc(arguments, 2)) : 1d;
-        double hours = arguments.Length > 3 ? DecimalConverter2.ToWholeDouble(FormulaArguments.fdc(arguments, 3)) : 0d;
-        double minutes = arguments.Length > 4 ? DecimalConverter2.ToWholeDouble(FormulaArguments.fdc(arguments, 4)) : 0d;
-        double seconds = arguments.Length > 5 ? DecimalConverter2.ToWholeDouble(FormulaArguments.fdc(arguments, 5)) : 0d;
-        double milliseconds = arguments.Length > 6 ? DecimalConverter2.ToWholeDouble(FormulaArguments.fdc(arguments, 6)) : 0d;
+        double day = arguments.Length > 2 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 2)) : 1d;
+        double hours = arguments.Length > 3 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 3)) : 0d;
+        double minutes = arguments.Length > 4 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 4)) : 0d;
+        double seconds = arguments.Length > 5 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 5)) : 0d;
+        double milliseconds = arguments.Length > 6 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 6)) : 0d;
 
         // Years 0 to 99 are read as 1900 to 1999: 95 becomes 1995, while 100 stays 100.
         if (year >= 0d && year <= 99d)

@@ -8,31 +8,31 @@ internal sealed class DynamicArithmetic
 {
 	public static FormulaValue Add(FormulaValue lhs, FormulaValue rhs)
 	{
-		FormulaValue a = DecimalConverter2.ToPrimitive(lhs, ConvertOption.Default);
-		FormulaValue b = DecimalConverter2.ToPrimitive(rhs, ConvertOption.Default);
+		FormulaValue a = FormulaTypeConversion.ToPrimitive(lhs, ConvertOption.Default);
+		FormulaValue b = FormulaTypeConversion.ToPrimitive(rhs, ConvertOption.Default);
 		// If either side is text the result is concatenation, so 1 + "2" gives "12" and not 3.
 		if (a.IsString() || b.IsString())
 		{
-			return (FormulaValue)(DecimalConverter2.ToText(a) + DecimalConverter2.ToText(b));
+			return (FormulaValue)(FormulaTypeConversion.ToText(a) + FormulaTypeConversion.ToText(b));
 		}
 		// One decimal operand pulls the whole operation into decimal, so 0.1m + 0.2 is computed in
 		// decimal.
 		if (a.IsDecimal() || b.IsDecimal())
 		{
-			return (FormulaValue)(DecimalConverter2.ToDecimal(a) + DecimalConverter2.ToDecimal(b));
+			return (FormulaValue)(FormulaTypeConversion.ToDecimal(a) + FormulaTypeConversion.ToDecimal(b));
 		}
-		return (FormulaValue)(DecimalConverter2.ToDouble(a) + DecimalConverter2.ToDouble(b));
+		return (FormulaValue)(FormulaTypeConversion.ToDouble(a) + FormulaTypeConversion.ToDouble(b));
 	}
 
 	public static FormulaValue Subtract(FormulaValue lhs, FormulaValue rhs)
 	{
-		FormulaValue a = DecimalConverter2.ToPrimitive(lhs, ConvertOption.Default);
-		FormulaValue b = DecimalConverter2.ToPrimitive(rhs, ConvertOption.Default);
+		FormulaValue a = FormulaTypeConversion.ToPrimitive(lhs, ConvertOption.Default);
+		FormulaValue b = FormulaTypeConversion.ToPrimitive(rhs, ConvertOption.Default);
 		if (a.IsDecimal() || b.IsDecimal())
 		{
-			return (FormulaValue)(DecimalConverter2.ToDecimal(a) - DecimalConverter2.ToDecimal(b));
+			return (FormulaValue)(FormulaTypeConversion.ToDecimal(a) - FormulaTypeConversion.ToDecimal(b));
 		}
-		return (FormulaValue)(DecimalConverter2.ToDouble(a) - DecimalConverter2.ToDouble(b));
+		return (FormulaValue)(FormulaTypeConversion.ToDouble(a) - FormulaTypeConversion.ToDouble(b));
 	}
 
 	public static FormulaValue Multiply(FormulaValue lhs, FormulaValue rhs)
@@ -43,13 +43,13 @@ internal sealed class DynamicArithmetic
 		{
 			return StoreDefaults.DefaultSortOrder;
 		}
-		FormulaValue a = DecimalConverter2.ToPrimitive(lhs, ConvertOption.Default);
-		FormulaValue b = DecimalConverter2.ToPrimitive(rhs, ConvertOption.Default);
+		FormulaValue a = FormulaTypeConversion.ToPrimitive(lhs, ConvertOption.Default);
+		FormulaValue b = FormulaTypeConversion.ToPrimitive(rhs, ConvertOption.Default);
 		if (a.IsDecimal() || b.IsDecimal())
 		{
-			return (FormulaValue)(DecimalConverter2.ToDecimal(a) * DecimalConverter2.ToDecimal(b));
+			return (FormulaValue)(FormulaTypeConversion.ToDecimal(a) * FormulaTypeConversion.ToDecimal(b));
 		}
-		return (FormulaValue)(DecimalConverter2.ToDouble(a) * DecimalConverter2.ToDouble(b));
+		return (FormulaValue)(FormulaTypeConversion.ToDouble(a) * FormulaTypeConversion.ToDouble(b));
 	}
 
 	public static FormulaValue Divide(FormulaValue lhs, FormulaValue rhs)
@@ -58,16 +58,16 @@ internal sealed class DynamicArithmetic
 		{
 			return StoreDefaults.DefaultSortOrder;
 		}
-		FormulaValue a = DecimalConverter2.ToPrimitive(lhs, ConvertOption.Default);
-		FormulaValue b = DecimalConverter2.ToPrimitive(rhs, ConvertOption.Default);
+		FormulaValue a = FormulaTypeConversion.ToPrimitive(lhs, ConvertOption.Default);
+		FormulaValue b = FormulaTypeConversion.ToPrimitive(rhs, ConvertOption.Default);
 		if (a.IsDecimal() || b.IsDecimal())
 		{
 			// Decimal division by zero throws DivideByZeroException; the zero checks below cover
 			// only the double path.
-			return (FormulaValue)(DecimalConverter2.ToDecimal(a) / DecimalConverter2.ToDecimal(b));
+			return (FormulaValue)(FormulaTypeConversion.ToDecimal(a) / FormulaTypeConversion.ToDecimal(b));
 		}
-		double num = DecimalConverter2.ToDouble(a);
-		double num2 = DecimalConverter2.ToDouble(b);
+		double num = FormulaTypeConversion.ToDouble(a);
+		double num2 = FormulaTypeConversion.ToDouble(b);
 		// The cases below give each NaN, infinity and signed-zero combination an explicit result,
 		// and their order matters.
 		if (double.IsNaN(num2) || double.IsNaN(num))
@@ -124,14 +124,14 @@ internal sealed class DynamicArithmetic
 		{
 			return StoreDefaults.DefaultSortOrder;
 		}
-		FormulaValue a = DecimalConverter2.ToPrimitive(lhs, ConvertOption.Default);
-		FormulaValue b = DecimalConverter2.ToPrimitive(rhs, ConvertOption.Default);
+		FormulaValue a = FormulaTypeConversion.ToPrimitive(lhs, ConvertOption.Default);
+		FormulaValue b = FormulaTypeConversion.ToPrimitive(rhs, ConvertOption.Default);
 		if (a.IsDecimal() || b.IsDecimal())
 		{
 			// Decimal modulo by zero throws; the double path returns NaN instead.
-			return (FormulaValue)(DecimalConverter2.ToDecimal(a) % DecimalConverter2.ToDecimal(b));
+			return (FormulaValue)(FormulaTypeConversion.ToDecimal(a) % FormulaTypeConversion.ToDecimal(b));
 		}
-		return (FormulaValue)(DecimalConverter2.ToDouble(a) % DecimalConverter2.ToDouble(b));
+		return (FormulaValue)(FormulaTypeConversion.ToDouble(a) % FormulaTypeConversion.ToDouble(b));
 	}
 
 	/// <summary>
@@ -158,45 +158,45 @@ internal sealed class DynamicArithmetic
 		// A mix of double and decimal is compared as decimal, so 0.5 and 0.5m are equal.
 		if ((a == ExpressionDefinition.Double && b == ExpressionDefinition.Decimal) || (a == ExpressionDefinition.Decimal && b == ExpressionDefinition.Double))
 		{
-			return LooseEquals((FormulaValue)DecimalConverter2.ToDecimal(lhs), (FormulaValue)DecimalConverter2.ToDecimal(rhs));
+			return LooseEquals((FormulaValue)FormulaTypeConversion.ToDecimal(lhs), (FormulaValue)FormulaTypeConversion.ToDecimal(rhs));
 		}
 		if (a == ExpressionDefinition.Double && b == ExpressionDefinition.String)
 		{
-			return LooseEquals(lhs, (FormulaValue)DecimalConverter2.ToDouble(rhs));
+			return LooseEquals(lhs, (FormulaValue)FormulaTypeConversion.ToDouble(rhs));
 		}
 		if (a == ExpressionDefinition.Decimal && b == ExpressionDefinition.String)
 		{
-			return LooseEquals(lhs, (FormulaValue)DecimalConverter2.ToDecimal(rhs));
+			return LooseEquals(lhs, (FormulaValue)FormulaTypeConversion.ToDecimal(rhs));
 		}
 		if (a == ExpressionDefinition.String && b == ExpressionDefinition.Double)
 		{
-			return LooseEquals((FormulaValue)DecimalConverter2.ToDouble(lhs), rhs);
+			return LooseEquals((FormulaValue)FormulaTypeConversion.ToDouble(lhs), rhs);
 		}
 		if (a == ExpressionDefinition.String && b == ExpressionDefinition.Decimal)
 		{
-			return LooseEquals((FormulaValue)DecimalConverter2.ToDecimal(lhs), rhs);
+			return LooseEquals((FormulaValue)FormulaTypeConversion.ToDecimal(lhs), rhs);
 		}
 		// A boolean is turned into a number and compared again, so true equals 1 and "1".
 		if (a == ExpressionDefinition.Boolean)
 		{
-			return LooseEquals((FormulaValue)DecimalConverter2.ToDouble(lhs), rhs);
+			return LooseEquals((FormulaValue)FormulaTypeConversion.ToDouble(lhs), rhs);
 		}
 		if (b == ExpressionDefinition.Boolean)
 		{
-			return LooseEquals(lhs, (FormulaValue)DecimalConverter2.ToDouble(rhs));
+			return LooseEquals(lhs, (FormulaValue)FormulaTypeConversion.ToDouble(rhs));
 		}
 		if (b == ExpressionDefinition.Reference)
 		{
 			if (a == ExpressionDefinition.String || a == ExpressionDefinition.Double || a == ExpressionDefinition.Decimal)
 			{
-				return LooseEquals(lhs, DecimalConverter2.ToPrimitive(rhs, ConvertOption.Default));
+				return LooseEquals(lhs, FormulaTypeConversion.ToPrimitive(rhs, ConvertOption.Default));
 			}
 		}
 		if (a == ExpressionDefinition.Reference)
 		{
 			if (b == ExpressionDefinition.String || b == ExpressionDefinition.Double || b == ExpressionDefinition.Decimal)
 			{
-				return LooseEquals(DecimalConverter2.ToPrimitive(lhs, ConvertOption.Default), rhs);
+				return LooseEquals(FormulaTypeConversion.ToPrimitive(lhs, ConvertOption.Default), rhs);
 			}
 		}
 		// Any other kind pairing is never equal.
@@ -265,8 +265,8 @@ internal sealed class DynamicArithmetic
 	/// </summary>
 	public static bool StrictEquals(FormulaValue lhs, FormulaValue rhs)
 	{
-		ExpressionDefinition a = DecimalConverter2.GetEffectiveKind(lhs);
-		ExpressionDefinition b = DecimalConverter2.GetEffectiveKind(rhs);
+		ExpressionDefinition a = FormulaTypeConversion.GetEffectiveKind(lhs);
+		ExpressionDefinition b = FormulaTypeConversion.GetEffectiveKind(rhs);
 		if (a != b)
 		{
 			return false;
@@ -278,7 +278,7 @@ internal sealed class DynamicArithmetic
 		if (a == ExpressionDefinition.Double)
 		{
 			double num = lhs.AsDouble();
-			double num2 = DecimalConverter2.ToDouble(rhs);
+			double num2 = FormulaTypeConversion.ToDouble(rhs);
 			// Unlike ValuesEqual, NaN equals NaN here.
 			if (double.IsNaN(num))
 			{
@@ -293,7 +293,7 @@ internal sealed class DynamicArithmetic
 		if (a == ExpressionDefinition.Decimal)
 		{
 			decimal num3 = lhs.AsDecimal();
-			decimal num4 = DecimalConverter2.ToDecimal(rhs);
+			decimal num4 = FormulaTypeConversion.ToDecimal(rhs);
 			if (num3.Equals(num4))
 			{
 				return true;
@@ -302,11 +302,11 @@ internal sealed class DynamicArithmetic
 		}
 		if (a == ExpressionDefinition.String)
 		{
-			return lhs.AsString() == DecimalConverter2.ToText(rhs);
+			return lhs.AsString() == FormulaTypeConversion.ToText(rhs);
 		}
 		if (a == ExpressionDefinition.Boolean)
 		{
-			return DecimalConverter2.ToPrimitive(lhs, ConvertOption.Default) == DecimalConverter2.ToPrimitive(rhs, ConvertOption.Default);
+			return FormulaTypeConversion.ToPrimitive(lhs, ConvertOption.Default) == FormulaTypeConversion.ToPrimitive(rhs, ConvertOption.Default);
 		}
 		return lhs == rhs;
 	}
@@ -320,13 +320,13 @@ internal sealed class DynamicArithmetic
 		FormulaValue left, right;
 		if (leftFirst)
 		{
-			left = DecimalConverter2.ToPrimitive(lhs, ConvertOption.PreferNumber);
-			right = DecimalConverter2.ToPrimitive(rhs, ConvertOption.PreferNumber);
+			left = FormulaTypeConversion.ToPrimitive(lhs, ConvertOption.PreferNumber);
+			right = FormulaTypeConversion.ToPrimitive(rhs, ConvertOption.PreferNumber);
 		}
 		else
 		{
-			right = DecimalConverter2.ToPrimitive(rhs, ConvertOption.PreferNumber);
-			left = DecimalConverter2.ToPrimitive(lhs, ConvertOption.PreferNumber);
+			right = FormulaTypeConversion.ToPrimitive(rhs, ConvertOption.PreferNumber);
+			left = FormulaTypeConversion.ToPrimitive(lhs, ConvertOption.PreferNumber);
 		}
 		ExpressionDefinition a = left.GetKind();
 		ExpressionDefinition b = right.GetKind();
@@ -335,12 +335,12 @@ internal sealed class DynamicArithmetic
 		{
 			if (left.IsDecimal() || right.IsDecimal())
 			{
-				decimal num3 = DecimalConverter2.ToDecimal(left);
-				decimal num4 = DecimalConverter2.ToDecimal(right);
+				decimal num3 = FormulaTypeConversion.ToDecimal(left);
+				decimal num4 = FormulaTypeConversion.ToDecimal(right);
 				return (FormulaValue)(!num3.Equals(num4) && num3 < num4);
 			}
-			double num = DecimalConverter2.ToDouble(left);
-			double num2 = DecimalConverter2.ToDouble(right);
+			double num = FormulaTypeConversion.ToDouble(left);
+			double num2 = FormulaTypeConversion.ToDouble(right);
 			// A NaN returns the shared instance in place of true or false, so callers can tell an
 			// unordered comparison apart.
 			if (double.IsNaN(num) || double.IsNaN(num2))
@@ -370,6 +370,6 @@ internal sealed class DynamicArithmetic
 			return (FormulaValue)(num < num2);
 		}
 		// The original operands are used as text here, not the converted ones.
-		return (FormulaValue)(string.CompareOrdinal(DecimalConverter2.ToText(lhs), DecimalConverter2.ToText(rhs)) < 0);
+		return (FormulaValue)(string.CompareOrdinal(FormulaTypeConversion.ToText(lhs), FormulaTypeConversion.ToText(rhs)) < 0);
 	}
 }

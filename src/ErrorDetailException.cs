@@ -65,7 +65,7 @@ internal sealed class ErrorDetailException : Exception
         {
             return null;
         }
-        return DecimalConverter2.ToText(details);
+        return FormulaTypeConversion.ToText(details);
     }
 
     /// <summary>

@@ -26,7 +26,7 @@ internal sealed partial class ExpressionFunction : FormulaExpression
     {
         bcz evaluator = new bcz(this.pku());
         // Only the first argument is used; the second is never read.
-        return evaluator.oyi(DecimalConverter2.zkh(FormulaArguments.fdc(arguments, 0)));
+        return evaluator.oyi(FormulaTypeConversion.zkh(FormulaArguments.fdc(arguments, 0)));
     }
 
     public FormulaValue EvaluateConditional(FormulaValue self, FormulaValue[] arguments)

@@ -25,7 +25,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
             if (!value.yot() && !value.ypc<FormulaNode>())
                 throw new ErrorDetailException(pku().lac());
 
-            decimal amount = DecimalConverter2.zkc(value);
+            decimal amount = FormulaTypeConversion.zkc(value);
             // Zero gets its own fixed text rather than a formatted number.
             if (amount.Equals(decimal.Zero))
                 return (FormulaValue)ResourceStrings.Lookup(-467442431);

@@ -54,7 +54,7 @@ internal abstract class FunctionBase : FormulaExpression, IFunctionInvoker
 		// value.
 		if (!target.yoq())
 		{
-			string message = string.Format(ResourceStrings.Lookup(-467445071), DecimalConverter2.zkh(target));
+			string message = string.Format(ResourceStrings.Lookup(-467445071), FormulaTypeConversion.zkh(target));
 			throw new ErrorDetailException(this.pku().lac(), message);
 		}
 		FormulaExpression targetExpression = target.yph();

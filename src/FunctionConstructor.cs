@@ -55,8 +55,8 @@ internal sealed class FunctionConstructor : FunctionBase, IExpressionCombiner
     /// </summary>
     public FormulaExpression Create(FormulaValue[] arguments)
     {
-        var parameters = string.Join(",", arguments.Take(arguments.Length - 1).Select(DecimalConverter2.ToText));
-        var body = arguments.Length == 0 ? string.Empty : DecimalConverter2.ToText(arguments[arguments.Length - 1]);
+        var parameters = string.Join(",", arguments.Take(arguments.Length - 1).Select(FormulaTypeConversion.ToText));
+        var body = arguments.Length == 0 ? string.Empty : FormulaTypeConversion.ToText(arguments[arguments.Length - 1]);
         var result = new FormulaScript("(function (" + parameters + ") {\n" + body + "\n})").Evaluate();
         if (result.ResultType != Views.ResultKind.Value)
         {

@@ -133,7 +133,7 @@ internal sealed class cxi
         space = Unwrap(space);
         if (space.IsNumber())
         {
-            gap = new string(' ', (int)Math.Max(0d, Math.Min(10d, DecimalConverter2.ToWholeDouble(space))));
+            gap = new string(' ', (int)Math.Max(0d, Math.Min(10d, FormulaTypeConversion.ToWholeDouble(space))));
         }
         else if (space.IsString())
         {
@@ -240,7 +240,7 @@ internal sealed class cxi
     /// </summary>
     private static IEnumerable<string> IndexNames(FormulaExpression value)
     {
-        uint length = DecimalConverter2.ToUInt(value.ResolveName(ResourceStrings.Lookup(-467440394)));
+        uint length = FormulaTypeConversion.ToUInt(value.ResolveName(ResourceStrings.Lookup(-467440394)));
         for (uint index = 0; index < length; index++)
         {
             yield return index.ToString(CultureInfo.InvariantCulture);

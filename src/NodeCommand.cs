@@ -26,12 +26,12 @@ internal sealed class NodeCommand : FunctionBase, IExpressionCombiner
 
     public override FormulaValue Invoke(FormulaValue target, FormulaValue[] arguments)
     {
-        return DecimalConverter2.IsTruthy(FormulaArguments.GetItem(arguments, 0));
+        return FormulaTypeConversion.IsTruthy(FormulaArguments.GetItem(arguments, 0));
     }
 
     public FormulaExpression Create(FormulaValue[] arguments)
     {
-        return Construct(DecimalConverter2.IsTruthy(FormulaArguments.GetItem(arguments, 0)));
+        return Construct(FormulaTypeConversion.IsTruthy(FormulaArguments.GetItem(arguments, 0)));
     }
 
     public MessageEnvelope Construct(bool value)

@@ -27,12 +27,12 @@ internal sealed class NumberConstructor : FunctionBase, IExpressionCombiner
 
     public override FormulaValue Invoke(FormulaValue target, FormulaValue[] arguments)
     {
-        return arguments.Length == 0 ? 0d : DecimalConverter2.ToDouble(arguments[0]);
+        return arguments.Length == 0 ? 0d : FormulaTypeConversion.ToDouble(arguments[0]);
     }
 
     public FormulaExpression Create(FormulaValue[] arguments)
     {
-        return Construct(arguments.Length == 0 ? 0d : DecimalConverter2.ToDouble(arguments[0]));
+        return Construct(arguments.Length == 0 ? 0d : FormulaTypeConversion.ToDouble(arguments[0]));
     }
 
     public DoubleOps Construct(double value)

@@ -44,18 +44,18 @@ internal sealed partial class NumberPrototype : DoubleOps
                         throw new ErrorDetailException(pku().lac());
                     }
 
-                    double number = DecimalConverter2.ToDouble(thisValue);
+                    double number = FormulaTypeConversion.ToDouble(thisValue);
                     if (ReferenceEquals(FormulaArguments.fdc(args, 0), StoreDefaults.DefaultSortOrder))
                     {
-                        return (FormulaValue)DecimalConverter2.ToText((FormulaValue)number);
+                        return (FormulaValue)FormulaTypeConversion.ToText((FormulaValue)number);
                     }
 
                     // Non-finite numbers return as text before the range check, so they never
                     // throw for a bad precision.
-                    double precision = DecimalConverter2.ToWholeDouble(FormulaArguments.fdc(args, 0));
+                    double precision = FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(args, 0));
                     if (double.IsInfinity(number) || double.IsNaN(number))
                     {
-                        return (FormulaValue)DecimalConverter2.ToText((FormulaValue)number);
+                        return (FormulaValue)FormulaTypeConversion.ToText((FormulaValue)number);
                     }
 
                     // Precision must lie between 1 and 21 inclusive.
@@ -84,7 +84,7 @@ internal sealed partial class NumberPrototype : DoubleOps
             throw new ErrorDetailException(pku().lac());
         }
 
-        double number = DecimalConverter2.ToDouble(thisValue);
+        double number = FormulaTypeConversion.ToDouble(thisValue);
         if (double.IsNaN(number))
         {
             return (FormulaValue)ResourceStrings.Lookup(-467444804);
@@ -133,13 +133,13 @@ internal sealed partial class NumberPrototype : DoubleOps
         }
 
         // Digits default to 0 when absent; the allowed range is 0 to 20.
-        int digits = (int)DecimalConverter2.ToWholeDouble(FormulaArguments.fdc(args, 0, (FormulaValue)0));
+        int digits = (int)FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(args, 0, (FormulaValue)0));
         if (digits < 0 || digits > 20)
         {
             throw new ErrorDetailException(pku().lad(), ResourceStrings.Lookup(-467447207));
         }
 
-        double number = DecimalConverter2.ToDouble(thisValue);
+        double number = FormulaTypeConversion.ToDouble(thisValue);
         if (double.IsNaN(number))
         {
             return (FormulaValue)ResourceStrings.Lookup(-467444804);
@@ -163,13 +163,13 @@ internal sealed partial class NumberPrototype : DoubleOps
 
         // Digits default to 16. The format places that many zeros between a looked-up prefix and
         // suffix, so 3 digits gives three zeros.
-        int digits = (int)DecimalConverter2.ToWholeDouble(FormulaArguments.fdc(args, 0, (FormulaValue)16));
+        int digits = (int)FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(args, 0, (FormulaValue)16));
         if (digits < 0 || digits > 20)
         {
             throw new ErrorDetailException(pku().lad(), ResourceStrings.Lookup(-467447207));
         }
 
-        double number = DecimalConverter2.ToDouble(thisValue);
+        double number = FormulaTypeConversion.ToDouble(thisValue);
         if (double.IsNaN(number))
         {
             return (FormulaValue)ResourceStrings.Lookup(-467444804);
@@ -185,7 +185,7 @@ internal sealed partial class NumberPrototype : DoubleOps
         // Radix defaults to 10 when the argument is absent, and must be between 2 and 36.
         int radix = ReferenceEquals(FormulaArguments.fdc(args, 0), FormulaValue.Undefined)
             ? 10
-            : (int)DecimalConverter2.ToWholeDouble(FormulaArguments.fdc(args, 0));
+            : (int)FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(args, 0));
         if (radix < 2 || radix > 36)
         {
             throw new ErrorDetailException(pku().lad(), ResourceStrings.Lookup(-467446830));

@@ -31,12 +31,12 @@ internal sealed class ObjectConstructor : FunctionBase, IExpressionCombiner
         FastAddProperty("getOwnPropertyDescriptor", new DelegateFunction(GetContext(), (thisObject, arguments) =>
         {
             var target = FormulaArguments.GetItem(arguments, 0).TryCast<FormulaExpression>(value => throw new ErrorDetailException(GetContext().GetTypeError()));
-            return AttributeSet.ToPayload(GetContext(), target.Lookup(DecimalConverter2.ToText(FormulaArguments.GetItem(arguments, 1))));
+            return AttributeSet.ToPayload(GetContext(), target.Lookup(FormulaTypeConversion.ToText(FormulaArguments.GetItem(arguments, 1))));
         }, 2), true, false, true);
         FastAddProperty("defineProperty", new DelegateFunction(GetContext(), (thisObject, arguments) =>
         {
             var target = FormulaArguments.GetItem(arguments, 0).TryCast<FormulaExpression>(value => throw new ErrorDetailException(GetContext().GetTypeError()));
-            target.DefineOwnProperty(DecimalConverter2.ToText(FormulaArguments.GetItem(arguments, 1)), AttributeSet.FromPayload(GetContext(), FormulaArguments.GetItem(arguments, 2)), true);
+            target.DefineOwnProperty(FormulaTypeConversion.ToText(FormulaArguments.GetItem(arguments, 1)), AttributeSet.FromPayload(GetContext(), FormulaArguments.GetItem(arguments, 2)), true);
             return target;
         }, 3), true, false, true);
     }
@@ -65,7 +65,7 @@ internal sealed class ObjectConstructor : FunctionBase, IExpressionCombiner
         }
         if (!value.IsNull())
         {
-            return DecimalConverter2.ToConstant(GetContext(), value);
+            return FormulaTypeConversion.ToConstant(GetContext(), value);
         }
         var created = new FormulaExpression(GetContext());
         created.SetPrototype(prototypeObject);

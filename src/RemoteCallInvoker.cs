@@ -34,7 +34,7 @@ internal sealed class RemoteCallInvoker : FunctionBase, IExpressionCombiner
 			}
 			else if (!instance.IsDecimal())
 			{
-				self = (FormulaValue)DecimalConverter2.Convert(GetEvaluator(), instance);
+				self = (FormulaValue)FormulaTypeConversion.Convert(GetEvaluator(), instance);
 			}
 			else
 			{

@@ -32,10 +32,10 @@ internal sealed partial class ReportBuilder : ErrorDetail
         var expression = value.Cast<FormulaExpression>(this.OnInvalidValue);
 
         var first = expression.ResolveName(ResourceStrings.Lookup(-467442381));
-        var firstText = first.IsNull() ? ResourceStrings.Lookup(-467439702) : DecimalConverter2.ToText(first);
+        var firstText = first.IsNull() ? ResourceStrings.Lookup(-467439702) : FormulaTypeConversion.ToText(first);
 
         var second = expression.ResolveName(ResourceStrings.Lookup(-467442399));
-        var secondText = !second.IsNull() ? DecimalConverter2.ToText(second) : string.Empty;
+        var secondText = !second.IsNull() ? FormulaTypeConversion.ToText(second) : string.Empty;
 
         // When one part is blank the other is returned alone, which avoids a dangling separator
         // from the format string.

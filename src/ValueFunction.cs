@@ -30,7 +30,7 @@ internal sealed partial class ValueFunction : FunctionBase, IExpressionCombiner 
             return (FormulaValue)decimal.Zero;
         }
 
-        var first = (FormulaValue)DecimalConverter2.ToDecimal(FormulaArguments.GetAt(arguments, 0));
+        var first = (FormulaValue)FormulaTypeConversion.ToDecimal(FormulaArguments.GetAt(arguments, 0));
         return first;
     }
 
@@ -39,7 +39,7 @@ internal sealed partial class ValueFunction : FunctionBase, IExpressionCombiner 
         if (arguments.Length == 0) {
             value = decimal.Zero;
         } else {
-            value = DecimalConverter2.ToDecimal(FormulaArguments.GetAt(arguments, 0));
+            value = FormulaTypeConversion.ToDecimal(FormulaArguments.GetAt(arguments, 0));
         }
 
         return BuildNode(value);

@@ -1,6 +1,6 @@
 using System;
 
-internal sealed class DecimalConverter2
+internal sealed class FormulaTypeConversion
 {
     /// <summary>
     /// Both sentinels and built-in values come back unchanged. Only other values are evaluated
