@@ -78,12 +78,12 @@ internal sealed partial class ReportBuilder
 
 /// <summary>
 /// A property of the runtime read and written through .NET delegates: its getter and setter are
-/// runtime functions (TransformFunction, DelegateInvoker2) made from them.
+/// runtime functions (TransformFunction, SetterFunction) made from them.
 /// </summary>
 internal sealed class AccessorAttributeSet : AttributeSet
 {
     public AccessorAttributeSet(Context context, System.Func<FormulaValue, FormulaValue> getter, System.Action<FormulaValue, FormulaValue> setter)
-        : base(new TransformFunction(context, getter), new DelegateInvoker2(context, setter))
+        : base(new TransformFunction(context, getter), new SetterFunction(context, setter))
     {
     }
 }

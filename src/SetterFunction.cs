@@ -1,9 +1,9 @@
 using System;
 
-internal sealed class DelegateInvoker2 : FunctionBase {
+internal sealed class SetterFunction : FunctionBase {
 	private readonly Action<FormulaValue, FormulaValue> validationAction_;
 
-	public DelegateInvoker2(Context context, Action<FormulaValue, FormulaValue> action) : base(context, null, null, false) { validationAction_ = action; }
+	public SetterFunction(Context context, Action<FormulaValue, FormulaValue> action) : base(context, null, null, false) { validationAction_ = action; }
 
 	/// <summary>
 	/// The callback gets the value and only the first element of the array. Its result is always
