@@ -10,15 +10,15 @@ namespace Views
     [ViewName("EditDividend")]
     public sealed class DividendDetailsView : WizardViewBase, ViewHost, IOrdinalProvider, IReferenceDataListener, IViewHost2
     {
-        private readonly DividendListViewModel2 viewModel;
+        private readonly EditDividendViewModel viewModel;
 
         public DividendDetailsView(UserSession session, IPersistentObjectSet<DividendObject> dividends)
         {
-            viewModel = new DividendListViewModel2(this, session, dividends);
+            viewModel = new EditDividendViewModel(this, session, dividends);
             DataContext = GetViewModel();
         }
 
-        public DividendListViewModel2 GetViewModel()
+        public EditDividendViewModel GetViewModel()
         {
             return viewModel;
         }

@@ -1,6 +1,6 @@
 using PortfolioManager.DatabaseModel;
 
-public sealed class DividendListViewModel2 : DividendIncomeWizard<ViewHost>
+public sealed class EditDividendViewModel : DividendIncomeWizard<ViewHost>
 {
     #region Fields
 
@@ -15,7 +15,7 @@ public sealed class DividendListViewModel2 : DividendIncomeWizard<ViewHost>
     /// The base gets the selection and current item from the set before the fields are assigned, so
     /// base construction cannot rely on them.
     /// </summary>
-    public DividendListViewModel2(ViewHost viewHost, UserSession session, IPersistentObjectSet<DividendObject> dividendObject)
+    public EditDividendViewModel(ViewHost viewHost, UserSession session, IPersistentObjectSet<DividendObject> dividendObject)
         : base(viewHost, session, dividendObject.GetSession(), dividendObject.Current())
     {
         this.dividendObject = dividendObject;
