@@ -1,14 +1,14 @@
 using Newtonsoft.Json;
 
 public sealed class DataTableResponse {
-    private DividendRecord2[] wlr;
+    private FrankedDividendRow[] wlr;
 
     /// <summary>
     /// The reply's rows arrive under the JSON key "aaData" and map here; a missing key leaves this
     /// null.
     /// </summary>
     [JsonProperty(PropertyName = "aaData")]
-    public DividendRecord2[] Data {
+    public FrankedDividendRow[] Data {
         get { return wlr; }
         set { wlr = value; }
     }

@@ -5,7 +5,7 @@ using Newtonsoft.Json;
 /// Maps one dividend entry from JSON whose keys contain spaces; Amount and FrankingRate are read
 /// through DecimalJsonConverter rather than the default number handling.
 /// </summary>
-public sealed class DividendRecord2
+public sealed class FrankedDividendRow
 {
     #region Properties
 
