@@ -8,7 +8,7 @@ using Views;
 /// Window that has object editor inside.
 /// </summary>
 [ViewName("EditFormula")]
-public sealed partial class FormulaEditWindow : Views.FormulaEditorWindow, Document2, IFormulaWindow, IReferenceDataListener, IViewHost2
+public sealed partial class FormulaEditWindow : Views.FormulaEditorWindow, IFormulaEditWindow, IFormulaWindow, IReferenceDataListener, IViewHost2
 {
     private readonly FormulaObjectPanel _editFormulaViewModel;
 

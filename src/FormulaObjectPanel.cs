@@ -7,12 +7,12 @@ using PortfolioManager.UI.ViewPanel.Chart.Line;
 /// Formula editor over a persistent object set; the set's current object is both the editor's
 /// initial selection and the change logger's target.
 /// </summary>
-public sealed class FormulaObjectPanel : FormulaEditorBase<Document2>
+public sealed class FormulaObjectPanel : FormulaEditorBase<IFormulaEditWindow>
 {
     private readonly IPersistentObjectSet<FormulaObject> formulaObjects;
     private readonly ModelChangeLogger<FormulaObject> changeLogger;
 
-    public FormulaObjectPanel(Document2 document, UserSession session, IPersistentObjectSet<FormulaObject> objects)
+    public FormulaObjectPanel(IFormulaEditWindow document, UserSession session, IPersistentObjectSet<FormulaObject> objects)
         : base(document, session, objects.GetSession(), objects.Current())
     {
         formulaObjects = objects;

@@ -1,6 +1,6 @@
 /// <summary>
 /// A formula editing window (the formula editor is built over it).
 /// </summary>
-public interface Document2 : IFormulaWindow
+public interface IFormulaEditWindow : IFormulaWindow
 {
 }
