@@ -45,7 +45,7 @@ public static class TradeWindowHelper
         }
         else if (result is Views.ShareMarginTrade t1)
         {
-            DialogLauncher.ShowDialogSafely(() => { return new DocumentPreviewWindow5(isSale, path, t1); }, owner);
+            DialogLauncher.ShowDialogSafely(() => { return new ShareMarginTradeOpenPreviewWindow(isSale, path, t1); }, owner);
         }
         else if (result is Views.FuturesMarginTrade t2)
         {
@@ -53,7 +53,7 @@ public static class TradeWindowHelper
         }
         else if (result is Views.ForexMarginTrade t3)
         {
-            DialogLauncher.ShowDialogSafely(() => { return new DocumentPreviewWindow3(isSale, path, t3); }, owner);
+            DialogLauncher.ShowDialogSafely(() => { return new ForexMarginTradeOpenPreviewWindow(isSale, path, t3); }, owner);
         }
         else throw new Exception($"{Captions.General.InvalidAssetCategory}: { result.GetType() }");
     }
@@ -66,11 +66,11 @@ public static class TradeWindowHelper
         }
         else if (result is Views.ShareMarginTrade t1)
         {
-            DialogLauncher.ShowDialogSafely(() => { return new DocumentPreviewWindow4(isSale, path, t1); }, owner);
+            DialogLauncher.ShowDialogSafely(() => { return new ShareMarginTradeClosePreviewWindow(isSale, path, t1); }, owner);
         }
         else if (result is Views.FuturesMarginTrade t2)
         {
-            DialogLauncher.ShowDialogSafely(() => { return new DocumentPreviewWindow2(isSale, path, t2); }, owner);
+            DialogLauncher.ShowDialogSafely(() => { return new FuturesMarginTradeClosePreviewWindow(isSale, path, t2); }, owner);
         }
         else if (result is Views.ForexMarginTrade t3)
         {

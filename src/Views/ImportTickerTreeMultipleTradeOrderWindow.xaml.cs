@@ -8,7 +8,7 @@ namespace Views
     /// <summary>
     /// Interaction logic for ImportTickerTreeMultipleTradeOrderWindow.xaml
     /// </summary>
-    public sealed partial class DocumentPreviewWindow4 : DXWindow
+    public sealed partial class ShareMarginTradeClosePreviewWindow : DXWindow
     {
         private readonly PrintPreview<ShareMarginTrade> _pageViewModel;
 
@@ -19,7 +19,7 @@ namespace Views
         /// <summary>
         /// Preview of one trade, titled with the given text and no subtitle.
         /// </summary>
-        public DocumentPreviewWindow4(bool isReadOnly, string title, ShareMarginTrade trade)
+        public ShareMarginTradeClosePreviewWindow(bool isReadOnly, string title, ShareMarginTrade trade)
             : this(isReadOnly, title, string.Empty, new[] { trade })
         {
         }
@@ -27,7 +27,7 @@ namespace Views
         /// <summary>
         /// Private, so instances are made only from inside this class.
         /// </summary>
-        private DocumentPreviewWindow4(
+        private ShareMarginTradeClosePreviewWindow(
             bool isPrintPreview,
             string watermarkText,
             string watermarkFontFamilyName,

@@ -2,21 +2,21 @@ namespace Views {
     using DevExpress.Xpf.Core;
     using System.Collections.Generic;
 
-    public sealed partial class DocumentPreviewWindow2: DXWindow {
+    public sealed partial class FuturesMarginTradeClosePreviewWindow: DXWindow {
         private readonly PrintPreview<FuturesMarginTrade> printPreview;
         private readonly bool isReadOnly;
 
         /// <summary>
         /// Preview of one trade, titled with the given text and no subtitle.
         /// </summary>
-        public DocumentPreviewWindow2(bool isReadOnly, string title, FuturesMarginTrade trade) : this(isReadOnly, title, string.Empty, new[] { trade }) {
+        public FuturesMarginTradeClosePreviewWindow(bool isReadOnly, string title, FuturesMarginTrade trade) : this(isReadOnly, title, string.Empty, new[] { trade }) {
         }
 
         /// <summary>
         /// Same construction as PrintPreviewWindow; read-only windows export at once and keep the
         /// watermark option disabled.
         /// </summary>
-        private DocumentPreviewWindow2(bool isReadOnly, string title, string subject, IReadOnlyList<FuturesMarginTrade> trades) {
+        private FuturesMarginTradeClosePreviewWindow(bool isReadOnly, string title, string subject, IReadOnlyList<FuturesMarginTrade> trades) {
             this.printPreview = new PrintPreview<FuturesMarginTrade>(title, subject, trades);
             this.isReadOnly = isReadOnly;
             this.InitializeComponent();

@@ -7,12 +7,12 @@ using Microsoft.Win32;
 
 namespace Views
 {
-	public sealed class DocumentPreviewWindow3 : DXWindow, System.Windows.Markup.IComponentConnector
+	public sealed class ForexMarginTradeOpenPreviewWindow : DXWindow, System.Windows.Markup.IComponentConnector
 	{
 		/// <summary>
 		/// Preview of one trade, titled with the given text and no subtitle.
 		/// </summary>
-		public DocumentPreviewWindow3(bool isReadOnly, string title, ForexMarginTrade trade)
+		public ForexMarginTradeOpenPreviewWindow(bool isReadOnly, string title, ForexMarginTrade trade)
 			: this(isReadOnly, title, string.Empty, new[] { trade })
 		{
 		}
@@ -20,7 +20,7 @@ namespace Views
 		/// <summary>
 		/// The watermark bar item is enabled only when the window is not in export-only mode.
 		/// </summary>
-		private DocumentPreviewWindow3(bool exportOnly, string title, string reportName, IReadOnlyList<ForexMarginTrade> trades)
+		private ForexMarginTradeOpenPreviewWindow(bool exportOnly, string title, string reportName, IReadOnlyList<ForexMarginTrade> trades)
 		{
 			this.printPreview = new PrintPreview<ForexMarginTrade>(title, reportName, trades);
 			this.isWatermarkBarItemEnabled = !exportOnly;

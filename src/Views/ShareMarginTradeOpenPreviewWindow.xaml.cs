@@ -5,7 +5,7 @@ namespace Views
     /// <summary>
     /// A window that shows a print preview of share margin trades.
     /// </summary>
-    public sealed partial class DocumentPreviewWindow5 : 
+    public sealed partial class ShareMarginTradeOpenPreviewWindow : 
         DevExpress.Xpf.Core.DXWindow
     {
         /// <summary>
@@ -22,7 +22,7 @@ namespace Views
         /// <summary>
         /// Preview of one trade, titled with the given text and no subtitle.
         /// </summary>
-        public DocumentPreviewWindow5(bool isReadOnly, string title, ShareMarginTrade trade)
+        public ShareMarginTradeOpenPreviewWindow(bool isReadOnly, string title, ShareMarginTrade trade)
             : this(isReadOnly, title, string.Empty, new[] { trade })
         {
         }
@@ -43,7 +43,7 @@ namespace Views
         /// <param name="trades">
         /// The trades that are to be shown within the viewer.
         /// </param>
-        private DocumentPreviewWindow5( bool disableWatermarkAssignment,
+        private ShareMarginTradeOpenPreviewWindow( bool disableWatermarkAssignment,
                                         string xamlTemplate,
                                         string numericText,
                                         IReadOnlyList<ShareMarginTrade> trades )
