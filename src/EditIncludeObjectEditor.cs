@@ -6,9 +6,9 @@ using PortfolioManager.DatabaseModel.Formula;
 /// collection's current one, checked against the collection's others; FormulaIncludeObjectEditor is
 /// its counterpart for a new include.
 /// </summary>
-public sealed class EditIncludeObjectEditor : IncludeEditorBase<EditorContext2>
+public sealed class EditIncludeObjectEditor : IncludeEditorBase<IIncludeWindow>
 {
-    public EditIncludeObjectEditor(EditorContext2 context, UserSession session, IReadOnlyModelCollection<IncludeObject, IncludeObject> includes, IEnumerable<string> names)
+    public EditIncludeObjectEditor(IIncludeWindow context, UserSession session, IReadOnlyModelCollection<IncludeObject, IncludeObject> includes, IEnumerable<string> names)
         : base(context, session, includes.GetSession(), includes.GetModels(), includes.Current(), names)
     {
     }

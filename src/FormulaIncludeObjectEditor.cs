@@ -2,11 +2,11 @@ using System;
 using System.Collections.Generic;
 using PortfolioManager.DatabaseModel.Formula;
 
-public sealed class FormulaIncludeObjectEditor : IncludeEditorBase<EditorContext2>
+public sealed class FormulaIncludeObjectEditor : IncludeEditorBase<IIncludeWindow>
 {
 	private readonly IObjectCollection<IncludeObject> _Includes;
 
-	public FormulaIncludeObjectEditor(EditorContext2 context, UserSession session, IObjectCollection<IncludeObject> includes, IEnumerable<string> names)
+	public FormulaIncludeObjectEditor(IIncludeWindow context, UserSession session, IObjectCollection<IncludeObject> includes, IEnumerable<string> names)
 		: base(context, session, includes.GetSession(), includes.DatabaseModelObjectCollection, GetInclude(includes), names)
 	{
 		_Includes = includes;

@@ -8,7 +8,7 @@ using Views;
 /// as for the new-include window (IncludeWindow).
 /// </summary>
 [ViewName("EditInclude")]
-public sealed class IncludeMapWindow : IncludeWindowBase, EditorContext2, INameList, IReferenceDataListener, IViewHost2
+public sealed class IncludeMapWindow : IncludeWindowBase, IIncludeWindow, INameList, IReferenceDataListener, IViewHost2
 {
     private readonly EditIncludeObjectEditor viewModel;
 

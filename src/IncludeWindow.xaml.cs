@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel.Formula;
 using Views;
 
 [ViewName("NewInclude")]
-public sealed partial class IncludeWindow : IncludeWindowBase, EditorContext2, INameList, IReferenceDataListener, IViewHost2
+public sealed partial class IncludeWindow : IncludeWindowBase, IIncludeWindow, INameList, IReferenceDataListener, IViewHost2
 {
     private readonly FormulaIncludeObjectEditor _ViewModel;
 

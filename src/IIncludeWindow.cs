@@ -1,6 +1,6 @@
 /// <summary>
 /// Host of the include editor, which lists the names already taken.
 /// </summary>
-public interface EditorContext2 : INameList
+public interface IIncludeWindow : INameList
 {
 }
