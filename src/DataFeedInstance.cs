@@ -88,7 +88,7 @@ public abstract class DataFeedInstance : DataFeedBase
         DataFeedEventHandler b = errorHandlers;
         if (b != null)
         {
-            ErrorEventArgs2 o = new ErrorEventArgs2(DisableWhenMaxErrorsReached, MaxErrors, reason);
+            DataFeedEventArgs o = new DataFeedEventArgs(DisableWhenMaxErrorsReached, MaxErrors, reason);
             b.Invoke(this, o);
         }
     }
@@ -100,10 +100,10 @@ public abstract class DataFeedInstance : DataFeedBase
         {
             // Status events reuse the error event args type and carry the same maximum-error
             // settings.
-            ErrorEventArgs2 o = new ErrorEventArgs2(DisableWhenMaxErrorsReached, MaxErrors, reason);
+            DataFeedEventArgs o = new DataFeedEventArgs(DisableWhenMaxErrorsReached, MaxErrors, reason);
             b.Invoke(this, o);
         }
     }
 
-    public delegate void DataFeedEventHandler(object sender, ErrorEventArgs2 e);
+    public delegate void DataFeedEventHandler(object sender, DataFeedEventArgs e);
 }

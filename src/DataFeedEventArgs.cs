@@ -1,6 +1,6 @@
 using System;
 
-public sealed class ErrorEventArgs2 : EventArgs
+public sealed class DataFeedEventArgs : EventArgs
 {
     private readonly bool isEnabled;
     private readonly int errorCode;
@@ -9,7 +9,7 @@ public sealed class ErrorEventArgs2 : EventArgs
     /// <summary>
     /// Values are fixed at construction; handlers only read them.
     /// </summary>
-    public ErrorEventArgs2(bool enabled, int code, string message)
+    public DataFeedEventArgs(bool enabled, int code, string message)
     {
         isEnabled = enabled;
         errorCode = code;
