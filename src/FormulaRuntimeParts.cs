@@ -52,9 +52,9 @@ internal sealed partial class FormulaFunctions
     }
 }
 
-internal sealed partial class FormulaNode2
+internal sealed partial class BooleanPrototype
 {
-    private FormulaNode2(Context context)
+    private BooleanPrototype(Context context)
         : base(context)
     {
     }

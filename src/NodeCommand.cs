@@ -1,10 +1,10 @@
 /// <summary>
 /// The runtime's Boolean constructor: called it gives the truth of its argument, constructed it
-/// wraps that truth in a boolean object (MessageEnvelope) whose prototype is FormulaNode2.
+/// wraps that truth in a boolean object (MessageEnvelope) whose prototype is BooleanPrototype.
 /// </summary>
 internal sealed class NodeCommand : FunctionBase, IExpressionCombiner
 {
-    private FormulaNode2 prototypeObject;
+    private BooleanPrototype prototypeObject;
 
     private NodeCommand(Context context)
         : base(context, null, null, false)
@@ -16,13 +16,13 @@ internal sealed class NodeCommand : FunctionBase, IExpressionCombiner
         var constructor = new NodeCommand(context);
         constructor.SetExtensible(true);
         constructor.SetPrototype(context.GetFunctionConstructor().GetPrototypeObject());
-        constructor.prototypeObject = FormulaNode2.Create(context, constructor);
+        constructor.prototypeObject = BooleanPrototype.Create(context, constructor);
         constructor.FastAddProperty(ResourceStrings.Lookup(-467440394), 1, false, false, false);
         constructor.FastAddProperty(ResourceStrings.Lookup(-467440455), constructor.prototypeObject, false, false, false);
         return constructor;
     }
 
-    public FormulaNode2 GetPrototypeObject() => prototypeObject;
+    public BooleanPrototype GetPrototypeObject() => prototypeObject;
 
     public override FormulaValue Invoke(FormulaValue target, FormulaValue[] arguments)
     {

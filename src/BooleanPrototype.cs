@@ -1,14 +1,14 @@
 using System;
 
-internal sealed partial class FormulaNode2 : MessageEnvelope
+internal sealed partial class BooleanPrototype : MessageEnvelope
 {
     /// <summary>
     /// Builds a read-only node in the global scope whose request flag starts false. The command is
     /// stored under a fixed member name.
     /// </summary>
-    public static FormulaNode2 Create(Context context, NodeCommand command)
+    public static BooleanPrototype Create(Context context, NodeCommand command)
     {
-        var node = new FormulaNode2(context);
+        var node = new BooleanPrototype(context);
         node.SetParentScope(context.GetRuntime().GetGlobalScope());
         node.SetRequest((FormulaValue)false);
         node.SetExtensible(true);
