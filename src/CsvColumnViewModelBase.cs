@@ -220,7 +220,7 @@ public abstract class CsvColumnViewModelBase<TView> : PortfolioViewModelBase<TVi
             // The key is passed to the code as the import passes a cell: as "Value", and as the
             // row's only value in "Values"; an error result is shown as a failure and the value
             // otherwise as an info message.
-            Result<string> result = ResultConverter.ExtractString(new FormulaScope2(new BusinessModelStateImpl(PortfolioManagerState, Session.GetSession()), code).Evaluate(new Dictionary<string, object> { { "Values", new object[] { key } }, { "Value", key } }));
+            Result<string> result = ResultConverter.ExtractString(new FormulaEvaluator(new BusinessModelStateImpl(PortfolioManagerState, Session.GetSession()), code).Evaluate(new Dictionary<string, object> { { "Values", new object[] { key } }, { "Value", key } }));
             if (result.ResultType == Views.ResultKind.Error)
             {
                 view = base.View;

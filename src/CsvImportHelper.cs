@@ -37,7 +37,7 @@ public sealed class CsvImportHelper
 
 		var errors = new AutoCreateDictionary<int, Errors>();
 
-		var preprocessingFormulasPerColumn = new Dictionary<string, FormulaScope2>();
+		var preprocessingFormulasPerColumn = new Dictionary<string, FormulaEvaluator>();
 
 		// Loop through each element of the preprocessing list. do this once for each line
 
@@ -139,11 +139,11 @@ public sealed class CsvImportHelper
 		}
 	}
 
-	private static FormulaScope2 GetOrCreatePreprocessingFormula(Dictionary<string, FormulaScope2> preprocessingFormulas, string csvName, IBusinessModelState businessModel, string preprocessingFormulaText)
+	private static FormulaEvaluator GetOrCreatePreprocessingFormula(Dictionary<string, FormulaEvaluator> preprocessingFormulas, string csvName, IBusinessModelState businessModel, string preprocessingFormulaText)
 	{
 		if (!preprocessingFormulas.TryGetValue(csvName, out var preprocessingFormula))
 		{
-			preprocessingFormula = new FormulaScope2(businessModel, preprocessingFormulaText);
+			preprocessingFormula = new FormulaEvaluator(businessModel, preprocessingFormulaText);
 
 			preprocessingFormulas.Add(csvName, preprocessingFormula);
 		}

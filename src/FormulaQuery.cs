@@ -11,7 +11,7 @@ using System.Text;
 /// construction. Parameter values are replaced by the Update* methods, and domain values are loaded
 /// on each ExecuteWithValues call.
 /// </summary>
-public sealed class FormulaQuery : FormulaScope2 {
+public sealed class FormulaQuery : FormulaEvaluator {
     private readonly string _code;
     private readonly DomainEntryBase _primaryDomain;
     private readonly IEnumerable<ParameterBaseObject> _parameters;

@@ -6,13 +6,13 @@ using PortfolioManager.BusinessModel;
 /// Holds one formula script with enum types, registered functions and caller values bound to a
 /// single business model state.
 /// </summary>
-public class FormulaScope2
+public class FormulaEvaluator
 {
     private readonly FormulaScript formulaScript;
     private readonly string customEvaluationLanguageVariableID;
     private readonly IBusinessModelState businessModelState;
     
-    public FormulaScope2(IBusinessModelState businessModelState, string customEvaluationLanguageVariableID)
+    public FormulaEvaluator(IBusinessModelState businessModelState, string customEvaluationLanguageVariableID)
     {
         this.businessModelState = businessModelState;
         this.customEvaluationLanguageVariableID = customEvaluationLanguageVariableID;
