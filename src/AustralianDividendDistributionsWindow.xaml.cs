@@ -8,7 +8,7 @@ using Views;
 /// </summary>
 [ViewName( "AustralianDividendDistributions" )]
 public sealed partial class AustralianDividendDistributionsWindow : TradeDetailsWindowBase,
-                                                        IComponentConnector2,
+                                                        IIncomePayoutWindow,
                                                         IPayoutObserver,
                                                         IReferenceDataListener,
                                                         IViewHost2 {

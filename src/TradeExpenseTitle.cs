@@ -5,13 +5,13 @@ using PortfolioManager.DatabaseModel;
     /// <summary>
     /// Supplies only the localized title for this editor.
     /// </summary>
-    public sealed class TradeExpenseTitle : IncomePayoutEditorBase<IComponentConnector2>
+    public sealed class TradeExpenseTitle : IncomePayoutEditorBase<IIncomePayoutWindow>
     {
         /// <summary>
         /// The payouts of one Australian dividend (its distributions window), as
         /// EditTrustDistributionDistributions does for a trust distribution.
         /// </summary>
-        public TradeExpenseTitle(IComponentConnector2 view, UserSession session, TypeSafeObjectID<AustralianDividendObject> australianDividendId)
+        public TradeExpenseTitle(IIncomePayoutWindow view, UserSession session, TypeSafeObjectID<AustralianDividendObject> australianDividendId)
             : base(view, session, australianDividendId.ConvertTo<IncomeBaseObject>())
         {
         }

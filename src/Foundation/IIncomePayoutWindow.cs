@@ -2,6 +2,6 @@
 /// A window whose editor follows the payouts and open trades of the session (the payout editors
 /// are built over it).
 /// </summary>
-public interface IComponentConnector2 : IPayoutObserver
+public interface IIncomePayoutWindow : IPayoutObserver
 {
 }
