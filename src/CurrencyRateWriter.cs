@@ -20,7 +20,7 @@ public static class CurrencyRateWriter
     /// <summary>
     /// A stored rate may lack a currency; its code is then written as empty.
     /// </summary>
-    public static void WriteRate(ICurrencyConversion2 rate, IEnumerable<IDictionary<string, object>> rows)
+    public static void WriteRate(ICurrencyConversionRate rate, IEnumerable<IDictionary<string, object>> rows)
     {
         foreach (IDictionary<string, object> row in rows)
         {

@@ -88,7 +88,7 @@ public sealed class TradeRowExporter
     /// </summary>
     private static void WriteOpenCommonFields(OpenTradeBaseObject trade, IEnumerable<IDictionary<string, object>> rows)
     {
-        CurrencyRateWriter.WriteRate((ICurrencyConversion2)trade.CurrencyConversionRateObject, rows);
+        CurrencyRateWriter.WriteRate((ICurrencyConversionRate)trade.CurrencyConversionRateObject, rows);
         foreach (IDictionary<string, object> row in rows)
         {
             row[ResourceStrings.Lookup(-467431876)] = trade.InstrumentType;
@@ -183,7 +183,7 @@ public sealed class TradeRowExporter
     /// </summary>
     private static void WriteCloseCommonFields(CloseTradeBaseObject trade, UserSellQuantitiesList sellQuantities, OpenTradeBaseObject openTrade, IEnumerable<IDictionary<string, object>> rows)
     {
-        CurrencyRateWriter.WriteRate((ICurrencyConversion2)trade.CurrencyConversionRateObject, rows);
+        CurrencyRateWriter.WriteRate((ICurrencyConversionRate)trade.CurrencyConversionRateObject, rows);
         foreach (IDictionary<string, object> row in rows)
         {
             row[ResourceStrings.Lookup(-467431876)] = trade.InstrumentType;

@@ -15,14 +15,14 @@ namespace Views
         }
 
         public static readonly DependencyProperty CurrencyConversionRateProperty = DependencyProperty.Register(
-                                                                                                               ResourceStrings.Lookup( -467425657 ) , typeof(ICurrencyConversion2), typeof(CurrencyConversionWindow));
+                                                                                                               ResourceStrings.Lookup( -467425657 ) , typeof(ICurrencyConversionRate), typeof(CurrencyConversionWindow));
 
         
-        public ICurrencyConversion2 CurrencyConversionRate
+        public ICurrencyConversionRate CurrencyConversionRate
         {
             get
             {
-                return (ICurrencyConversion2)GetValue(CurrencyConversionRateProperty);
+                return (ICurrencyConversionRate)GetValue(CurrencyConversionRateProperty);
             }
             set
             {

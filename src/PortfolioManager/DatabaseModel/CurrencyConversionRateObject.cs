@@ -9,7 +9,7 @@ namespace PortfolioManager.DatabaseModel
     /// <summary>
     /// Stellt eine Umrechnung von Betraegen zwischen zwei Waehrungen auf Basis eines Umrechnungskurses dar.
     /// </summary>
-    public class CurrencyConversionRateObject : ModelObjectBase, IModelEntity, ICurrencyConversion2
+    public class CurrencyConversionRateObject : ModelObjectBase, IModelEntity, ICurrencyConversionRate
     {
         public CurrencyConversionRateObject(UnitOfWork unitOfWork) : base(unitOfWork)
         {

@@ -7,7 +7,7 @@ namespace PortfolioManager.ImportTransaction.Core.TradeModel.Final
   /// Pairs a source and a target currency with the rate between them, so one import row can say
   /// whether its amounts must be converted.
   /// </summary>
-  public class CurrencyConversionRate : SimpleBindableObject, ICurrencyConversion2
+  public class CurrencyConversionRate : SimpleBindableObject, ICurrencyConversionRate
   {
     #region Properties
 

@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel;
 /// <summary>
 /// Conversion between two currencies; IsConversionNeeded says whether the rate applies.
 /// </summary>
-public interface ICurrencyConversion2
+public interface ICurrencyConversionRate
 {
     CurrencyObject SourceCurrencyObject { get; set; }
     decimal ConversionRate { get; set; }
