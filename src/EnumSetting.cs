@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 
-public sealed class EnumSetting<TObjectViewModel, TEnum> : SettingItem<TObjectViewModel, TEnum>, ITextSetting2, ISettingItem, IEditableObject
+public sealed class EnumSetting<TObjectViewModel, TEnum> : SettingItem<TObjectViewModel, TEnum>, IEnumSetting, ISettingItem, IEditableObject
     where TEnum : struct
 {
     public EnumSetting(string title, string description, string settingsPropertyName, Func<TObjectViewModel, TEnum> toValue, Action<TObjectViewModel, TEnum> toTarget, TEnum settingPropertyValue, Func<TEnum, IReadOnlyDictionary<string, object>, OptionalString> validate)

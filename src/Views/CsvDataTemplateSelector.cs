@@ -46,7 +46,7 @@ namespace Views
                 else if (csvDataTemplateItem is IDateTimeSetting)
                     return GroupTemplate;
 
-                else if (csvDataTemplateItem is ITextSetting2)
+                else if (csvDataTemplateItem is IEnumSetting)
                     return TotalTemplate;
 
                 else if (csvDataTemplateItem is IStringSetting2)

@@ -3,7 +3,7 @@ using System.ComponentModel;
 /// <summary>
 /// Setting whose value is read and written as a string.
 /// </summary>
-public interface ITextSetting2 : ISettingItem, IEditableObject
+public interface IEnumSetting : ISettingItem, IEditableObject
 {
     string SettingPropertyValueAsString { get; set; }
 }
