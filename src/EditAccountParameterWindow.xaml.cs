@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Threading;
 
 [ViewName("EditAccountParameter")]
-public sealed partial class EditAccountParameterWindow : Views.DetailPageBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class EditAccountParameterWindow : Views.DetailPageBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
    /// <summary>
    /// Built once in the constructor and handed to the view as its DataContext, so bindings and

@@ -3,7 +3,7 @@ using System.Windows.Threading;
 
 /// <summary> A edit bool parameter window. </summary>
 [ViewName("EditBoolParameter")]
-public sealed partial class EditBoolParameterWindow : Views.EditBoolParameterWindowBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class EditBoolParameterWindow : Views.EditBoolParameterWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly BoolParameterEditor _viewModel;
 

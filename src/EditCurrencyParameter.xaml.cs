@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Threading;
 
 [ViewName("EditCurrencyParameter")]
-public sealed partial class EditCurrencyParameterWindow : Views.ParameterViewBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class EditCurrencyParameterWindow : Views.ParameterViewBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly EditCurrencyParameterViewModel viewModel;
 

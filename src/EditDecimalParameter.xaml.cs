@@ -2,7 +2,7 @@ using System.Windows.Threading;
 using PortfolioManager.DatabaseModel.Formula;
 
 [ViewName("EditDecimalParameter")]
-public sealed partial class DecimalParameterEditor : Views.DecimalParameterWindowBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2 {
+public sealed partial class DecimalParameterEditor : Views.DecimalParameterWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
     readonly DecimalParameterDescriptor viewModel;
 
     /// <summary>

@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// Dialog that edits a double parameter of a formula.
 /// </summary>
 [ViewName("EditDoubleParameter")]
-public sealed class EditDoubleParameterWindow : Views.ParameterViewBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed class EditDoubleParameterWindow : Views.ParameterViewBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly DoubleParameterTitle viewModel;
 

@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("EditIntegerParameter")]
-public sealed partial class EditIntegerParameterView : SummaryPageBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class EditIntegerParameterView : SummaryPageBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly IntegerParameterTitle _model;
 

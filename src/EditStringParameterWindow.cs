@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel.Formula;
 using Views;
 
 [ViewName("EditStringParameter")]
-public sealed partial class EditStringParameterWindow : TradingWindowBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class EditStringParameterWindow : TradingWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
   private readonly StringParameterViewModel _EditStringParameterWindowModel;
 

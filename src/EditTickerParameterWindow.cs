@@ -2,7 +2,7 @@ using PortfolioManager.DatabaseModel.Formula;
 using System.Windows.Threading;
 
 [ViewName("EditTickerParameter")]
-public sealed partial class EditTickerParameterWindow : Views.BaseWindow, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2 {
+public sealed partial class EditTickerParameterWindow : Views.BaseWindow, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
     private readonly TickerParameterTitle parameterViewModel;
 
     public EditTickerParameterWindow(UserSession session, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> parameters) {

@@ -7,7 +7,7 @@ using System.Windows.Threading;
 /// Interaction logic for EditTradeGroupParameterWindow.xaml
 /// </summary>
 [ViewName("EditTradeGroupParameter")]
-public sealed partial class EditTradeGroupParameterWindow : Views.WindowBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class EditTradeGroupParameterWindow : Views.WindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly TradeGroupViewModel editTradingGroupParameterWindowViewModel;
 

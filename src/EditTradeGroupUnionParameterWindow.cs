@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Threading;
 
 [ViewName("EditTradeGroupUnionParameter")]
-public sealed partial class EditTradeGroupUnionParameterWindow : Views.DialogWindowBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2 {
+public sealed partial class EditTradeGroupUnionParameterWindow : Views.DialogWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
 	private readonly EditTradeGroupUnionParameterViewModel viewModel;
 
 	public EditTradeGroupUnionParameterWindow(UserSession session, IReadOnlyModelCollection<PortfolioManager.DatabaseModel.Formula.ParameterBaseObject, PortfolioManager.DatabaseModel.Formula.ParameterBaseObject> parameters) {

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Threading;
 
 [ViewName("EditTradeGroupUnionsParameter")]
-public sealed partial class EditTradeGroupUnionsParameterWindow : Views.ComponentViewBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class EditTradeGroupUnionsParameterWindow : Views.ComponentViewBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly TradeGroupUnionsOperation viewModel;
 

@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// Dialog that edits a trade groups parameter of a formula.
 /// </summary>
 [ViewName("EditTradeGroupsParameter")]
-public sealed class EditTradeGroupsWindow : Views.ParameterViewBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed class EditTradeGroupsWindow : Views.ParameterViewBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly TradeGroupsParameterTitle viewModel;
 

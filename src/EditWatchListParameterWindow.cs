@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel.Formula;
 using Views;
 
 [ViewName("EditWatchListParameter")]
-public sealed class EditWatchListParameterWindow : IParameterWindow, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed class EditWatchListParameterWindow : IParameterWindow, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly EditWatchListViewModel viewModel;
 

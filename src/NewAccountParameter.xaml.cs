@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("NewAccountParameter")]
-public sealed partial class NewAccountParameterView : DetailPageBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class NewAccountParameterView : DetailPageBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly AccountParameterView _model;
 

@@ -7,7 +7,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("NewBoolParameter")]
-public sealed partial class NewBoolParameterWindow : ParameterDialogBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2 {
+public sealed partial class NewBoolParameterWindow : ParameterDialogBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
 
     private readonly NewBoolParameterViewModel _viewModel;
 

@@ -6,7 +6,7 @@ using Views;
 /// Interaction logic for NewDecimalParameter.xaml
 /// </summary>
 [ViewName("NewDecimalParameter")]
-public sealed partial class ParameterDialog : DecimalParameterWindowBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class ParameterDialog : DecimalParameterWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
 
     private readonly ParameterViewModel _vm;

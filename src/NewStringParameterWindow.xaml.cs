@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Threading;
 
 [ViewName("NewStringParameter")]
-public sealed partial class NewStringParameterWindow : Views.TradingWindowBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class NewStringParameterWindow : Views.TradingWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
    private readonly StringParameterDescriptor NewStringParameterWindowController;
 

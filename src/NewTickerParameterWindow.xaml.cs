@@ -2,7 +2,7 @@ using System.Windows.Threading;
 using PortfolioManager.DatabaseModel.Formula;
 
 [ViewName("NewTickerParameter")]
-public sealed partial class NewTickerParameterWindow : Views.DxDialogWindow, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class NewTickerParameterWindow : Views.DxDialogWindow, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly ViewModel viewModel;
 

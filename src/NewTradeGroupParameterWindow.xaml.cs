@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("NewTradeGroupParameter")]
-public sealed partial class NewTradeGroupParameterWindow : WindowBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class NewTradeGroupParameterWindow : WindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
 	public NewTradeGroupParameterWindow(UserSession session, IObjectCollection<ParameterBaseObject> typeBox)
 	{

@@ -2,7 +2,7 @@ using System.Windows.Threading;
 using PortfolioManager.DatabaseModel.Formula;
 
     [ViewName("NewTradeGroupUnionParameter")]
-    public sealed partial class NewTradeGroupUnionParameterWindow : Views.ParameterWindowBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+    public sealed partial class NewTradeGroupUnionParameterWindow : Views.ParameterWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
     {
         private readonly TradeGroupUnionParameterEditor _ViewModel;
         public NewTradeGroupUnionParameterWindow(UserSession session, IObjectCollection<ParameterBaseObject> parameters)

@@ -6,7 +6,7 @@ using Views;
 /// Interaction logic for NewTradeGroupUnionsParameter.xaml
 /// </summary>
 [ViewName("NewTradeGroupUnionsParameter")]
-public sealed partial class NewTradeGroupUnionsWindow : ComponentViewBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class NewTradeGroupUnionsWindow : ComponentViewBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly TradeGroupUnionsReport _actionBusinessObject;
 

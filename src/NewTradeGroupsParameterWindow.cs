@@ -4,7 +4,7 @@ using PortfolioManager.DatabaseModel.Formula;
 
 [ViewName("NewTradeGroupsParameter")]
 public sealed partial class NewTradeGroupsParameterWindow :
-    Views.TradingDialogs, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+    Views.TradingDialogs, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly TradeGroupsParameterDescriptor viewModel;
 

@@ -8,7 +8,7 @@ using Views;
 /// Dialog for a parameter of newwatchlist value
 /// </summary>
 [ViewName("NewWatchListParameter")]
-public sealed partial class NewWatchListParameterView : IParameterWindow, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2 {
+public sealed partial class NewWatchListParameterView : IParameterWindow, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
 	readonly NewWatchListViewModel viewModel;
 
 	public NewWatchListParameterView(UserSession session, IObjectCollection<ParameterBaseObject> parameters) {

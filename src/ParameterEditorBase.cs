@@ -8,7 +8,7 @@ using PortfolioManager.Validation.Validator.DatabaseModel.Formula;
 /// Base for parameter edit dialogs: validates the edited parameter against its siblings before
 /// saving.
 /// </summary>
-public abstract class ParameterEditorBase<T0, T1> : PortfolioViewModelBase<T0> where T0 : IViewHost3 where T1 : ParameterBaseObject
+public abstract class ParameterEditorBase<T0, T1> : PortfolioViewModelBase<T0> where T0 : IParameterEditorHost where T1 : ParameterBaseObject
 {
     private readonly IEnumerable<ParameterBaseObject> _parameterObjects;
     private readonly ICommand _saveCommand;

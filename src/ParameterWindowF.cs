@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// Dialog that makes a new integer parameter of a formula.
 /// </summary>
 [ViewName("NewIntegerParameter")]
-public sealed class ParameterWindowF : Views.ParameterViewBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed class ParameterWindowF : Views.ParameterViewBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly IntegerParameterDescriptor viewModel;
 

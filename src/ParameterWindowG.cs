@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// Dialog that makes a new date/time parameter of a formula.
 /// </summary>
 [ViewName("NewDateTimeParameter")]
-public sealed class ParameterWindowG : Views.ParameterViewBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed class ParameterWindowG : Views.ParameterViewBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly DateTimeParameterDescriptor viewModel;
 

@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// Dialog that makes a new currency parameter of a formula.
 /// </summary>
 [ViewName("NewCurrencyParameter")]
-public sealed class ParameterWindowM : Views.ParameterViewBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed class ParameterWindowM : Views.ParameterViewBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly CurrencyParameterDescriptor viewModel;
 

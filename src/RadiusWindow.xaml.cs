@@ -5,7 +5,7 @@ using System.Windows.Threading;
 /// Interaction logic for NewDoubleParameterWindow.xaml.
 /// </summary>
 [ViewName("NewDoubleParameter")]
-public sealed partial class NewDoubleParameterWindow : Views.NewDoubleParameterWindowBase, IParameterEditor, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class NewDoubleParameterWindow : Views.NewDoubleParameterWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly DoubleParameterDescriptor _model;
 

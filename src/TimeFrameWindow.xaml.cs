@@ -5,7 +5,7 @@ using System.Windows.Threading;
 /// Interaction logic for EditDateTimeParameterWindow.xaml.
 /// </summary>
 [ViewName("EditDateTimeParameter")]
-public sealed partial class EditDateTimeParameterWindow : Views.EditDateTimeParameterWindowBase, FormulaScope, IViewHost3, IReferenceDataListener, IViewHost2
+public sealed partial class EditDateTimeParameterWindow : Views.EditDateTimeParameterWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
 {
     private readonly DateTimeParameterLabel _model;
 

@@ -1,6 +1,6 @@
 /// <summary>
 /// The window that edits one existing parameter of a formula (FormulaParameterBinder's view).
 /// </summary>
-public interface FormulaScope : IViewHost3
+public interface FormulaScope : IParameterEditorHost
 {
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// The window that makes a new parameter of a formula (ParameterObjectViewModel's view).
 /// </summary>
-public interface IParameterEditor : IViewHost3
+public interface IParameterEditor : IParameterEditorHost
 {
 }

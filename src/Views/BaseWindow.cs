@@ -2,7 +2,7 @@ using System.Windows.Threading;
 
 namespace Views
 {
-	public abstract partial class BaseWindow : TradingDialogs, IViewHost3, IReferenceDataListener, IViewHost2
+	public abstract partial class BaseWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2
 	{
 		protected BaseWindow ()
 		{

@@ -5,7 +5,7 @@ namespace Views
     /// <summary>
     /// Represents a centralized window that hosts views.
     /// </summary>
-    public abstract partial class CentralApplicationWindow : TradingDialogs, IViewHost3, IReferenceDataListener, IViewHost2
+    public abstract partial class CentralApplicationWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2
     {
         protected CentralApplicationWindow()
         {

@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel;
 
 namespace Views
 {
-public abstract class ComponentViewBase : TradingDialogs, IViewHost3, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector
+public abstract class ComponentViewBase : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector
 {
 
 private bool _contentLoaded;

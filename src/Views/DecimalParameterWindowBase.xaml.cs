@@ -3,7 +3,7 @@ using System.Windows.Threading;
 
 namespace Views
 {
-	public abstract partial class DecimalParameterWindowBase : TradingDialogs, IViewHost3, IReferenceDataListener, IViewHost2
+	public abstract partial class DecimalParameterWindowBase : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2
 	{
 		protected DecimalParameterWindowBase()
 		{

@@ -10,7 +10,7 @@ namespace Views
     /// Interaction logic for DisplayDetailedTickerInfoRange.xaml
     /// </summary>
     public abstract partial class DisplayDetailedTickerInfoRange
-        : TradingDialogs, IViewHost3, IReferenceDataListener, IViewHost2
+        : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2
     {
         protected DisplayDetailedTickerInfoRange()
         {

@@ -273,7 +273,7 @@ namespace Views {
     using System.Windows.Media;
     using System.Windows.Threading;
 
-    public abstract partial class BaseDecorationWindow : TradingDialogs, IViewHost3, IReferenceDataListener, IViewHost2 {
+    public abstract partial class BaseDecorationWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
         protected BaseDecorationWindow() {
             this.InitializeComponent();
         }

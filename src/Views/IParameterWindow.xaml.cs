@@ -2,7 +2,7 @@ using System.Windows.Threading;
 
 namespace Views
 {
-    public abstract partial class IParameterWindow : TradingDialogs, IViewHost3, IReferenceDataListener, IViewHost2
+    public abstract partial class IParameterWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2
     {
         protected IParameterWindow()
         {

@@ -2,6 +2,6 @@
 /// Parameter editor host: the parameter view models close it through Refresh and show validation
 /// errors through its dialog service.
 /// </summary>
-public interface IViewHost3 : IReferenceDataListener
+public interface IParameterEditorHost : IReferenceDataListener
 {
 }
