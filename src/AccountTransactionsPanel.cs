@@ -5,12 +5,12 @@ using PortfolioManager.Properties;
 /// <summary>
 /// Handle the grid of hypothetical trades and the interaction with the UI elements
 /// </summary>
-public sealed class AccountTransactionsPanel : TransactionEditViewModel<IViewHost4>
+public sealed class AccountTransactionsPanel : TransactionEditViewModel<IAccountTransactionEditorHost>
 {
     private readonly IPersistentObjectSet<AccountTransactionObject> _accountTransactionObjectCollection;
     private readonly ModelChangeLogger<AccountTransactionObject> _readOnlyAccountTransactionObjectCollection;
 
-    public AccountTransactionsPanel(IViewHost4 viewHost, UserSession userSession, IPersistentObjectSet<AccountTransactionObject> accountTransactionObjectCollection)
+    public AccountTransactionsPanel(IAccountTransactionEditorHost viewHost, UserSession userSession, IPersistentObjectSet<AccountTransactionObject> accountTransactionObjectCollection)
     : base(viewHost, userSession, accountTransactionObjectCollection.GetSession(), accountTransactionObjectCollection.Current())
     {
         this._accountTransactionObjectCollection = accountTransactionObjectCollection;

@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel;
 using Views;
 
 [ViewName("EditAccountTransaction")]
-public sealed class EditAccountTransactionWindow : IWindowBase, IViewHost4, ILoadable, IReferenceDataListener, IViewHost2 {
+public sealed class EditAccountTransactionWindow : IWindowBase, IAccountTransactionEditorHost, ILoadable, IReferenceDataListener, IViewHost2 {
 	private readonly AccountTransactionsPanel viewModel;
 
 

@@ -1,6 +1,6 @@
 /// <summary>
 /// Host of the account transaction editor.
 /// </summary>
-public interface IViewHost4 : ILoadable
+public interface IAccountTransactionEditorHost : ILoadable
 {
 }
