@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using PortfolioManager.DatabaseModel;
 
 [ViewName("NewPayout")]
-public sealed class NewPayoutWindow : Views.ComponentWindowBase, INewPayoutView, IViewHost5, IReferenceDataListener, IViewHost2 {
+public sealed class NewPayoutWindow : Views.ComponentWindowBase, INewPayoutView, IPayoutEditorHost, IReferenceDataListener, IViewHost2 {
 	private readonly PayoutWindow viewModel;
 
 	/// <summary>

@@ -7,7 +7,7 @@ using PortfolioManager.DatabaseModel;
 /// of its own.
 /// </summary>
 [ViewName("EditPayout")]
-public sealed class PayoutListWindow : Views.ComponentWindowBase, ReportContext, IViewHost5, IReferenceDataListener, IViewHost2 {
+public sealed class PayoutListWindow : Views.ComponentWindowBase, ReportContext, IPayoutEditorHost, IReferenceDataListener, IViewHost2 {
 	private readonly PayoutView viewModel;
 
 	public PayoutListWindow(UserSession session, IPersistentObjectSet<PayoutObject> payouts) {

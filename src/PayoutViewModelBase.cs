@@ -6,7 +6,7 @@ using PortfolioManager.Validation.Validator.DatabaseModel;
 using System.ComponentModel;
 using System.Windows.Input;
 
-public abstract class PayoutViewModelBase<T> : PortfolioViewModelBase<T>, IPayoutEditor<T>, INotifyPropertyChanged where T : IViewHost5
+public abstract class PayoutViewModelBase<T> : PortfolioViewModelBase<T>, IPayoutEditor<T>, INotifyPropertyChanged where T : IPayoutEditorHost
 {
     #region Constructor
 

@@ -1,6 +1,6 @@
 /// <summary>
 /// The new-payout window as its payout view model sees it.
 /// </summary>
-public interface INewPayoutView : IViewHost5, IReferenceDataListener
+public interface INewPayoutView : IPayoutEditorHost, IReferenceDataListener
 {
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// The payout window opened on a stored payout, as its payout view model sees it.
 /// </summary>
-public interface ReportContext : IViewHost5
+public interface ReportContext : IPayoutEditorHost
 {
 }

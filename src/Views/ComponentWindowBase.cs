@@ -10,7 +10,7 @@ namespace Views
     /// <summary>
     /// Abstract base window whose markup names no elements.
     /// </summary>
-    public abstract class ComponentWindowBase : TradingDialogs, IViewHost5, IReferenceDataListener, IViewHost2,
+    public abstract class ComponentWindowBase : TradingDialogs, IPayoutEditorHost, IReferenceDataListener, IViewHost2,
         IComponentConnector
     {
         private bool contentLoaded;

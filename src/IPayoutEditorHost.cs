@@ -1,6 +1,6 @@
 /// <summary>
 /// Host of a payout editor.
 /// </summary>
-public interface IViewHost5 : IReferenceDataListener
+public interface IPayoutEditorHost : IReferenceDataListener
 {
 }
