@@ -225,7 +225,7 @@ public abstract class BarChartPanelBase : AsyncViewModelBase<IEnumerable<NamedSe
 
         // The separate-window button is only enabled when the engine's view can host a window,
         // which is why ShowChartWindow can cast without checking.
-        CreateJob().BarItems[ResourceStrings.Lookup(-467569443)].IsEnabled = GetChartView() is IWindowHost2;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467569443)].IsEnabled = GetChartView() is IWindowOpener;
     }
 
     /// <inheritdoc />
@@ -323,8 +323,8 @@ public abstract class BarChartPanelBase : AsyncViewModelBase<IEnumerable<NamedSe
     /// <param name="e">The event args.</param>
     void ShowChartWindow(object sender, ItemClickEventArgs e)
     {
-        // The cast relies on the button being enabled only for views that implement IWindowHost2.
-        var windowHost = (IWindowHost2)GetChartView();
+        // The cast relies on the button being enabled only for views that implement IWindowOpener.
+        var windowHost = (IWindowOpener)GetChartView();
         windowHost.ShowWindow(GetHost().GetOwnerWindow());
     }
 

@@ -84,7 +84,7 @@ internal interface IGenericEnumerable<T> : IDocumentSource
     IValueProvider<T> GetEnumerator();
 }
 
-public interface IWindowHost2
+public interface IWindowOpener
 {
     void ShowWindow( System.Windows.Window window );
 }

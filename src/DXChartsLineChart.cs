@@ -16,7 +16,7 @@ using PortfolioManager.UI.Util;
 /// <summary>
 /// Line chart that displays data using the Developer Express ChartControl from the DXCharts library
 /// </summary>
-public sealed class DXChartsLineChart : SimpleBindableObject, IHistoryLoader, IChartHost, IWindowHost2, IIntervalListener {
+public sealed class DXChartsLineChart : SimpleBindableObject, IHistoryLoader, IChartHost, IWindowOpener, IIntervalListener {
    private readonly ChartControl m_ChartControl;
    private readonly XYDiagram2D m_Diagram;
    private readonly Dictionary<string, LineSeries2D> m_SeriesNameToSeriesMap = new Dictionary<string, LineSeries2D>();

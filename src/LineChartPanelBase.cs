@@ -224,9 +224,9 @@ public abstract class LineChartPanelBase : AsyncViewModelBase<IEnumerable<Series
             lineChartViewPanelModel => lineChartViewPanelModel.TickerQuotesType,
             null);
 
-        // The show window button is enabled only for engines implementing IWindowHost2, which is
+        // The show window button is enabled only for engines implementing IWindowOpener, which is
         // what OnShowWindowClick casts to.
-        CreateJob().BarItems[ResourceStrings.Lookup(-467569443)].IsEnabled = _chartEngine is IWindowHost2;
+        CreateJob().BarItems[ResourceStrings.Lookup(-467569443)].IsEnabled = _chartEngine is IWindowOpener;
     }
 
     /// <summary>
@@ -315,7 +315,7 @@ public abstract class LineChartPanelBase : AsyncViewModelBase<IEnumerable<Series
     private void OnShowWindowClick(object sender, ItemClickEventArgs e)
     {
         // ReSharper disable once SuspiciousTypeConversion.Global
-        ((IWindowHost2) _chartEngine).ShowWindow(GetHost().GetOwnerWindow());
+        ((IWindowOpener) _chartEngine).ShowWindow(GetHost().GetOwnerWindow());
     }
 
     /// <summary>
