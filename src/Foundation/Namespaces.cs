@@ -1155,7 +1155,7 @@ namespace PortfolioManager.Validation.Validator.UI.Window.SelectTradeFilter
 namespace PortfolioManager.Validation.Validator.UI.Window.Ticker
 {
     /// <summary>
-    /// Named by the using lines of ImportTickerSymbolsFromListWindow2.cs.
+    /// Named by the using lines of ImportTickersFromListWindow.cs.
     /// </summary>
     internal static class NamespaceDoc
     {

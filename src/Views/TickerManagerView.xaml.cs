@@ -204,9 +204,9 @@ namespace Views
 
         private void ImportSymbolsButton_Click(object sender, RoutedEventArgs e)
         {
-            ImportTickerSymbolsFromListWindow2 window;
+            ImportTickersFromListWindow window;
             if (!DialogLauncher.TryShowDialog(
-                    () => new ImportTickerSymbolsFromListWindow2(PortfolioManagerState, Session.GetSession()),
+                    () => new ImportTickersFromListWindow(PortfolioManagerState, Session.GetSession()),
                     out window,
                     this))
                 return;

@@ -11,12 +11,12 @@ using System.Windows.Controls;
 namespace Views
 {
     [ViewName("ImportTickerSymbolsFromList")]
-    public sealed partial class ImportTickerSymbolsFromListWindow2 : SessionWindowBase
+    public sealed partial class ImportTickersFromListWindow : SessionWindowBase
     {
         private readonly ImportTickerSymbolsFromListModel model;
         private bool cancelClicked = true;
 
-        public ImportTickerSymbolsFromListWindow2(UserSession userSession, IDataSession dataSession) : base(userSession, dataSession)
+        public ImportTickersFromListWindow(UserSession userSession, IDataSession dataSession) : base(userSession, dataSession)
         {
             model = new ImportTickerSymbolsFromListModel();
             // Preselects the user's default ordinary market; the user may pick another from
