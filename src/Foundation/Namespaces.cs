@@ -1115,7 +1115,7 @@ namespace PortfolioManager.Validation.Validator.AppSetting
 namespace PortfolioManager.Validation.Validator.Presenter.Ticker
 {
     /// <summary>
-    /// Named by the using lines of AdjustmentWindow.xaml.cs, ImportTickersViewModel.cs, ImportTickersViewModel2.cs.
+    /// Named by the using lines of AdjustmentWindow.xaml.cs, ImportTickersViewModel.cs, ImportMetastockViewModel.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -1125,7 +1125,7 @@ namespace PortfolioManager.Validation.Validator.Presenter.Ticker
 namespace PortfolioManager.Validation.Validator.Presenter.Trade
 {
     /// <summary>
-    /// Named by the using lines of AdjustmentWindow.xaml.cs, ImportTickersViewModel.cs, ImportTickersViewModel2.cs.
+    /// Named by the using lines of AdjustmentWindow.xaml.cs, ImportTickersViewModel.cs, ImportMetastockViewModel.cs.
     /// </summary>
     internal static class NamespaceDoc
     {
@@ -1135,7 +1135,7 @@ namespace PortfolioManager.Validation.Validator.Presenter.Trade
 namespace PortfolioManager.Validation.Validator.Presenter.WatchList
 {
     /// <summary>
-    /// Named by the using lines of AdjustmentWindow.xaml.cs, ImportTickersViewModel.cs, ImportTickersViewModel2.cs.
+    /// Named by the using lines of AdjustmentWindow.xaml.cs, ImportTickersViewModel.cs, ImportMetastockViewModel.cs.
     /// </summary>
     internal static class NamespaceDoc
     {

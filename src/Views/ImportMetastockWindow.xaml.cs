@@ -12,11 +12,11 @@ namespace Views
     [ViewName("ImportMetastock")]
     public sealed partial class ImportMetastockWindow : TradingDialogs, ImportTickersFromMetastockDataDirectory
     {
-        private readonly ImportTickersViewModel2 viewModel;
+        private readonly ImportMetastockViewModel viewModel;
 
         public ImportMetastockWindow(UserSession session, IDataSession dataSession)
         {
-            viewModel = new ImportTickersViewModel2(this, session, dataSession);
+            viewModel = new ImportMetastockViewModel(this, session, dataSession);
             DataContext = GetViewModel();
 
             InitializeComponent();
@@ -24,7 +24,7 @@ namespace Views
             TickerTypeList.ItemsSource = Enum.GetValues(typeof(TickerType));
         }
 
-        public ImportTickersViewModel2 GetViewModel()
+        public ImportMetastockViewModel GetViewModel()
         {
             return viewModel;
         }

@@ -10,7 +10,7 @@ using PortfolioManager.Validation.Validator.Presenter.Ticker;
 /// Dialog view model for importing tickers. CancelClicked stays true unless OK passes validation,
 /// so any other way of closing counts as cancel.
 /// </summary>
-public sealed class ImportTickersViewModel2 : PortfolioViewModelBase<ImportTickersFromMetastockDataDirectory>
+public sealed class ImportMetastockViewModel : PortfolioViewModelBase<ImportTickersFromMetastockDataDirectory>
 {
     private readonly ImportTickersFromMetastockDataDirectoryModel _model;
     private bool _cancelClicked;
@@ -18,7 +18,7 @@ public sealed class ImportTickersViewModel2 : PortfolioViewModelBase<ImportTicke
     private readonly ICommand _okCommand;
     private readonly ICommand _cancelCommand;
     
-    public ImportTickersViewModel2(ImportTickersFromMetastockDataDirectory view, UserSession session, IDataSession dataSession) : base(view, session, dataSession, false)
+    public ImportMetastockViewModel(ImportTickersFromMetastockDataDirectory view, UserSession session, IDataSession dataSession) : base(view, session, dataSession, false)
     {
         _model = new ImportTickersFromMetastockDataDirectoryModel();
         // The market is preselected to the user's default ordinary market.
