@@ -8,7 +8,7 @@ public abstract class AlertResultsViewModelBase : AsyncViewModelBase<IEnumerable
 {
     private readonly AlertResultsControl _resultView;
     private readonly UserSession _sessionData;
-    private readonly ItemCollection2<AlertResultObject> _alertResults;
+    private readonly ObservableRangeCollection<AlertResultObject> _alertResults;
 
     /// <summary>
     /// The panel shows the results in an alert results grid bound to the collection the loads
@@ -18,7 +18,7 @@ public abstract class AlertResultsViewModelBase : AsyncViewModelBase<IEnumerable
         : base(panelManager, session.BackgroundTaskQueue)
     {
         _sessionData = session;
-        _alertResults = new ItemCollection2<AlertResultObject>();
+        _alertResults = new ObservableRangeCollection<AlertResultObject>();
         _resultView = new AlertResultsControl();
         _resultView.AlertResultObjects = _alertResults;
         CreateJob().ViewContent = _resultView;
@@ -29,7 +29,7 @@ public abstract class AlertResultsViewModelBase : AsyncViewModelBase<IEnumerable
         return _sessionData;
     }
 
-    protected ItemCollection2<AlertResultObject> GetResultCollection()
+    protected ObservableRangeCollection<AlertResultObject> GetResultCollection()
     {
         return _alertResults;
     }

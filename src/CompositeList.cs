@@ -31,7 +31,7 @@ public sealed class CompositeList<T> : IList, IEnumerable<T>, INotifyCollectionC
         lists.Add(list);
     }
 
-    public void Attach<TItem>(ItemCollection2<TItem> list) where TItem : T
+    public void Attach<TItem>(ObservableRangeCollection<TItem> list) where TItem : T
     {
         list.CollectionChanged += OnChildCollectionChanged;
         lists.Add(list);

@@ -10,13 +10,13 @@ using PortfolioManager.DatabaseModel;
 /// </summary>
 public abstract class CustomGridPresenter< T> : GridViewPanelBase< RecordView< T>, DividendViewModel> {
 	private ColumnDescriptor[] _columnData;
-	private readonly ItemCollection2< RecordView< T>> _items;
+	private readonly ObservableRangeCollection< RecordView< T>> _items;
 	private readonly TypeSafeObjectID< CustomGridObject> _customGridObjectID;
 	
 	protected abstract Optional< ListValuePair< CustomGridRow< T>, DividendViewModel>> LoadSourceRecords();
 	////////////////////////////////////////////////////////////////////////////////////////////
 	protected CustomGridPresenter( DocumentPanelManager panelManager, UserSession session, TypeSafeObjectID< CustomGridObject> customGridObjectID) : base( panelManager, session, string.Format( ResourceStrings.Lookup( -467574756), customGridObjectID.Oid)) {
-		_items = new ItemCollection2< RecordView< T>>();
+		_items = new ObservableRangeCollection< RecordView< T>>();
 		_customGridObjectID = customGridObjectID;
 		
 		GetGrid().SetItemsSource( _items);

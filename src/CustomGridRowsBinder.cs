@@ -9,7 +9,7 @@ public sealed class CustomGridRowsBinder
 {
     private readonly CustomGridListController _customGridListController;
     private readonly WeakEventListener<EventArgs> _eventHandler;
-    private readonly ItemCollection2<IPluginInfo> _selectableCustomGridObjects;
+    private readonly ObservableRangeCollection<IPluginInfo> _selectableCustomGridObjects;
 
     /// <summary>
     /// Constructor for the mapper
@@ -20,7 +20,7 @@ public sealed class CustomGridRowsBinder
         this._customGridListController = userDataHolder.GetCustomGridController();
         // The handler is held in a field so the weak listener stays alive as long as this binder.
         this._eventHandler = new WeakEventListener<EventArgs>(new EventHandler<EventArgs>(EventHandler));
-        this._selectableCustomGridObjects = new ItemCollection2<IPluginInfo>();
+        this._selectableCustomGridObjects = new ObservableRangeCollection<IPluginInfo>();
 
         // The list is filled before the listener is added, so the first snapshot exists before any
         // change event arrives.
@@ -35,7 +35,7 @@ public sealed class CustomGridRowsBinder
     /// <value>
     /// The selectable custom grid objects.
     /// </value>
-    public ItemCollection2<IPluginInfo> SelectableCustomGridObjects => this._selectableCustomGridObjects;
+    public ObservableRangeCollection<IPluginInfo> SelectableCustomGridObjects => this._selectableCustomGridObjects;
 
     private void EventHandler(object sender, EventArgs e)
     {

@@ -17,10 +17,10 @@ using Views;
 public sealed class DataFeedManager : DataSourceBase
 {
     private readonly DeferredValue<Dictionary<string, DataFeedPluginInfo>> _dataFeedPluginsInfoToId;
-    private readonly DeferredValue<ItemCollection2<DataFeedPluginInfo>> _dataFeedPluginsInfo;
-    private readonly DeferredValue<ItemCollection2<DataFeedPluginInfo>> _nonRetiredDataFeedPluginsInfo;
-    private readonly DeferredValue<ItemCollection2<DataFeedPluginInfo>> _standardDataFeedPluginsInfo;
-    private readonly DeferredValue<ItemCollection2<ActiveDataFeed>> _activeDataFeeds;
+    private readonly DeferredValue<ObservableRangeCollection<DataFeedPluginInfo>> _dataFeedPluginsInfo;
+    private readonly DeferredValue<ObservableRangeCollection<DataFeedPluginInfo>> _nonRetiredDataFeedPluginsInfo;
+    private readonly DeferredValue<ObservableRangeCollection<DataFeedPluginInfo>> _standardDataFeedPluginsInfo;
+    private readonly DeferredValue<ObservableRangeCollection<ActiveDataFeed>> _activeDataFeeds;
     private readonly DeferredValue<IObjectCollection<DataFeedObject>> _dataFeedObjects;
     private readonly LogFileNameFormatter _logger = new LogFileNameFormatter();
 
@@ -88,11 +88,11 @@ public sealed class DataFeedManager : DataSourceBase
     /// A plugin is any type in the executing assembly that is assignable to DataFeedBase and is
     /// also registered in the DataFeedRegistry. Types that are not registered are skipped.
     /// </summary>
-    private static DeferredValue<ItemCollection2<DataFeedPluginInfo>> GetDataFeedPluginsInfo()
+    private static DeferredValue<ObservableRangeCollection<DataFeedPluginInfo>> GetDataFeedPluginsInfo()
     {
-        return new DeferredValue<ItemCollection2<DataFeedPluginInfo>>(() =>
+        return new DeferredValue<ObservableRangeCollection<DataFeedPluginInfo>>(() =>
         {
-            var list = new ItemCollection2<DataFeedPluginInfo>();
+            var list = new ObservableRangeCollection<DataFeedPluginInfo>();
             var dataFeeds = ReflectionExtensions.GetTypesAssignableTo(Assembly.GetExecutingAssembly(), typeof(DataFeedBase));
 
             foreach (var dataFeedImplementation in dataFeeds)
@@ -115,10 +115,10 @@ public sealed class DataFeedManager : DataSourceBase
     /// This list never shows retired plugins. Existing feeds can still resolve retired plugins
     /// through AllPluginInfos and PluginInfosById.
     /// </summary>
-    private DeferredValue<ItemCollection2<DataFeedPluginInfo>> GetNonRetiredDataFeedPluginsInfo()
+    private DeferredValue<ObservableRangeCollection<DataFeedPluginInfo>> GetNonRetiredDataFeedPluginsInfo()
     {
-        return new DeferredValue<ItemCollection2<DataFeedPluginInfo>>(() => {
-            var ret = new ItemCollection2<DataFeedPluginInfo>();
+        return new DeferredValue<ObservableRangeCollection<DataFeedPluginInfo>>(() => {
+            var ret = new ObservableRangeCollection<DataFeedPluginInfo>();
             ret.AddRange(AllPluginInfos().Where(n => !n.IsRetired));
             return ret;
         });
@@ -127,19 +127,19 @@ public sealed class DataFeedManager : DataSourceBase
     /// <summary>
     /// Standard plugins are the polled ones (update mode Standard) that are not retired.
     /// </summary>
-    private DeferredValue<ItemCollection2<DataFeedPluginInfo>> GetStandardDataFeedPluginsInfo() {
-        return new DeferredValue<ItemCollection2<DataFeedPluginInfo>>(() => {
-            var ret = new ItemCollection2<DataFeedPluginInfo>();
+    private DeferredValue<ObservableRangeCollection<DataFeedPluginInfo>> GetStandardDataFeedPluginsInfo() {
+        return new DeferredValue<ObservableRangeCollection<DataFeedPluginInfo>>(() => {
+            var ret = new ObservableRangeCollection<DataFeedPluginInfo>();
             ret.AddRange(AllPluginInfos().Where(n => n.DataFeedPluginType == UpdateMode.Standard && !n.IsRetired));
             return ret;
         });
     }
 
-    private DeferredValue<ItemCollection2<ActiveDataFeed>> GetActiveDataFeeds()
+    private DeferredValue<ObservableRangeCollection<ActiveDataFeed>> GetActiveDataFeeds()
     {
-        return new DeferredValue<ItemCollection2<ActiveDataFeed>>(() =>
+        return new DeferredValue<ObservableRangeCollection<ActiveDataFeed>>(() =>
         {
-            var list = new ItemCollection2<ActiveDataFeed>();
+            var list = new ObservableRangeCollection<ActiveDataFeed>();
 
             SetActiveDataFeedsCollection(list);
 
@@ -151,7 +151,7 @@ public sealed class DataFeedManager : DataSourceBase
     /// Builds one ActiveDataFeed for each stored object whose DataFeedID matches a known plugin.
     /// Objects with an unknown ID get no ActiveDataFeed.
     /// </summary>
-    private void SetActiveDataFeedsCollection(ItemCollection2<ActiveDataFeed> list)
+    private void SetActiveDataFeedsCollection(ObservableRangeCollection<ActiveDataFeed> list)
     {
         // ToList takes a snapshot first, because the loop body can change the collection and
         // refresh the session.
@@ -215,22 +215,22 @@ public sealed class DataFeedManager : DataSourceBase
         return _dataFeedPluginsInfoToId.Value;
     }
 
-    public ItemCollection2<DataFeedPluginInfo> AllPluginInfos()
+    public ObservableRangeCollection<DataFeedPluginInfo> AllPluginInfos()
     {
         return _dataFeedPluginsInfo.Value;
     }
 
-    public ItemCollection2<DataFeedPluginInfo> NonRetiredPluginInfos()
+    public ObservableRangeCollection<DataFeedPluginInfo> NonRetiredPluginInfos()
     {
         return _nonRetiredDataFeedPluginsInfo.Value;
     }
 
-    public ItemCollection2<DataFeedPluginInfo> StandardPluginInfos()
+    public ObservableRangeCollection<DataFeedPluginInfo> StandardPluginInfos()
     {
         return _standardDataFeedPluginsInfo.Value;
     }
 
-    public ItemCollection2<ActiveDataFeed> ActiveDataFeeds
+    public ObservableRangeCollection<ActiveDataFeed> ActiveDataFeeds
     {
         get
         {

@@ -21,9 +21,9 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
     /// </summary>
     private readonly ThreadLocal<int?> __dispatchedGeneration = new ThreadLocal<int?>();
     private int _generation;
-    private readonly ItemCollection2<T> _collection;
-    private readonly ItemCollection2<T> _backupCollection;
-    private Action<ItemCollection2<T>> _collectionToBackupCallback;
+    private readonly ObservableRangeCollection<T> _collection;
+    private readonly ObservableRangeCollection<T> _backupCollection;
+    private Action<ObservableRangeCollection<T>> _collectionToBackupCallback;
     private readonly PropertyDependencyTree<Dispatcher, NotifyCollectionChangedEventHandler> __collectionChangedEvent;
     private readonly PropertyDependencyTree<Dispatcher, PropertyChangedEventHandler> __PropertyChangedEvent;
     private int _collectionSnapshotGeneration;
@@ -34,10 +34,10 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
     protected DispatchedCollection(IEnumerable<T> value)
     {
         _generation = 0;
-        _collection = new ItemCollection2<T>(value);
+        _collection = new ObservableRangeCollection<T>(value);
         _collection.CollectionChanged += this.__CollectionChanged;
         ((INotifyPropertyChanged) _collection).PropertyChanged += this.__PropertyChanged;
-        _backupCollection = new ItemCollection2<T>();
+        _backupCollection = new ObservableRangeCollection<T>();
         _collectionToBackupCallback = null;
         __collectionChangedEvent = PropertyDependencyTree<Dispatcher, NotifyCollectionChangedEventHandler>.Create(
             () => new HashSet<NotifyCollectionChangedEventHandler>());
@@ -136,7 +136,7 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
         }
     }
 
-    protected void Read(Action<ItemCollection2<T>> mutator)
+    protected void Read(Action<ObservableRangeCollection<T>> mutator)
     {
         CheckNotDisposed();
         Read(e =>
@@ -146,7 +146,7 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
         });
     }
 
-    protected TResult Read<TResult>(Func<ItemCollection2<T>, TResult> mutator)
+    protected TResult Read<TResult>(Func<ObservableRangeCollection<T>, TResult> mutator)
     {
         TResult result = default;
         CheckNotDisposed();
@@ -167,7 +167,7 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
         return result;
     }
 
-    protected void Write(Action<ItemCollection2<T>> mutator)
+    protected void Write(Action<ObservableRangeCollection<T>> mutator)
     {
         CheckNotDisposed();
         Write(e =>
@@ -177,7 +177,7 @@ public abstract class DispatchedCollection<T> : INotifyCollectionChanged, INotif
         });
     }
 
-    protected TResult Write<TResult>(Func<ItemCollection2<T>, TResult> mutator)
+    protected TResult Write<TResult>(Func<ObservableRangeCollection<T>, TResult> mutator)
     {
         CheckNotDisposed();
         using (this.__readerWriterLock.AcquireUpgradeableReadLock())

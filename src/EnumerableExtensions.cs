@@ -111,9 +111,9 @@ public static class EnumerableExtensions
         return new ResultList<T>(source);
     }
 
-    public static ItemCollection2<T> ToSnapshotList<T>(this IEnumerable<T> source)
+    public static ObservableRangeCollection<T> ToSnapshotList<T>(this IEnumerable<T> source)
     {
-        return new ItemCollection2<T>(source);
+        return new ObservableRangeCollection<T>(source);
     }
 
     public static IEnumerable<TSource> DistinctBy<TSource, TKey>(this IEnumerable<TSource> source, Func<TSource, TKey> keySelector)

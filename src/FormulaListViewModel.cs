@@ -68,7 +68,7 @@ public sealed class FormulaListViewModel : DataSourceBase {
             return formulas;
         }
 
-        return new ObservableReadOnlyCollection<FormulaObject>(new ItemCollection2<FormulaObject>());
+        return new ObservableReadOnlyCollection<FormulaObject>(new ObservableRangeCollection<FormulaObject>());
     }
 
     public IObjectSet<FormulaObject> GetFormulaQuery() {

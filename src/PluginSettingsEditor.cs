@@ -15,7 +15,7 @@ public sealed class PluginSettingsEditor
     private readonly IDataSession _session;
     private readonly ChartEngine _key;
     private readonly bool _inTransaction;
-    private ItemCollection2<ISettingItem> _pendingSettings;
+    private ObservableRangeCollection<ISettingItem> _pendingSettings;
 
     public PluginSettingsEditor(IDataSession session, ChartEngine key, bool inTransaction)
     {
@@ -41,7 +41,7 @@ public sealed class PluginSettingsEditor
     /// Gives each setting its saved value; settings without a saved value, or with a value of
     /// another type, keep the value they have.
     /// </summary>
-    public void LoadSettings(ItemCollection2<ISettingItem> settings)
+    public void LoadSettings(ObservableRangeCollection<ISettingItem> settings)
     {
         ObjectSettingObject record = FindRecord();
         if (record == null)
@@ -62,7 +62,7 @@ public sealed class PluginSettingsEditor
     /// Replaces the saved values of the key by the current values of the settings; the record is
     /// made on the first save.
     /// </summary>
-    public void SaveSettings(ItemCollection2<ISettingItem> settings)
+    public void SaveSettings(ObservableRangeCollection<ISettingItem> settings)
     {
         UnitOfWork unitOfWork = _session.CreateUnitOfWork();
         ObjectSettingObject record = FindRecord();
@@ -98,7 +98,7 @@ public sealed class PluginSettingsEditor
     /// <summary>
     /// The settings the next Execute saves.
     /// </summary>
-    public void SetSettings(ItemCollection2<ISettingItem> settings)
+    public void SetSettings(ObservableRangeCollection<ISettingItem> settings)
     {
         _pendingSettings = settings;
     }

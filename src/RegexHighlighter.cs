@@ -13,7 +13,7 @@ using ICSharpCode.AvalonEdit.Rendering;
 public sealed class RegexHighlighter : DocumentColorizingTransformer
 {
     private Optional<Regex> regex;
-    private readonly ItemCollection2<string> searchTerms;
+    private readonly ObservableRangeCollection<string> searchTerms;
     private bool italic;
     private bool bold;
     private Brush highlightBrush;
@@ -21,13 +21,13 @@ public sealed class RegexHighlighter : DocumentColorizingTransformer
     public RegexHighlighter()
     {
         regex = OptionFactory.GetSharedInstance();
-        searchTerms = new ItemCollection2<string>();
+        searchTerms = new ObservableRangeCollection<string>();
         // Any change to the terms rebuilds the pattern, so the regex never lags behind the
         // collection.
         GetSearchTerms().CollectionChanged += (sender, e) => UpdateRegex();
     }
 
-    public ItemCollection2<string> GetSearchTerms()
+    public ObservableRangeCollection<string> GetSearchTerms()
     {
         return searchTerms;
     }

@@ -13,7 +13,7 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
 {
     #region Members
 
-    private readonly ItemCollection2<CategorizedValue<SavedValueCollection>> categorisedSavedValues;
+    private readonly ObservableRangeCollection<CategorizedValue<SavedValueCollection>> categorisedSavedValues;
     private readonly ICommand okCommand;
     private readonly ICommand cancelCommand;
 
@@ -88,7 +88,7 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
     /// <summary>
     /// Assigned once during construction and never replaced, so bindings can keep this reference.
     /// </summary>
-    public ItemCollection2<CategorizedValue<SavedValueCollection>> CategorisedSavedValuesCollection => categorisedSavedValues;
+    public ObservableRangeCollection<CategorizedValue<SavedValueCollection>> CategorisedSavedValuesCollection => categorisedSavedValues;
 
     /// <summary>
     /// The lookup lists below are read from their session providers on every get and are not cached
@@ -134,9 +134,9 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
     /// <summary>
     /// An alert always yields exactly two categories, conditions first and messages second.
     /// </summary>
-    private static ItemCollection2<CategorizedValue<SavedValueCollection>> CreateSavedValues(UserObject user, AlertObject alert)
+    private static ObservableRangeCollection<CategorizedValue<SavedValueCollection>> CreateSavedValues(UserObject user, AlertObject alert)
     {
-        ItemCollection2<CategorizedValue<SavedValueCollection>> result = new ItemCollection2<CategorizedValue<SavedValueCollection>>();
+        ObservableRangeCollection<CategorizedValue<SavedValueCollection>> result = new ObservableRangeCollection<CategorizedValue<SavedValueCollection>>();
         SavedValueCollection conditionValues = new SavedValueCollection(user, alert, ValidationItemKind.Condition);
         CategorizedValue<SavedValueCollection> item = new CategorizedValue<SavedValueCollection>(ResourceStrings.Lookup(-467479017), conditionValues);
         result.Add(item);
@@ -146,9 +146,9 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
         return result;
     }
 
-    private static ItemCollection2<CategorizedValue<SavedValueCollection>> CreateSavedValues(UserObject user, CurrencyConversionMapObject conversionMap)
+    private static ObservableRangeCollection<CategorizedValue<SavedValueCollection>> CreateSavedValues(UserObject user, CurrencyConversionMapObject conversionMap)
     {
-        ItemCollection2<CategorizedValue<SavedValueCollection>> result = new ItemCollection2<CategorizedValue<SavedValueCollection>>();
+        ObservableRangeCollection<CategorizedValue<SavedValueCollection>> result = new ObservableRangeCollection<CategorizedValue<SavedValueCollection>>();
         SavedValueCollection values = new SavedValueCollection(user, conversionMap);
         // The header is built from the source and target currency codes, so both currency objects
         // must be set or this throws.
@@ -157,9 +157,9 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
         return result;
     } 
 
-    private static ItemCollection2<CategorizedValue<SavedValueCollection>> CreateSavedValues(UserObject user, CustomGridObject customGrid)
+    private static ObservableRangeCollection<CategorizedValue<SavedValueCollection>> CreateSavedValues(UserObject user, CustomGridObject customGrid)
     {
-        ItemCollection2<CategorizedValue<SavedValueCollection>> result = new ItemCollection2<CategorizedValue<SavedValueCollection>>();
+        ObservableRangeCollection<CategorizedValue<SavedValueCollection>> result = new ObservableRangeCollection<CategorizedValue<SavedValueCollection>>();
         // Each column becomes one category, in collection order. A grid with no columns yields an
         // empty list.
         foreach (CustomGridColumnObject column in customGrid.CustomGridColumnObjects)
@@ -171,9 +171,9 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
         return result;
     }
 
-    private static ItemCollection2<CategorizedValue<SavedValueCollection>> CreateSavedValues(UserObject user, InstrumentFormulaObject instrumentFormula)
+    private static ObservableRangeCollection<CategorizedValue<SavedValueCollection>> CreateSavedValues(UserObject user, InstrumentFormulaObject instrumentFormula)
     {
-        ItemCollection2<CategorizedValue<SavedValueCollection>> result = new ItemCollection2<CategorizedValue<SavedValueCollection>>();
+        ObservableRangeCollection<CategorizedValue<SavedValueCollection>> result = new ObservableRangeCollection<CategorizedValue<SavedValueCollection>>();
         // Each output field becomes one category, in collection order. An empty formula yields an
         // empty list.
         foreach (OutputFieldFormulaObject outputField in instrumentFormula.OutputFieldFormulaObjects)
@@ -185,9 +185,9 @@ public sealed class SavedValueEditor : PortfolioViewModelBase<IObjectTreeHost>
         return result;
     }
 
-    private static ItemCollection2<CategorizedValue<SavedValueCollection>> CreateSavedValues(UserObject user, BrokerageFormulaObject brokerageFormula)
+    private static ObservableRangeCollection<CategorizedValue<SavedValueCollection>> CreateSavedValues(UserObject user, BrokerageFormulaObject brokerageFormula)
     {
-        ItemCollection2<CategorizedValue<SavedValueCollection>> result = new ItemCollection2<CategorizedValue<SavedValueCollection>>();
+        ObservableRangeCollection<CategorizedValue<SavedValueCollection>> result = new ObservableRangeCollection<CategorizedValue<SavedValueCollection>>();
         // Each trade expense becomes one category, in collection order. An empty formula yields an
         // empty list.
         foreach (TradeExpenseFormulaObject tradeExpense in brokerageFormula.TradeExpenseFormulaObjects)

@@ -12,11 +12,11 @@ using PortfolioManager.ObjectSetting;
 public sealed class SettingsRegistry<T> : IObjectSettings, IEditableObject
 {
 	private readonly Dictionary<string, ISettingItem> _settingsDictionary;
-	private readonly ItemCollection2<ISettingItem> _settingCollection;
+	private readonly ObservableRangeCollection<ISettingItem> _settingCollection;
 
 	public SettingsRegistry()
 	{
-		_settingCollection = new ItemCollection2<ISettingItem>();
+		_settingCollection = new ObservableRangeCollection<ISettingItem>();
 
 		_settingsDictionary = new Dictionary<string, ISettingItem>();
 	}
@@ -261,7 +261,7 @@ public sealed class SettingsRegistry<T> : IObjectSettings, IEditableObject
 	/// here but not to the dictionary takes part in apply, validate and edit while the getters
 	/// cannot find it.
 	/// </summary>
-	public ItemCollection2<ISettingItem> Settings => _settingCollection;
+	public ObservableRangeCollection<ISettingItem> Settings => _settingCollection;
 
 	#region IEditableObject Members
 

@@ -17,7 +17,7 @@ public sealed class SortedObservableCollection<T> : ICollection<T>, INotifyColle
     public SortedObservableCollection(Comparison<T> comparison)
     {
         _itemsOrder = Comparer<T>.Create(comparison);
-        _items = new ItemCollection2<T>();
+        _items = new ObservableRangeCollection<T>();
         ConnectHandlers();
     }
 
@@ -134,7 +134,7 @@ public sealed class SortedObservableCollection<T> : ICollection<T>, INotifyColle
 
 
     private readonly Comparer<T> _itemsOrder;
-    private readonly ItemCollection2<T> _items;
+    private readonly ObservableRangeCollection<T> _items;
 
     /// <summary>
     /// Changes to the inner list are forwarded as this collection's own events, so every mutation

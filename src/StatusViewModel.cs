@@ -5,14 +5,14 @@ using System.Collections.Generic;
 /// </summary>
 public sealed class StatusViewModel : ViewHolder<IStatusBase>
 {
-	private readonly ItemCollection2<ImportedFormula> _statusMessages;
+	private readonly ObservableRangeCollection<ImportedFormula> _statusMessages;
 
 	public StatusViewModel(IStatusBase owner, IEnumerable<ImportedFormula> messages) : base(owner)
 	{
 		// The messages are handed to the collection at construction, and this field is never
 		// replaced afterwards.
-		_statusMessages = new ItemCollection2<ImportedFormula>(messages);
+		_statusMessages = new ObservableRangeCollection<ImportedFormula>(messages);
 	}
 
-	public ItemCollection2<ImportedFormula> StatusMessages => _statusMessages;
+	public ObservableRangeCollection<ImportedFormula> StatusMessages => _statusMessages;
 }

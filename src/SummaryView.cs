@@ -19,11 +19,11 @@ using static System.String;
 public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
 {
     private readonly Dictionary<Type, BindingDescriptor> _viewConfigurations;
-    private readonly ItemCollection2<FrameworkElement> _summaryContent;
+    private readonly ObservableRangeCollection<FrameworkElement> _summaryContent;
 
     protected SummaryView(DocumentPanelManager panelManager, BackgroundTaskQueue taskQueue) : base(panelManager, taskQueue)
     {
-        _summaryContent = new ItemCollection2<FrameworkElement>();
+        _summaryContent = new ObservableRangeCollection<FrameworkElement>();
         _viewConfigurations = new Dictionary<Type, BindingDescriptor>();
 
         // The view content is set once. Panels later appear and disappear through _summaryContent,
@@ -548,13 +548,13 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
 ";
         private readonly FrameworkElement _rootFrameworkElement;
         private readonly GridRowAppender _gridLayout;
-        private readonly ItemCollection2<FrameworkElement> _rowPanels;
+        private readonly ObservableRangeCollection<FrameworkElement> _rowPanels;
         private readonly Button _actionButton;
         private readonly Button _removeButton;
 
         public RowTemplate(BindingDescriptor viewConfiguration)
         {
-            _rowPanels = new ItemCollection2<FrameworkElement>();
+            _rowPanels = new ObservableRangeCollection<FrameworkElement>();
 
             ParserContext parserContext = new ParserContext();
             string xaml = Format(XamlString, viewConfiguration.Name, RemoveButtonCaption);
@@ -580,7 +580,7 @@ public abstract class SummaryView : AsyncViewModelBase<IEnumerable<object>>
             return _gridLayout;
         }
 
-        public ItemCollection2<FrameworkElement> GetRowPanels()
+        public ObservableRangeCollection<FrameworkElement> GetRowPanels()
         {
             return _rowPanels;
         }

@@ -20,9 +20,9 @@ namespace Views
 
         private AccountObject selectedAccountObject;
 
-        private System.Collections.Generic.IList<TradeGroupObject> selectedTradeGroupObjects = new ItemCollection2<TradeGroupObject>();
+        private System.Collections.Generic.IList<TradeGroupObject> selectedTradeGroupObjects = new ObservableRangeCollection<TradeGroupObject>();
 
-        private System.Collections.Generic.IList<TradeGroupUnionObject> selectedTradeGroupUnionObjects = new ItemCollection2<TradeGroupUnionObject>();
+        private System.Collections.Generic.IList<TradeGroupUnionObject> selectedTradeGroupUnionObjects = new ObservableRangeCollection<TradeGroupUnionObject>();
 
         private WatchListObject selectedWatchListObject;
 

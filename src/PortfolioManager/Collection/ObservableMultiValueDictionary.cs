@@ -21,7 +21,7 @@ namespace PortfolioManager.Collection {
 		/// asks for a key gets the same wrapper and sees later edits to that group.
 		/// </summary>
 		private struct GroupEntry {
-			public ItemCollection2<TValue> Items;
+			public ObservableRangeCollection<TValue> Items;
 			public ObservableReadOnlyCollection<TValue> ReadOnlyItems;
 		}
 		#endregion
@@ -103,7 +103,7 @@ namespace PortfolioManager.Collection {
 			if (!this.TheDictionary.TryGetValue(key, out values)) {
 				// The group is built with its first value before insertion, so the Add event never
 				// reports an empty group.
-				values.Items = new ItemCollection2<TValue>();
+				values.Items = new ObservableRangeCollection<TValue>();
 				values.ReadOnlyItems = new ObservableReadOnlyCollection<TValue>(values.Items);
 				values.Items.Add(value);
 				this.TheDictionary.Add(key, values);
@@ -149,7 +149,7 @@ namespace PortfolioManager.Collection {
 		private void AddRange(ObservableDictionary<TKey, GroupEntry> source, TKey key, IEnumerable<TValue> values) {
 			GroupEntry destination;
 			if (!source.TryGetValue(key, out destination)) {
-				destination.Items = new ItemCollection2<TValue>(values);
+				destination.Items = new ObservableRangeCollection<TValue>(values);
 				destination.ReadOnlyItems = new ObservableReadOnlyCollection<TValue>(destination.Items);
 				source.Add(key, destination);
 				this.ModificationCount++;

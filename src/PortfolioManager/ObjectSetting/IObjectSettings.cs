@@ -59,7 +59,7 @@ namespace PortfolioManager.ObjectSetting
             object o
         );
 
-        ItemCollection2<ISettingItem> Settings { get; }
+        ObservableRangeCollection<ISettingItem> Settings { get; }
 
         /// <summary>
         /// Keyed by setting name, alongside the ordered Settings collection.

@@ -69,7 +69,7 @@ namespace PortfolioManager.Presenter.DataFeed
         /// Returns the controller's live collection, so changes made by the controller show up
         /// without a reload.
         /// </summary>
-        public ItemCollection2<ActiveDataFeed> ActiveDataFeeds
+        public ObservableRangeCollection<ActiveDataFeed> ActiveDataFeeds
         {
             get
             {

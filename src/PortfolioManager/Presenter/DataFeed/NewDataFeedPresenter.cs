@@ -70,7 +70,7 @@ namespace PortfolioManager.Presenter.DataFeed
         /// <summary>
         /// The collection is fetched again on every read instead of being cached.
         /// </summary>
-        public ItemCollection2<DataFeedPluginInfo> DataFeedPluginInfos
+        public ObservableRangeCollection<DataFeedPluginInfo> DataFeedPluginInfos
         {
             get
             {
@@ -232,9 +232,9 @@ namespace PortfolioManager.Presenter.DataFeed
             }
         }
 
-        private ItemCollection2<DataFeedPluginInfo> GetDataFeedPluginInfos()
+        private ObservableRangeCollection<DataFeedPluginInfo> GetDataFeedPluginInfos()
         {
-            return (ItemCollection2<DataFeedPluginInfo>) ResourceProvider.GetProvider().Invoke(ResourceProvider.GetContext(), "e'QRleU?&6", new object[] { this });
+            return (ObservableRangeCollection<DataFeedPluginInfo>) ResourceProvider.GetProvider().Invoke(ResourceProvider.GetContext(), "e'QRleU?&6", new object[] { this });
         }
 
         private string GetSelectedDataFeedPluginInfoPropertyName()

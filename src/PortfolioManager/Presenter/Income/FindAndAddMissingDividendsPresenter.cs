@@ -13,7 +13,7 @@ namespace PortfolioManager.Presenter.Income
 {
     public class FindAndAddMissingDividendsPresenter : PortfolioViewModelBase<IFindMissingDividendsView>
     {
-        private ItemCollection2<HistoricalDividend> historicalDividends;
+        private ObservableRangeCollection<HistoricalDividend> historicalDividends;
         private readonly IList<HistoricalDividend> selectedHistoricalDividends;
         private readonly ICommand addSelectedDividendsToPortfolioCommand;
         private readonly ICommand loadedCommand;
@@ -25,7 +25,7 @@ namespace PortfolioManager.Presenter.Income
             UserSession portfolioManagerState)
             : base(view, portfolioManagerState, false, true)
         {
-            this.HistoricalDividends = new ItemCollection2<HistoricalDividend>();
+            this.HistoricalDividends = new ObservableRangeCollection<HistoricalDividend>();
             this.selectedHistoricalDividends = new ResultList<HistoricalDividend>();
 
             this.addSelectedDividendsToPortfolioCommand = new RelayCommand(() =>
@@ -83,7 +83,7 @@ namespace PortfolioManager.Presenter.Income
             }, false);
         }
 
-        public ItemCollection2<HistoricalDividend> HistoricalDividends
+        public ObservableRangeCollection<HistoricalDividend> HistoricalDividends
         {
             get => this.historicalDividends;
             private set => this.historicalDividends = value;

@@ -4,13 +4,13 @@ using System.Collections.ObjectModel;
 /// <summary>
 /// An observable collection that can also take many items at once.
 /// </summary>
-public class ItemCollection2<T> : ObservableCollection<T>
+public class ObservableRangeCollection<T> : ObservableCollection<T>
 {
-    public ItemCollection2()
+    public ObservableRangeCollection()
     {
     }
 
-    public ItemCollection2(IEnumerable<T> items)
+    public ObservableRangeCollection(IEnumerable<T> items)
         : base(items)
     {
     }
