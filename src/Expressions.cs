@@ -30,7 +30,7 @@ internal sealed class ExpressionPair : FieldExpression
     public bool IsNegated;
 }
 
-public sealed class BinaryExpression2 : FieldExpression
+public sealed class OptionItem : FieldExpression
 {
     public NamedItem Left;
     public FieldExpression Right;

@@ -4,6 +4,6 @@ using System.Collections.Generic;
 /// Labeled list of options.
 /// </summary>
 public sealed class OptionListNode : ExpressionLeaf {
-	public IReadOnlyList<BinaryExpression2> Items;
+	public IReadOnlyList<OptionItem> Items;
 	public string Label;
 }
