@@ -4,14 +4,14 @@ using PortfolioManager.DatabaseModel;
 using Views;
 
 [ViewName("NewTradeGroupUnion")]
-public sealed partial class TradeGroupUnionWindow : DialogWindowBase, IViewContract, IDatabaseObject, IReferenceDataListener, IViewHost2
+public sealed partial class TradeGroupUnionWindow : DialogWindowBase, IViewContract, IDatabaseObject, IReferenceDataListener, IView
 {
     private readonly TradeGroupUnionViewModel tradeGroupUnionViewModel;
 
     public TradeGroupUnionWindow(UserSession userSession, IObjectCollection<TradeGroupUnionObject> tradeGroupUnionObjects)
     {
         InitializeComponent();
-        // The window passes itself as the host, so the view model can reach it through IViewHost2.
+        // The window passes itself as the host, so the view model can reach it through IView.
         tradeGroupUnionViewModel = new TradeGroupUnionViewModel(this, userSession, tradeGroupUnionObjects);
         // DataContext is set only after the view model exists, so bindings never see a null
         // context.
@@ -24,7 +24,7 @@ public sealed partial class TradeGroupUnionWindow : DialogWindowBase, IViewContr
         return tradeGroupUnionViewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get { return Dispatcher; }
     }
@@ -32,7 +32,7 @@ public sealed partial class TradeGroupUnionWindow : DialogWindowBase, IViewContr
     /// <summary>
     /// For this dialog, a host refresh request closes the window.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

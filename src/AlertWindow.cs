@@ -2,7 +2,7 @@ using PortfolioManager.DatabaseModel;
 using System.Windows.Threading;
 
 [ViewName("NewAlert")]
-public sealed class AlertWindow : Views.SharedBaseWindow, PageContext, IViewComponent, IReferenceDataListener, IViewHost2 {
+public sealed class AlertWindow : Views.SharedBaseWindow, PageContext, IViewComponent, IReferenceDataListener, IView {
     private readonly AlertsPage alertsPage;
 
     public AlertWindow(UserSession session, IObjectCollection<AlertObject> alerts) {
@@ -16,12 +16,12 @@ public sealed class AlertWindow : Views.SharedBaseWindow, PageContext, IViewComp
         return this.alertsPage;
     }
 
-    Dispatcher IViewHost2.Dispatcher => ((DispatcherObject)this).Dispatcher;
+    Dispatcher IView.Dispatcher => ((DispatcherObject)this).Dispatcher;
 
     /// <summary>
     /// Refresh closes the window rather than redrawing it.
     /// </summary>
-    void IViewHost2.Refresh() {
+    void IView.Refresh() {
         this.Close();
     }
 }

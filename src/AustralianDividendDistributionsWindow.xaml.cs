@@ -11,7 +11,7 @@ public sealed partial class AustralianDividendDistributionsWindow : TradeDetails
                                                         IIncomePayoutWindow,
                                                         IPayoutObserver,
                                                         IReferenceDataListener,
-                                                        IViewHost2 {
+                                                        IView {
    private readonly TradeExpenseTitle m_CommandHandler;
 
    /// <summary>
@@ -31,7 +31,7 @@ public sealed partial class AustralianDividendDistributionsWindow : TradeDetails
       return m_CommandHandler;
    }
 
-   Dispatcher IViewHost2.Dispatcher {
+   Dispatcher IView.Dispatcher {
       get {
          return Dispatcher;
       }
@@ -40,7 +40,7 @@ public sealed partial class AustralianDividendDistributionsWindow : TradeDetails
    /// <summary>
    /// A refresh request closes this window rather than reloading it.
    /// </summary>
-   void IViewHost2.Refresh() {
+   void IView.Refresh() {
       Close();
    }
 }

@@ -105,7 +105,7 @@ public interface ILabeledValue
     IDescribedValue Value { get; }
 }
 
-public interface IStringParser : IViewHost2
+public interface IStringParser : IView
 {
     bool TryParseName( string text, out string name );
     bool TryParseLabel( string text, out string label );

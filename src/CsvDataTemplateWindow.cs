@@ -1,7 +1,7 @@
 using PortfolioManager.DatabaseModel.ImportTransaction;
 
 [ViewName("NewCsvDataTemplate")]
-public sealed class CsvDataTemplateWindow : Views.ImportMappingWindowBase, ICsvDataTemplateView, IImportColumnObserver, IReferenceDataListener, IViewHost2 {
+public sealed class CsvDataTemplateWindow : Views.ImportMappingWindowBase, ICsvDataTemplateView, IImportColumnObserver, IReferenceDataListener, IView {
    
    private readonly CsvDataTemplateViewModel viewModel;
    
@@ -18,7 +18,7 @@ public sealed class CsvDataTemplateWindow : Views.ImportMappingWindowBase, ICsvD
       return this.viewModel;
    }
    
-   System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
+   System.Windows.Threading.Dispatcher IView.Dispatcher {
       get {
          return this.Dispatcher;
       }
@@ -27,7 +27,7 @@ public sealed class CsvDataTemplateWindow : Views.ImportMappingWindowBase, ICsvD
    /// <summary>
    /// A refresh request closes the window.
    /// </summary>
-   void IViewHost2.Refresh() {
+   void IView.Refresh() {
       this.Close();
    }
 }

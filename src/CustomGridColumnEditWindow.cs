@@ -7,7 +7,7 @@ using Views;
 /// Window for editing custom grid columns
 /// </summary>
 [ViewName("EditCustomGridColumn")]
-public sealed class CustomGridColumnEditWindow : CustomGridColumnWindowBase, ICustomGridColumnEditor, IEditView, IModalView, IReferenceDataListener, IViewHost2
+public sealed class CustomGridColumnEditWindow : CustomGridColumnWindowBase, ICustomGridColumnEditor, IEditView, IModalView, IReferenceDataListener, IView
 {
     private readonly CustomGridColumnsViewModel _viewModel;
 
@@ -27,7 +27,7 @@ public sealed class CustomGridColumnEditWindow : CustomGridColumnWindowBase, ICu
         return instance._viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get
         {
@@ -39,7 +39,7 @@ public sealed class CustomGridColumnEditWindow : CustomGridColumnWindowBase, ICu
     /// <summary>
     /// For this window a refresh request closes it instead of reloading its content.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         var instance = this;
         instance.Close();

@@ -6,7 +6,7 @@ using PortfolioManager.DatabaseModel;
 /// Dialog for editing a custom grid.
 /// </summary>
 [ViewName("EditCustomGrid")]
-public sealed class CustomGridWindow : Views.DevelopersSettingsEditorView, IDialogView, ICustomGridColumnObserver, IReferenceDataListener, IViewHost2
+public sealed class CustomGridWindow : Views.DevelopersSettingsEditorView, IDialogView, ICustomGridColumnObserver, IReferenceDataListener, IView
 {
     private readonly CustomGridViewModel _gridViewModel;
 
@@ -24,14 +24,14 @@ public sealed class CustomGridWindow : Views.DevelopersSettingsEditorView, IDial
         return _gridViewModel;
     }
 
-    #region Implementation of IViewHost2
+    #region Implementation of IView
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// Refreshing this host closes the dialog instead of redrawing it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

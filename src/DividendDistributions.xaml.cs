@@ -11,7 +11,7 @@ using PortfolioManager.ViewModels.Market;
 using PortfolioManager.Core;
 
 [ViewName("DividendDistributions")]
-public sealed class DividendDistributionsWindow : Views.TradeDetailsWindowBase, IDividendDistributionOwner, IPayoutObserver, IReferenceDataListener, IViewHost2
+public sealed class DividendDistributionsWindow : Views.TradeDetailsWindowBase, IDividendDistributionOwner, IPayoutObserver, IReferenceDataListener, IView
 {
     private readonly ReportTitleItem _viewModel;
 
@@ -33,12 +33,12 @@ public sealed class DividendDistributionsWindow : Views.TradeDetailsWindowBase, 
         return _viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// Refresh from the view model closes the window rather than reloading the dividend.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         this.Close();
     }

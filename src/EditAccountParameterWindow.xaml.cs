@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Threading;
 
 [ViewName("EditAccountParameter")]
-public sealed partial class EditAccountParameterWindow : Views.DetailPageBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class EditAccountParameterWindow : Views.DetailPageBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView
 {
    /// <summary>
    /// Built once in the constructor and handed to the view as its DataContext, so bindings and
@@ -27,12 +27,12 @@ public sealed partial class EditAccountParameterWindow : Views.DetailPageBase, F
       return EditAccountParameterWindowController;
    }
 
-   Dispatcher IViewHost2.Dispatcher => Dispatcher;
+   Dispatcher IView.Dispatcher => Dispatcher;
 
    /// <summary>
    /// A refresh request from the controller closes this window rather than reloading it.
    /// </summary>
-   void IViewHost2.Refresh()
+   void IView.Refresh()
    {
       Close();
    }

@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel;
 using Views;
 
 [ViewName("EditAccountTransaction")]
-public sealed class EditAccountTransactionWindow : IWindowBase, IAccountTransactionEditorHost, ILoadable, IReferenceDataListener, IViewHost2 {
+public sealed class EditAccountTransactionWindow : IWindowBase, IAccountTransactionEditorHost, ILoadable, IReferenceDataListener, IView {
 	private readonly AccountTransactionsPanel viewModel;
 
 
@@ -26,13 +26,13 @@ public sealed class EditAccountTransactionWindow : IWindowBase, IAccountTransact
 	}
 
 
-	Dispatcher IViewHost2.Dispatcher => base.Dispatcher;
+	Dispatcher IView.Dispatcher => base.Dispatcher;
 
 
 	/// <summary>
 	/// Refresh closes the window instead of reloading it.
 	/// </summary>
-	void IViewHost2.Refresh() {
+	void IView.Refresh() {
 		Close();
 	}
 }

@@ -7,7 +7,7 @@ using Views;
 /// DataContext in the constructor.
 /// </summary>
 [ViewName("EditAlert")]
-public sealed class EditAlertWindow : SharedBaseWindow, IFormView, IViewComponent, IReferenceDataListener, IViewHost2
+public sealed class EditAlertWindow : SharedBaseWindow, IFormView, IViewComponent, IReferenceDataListener, IView
 {
     private readonly EditAlertViewModel _ViewModel;
     public EditAlertWindow(UserSession PortfolioManagerState, IPersistentObjectSet<AlertObject> Identifier)
@@ -16,12 +16,12 @@ public sealed class EditAlertWindow : SharedBaseWindow, IFormView, IViewComponen
         this.DataContext = GetViewModel();
     }
     public EditAlertViewModel GetViewModel() => _ViewModel;
-    #region IViewHost2 Members
-    Dispatcher IViewHost2.Dispatcher => base.Dispatcher;
+    #region IView Members
+    Dispatcher IView.Dispatcher => base.Dispatcher;
     /// <summary>
     /// A refresh request from the view model closes this window rather than redrawing it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         this.Close();
     }

@@ -3,7 +3,7 @@ using System.Windows.Threading;
 
 /// <summary> A edit bool parameter window. </summary>
 [ViewName("EditBoolParameter")]
-public sealed partial class EditBoolParameterWindow : Views.EditBoolParameterWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class EditBoolParameterWindow : Views.EditBoolParameterWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly BoolParameterEditor _viewModel;
 
@@ -24,12 +24,12 @@ public sealed partial class EditBoolParameterWindow : Views.EditBoolParameterWin
     /// <returns> The view model. </returns>
     public BoolParameterEditor GetViewModel() => _viewModel;
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// For this window a refresh request from the editor closes the dialog instead of redrawing it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

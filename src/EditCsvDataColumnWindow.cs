@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel.ImportTransaction;
 using Views;
 
 [ViewName( "EditCsvDataColumn")]
-public sealed class EditCsvDataColumnWindow : CsvDataColumnWindowBase, IColumnEditor, IFormulaDocument, IReferenceDataListener, IViewHost2
+public sealed class EditCsvDataColumnWindow : CsvDataColumnWindowBase, IColumnEditor, IFormulaDocument, IReferenceDataListener, IView
 {
     private readonly CsvColumnMappingPage viewModel;
     public EditCsvDataColumnWindow( UserSession session, IReadOnlyModelCollection<CsvDataColumnObject, CsvDataColumnObject> columns)
@@ -19,7 +19,7 @@ public sealed class EditCsvDataColumnWindow : CsvDataColumnWindowBase, IColumnEd
         return viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get
         {
@@ -30,7 +30,7 @@ public sealed class EditCsvDataColumnWindow : CsvDataColumnWindowBase, IColumnEd
     /// <summary>
     /// Refresh closes the window rather than redrawing it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

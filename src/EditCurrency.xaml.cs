@@ -2,7 +2,7 @@ using PortfolioManager.DatabaseModel;
 
 /// <summary>Window for editing an existing currency.</summary>
 [ViewName("EditCurrency")]
-public sealed class EditCurrencyWindow : Views.ViewWindowBase, IEditView, IEditableEntity, IViewHost2
+public sealed class EditCurrencyWindow : Views.ViewWindowBase, IEditView, IEditableEntity, IView
 {
  /// <summary>The view model.</summary>
  private readonly CurrencyPage _viewModel;
@@ -24,8 +24,8 @@ public sealed class EditCurrencyWindow : Views.ViewWindowBase, IEditView, IEdita
 
  /// <summary>Gets the current dispatcher.</summary>
  /// <value>The current dispatcher.</value>
- System.Windows.Threading.Dispatcher IViewHost2.Dispatcher => Dispatcher;
+ System.Windows.Threading.Dispatcher IView.Dispatcher => Dispatcher;
 
  /// <summary>Closes the window.</summary>
- void IViewHost2.Refresh() => Close();
+ void IView.Refresh() => Close();
 }

@@ -2,7 +2,7 @@ using System.Windows.Threading;
 using PortfolioManager.DatabaseModel.Formula;
 
 [ViewName("EditDecimalParameter")]
-public sealed partial class DecimalParameterEditor : Views.DecimalParameterWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
+public sealed partial class DecimalParameterEditor : Views.DecimalParameterWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView {
     readonly DecimalParameterDescriptor viewModel;
 
     /// <summary>
@@ -18,11 +18,11 @@ public sealed partial class DecimalParameterEditor : Views.DecimalParameterWindo
 
     public DecimalParameterDescriptor GetViewModel() => this.viewModel;
 
-    #region IViewHost2 Members
+    #region IView Members
 
-    Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
+    Dispatcher IView.Dispatcher => this.Dispatcher;
 
-    void IViewHost2.Refresh() {
+    void IView.Refresh() {
         // A refresh request from the view model closes the window rather than reloading it.
         this.Close();
     }

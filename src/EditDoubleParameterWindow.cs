@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// Dialog that edits a double parameter of a formula.
 /// </summary>
 [ViewName("EditDoubleParameter")]
-public sealed class EditDoubleParameterWindow : Views.ParameterViewBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed class EditDoubleParameterWindow : Views.ParameterViewBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly DoubleParameterTitle viewModel;
 
@@ -21,12 +21,12 @@ public sealed class EditDoubleParameterWindow : Views.ParameterViewBase, Formula
         return viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// A refresh request from the view model (save or cancel) closes this window.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("EditIntegerParameter")]
-public sealed partial class EditIntegerParameterView : SummaryPageBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class EditIntegerParameterView : SummaryPageBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly IntegerParameterTitle _model;
 
@@ -23,9 +23,9 @@ public sealed partial class EditIntegerParameterView : SummaryPageBase, FormulaS
         return _model;
     }
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
     /// <summary>
     /// Refresh on this host closes the dialog, so the view model's save and cancel both end it.
     /// </summary>
-    void IViewHost2.Refresh() => Close();
+    void IView.Refresh() => Close();
 }

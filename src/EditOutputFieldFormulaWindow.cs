@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel;
 /// The view name lets this window be resolved as the output-field formula editor.
 /// </summary>
 [ViewName("EditOutputFieldFormula")]
-public sealed class EditOutputFieldFormulaWindow : Views.OutputFieldFormulaWindow, IEditorView, IWindowView, IReferenceDataListener, IViewHost2
+public sealed class EditOutputFieldFormulaWindow : Views.OutputFieldFormulaWindow, IEditorView, IWindowView, IReferenceDataListener, IView
 {
     private readonly EditOutputFieldFormulaViewModel viewModel;
 
@@ -21,7 +21,7 @@ public sealed class EditOutputFieldFormulaWindow : Views.OutputFieldFormulaWindo
         return viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get { return Dispatcher; }
     }
@@ -29,7 +29,7 @@ public sealed class EditOutputFieldFormulaWindow : Views.OutputFieldFormulaWindo
     /// <summary>
     /// Refreshing this host closes the window instead of reloading it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

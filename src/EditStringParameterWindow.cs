@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel.Formula;
 using Views;
 
 [ViewName("EditStringParameter")]
-public sealed partial class EditStringParameterWindow : TradingWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class EditStringParameterWindow : TradingWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView
 {
   private readonly StringParameterViewModel _EditStringParameterWindowModel;
 
@@ -20,10 +20,10 @@ public sealed partial class EditStringParameterWindow : TradingWindowBase, Formu
 
   public StringParameterViewModel GetViewModel() => _EditStringParameterWindowModel;
 
-  Dispatcher IViewHost2.Dispatcher => Dispatcher;
+  Dispatcher IView.Dispatcher => Dispatcher;
 
   /// <summary>
   /// Refreshing this dialog closes it.
   /// </summary>
-  void IViewHost2.Refresh() => Close();
+  void IView.Refresh() => Close();
 }

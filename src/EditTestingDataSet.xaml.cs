@@ -6,7 +6,7 @@ using Views;
 /// Interaction logic for EditTestingDataSet.xaml
 /// </summary>
 [ViewName("EditTestingDataSet")]
-public sealed partial class TestingDataSetEditorWindow : EditorWindowBase, ITestingDataSetEditor, IEditorBase, IReferenceDataListener, IViewHost2
+public sealed partial class TestingDataSetEditorWindow : EditorWindowBase, ITestingDataSetEditor, IEditorBase, IReferenceDataListener, IView
 {
 	private readonly TestingDataSetPage m_EditTestingDataSetState;
 
@@ -26,7 +26,7 @@ public sealed partial class TestingDataSetEditorWindow : EditorWindowBase, ITest
 		return m_EditTestingDataSetState;
 	}
 
-	Dispatcher IViewHost2.Dispatcher
+	Dispatcher IView.Dispatcher
 	{
 		get
 		{
@@ -37,7 +37,7 @@ public sealed partial class TestingDataSetEditorWindow : EditorWindowBase, ITest
 	/// <summary>
 	/// Refreshing this view closes the window.
 	/// </summary>
-	void IViewHost2.Refresh()
+	void IView.Refresh()
 	{
 		Close();
 	}

@@ -2,7 +2,7 @@ using PortfolioManager.DatabaseModel.Formula;
 using System.Windows.Threading;
 
 [ViewName("EditTickerParameter")]
-public sealed partial class EditTickerParameterWindow : Views.BaseWindow, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
+public sealed partial class EditTickerParameterWindow : Views.BaseWindow, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView {
     private readonly TickerParameterTitle parameterViewModel;
 
     public EditTickerParameterWindow(UserSession session, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> parameters) {
@@ -17,12 +17,12 @@ public sealed partial class EditTickerParameterWindow : Views.BaseWindow, Formul
         return this.parameterViewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher => ((DispatcherObject)this).Dispatcher;
+    Dispatcher IView.Dispatcher => ((DispatcherObject)this).Dispatcher;
 
     /// <summary>
     /// Refresh closes the window, matching the alert window's behaviour.
     /// </summary>
-    void IViewHost2.Refresh() {
+    void IView.Refresh() {
         this.Close();
     }
 }

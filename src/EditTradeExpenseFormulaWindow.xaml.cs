@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel;
 using Views;
 
 [ViewName("EditTradeExpenseFormula")]
-public sealed class EditTradeExpenseWindow : ITradeExpenseWindowContract, ITradeExpenseEditor, IFormulaEditorView, IReferenceDataListener, IViewHost2
+public sealed class EditTradeExpenseWindow : ITradeExpenseWindowContract, ITradeExpenseEditor, IFormulaEditorView, IReferenceDataListener, IView
 {
     private readonly EditTradeExpenseFormulaWindowActionBusinessObject _actionBusinessObject;
 
@@ -28,12 +28,12 @@ public sealed class EditTradeExpenseWindow : ITradeExpenseWindowContract, ITrade
         return _actionBusinessObject;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get { return Dispatcher; }
     }
 
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();            
     }

@@ -7,7 +7,7 @@ using System.Windows.Threading;
 /// Interaction logic for EditTradeGroupParameterWindow.xaml
 /// </summary>
 [ViewName("EditTradeGroupParameter")]
-public sealed partial class EditTradeGroupParameterWindow : Views.WindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class EditTradeGroupParameterWindow : Views.WindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly TradeGroupViewModel editTradingGroupParameterWindowViewModel;
 
@@ -29,9 +29,9 @@ public sealed partial class EditTradeGroupParameterWindow : Views.WindowBase, Fo
         return editTradingGroupParameterWindowViewModel;
     }
 
-    #region IViewHost2 implementation
+    #region IView implementation
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get { return this.Dispatcher; }
     }
@@ -41,7 +41,7 @@ public sealed partial class EditTradeGroupParameterWindow : Views.WindowBase, Fo
     /// <summary>
     /// When the host is asked to refresh, this window closes.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

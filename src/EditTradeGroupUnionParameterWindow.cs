@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Threading;
 
 [ViewName("EditTradeGroupUnionParameter")]
-public sealed partial class EditTradeGroupUnionParameterWindow : Views.DialogWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
+public sealed partial class EditTradeGroupUnionParameterWindow : Views.DialogWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView {
 	private readonly EditTradeGroupUnionParameterViewModel viewModel;
 
 	public EditTradeGroupUnionParameterWindow(UserSession session, IReadOnlyModelCollection<PortfolioManager.DatabaseModel.Formula.ParameterBaseObject, PortfolioManager.DatabaseModel.Formula.ParameterBaseObject> parameters) {
@@ -19,7 +19,7 @@ public sealed partial class EditTradeGroupUnionParameterWindow : Views.DialogWin
 		return result;
 	}
 
-	System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
+	System.Windows.Threading.Dispatcher IView.Dispatcher {
 		get {
 			var dispatcher = Dispatcher;
 			return dispatcher;
@@ -29,7 +29,7 @@ public sealed partial class EditTradeGroupUnionParameterWindow : Views.DialogWin
 	/// <summary>
 	/// Refresh closes the dialog instead of reloading its parameters.
 	/// </summary>
-	void IViewHost2.Refresh() {
+	void IView.Refresh() {
 		Close();
 	}
 }

@@ -2,7 +2,7 @@ using PortfolioManager.DatabaseModel;
 using System.Windows.Threading;
 
 [ViewName("EditTradeGroupUnion")]
-public sealed partial class EditTradeGroupUnionWindow : Views.EditorWindowBase, TradeGroupModel, IDatabaseObject, IReferenceDataListener, IViewHost2
+public sealed partial class EditTradeGroupUnionWindow : Views.EditorWindowBase, TradeGroupModel, IDatabaseObject, IReferenceDataListener, IView
 {
     private readonly TradeGroupSelectionPanel editTradeGroupUnion;
 
@@ -26,12 +26,12 @@ public sealed partial class EditTradeGroupUnionWindow : Views.EditorWindowBase, 
         return this.editTradeGroupUnion;
     }
 
-    Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
+    Dispatcher IView.Dispatcher => this.Dispatcher;
 
     /// <summary>
     /// A refresh request closes this editor instead of reloading it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         this.Close();
     }

@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Threading;
 
 [ViewName("EditTradeGroupUnionsParameter")]
-public sealed partial class EditTradeGroupUnionsParameterWindow : Views.ComponentViewBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class EditTradeGroupUnionsParameterWindow : Views.ComponentViewBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly TradeGroupUnionsOperation viewModel;
 
@@ -25,11 +25,11 @@ public sealed partial class EditTradeGroupUnionsParameterWindow : Views.Componen
     /// <summary>
     /// Exposes the window's own dispatcher to the view model.
     /// </summary>
-    Dispatcher IViewHost2.Dispatcher { get { return this.Dispatcher; } }
+    Dispatcher IView.Dispatcher { get { return this.Dispatcher; } }
     /// <summary>
     /// When the view model asks for a refresh, this window closes, ending the edit.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         this.Close();
     }

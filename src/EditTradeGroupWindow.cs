@@ -5,7 +5,7 @@ using System.Windows.Threading;
 /// Window that hosts the trade group edit page; the page is its data context.
 /// </summary>
 [ViewName("EditTradeGroup")]
-public sealed class EditTradeGroupWindow : Views.TradeGroupWindowBase, IWindowView, IComponentHost, IReferenceDataListener, IViewHost2
+public sealed class EditTradeGroupWindow : Views.TradeGroupWindowBase, IWindowView, IComponentHost, IReferenceDataListener, IView
 {
     #region Field(s)
 
@@ -25,9 +25,9 @@ public sealed class EditTradeGroupWindow : Views.TradeGroupWindowBase, IWindowVi
         return this._tradeGroupViewModel;
     }
 
-    #region IViewHost2 Member(s)
+    #region IView Member(s)
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get { return this.Dispatcher; }
     }
@@ -35,10 +35,10 @@ public sealed class EditTradeGroupWindow : Views.TradeGroupWindowBase, IWindowVi
     /// <summary>
     /// Refreshing this host closes the window, so save or cancel refreshes end the dialog.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         this.Close();
     }
 
-    #endregion IViewHost2 Member(s)
+    #endregion IView Member(s)
 }

@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// Dialog that edits a trade groups parameter of a formula.
 /// </summary>
 [ViewName("EditTradeGroupsParameter")]
-public sealed class EditTradeGroupsWindow : Views.ParameterViewBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed class EditTradeGroupsWindow : Views.ParameterViewBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly TradeGroupsParameterTitle viewModel;
 
@@ -21,12 +21,12 @@ public sealed class EditTradeGroupsWindow : Views.ParameterViewBase, FormulaScop
         return viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// A refresh request from the view model (save or cancel) closes this window.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

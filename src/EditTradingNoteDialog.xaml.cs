@@ -4,7 +4,7 @@ using PortfolioManager.DatabaseModel.TradingNote;
 using System.Windows;
 
 [ViewName("NewTradingNote")]
-public sealed class NewTradingNoteWindow : Views.TextEditorWindowBase, IEditable, INamedItem, IReferenceDataListener, IViewHost2
+public sealed class NewTradingNoteWindow : Views.TextEditorWindowBase, IEditable, INamedItem, IReferenceDataListener, IView
 {
     private readonly TradingNoteView m_EditTradingNoteWindowModel;
 
@@ -24,7 +24,7 @@ public sealed class NewTradingNoteWindow : Views.TextEditorWindowBase, IEditable
         return GetDialogService();
     }
 
-    System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+    System.Windows.Threading.Dispatcher IView.Dispatcher
     {
         get { return Dispatcher; }
     }
@@ -32,7 +32,7 @@ public sealed class NewTradingNoteWindow : Views.TextEditorWindowBase, IEditable
     /// <summary>
     /// As in the user editor, a host refresh closes this note window rather than redrawing it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

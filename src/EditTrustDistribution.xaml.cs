@@ -6,7 +6,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("EditTrustDistribution")]
-public sealed class EditTrustDistributionWindow : TrustDistributionWindowBase, ITrustDistributionOwner, ISortOrderProvider, IReferenceDataListener, IViewHost2 {
+public sealed class EditTrustDistributionWindow : TrustDistributionWindowBase, ITrustDistributionOwner, ISortOrderProvider, IReferenceDataListener, IView {
 
     private readonly TrustDistributionDialog _viewModel;
 
@@ -23,14 +23,14 @@ public sealed class EditTrustDistributionWindow : TrustDistributionWindowBase, I
         return _viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher {
+    Dispatcher IView.Dispatcher {
         get { return this.Dispatcher; }
     }
 
     /// <summary>
     /// Refresh from the view model closes this dialog rather than redrawing it.
     /// </summary>
-    void IViewHost2.Refresh() {
+    void IView.Refresh() {
         this.Close();
     }
 }

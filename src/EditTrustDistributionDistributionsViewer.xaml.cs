@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel;
 using System.Windows.Threading;
 
 [ViewName("TrustDistributionDistributions")]
-public sealed partial class TrustDistributionEditWindow : Views.TradeDetailsWindowBase, ITrustDistributionView, IPayoutObserver, IReferenceDataListener, IViewHost2
+public sealed partial class TrustDistributionEditWindow : Views.TradeDetailsWindowBase, ITrustDistributionView, IPayoutObserver, IReferenceDataListener, IView
 {
     private readonly EditTrustDistributionDistributions editTrustDistributionDistributions;
 
@@ -26,9 +26,9 @@ public sealed partial class TrustDistributionEditWindow : Views.TradeDetailsWind
         return this.editTrustDistributionDistributions;
     }
 
-    Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
+    Dispatcher IView.Dispatcher => this.Dispatcher;
 
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         this.Close();
     }

@@ -4,7 +4,7 @@ using PortfolioManager.DatabaseModel;
 using System.Windows;
 
 [ViewName("EditUser")]
-public sealed class EditUserWindow : Views.IEditUserView, IWindowHost, ICurrencyListener, IViewHost2
+public sealed class EditUserWindow : Views.IEditUserView, IWindowHost, ICurrencyListener, IView
 {
     private readonly UserItemDescriptor m_EditUserWindowModel;
     public EditUserWindow(IPersistentObjectSet<UserObject> userList)
@@ -18,7 +18,7 @@ public sealed class EditUserWindow : Views.IEditUserView, IWindowHost, ICurrency
         return m_EditUserWindowModel;
     }
 
-    System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+    System.Windows.Threading.Dispatcher IView.Dispatcher
     {
         get { return Dispatcher; }
     }
@@ -27,7 +27,7 @@ public sealed class EditUserWindow : Views.IEditUserView, IWindowHost, ICurrency
     /// The host refresh closes this window instead of reloading it, so a refresh request ends the
     /// edit session.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel.Formula;
 using Views;
 
 [ViewName("EditWatchListParameter")]
-public sealed class EditWatchListParameterWindow : IParameterWindow, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed class EditWatchListParameterWindow : IParameterWindow, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly EditWatchListViewModel viewModel;
 
@@ -20,15 +20,15 @@ public sealed class EditWatchListParameterWindow : IParameterWindow, FormulaScop
         return viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get { return base.Dispatcher; }
     }
 
     /// <summary>
-    /// A Refresh request through IViewHost2 closes this window instead of redrawing it.
+    /// A Refresh request through IView closes this window instead of redrawing it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

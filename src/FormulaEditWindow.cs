@@ -8,7 +8,7 @@ using Views;
 /// Window that has object editor inside.
 /// </summary>
 [ViewName("EditFormula")]
-public sealed partial class FormulaEditWindow : Views.FormulaEditorWindow, IFormulaEditWindow, IFormulaWindow, IReferenceDataListener, IViewHost2
+public sealed partial class FormulaEditWindow : Views.FormulaEditorWindow, IFormulaEditWindow, IFormulaWindow, IReferenceDataListener, IView
 {
     private readonly FormulaObjectPanel _editFormulaViewModel;
 
@@ -30,10 +30,10 @@ public sealed partial class FormulaEditWindow : Views.FormulaEditorWindow, IForm
     /// <summary>
     /// Satisfies the interface with the window's own dispatcher.
     /// </summary>
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// When the view model asks to refresh, as after save or cancel, the window closes.
     /// </summary>
-    void IViewHost2.Refresh() => Close();
+    void IView.Refresh() => Close();
 }

@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel.Formula;
 
 [ViewName("NewFormula")]
 public sealed partial class FormulaEditorWindow : Views.FormulaEditorWindow, IWindowPart, IFormulaWindow,
-    IReferenceDataListener, IViewHost2
+    IReferenceDataListener, IView
 {
     private readonly FormulaEditorPage _vm;
 
@@ -24,9 +24,9 @@ public sealed partial class FormulaEditorWindow : Views.FormulaEditorWindow, IWi
         return GetViewModel3();
     }
 
-    Dispatcher IViewHost2.Dispatcher => base.Dispatcher;
+    Dispatcher IView.Dispatcher => base.Dispatcher;
 
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

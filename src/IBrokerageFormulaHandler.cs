@@ -7,7 +7,7 @@ using PortfolioManager.Util;
 /// Callbacks and helpers for brokerage formulas, covering load, update, removal, error reporting
 /// and parse or format.
 /// </summary>
-public interface IBrokerageFormulaHandler : IReferenceDataListener, IViewHost2 {
+public interface IBrokerageFormulaHandler : IReferenceDataListener, IView {
     void OnBrokerageFormulasLoaded(UserSession unit, IObjectCollection<BrokerageFormulaObject> objs);
     void OnBrokerageFormulasUpdated(UserSession unit, IPersistentObjectSet<BrokerageFormulaObject> context);
     /// <summary>

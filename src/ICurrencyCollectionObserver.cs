@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel;
 /// <summary>
 /// Called when currencies are added or removed.
 /// </summary>
-public interface ICurrencyCollectionObserver : IViewHost2
+public interface ICurrencyCollectionObserver : IView
 {
     void OnCurrenciesAdded(IObjectCollection<CurrencyObject> currencies);
     void OnCurrenciesRemoved(IPersistentObjectSet<CurrencyObject> currencies);

@@ -4,7 +4,7 @@ using PortfolioManager.Util;
 /// <summary>
 /// Receives the loaded currency collection.
 /// </summary>
-public interface ICurrencyListener : IViewHost2 {
+public interface ICurrencyListener : IView {
     void OnCurrenciesLoaded(IObjectCollection<CurrencyObject> objs);
     // The currency editors close their window when done; the listeners are windows.
     void Close();

@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel;
 /// <summary>
 /// Called once currencies have been loaded.
 /// </summary>
-public interface ICurrencyObserver : IViewHost2
+public interface ICurrencyObserver : IView
 {
     void OnCurrenciesLoaded(IObjectCollection<CurrencyObject> currencies);
 }

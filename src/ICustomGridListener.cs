@@ -6,7 +6,7 @@ using PortfolioManager.Util;
 /// <summary>
 /// Callbacks and helpers for custom grids, in the same shape as the formula handlers.
 /// </summary>
-public interface ICustomGridListener : IReferenceDataListener, IViewHost2 {
+public interface ICustomGridListener : IReferenceDataListener, IView {
     void OnCustomGridsLoaded(UserSession unit, IObjectCollection<CustomGridObject> objs);
     void OnCustomGridsUpdated(UserSession unit, IPersistentObjectSet<CustomGridObject> context);
     void OnCustomGridIdRemoved(UserSession unit, TypeSafeObjectID<CustomGridObject> id);

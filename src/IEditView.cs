@@ -1,6 +1,6 @@
 /// <summary>
 /// Window that edits an existing object (a currency or a custom grid column).
 /// </summary>
-public interface IEditView : IViewHost2
+public interface IEditView : IView
 {
 }

@@ -1,6 +1,6 @@
 /// <summary>
 /// Window that lists validation or load errors for the errors view model.
 /// </summary>
-public interface IErrorsHost : IViewHost2
+public interface IErrorsHost : IView
 {
 }

@@ -2,7 +2,7 @@
 /// A document that exposes its formula key and text; it is also a reference data listener and a
 /// view host.
 /// </summary>
-public interface IFormulaDocument : IReferenceDataListener, IViewHost2 {
+public interface IFormulaDocument : IReferenceDataListener, IView {
     string GetFormulaKey();
     void SetFormulaText(string key);
     /// <summary>

@@ -7,7 +7,7 @@ using PortfolioManager.Util;
 /// <summary>
 /// Formula editor window that receives parameter and include events for a session.
 /// </summary>
-public interface IFormulaWindow : IReferenceDataListener, IViewHost2 {
+public interface IFormulaWindow : IReferenceDataListener, IView {
     void SetFormulaTitle(string title);
     void SetFormulaTags(IEnumerable<string> tags);
     void AddFormulaTag(string tag);

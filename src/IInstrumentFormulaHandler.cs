@@ -6,7 +6,7 @@ using PortfolioManager.Util;
 /// <summary>
 /// Callbacks and helpers for instrument formulas, in the same shape as the brokerage handler.
 /// </summary>
-public interface IInstrumentFormulaHandler : IReferenceDataListener, IViewHost2 {
+public interface IInstrumentFormulaHandler : IReferenceDataListener, IView {
     void OnInstrumentFormulasLoaded(UserSession unit, IObjectCollection<InstrumentFormulaObject> relatedTickers);
     void OnInstrumentFormulasUpdated(UserSession unit, IPersistentObjectSet<InstrumentFormulaObject> context);
     void OnInstrumentFormulaIdRemoved(UserSession unit, TypeSafeObjectID<InstrumentFormulaObject> id);

@@ -4,7 +4,7 @@ using PortfolioManager.Util;
 /// <summary>
 /// Holds names that can be replaced in bulk or extended one at a time.
 /// </summary>
-public interface INameList : IReferenceDataListener, IViewHost2 {
+public interface INameList : IReferenceDataListener, IView {
     void SetNames(IEnumerable<string> names);
     void AddName(string name);
     string GetName();

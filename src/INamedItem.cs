@@ -1,7 +1,7 @@
 /// <summary>
 /// Supplies the name shown for an item.
 /// </summary>
-public interface INamedItem : IReferenceDataListener, IViewHost2
+public interface INamedItem : IReferenceDataListener, IView
 {
     string GetDisplayName();
 }

@@ -4,7 +4,7 @@ using PortfolioManager.ObjectSetting;
 /// <summary>
 /// Called when object settings or plugin settings change.
 /// </summary>
-public interface IObjectSettingsConsumer : IReferenceDataListener, IViewHost2
+public interface IObjectSettingsConsumer : IReferenceDataListener, IView
 {
     void OnObjectSettingsChanged(IObjectSettings settings);
     void OnPluginSettingsChanged(ICustomPluginSettings settings);

@@ -1,7 +1,7 @@
 /// <summary>
 /// Supplies an ordinal position used for ordering.
 /// </summary>
-public interface IOrdinalProvider : IReferenceDataListener, IViewHost2
+public interface IOrdinalProvider : IReferenceDataListener, IView
 {
     int GetOrdinal();
 }

@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel;
 /// <summary>
 /// Gets payout additions and removals together with the open trades they depend on.
 /// </summary>
-public interface IPayoutObserver : IReferenceDataListener, IViewHost2
+public interface IPayoutObserver : IReferenceDataListener, IView
 {
     void OnPayoutsAdded(UserSession session, IObjectCollection<PayoutObject> payouts);
     void OnPayoutsRemoved(UserSession session, IPersistentObjectSet<PayoutObject> payouts);

@@ -4,7 +4,7 @@ using PortfolioManager.ObjectSetting;
 /// <summary>
 /// Called when object settings or plugin settings change.
 /// </summary>
-public interface IPluginSettingsConsumer : IReferenceDataListener, IViewHost2
+public interface IPluginSettingsConsumer : IReferenceDataListener, IView
 {
     void OnObjectSettingsChanged(IObjectSettings settings);
     void OnPluginSettingsChanged(ICustomPluginSettings settings);

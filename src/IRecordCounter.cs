@@ -1,6 +1,6 @@
 /// <summary>
 /// Listener that can report how many records it holds.
 /// </summary>
-public interface IRecordCounter : IReferenceDataListener, IViewHost2 {
+public interface IRecordCounter : IReferenceDataListener, IView {
     int GetRecordCount();
 }

@@ -6,7 +6,7 @@ using PortfolioManager.Util;
 /// <summary>
 /// Base listener for shared reference data; most listener interfaces extend it.
 /// </summary>
-public interface IReferenceDataListener : IViewHost2 {
+public interface IReferenceDataListener : IView {
     /// <summary>
     /// Formulas are loaded per session, while currencies and markets arrive without one.
     /// </summary>

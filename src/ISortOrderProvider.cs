@@ -1,7 +1,7 @@
 /// <summary>
 /// Supplies a sort index used for ordering.
 /// </summary>
-public interface ISortOrderProvider : IReferenceDataListener, IViewHost2
+public interface ISortOrderProvider : IReferenceDataListener, IView
 {
     int GetSortIndex();
 }

@@ -4,7 +4,7 @@ using PortfolioManager.Util;
 /// <summary>
 /// Base listener for trade accounts, covering payouts, open trades and account lookup.
 /// </summary>
-public interface ITradeAccountListener : IReferenceDataListener, IViewHost2 {
+public interface ITradeAccountListener : IReferenceDataListener, IView {
     void OnPayoutsLoaded(UserSession unit, IObjectCollection<PayoutObject> objs);
     void OnOpenTradesLoaded(UserSession unit, IObjectCollection<OpenTradeBaseObject> objs);
     /// <summary>

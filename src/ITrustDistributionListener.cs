@@ -6,7 +6,7 @@ using PortfolioManager.DatabaseModel;
 /// Receives trust distribution lifecycle events for a user session: loaded, updated, removed by id,
 /// and saved.
 /// </summary>
-public interface ITrustDistributionListener : ITradeAccountListener, IReferenceDataListener, IViewHost2 {
+public interface ITrustDistributionListener : ITradeAccountListener, IReferenceDataListener, IView {
     void OnTrustDistributionsLoaded(UserSession unit, IObjectCollection<TrustDistributionObject> objs);
     void OnTrustDistributionsUpdated(UserSession unit, IPersistentObjectSet<TrustDistributionObject> context);
     void OnTrustDistributionIdRemoved(UserSession unit, TypeSafeObjectID<TrustDistributionObject> id);

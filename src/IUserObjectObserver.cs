@@ -4,7 +4,7 @@ using PortfolioManager.DatabaseModel;
 /// <summary>
 /// Observes user loading, reset and deletion, and decides which content each user may see.
 /// </summary>
-public interface IUserObjectObserver : IViewHost2
+public interface IUserObjectObserver : IView
 {
     void OnUsersReset();
     void OnUsersLoaded(IObjectCollection<UserObject> users);

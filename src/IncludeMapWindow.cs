@@ -8,7 +8,7 @@ using Views;
 /// as for the new-include window (IncludeWindow).
 /// </summary>
 [ViewName("EditInclude")]
-public sealed class IncludeMapWindow : IncludeWindowBase, IIncludeWindow, INameList, IReferenceDataListener, IViewHost2
+public sealed class IncludeMapWindow : IncludeWindowBase, IIncludeWindow, INameList, IReferenceDataListener, IView
 {
     private readonly EditIncludeObjectEditor viewModel;
 
@@ -24,12 +24,12 @@ public sealed class IncludeMapWindow : IncludeWindowBase, IIncludeWindow, INameL
         return viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// A refresh request from the view model (save or cancel) closes this window.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

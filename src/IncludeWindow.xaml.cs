@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel.Formula;
 using Views;
 
 [ViewName("NewInclude")]
-public sealed partial class IncludeWindow : IncludeWindowBase, IIncludeWindow, INameList, IReferenceDataListener, IViewHost2
+public sealed partial class IncludeWindow : IncludeWindowBase, IIncludeWindow, INameList, IReferenceDataListener, IView
 {
     private readonly FormulaIncludeObjectEditor _ViewModel;
 
@@ -26,7 +26,7 @@ public sealed partial class IncludeWindow : IncludeWindowBase, IIncludeWindow, I
         return _ViewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get
         {
@@ -39,7 +39,7 @@ public sealed partial class IncludeWindow : IncludeWindowBase, IIncludeWindow, I
     /// <summary>
     /// Refresh requested through the host closes the window.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         this.Close();
     }

@@ -2,7 +2,7 @@ using System.Windows.Threading;
 using PortfolioManager.DatabaseModel;
 
 [ViewName("EditMarket")]
-public sealed class MarketEditWindow : Views.CurrencyDialogBase, IMarketView, ICurrencyObserver, IViewHost2
+public sealed class MarketEditWindow : Views.CurrencyDialogBase, IMarketView, ICurrencyObserver, IView
 {
 	private readonly MarketViewModel _viewModel;
 
@@ -21,12 +21,12 @@ public sealed class MarketEditWindow : Views.CurrencyDialogBase, IMarketView, IC
 		return _viewModel;
 	}
 
-	Dispatcher IViewHost2.Dispatcher => Dispatcher;
+	Dispatcher IView.Dispatcher => Dispatcher;
 
 	/// <summary>
 	/// Through this interface a refresh request closes the window.
 	/// </summary>
-	void IViewHost2.Refresh()
+	void IView.Refresh()
 	{
 		Close();
 	}

@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("NewAccountParameter")]
-public sealed partial class NewAccountParameterView : DetailPageBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class NewAccountParameterView : DetailPageBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly AccountParameterView _model;
 
@@ -22,9 +22,9 @@ public sealed partial class NewAccountParameterView : DetailPageBase, IParameter
         return _model;
     }
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
     /// <summary>
     /// The model's refresh request closes this window.
     /// </summary>
-    void IViewHost2.Refresh() => Close();
+    void IView.Refresh() => Close();
 }

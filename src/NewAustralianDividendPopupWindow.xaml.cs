@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("NewAustralianDividend")]
-public sealed class NewAustralianDividendWindow : WizardWindowBase, AustralianDividendModel, IRecordCounter, IReferenceDataListener, IViewHost2
+public sealed class NewAustralianDividendWindow : WizardWindowBase, AustralianDividendModel, IRecordCounter, IReferenceDataListener, IView
 {
   /// <summary>
   /// Created once in the constructor and returned by ViewModel(), so the DataContext and every
@@ -23,7 +23,7 @@ public sealed class NewAustralianDividendWindow : WizardWindowBase, AustralianDi
     return viewModel;
   }
 
-  Dispatcher IViewHost2.Dispatcher
+  Dispatcher IView.Dispatcher
   {
     get { return this.Dispatcher; }
   }
@@ -31,7 +31,7 @@ public sealed class NewAustralianDividendWindow : WizardWindowBase, AustralianDi
   /// <summary>
   /// Refresh through this host closes the window instead of reloading it.
   /// </summary>
-  void IViewHost2.Refresh()
+  void IView.Refresh()
   {
     this.Close();
   }

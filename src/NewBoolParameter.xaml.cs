@@ -7,7 +7,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("NewBoolParameter")]
-public sealed partial class NewBoolParameterWindow : ParameterDialogBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
+public sealed partial class NewBoolParameterWindow : ParameterDialogBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView {
 
     private readonly NewBoolParameterViewModel _viewModel;
 
@@ -25,14 +25,14 @@ public sealed partial class NewBoolParameterWindow : ParameterDialogBase, IParam
         return _viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher {
+    Dispatcher IView.Dispatcher {
         get { return this.Dispatcher; }
     }
 
     /// <summary>
     /// The view model asks for a refresh to close this dialog.
     /// </summary>
-    void IViewHost2.Refresh() {
+    void IView.Refresh() {
         this.Close();
     }
 }

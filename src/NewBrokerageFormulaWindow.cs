@@ -7,7 +7,7 @@ using Views;
 /// dispatcher and close it.
 /// </summary>
 [ViewName("NewBrokerageFormula")]
-public sealed class NewBrokerageFormulaWindow : DialogWindow, EditorContext, IExpenseFormulaObserver, IReferenceDataListener, IViewHost2 {
+public sealed class NewBrokerageFormulaWindow : DialogWindow, EditorContext, IExpenseFormulaObserver, IReferenceDataListener, IView {
     private readonly BrokerageFormulaView viewModel;
 
     public NewBrokerageFormulaWindow(UserSession a, IObjectCollection<BrokerageFormulaObject> b) {
@@ -19,7 +19,7 @@ public sealed class NewBrokerageFormulaWindow : DialogWindow, EditorContext, IEx
         return this.viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher {
+    Dispatcher IView.Dispatcher {
         get {
             return this.Dispatcher;
         }
@@ -28,5 +28,5 @@ public sealed class NewBrokerageFormulaWindow : DialogWindow, EditorContext, IEx
     /// <summary>
     /// Refresh closes the window instead of redrawing it.
     /// </summary>
-    void IViewHost2.Refresh() { this.Close(); }
+    void IView.Refresh() { this.Close(); }
 }

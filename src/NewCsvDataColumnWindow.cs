@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel.ImportTransaction;
 using Views;
 
 [ViewName("NewCsvDataColumn")]
-public sealed class NewCsvDataColumnWindow : CsvDataColumnWindowBase, IImportPageHost, IDialogView, IFormulaDocument, IReferenceDataListener, IViewHost2
+public sealed class NewCsvDataColumnWindow : CsvDataColumnWindowBase, IImportPageHost, IDialogView, IFormulaDocument, IReferenceDataListener, IView
 {
   private readonly CsvDataColumnSelector _NewBrokerageWindowViewModel;
 
@@ -19,10 +19,10 @@ public sealed class NewCsvDataColumnWindow : CsvDataColumnWindowBase, IImportPag
 
   public CsvDataColumnSelector GetViewModel() => _NewBrokerageWindowViewModel;
 
-  Dispatcher IViewHost2.Dispatcher => Dispatcher;
+  Dispatcher IView.Dispatcher => Dispatcher;
 
   /// <summary>
   /// Refreshing this dialog closes it.
   /// </summary>
-  void IViewHost2.Refresh() => Close();
+  void IView.Refresh() => Close();
 }

@@ -2,7 +2,7 @@ using PortfolioManager.DatabaseModel;
 
 /// <summary>Window for creating a new currency.</summary>
 [ViewName("NewCurrency")]
-public sealed class NewCurrencyWindow : Views.ViewWindowBase, INewView, IEditableEntity, IViewHost2
+public sealed class NewCurrencyWindow : Views.ViewWindowBase, INewView, IEditableEntity, IView
 {
  /// <summary>The view model.</summary>
  private readonly CurrencyEditor _viewModel;
@@ -23,8 +23,8 @@ public sealed class NewCurrencyWindow : Views.ViewWindowBase, INewView, IEditabl
 
  /// <summary>Gets the current dispatcher.</summary>
  /// <value>The current dispatcher.</value>
- System.Windows.Threading.Dispatcher IViewHost2.Dispatcher => Dispatcher;
+ System.Windows.Threading.Dispatcher IView.Dispatcher => Dispatcher;
 
  /// <summary>Closes the window.</summary>
- void IViewHost2.Refresh() => Close();
+ void IView.Refresh() => Close();
 }

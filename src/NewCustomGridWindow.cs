@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel;
 using Views;
 
 [ViewName("NewCustomGrid")]
-public sealed class NewCustomGridWindow : DevelopersSettingsEditorView, ICustomGridWindow, ICustomGridColumnObserver, IReferenceDataListener, IViewHost2
+public sealed class NewCustomGridWindow : DevelopersSettingsEditorView, ICustomGridWindow, ICustomGridColumnObserver, IReferenceDataListener, IView
 {
     private readonly CustomGridView _viewModel;
 
@@ -20,12 +20,12 @@ public sealed class NewCustomGridWindow : DevelopersSettingsEditorView, ICustomG
         return _viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// Refresh from the view model closes the window and does not reload it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

@@ -6,7 +6,7 @@ using Views;
 /// Interaction logic for NewDecimalParameter.xaml
 /// </summary>
 [ViewName("NewDecimalParameter")]
-public sealed partial class ParameterDialog : DecimalParameterWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class ParameterDialog : DecimalParameterWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView
 {
 
     private readonly ParameterViewModel _vm;
@@ -29,7 +29,7 @@ public sealed partial class ParameterDialog : DecimalParameterWindowBase, IParam
         return _vm;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get
         {
@@ -40,7 +40,7 @@ public sealed partial class ParameterDialog : DecimalParameterWindowBase, IParam
     /// <summary>
     /// Refresh through this host closes the dialog instead of redrawing it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

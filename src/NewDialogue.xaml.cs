@@ -13,7 +13,7 @@ using PortfolioManager.DatabaseModel.Formula;
 using PortfolioManager.DatabaseModel.Objects.CorporateActions.TrustDistributions;
 
 [ViewName("NewMarket")]
-public sealed class NewMarketWindow : Views.CurrencyDialogBase, CurrencyContext, ICurrencyObserver, IViewHost2
+public sealed class NewMarketWindow : Views.CurrencyDialogBase, CurrencyContext, ICurrencyObserver, IView
 {
     private readonly MarketCurrencySelector _viewModel;
 
@@ -31,13 +31,13 @@ public sealed class NewMarketWindow : Views.CurrencyDialogBase, CurrencyContext,
         return _viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// The view model calls Refresh when it is finished, and that closes the dialog rather than
     /// redrawing it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         this.Close();
     }

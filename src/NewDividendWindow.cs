@@ -6,7 +6,7 @@ using Views;
 /// Dialog for entering a new dividend; the editor is its data context.
 /// </summary>
 [ViewName("NewDividend")]
-public sealed class NewDividendWindow : WizardViewBase, DividendModel, IOrdinalProvider, IReferenceDataListener, IViewHost2
+public sealed class NewDividendWindow : WizardViewBase, DividendModel, IOrdinalProvider, IReferenceDataListener, IView
 {
     private readonly DividendEditor editor;
 
@@ -22,15 +22,15 @@ public sealed class NewDividendWindow : WizardViewBase, DividendModel, IOrdinalP
         return editor;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get { return Dispatcher; }
     }
 
     /// <summary>
-    /// Refresh through IViewHost2 closes this window.
+    /// Refresh through IView closes this window.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

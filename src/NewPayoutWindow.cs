@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using PortfolioManager.DatabaseModel;
 
 [ViewName("NewPayout")]
-public sealed class NewPayoutWindow : Views.ComponentWindowBase, INewPayoutView, IPayoutEditorHost, IReferenceDataListener, IViewHost2 {
+public sealed class NewPayoutWindow : Views.ComponentWindowBase, INewPayoutView, IPayoutEditorHost, IReferenceDataListener, IView {
 	private readonly PayoutWindow viewModel;
 
 	/// <summary>
@@ -21,7 +21,7 @@ public sealed class NewPayoutWindow : Views.ComponentWindowBase, INewPayoutView,
 		return result;
 	}
 
-	System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
+	System.Windows.Threading.Dispatcher IView.Dispatcher {
 		get {
 			var dispatcher = Dispatcher;
 			return dispatcher;
@@ -31,7 +31,7 @@ public sealed class NewPayoutWindow : Views.ComponentWindowBase, INewPayoutView,
 	/// <summary>
 	/// Refresh closes the window instead of reloading it.
 	/// </summary>
-	void IViewHost2.Refresh() {
+	void IView.Refresh() {
 		Close();
 	}
 }

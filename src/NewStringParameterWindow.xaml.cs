@@ -3,7 +3,7 @@ using System.Windows;
 using System.Windows.Threading;
 
 [ViewName("NewStringParameter")]
-public sealed partial class NewStringParameterWindow : Views.TradingWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class NewStringParameterWindow : Views.TradingWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView
 {
    private readonly StringParameterDescriptor NewStringParameterWindowController;
 
@@ -23,13 +23,13 @@ public sealed partial class NewStringParameterWindow : Views.TradingWindowBase, 
       return NewStringParameterWindowController;
    }
 
-   Dispatcher IViewHost2.Dispatcher => Dispatcher;
+   Dispatcher IView.Dispatcher => Dispatcher;
 
    /// <summary>
    /// A refresh request closes the window; the descriptor signals it is finished by calling
    /// Refresh.
    /// </summary>
-   void IViewHost2.Refresh()
+   void IView.Refresh()
    {
       Close();
    }

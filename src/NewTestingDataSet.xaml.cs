@@ -14,7 +14,7 @@ using PortfolioManager.DatabaseModel.Objects.CorporateActions.TrustDistributions
 using PortfolioManager.Formula.Parameter;
 
 [ViewName("NewTestingDataSet")]
-public sealed class TestingDataSetWindow : Views.TestingDataSetWindowBase, ITestingDataSetOwner, IEditorBase, IReferenceDataListener, IViewHost2
+public sealed class TestingDataSetWindow : Views.TestingDataSetWindowBase, ITestingDataSetOwner, IEditorBase, IReferenceDataListener, IView
 {
     private readonly TestingDataSetViewModel _viewModel;
 
@@ -34,13 +34,13 @@ public sealed class TestingDataSetWindow : Views.TestingDataSetWindowBase, ITest
         return _viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// The view model calls Refresh when it is finished, and that closes the window instead of
     /// reloading it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         this.Close();
     }

@@ -2,7 +2,7 @@ using System.Windows.Threading;
 using PortfolioManager.DatabaseModel.Formula;
 
 [ViewName("NewTickerParameter")]
-public sealed partial class NewTickerParameterWindow : Views.DxDialogWindow, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class NewTickerParameterWindow : Views.DxDialogWindow, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly ViewModel viewModel;
 
@@ -20,7 +20,7 @@ public sealed partial class NewTickerParameterWindow : Views.DxDialogWindow, IPa
         return viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get { return Dispatcher; }
     }
@@ -28,7 +28,7 @@ public sealed partial class NewTickerParameterWindow : Views.DxDialogWindow, IPa
     /// <summary>
     /// For this dialog, a refresh request from the view model closes the window.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

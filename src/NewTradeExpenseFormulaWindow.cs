@@ -8,7 +8,7 @@ using Views;
 /// </summary>
 [ViewName("NewTradeExpenseFormula")]
 public sealed class NewTradeExpenseFormulaWindow : ITradeExpenseWindowContract,
-    IElementChildFormWindow, IFormulaEditorWindow, IReferenceDataListener, IViewHost2
+    IElementChildFormWindow, IFormulaEditorWindow, IReferenceDataListener, IView
 {
     private readonly TradeExpenseFormulaViewModel _viewModelBackingField;
 
@@ -26,9 +26,9 @@ public sealed class NewTradeExpenseFormulaWindow : ITradeExpenseWindowContract,
         this.DataContext = GetViewModel();
     }
 
-    #region Implementation of IViewHost2
+    #region Implementation of IView
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get
         {
@@ -39,7 +39,7 @@ public sealed class NewTradeExpenseFormulaWindow : ITradeExpenseWindowContract,
     /// <summary>
     /// Here a refresh request closes the window rather than reloading it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("NewTradeGroupParameter")]
-public sealed partial class NewTradeGroupParameterWindow : WindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class NewTradeGroupParameterWindow : WindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView
 {
 	public NewTradeGroupParameterWindow(UserSession session, IObjectCollection<ParameterBaseObject> typeBox)
 	{
@@ -16,7 +16,7 @@ public sealed partial class NewTradeGroupParameterWindow : WindowBase, IParamete
 	{
 		return this._viewModel;
 	}
-	Dispatcher IViewHost2.Dispatcher
+	Dispatcher IView.Dispatcher
 	{
 		get
 		{
@@ -26,7 +26,7 @@ public sealed partial class NewTradeGroupParameterWindow : WindowBase, IParamete
 	/// <summary>
 	/// A refresh request from the view model closes this dialog.
 	/// </summary>
-	void IViewHost2.Refresh()
+	void IView.Refresh()
 	{
 		base.Close();
 	}

@@ -2,7 +2,7 @@ using System.Windows.Threading;
 using PortfolioManager.DatabaseModel.Formula;
 
     [ViewName("NewTradeGroupUnionParameter")]
-    public sealed partial class NewTradeGroupUnionParameterWindow : Views.ParameterWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
+    public sealed partial class NewTradeGroupUnionParameterWindow : Views.ParameterWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView
     {
         private readonly TradeGroupUnionParameterEditor _ViewModel;
         public NewTradeGroupUnionParameterWindow(UserSession session, IObjectCollection<ParameterBaseObject> parameters)
@@ -21,12 +21,12 @@ using PortfolioManager.DatabaseModel.Formula;
             return @this._ViewModel;
         }
 
-        Dispatcher IViewHost2.Dispatcher { get { return this.Dispatcher; } }
+        Dispatcher IView.Dispatcher { get { return this.Dispatcher; } }
 
         /// <summary>
         /// A refresh request closes the dialog instead of redrawing it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             this.Close();
         }

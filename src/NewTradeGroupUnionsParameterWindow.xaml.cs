@@ -6,7 +6,7 @@ using Views;
 /// Interaction logic for NewTradeGroupUnionsParameter.xaml
 /// </summary>
 [ViewName("NewTradeGroupUnionsParameter")]
-public sealed partial class NewTradeGroupUnionsWindow : ComponentViewBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class NewTradeGroupUnionsWindow : ComponentViewBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly TradeGroupUnionsReport _actionBusinessObject;
 
@@ -33,12 +33,12 @@ public sealed partial class NewTradeGroupUnionsWindow : ComponentViewBase, IPara
         return _actionBusinessObject;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get { return Dispatcher; }
     }
 
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();            
     }

@@ -6,7 +6,7 @@ using System.Windows.Threading;
 /// Interaction logic for NewTradeGroupWindow.xaml
 /// </summary>
 [ViewName("NewTradeGroup")]
-public sealed partial class NewTradeGroupWindow : Views.TradeGroupWindowBase, IViewHost, IComponentHost, IReferenceDataListener, IViewHost2
+public sealed partial class NewTradeGroupWindow : Views.TradeGroupWindowBase, IViewHost, IComponentHost, IReferenceDataListener, IView
 {
     private readonly TradeGroupReport _viewModel;
 
@@ -25,7 +25,7 @@ public sealed partial class NewTradeGroupWindow : Views.TradeGroupWindowBase, IV
         return this._viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get { return this.Dispatcher; }
     }
@@ -33,7 +33,7 @@ public sealed partial class NewTradeGroupWindow : Views.TradeGroupWindowBase, IV
     /// <summary>
     /// When the view model asks for a refresh, this window closes instead of redrawing.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

@@ -4,7 +4,7 @@ using PortfolioManager.DatabaseModel.Formula;
 
 [ViewName("NewTradeGroupsParameter")]
 public sealed partial class NewTradeGroupsParameterWindow :
-    Views.TradingDialogs, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
+    Views.TradingDialogs, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly TradeGroupsParameterDescriptor viewModel;
 
@@ -23,12 +23,12 @@ public sealed partial class NewTradeGroupsParameterWindow :
         return this.viewModel;
     }
 
-    System.Windows.Threading.Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
+    System.Windows.Threading.Dispatcher IView.Dispatcher => this.Dispatcher;
 
     /// <summary>
     /// For this dialog a refresh request closes the window, which ends editing.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         this.Close();
     }

@@ -8,7 +8,7 @@ using Views;
 /// Dialog for a parameter of newwatchlist value
 /// </summary>
 [ViewName("NewWatchListParameter")]
-public sealed partial class NewWatchListParameterView : IParameterWindow, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
+public sealed partial class NewWatchListParameterView : IParameterWindow, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView {
 	readonly NewWatchListViewModel viewModel;
 
 	public NewWatchListParameterView(UserSession session, IObjectCollection<ParameterBaseObject> parameters) {
@@ -22,12 +22,12 @@ public sealed partial class NewWatchListParameterView : IParameterWindow, IParam
 		return viewModel;
 	}
 
-	Dispatcher IViewHost2.Dispatcher => Dispatcher;
+	Dispatcher IView.Dispatcher => Dispatcher;
 
 	/// <summary>
 	/// A refresh request from the view model closes this dialog instead of redrawing it.
 	/// </summary>
-	void IViewHost2.Refresh() {
+	void IView.Refresh() {
 		Close();
 	}
 }

@@ -12,7 +12,7 @@ using PortfolioManager.Util;
 /// Additions arrive as a plain collection of the new objects. Changes arrive as a persistent set,
 /// which also offers Refresh and Current.
 /// </summary>
-public interface IAccountObserver : IReferenceDataListener, IViewHost2
+public interface IAccountObserver : IReferenceDataListener, IView
 {
     void OnAccountsAdded( UserSession session, IObjectCollection<AccountObject> accounts );
     void OnAccountsChanged( UserSession session, IPersistentObjectSet<AccountObject> accounts );
@@ -23,7 +23,7 @@ public interface IAccountObserver : IReferenceDataListener, IViewHost2
 /// The TryParse members follow the bool-plus-out pattern: when they return false, result holds
 /// nothing the caller should use.
 /// </summary>
-public interface IImportHandler : IReferenceDataListener, IViewHost2
+public interface IImportHandler : IReferenceDataListener, IView
 {
     void OnCsvTemplatesAdded( UserSession session, IObjectCollection<CsvDataTemplateObject> templates );
     void OnCsvTemplatesChanged( UserSession session, IPersistentObjectSet<CsvDataTemplateObject> templates );
@@ -37,7 +37,7 @@ public interface IImportHandler : IReferenceDataListener, IViewHost2
 /// Each parameter lifecycle step has its own callback with the same signature, so an implementer
 /// has to provide all fourteen even if most do nothing.
 /// </summary>
-public interface IParameterObserver : IReferenceDataListener, IViewHost2
+public interface IParameterObserver : IReferenceDataListener, IView
 {
     void OnParametersInserted( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
     void OnParametersRemoved( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
@@ -55,7 +55,7 @@ public interface IParameterObserver : IReferenceDataListener, IViewHost2
     void OnParametersImported( UserSession session, IObjectCollection<ParameterBaseObject> parameters );
 }
 
-public interface IAccountTransactionObserver : IReferenceDataListener, IViewHost2
+public interface IAccountTransactionObserver : IReferenceDataListener, IView
 {
     void OnAccountTransactionsAdded( UserSession session, IObjectCollection<AccountTransactionObject> transactions );
     void OnAccountTransactionsChanged( UserSession session, IPersistentObjectSet<AccountTransactionObject> transactions );
@@ -64,7 +64,7 @@ public interface IAccountTransactionObserver : IReferenceDataListener, IViewHost
 /// <summary>
 /// Combines an editable named item with a way to push a new name to it through NotifyName.
 /// </summary>
-public interface IEntityNotifier : IEditable, IReferenceDataListener, IViewHost2
+public interface IEntityNotifier : IEditable, IReferenceDataListener, IView
 {
     void NotifyName( string name );
 }
@@ -72,7 +72,7 @@ public interface IEntityNotifier : IEditable, IReferenceDataListener, IViewHost2
 /// <summary>
 /// The select presenter may be absent, so it is offered through a Try method instead of a property.
 /// </summary>
-public interface ITestingDataObserver : IReferenceDataListener, IViewHost2
+public interface ITestingDataObserver : IReferenceDataListener, IView
 {
     bool TryGetSelectPresenter( out SelectDomainPresenter presenter );
     /// <summary>
@@ -82,7 +82,7 @@ public interface ITestingDataObserver : IReferenceDataListener, IViewHost2
     void OnDomainEntriesChanged( UserSession session, IPersistentObjectSet<TestingDataSetObject> dataSets );
 }
 
-public interface ITradeGroupObserver : IReferenceDataListener, IViewHost2
+public interface ITradeGroupObserver : IReferenceDataListener, IView
 {
     void OnTradeGroupsAdded( UserSession session, IObjectCollection<TradeGroupObject> tradeGroups );
     void OnTradeGroupsChanged( UserSession session, IPersistentObjectSet<TradeGroupObject> tradeGroups );
@@ -92,7 +92,7 @@ public interface ITradeGroupObserver : IReferenceDataListener, IViewHost2
 /// Besides the add and change callbacks, this shares the error, item-processing and parsing members
 /// of IImportHandler.
 /// </summary>
-public interface IAlertObserver : IReferenceDataListener, IViewHost2
+public interface IAlertObserver : IReferenceDataListener, IView
 {
     void OnAlertsAdded( UserSession session, IObjectCollection<AlertObject> alerts );
     void OnAlertsChanged( UserSession session, IPersistentObjectSet<AlertObject> alerts );
@@ -106,7 +106,7 @@ public interface IAlertObserver : IReferenceDataListener, IViewHost2
     bool TryParseValue( string text, out string result );
 }
 
-public interface IDataFeedObserver : IReferenceDataListener, IViewHost2
+public interface IDataFeedObserver : IReferenceDataListener, IView
 {
     void OnFeedAdded( UserSession session, DataFeedManager manager );
     /// <summary>
@@ -115,7 +115,7 @@ public interface IDataFeedObserver : IReferenceDataListener, IViewHost2
     void OnFeedStarted( UserSession session, DataFeedManager manager, ActiveDataFeed activeDataFeed );
 }
 
-public interface IExpenseFormulaObserver : IReferenceDataListener, IViewHost2
+public interface IExpenseFormulaObserver : IReferenceDataListener, IView
 {
     void OnExpenseFormulasAdded( UserSession session, IObjectCollection<TradeExpenseFormulaObject> formulas );
     /// <summary>

@@ -3,7 +3,7 @@ using System.Windows.Threading;
 using Views;
 
 [ViewName("NewOutputFieldFormula")]
-public sealed class OutputFieldPicker : ViewWindow, IViewElement, IDialogView, IReferenceDataListener, IViewHost2
+public sealed class OutputFieldPicker : ViewWindow, IViewElement, IDialogView, IReferenceDataListener, IView
 {
     private readonly OutputFieldFormulaEditor _viewModel;
 
@@ -20,7 +20,7 @@ public sealed class OutputFieldPicker : ViewWindow, IViewElement, IDialogView, I
         return _viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher
+    Dispatcher IView.Dispatcher
     {
         get
         {
@@ -31,7 +31,7 @@ public sealed class OutputFieldPicker : ViewWindow, IViewElement, IDialogView, I
     /// <summary>
     /// A refresh request from the view model closes this dialog instead of redrawing it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

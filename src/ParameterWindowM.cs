@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel.Formula;
 /// Dialog that makes a new currency parameter of a formula.
 /// </summary>
 [ViewName("NewCurrencyParameter")]
-public sealed class ParameterWindowM : Views.ParameterViewBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed class ParameterWindowM : Views.ParameterViewBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly CurrencyParameterDescriptor viewModel;
 
@@ -21,12 +21,12 @@ public sealed class ParameterWindowM : Views.ParameterViewBase, IParameterEditor
         return viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// A refresh request from the view model (save or cancel) closes this window.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

@@ -7,7 +7,7 @@ using PortfolioManager.DatabaseModel;
 /// of its own.
 /// </summary>
 [ViewName("EditPayout")]
-public sealed class PayoutListWindow : Views.ComponentWindowBase, ReportContext, IPayoutEditorHost, IReferenceDataListener, IViewHost2 {
+public sealed class PayoutListWindow : Views.ComponentWindowBase, ReportContext, IPayoutEditorHost, IReferenceDataListener, IView {
 	private readonly PayoutView viewModel;
 
 	public PayoutListWindow(UserSession session, IPersistentObjectSet<PayoutObject> payouts) {
@@ -19,12 +19,12 @@ public sealed class PayoutListWindow : Views.ComponentWindowBase, ReportContext,
 		return viewModel;
 	}
 
-	Dispatcher IViewHost2.Dispatcher => Dispatcher;
+	Dispatcher IView.Dispatcher => Dispatcher;
 
 	/// <summary>
 	/// Refresh closes the window instead of reloading it.
 	/// </summary>
-	void IViewHost2.Refresh() {
+	void IView.Refresh() {
 		Close();
 	}
 }

@@ -5,7 +5,7 @@ using System.Windows.Threading;
 /// Interaction logic for NewDoubleParameterWindow.xaml.
 /// </summary>
 [ViewName("NewDoubleParameter")]
-public sealed partial class NewDoubleParameterWindow : Views.NewDoubleParameterWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class NewDoubleParameterWindow : Views.NewDoubleParameterWindowBase, IParameterEditor, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly DoubleParameterDescriptor _model;
 
@@ -19,12 +19,12 @@ public sealed partial class NewDoubleParameterWindow : Views.NewDoubleParameterW
 
     public DoubleParameterDescriptor GetViewModel() => _model;
 
-    Dispatcher IViewHost2.Dispatcher => base.Dispatcher;
+    Dispatcher IView.Dispatcher => base.Dispatcher;
 
     /// <summary>
     /// Refresh closes this dialog instead of updating it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         base.Close();
     }

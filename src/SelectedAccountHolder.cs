@@ -64,7 +64,7 @@ public sealed class DependencyPropertyRegistrar : TradeGroupSelectionControl
 	});
 }
 [ViewName("EditCsvDataTemplate")]
-public sealed class EditCsvDataTemplateWindow : ImportMappingWindowBase, IEditTemplateView, IImportColumnObserver, IReferenceDataListener, IViewHost2
+public sealed class EditCsvDataTemplateWindow : ImportMappingWindowBase, IEditTemplateView, IImportColumnObserver, IReferenceDataListener, IView
 {
 	private readonly CsvDataTemplateController controller;
 
@@ -82,12 +82,12 @@ public sealed class EditCsvDataTemplateWindow : ImportMappingWindowBase, IEditTe
 		return controller;
 	}
 
-	Dispatcher IViewHost2.Dispatcher => base.Dispatcher;
+	Dispatcher IView.Dispatcher => base.Dispatcher;
 
 	/// <summary>
 	/// A refresh request from the controller closes the window rather than redrawing it.
 	/// </summary>
-	void IViewHost2.Refresh()
+	void IView.Refresh()
 	{
 		Close();
 	}

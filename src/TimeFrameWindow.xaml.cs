@@ -5,7 +5,7 @@ using System.Windows.Threading;
 /// Interaction logic for EditDateTimeParameterWindow.xaml.
 /// </summary>
 [ViewName("EditDateTimeParameter")]
-public sealed partial class EditDateTimeParameterWindow : Views.EditDateTimeParameterWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IViewHost2
+public sealed partial class EditDateTimeParameterWindow : Views.EditDateTimeParameterWindowBase, FormulaScope, IParameterEditorHost, IReferenceDataListener, IView
 {
     private readonly DateTimeParameterLabel _model;
 
@@ -25,12 +25,12 @@ public sealed partial class EditDateTimeParameterWindow : Views.EditDateTimePara
 
     public DateTimeParameterLabel GetViewModel() => _model;
 
-    Dispatcher IViewHost2.Dispatcher => base.Dispatcher;
+    Dispatcher IView.Dispatcher => base.Dispatcher;
 
     /// <summary>
     /// A refresh from the model ends the dialog by closing the window.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         base.Close();
     }

@@ -6,7 +6,7 @@ using PortfolioManager.DatabaseModel.TradingNote;
 /// through the note view model. The trade windows open it from their notes list.
 /// </summary>
 [ViewName("EditTradingNote")]
-public sealed class TradingNoteEditWindow : Views.TextEditorWindowBase, IEntityNotifier, IEditable, INamedItem, IReferenceDataListener, IViewHost2
+public sealed class TradingNoteEditWindow : Views.TextEditorWindowBase, IEntityNotifier, IEditable, INamedItem, IReferenceDataListener, IView
 {
     private readonly TradingNoteViewModel viewModel;
 

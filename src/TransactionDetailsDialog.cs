@@ -9,7 +9,7 @@ using Views;
 /// transactions window and panel open it.
 /// </summary>
 [ViewName("NewAccountTransaction")]
-public sealed class TransactionDetailsDialog : IWindowBase, IMainController, ILoadable, IReferenceDataListener, IViewHost2
+public sealed class TransactionDetailsDialog : IWindowBase, IMainController, ILoadable, IReferenceDataListener, IView
 {
     private readonly AccountTransactionsView viewModel;
 
@@ -33,12 +33,12 @@ public sealed class TransactionDetailsDialog : IWindowBase, IMainController, ILo
         return GetDialogService();
     }
 
-    Dispatcher IViewHost2.Dispatcher => base.Dispatcher;
+    Dispatcher IView.Dispatcher => base.Dispatcher;
 
     /// <summary>
     /// Refresh closes the dialog, as it closes the edit transaction window.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

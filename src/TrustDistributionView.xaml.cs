@@ -2,7 +2,7 @@ using System.Windows;
 using System.Windows.Controls;
 
 [ViewName("NewTrustDistribution")]
-public sealed class TrustDistributionWindow : Views.TrustDistributionWindowBase, IEditorContext, ISortOrderProvider, IReferenceDataListener, IViewHost2
+public sealed class TrustDistributionWindow : Views.TrustDistributionWindowBase, IEditorContext, ISortOrderProvider, IReferenceDataListener, IView
 {
     private readonly TrustDistributionEditor _viewModel;
 
@@ -17,12 +17,12 @@ public sealed class TrustDistributionWindow : Views.TrustDistributionWindowBase,
 
     public TrustDistributionEditor GetViewModel() => _viewModel;
 
-    System.Windows.Threading.Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
+    System.Windows.Threading.Dispatcher IView.Dispatcher => this.Dispatcher;
 
     /// <summary>
     /// Refresh on this host closes the window instead of reloading it.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         base.Close();
     }

@@ -3,7 +3,7 @@ using PortfolioManager.Util.Binding;
 /// <summary>
 /// Base for objects that keep a fixed reference to the view they serve.
 /// </summary>
-public abstract class ViewHolder<TView> : SimpleBindableObject where TView : IViewHost2
+public abstract class ViewHolder<TView> : SimpleBindableObject where TView : IView
 {
     private readonly TView view;
 

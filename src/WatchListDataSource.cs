@@ -461,7 +461,7 @@ public sealed class RateLimiter
 }
 
 [ViewName("NewUser")]
-public sealed class NewUserWindow : Views.IEditUserView, IUserNoteSource, ICurrencyListener, IViewHost2
+public sealed class NewUserWindow : Views.IEditUserView, IUserNoteSource, ICurrencyListener, IView
 {
 	private readonly UserOwnerViewModel viewModel;
 
@@ -476,7 +476,7 @@ public sealed class NewUserWindow : Views.IEditUserView, IUserNoteSource, ICurre
 		return this.viewModel;
 	}
 
-	System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+	System.Windows.Threading.Dispatcher IView.Dispatcher
 	{
 		get
 		{
@@ -484,7 +484,7 @@ public sealed class NewUserWindow : Views.IEditUserView, IUserNoteSource, ICurre
 		}
 	}
 
-	void IViewHost2.Refresh()
+	void IView.Refresh()
 	{
 		// The host's Refresh closes the window instead of reloading it.
 		base.Close();

@@ -1,6 +1,6 @@
 /// <summary>
 /// The window that lists the status messages.
 /// </summary>
-public interface IStatusBase : IViewHost2
+public interface IStatusBase : IView
 {
 }

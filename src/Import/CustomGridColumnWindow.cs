@@ -6,7 +6,7 @@ using Views;
 /// Dialog that adds a column to a custom grid: the column is made in the columns' working set.
 /// </summary>
 [ViewName("NewCustomGridColumn")]
-public sealed class CustomGridColumnWindow : CustomGridColumnWindowBase, BusinessModelContext, IReferenceDataListener, IViewHost2
+public sealed class CustomGridColumnWindow : CustomGridColumnWindowBase, BusinessModelContext, IReferenceDataListener, IView
 {
     private readonly CustomGridColumnViewModel _viewModel;
 
@@ -21,12 +21,12 @@ public sealed class CustomGridColumnWindow : CustomGridColumnWindowBase, Busines
         return _viewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher => Dispatcher;
+    Dispatcher IView.Dispatcher => Dispatcher;
 
     /// <summary>
     /// Refresh from the view model (after save or cancel) closes the dialog.
     /// </summary>
-    void IViewHost2.Refresh()
+    void IView.Refresh()
     {
         Close();
     }

@@ -1,6 +1,6 @@
 /// <summary>
 /// The currency conversion calculator window; it is refreshed when the result changes.
 /// </summary>
-public interface ICurrencyConversionView : IViewHost2
+public interface ICurrencyConversionView : IView
 {
 }

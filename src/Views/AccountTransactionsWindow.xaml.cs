@@ -6,7 +6,7 @@ using System.Windows.Threading;
 namespace Views
 {
 	[ViewName("AccountTransactions")]
-	public sealed partial class AccountTransactionsWindow : TradingDialogs, IAccountTransactionObserver, IReferenceDataListener, IViewHost2
+	public sealed partial class AccountTransactionsWindow : TradingDialogs, IAccountTransactionObserver, IReferenceDataListener, IView
 	{
 		private readonly AccountTransactionsPresenter presenter;
 
@@ -38,7 +38,7 @@ namespace Views
 			DialogLauncher.ShowDialogSafely(() => new EditAccountTransactionWindow(session, transactions), this);
 		}
 
-		Dispatcher IViewHost2.Dispatcher
+		Dispatcher IView.Dispatcher
 		{
 			get
 			{
@@ -49,7 +49,7 @@ namespace Views
 		/// <summary>
 		/// Refresh closes this window instead of reloading it.
 		/// </summary>
-		void IViewHost2.Refresh()
+		void IView.Refresh()
 		{
 			base.Close();
 		}

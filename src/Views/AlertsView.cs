@@ -1,7 +1,7 @@
 namespace Views
 {
     [ViewName("Alerts")]
-    public sealed class AlertsView : TradingDialogs, IAlertObserver, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector
+    public sealed class AlertsView : TradingDialogs, IAlertObserver, IReferenceDataListener, IView, System.Windows.Markup.IComponentConnector
     {
         private readonly PortfolioManager.Presenter.Alert.AlertsPresenter _presenter;
         private bool _contentLoaded;
@@ -166,7 +166,7 @@ namespace Views
             this._contentLoaded = true;
         }
 
-        System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+        System.Windows.Threading.Dispatcher IView.Dispatcher
         {
             get
             {
@@ -174,7 +174,7 @@ namespace Views
             }
         }
 
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             this.Close();
         }

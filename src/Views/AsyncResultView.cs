@@ -50,7 +50,7 @@ namespace Views
     }
 
     [ViewName("ImportTickerSymbolsFromMetastockData")]
-    public sealed class ImportTickerSymbolsFromMetastockData : TradingDialogs, IImportTickersFromMetastockDataDirectoryDialogView, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector
+    public sealed class ImportTickerSymbolsFromMetastockData : TradingDialogs, IImportTickersFromMetastockDataDirectoryDialogView, IReferenceDataListener, IView, System.Windows.Markup.IComponentConnector
     {
         private readonly ImportTickersViewModel _presenter;
         private bool _contentLoaded;
@@ -115,7 +115,7 @@ namespace Views
             this._contentLoaded = true;
         }
 
-        System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+        System.Windows.Threading.Dispatcher IView.Dispatcher
         {
             get
             {
@@ -123,7 +123,7 @@ namespace Views
             }
         }
 
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             this.Close();
         }

@@ -13,7 +13,7 @@ namespace Views
         , IAustralianDividendListener
         , ITradeAccountListener
         , IReferenceDataListener
-        , IViewHost2
+        , IView
     {
         private readonly DividendListViewModel viewModel;
 
@@ -111,7 +111,7 @@ namespace Views
 
         // ReSharper enable ImplicitNullDelegateParameter
 
-        System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+        System.Windows.Threading.Dispatcher IView.Dispatcher
         {
             // Exposes the window's own dispatcher so callers can marshal work onto its UI thread.
             get { return Dispatcher; }
@@ -121,7 +121,7 @@ namespace Views
         /// Refresh is handled by closing this window, which also runs the closing guard in the base
         /// class.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -2,16 +2,16 @@ using System.Windows.Threading;
 
 namespace Views
 {
-	public abstract partial class BaseWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2
+	public abstract partial class BaseWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IView
 	{
 		protected BaseWindow ()
 		{
 			InitializeComponent ();
 		}
 
-		Dispatcher IViewHost2.Dispatcher => Dispatcher;
+		Dispatcher IView.Dispatcher => Dispatcher;
 
-		void IViewHost2.Refresh ()
+		void IView.Refresh ()
 		{
 			// For windows built on this base, a refresh request closes the window.
 			Close ();

@@ -13,7 +13,7 @@ namespace Views {
     /// Interaction logic for BrokerageFormulasDialog.xaml
     /// </summary>
     [ViewName("BrokerageFormulas")]
-    public sealed partial class BrokerageFormulasDialog : TradingDialogs, IBrokerageFormulaHandler, IReferenceDataListener, IViewHost2 {
+    public sealed partial class BrokerageFormulasDialog : TradingDialogs, IBrokerageFormulaHandler, IReferenceDataListener, IView {
 
         private readonly BrokerageFormulasPresenter presenter;
 
@@ -93,12 +93,12 @@ namespace Views {
             }
         }
 
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
 
         /// <summary>
         /// Refreshing this host closes the dialog rather than reloading it.
         /// </summary>
-        void IViewHost2.Refresh() {
+        void IView.Refresh() {
             Close();
         }
     }

@@ -5,7 +5,7 @@ namespace Views
     /// <summary>
     /// Represents a centralized window that hosts views.
     /// </summary>
-    public abstract partial class CentralApplicationWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2
+    public abstract partial class CentralApplicationWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IView
     {
         protected CentralApplicationWindow()
         {
@@ -16,12 +16,12 @@ namespace Views
         /// Exposes this window's own dispatcher so hosted views can marshal work onto the thread
         /// that owns this window.
         /// </summary>
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return this.Dispatcher; }
         }
 
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             this.Close();
         }

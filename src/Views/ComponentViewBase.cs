@@ -5,7 +5,7 @@ using PortfolioManager.DatabaseModel;
 
 namespace Views
 {
-public abstract class ComponentViewBase : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector
+public abstract class ComponentViewBase : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IView, System.Windows.Markup.IComponentConnector
 {
 
 private bool _contentLoaded;
@@ -51,7 +51,7 @@ object target)
 this._contentLoaded = true;
 }
 
-System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+System.Windows.Threading.Dispatcher IView.Dispatcher
 {
 get
 {
@@ -59,13 +59,13 @@ return this.Dispatcher;
 }
 }
 
-void IViewHost2.Refresh()
+void IView.Refresh()
 {
 this.Close();
 }
 }
 
-public abstract class CurrencyDialogBase : LoggedDxWindow, ICurrencyObserver, IViewHost2, System.Windows.Markup.IComponentConnector
+public abstract class CurrencyDialogBase : LoggedDxWindow, ICurrencyObserver, IView, System.Windows.Markup.IComponentConnector
 {
 
 private bool _contentLoaded;
@@ -117,7 +117,7 @@ object target)
 this._contentLoaded = true;
 }
 
-System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+System.Windows.Threading.Dispatcher IView.Dispatcher
 {
 get
 {
@@ -125,7 +125,7 @@ return this.Dispatcher;
 }
 }
 
-void IViewHost2.Refresh()
+void IView.Refresh()
 {
 this.Close();
 }

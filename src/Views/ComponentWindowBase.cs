@@ -10,7 +10,7 @@ namespace Views
     /// <summary>
     /// Abstract base window whose markup names no elements.
     /// </summary>
-    public abstract class ComponentWindowBase : TradingDialogs, IPayoutEditorHost, IReferenceDataListener, IViewHost2,
+    public abstract class ComponentWindowBase : TradingDialogs, IPayoutEditorHost, IReferenceDataListener, IView,
         IComponentConnector
     {
         private bool contentLoaded;
@@ -61,7 +61,7 @@ namespace Views
             contentLoaded = true;
         }
 
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return Dispatcher; }
         }
@@ -69,7 +69,7 @@ namespace Views
         /// <summary>
         /// For this host, Refresh closes the window instead of redrawing it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -9,7 +9,7 @@ using System.Windows.Threading;
 namespace Views
 {
     [ViewName("CrashReport")]
-    public sealed partial class CrashReportWindow : LoggedDxWindow, IFileImageService, IViewHost2
+    public sealed partial class CrashReportWindow : LoggedDxWindow, IFileImageService, IView
     {
         private readonly CrashReportPresenter presenter;
 
@@ -76,14 +76,14 @@ namespace Views
 		}
 
         #endregion
-        #region IViewHost2 Members
+        #region IView Members
 
-        Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
+        Dispatcher IView.Dispatcher => this.Dispatcher;
 
         /// <summary>
         /// A refresh request closes the crash report rather than redrawing it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -13,7 +13,7 @@ namespace Views
     /// Interaction logic for CurrencyConversionMapsView.xaml
     /// </summary>
     [ViewName("CurrencyConversionMaps")]
-    public sealed partial class CurrencyConversionMapsView : TradingDialogs, ICurrencyConversionMapListener, IReferenceDataListener, IViewHost2
+    public sealed partial class CurrencyConversionMapsView : TradingDialogs, ICurrencyConversionMapListener, IReferenceDataListener, IView
     {
         private readonly CurrencyConversionMapsPresenter _presenter;
 
@@ -74,12 +74,12 @@ namespace Views
         /// Exposes the control's own dispatcher so the presenter can marshal calls onto the UI
         /// thread.
         /// </summary>
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
 
         /// <summary>
         /// Refresh closes the view instead of reloading it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

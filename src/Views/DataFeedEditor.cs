@@ -7,7 +7,7 @@ namespace Views {
     /// DataFeedEditor
     /// </summary>
     [ViewName("EditDataFeed")]
-    public sealed class DataFeedEditor : TradingDialogs, IPluginSettingsConsumer, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector {
+    public sealed class DataFeedEditor : TradingDialogs, IPluginSettingsConsumer, IReferenceDataListener, IView, System.Windows.Markup.IComponentConnector {
         
         private readonly PortfolioManager.Presenter.DataFeed.EditDataFeedPresenter _presenter;
         
@@ -61,13 +61,13 @@ namespace Views {
             this._contentLoaded = true;
         }
         
-        System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
+        System.Windows.Threading.Dispatcher IView.Dispatcher {
             get {
                 return base.Dispatcher;
             }
         }
         
-        void IViewHost2.Refresh() {
+        void IView.Refresh() {
             ((System.Windows.Window)(this)).Close();
         }
     }

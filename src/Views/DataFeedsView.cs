@@ -5,7 +5,7 @@ using PortfolioManager.Presenter.DataFeed;
 
 namespace Views {
     [ViewName("DataFeeds")]
-    public sealed partial class DataFeedsView : TradingDialogs, IDataFeedObserver, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector {
+    public sealed partial class DataFeedsView : TradingDialogs, IDataFeedObserver, IReferenceDataListener, IView, System.Windows.Markup.IComponentConnector {
         private readonly DataFeedsPresenter presenter;
 
         public DataFeedsView(UserSession session) {
@@ -27,13 +27,13 @@ namespace Views {
             DialogLauncher.ShowDialogSafely(() => new DataFeedEditor(session, manager, activeFeed), this);
         }
 
-        Dispatcher IViewHost2.Dispatcher {
+        Dispatcher IView.Dispatcher {
             get {
                 return this.Dispatcher;
             }
         }
 
-        void IViewHost2.Refresh() {
+        void IView.Refresh() {
             this.Close();
         }
     }

@@ -3,14 +3,14 @@ using System.Windows.Threading;
 
 namespace Views
 {
-	public abstract partial class DecimalParameterWindowBase : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2
+	public abstract partial class DecimalParameterWindowBase : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IView
 	{
 		protected DecimalParameterWindowBase()
 		{
 			this.InitializeComponent();
 		}
 
-		Dispatcher IViewHost2.Dispatcher
+		Dispatcher IView.Dispatcher
 		{
 			get
 			{
@@ -22,7 +22,7 @@ namespace Views
 		/// Refresh for this host closes the window, so a host asked to refresh is dismissed rather
 		/// than redrawn.
 		/// </summary>
-		void IViewHost2.Refresh()
+		void IView.Refresh()
 		{
 			base.Close();
 		}

@@ -6,7 +6,7 @@ namespace Views
     /// <summary>
     /// Represents a view that opens windows for adding and editing custom grid columns.
     /// </summary>
-    public abstract partial class DevelopersSettingsEditorView : TradingDialogs, ICustomGridColumnObserver, IReferenceDataListener, IViewHost2
+    public abstract partial class DevelopersSettingsEditorView : TradingDialogs, ICustomGridColumnObserver, IReferenceDataListener, IView
     {
         protected DevelopersSettingsEditorView()
         {
@@ -27,12 +27,12 @@ namespace Views
             DialogLauncher.ShowDialogSafely(() => new CustomGridColumnEditWindow(session, mapping), this);
         }
 
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return this.Dispatcher; }
         }
 
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             this.Close();
         }

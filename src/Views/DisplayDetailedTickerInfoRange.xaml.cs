@@ -10,7 +10,7 @@ namespace Views
     /// Interaction logic for DisplayDetailedTickerInfoRange.xaml
     /// </summary>
     public abstract partial class DisplayDetailedTickerInfoRange
-        : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2
+        : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IView
     {
         protected DisplayDetailedTickerInfoRange()
         {
@@ -20,7 +20,7 @@ namespace Views
         /// <summary>
         /// Gives callers this window's UI dispatcher so they can marshal work onto its thread.
         /// </summary>
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return Dispatcher; }
         }
@@ -28,7 +28,7 @@ namespace Views
         /// <summary>
         /// On this host a refresh request closes the dialog instead of redrawing it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

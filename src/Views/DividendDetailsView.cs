@@ -8,7 +8,7 @@ namespace Views
     /// context. The dividends window opens it for the selected dividend.
     /// </summary>
     [ViewName("EditDividend")]
-    public sealed class DividendDetailsView : WizardViewBase, ViewHost, IOrdinalProvider, IReferenceDataListener, IViewHost2
+    public sealed class DividendDetailsView : WizardViewBase, ViewHost, IOrdinalProvider, IReferenceDataListener, IView
     {
         private readonly EditDividendViewModel viewModel;
 
@@ -23,15 +23,15 @@ namespace Views
             return viewModel;
         }
 
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return Dispatcher; }
         }
 
         /// <summary>
-        /// Refresh through IViewHost2 closes this window, as it does the new-dividend window.
+        /// Refresh through IView closes this window, as it does the new-dividend window.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

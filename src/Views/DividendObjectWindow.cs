@@ -9,7 +9,7 @@ namespace Views
     /// dividend.
     /// </summary>
     [ViewName("EditAustralianDividend")]
-    public sealed class DividendObjectWindow : WizardWindowBase, AustralianDividendView, IRecordCounter, IReferenceDataListener, IViewHost2
+    public sealed class DividendObjectWindow : WizardWindowBase, AustralianDividendView, IRecordCounter, IReferenceDataListener, IView
     {
         private readonly global::AustralianDividendWindow viewModel;
 
@@ -24,12 +24,12 @@ namespace Views
             return viewModel;
         }
 
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return Dispatcher; }
         }
 
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -8,7 +8,7 @@ namespace Views
     /// Interaction logic for DividendsWindow.xaml
     /// </summary>
     [ViewName("Dividends")]
-    public sealed partial class DividendsWindow : TradingDialogs, IDividendObserver, ITradeAccountListener, IReferenceDataListener, IViewHost2
+    public sealed partial class DividendsWindow : TradingDialogs, IDividendObserver, ITradeAccountListener, IReferenceDataListener, IView
     {
         private readonly DividendsViewModel _viewModel;
 
@@ -96,7 +96,7 @@ namespace Views
         /// Explicit implementation hands the interface the window's own WPF dispatcher, so view
         /// work can be marshalled onto the UI thread.
         /// </summary>
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get
             {
@@ -107,7 +107,7 @@ namespace Views
         /// <summary>
         /// Refreshing this host closes the window instead of redrawing it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -4,7 +4,7 @@ using PortfolioManager.DatabaseModel;
 namespace Views {
 
     [ViewName("EditAccount")]
-    public sealed partial class EditAccountWindow : TradingDialogs, IAccountView, IAccountCommands, IReferenceDataListener, IViewHost2 {
+    public sealed partial class EditAccountWindow : TradingDialogs, IAccountView, IAccountCommands, IReferenceDataListener, IView {
 
         private readonly EditAccountPresenter presenter;
 
@@ -18,12 +18,12 @@ namespace Views {
 
         public EditAccountPresenter GetPresenter() => presenter;
 
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
 
         /// <summary>
         /// Refresh closes this dialog instead of reloading it.
         /// </summary>
-        void IViewHost2.Refresh() {
+        void IView.Refresh() {
             Close();
         }
     }

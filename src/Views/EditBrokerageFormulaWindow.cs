@@ -9,7 +9,7 @@ namespace Views
     /// content of its own; Refresh closes it.
     /// </summary>
     [ViewName("EditBrokerageFormula")]
-    public sealed class EditBrokerageFormulaWindow : DialogWindow, EditorContext, IViewHost2
+    public sealed class EditBrokerageFormulaWindow : DialogWindow, EditorContext, IView
     {
         private readonly BrokerageFormulaEditor viewModel;
 
@@ -24,9 +24,9 @@ namespace Views
             return viewModel;
         }
 
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
 
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -4,7 +4,7 @@ using PortfolioManager.Util;
 namespace Views
 {
     [ViewName( "Errors" )]
-    public sealed partial class ErrorsWindow : LoggedDxWindow, IErrorsHost, IViewHost2
+    public sealed partial class ErrorsWindow : LoggedDxWindow, IErrorsHost, IView
     {
         private readonly ErrorsViewModel _presenter;
 
@@ -19,8 +19,8 @@ namespace Views
 
         public ErrorsViewModel GetPresenter( ) => _presenter;
 
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
 
-        void IViewHost2.Refresh( ) => Close( );
+        void IView.Refresh( ) => Close( );
     }
 }

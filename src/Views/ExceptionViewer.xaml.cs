@@ -273,12 +273,12 @@ namespace Views {
     using System.Windows.Media;
     using System.Windows.Threading;
 
-    public abstract partial class BaseDecorationWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2 {
+    public abstract partial class BaseDecorationWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IView {
         protected BaseDecorationWindow() {
             this.InitializeComponent();
         }
 
-        Dispatcher IViewHost2.Dispatcher {
+        Dispatcher IView.Dispatcher {
             get {
                 return this.Dispatcher;
             }
@@ -287,7 +287,7 @@ namespace Views {
         /// <summary>
         /// For this host, a refresh request closes the window.
         /// </summary>
-        void IViewHost2.Refresh() {
+        void IView.Refresh() {
             this.Close();
         }
     }

@@ -4,7 +4,7 @@ using PortfolioManager.Presenter.Income;
 namespace Views
 {
 	[ViewName("FindAndAddMissingDividends")]
-	public sealed partial class FindAndAddMissingDividendsWindow : TradingDialogs, IFindMissingDividendsView, IReferenceDataListener, IViewHost2
+	public sealed partial class FindAndAddMissingDividendsWindow : TradingDialogs, IFindMissingDividendsView, IReferenceDataListener, IView
 	{
 		private readonly FindAndAddMissingDividendsPresenter _presenter;
 
@@ -27,9 +27,9 @@ namespace Views
 			foreach (PortfolioManager.BusinessModel.HistoricalDividend d in e.AddedItems) _presenter.SelectedHistoricalDividends.Add (d);
 		}
 
-		Dispatcher IViewHost2.Dispatcher => Dispatcher;
+		Dispatcher IView.Dispatcher => Dispatcher;
 
-		void IViewHost2.Refresh ()
+		void IView.Refresh ()
 		{
 			// A refresh request closes the dialog.
 			Close ();

@@ -1,5 +1,5 @@
 namespace Views {
-    public abstract partial class FormulaEditorWindow : TradingDialogs, IFormulaWindow, IReferenceDataListener, IViewHost2 {
+    public abstract partial class FormulaEditorWindow : TradingDialogs, IFormulaWindow, IReferenceDataListener, IView {
         /// <summary>
         /// Each derived window supplies its own view model. It is fetched again on every selection
         /// change rather than cached here.
@@ -112,14 +112,14 @@ namespace Views {
         }
         /// <summary>
         /// The explicit interface member hands out this window's own dispatcher. Callers holding
-        /// only IViewHost2 can use it to marshal work onto the UI thread that owns the editor.
+        /// only IView can use it to marshal work onto the UI thread that owns the editor.
         /// </summary>
-        System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
+        System.Windows.Threading.Dispatcher IView.Dispatcher {
             get {
                 return this.Dispatcher;
             }
         }
-        void IViewHost2.Refresh() {
+        void IView.Refresh() {
             this.Close();
         }
     }

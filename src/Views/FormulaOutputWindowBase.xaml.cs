@@ -3,7 +3,7 @@ using PortfolioManager.DatabaseModel;
 
 namespace Views {
 
-    public abstract partial class FormulaOutputWindowBase : TradingDialogs, IOutputFieldFormulaListener, IReferenceDataListener, IViewHost2 {
+    public abstract partial class FormulaOutputWindowBase : TradingDialogs, IOutputFieldFormulaListener, IReferenceDataListener, IView {
 
         protected FormulaOutputWindowBase() {
             InitializeComponent();
@@ -20,12 +20,12 @@ namespace Views {
             DialogLauncher.ShowDialogSafely(() => new OutputFieldPicker(session, formulas), this);
         }
 
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
 
         /// <summary>
         /// Refresh closes the window for every derived dialog.
         /// </summary>
-        void IViewHost2.Refresh() {
+        void IView.Refresh() {
             Close();
         }
     }

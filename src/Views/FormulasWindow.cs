@@ -10,7 +10,7 @@ namespace Views
 
     // Formulas
     [ViewName("Formulas")]
-    public sealed class FormulasWindow : TradingDialogs, IFormulaListener, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector
+    public sealed class FormulasWindow : TradingDialogs, IFormulaListener, IReferenceDataListener, IView, System.Windows.Markup.IComponentConnector
     {
         private readonly PortfolioManager.Presenter.Formula.FormulasPresenter presenter;
         internal System.Windows.Controls.TreeView formulaTree;
@@ -70,7 +70,7 @@ namespace Views
             this.contentLoaded = true;
         }
 
-        System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+        System.Windows.Threading.Dispatcher IView.Dispatcher
         {
             get
             {
@@ -78,7 +78,7 @@ namespace Views
             }
         }
 
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             ((System.Windows.Window)(this)).Close();
         }

@@ -10,7 +10,7 @@ namespace Views
     /// </summary>
     [ViewName("Functions")]
     sealed public partial class FunctionsWindow
-        : LoggedDxWindow, IFunctionsView, IViewHost2
+        : LoggedDxWindow, IFunctionsView, IView
     {
         private readonly FunctionsPresenter presenter;
 
@@ -29,7 +29,7 @@ namespace Views
             return presenter;
         }
 
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return Dispatcher; }
         }
@@ -37,7 +37,7 @@ namespace Views
         /// <summary>
         /// A refresh request closes the window.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -2,19 +2,19 @@ using System.Windows.Threading;
 
 namespace Views
 {
-    public abstract partial class IParameterWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IViewHost2
+    public abstract partial class IParameterWindow : TradingDialogs, IParameterEditorHost, IReferenceDataListener, IView
     {
         protected IParameterWindow()
         {
             InitializeComponent();
         }
 
-        Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
+        Dispatcher IView.Dispatcher => this.Dispatcher;
 
         /// <summary>
-        /// A refresh request through IViewHost2 closes the window rather than reloading it.
+        /// A refresh request through IView closes the window rather than reloading it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -2,19 +2,19 @@ using System.Windows.Threading;
 
 namespace Views
 {
-    public abstract partial class ITradeExpenseWindowContract : TradingDialogs, IBusyHost, IReferenceDataListener, IViewHost2
+    public abstract partial class ITradeExpenseWindowContract : TradingDialogs, IBusyHost, IReferenceDataListener, IView
     {
         protected ITradeExpenseWindowContract()
         {
             InitializeComponent();
         }
 
-        Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
+        Dispatcher IView.Dispatcher => this.Dispatcher;
 
         /// <summary>
-        /// A refresh request through IViewHost2 closes the dialog instead of reloading it.
+        /// A refresh request through IView closes the dialog instead of reloading it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

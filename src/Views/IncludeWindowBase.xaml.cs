@@ -7,7 +7,7 @@ using System.Windows.Threading;
 
 namespace Views
 {
-   public abstract partial class IncludeWindowBase : TradingDialogs, INameList, IReferenceDataListener, IViewHost2
+   public abstract partial class IncludeWindowBase : TradingDialogs, INameList, IReferenceDataListener, IView
    {
       protected IncludeWindowBase()
       : base()
@@ -40,7 +40,7 @@ namespace Views
          return this.editor.Text;
       }
 
-      Dispatcher IViewHost2.Dispatcher
+      Dispatcher IView.Dispatcher
       {
          get { return this.Dispatcher; }
       }
@@ -48,7 +48,7 @@ namespace Views
       /// <summary>
       /// The interface's Refresh closes this window rather than redrawing it.
       /// </summary>
-      void IViewHost2.Refresh()
+      void IView.Refresh()
       {
          this.Close();
       }

@@ -10,7 +10,7 @@ namespace Views {
     /// Interaction logic for InstallAuthenticatedLicenseView.xaml
     /// </summary>
     [ViewName("InstallAuthenticatedLicense")]
-    public sealed partial class InstallAuthenticatedLicenseWindow : LoggedDxWindow, IStringParser, IViewHost2 {
+    public sealed partial class InstallAuthenticatedLicenseWindow : LoggedDxWindow, IStringParser, IView {
 
         private InstallAuthenticatedLicensePresenter presenter;
 
@@ -45,6 +45,6 @@ namespace Views {
             return presenter;
         }
 
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
     }
 }

@@ -11,7 +11,7 @@ using PortfolioManager.Util;
 using PortfolioManager.ViewModel;
 
 [ViewName("InstrumentFormulas")]
-public sealed partial class InstrumentFormulasWindow : TradingDialogs, IInstrumentFormulaHandler, IReferenceDataListener, IViewHost2
+public sealed partial class InstrumentFormulasWindow : TradingDialogs, IInstrumentFormulaHandler, IReferenceDataListener, IView
 {
     /// <summary>
     /// Built once in the constructor and handed out by GetPresenter, so bindings and callbacks
@@ -31,7 +31,7 @@ public sealed partial class InstrumentFormulasWindow : TradingDialogs, IInstrume
     /// <summary>
     /// Exposes the window's own dispatcher so the host can marshal calls onto the UI thread.
     /// </summary>
-    Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
+    Dispatcher IView.Dispatcher => this.Dispatcher;
 
     public InstrumentFormulasPresenter GetPresenter() => this.presenter;
     /// <summary>
@@ -80,5 +80,5 @@ public sealed partial class InstrumentFormulasWindow : TradingDialogs, IInstrume
     /// <summary>
     /// For this host, a refresh request closes the window rather than reloading it.
     /// </summary>
-    void IViewHost2.Refresh() => this.Close();
+    void IView.Refresh() => this.Close();
 }

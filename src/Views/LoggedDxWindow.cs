@@ -10,7 +10,7 @@ namespace Views
     /// Base for DevExpress windows that logs creation, load, close and unload under the concrete
     /// class name and clamps the window to the work area on load.
     /// </summary>
-    public abstract class LoggedDxWindow : DXWindow, IViewHost2
+    public abstract class LoggedDxWindow : DXWindow, IView
     {
         private readonly String ClassName;
         private readonly ILogSink LogWriter;
@@ -83,7 +83,7 @@ namespace Views
             Cursor = cursor;
         }
 
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get
             {
@@ -94,7 +94,7 @@ namespace Views
         /// <summary>
         /// Refreshing this host closes the window rather than redrawing it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

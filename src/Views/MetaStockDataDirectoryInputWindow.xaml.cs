@@ -35,9 +35,9 @@ namespace Views
             return GetDialogService();
         }
 
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
 
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

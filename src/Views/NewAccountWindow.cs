@@ -13,7 +13,7 @@ using PortfolioManager.DatabaseModel;
 namespace Views
 {
     [ViewName("NewAccount")]
-    public sealed class NewAccountWindow : TradingDialogs, IAccountEditor, IAccountCommands, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector
+    public sealed class NewAccountWindow : TradingDialogs, IAccountEditor, IAccountCommands, IReferenceDataListener, IView, System.Windows.Markup.IComponentConnector
     {
         private readonly AccountCurrencyList _viewModel;
         private bool _initialized;
@@ -52,14 +52,14 @@ namespace Views
         {
             this._initialized = true;
         }
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get
             {
                 return base.Dispatcher;
             }
         }
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             base.Close();
         }

@@ -9,7 +9,7 @@ namespace Views
     /// Interaction logic for NewDataFeedWindow.xaml
     /// </summary>
     [ViewName( "NewDataFeed" )]
-    public sealed partial class NewDataFeedWindow : TradingDialogs, IObjectSettingsConsumer, IReferenceDataListener, IViewHost2
+    public sealed partial class NewDataFeedWindow : TradingDialogs, IObjectSettingsConsumer, IReferenceDataListener, IView
     {
         private readonly NewDataFeedPresenter _presenter;
 
@@ -36,11 +36,11 @@ namespace Views
             customSettings.ShowDialog( );
         }
 
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
 
         /// <summary>
         /// As in the other views, a refresh request closes this dialog.
         /// </summary>
-        void IViewHost2.Refresh( ) => Close( );
+        void IView.Refresh( ) => Close( );
     }
 }

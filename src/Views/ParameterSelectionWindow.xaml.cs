@@ -7,7 +7,7 @@ namespace Views
     /// Interaction logic for ParameterSelectionWindow.xaml
     /// </summary>
     [ViewName("SelectParameter")]
-    public sealed partial class ParameterSelectionWindow : TradingDialogs, IParameterObserver, IReferenceDataListener, IViewHost2
+    public sealed partial class ParameterSelectionWindow : TradingDialogs, IParameterObserver, IReferenceDataListener, IView
     {
         /// <summary>
         /// Built once in the constructor and handed out unchanged by GetViewModel, so the
@@ -41,9 +41,9 @@ namespace Views
 
         /// <summary>
         /// Explicit implementation so the interface hands back this window's own Dispatcher,
-        /// letting callers of IViewHost2 marshal work onto the UI thread.
+        /// letting callers of IView marshal work onto the UI thread.
         /// </summary>
-        Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
+        Dispatcher IView.Dispatcher => this.Dispatcher;
 
         public void OnParametersRefreshed(UserSession session, IObjectCollection<ParameterBaseObject> parameters)
         {
@@ -124,7 +124,7 @@ namespace Views
         /// For this host a refresh request closes the dialog instead of redrawing it, which is how
         /// the host dismisses the selection window.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             this.Close();
         }

@@ -37,12 +37,12 @@ namespace Views
             presenter.SelectedTickerQuotesTypes = QuoteTypesList.SelectedItems.Cast<TickerQuotesType>().ToList();
         }
 
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
 
         /// <summary>
         /// The presenter's OK and Cancel close the dialog through Refresh.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -3,7 +3,7 @@ using PortfolioManager.Presenter;
 
 namespace Views
 {
-    public sealed partial class SelectAccountObjectWindow : TradingDialogs, ISelectAccountObjectView, IReferenceDataListener, IViewHost2
+    public sealed partial class SelectAccountObjectWindow : TradingDialogs, ISelectAccountObjectView, IReferenceDataListener, IView
     {
         private readonly SelectAccountObjectPresenter presenter;
 
@@ -23,7 +23,7 @@ namespace Views
             return presenter;
         }
 
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return Dispatcher; }
         }
@@ -31,7 +31,7 @@ namespace Views
         /// <summary>
         /// A refresh request from the presenter closes the dialog instead of redrawing it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -7,7 +7,7 @@ namespace Views
     /// Interaction logic for SelectRollingFileBackupWindow.xaml
     /// </summary>
     [ViewName( "SelectRollingFileBackup" )]
-    public sealed partial class SelectRollingFileBackupWindow : LoggedDxWindow, ISelectRollingFileBackupView, IViewHost2
+    public sealed partial class SelectRollingFileBackupWindow : LoggedDxWindow, ISelectRollingFileBackupView, IView
     {
         private readonly SelectRollingFileBackupPresenter _presenter;
 
@@ -22,11 +22,11 @@ namespace Views
 
         public SelectRollingFileBackupPresenter GetPresenter( ) => _presenter;
 
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
 
         /// <summary>
         /// A refresh request from the presenter closes this window instead of redrawing it.
         /// </summary>
-        void IViewHost2.Refresh( ) => Close( );
+        void IView.Refresh( ) => Close( );
     }
 }

@@ -9,7 +9,7 @@ namespace Views {
     /// Interaction logic for SelectTestingDataSetView.xaml
     /// </summary>
     [ViewName("SelectTestingDataSet")]
-    public sealed partial class SelectTestingDataSetWindow : TradingDialogs, IDataWindow, IReferenceDataListener, IViewHost2 {
+    public sealed partial class SelectTestingDataSetWindow : TradingDialogs, IDataWindow, IReferenceDataListener, IView {
         private readonly SelectTestingDataSetPresenter presenter;
 
         public SelectTestingDataSetWindow(UserSession application) {
@@ -23,12 +23,12 @@ namespace Views {
 
         public SelectTestingDataSetPresenter GetPresenter() => presenter;
 
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
 
         /// <summary>
         /// Refresh on this host closes the dialog rather than redrawing it.
         /// </summary>
-        void IViewHost2.Refresh() {
+        void IView.Refresh() {
             Close();
         }
     }

@@ -3,7 +3,7 @@ using System;
 namespace Views
 {
     [ViewName("EditAppSettings")]
-    public sealed class SettingsEditorWindow : LoggedDxWindow, IUserSettingsOptionView, IViewHost2, System.Windows.Markup.IComponentConnector
+    public sealed class SettingsEditorWindow : LoggedDxWindow, IUserSettingsOptionView, IView, System.Windows.Markup.IComponentConnector
     {
         private readonly SettingsEditorViewModel viewModel;
         private bool _contentLoaded;
@@ -32,14 +32,14 @@ namespace Views
         {
             _contentLoaded = true;
         }
-        System.Windows.Threading.Dispatcher IViewHost2.Dispatcher
+        System.Windows.Threading.Dispatcher IView.Dispatcher
         {
             get
             {
                 return this.Dispatcher;
             }
         }
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             this.Close();
         }

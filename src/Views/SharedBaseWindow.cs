@@ -6,7 +6,7 @@ using System.Windows.Markup;
 
 namespace Views
 {
-    public abstract class SharedBaseWindow : TradingDialogs, IViewComponent, IReferenceDataListener, IViewHost2, IComponentConnector
+    public abstract class SharedBaseWindow : TradingDialogs, IViewComponent, IReferenceDataListener, IView, IComponentConnector
     {
         #region Constructors
 
@@ -61,9 +61,9 @@ namespace Views
             this.contentLoaded = true;
         }
 
-        System.Windows.Threading.Dispatcher IViewHost2.Dispatcher => ((System.Windows.Threading.DispatcherObject)this).Dispatcher;
+        System.Windows.Threading.Dispatcher IView.Dispatcher => ((System.Windows.Threading.DispatcherObject)this).Dispatcher;
 
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             ((System.Windows.Window)this).Close();
         }

@@ -4,7 +4,7 @@ using System.Windows.Threading;
 namespace Views
 {
 	[ViewName("StatusMessages")]
-	public sealed partial class StatusMessagesWindow : LoggedDxWindow, IStatusBase, IViewHost2
+	public sealed partial class StatusMessagesWindow : LoggedDxWindow, IStatusBase, IView
 	{
 		private readonly StatusViewModel _stackMessagesPresenter;
 
@@ -22,9 +22,9 @@ namespace Views
 			return _stackMessagesPresenter;
 		}
 
-		Dispatcher IViewHost2.Dispatcher => Dispatcher;
+		Dispatcher IView.Dispatcher => Dispatcher;
 
-		void IViewHost2.Refresh ()
+		void IView.Refresh ()
 		{
 			// A refresh request from the view model closes this window.
 			Close ();

@@ -7,7 +7,7 @@ using PortfolioManager.Presenter.Formula.Testing;
 namespace Views
 {
     [ViewName("TestingDataSets")]
-    public sealed partial class TestingDataSetsControl : TradingDialogs, ITestingDataObserver, IReferenceDataListener, IViewHost2
+    public sealed partial class TestingDataSetsControl : TradingDialogs, ITestingDataObserver, IReferenceDataListener, IView
     {
         /// <summary>
         /// The presenter receives this view as its observer and callback target, so it is created
@@ -63,7 +63,7 @@ namespace Views
             DialogLauncher.ShowDialogSafely(() => new TestingDataSetEditorWindow(session, source), this);
         }
 
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return Dispatcher; }
         }
@@ -71,7 +71,7 @@ namespace Views
         /// <summary>
         /// Refresh closes this dialog instead of redrawing it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -2,7 +2,7 @@ using System.Windows.Threading;
 
 namespace Views
 {
-    public abstract partial class TextEditorWindowBase : TradingDialogs, INamedItem, IReferenceDataListener, IViewHost2
+    public abstract partial class TextEditorWindowBase : TradingDialogs, INamedItem, IReferenceDataListener, IView
     {
         protected TextEditorWindowBase()
         {
@@ -18,7 +18,7 @@ namespace Views
             return editor.Text;
         }
 
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return Dispatcher; }
         }
@@ -26,7 +26,7 @@ namespace Views
         /// <summary>
         /// As in the account picker, a refresh closes the window.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

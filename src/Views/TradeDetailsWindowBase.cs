@@ -4,7 +4,7 @@ namespace Views {
     using System;
     
     
-    public abstract class TradeDetailsWindowBase : TradingDialogs, IPayoutObserver, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector {
+    public abstract class TradeDetailsWindowBase : TradingDialogs, IPayoutObserver, IReferenceDataListener, IView, System.Windows.Markup.IComponentConnector {
         
         private bool contentLoaded;
         
@@ -73,14 +73,14 @@ namespace Views {
             this.contentLoaded = true;
         }
 
-        System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
+        System.Windows.Threading.Dispatcher IView.Dispatcher {
             get {
                 System.Windows.Threading.Dispatcher dispatcher = base.Dispatcher;
                 return dispatcher;
             }
         }
 
-        void IViewHost2.Refresh() {
+        void IView.Refresh() {
             ((System.Windows.Window)(this)).Close();
         }
 

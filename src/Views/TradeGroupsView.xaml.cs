@@ -5,7 +5,7 @@ using PortfolioManager.Presenter.TradeGroup;
 namespace Views
 {
     [ViewName("TradeGroups")]
-    public sealed partial class TradeGroupsView : TradingDialogs, ITradeGroupObserver, IReferenceDataListener, IViewHost2
+    public sealed partial class TradeGroupsView : TradingDialogs, ITradeGroupObserver, IReferenceDataListener, IView
     {
         private readonly TradeGroupsPresenter presenter;
 
@@ -37,12 +37,12 @@ namespace Views
         /// This exposes the window's own dispatcher so the host can marshal calls onto this
         /// window's UI thread.
         /// </summary>
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return Dispatcher; }
         }
 
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             // For this window, a refresh request closes it rather than reloading its contents.
             Close();

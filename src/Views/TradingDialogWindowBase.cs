@@ -7,7 +7,7 @@ using PortfolioManager.DatabaseModel;
 
 namespace Views {
 
-	public abstract partial class TradingDialogWindowBase : TradingDialogs, IDatabaseObject, IReferenceDataListener, IViewHost2 {
+	public abstract partial class TradingDialogWindowBase : TradingDialogs, IDatabaseObject, IReferenceDataListener, IView {
 
 		protected TradingDialogWindowBase() {
 			InitializeComponent();
@@ -41,7 +41,7 @@ namespace Views {
 			}
 		}
 
-		Dispatcher IViewHost2.Dispatcher => Dispatcher;
+		Dispatcher IView.Dispatcher => Dispatcher;
 
 		public IMessageDialogService GetMessageService() {
 			return GetDialogService();
@@ -50,7 +50,7 @@ namespace Views {
 		/// <summary>
 		/// A refresh request closes this dialog rather than reloading it.
 		/// </summary>
-		void IViewHost2.Refresh() {
+		void IView.Refresh() {
 			Close();
 		}
 	}

@@ -7,7 +7,7 @@ namespace Views {
     /// Base window that answers reference-data loads by opening the matching editor dialog, owned
     /// by this window.
     /// </summary>
-    public abstract class TradingDialogs : LoggedDxWindow, IReferenceDataListener, IViewHost2 {
+    public abstract class TradingDialogs : LoggedDxWindow, IReferenceDataListener, IView {
         public void OnFormulasLoaded(UserSession session, IObjectCollection<FormulaObject> formulas) {
             DialogLauncher.ShowDialogSafely(() => new global::FormulaEditorWindow(session, formulas), this);
         }
@@ -23,7 +23,7 @@ namespace Views {
         /// <summary>
         /// Explicit implementation hands the host's dispatcher to callers through the interface.
         /// </summary>
-        Dispatcher IViewHost2.Dispatcher {
+        Dispatcher IView.Dispatcher {
             get {
                 return this.Dispatcher;
             }
@@ -32,7 +32,7 @@ namespace Views {
         /// <summary>
         /// Refresh closes the window rather than reloading it.
         /// </summary>
-        void IViewHost2.Refresh() {
+        void IView.Refresh() {
             this.Close();
         }
     }

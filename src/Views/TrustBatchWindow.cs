@@ -6,7 +6,7 @@ namespace Views {
     /// <summary>
     /// TrustBatchWindow
     /// </summary>
-    public sealed class TrustBatchWindow : TradingDialogs, IFrameworkHost, IReferenceDataListener, IViewHost2, System.Windows.Markup.IComponentConnector {
+    public sealed class TrustBatchWindow : TradingDialogs, IFrameworkHost, IReferenceDataListener, IView, System.Windows.Markup.IComponentConnector {
         private readonly AnnualTaxStatementViewModel _trustDistribution;
         
         private bool _contentLoaded;
@@ -47,11 +47,11 @@ namespace Views {
             #line hidden
         }
         
-        void IViewHost2.Refresh() {
+        void IView.Refresh() {
             ((System.Windows.Window)(this)).Close();
         }
         
-        System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
+        System.Windows.Threading.Dispatcher IView.Dispatcher {
             get {
                 return base.Dispatcher;
             }

@@ -6,7 +6,7 @@ using System.Windows.Threading;
 namespace Views
 {
     [ViewName("TrustDistributions")]
-    public sealed partial class TrustDistributionDialog : TradingDialogs, ITrustDistributionListener, ITradeAccountListener, IReferenceDataListener, IViewHost2
+    public sealed partial class TrustDistributionDialog : TradingDialogs, ITrustDistributionListener, ITradeAccountListener, IReferenceDataListener, IView
     {
         readonly TrustDistributionViewModel viewModel;
         public TrustDistributionDialog(UserSession session)
@@ -73,11 +73,11 @@ namespace Views
             o = null;
             return false;
         }
-        Dispatcher IViewHost2.Dispatcher => Dispatcher;
+        Dispatcher IView.Dispatcher => Dispatcher;
         /// <summary>
-        /// A refresh request through IViewHost2 closes this dialog rather than redrawing it.
+        /// A refresh request through IView closes this dialog rather than redrawing it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

@@ -3,7 +3,7 @@ using System.Windows.Threading;
 
 namespace Views
 {
-	public abstract partial class TrustDistributionWindowBase : TradingDialogs, ISortOrderProvider, IReferenceDataListener, IViewHost2
+	public abstract partial class TrustDistributionWindowBase : TradingDialogs, ISortOrderProvider, IReferenceDataListener, IView
 	{
 		public TrustDistributionWindowBase()
 		{
@@ -18,7 +18,7 @@ namespace Views
 			return this.wizard.SelectedIndex;
 		}
 
-		Dispatcher IViewHost2.Dispatcher
+		Dispatcher IView.Dispatcher
 		{
 			get
 			{
@@ -29,7 +29,7 @@ namespace Views
 		/// <summary>
 		/// Refresh closes the wizard window instead of redrawing it.
 		/// </summary>
-		void IViewHost2.Refresh()
+		void IView.Refresh()
 		{
 			base.Close();
 		}

@@ -14,7 +14,7 @@ using System.Windows.Threading;
 namespace Views
 {
 	[ViewName("Users")]
-	public sealed class UsersWindow : LoggedDxWindow, IUserObjectObserver, IViewHost2, IComponentConnector
+	public sealed class UsersWindow : LoggedDxWindow, IUserObjectObserver, IView, IComponentConnector
 	{
 		private readonly UsersPresenter presenter;
 
@@ -149,9 +149,9 @@ namespace Views
 			}
 		}
 
-		Dispatcher IViewHost2.Dispatcher => base.Dispatcher;
+		Dispatcher IView.Dispatcher => base.Dispatcher;
 
-		void IViewHost2.Refresh()
+		void IView.Refresh()
 		{
 			Close();
 		}

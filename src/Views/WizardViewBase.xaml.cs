@@ -2,7 +2,7 @@ using System.Windows.Threading;
 
 namespace Views
 {
-    public abstract partial class WizardViewBase : TradingDialogs, IOrdinalProvider, IReferenceDataListener, IViewHost2
+    public abstract partial class WizardViewBase : TradingDialogs, IOrdinalProvider, IReferenceDataListener, IView
     {
         protected WizardViewBase()
         {
@@ -18,7 +18,7 @@ namespace Views
             return this.wiz.SelectedIndex;
         }
 
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get
             {
@@ -29,7 +29,7 @@ namespace Views
         /// <summary>
         /// Refreshing this host closes the dialog instead of redrawing it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             this.Close();
         }

@@ -12,7 +12,7 @@ namespace Views
     /// Abstract base for wizard dialogs. It hosts a Wizard control and reports its current page
     /// position as the record count.
     /// </summary>
-    public abstract class WizardWindowBase : TradingDialogs, IRecordCounter, IReferenceDataListener, IViewHost2,
+    public abstract class WizardWindowBase : TradingDialogs, IRecordCounter, IReferenceDataListener, IView,
         IComponentConnector
     {
         
@@ -81,7 +81,7 @@ namespace Views
             }
         }
 
-        Dispatcher IViewHost2.Dispatcher
+        Dispatcher IView.Dispatcher
         {
             get { return Dispatcher; }
         }
@@ -89,7 +89,7 @@ namespace Views
         /// <summary>
         /// For this host, Refresh closes the window instead of redrawing it.
         /// </summary>
-        void IViewHost2.Refresh()
+        void IView.Refresh()
         {
             Close();
         }

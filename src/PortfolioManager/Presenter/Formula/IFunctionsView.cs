@@ -3,7 +3,7 @@ namespace PortfolioManager.Presenter.Formula
     /// <summary>
     /// The dialog that lists the functions of the formula language for insertion.
     /// </summary>
-    public interface IFunctionsView : IViewHost2
+    public interface IFunctionsView : IView
     {
     }
 }

@@ -3,7 +3,7 @@ namespace PortfolioManager.Presenter.License
     /// <summary>
     /// The trial screen EvaluationPresenter runs.
     /// </summary>
-    public interface EvaluationView : IViewHost2
+    public interface EvaluationView : IView
     {
     }
 

@@ -4,7 +4,7 @@ namespace PortfolioManager.View.Interface.Ticker
     /// The dialog that asks which quote types (end-of-day, realtime, tick) of the selected tickers
     /// to clear before they are reloaded; its presenter closes it through Refresh.
     /// </summary>
-    public interface ISelectTickerQuotesTypeView : IViewHost2
+    public interface ISelectTickerQuotesTypeView : IView
     {
     }
 }

@@ -3,7 +3,7 @@ using System.Windows.Input;
 /// <summary>
 /// View host that exposes its dispatcher, a dialog service, refresh and cursor control.
 /// </summary>
-public interface IViewHost2 {
+public interface IView {
     System.Windows.Threading.Dispatcher Dispatcher { get; }
     IMessageDialogService GetDialogService();
     // The presenters ask for the same service under this name.
