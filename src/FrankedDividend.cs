@@ -5,7 +5,7 @@ using PortfolioManager.Core;
 /// Historical Australian dividend
 /// </summary>
 /// <seealso cref="DividendRecord" />
-public sealed class FrankedDividend : DividendRecord, IFrankedDividend, IDividendInfo, IHistoricalDividend, IFrankedDividend2
+public sealed class FrankedDividend : DividendRecord, IFrankedDividend, IDividendInfo, IHistoricalDividend, IReadOnlyFrankedDividend
 {
     #region Constructors
     
@@ -70,20 +70,20 @@ public sealed class FrankedDividend : DividendRecord, IFrankedDividend, IDividen
     /// Updates the current object.
     /// </summary>
     /// <param name="dataTransferObject">Data transfer object.</param>
-    public override void Update(IHistoricalDividend dataTransferObject) => Update((IFrankedDividend2)dataTransferObject);
+    public override void Update(IHistoricalDividend dataTransferObject) => Update((IReadOnlyFrankedDividend)dataTransferObject);
 
     /// <summary>
     /// Updates the current object.
     /// </summary>
     /// <param name="dataTransferObject">Data transfer object.</param>
-    public void Update(IFrankedDividend2 dataTransferObject) => CopyFromDividend(this, dataTransferObject);
+    public void Update(IReadOnlyFrankedDividend dataTransferObject) => CopyFromDividend(this, dataTransferObject);
 
     /// <summary>
     /// Historical Australian dividends the update.
     /// </summary>
     /// <param name="historicalDividend">The historical dividend.</param>
     /// <param name="dataTransferObject">Data transfer object.</param>
-    public static void CopyFromDividend(IFrankedDividend historicalDividend, IFrankedDividend2 dataTransferObject)
+    public static void CopyFromDividend(IFrankedDividend historicalDividend, IReadOnlyFrankedDividend dataTransferObject)
     {
         // The shared dividend fields are copied first, then the franking percentage that only this
         // type carries. Anything derived from both must be read after this second step.

@@ -1,8 +1,8 @@
 public sealed class FuturesInfoEntry : DataSourceInfo
 {
-    private readonly IFuturesInfo2 futuresInfo;
+    private readonly IReadOnlyFuturesInfo futuresInfo;
 
-    public FuturesInfoEntry(int id, string name, IFuturesInfo2 info)
+    public FuturesInfoEntry(int id, string name, IReadOnlyFuturesInfo info)
         : base(id, name)
     {
         // Stores a copy made at construction, so later changes to the passed info do not show
@@ -16,7 +16,7 @@ public sealed class FuturesInfoEntry : DataSourceInfo
         get { return GetFuturesInfo(); }
     }
 
-    public IFuturesInfo2 GetFuturesInfo()
+    public IReadOnlyFuturesInfo GetFuturesInfo()
     {
         return futuresInfo;
     }

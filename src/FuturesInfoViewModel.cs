@@ -12,7 +12,7 @@ public sealed class FuturesInfoViewModel : SymbolBase
     /// </summary>
     /// <param name="symbol">The symbol.</param>
     /// <param name="futuresInfo">The futures information.</param>
-    public FuturesInfoViewModel(string symbol, IFuturesInfo2 futuresInfo) : base(symbol)
+    public FuturesInfoViewModel(string symbol, IReadOnlyFuturesInfo futuresInfo) : base(symbol)
     {
         // The view model keeps its own copy, so later changes to the caller's object are not seen.
         // Only Update changes it.
@@ -48,8 +48,8 @@ public sealed class FuturesInfoViewModel : SymbolBase
     /// <param name="summary">The summary.</param>
     public override void Update(int version, ITickerSummary summary)
     {
-        // The cast throws InvalidCastException if the summary does not implement IFuturesInfo2.
-        Update(version, (IFuturesInfo2)summary);
+        // The cast throws InvalidCastException if the summary does not implement IReadOnlyFuturesInfo.
+        Update(version, (IReadOnlyFuturesInfo)summary);
     }
 
     /// <summary>
@@ -57,7 +57,7 @@ public sealed class FuturesInfoViewModel : SymbolBase
     /// </summary>
     /// <param name="version">The version.</param>
     /// <param name="futuresInfo">The futures information.</param>
-    public void Update(int version, IFuturesInfo2 futuresInfo)
+    public void Update(int version, IReadOnlyFuturesInfo futuresInfo)
     {
         // The data and the version change under one write lock, so new data is never paired with
         // the old version.
@@ -76,14 +76,14 @@ public sealed class FuturesInfoViewModel : SymbolBase
     /// <param name="summary">The summary.</param>
     public override void Update(ITickerSummary summary)
     {
-        Update((IFuturesInfo2)summary);
+        Update((IReadOnlyFuturesInfo)summary);
     }
 
     /// <summary>
     /// Updates the futures information.
     /// </summary>
     /// <param name="futuresInfo">The futures information.</param>
-    public void Update(IFuturesInfo2 futuresInfo)
+    public void Update(IReadOnlyFuturesInfo futuresInfo)
     {
         using (_lock.AcquireWriteLock())
         {

@@ -1,7 +1,7 @@
 using AutoMapper;
 using System;
 
-public sealed class FuturesTickerInfo : TickerInfoBase, IFuturesInfo, IStockInfo, ITickerSummary, IFuturesInfo2
+public sealed class FuturesTickerInfo : TickerInfoBase, IFuturesInfo, IStockInfo, ITickerSummary, IReadOnlyFuturesInfo
 {
 	public Nullable<decimal> TickSize { get; set; }
 	public Nullable<decimal> TickValue { get; set; }
@@ -20,15 +20,15 @@ public sealed class FuturesTickerInfo : TickerInfoBase, IFuturesInfo, IStockInfo
 
 	public override void Update(ITickerSummary record)
 	{
-		this.Update((IFuturesInfo2)record);
+		this.Update((IReadOnlyFuturesInfo)record);
 	}
 
-	public void Update(IFuturesInfo2 record)
+	public void Update(IReadOnlyFuturesInfo record)
 	{
 		CopyTickerInfo(this, record);
 	}
 
-	public static void CopyTickerInfo(IFuturesInfo target, IFuturesInfo2 source)
+	public static void CopyTickerInfo(IFuturesInfo target, IReadOnlyFuturesInfo source)
 	{
 		TickerInfoBase.CopyTickerInfo(target, source);
 		if (source.TickValue.HasValue) { target.TickValue = source.TickValue; }

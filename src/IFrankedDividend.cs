@@ -1,7 +1,7 @@
 /// <summary>
 /// Franked dividend with a writable franked percentage.
 /// </summary>
-public interface IFrankedDividend : IDividendInfo, IHistoricalDividend, IFrankedDividend2 {
+public interface IFrankedDividend : IDividendInfo, IHistoricalDividend, IReadOnlyFrankedDividend {
     decimal PercentFranked { get; set; }
-    void Update(IFrankedDividend2 source);
+    void Update(IReadOnlyFrankedDividend source);
 }

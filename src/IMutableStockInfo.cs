@@ -2,7 +2,7 @@
 /// Writable stock information; every figure is nullable so a missing value stays distinct from
 /// zero.
 /// </summary>
-public interface IMutableStockInfo : IStockInfo, ITickerSummary, IStockInfo2 {
+public interface IMutableStockInfo : IStockInfo, ITickerSummary, IReadOnlyStockInfo {
     decimal? DividendPayoutRatio { get; set; }
     decimal? TrailingAnnualDividendRatePerUnit { get; set; }
     decimal? TrailingAnnualDividendYield { get; set; }
@@ -21,5 +21,5 @@ public interface IMutableStockInfo : IStockInfo, ITickerSummary, IStockInfo2 {
     /// <summary>
     /// Copies figures from another read-only stock info into this instance.
     /// </summary>
-    void Update(IStockInfo2 info);
+    void Update(IReadOnlyStockInfo info);
 }

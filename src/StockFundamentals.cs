@@ -1,4 +1,4 @@
-public sealed class StockFundamentals : TickerInfoBase, IMutableStockInfo, IStockInfo, ITickerSummary, IStockInfo2
+public sealed class StockFundamentals : TickerInfoBase, IMutableStockInfo, IStockInfo, ITickerSummary, IReadOnlyStockInfo
 {
     private decimal? _dividendPayoutRatio;
 
@@ -184,11 +184,11 @@ public sealed class StockFundamentals : TickerInfoBase, IMutableStockInfo, IStoc
 
     public override void Update(ITickerSummary ticker)
     {
-        // The cast throws InvalidCastException when ticker does not implement IStockInfo2.
-        Update((IStockInfo2)ticker);
+        // The cast throws InvalidCastException when ticker does not implement IReadOnlyStockInfo.
+        Update((IReadOnlyStockInfo)ticker);
     }
 
-    public void Update(IStockInfo2 stockInfo)
+    public void Update(IReadOnlyStockInfo stockInfo)
     {
         CopyPopulatedFields(this, stockInfo);
     }
@@ -199,7 +199,7 @@ public sealed class StockFundamentals : TickerInfoBase, IMutableStockInfo, IStoc
     /// also means a null cannot be used to clear a value. The ticker fields are copied first
     /// through the base class.
     /// </summary>
-    public static void CopyPopulatedFields(IMutableStockInfo updatable, IStockInfo2 newData)
+    public static void CopyPopulatedFields(IMutableStockInfo updatable, IReadOnlyStockInfo newData)
     {
         TickerInfoBase.CopyTickerInfo(updatable, newData);
         if (newData.DividendPayoutRatio.HasValue)

@@ -3,9 +3,9 @@
 /// </summary>
 public sealed class StockInfoCopy : DataSourceInfo
 {
-    private readonly IStockInfo2 stockInfo;
+    private readonly IReadOnlyStockInfo stockInfo;
 
-    public StockInfoCopy(int id, string name, IStockInfo2 stockInfo)
+    public StockInfoCopy(int id, string name, IReadOnlyStockInfo stockInfo)
         : base(id, name)
     {
         this.stockInfo = stockInfo.CreateStockInfoDataCopy();
@@ -17,7 +17,7 @@ public sealed class StockInfoCopy : DataSourceInfo
         return this.GetStockInfoCopy();
     }
 
-    public IStockInfo2 GetStockInfoCopy()
+    public IReadOnlyStockInfo GetStockInfoCopy()
     {
         return this.stockInfo;
     }

@@ -187,10 +187,10 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
         // full load will fetch fresh quote data anyway.
         if (_StockTickerDictionary != null)
         {
-            // Only tickers already shown in the grid are updated. A ticker without IStockInfo2
+            // Only tickers already shown in the grid are updated. A ticker without IReadOnlyStockInfo
             // quote data keeps its old values, and no warning is posted here.
             if (_StockTickerDictionary.TryGetValue(tickerKey, out var stockTicker) &&
-                QuoteSeriesLoader.TryGetQuoteData(GetUserSession().GetNotifier(), tickerKey, out var summary) && summary is IStockInfo2 stockInfo)
+                QuoteSeriesLoader.TryGetQuoteData(GetUserSession().GetNotifier(), tickerKey, out var summary) && summary is IReadOnlyStockInfo stockInfo)
                 stockTicker.Update(stockInfo);
         }
     }
@@ -257,10 +257,10 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
 
         foreach (var stockTicker in filter.BusinessModels)
         {
-            // A ticker is shown only if quote data exists and is an IStockInfo2, because the yield
+            // A ticker is shown only if quote data exists and is an IReadOnlyStockInfo, because the yield
             // columns come from Update. Any other ticker is left out and reported as a warning, so
             // a missing quote never ends the load.
-            if (QuoteSeriesLoader.TryGetQuoteData(GetUserSession().GetNotifier(), stockTicker.TickerKey, out var summary) && summary is IStockInfo2 stockInfo)
+            if (QuoteSeriesLoader.TryGetQuoteData(GetUserSession().GetNotifier(), stockTicker.TickerKey, out var summary) && summary is IReadOnlyStockInfo stockInfo)
             {
                 stockTicker.Update(stockInfo);
                 tickerList.Add(stockTicker);

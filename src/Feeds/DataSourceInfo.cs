@@ -32,7 +32,7 @@ public abstract class DataSourceInfo
     /// </summary>
     public IFuturesInfo CreateFuturesInfoDataCopy()
     {
-        if (FuturesInfoCopy is IFuturesInfo2 futuresInfo)
+        if (FuturesInfoCopy is IReadOnlyFuturesInfo futuresInfo)
         {
             return futuresInfo.CreateFuturesInfoDataCopy();
         }

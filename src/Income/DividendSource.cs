@@ -10,7 +10,7 @@ public sealed class DividendSource : SymbolBase
     private readonly VersionedCache<StockInfoCopy> m_stockInfoCache;
     private readonly ReaderWriterLockWrapper m_lock;
 
-    public DividendSource(string symbol, IStockInfo2 stockInfo)
+    public DividendSource(string symbol, IReadOnlyStockInfo stockInfo)
         : base(symbol)
     {
         // A private copy, so later changes to the ticker do not show here until Update is called.
@@ -32,10 +32,10 @@ public sealed class DividendSource : SymbolBase
     public override void Update(int version, ITickerSummary tickerSummary)
     {
         // Throws InvalidCastException when the summary is not stock info.
-        Update(version, (IStockInfo2)tickerSummary);
+        Update(version, (IReadOnlyStockInfo)tickerSummary);
     }
 
-    public void Update(int version, IStockInfo2 stockInfo)
+    public void Update(int version, IReadOnlyStockInfo stockInfo)
     {
         // The data copy and the version change under one write lock.
         using (m_lock.AcquireWriteLock())
@@ -47,10 +47,10 @@ public sealed class DividendSource : SymbolBase
 
     public override void Update(ITickerSummary tickerSummary)
     {
-        Update((IStockInfo2)tickerSummary);
+        Update((IReadOnlyStockInfo)tickerSummary);
     }
 
-    public void Update(IStockInfo2 stockInfo)
+    public void Update(IReadOnlyStockInfo stockInfo)
     {
         using (m_lock.AcquireWriteLock())
         {

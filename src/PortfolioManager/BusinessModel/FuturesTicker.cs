@@ -10,7 +10,7 @@ namespace PortfolioManager.BusinessModel
 	/// Bindable wrapper over a futures ticker's stored data; every property reads from and writes
 	/// to that data rather than keeping its own copy.
 	/// </summary>
-	public sealed class FuturesTicker : TickerBase, IFuturesInfo, IStockInfo, ITickerSummary, IFuturesInfo2
+	public sealed class FuturesTicker : TickerBase, IFuturesInfo, IStockInfo, ITickerSummary, IReadOnlyFuturesInfo
 	{
 		/// <summary>
 		/// Cast of the base ticker data; it fails at use if that data does not implement
@@ -44,14 +44,14 @@ namespace PortfolioManager.BusinessModel
 
 		#endregion
 
-		#region Implementation of IFuturesInfo2
+		#region Implementation of IReadOnlyFuturesInfo
 
 		/// <summary>
-		/// A summary that is not an IFuturesInfo2 makes this cast throw InvalidCastException.
+		/// A summary that is not an IReadOnlyFuturesInfo makes this cast throw InvalidCastException.
 		/// </summary>
-		public override void Update(ITickerSummary readOnlyTickerInfoData) => Update((IFuturesInfo2) readOnlyTickerInfoData);
+		public override void Update(ITickerSummary readOnlyTickerInfoData) => Update((IReadOnlyFuturesInfo) readOnlyTickerInfoData);
 
-		public void Update(IFuturesInfo2 readOnlyFuturesInfoData) => FuturesTickerInfo.CopyTickerInfo(this, readOnlyFuturesInfoData);
+		public void Update(IReadOnlyFuturesInfo readOnlyFuturesInfoData) => FuturesTickerInfo.CopyTickerInfo(this, readOnlyFuturesInfoData);
 
 		public IFuturesInfo CreateFuturesInfoDataCopy() => FuturesInfoData.CreateFuturesInfoDataCopy();
 

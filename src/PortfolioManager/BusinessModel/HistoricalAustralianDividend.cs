@@ -7,7 +7,7 @@ namespace PortfolioManager.BusinessModel
 	/// Adds percent franked to a historical dividend; the same database object serves as both the
 	/// base dividend data and the franked data.
 	/// </summary>
-	public class HistoricalAustralianDividend : HistoricalDividend, IFrankedDividend, IDividendInfo, IHistoricalDividend, IFrankedDividend2
+	public class HistoricalAustralianDividend : HistoricalDividend, IFrankedDividend, IDividendInfo, IHistoricalDividend, IReadOnlyFrankedDividend
 	{
 		private readonly HistoricalAustralianDividendObject _historicalAustralianDividendObject;
 		private readonly IFrankedDividend _historicalAustralianDividend;
@@ -46,13 +46,13 @@ namespace PortfolioManager.BusinessModel
 
 		#endregion
 
-		#region Implementation of IFrankedDividend2
+		#region Implementation of IReadOnlyFrankedDividend
 
 		/// <summary>
 		/// Delegates straight to the stored object, so it does not go through SetProperty the way
 		/// the property setters do.
 		/// </summary>
-		public void Update(IFrankedDividend2 readOnlyHistoricalAustralianDividend) => CoreHistoricalAustralianDividend.Update(readOnlyHistoricalAustralianDividend);
+		public void Update(IReadOnlyFrankedDividend readOnlyHistoricalAustralianDividend) => CoreHistoricalAustralianDividend.Update(readOnlyHistoricalAustralianDividend);
 
 		#endregion
 	}

@@ -8,7 +8,7 @@ namespace PortfolioManager.BusinessModel
     /// data rather than to the database object directly, so edits raise change notices through
     /// SetProperty.
     /// </summary>
-    public sealed class StockTicker : TickerBase, IMutableStockInfo, IStockInfo, ITickerSummary, IStockInfo2
+    public sealed class StockTicker : TickerBase, IMutableStockInfo, IStockInfo, ITickerSummary, IReadOnlyStockInfo
     {
         private DeferredValue<HistoricalDividendList> historicalDividends;
         private DeferredValue<HistoricalDividend> latestHistoricalDividend;
@@ -246,18 +246,18 @@ namespace PortfolioManager.BusinessModel
 
         /// <summary>
         /// The base signature accepts any ITickerSummary, but the cast throws InvalidCastException
-        /// unless the argument also implements IStockInfo2.
+        /// unless the argument also implements IReadOnlyStockInfo.
         /// </summary>
         public override void Update(ITickerSummary readOnlyTickerInfoData)
         {
-            Update((IStockInfo2)readOnlyTickerInfoData);
+            Update((IReadOnlyStockInfo)readOnlyTickerInfoData);
         }
         /// <summary>
         /// Goes through this object's public setters, so every copied figure raises its own change
         /// notice. Going by the helper's name, only populated feed fields overwrite existing
         /// figures.
         /// </summary>
-        public void Update(IStockInfo2 readOnlyStockInfoData)
+        public void Update(IReadOnlyStockInfo readOnlyStockInfoData)
         {
             StockFundamentals.CopyPopulatedFields(this, readOnlyStockInfoData);
         }

@@ -6,7 +6,7 @@ namespace PortfolioManager.DatabaseModel {
     /// <summary>
     /// Futures ticker whose currency can differ from its market's currency.
     /// </summary>
-    public class FuturesTickerObject : TickerBaseObject, IFuturesInfo, IStockInfo, ITickerSummary, IFuturesInfo2 {
+    public class FuturesTickerObject : TickerBaseObject, IFuturesInfo, IStockInfo, ITickerSummary, IReadOnlyFuturesInfo {
         public FuturesTickerObject(UnitOfWork unitOfWork) : base(unitOfWork)
         {
         }
@@ -80,9 +80,9 @@ namespace PortfolioManager.DatabaseModel {
         }
 
         /// <summary>
-        /// Throws InvalidCastException unless the data implements IFuturesInfo2.
+        /// Throws InvalidCastException unless the data implements IReadOnlyFuturesInfo.
         /// </summary>
-        public override void Update(ITickerSummary readOnlyTickerInfoData) { Update((IFuturesInfo2)readOnlyTickerInfoData); }
-        public void Update(IFuturesInfo2 readOnlyFuturesInfoData) { FuturesTickerInfo.CopyTickerInfo(this, readOnlyFuturesInfoData); }
+        public override void Update(ITickerSummary readOnlyTickerInfoData) { Update((IReadOnlyFuturesInfo)readOnlyTickerInfoData); }
+        public void Update(IReadOnlyFuturesInfo readOnlyFuturesInfoData) { FuturesTickerInfo.CopyTickerInfo(this, readOnlyFuturesInfoData); }
     }
 }

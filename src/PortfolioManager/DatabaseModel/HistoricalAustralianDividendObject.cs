@@ -5,7 +5,7 @@ namespace PortfolioManager.DatabaseModel {
     /// <summary>
     /// Dividend record with the percentage of the dividend that is franked.
     /// </summary>
-    public class HistoricalAustralianDividendObject : HistoricalDividendObject, IFrankedDividend, IDividendInfo, IHistoricalDividend, IFrankedDividend2 {
+    public class HistoricalAustralianDividendObject : HistoricalDividendObject, IFrankedDividend, IDividendInfo, IHistoricalDividend, IReadOnlyFrankedDividend {
         public HistoricalAustralianDividendObject(UnitOfWork unitOfWork) : base(unitOfWork)
         {
         }
@@ -41,9 +41,9 @@ namespace PortfolioManager.DatabaseModel {
         public IFrankedDividend CreateHistoricalAustralianDividendCopy() { return new FrankedDividend(ExDividendDate, DividendPayDate, DividendRatePerUnit, PercentFranked, HistoricalDividendStatus); }
 
         /// <summary>
-        /// Throws InvalidCastException unless the data implements IFrankedDividend2.
+        /// Throws InvalidCastException unless the data implements IReadOnlyFrankedDividend.
         /// </summary>
-        public override void Update(IHistoricalDividend readOnlyHistoricalDividend) { Update((IFrankedDividend2)readOnlyHistoricalDividend); }
-        public void Update(IFrankedDividend2 readOnlyHistoricalAustralianDividend) { FrankedDividend.CopyFromDividend(this, readOnlyHistoricalAustralianDividend); }
+        public override void Update(IHistoricalDividend readOnlyHistoricalDividend) { Update((IReadOnlyFrankedDividend)readOnlyHistoricalDividend); }
+        public void Update(IReadOnlyFrankedDividend readOnlyHistoricalAustralianDividend) { FrankedDividend.CopyFromDividend(this, readOnlyHistoricalAustralianDividend); }
     }
 }

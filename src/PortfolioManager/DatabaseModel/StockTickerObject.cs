@@ -16,7 +16,7 @@ namespace PortfolioManager.DatabaseModel
     /// Persistent stock ticker holding per-stock fundamentals and dividend history; nullable values
     /// mean the figure is not known.
     /// </summary>
-    public class StockTickerObject : TickerBaseObject, IMutableStockInfo, IStockInfo, ITickerSummary, IStockInfo2
+    public class StockTickerObject : TickerBaseObject, IMutableStockInfo, IStockInfo, ITickerSummary, IReadOnlyStockInfo
     {
         public StockTickerObject(UnitOfWork unitOfWork) : base(unitOfWork)
         {
@@ -239,19 +239,19 @@ namespace PortfolioManager.DatabaseModel
 
 
         /// <summary>
-        /// Callers must pass an IStockInfo2; any other ITickerSummary fails the cast with
+        /// Callers must pass an IReadOnlyStockInfo; any other ITickerSummary fails the cast with
         /// InvalidCastException.
         /// </summary>
         public override void Update(ITickerSummary readOnlyTickerInfoData)
         {
-            this.Update((IStockInfo2) readOnlyTickerInfoData);
+            this.Update((IReadOnlyStockInfo) readOnlyTickerInfoData);
         }
 
         /// <summary>
         /// Only populated fields of the source are copied, so fields it leaves empty keep their
         /// stored values here.
         /// </summary>
-        public void Update(IStockInfo2 readOnlyStockInfoData)
+        public void Update(IReadOnlyStockInfo readOnlyStockInfoData)
         {
             StockFundamentals.CopyPopulatedFields(this, readOnlyStockInfoData);
         }

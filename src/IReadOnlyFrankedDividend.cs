@@ -1,7 +1,7 @@
 /// <summary>
 /// Historical dividend with the percentage that is franked.
 /// </summary>
-public interface IFrankedDividend2 : IHistoricalDividend
+public interface IReadOnlyFrankedDividend : IHistoricalDividend
 {
     decimal PercentFranked { get; }
     IFrankedDividend CreateHistoricalAustralianDividendCopy();

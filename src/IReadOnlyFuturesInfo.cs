@@ -1,4 +1,4 @@
-public interface IFuturesInfo2 : ITickerSummary
+public interface IReadOnlyFuturesInfo : ITickerSummary
 {
     /// <summary>
     /// Nullable, so either value may be absent for a contract.

@@ -1,7 +1,7 @@
 /// <summary>
 /// Read-only fundamental figures for a ticker; null means the value is unavailable.
 /// </summary>
-public interface IStockInfo2 : ITickerSummary {
+public interface IReadOnlyStockInfo : ITickerSummary {
     decimal? DividendPayoutRatio { get; }
     decimal? TrailingAnnualDividendYield { get; }
     decimal? TrailingAnnualDividendRatePerUnit { get; }
