@@ -1,4 +1,4 @@
-// Namespaces that files of the first commit name in their using lines but that hold none of the
+// Namespaces that files of the program name in their using lines but that hold none of the
 // types those files use. Each needs one type to exist; NamespaceDoc (the usual holder of a
 // namespace's documentation) is that type. Its summary names the files that use the namespace.
 
