@@ -64,7 +64,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 			// The null check runs first so the type check never sees an empty selection; only a
 			// TransactionItem carries the transaction ID needed to edit.
 			if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem) && ValidationDialogs.ValidateType<TransactionItem>(GetHost().GetOwnerWindow(), GetGrid().SelectedItem, ResourceStrings.Lookup(-467571380), ResourceStrings.Lookup(-467571330))) {
-				TransactionItem transactionItem = (TransactionItem) (object) GetGrid().SelectedItem;
+				TransactionItem transactionItem = (TransactionItem) GetGrid().SelectedItem;
 				StartEditAccountTransaction(transactionItem.AccountTransactionObject.TypeSafeAccountTransactionObjectID);
 			}
 		});
@@ -72,7 +72,7 @@ public sealed partial class AccountTransactionsPanel2 : GridViewPanelBase<IAccou
 			// The user confirms before the type check, so a wrong row type is reported only after
 			// confirmation.
 			if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem) && ValidationDialogs.ConfirmAction(GetHost().GetOwnerWindow()) && ValidationDialogs.ValidateType<TransactionItem>(GetHost().GetOwnerWindow(), GetGrid().SelectedItem, ResourceStrings.Lookup(-467571380), ResourceStrings.Lookup(-467571330))) {
-				TransactionItem transactionItem = (TransactionItem) (object) GetGrid().SelectedItem;
+				TransactionItem transactionItem = (TransactionItem) GetGrid().SelectedItem;
 				DeleteMenuButtonClickHandler(transactionItem.AccountTransactionObject.TypeSafeAccountTransactionObjectID);
 			}
 		});

@@ -5,9 +5,9 @@ public abstract class FormulaParameterBinder<T0> : ParameterEditorBase<FormulaSc
     private readonly IPersistentObjectSet<ParameterBaseObject> parameterSet;
 
     /// <summary>
-    /// The double cast compiles for any T0, but fails at run time if Current() is not a T0.
+    /// The cast fails at run time if Current() is not a T0.
     /// </summary>
-    protected FormulaParameterBinder(FormulaScope scope, UserSession session, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> parameters) : base(scope, session, parameters.GetSession(), parameters.GetModels(), (T0)(object)parameters.Current())
+    protected FormulaParameterBinder(FormulaScope scope, UserSession session, IReadOnlyModelCollection<ParameterBaseObject, ParameterBaseObject> parameters) : base(scope, session, parameters.GetSession(), parameters.GetModels(), (T0)parameters.Current())
     {
         parameterSet = parameters;
     }
