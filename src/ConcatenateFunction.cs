@@ -16,7 +16,7 @@ internal sealed partial class ConcatenateFunction : FunctionBase, IExpressionCom
     function.SetDefinition2(FunctionDefinition.Create(context, function));
     // Declared with all three flags false, so the property stays fixed after creation.
     function.DefineProperty(ResourceStrings.Lookup(-467440394), (FormulaValue)1, false, false, false);
-    function.DefineProperty(ResourceStrings.Lookup(-467440455), (FormulaValue)(FormulaExpression)function.GetDefinition2(), false, false, false);
+    function.DefineProperty(ResourceStrings.Lookup(-467440455), (FormulaValue)function.GetDefinition2(), false, false, false);
     return function;
   }
 
@@ -24,7 +24,7 @@ internal sealed partial class ConcatenateFunction : FunctionBase, IExpressionCom
   {
     // Each argument is converted to a number and then to a character, so non-integer values are
     // truncated by the char cast.
-    DefineProperty(ResourceStrings.Lookup(-467446119), (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FromCharCodes), 1), true, false, true);
+    DefineProperty(ResourceStrings.Lookup(-467446119), (FormulaValue)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FromCharCodes), 1), true, false, true);
   }
 
   private static FormulaValue FromCharCodes(FormulaValue thisValue, FormulaValue[] arguments)

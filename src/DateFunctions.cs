@@ -42,7 +42,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
                       false);
 
         functions.ply(ResourceStrings.Lookup(-467440455),
-                      (FormulaValue)(FormulaExpression)functions.GetOwner(),
+                      (FormulaValue)functions.GetOwner(),
                       false,
                       false,
                       false);
@@ -57,20 +57,20 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     public void RegisterFunctions()
     {
         this.ply(ResourceStrings.Lookup(-467442857),
-                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.pku(), this.ParseDate, 1),
+                 (FormulaValue)new DelegateFunction(this.pku(), this.ParseDate, 1),
                  true,
                  false,
                  true);
 
         this.ply(ResourceStrings.Lookup(-467442845),
-                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.pku(), this.MakeUtcDate, 7),
+                 (FormulaValue)new DelegateFunction(this.pku(), this.MakeUtcDate, 7),
                  true,
                  false,
                  true);
 
         // Current time as whole milliseconds since Epoch, floored.
         this.ply(ResourceStrings.Lookup(-467442823),
-                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.pku(),
+                 (FormulaValue)new DelegateFunction(this.pku(),
                                                                       (thisValue, arguments) => (FormulaValue)Math.Floor((DateTime.UtcNow - Epoch).TotalMilliseconds),
                                                                       0),
                  true,

@@ -62,9 +62,9 @@ internal sealed class aa : blp
         var prototype = new aa(context);
         prototype.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
         prototype.SetExtensible(true);
-        prototype.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)functions, true, false, true);
-        prototype.FastAddProperty(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(context, prototype.epm), true, false, true);
-        prototype.FastAddProperty(ResourceStrings.Lookup(-467442766), (FormulaValue)(FormulaExpression)new DelegateFunction(context, prototype.ValueOf), true, false, true);
+        prototype.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)functions, true, false, true);
+        prototype.FastAddProperty(ResourceStrings.Lookup(-467440599), (FormulaValue)new DelegateFunction(context, prototype.epm), true, false, true);
+        prototype.FastAddProperty(ResourceStrings.Lookup(-467442766), (FormulaValue)new DelegateFunction(context, prototype.ValueOf), true, false, true);
         return prototype;
     }
 

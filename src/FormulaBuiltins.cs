@@ -12,7 +12,7 @@ internal static class FormulaBuiltins
 {
     private static FormulaValue Function(Context context, Func<FormulaValue, FormulaValue[], FormulaValue> body)
     {
-        return (FormulaExpression)new DelegateFunction(context, body);
+        return new DelegateFunction(context, body);
     }
 
     public static void Declare(FormulaEnvironment environment, Context context)
@@ -31,7 +31,7 @@ internal static class FormulaBuiltins
         math.SetMember("sqrt", Function(context, (self, a) => Math.Sqrt(ArrayHelper2.GetItem(a, 0).ToNumber())));
         math.SetMember("log", Function(context, (self, a) => Math.Log(ArrayHelper2.GetItem(a, 0).ToNumber())));
         math.SetMember("exp", Function(context, (self, a) => Math.Exp(ArrayHelper2.GetItem(a, 0).ToNumber())));
-        environment.Declare("Math", (FormulaExpression)math);
+        environment.Declare("Math", math);
 
         environment.Declare("parseFloat", Function(context, (self, a) => ParseNumber(ArrayHelper2.GetItem(a, 0).ToString(), false)));
         environment.Declare("parseInt", Function(context, (self, a) => ParseNumber(ArrayHelper2.GetItem(a, 0).ToString(), true)));

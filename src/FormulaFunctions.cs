@@ -13,14 +13,14 @@ internal sealed partial class FormulaFunctions : FormulaNode
         ext.pky(context.kzn().kkg());
         ext.vsl((FormulaValue)decimal.Zero);
         ext.pkw(true);
-        ext.ply(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)function, true, false, true);
+        ext.ply(ResourceStrings.Lookup(-467440584), (FormulaValue)function, true, false, true);
         return ext;
     }
 
     public void RegisterFunctions()
     {
-        ply(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FormatAmount)), true, false, true);
-        ply(ResourceStrings.Lookup(-467440178), (FormulaValue)(FormulaExpression)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>((value, args) =>
+        ply(ResourceStrings.Lookup(-467440599), (FormulaValue)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FormatAmount)), true, false, true);
+        ply(ResourceStrings.Lookup(-467440178), (FormulaValue)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>((value, args) =>
         {
             if (!value.yot() && !value.ypc<FormulaNode>())
                 throw new ErrorDetailException(pku().lac());
@@ -37,7 +37,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
 
             return (FormulaValue)amount.ToString(ResourceStrings.Lookup(-467442415), pku().GetCulture());
         })), true, false, true);
-        ply(ResourceStrings.Lookup(-467442766), (FormulaValue)(FormulaExpression)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(Unwrap)), true, false, true);
+        ply(ResourceStrings.Lookup(-467442766), (FormulaValue)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(Unwrap)), true, false, true);
     }
 
     /// <summary>

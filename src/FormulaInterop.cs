@@ -125,7 +125,7 @@ internal static class FormulaInterop
         var methods = FindMethods(instanceType, name, BindingFlags.Instance);
         if (methods.Length > 0)
         {
-            return (FormulaExpression)new BoundMethod(value, methods);
+            return new BoundMethod(value, methods);
         }
         return FormulaValue.Undefined;
     }
@@ -159,7 +159,7 @@ internal static class FormulaInterop
         var methods = FindMethods(type, name, BindingFlags.Static);
         if (methods.Length > 0)
         {
-            return (FormulaExpression)new BoundMethod(null, methods);
+            return new BoundMethod(null, methods);
         }
         return FormulaValue.Undefined;
     }

@@ -12,7 +12,7 @@ internal sealed partial class FormulaNode2 : MessageEnvelope
         node.SetParentScope(context.GetRuntime().GetGlobalScope());
         node.SetRequest((FormulaValue)false);
         node.SetExtensible(true);
-        node.DefineMember(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)command, true, false, true);
+        node.DefineMember(ResourceStrings.Lookup(-467440584), (FormulaValue)command, true, false, true);
         return node;
     }
 
@@ -20,8 +20,8 @@ internal sealed partial class FormulaNode2 : MessageEnvelope
     {
         // Both operators are bound to this node's context but act on the value they receive, not
         // on this node.
-        DefineMember(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FormatRequestValue)), true, false, true);
-        DefineMember(ResourceStrings.Lookup(-467442766), (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(GetRequestValue)), true, false, true);
+        DefineMember(ResourceStrings.Lookup(-467440599), (FormulaValue)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FormatRequestValue)), true, false, true);
+        DefineMember(ResourceStrings.Lookup(-467442766), (FormulaValue)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(GetRequestValue)), true, false, true);
     }
 
     FormulaValue GetRequestValue(FormulaValue value, FormulaValue[] arguments)

@@ -55,7 +55,7 @@ internal abstract class FormulaStatement : FormulaSyntaxNode
     {
         foreach (var declaration in statements.OfType<FormulaFunctionDeclaration>())
         {
-            environment.Declare(declaration.Name, (FormulaExpression)new FormulaScriptFunction(declaration.Function, environment));
+            environment.Declare(declaration.Name, new FormulaScriptFunction(declaration.Function, environment));
         }
     }
 
@@ -321,7 +321,7 @@ internal sealed class FormulaFunctionLiteral : FormulaNodeExpression
 
     public override FormulaValue Evaluate(FormulaEnvironment environment)
     {
-        return (FormulaExpression)new FormulaScriptFunction(Function, environment);
+        return new FormulaScriptFunction(Function, environment);
     }
 }
 

@@ -14,29 +14,29 @@ internal sealed partial class NumberPrototype : DoubleOps
         prototype.pky(context.kzn().kkg());
         prototype.yob((FormulaValue)0d);
         prototype.pkw(true);
-        prototype.ply(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)constructor, true, false, true);
+        prototype.ply(ResourceStrings.Lookup(-467440584), (FormulaValue)constructor, true, false, true);
         return prototype;
     }
 
     public void RegisterMembers()
     {
         ply(ResourceStrings.Lookup(-467440599),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+            (FormulaValue)new DelegateFunction(pku(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToStringFunction)), true, false, true);
         ply(ResourceStrings.Lookup(-467440178),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+            (FormulaValue)new DelegateFunction(pku(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToLocaleStringFunction)), true, false, true);
         ply(ResourceStrings.Lookup(-467442766),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+            (FormulaValue)new DelegateFunction(pku(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ValueOfFunction)), true, false, true);
         ply(ResourceStrings.Lookup(-467447163),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+            (FormulaValue)new DelegateFunction(pku(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToFixedFunction), 1), true, false, true);
         ply(ResourceStrings.Lookup(-467447145),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+            (FormulaValue)new DelegateFunction(pku(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToExponentialFunction)), true, false, true);
         ply(ResourceStrings.Lookup(-467447109),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+            (FormulaValue)new DelegateFunction(pku(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>((thisValue, args) =>
                 {
                     if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())

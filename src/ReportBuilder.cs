@@ -15,7 +15,7 @@ internal sealed partial class ReportBuilder : ErrorDetail
             reportBuilder.SetSettings(context.GetDefaultNode().GetSettings());
         }
 
-        reportBuilder.SetVariable(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)dataFeedNode, true, false, true);
+        reportBuilder.SetVariable(ResourceStrings.Lookup(-467440584), (FormulaValue)dataFeedNode, true, false, true);
         reportBuilder.SetVariable(ResourceStrings.Lookup(-467442399), FormulaValue.Null, true, false, true);
 
         return reportBuilder;
@@ -23,7 +23,7 @@ internal sealed partial class ReportBuilder : ErrorDetail
 
     public void RegisterDisplayRule()
     {
-        this.SetVariable(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(this.GetContext(), this.FormatDisplayValue), true, false, true);
+        this.SetVariable(ResourceStrings.Lookup(-467440599), (FormulaValue)new DelegateFunction(this.GetContext(), this.FormatDisplayValue), true, false, true);
     }
 
     public FormulaValue FormatDisplayValue(FormulaValue value, FormulaValue[] arguments)

@@ -10,7 +10,7 @@ internal sealed partial class ValueFunction : FunctionBase, IExpressionCombiner 
         function.SetParent(context.GetBusinessModelState().GetRoot());
         function.SetOperand(FormulaFunctions.Create(context, function));
         function.AddFormulaParameter(ResourceStrings.Lookup(-467440394), (FormulaValue)1d, false, false, false);
-        function.AddFormulaParameter(ResourceStrings.Lookup(-467440455), (FormulaValue)(FormulaExpression)function.Operand(), false, false, false);
+        function.AddFormulaParameter(ResourceStrings.Lookup(-467440455), (FormulaValue)function.Operand(), false, false, false);
         return function;
     }
 
