@@ -16,7 +16,7 @@ public sealed class AlertWindow : Views.BaseWindow2, PageContext, IViewComponent
         return this.alertsPage;
     }
 
-    Dispatcher IViewHost2.Dispatcher => ((DispatcherObject)this).Dispatcher;
+    Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
 
     /// <summary>
     /// Refresh closes the window rather than redrawing it.

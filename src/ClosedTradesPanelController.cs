@@ -584,7 +584,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
   /// </summary>
   private void OnDeleteOpenTradeClick(object sender, ItemClickEventArgs e) {
     if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem) &&
-        DXMessageBox.Show((FrameworkElement)GetHost().GetOwnerWindow(),
+        DXMessageBox.Show(GetHost().GetOwnerWindow(),
                           ResourceStrings.Lookup(-467578801),
                           ResourceStrings.Lookup(-467578859),
                           MessageBoxButton.YesNo,
@@ -605,7 +605,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
         return;
       }
 
-      DXMessageBox.Show((FrameworkElement)GetHost().GetOwnerWindow(),
+      DXMessageBox.Show(GetHost().GetOwnerWindow(),
                         ResourceStrings.Lookup(-467578823),
                         ResourceStrings.Lookup(-467578396),
                         MessageBoxButton.OK,
@@ -621,7 +621,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
     if (ValidationDialogs.ValidateNotNull(GetHost().GetOwnerWindow(), GetGrid().SelectedItem)) {
       var trade = GetGrid().SelectedItem;
       if (!trade.IsSold) {
-        DXMessageBox.Show((FrameworkElement)GetHost().GetOwnerWindow(),
+        DXMessageBox.Show(GetHost().GetOwnerWindow(),
                           ResourceStrings.Lookup(-467578490),
                           ResourceStrings.Lookup(-467578552),
                           MessageBoxButton.OK,
@@ -629,7 +629,7 @@ public sealed partial class ClosedTradesPanelController : GridViewPanelBase<Trad
         return;
       }
 
-      if (DXMessageBox.Show((FrameworkElement)GetHost().GetOwnerWindow(),
+      if (DXMessageBox.Show(GetHost().GetOwnerWindow(),
                             ResourceStrings.Lookup(-467578801),
                             ResourceStrings.Lookup(-467578859),
                             MessageBoxButton.YesNo,

@@ -16,7 +16,7 @@ public sealed class CustomGridColumnEditWindow : CustomGridColumnWindowBase, ICu
         // The view model is created before DataContext is set, because GetViewModel returns this
         // field.
         this._viewModel = new CustomGridColumnsViewModel(this, userSession, selectedObject);
-        ((FrameworkElement)this).DataContext = (object)this.GetViewModel();
+        this.DataContext = this.GetViewModel();
     }
 
     /// <summary>Gets the View Model</summary>

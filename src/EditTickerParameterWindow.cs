@@ -17,7 +17,7 @@ public sealed partial class EditTickerParameterWindow : Views.BaseWindow, Formul
         return this.parameterViewModel;
     }
 
-    Dispatcher IViewHost2.Dispatcher => ((DispatcherObject)this).Dispatcher;
+    Dispatcher IViewHost2.Dispatcher => this.Dispatcher;
 
     /// <summary>
     /// Refresh closes the window, matching the alert window's behaviour.

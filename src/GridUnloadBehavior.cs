@@ -11,7 +11,7 @@ public sealed class GridUnloadBehavior : WeakEventManagerBase<GridUnloadBehavior
 
     protected override void OnSourceAttached(GridControl owner)
     {
-        ((FrameworkElement)owner).Unloaded += DeliverEvent;
+        owner.Unloaded += DeliverEvent;
     }
 
     /// <summary>
@@ -20,7 +20,7 @@ public sealed class GridUnloadBehavior : WeakEventManagerBase<GridUnloadBehavior
     /// </summary>
     protected override void OnSourceDetached(GridControl owner)
     {
-        ((FrameworkElement)owner).Unloaded -= DeliverEvent;
+        owner.Unloaded -= DeliverEvent;
     }
 
     #endregion

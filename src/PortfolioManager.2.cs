@@ -180,7 +180,7 @@ public sealed class ChartUpdateScope2 : IDisposable
 		this.surface = surface;
 		// Chart redraws stay suspended until Dispose. Wrap a batch of series changes in a using
 		// block so the chart redraws only once.
-		this.updateSuspender = ((SciChartSurfaceBase)surface).SuspendUpdates();
+		this.updateSuspender = surface.SuspendUpdates();
 	}
 
 	public void Dispose()
@@ -189,7 +189,7 @@ public sealed class ChartUpdateScope2 : IDisposable
 		// another zoom.
 		if (!this.disposed)
 		{
-			((IDisposable)this.updateSuspender).Dispose();
+			this.updateSuspender.Dispose();
 			this.ScheduleZoomExtents();
 			this.disposed = true;
 		}
@@ -200,7 +200,7 @@ public sealed class ChartUpdateScope2 : IDisposable
 		// ContextIdle runs the one-second zoom animation after pending layout and render work, so
 		// the zoom uses the final data ranges.
 		TimeSpan timeSpan = TimeSpan.FromSeconds(1.0);
-		((DispatcherObject)this.surface).Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action<SciChartSurface, TimeSpan>(ChartUpdateScope2.ZoomExtents), this.surface, new object[]
+		this.surface.Dispatcher.BeginInvoke(DispatcherPriority.ContextIdle, new Action<SciChartSurface, TimeSpan>(ChartUpdateScope2.ZoomExtents), this.surface, new object[]
 		{
 			timeSpan
 		});

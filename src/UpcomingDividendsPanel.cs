@@ -312,7 +312,7 @@ public sealed class UpcomingDividendsPanel : GridViewPanelBase<StockTicker, IRea
             return;
         }
 
-        DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)GetHost().GetOwnerWindow(), ResourceStrings.Lookup(-467575295), ResourceStrings.Lookup(-467439702),
+        DevExpress.Xpf.Core.DXMessageBox.Show(GetHost().GetOwnerWindow(), ResourceStrings.Lookup(-467575295), ResourceStrings.Lookup(-467439702),
             MessageBoxButton.OK, MessageBoxImage.Hand);
     }
 

@@ -55,7 +55,7 @@ public sealed class WindowLoader<T> : SplashScreenHost where T : Window
     private T CreateWindow()
     {
         var window = _windowFactory.Invoke();
-        ((FrameworkElement)window).Loaded += OnWindowLoaded;
+        window.Loaded += OnWindowLoaded;
         return window;
     }
 

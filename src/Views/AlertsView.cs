@@ -10,7 +10,7 @@ namespace Views
         {
             this.InitializeComponent();
             this._presenter = new PortfolioManager.Presenter.Alert.AlertsPresenter(this, session);
-            ((System.Windows.FrameworkElement)this).DataContext = (object)this.GetPresenter();
+            this.DataContext = this.GetPresenter();
         }
 
         public PortfolioManager.Presenter.Alert.AlertsPresenter GetPresenter() => this._presenter;

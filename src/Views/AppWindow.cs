@@ -60,7 +60,7 @@ namespace Views
                 // The report dialog is modal and has no owner, because this window is already
                 // closed.
                 var failedToCloseWindowWnd = new ExceptionViewer("Failed To Close Application Window", ex, null);
-                ((System.Windows.Window)failedToCloseWindowWnd).ShowDialog();
+                failedToCloseWindowWnd.ShowDialog();
             }
         }
 

@@ -77,10 +77,10 @@ namespace Views {
 			this.closeTrades = closeTrades;
 			this.openShareTradeObject = openShareTradeObject;
 			closeShareTradeObject = ClosedTradesProvider.CreateShareClose(closeTrades, openShareTradeObject);
-			userSellQuantitiesList = new PortfolioManager.BusinessModel.UserSellQuantity.UserSellQuantitiesList(BusinessModelState, AppSettingsStore.Instance.UserPortfolioManagementSettings.CloseTradeAssignmentStrategyType, (PortfolioManager.DatabaseModel.OpenTradeBaseObject)openShareTradeObject);
-			tradeExpenseRepository = new TradeExpenseRepository(Session.GetSession(), false, (PortfolioManager.DatabaseModel.CloseTradeBaseObject)CloseShareTradeObject);
-			tradingNotesDataSource = new TradingNotesDataSource(Session.GetSession(), false, (PortfolioManager.DatabaseModel.CloseTradeBaseObject)CloseShareTradeObject);
-			changeLogger = ClosedTradesProvider.CreateCloseTrade<PortfolioManager.DatabaseModel.CloseTradeBaseObject>(Session.UserObject, (IObjectEvents<PortfolioManager.DatabaseModel.CloseTradeBaseObject>)closeTrades, CloseTradeBaseObject, tradeExpenseRepository.TradeExpensesSession, tradingNotesDataSource.TradingNotesSession);
+			userSellQuantitiesList = new PortfolioManager.BusinessModel.UserSellQuantity.UserSellQuantitiesList(BusinessModelState, AppSettingsStore.Instance.UserPortfolioManagementSettings.CloseTradeAssignmentStrategyType, openShareTradeObject);
+			tradeExpenseRepository = new TradeExpenseRepository(Session.GetSession(), false, CloseShareTradeObject);
+			tradingNotesDataSource = new TradingNotesDataSource(Session.GetSession(), false, CloseShareTradeObject);
+			changeLogger = ClosedTradesProvider.CreateCloseTrade<PortfolioManager.DatabaseModel.CloseTradeBaseObject>(Session.UserObject, closeTrades, CloseTradeBaseObject, tradeExpenseRepository.TradeExpensesSession, tradingNotesDataSource.TradingNotesSession);
 			userInterfaceState = new TradeStateHolder();
 			currencyState = new TradeViewModel();
 			TradeWindowHelpers.ApplyTradeAccountAndCurrency(CurrencyState.TradeState, TradeObject);
@@ -93,23 +93,23 @@ namespace Views {
 
 		public override void InitializePropertyDependencyTree(PropertyDependencyTree<string, string> dependencyTree) {
 			base.InitializePropertyDependencyTree(dependencyTree);
-			this.PropertyChangeDependsOn<bool, PortfolioManager.DatabaseModel.TradeExpenseObject>(dependencyTree, (System.Linq.Expressions.Expression<System.Func<bool>>)(() => IsTradeExpenseObjectSelected), (System.Linq.Expressions.Expression<System.Func<PortfolioManager.DatabaseModel.TradeExpenseObject>>)(() => SelectedTradeExpenseObject));
+			this.PropertyChangeDependsOn<bool, PortfolioManager.DatabaseModel.TradeExpenseObject>(dependencyTree, () => IsTradeExpenseObjectSelected, () => SelectedTradeExpenseObject);
 		}
 		private void SaveButton_Click(object sender, System.Windows.RoutedEventArgs e) {
 			PortfolioManager.Validation.Validator.DatabaseModel.CloseShareTradeObjectValidator tradeValidator = new PortfolioManager.Validation.Validator.DatabaseModel.CloseShareTradeObjectValidator(CloseShareTradeObject, UserSellQuantitiesList);
 			PortfolioManager.Validation.Validator.DatabaseModel.TradeExpenseObjectsValidator expensesValidator = new PortfolioManager.Validation.Validator.DatabaseModel.TradeExpenseObjectsValidator(TradeObject);
 			PortfolioManager.Util.Errors errors = PortfolioManager.Util.Errors.Merge(new PortfolioManager.Util.IReadOnlyErrors[]{tradeValidator.Errors, expensesValidator.Errors});
 			if (!errors.HasErrors) {
-				ClosedTradesProvider.SaveSellQuantities((PortfolioManager.DatabaseModel.CloseTradeBaseObject)CloseShareTradeObject, UserSellQuantitiesList);
+				ClosedTradesProvider.SaveSellQuantities(CloseShareTradeObject, UserSellQuantitiesList);
 				Session.GetSession().Refresh();
-				((System.Windows.Window)this).Close();
+				this.Close();
 			} else {
-				ValidationDialogs.ShowErrors((System.Windows.FrameworkElement)this, (PortfolioManager.Util.IReadOnlyErrors)errors);
+				ValidationDialogs.ShowErrors(this, errors);
 			}
 		}
 		private void CancelButton_Click(object sender, System.Windows.RoutedEventArgs e) {
-			if (DevExpress.Xpf.Core.DXMessageBox.Show((System.Windows.FrameworkElement)this, ResourceStrings.Lookup(-467651953), ResourceStrings.Lookup(-467651917), System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question) == System.Windows.MessageBoxResult.Yes) {
-				((System.Windows.Window)this).Close();
+			if (DevExpress.Xpf.Core.DXMessageBox.Show(this, ResourceStrings.Lookup(-467651953), ResourceStrings.Lookup(-467651917), System.Windows.MessageBoxButton.YesNo, System.Windows.MessageBoxImage.Question) == System.Windows.MessageBoxResult.Yes) {
+				this.Close();
 			}
 		}
 		private void SellQuantityEdit_DefaultButtonClick(object sender, System.Windows.RoutedEventArgs e) {
@@ -126,13 +126,13 @@ namespace Views {
 			DialogLauncher.ShowDialogSafely(new System.Func<System.Windows.Window>(() => new NewTradingNoteWindow(PortfolioManagerState, noteSession)), this);
 		}
 		private void EditTradingNoteButton_Click(object sender, System.Windows.RoutedEventArgs e) {
-			if (ValidationDialogs.ValidateObject((System.Windows.FrameworkElement)this, SelectedTradingNoteObject)) {
+			if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject)) {
 				IModelSource<PortfolioManager.DatabaseModel.TradingNote.TradingNoteObject, PortfolioManager.DatabaseModel.TradingNote.TradingNoteObject> noteSelector = tradingNotesDataSource.BuildTradingNoteSelection(SelectedTradingNoteObject);
 				DialogLauncher.ShowDialogSafely(new System.Func<System.Windows.Window>(() => new TradingNoteEditWindow(PortfolioManagerState, noteSelector)), this);
 			}
 		}
 		private void RemoveTradingNoteButton_Click(object sender, System.Windows.RoutedEventArgs e) {
-			if (ValidationDialogs.ValidateObject((System.Windows.FrameworkElement)this, SelectedTradingNoteObject)) {
+			if (ValidationDialogs.ValidateObject(this, SelectedTradingNoteObject)) {
 				if (ValidationDialogs.ConfirmAction(this)) {
 					tradingNotesDataSource.TradingNotesSession.Remove(SelectedTradingNoteObject);
 				}

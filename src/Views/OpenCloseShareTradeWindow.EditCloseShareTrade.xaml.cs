@@ -79,7 +79,7 @@ namespace Views
             // This takes the expense and note sessions from the two sources built just above, so
             // those must exist first.
             _editCloseShareTradeObjectSession = ClosedTradesProvider.CreateCloseTrade<CloseShareTradeObject>(
-                Session.UserObject, (IObjectEvents<CloseShareTradeObject>) originalEditCloseShareTradeObject,
+                Session.UserObject, originalEditCloseShareTradeObject,
                 CloseShareTradeObject,
                 _editTradeExpenseListener.TradeExpensesSession, _editCloseShareTradeListener.TradingNotesSession);
 
@@ -154,7 +154,7 @@ namespace Views
             {
                 // When there are errors, nothing is synced or committed, and the window stays
                 // open.
-                ValidationDialogs.ShowErrors(this, (IReadOnlyErrors) errors);
+                ValidationDialogs.ShowErrors(this, errors);
             }
         }
 
@@ -162,7 +162,7 @@ namespace Views
         {
             // The window closes only on Yes. Any other answer leaves the dialog and its pending
             // edits untouched.
-            if (DevExpress.Xpf.Core.DXMessageBox.Show((System.Windows.FrameworkElement) this,
+            if (DevExpress.Xpf.Core.DXMessageBox.Show(this,
                     ResourceStrings.Lookup(-467651953),
                     ResourceStrings.Lookup(-467651917), System.Windows.MessageBoxButton.YesNo,
                     System.Windows.MessageBoxImage.Question) == System.Windows.MessageBoxResult.Yes)

@@ -76,7 +76,7 @@ namespace Views
       openShareMarginTradeObject = trades.GetByKeys<OpenShareMarginTradeObject>();
       tradeExpenseRepository = new TradeExpenseRepository(Session.GetSession(), false, OpenShareMarginTradeObject);
       tradingNotesDataSource = new TradingNotesDataSource(Session.GetSession(), false, OpenShareMarginTradeObject);
-      changeLogger = OpenTradeQueries.CreateOpenTradeWithRecords<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)trades, OpenTradeBaseObject, tradeExpenseRepository.TradeExpensesSession, tradingNotesDataSource.TradingNotesSession);
+      changeLogger = OpenTradeQueries.CreateOpenTradeWithRecords<OpenTradeBaseObject>(Session.UserObject, trades, OpenTradeBaseObject, tradeExpenseRepository.TradeExpensesSession, tradingNotesDataSource.TradingNotesSession);
       userInterfaceState = new TradeStateHolder();
       currencyState = new TradeViewModel();
       TradeWindowHelpers.ApplyTradeAccountAndCurrency(CurrencyState.TradeState, TradeObject);
@@ -100,7 +100,7 @@ namespace Views
 
     private void OnCancelClick(object sender, RoutedEventArgs e)
     {
-      if (DevExpress.Xpf.Core.DXMessageBox.Show((FrameworkElement)this, ResourceStrings.Lookup(-467651953), ResourceStrings.Lookup(-467651917), MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+      if (DevExpress.Xpf.Core.DXMessageBox.Show(this, ResourceStrings.Lookup(-467651953), ResourceStrings.Lookup(-467651917), MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
       {
         Close();
       }
@@ -124,7 +124,7 @@ namespace Views
         Session.GetSession().Refresh();
         return true;
       }
-      ValidationDialogs.ShowErrors(this, (IReadOnlyErrors)errors);
+      ValidationDialogs.ShowErrors(this, errors);
       return false;
     }
 

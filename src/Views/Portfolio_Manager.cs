@@ -74,13 +74,13 @@ namespace Views
         {
             get
             {
-                return ((System.Windows.Threading.DispatcherObject)(this)).Dispatcher;
+                return this.Dispatcher;
             }
         }
 
         void IViewHost2.Refresh()
         {
-            ((System.Windows.Window)(this)).Close();
+            this.Close();
         }
 
         private sealed class WindowLauncher

@@ -60,7 +60,7 @@ namespace Views
         {
             this.InitializeComponent();	// Initialize the component
             this._presenter = new ImportTickersViewModel(this, session, dataSession);	// Assign the presenter
-            ((System.Windows.FrameworkElement)this).DataContext = (object)this.GetPresenter();		// Assign the presenter as the data context
+            this.DataContext = this.GetPresenter();		// Assign the presenter as the data context
         }
 
         public ImportTickersViewModel GetPresenter()
