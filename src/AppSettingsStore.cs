@@ -182,7 +182,7 @@ public sealed class AppSettingsStore
         {
             var newFileObj = create();
 
-            XmlFileSerializer.SaveXml(path, (object)newFileObj);
+            XmlFileSerializer.SaveXml(path, newFileObj);
 
             return newFileObj;
         }

@@ -98,7 +98,7 @@ public sealed partial class AustralianDividendGridPanel : CustomGridPresenter<Au
             // An invalid range is logged and skipped, so loading goes on with the session's range
             // instead of stopping.
             if (customWorkingViewPanelModel.GetDateTimeRange().IsValid(false))
-                sessionDataSource.DataRange.ExtendRange(true, (IDateRange)customWorkingViewPanelModel.GetDateTimeRange());
+                sessionDataSource.DataRange.ExtendRange(true, customWorkingViewPanelModel.GetDateTimeRange());
             else
                 LogMessage(MessageType.Error, "The custom grid user interface settings is invalid. It has not set any selected accounts to view.");
         }

@@ -20,7 +20,7 @@ public sealed class BrokerageFormulaView : EditorBase<EditorContext>
         px_DBExchange = __DBExchange;
         // Creating the change logger needs Session and the context, which exist only after the
         // base constructor has run, so this cannot move into the base call.
-        vpr_DBExchangeViewModel = BrokerageFormulaCache.CreateFormulaEntry(Session.UserObject, (IObjectEvents<PortfolioManager.DatabaseModel.BrokerageFormulaObject>)__DBExchange, BrokerageFormulaObject, GetContext().GetTrades());
+        vpr_DBExchangeViewModel = BrokerageFormulaCache.CreateFormulaEntry(Session.UserObject, __DBExchange, BrokerageFormulaObject, GetContext().GetTrades());
     }
     /// <summary>标题</summary>
     public override string Title

@@ -28,8 +28,8 @@ public sealed class CloseTradeAssigner
     {
         // The change loggers are built before anything is created, so new expense and note
         // associations can be registered with them while the objects are being filled.
-        var existingOpenTradeBaseObjects = OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(applicationModel.UserObject, (IObjectEvents<OpenTradeBaseObject>)applicationModel.GetEvents().GetAllOpenTrades());
-        var existingCloseTradeBaseObjects = ClosedTradesProvider.CreateCloseTrade<CloseTradeBaseObject>(applicationModel.UserObject, (IObjectEvents<CloseTradeBaseObject>)applicationModel.GetGroups().GetClosedTrades());
+        var existingOpenTradeBaseObjects = OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(applicationModel.UserObject, applicationModel.GetEvents().GetAllOpenTrades());
+        var existingCloseTradeBaseObjects = ClosedTradesProvider.CreateCloseTrade<CloseTradeBaseObject>(applicationModel.UserObject, applicationModel.GetGroups().GetClosedTrades());
 
         // Create database objects
         CreateDatabaseObjects(applicationModel, existingOpenTradeBaseObjects, existingCloseTradeBaseObjects, openTrades);

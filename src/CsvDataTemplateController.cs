@@ -14,7 +14,7 @@ public sealed class CsvDataTemplateController : CsvDataTemplateEditor<IEditTempl
         this.persistentObjects = persistentObjects;
         // The logger is created after the field is assigned because it listens to events on that
         // same object set.
-        changeLogger = CsvDataTemplateCache.CreateImportTemplate(Session.UserObject, (IObjectEvents<CsvDataTemplateObject>)this.persistentObjects, CsvDataTemplateObject, GetColumnController().GetEditableColumns());
+        changeLogger = CsvDataTemplateCache.CreateImportTemplate(Session.UserObject, this.persistentObjects, CsvDataTemplateObject, GetColumnController().GetEditableColumns());
     }
 
     public override string Title => "Csv Data Template";

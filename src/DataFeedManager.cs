@@ -398,7 +398,7 @@ public sealed class DataFeedManager : ViewModelBase2
     /// </summary>
     public void AddDataFeed(DataFeedPluginInfo dataFeedInfo, IDataFeedSettings dataFeedSettings)
     {
-        if (!UserDataHolder.TryGetObjectInUnitOfWork<MarketObject>(GetDataSession().CreateUnitOfWork(), (TypeSafeObjectID<MarketObject>)dataFeedSettings.CommonSettings.MarketInfo.MarketKey, out var marketObject))
+        if (!UserDataHolder.TryGetObjectInUnitOfWork<MarketObject>(GetDataSession().CreateUnitOfWork(), dataFeedSettings.CommonSettings.MarketInfo.MarketKey, out var marketObject))
         {
             GetLogger().LogError(ResourceStrings.Lookup(-467431398), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467430975), 413);
             return;
@@ -452,7 +452,7 @@ public sealed class DataFeedManager : ViewModelBase2
             return;
         }
 
-        if (!UserDataHolder.TryGetObjectInUnitOfWork<MarketObject>(GetDataSession().CreateUnitOfWork(), (TypeSafeObjectID<MarketObject>)dataFeedSetting.DataFeedSettings.CommonSettings.MarketInfo.MarketKey, out var marketObject))
+        if (!UserDataHolder.TryGetObjectInUnitOfWork<MarketObject>(GetDataSession().CreateUnitOfWork(), dataFeedSetting.DataFeedSettings.CommonSettings.MarketInfo.MarketKey, out var marketObject))
         {
             GetLogger().LogError(ResourceStrings.Lookup(-467431398), ResourceStrings.Lookup(-467431183), ResourceStrings.Lookup(-467430948), 473);
             return;

@@ -41,7 +41,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
             // added after the feed started are picked up, as long as their owner equals this
             // feed's market.
             var marketTickers = tickers.Where(entry =>
-                (TypeSafeObjectID<MarketObject>)entry.Value.GetOwner() == (TypeSafeObjectID<MarketObject>)marketKey);
+                entry.Value.GetOwner() == marketKey);
             foreach (var ticker in marketTickers)
             {
                 var ranges = ticker.Value.GetSelection().GetEndOfDayQuotes().GetRanges();
@@ -96,7 +96,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
         return delegate //TickerInfoData
         {
             var marketTickers = tickers.Where(entry =>
-                (TypeSafeObjectID<MarketObject>)entry.Value.GetOwner() == (TypeSafeObjectID<MarketObject>)marketKey);
+                entry.Value.GetOwner() == marketKey);
             foreach (var ticker in marketTickers)
             {
                 var container = ticker.Value.GetLayout();
@@ -119,7 +119,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
         return delegate //HistoricalDividend
         {
             var marketTickers = tickers.Where(entry =>
-                (TypeSafeObjectID<MarketObject>)entry.Value.GetOwner() == (TypeSafeObjectID<MarketObject>)marketKey);
+                entry.Value.GetOwner() == marketKey);
             foreach (var ticker in marketTickers)
             {
                 // Only tickers whose selection is a TickerDividendsModel carry historical
@@ -169,7 +169,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
         {
             var forced = IsForced(state);
             var marketTickers = tickers.Where(entry =>
-                (TypeSafeObjectID<MarketObject>)entry.Value.GetOwner() == (TypeSafeObjectID<MarketObject>)marketKey);
+                entry.Value.GetOwner() == marketKey);
             foreach (var ticker in marketTickers)
             {
                 var ranges = ticker.Value.GetSelection().GetRealtimeQuotes().GetRanges();
@@ -226,7 +226,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
         {
             var forced = IsForced(state);
             var marketTickers = tickers.Where(entry =>
-                (TypeSafeObjectID<MarketObject>)entry.Value.GetOwner() == (TypeSafeObjectID<MarketObject>)marketKey);
+                entry.Value.GetOwner() == marketKey);
             foreach (var ticker in marketTickers)
             {
                 var ranges = ticker.Value.GetSelection().GetTickQuotes().GetRanges();

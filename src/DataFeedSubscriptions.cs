@@ -233,7 +233,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
         foreach (var currencyConversionMapObject in currencyConversionMapObjectReadOnlyCustomBindingList)
         {
             var currencyPairTickerObject = currencyConversionMapObject.CurrencyPairTickerObject;
-            var tickerKey = (TickerKey)(TickerBaseObject)currencyPairTickerObject;
+            var tickerKey = (TickerKey)currencyPairTickerObject;
 
             GetSession().GetTickData().GetOrAdd(tickerKey, key =>
             {

@@ -29,7 +29,7 @@ public sealed class DividendListViewModel : PortfolioViewModelBase<IAustralianDi
                 if (EntityValidator.ValidateHasItems(View.GetDialogService(), SelectedAustralianDividendObjects))
                 {
                     if (EntityValidator.ConfirmItemCount(View.GetDialogService(),
-                        (IEnumerable<AustralianDividendObject>) SelectedAustralianDividendObjects))
+                        SelectedAustralianDividendObjects))
                     {
                         AustralianDividendMapper.CreateDividendQuery(Session.UserObject, Session.GetSplits().Incomes());
                         Session.GetSplits().Incomes()

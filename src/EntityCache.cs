@@ -312,7 +312,7 @@ public sealed class EntityCache
     /// </summary>
     public bool TryGetTickerBase(IBusinessModelState businessModelState, TickerKey tickerKey, out TickerBase tickerBase)
     {
-        if (Database.TryGetObject((TypeSafeObjectID<TickerBaseObject>)tickerKey, out var tickerBaseObject))
+        if (Database.TryGetObject(tickerKey, out var tickerBaseObject))
         {
             tickerBase = GetTickerBase(businessModelState, tickerBaseObject);
             return true;

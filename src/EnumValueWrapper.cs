@@ -9,7 +9,7 @@ internal sealed partial class EnumValueWrapper : TypedValue
     {
         // A null enum is replaced by a private placeholder enum with value 0, so the wrapped value
         // is never null.
-        this._enum = @enum ?? (Enum)EmptyEnum.Value;
+        this._enum = @enum ?? EmptyEnum.Value;
     }
 
     public Enum GetEnumValue()

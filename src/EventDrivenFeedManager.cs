@@ -55,7 +55,7 @@ public sealed class EventDrivenFeedManager : DispatcherViewModelBase
         if (dataFeed.MarketInfo.HasValue())
         {
             contexts = GetSession().GetTickData().Where(pair =>
-                (TypeSafeObjectID<MarketObject>)pair.Value.GetOwner() == (TypeSafeObjectID<MarketObject>)dataFeed.MarketInfo.Value.MarketKey);
+                pair.Value.GetOwner() == dataFeed.MarketInfo.Value.MarketKey);
         }
         else
         {

@@ -51,8 +51,8 @@ internal sealed class FieldAccessor
             {
                 // get this static field value
                 this._getter = Expression.Lambda<Func<object, object>>(
-                (Expression)Expression.Convert(
-                (Expression)Expression.Field(
+                Expression.Convert(
+                Expression.Field(
                 (Expression)null, // static
                 this._mFieldInfo), typeof(object)), parameterExpression).Compile();
             }
@@ -61,10 +61,10 @@ internal sealed class FieldAccessor
                 // value: (object target) => (object)((T)target).m_field
 
                 this._getter = Expression.Lambda<Func<object, object>>(
-                (Expression)Expression.Convert(
-                (Expression)Expression.Field(
-                (Expression)Expression.Convert(
-                (Expression)parameterExpression, this._mFieldInfo.DeclaringType), this._mFieldInfo), typeof(object)), parameterExpression).Compile();
+                Expression.Convert(
+                Expression.Field(
+                Expression.Convert(
+                parameterExpression, this._mFieldInfo.DeclaringType), this._mFieldInfo), typeof(object)), parameterExpression).Compile();
             }
         }
 
@@ -89,10 +89,10 @@ internal sealed class FieldAccessor
             {
                 this._setter = Expression.Lambda<Action<object, object>>(
                     Expression.Assign(
-                        (Expression)Expression.Field(
+                        Expression.Field(
                             (Expression)null,
                             this._mFieldInfo),
-                        (Expression)Expression.Convert(parameterExpression2, this._mFieldInfo.FieldType)),
+                        Expression.Convert(parameterExpression2, this._mFieldInfo.FieldType)),
                         parameterExpression, parameterExpression2).Compile();
             }
             else
@@ -100,12 +100,12 @@ internal sealed class FieldAccessor
                 // value: ((SomeType)target).m_field = (AnotherType)value  : [SomeType : target] and [AnotherType : value]
                 this._setter = Expression.Lambda<Action<object, object>>(
                     Expression.Assign(
-                        (Expression)Expression.Field(
-                            (Expression)Expression.Convert(
+                        Expression.Field(
+                            Expression.Convert(
                                 parameterExpression,
                                 this._mFieldInfo.DeclaringType),
                             this._mFieldInfo),
-                        (Expression)Expression.Convert(parameterExpression2, this._mFieldInfo.FieldType)),
+                        Expression.Convert(parameterExpression2, this._mFieldInfo.FieldType)),
                         parameterExpression, parameterExpression2).Compile();
             }
         }

@@ -40,7 +40,7 @@ public sealed class ForexTradeBindings
 			// The dialog edits objects in a nested session, so nothing reaches the window's
 			// session until the dialog is confirmed.
 			var nestedSession = window.This.Session.GetSession().GetSettings();
-			var userData = new UserDataHolder(window.This.PortfolioManagerState.GetUserId(), (IDataSession)nestedSession, false);
+			var userData = new UserDataHolder(window.This.PortfolioManagerState.GetUserId(), nestedSession, false);
 
 			NewCurrencyPairTickerWindow dialog;
 			DialogLauncher.TryShowDialog<NewCurrencyPairTickerWindow>(() =>

@@ -792,7 +792,7 @@ public sealed class FormulaValueResolver
         // The saved value is read as a sequence of trade groups, and each one is turned into its
         // ID. An empty saved list gives an empty array and does not fall back to the default. The
         // default is used only when no saved value matches at all.
-        return ((IEnumerable<DatabaseModel.TradeGroupObject>)matches.First().Value).Select(tradeGroup => tradeGroup.TypeSafeTradeGroupObjectID).ToArray();
+        return matches.First().Value.Select(tradeGroup => tradeGroup.TypeSafeTradeGroupObjectID).ToArray();
     }
 
     public static Core.TypeSafeObjectID<DatabaseModel.TradeGroupUnionObject> ResolveTradeGroupUnion(DatabaseModel.UserObject user, DatabaseModel.Formula.TradeGroupUnionParameterObject parameter, Func<DatabaseModel.Formula.SavedValueBaseObject, bool> isOwnedBy, DatabaseModel.Formula.SavedValueOwnerType ownerType)
@@ -814,7 +814,7 @@ public sealed class FormulaValueResolver
         }
         // Works like the trade group list: the saved unions become an array of IDs in their stored
         // order. An empty saved list gives an empty array, not the default.
-        return ((IEnumerable<DatabaseModel.TradeGroupUnionObject>)matches.First().Value).Select(tradeGroupUnion => tradeGroupUnion.TypeSafeTradeGroupUnionObjectID).ToArray();
+        return matches.First().Value.Select(tradeGroupUnion => tradeGroupUnion.TypeSafeTradeGroupUnionObjectID).ToArray();
     }
 
     public static Core.TypeSafeObjectID<DatabaseModel.CurrencyObject> ResolveCurrency(DatabaseModel.UserObject user, DatabaseModel.Formula.CurrencyParameterObject parameter, Func<DatabaseModel.Formula.SavedValueBaseObject, bool> isOwnedBy, DatabaseModel.Formula.SavedValueOwnerType ownerType)

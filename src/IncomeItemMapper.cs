@@ -16,6 +16,6 @@ public sealed class IncomeItemMapper : IncomeSummary<IncomeModel>
     /// </summary>
     static IEnumerable<IncomeModel> MapItems(IBusinessModelState businessModelState, IEnumerable<IncomeBaseObject> incomeObjects)
     {
-        return incomeObjects.Select(incomeObject => (IncomeModel)businessModelState.BusinessModelCache.GetIncomeBase(businessModelState, incomeObject));
+        return incomeObjects.Select(incomeObject => businessModelState.BusinessModelCache.GetIncomeBase(businessModelState, incomeObject));
     }
 }

@@ -76,7 +76,7 @@ public abstract class IncomePayoutEditorBase<T0> : PortfolioViewModelBase<T0> wh
                 {
                     // The cast requires the collection returned by GetAllOpenTrades to implement
                     // IObjectEvents.
-                    OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)openTradeQueries.GetAllOpenTrades());
+                    OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(Session.UserObject, openTradeQueries.GetAllOpenTrades());
                     openTradeQueries.GetAllOpenTrades().Remove(SelectedOpenTradeBaseObject);
                     openTradeQueries.GetDataSession().Refresh();
                 }

@@ -27,7 +27,7 @@ public static class IncomeWindowHelper
 
         // The quantity is recalculated only when the ticker passes validation; otherwise the
         // previous quantity stays.
-        if (EntityValidator.ValidateEntity(incomePageModel.This.View.GetDialogService(), (TickerBaseObject)incomeBaseObject.StockTickerObject))
+        if (EntityValidator.ValidateEntity(incomePageModel.This.View.GetDialogService(), incomeBaseObject.StockTickerObject))
         {
             incomeBaseObject.Quantity = OpenTradeQueries.CalculateRemainingQuantity(false, incomePageModel.This.Session.UserObject, incomeBaseObject.StockTickerObject, incomeBaseObject.ExIncomeDate);
         }

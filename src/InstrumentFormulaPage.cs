@@ -19,7 +19,7 @@ public sealed class InstrumentFormulaPage : OutputFieldFormulaViewModel<FormulaP
         // the page's current formula.
         _instrumentFormulaChangeLogger = InstrumentFormulaStore.CreateFormulaRecord(
             Session.UserObject,
-            (IObjectEvents<InstrumentFormulaObject>)instrumentFormulas,
+            instrumentFormulas,
             InstrumentFormulaObject,
             GetFormulaService().GetParameters());
     }

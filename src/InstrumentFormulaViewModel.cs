@@ -11,7 +11,7 @@ public sealed class InstrumentFormulaViewModel : OutputFieldFormulaViewModel<For
 		_formulaObjects = formulaObjects;
 		// The change logger is built after the base constructor, so the session, the formula
 		// object and the formula service parameters are already available.
-		_changeLogger = InstrumentFormulaStore.CreateFormulaRecord(Session.UserObject, (IObjectEvents<InstrumentFormulaObject>)_formulaObjects, InstrumentFormulaObject, GetFormulaService().GetParameters());
+		_changeLogger = InstrumentFormulaStore.CreateFormulaRecord(Session.UserObject, _formulaObjects, InstrumentFormulaObject, GetFormulaService().GetParameters());
 	}
 
 	public override string Title

@@ -18,7 +18,7 @@ public sealed class FormulaObjectPanel : FormulaEditorBase<Document2>
         formulaObjects = objects;
         // Runs after the base constructor, so the include and parameter managers are already set
         // up when their lists are read here.
-        changeLogger = FormulaListViewModel.CreateFormulaForUser(Session.UserObject, (IObjectEvents<FormulaObject>)objects, objects.Current(), GetIncludeManager().GetObjects(), GetParameterManager().GetParameters());
+        changeLogger = FormulaListViewModel.CreateFormulaForUser(Session.UserObject, objects, objects.Current(), GetIncludeManager().GetObjects(), GetParameterManager().GetParameters());
     }
 
     public override string Title

@@ -12,7 +12,7 @@ public static class LogFileTail
 	/// </summary>
 	public static string ReadFileAppenderHead(string loggerName, int lineCount)
 	{
-		IEnumerable<FileAppender> enumerable = from x in Enumerable.OfType<FileAppender>(((ILoggerWrapper)LogManager.GetLogger(loggerName)).Logger.Repository.GetAppenders())
+		IEnumerable<FileAppender> enumerable = from x in Enumerable.OfType<FileAppender>(LogManager.GetLogger(loggerName).Logger.Repository.GetAppenders())
 			where x.Name == loggerName
 			select x;
 		if (EnumerableExtensions.CountItems(enumerable) > 0)
@@ -21,7 +21,7 @@ public static class LogFileTail
 			if (System.IO.File.Exists(fileAppender.File))
 			{
 				// Take stops early, so only the first lineCount lines are read.
-				IEnumerable<string> value = System.Linq.Enumerable.Take((IEnumerable<string>)new SharedFileLines(fileAppender.File), lineCount);
+				IEnumerable<string> value = System.Linq.Enumerable.Take(new SharedFileLines(fileAppender.File), lineCount);
 				return string.Join(System.Environment.NewLine, value);
 			}
 		}

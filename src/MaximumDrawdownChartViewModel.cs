@@ -142,7 +142,7 @@ public sealed partial class MaximumDrawdownChartViewModel : LineChartPanelBase
          }
 
          // The loaded data has to cover the whole chart window before the trades are read.
-         businessModelState.DataRange.ExtendRange(true, (IDateRange)this.m_settings.GetDateTimeRange());
+         businessModelState.DataRange.ExtendRange(true, this.m_settings.GetDateTimeRange());
 
          var seriesEntries = new ResultList<SeriesEntry>();
          for (int index = 0; index < this.m_selectedTradeFilters.Count; index++)

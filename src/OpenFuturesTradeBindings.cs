@@ -108,7 +108,7 @@ public sealed class OpenFuturesTradeBindings
                             // dialog discards it.
                             var nestedSession = This.This.Session.GetSession().GetSettings();
 
-                            var tickerHolder = new UserDataHolder(This.This.PortfolioManagerState.GetUserId(), (IDataSession)nestedSession, false);
+                            var tickerHolder = new UserDataHolder(This.This.PortfolioManagerState.GetUserId(), nestedSession, false);
 
                             FuturesTickerEditWindow AddFuturesTickerObjectWindow;
 

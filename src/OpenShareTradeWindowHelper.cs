@@ -56,7 +56,7 @@ public sealed class OpenShareTradeWindowHelper
         if (DXMessageBox.Show(window.This, ResourceStrings.Lookup(-467649267), ResourceStrings.Lookup(-467651889), MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
         {
             INestedSession nestedSession = window.This.Session.GetSession().GetSettings();
-            UserDataHolder userDataHolder = new UserDataHolder(window.This.PortfolioManagerState.GetUserId(), (IDataSession)nestedSession, false);
+            UserDataHolder userDataHolder = new UserDataHolder(window.This.PortfolioManagerState.GetUserId(), nestedSession, false);
 
             StockTickerWindow tickerWindow;
 

@@ -76,7 +76,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
             return query.Where(controlOpenTradeObject
                 => controlOpenTradeObject.UserObject == ViewModelBase2.GetObjectInSession(context.Session, User) &&
                    controlOpenTradeObject.IsIncomePending == false &&
-                   (OpenTradeSoldStatus)(controlOpenTradeObject.CurrentOpenTradeQuantityObject).SoldStatus == OpenTradeSoldStatus.None);
+                   controlOpenTradeObject.CurrentOpenTradeQuantityObject.SoldStatus == OpenTradeSoldStatus.None);
         }
     }
 

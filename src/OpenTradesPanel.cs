@@ -521,7 +521,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
     /// </summary>
     private void TargetQuoteTypeChanged()
     {
-        ((DataControlBase)GetGrid().Grid).BeginDataUpdate();
+        GetGrid().Grid.BeginDataUpdate();
 
         var tradeLookup = TradeLookup;
         if (tradeLookup != null)
@@ -529,7 +529,7 @@ public sealed partial class OpenTradesPanel : GridViewPanelBase<TradeBase, Ticke
             TickerQuoteUpdater.UpdateAllListQuotes(GetUserSession().GetNotifier(), tradeLookup.GetTradesByTicker(), SettingsModel.TickerQuotesType);
         }
 
-        ((DataControlBase)GetGrid().Grid).EndDataUpdate();
+        GetGrid().Grid.EndDataUpdate();
     }
 
     /// <summary>

@@ -66,7 +66,7 @@ public sealed class ParentChangeRelay<TKey, T> : ChangeTracker<T>, IObjectListSo
             action = businessModel;
 
             // A record with no display name gets an empty name instead of failing.
-            string realName = this.TryGetDisplayName((ModelObjectBase)action.GetObject(), out string typeName) ? typeName : string.Empty;
+            string realName = this.TryGetDisplayName(action.GetObject(), out string typeName) ? typeName : string.Empty;
 
             if (action.GetState() == SaveState.Deleted)
             {

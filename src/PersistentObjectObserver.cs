@@ -65,7 +65,7 @@ public sealed class PersistentObjectObserver<T0> : ObjectObserverBase<T0>
         {
             // An object the unit of work still reports as new is announced as created, otherwise
             // as updated.
-            if (((Session)session.CreateUnitOfWork()).IsNewObject(modelObject))
+            if (session.CreateUnitOfWork().IsNewObject(modelObject))
             {
                 OnObjectCreated(modelObject);
                 return;

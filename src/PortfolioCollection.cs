@@ -156,7 +156,7 @@ public class PortfolioCollection<T> : PortfolioCollectionBase<T> where T : Model
       // to stop it from calling itself again.
       DontCatchObjsLoading();
 
-      ((T) ((CustomBindingList<T>) sender)[e.NewIndex]).UpdatedAt = DateTime.Now;
+      ((CustomBindingList<T>) sender)[e.NewIndex].UpdatedAt = DateTime.Now;
 
       CatchObjsLoading();
     }
@@ -179,7 +179,7 @@ public class PortfolioCollection<T> : PortfolioCollectionBase<T> where T : Model
 
   public override void RefreshItem(T dmObj)
   {
-    ((LightModelObjectBase) dmObj).Delete();
+    dmObj.Delete();
   }
 
   public override void RegisterFactory(Type type, ObjectFactory<T> findObjectMethod)

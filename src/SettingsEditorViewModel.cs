@@ -41,7 +41,7 @@ public sealed class SettingsEditorViewModel : ViewHolder<IUserSettingsOptionView
 				}
 				else
 				{
-					EntityValidator.ShowValidationErrors(this.View.GetDialogService(), (IReadOnlyErrors)errors);
+					EntityValidator.ShowValidationErrors(this.View.GetDialogService(), errors);
 				}
 			});
 

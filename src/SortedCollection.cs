@@ -79,7 +79,7 @@ public sealed class SortedCollection<T> : ICollection<T>
 
     public IEnumerator<T> GetEnumerator()
     {
-        return (IEnumerator<T>)m_items.GetEnumerator();
+        return m_items.GetEnumerator();
     }
 
     IEnumerator IEnumerable.GetEnumerator()

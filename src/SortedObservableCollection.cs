@@ -32,7 +32,7 @@ public sealed class SortedObservableCollection<T> : ICollection<T>, INotifyColle
         var items = EnumerableExtensions.ToSnapshotList(entries);
         // Sorting the snapshot once here is what lets Add, Contains and Remove rely on binary
         // search; entries that are not sorted by the same comparison would break all three.
-        ArrayList.Adapter((IList)items).Sort(_itemsOrder);
+        ArrayList.Adapter(items).Sort(_itemsOrder);
         _items = items;
         ConnectHandlers();
     }
@@ -46,7 +46,7 @@ public sealed class SortedObservableCollection<T> : ICollection<T>, INotifyColle
     {
         // A negative result is the bitwise complement of the first larger element's index, so
         // inserting there keeps the list ordered. For example, ~2 == -3 means insert at index 2.
-        int index = ArrayList.Adapter((IList)_items).BinarySearch(item, _itemsOrder);
+        int index = ArrayList.Adapter(_items).BinarySearch(item, _itemsOrder);
         int insertionIndex = index >= 0 ? index : ~index;
         _items.Insert(insertionIndex, item);
     }
@@ -62,7 +62,7 @@ public sealed class SortedObservableCollection<T> : ICollection<T>, INotifyColle
     /// </summary>
     public bool Contains(T item)
     {
-        return ArrayList.Adapter((IList)_items).BinarySearch(item, _itemsOrder) >= 0;
+        return ArrayList.Adapter(_items).BinarySearch(item, _itemsOrder) >= 0;
     }
 
     public void CopyTo(T[] array, int arrayIndex)
@@ -80,7 +80,7 @@ public sealed class SortedObservableCollection<T> : ICollection<T>, INotifyColle
     /// </summary>
     public bool Remove(T item)
     {
-        int index = ArrayList.Adapter((IList)_items).BinarySearch(item, _itemsOrder);
+        int index = ArrayList.Adapter(_items).BinarySearch(item, _itemsOrder);
         if (index >= 0)
         {
             _items.RemoveAt(index);

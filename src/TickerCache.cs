@@ -125,7 +125,7 @@ public sealed class TickerCache : ViewModelBase2
         // Every market and symbol pair already loaded goes into this set, so a symbol repeated in
         // the input array, or one already present, creates only one ticker.
         var loadedPair = new HashSet<Tuple<MarketObjectId, string>>();
-        ((Session)tickerCollection.GetSession().CreateUnitOfWork()).PreFetch<TickerBaseObject>(tickerCollection.DatabaseModelObjectCollection, ResourceStrings.Lookup(-467433307));
+        tickerCollection.GetSession().CreateUnitOfWork().PreFetch<TickerBaseObject>(tickerCollection.DatabaseModelObjectCollection, ResourceStrings.Lookup(-467433307));
 
         // Pairs come from the in-memory collection, so they reflect only the tickers its query
         // loaded (those not marked for deletion), not every row in the table.
@@ -231,7 +231,7 @@ public sealed class TickerCache : ViewModelBase2
         deletedTickers.AddDeletedHandler(OnTickerCreated);
         // The collection's own loaded objects are passed to Add to delete each and raise the handler;
         // the Refresh after it reloads from the database.
-        deletedTickers.Add((IEnumerable<TickerBaseObject>)deletedTickers.DatabaseModelObjectCollection);
+        deletedTickers.Add(deletedTickers.DatabaseModelObjectCollection);
         committer.Refresh();
     }
 

@@ -32,7 +32,7 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 	private void WriteDataToUnitOfWork(UnitOfWork unitOfWork, TickerKey tickerKey, PortfolioContext tickerDataState)
 	{
 		TickerBaseObject ticker;
-		if (!UserDataHolder.TryGetObjectInUnitOfWork<TickerBaseObject>(unitOfWork, (TypeSafeObjectID<TickerBaseObject>)tickerKey, out ticker))
+		if (!UserDataHolder.TryGetObjectInUnitOfWork<TickerBaseObject>(unitOfWork, tickerKey, out ticker))
 		{
 			this.GetStore().LogError(PortfolioManager.Resources.Resources.FailedToGetObject, LoggingMessages.DataFeedEngineCategory, LoggingMessages.DataFeedEngineComponent, 54);
 			return;
@@ -40,7 +40,7 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 
 		if (tickerDataState.GetCache().FuturesInfo)
 		{
-			tickerDataState.GetSelection().CreateDescriptor().Update((int)tickerDataState.GetCache().FuturesInfoVersion, (ITickerSummary)ticker);
+			tickerDataState.GetSelection().CreateDescriptor().Update((int)tickerDataState.GetCache().FuturesInfoVersion, ticker);
 
 			tickerDataState.GetCache().FuturesInfo = false;
 		}

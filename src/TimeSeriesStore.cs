@@ -43,14 +43,14 @@ public sealed class TimeSeriesStore<T> : IDisposable
             }
             catch (Exception ex)
             {
-                string message = string.Format(ResourceStrings.Lookup(-467481219), (object)path, (object)ex.Message);
+                string message = string.Format(ResourceStrings.Lookup(-467481219), path, ex.Message);
                 _logger.LogError(message, ResourceStrings.Lookup(-467483953), ResourceStrings.Lookup(-467467278), 100);
                 _memoryMappedViewAccessor.Truncate(0L);
                 InitializeMemoryMap();
             }
             if (!CheckFileSize())
             {
-                string message2 = string.Format(ResourceStrings.Lookup(-467483970), (object)path);
+                string message2 = string.Format(ResourceStrings.Lookup(-467483970), path);
                 _logger.LogError(message2, ResourceStrings.Lookup(-467483953), ResourceStrings.Lookup(-467467278), 109);
                 _arquivoDbDiario.Reset();
                 _memoryMappedViewAccessor.Truncate(0L);
@@ -232,7 +232,7 @@ public sealed class TimeSeriesStore<T> : IDisposable
         }
         SeekToRecord(index);
         // Rereading merged for First and Last runs the sort again each time.
-        IOrderedEnumerable<T> merged = ((IEnumerable<T>)added).Concat(tail).OrderBy(r => _packager.GetTimestamp(r));
+        IOrderedEnumerable<T> merged = added.Concat(tail).OrderBy(r => _packager.GetTimestamp(r));
         foreach (T record in merged)
             _packager.Serialize(_memoryMappedViewAccessor, record);
         if (index == 0L)

@@ -224,7 +224,7 @@ public sealed class TradeBuilder
     static decimal CalculateTrustDistributionAmount(OpenTradeBaseObject t, OpenTradeQuantityObject fq)
     {
         var d = t.AssignedIncomeQuantityObjects;
-        var e = d.Where(a => !a.IncomeBaseObject.IsPending && (object)a.IncomeBaseObject is TrustDistributionObject);
+        var e = d.Where(a => !a.IncomeBaseObject.IsPending && a.IncomeBaseObject is TrustDistributionObject);
         var f = e.Select(a => new
         {
             Quantity = a.Quantity,
@@ -251,7 +251,7 @@ public sealed class TradeBuilder
         // Only distributions paid on or before the close date count, so income paid after the sale
         // does not lower that sale's cost base.
         var temp = u.OpenTradeQuantityObject.OpenTradeBaseObject.AssignedIncomeQuantityObjects
-            .Where(v => !v.IncomeBaseObject.IsPending && v.IncomeBaseObject.IncomePaymentDate <= u.CloseTradeBaseObject.TransactionDateTime.Date && (object)v.IncomeBaseObject is TrustDistributionObject);
+            .Where(v => !v.IncomeBaseObject.IsPending && v.IncomeBaseObject.IncomePaymentDate <= u.CloseTradeBaseObject.TransactionDateTime.Date && v.IncomeBaseObject is TrustDistributionObject);
         var fa = temp
             .Select(v => new
             {

@@ -88,7 +88,7 @@ public sealed class TradeRowExporter
     /// </summary>
     private static void WriteOpenCommonFields(OpenTradeBaseObject trade, IEnumerable<IDictionary<string, object>> rows)
     {
-        CurrencyRateWriter.WriteRate((ICurrencyConversion2)trade.CurrencyConversionRateObject, rows);
+        CurrencyRateWriter.WriteRate(trade.CurrencyConversionRateObject, rows);
         foreach (IDictionary<string, object> row in rows)
         {
             row[ResourceStrings.Lookup(-467431876)] = trade.InstrumentType;
@@ -100,7 +100,7 @@ public sealed class TradeRowExporter
             row[ResourceStrings.Lookup(-467529643)] = ChainExtensions.SelectOrFallback(trade.AccountObject, account => account.TypeSafeAccountObjectID, (TypeSafeObjectID<AccountObject>)SingletonHolder.GetInstance());
             // Trade group IDs are copied into an array, so the row keeps a snapshot rather than a
             // live query over the collection.
-            row[ResourceStrings.Lookup(-467529627)] = Enumerable.Select((IEnumerable<TradeGroupObject>)trade.TradeGroupObjects, group => group.TypeSafeTradeGroupObjectID).ToArray();
+            row[ResourceStrings.Lookup(-467529627)] = Enumerable.Select(trade.TradeGroupObjects, group => group.TypeSafeTradeGroupObjectID).ToArray();
             row[ResourceStrings.Lookup(-467423990)] = trade.TransactionDateTime;
             // Price, quantity, stop loss and target come from the trade's current open quantity
             // object.
@@ -183,7 +183,7 @@ public sealed class TradeRowExporter
     /// </summary>
     private static void WriteCloseCommonFields(CloseTradeBaseObject trade, UserSellQuantitiesList sellQuantities, OpenTradeBaseObject openTrade, IEnumerable<IDictionary<string, object>> rows)
     {
-        CurrencyRateWriter.WriteRate((ICurrencyConversion2)trade.CurrencyConversionRateObject, rows);
+        CurrencyRateWriter.WriteRate(trade.CurrencyConversionRateObject, rows);
         foreach (IDictionary<string, object> row in rows)
         {
             row[ResourceStrings.Lookup(-467431876)] = trade.InstrumentType;
@@ -191,7 +191,7 @@ public sealed class TradeRowExporter
             row[ResourceStrings.Lookup(-467529654)] = ChainExtensions.SelectOrFallback(trade.TickerBaseObject, ticker => ticker.MarketObject.TypeSafeMarketObjectID, (TypeSafeObjectID<MarketObject>)SingletonHolder.GetInstance());
             row[ResourceStrings.Lookup(-467529659)] = ChainExtensions.SelectOrFallback(trade.TickerBaseObject, ticker => ticker.TickerKey, (TickerKey)SingletonHolder.GetInstance());
             row[ResourceStrings.Lookup(-467529643)] = ChainExtensions.SelectOrFallback(openTrade.AccountObject, account => account.TypeSafeAccountObjectID, (TypeSafeObjectID<AccountObject>)SingletonHolder.GetInstance());
-            row[ResourceStrings.Lookup(-467529627)] = Enumerable.Select((IEnumerable<TradeGroupObject>)openTrade.TradeGroupObjects, group => group.TypeSafeTradeGroupObjectID).ToArray();
+            row[ResourceStrings.Lookup(-467529627)] = Enumerable.Select(openTrade.TradeGroupObjects, group => group.TypeSafeTradeGroupObjectID).ToArray();
             row[ResourceStrings.Lookup(-467423990)] = trade.TransactionDateTime;
             row[ResourceStrings.Lookup(-467425653)] = trade.Price;
             // The quantity is the total the user chose to sell across all sell quantities, not the
@@ -311,7 +311,7 @@ public sealed class TradeRowExporter
             row[ResourceStrings.Lookup(-467529654)] = trade.Ticker.Market.MarketObject.TypeSafeMarketObjectID;
             row[ResourceStrings.Lookup(-467529659)] = trade.Ticker.TickerBaseObject.TickerKey;
             ReadOnlyCustomBindingList<TradeGroup> readOnlyCustomBindingList = trade.TradeGroups.BusinessModels;
-            row[ResourceStrings.Lookup(-467529627)] = Enumerable.Select((IEnumerable<TradeGroup>)readOnlyCustomBindingList, group => group.TradeGroupObject.TypeSafeTradeGroupObjectID).ToArray();
+            row[ResourceStrings.Lookup(-467529627)] = Enumerable.Select(readOnlyCustomBindingList, group => group.TradeGroupObject.TypeSafeTradeGroupObjectID).ToArray();
             row[ResourceStrings.Lookup(-467415430)] = trade.Quantity;
             row[ResourceStrings.Lookup(-467521074)] = trade.InitialStopLossType;
             row[ResourceStrings.Lookup(-467521068)] = trade.InitialStopLoss;

@@ -42,8 +42,8 @@ public sealed class TradeVisitor
         {
             // Both ends of each link are visited; the side already seen is skipped by the key
             // check.
-            this.VisitTrade((ITradeEntry)closeTradeQuantity.OpenTrade, assignQuantity);
-            this.VisitTrade((ITradeEntry)closeTradeQuantity.ImportCloseTradeBase, assignQuantity);
+            this.VisitTrade(closeTradeQuantity.OpenTrade, assignQuantity);
+            this.VisitTrade(closeTradeQuantity.ImportCloseTradeBase, assignQuantity);
         }
     }
 }

@@ -156,7 +156,7 @@ public sealed class TrustDistributionViewModel : PortfolioViewModelBase<ITrustDi
             // Lazily projects one child collection per selected distribution; it is evaluated only
             // when the view enumerates it.
             var collections = SelectedTrustDistributionObjects.Select(distribution =>
-                ((IDataSession)session).GetChildCollection<TrustDistributionObject, TrustDistributionObject>(
+                session.GetChildCollection<TrustDistributionObject, TrustDistributionObject>(
                     Session.GetCashFlows().Incomes(), distribution));
             View.OnTrustDistributionsSaved(PortfolioManagerState, collections);
             // Refreshes after the view returns so values changed by the tax statement dialog are

@@ -30,7 +30,7 @@ public sealed class UnitOfWorkObjectList<TObjectType> : IDisposable where TObjec
 	{
 		_includeDeleted = false;
 		_session = session;
-		_classInfo = ((DevExpress.Xpo.Session)_session).GetClassInfo<TObjectType>();
+		_classInfo = _session.GetClassInfo<TObjectType>();
 		_tuple = loadSpecification;
 		// Equality is by TemporaryKey only, so the same key in both maps appears once when the
 		// list is rebuilt.
@@ -107,14 +107,14 @@ public sealed class UnitOfWorkObjectList<TObjectType> : IDisposable where TObjec
 	{
 		ThrowOnDisposed();
 		SessionQueryCache<TObjectType> boundLoadSpecification = new SessionQueryCache<TObjectType>(t);
-		SetQuery((IObjectLoader<TObjectType>)boundLoadSpecification);
+		SetQuery(boundLoadSpecification);
 	}
 
 	public void SetQuery(Func<DevExpress.Xpo.UnitOfWork, DevExpress.Data.Filtering.CriteriaOperator> t)
 	{
 		ThrowOnDisposed();
 		CriteriaObjectSource<TObjectType> boundLoadSpecification = new CriteriaObjectSource<TObjectType>(t);
-		SetQuery((IObjectLoader<TObjectType>)boundLoadSpecification);
+		SetQuery(boundLoadSpecification);
 	}
 
 	/// <summary>
@@ -137,14 +137,14 @@ public sealed class UnitOfWorkObjectList<TObjectType> : IDisposable where TObjec
 	{
 		ThrowOnDisposed();
 		SessionQueryCache<TObjectType> boundLoadSpecification = new SessionQueryCache<TObjectType>(t);
-		ApplyQuery((IObjectLoader<TObjectType>)boundLoadSpecification);
+		ApplyQuery(boundLoadSpecification);
 	}
 
 	public void ApplyQuery(Func<DevExpress.Xpo.UnitOfWork, DevExpress.Data.Filtering.CriteriaOperator> t)
 	{
 		ThrowOnDisposed();
 		CriteriaObjectSource<TObjectType> boundLoadSpecification = new CriteriaObjectSource<TObjectType>(t);
-		ApplyQuery((IObjectLoader<TObjectType>)boundLoadSpecification);
+		ApplyQuery(boundLoadSpecification);
 	}
 
 	/// <summary>
@@ -179,7 +179,7 @@ public sealed class UnitOfWorkObjectList<TObjectType> : IDisposable where TObjec
 					.ToList();
 			// The false argument is passed straight to XPO's GetObjectsByKey; keys it returns no
 			// object for simply drop out of the map.
-			ICollection objects = ((DevExpress.Xpo.Session)_session).GetObjectsByKey(_classInfo, objectsKeys, false);
+			ICollection objects = _session.GetObjectsByKey(_classInfo, objectsKeys, false);
 			IEnumerable<TObjectType> reload = _modifiedObjects.Values.Where(o => o.Oid < 0).Concat(objects.Cast<TObjectType>()).ToList();
 			FillModifiedObjects(reload);
 			anyRemoved = true;

@@ -10,7 +10,7 @@ public sealed class UnixSecondsConverter : DateTimeConverterBase
     public override object ReadJson(JsonReader reader, Type objectType, object existingValue, JsonSerializer serializer)
     {
         if (reader.TokenType != JsonToken.Integer)
-            throw new Exception(string.Format(ResourceStrings.Lookup(-467657469), (object)reader.TokenType));
+            throw new Exception(string.Format(ResourceStrings.Lookup(-467657469), reader.TokenType));
         // The value comes back in UTC whatever the kind of the DateTime written.
         return DateTimeOffset.FromUnixTimeSeconds((long)reader.Value).UtcDateTime;
     }

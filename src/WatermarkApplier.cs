@@ -6,11 +6,11 @@ public sealed class WatermarkApplier
     /// </summary>
     public static void ApplyTextWatermark(DevExpress.Xpf.Printing.LinkBase link, string text1)
     {
-        ((DevExpress.XtraPrinting.Drawing.PageWatermark)((DevExpress.XtraPrinting.PrintingSystemBase)link.PrintingSystem).Watermark).Text=text1;
-        ((DevExpress.XtraPrinting.Drawing.PageWatermark)((DevExpress.XtraPrinting.PrintingSystemBase)link.PrintingSystem).Watermark).TextDirection=DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;
-        ((DevExpress.XtraPrinting.Drawing.PageWatermark)((DevExpress.XtraPrinting.PrintingSystemBase)link.PrintingSystem).Watermark).Font=new System.Drawing.Font(ResourceStrings.Lookup(-467658065), 40f);
-        ((DevExpress.XtraPrinting.Drawing.PageWatermark)((DevExpress.XtraPrinting.PrintingSystemBase)link.PrintingSystem).Watermark).ForeColor=System.Drawing.Color.DodgerBlue;
-        ((DevExpress.XtraPrinting.Drawing.PageWatermark)((DevExpress.XtraPrinting.PrintingSystemBase)link.PrintingSystem).Watermark).TextTransparency=150;
-        ((DevExpress.XtraPrinting.Drawing.PageWatermark)((DevExpress.XtraPrinting.PrintingSystemBase)link.PrintingSystem).Watermark).ShowBehind=false;
+        link.PrintingSystem.Watermark.Text=text1;
+        link.PrintingSystem.Watermark.TextDirection=DevExpress.XtraPrinting.Drawing.DirectionMode.ForwardDiagonal;
+        link.PrintingSystem.Watermark.Font=new System.Drawing.Font(ResourceStrings.Lookup(-467658065), 40f);
+        link.PrintingSystem.Watermark.ForeColor=System.Drawing.Color.DodgerBlue;
+        link.PrintingSystem.Watermark.TextTransparency=150;
+        link.PrintingSystem.Watermark.ShowBehind=false;
     }
 }

@@ -28,7 +28,7 @@ namespace Views
             M                                                 = new WatchListSymbolsSource( DialogWindowM.GetSession() , false , DialogWindowM.Current() );
             // Built before InitializeComponent so bindings to symbols find the collection already
             // in place.
-            ObjectCollection = WatchListDataSource.CreateWatchListForUser( Session.UserObject , (IObjectEvents<WatchListObject>)DialogWindowM , DialogWindowM.Current() , M.GetSymbols() );
+            ObjectCollection = WatchListDataSource.CreateWatchListForUser( Session.UserObject , DialogWindowM , DialogWindowM.Current() , M.GetSymbols() );
             InitializeComponent();
         }
 

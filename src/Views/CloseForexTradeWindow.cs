@@ -63,7 +63,7 @@ namespace Views
 
 			// The logger receives the trade, its expenses and its notes together, so it covers all
 			// three collections this window edits.
-			m_ChangeLogger = ClosedTradesProvider.CreateCloseTrade(Session.UserObject, (IObjectEvents<CloseForexTradeObject>)tradeObject, CloseForexTradeObject, TradeExpensesSession, TradingNotesSession);
+			m_ChangeLogger = ClosedTradesProvider.CreateCloseTrade(Session.UserObject, tradeObject, CloseForexTradeObject, TradeExpensesSession, TradingNotesSession);
 
 			// Both state objects are created before the helpers below, which read
 			// CurrencyState.TradeState and apply conversion state to them.

@@ -33,13 +33,13 @@ namespace Views
          // This depends on m_businessModelState, which is assigned above. The assignment strategy
          // comes from the user settings at the time the window opens.
          m_UserSellQuantitiesList = new UserSellQuantitiesList( BusinessModelState, AppSettingsStore.Instance.UserPortfolioManagementSettings.CloseTradeAssignmentStrategyType, CloseTradeBaseObject );
-         m_TradeExpensesCollection = new TradeExpenseRepository( Session.GetSession(), false, ( CloseTradeBaseObject )CloseShareMarginTradeObject );
-         m_TradingNotesCollection = new TradingNotesDataSource( Session.GetSession(), false, ( CloseTradeBaseObject )CloseShareMarginTradeObject );
+         m_TradeExpensesCollection = new TradeExpenseRepository( Session.GetSession(), false, CloseShareMarginTradeObject );
+         m_TradingNotesCollection = new TradingNotesDataSource( Session.GetSession(), false, CloseShareMarginTradeObject );
          // This must follow the expense and note setup above, because it takes their sessions.
          // Moving it earlier would pass sessions that do not exist yet.
          m_CloseShareMarginTradeChangeLogger = ClosedTradesProvider.CreateCloseTrade<CloseShareMarginTradeObject>(
                                                Session.UserObject,
-                                               ( IObjectEvents<CloseShareMarginTradeObject> )a_closeShareMarginTradeNotification,
+                                               a_closeShareMarginTradeNotification,
                                                CloseShareMarginTradeObject,
                                                m_TradeExpensesCollection.TradeExpensesSession,
                                                m_TradingNotesCollection.TradingNotesSession );
@@ -80,12 +80,12 @@ namespace Views
          m_CloseShareMarginTradeNotification = a_closeTrades.GetSession().GetChildCollection<CloseTradeBaseObject, CloseShareMarginTradeObject>(
                                                a_closeTrades, ClosedTradesProvider.CreateShareMarginClose( a_closeTrades, a_openShareMarginTradeObject ) );
          m_FirstOpenShareMarginTradeObject = a_openShareMarginTradeObject;
-         m_UserSellQuantitiesList = new UserSellQuantitiesList( BusinessModelState, AppSettingsStore.Instance.UserPortfolioManagementSettings.CloseTradeAssignmentStrategyType, ( OpenTradeBaseObject )a_openShareMarginTradeObject );
-         m_TradeExpensesCollection = new TradeExpenseRepository( Session.GetSession(), false, ( CloseTradeBaseObject )CloseShareMarginTradeObject );
-         m_TradingNotesCollection = new TradingNotesDataSource( Session.GetSession(), false, ( CloseTradeBaseObject )CloseShareMarginTradeObject );
+         m_UserSellQuantitiesList = new UserSellQuantitiesList( BusinessModelState, AppSettingsStore.Instance.UserPortfolioManagementSettings.CloseTradeAssignmentStrategyType, a_openShareMarginTradeObject );
+         m_TradeExpensesCollection = new TradeExpenseRepository( Session.GetSession(), false, CloseShareMarginTradeObject );
+         m_TradingNotesCollection = new TradingNotesDataSource( Session.GetSession(), false, CloseShareMarginTradeObject );
          m_CloseShareMarginTradeChangeLogger = ClosedTradesProvider.CreateCloseTrade<CloseShareMarginTradeObject>(
                                                Session.UserObject,
-                                               ( IObjectEvents<CloseShareMarginTradeObject> )m_CloseShareMarginTradeNotification,
+                                               m_CloseShareMarginTradeNotification,
                                                CloseShareMarginTradeObject,
                                                m_TradeExpensesCollection.TradeExpensesSession,
                                                m_TradingNotesCollection.TradingNotesSession );
@@ -161,7 +161,7 @@ namespace Views
             Close();
          }
          else
-            ValidationDialogs.ShowErrors( this, ( IReadOnlyErrors )errors );
+            ValidationDialogs.ShowErrors( this, errors );
       }
 
       /// <summary>

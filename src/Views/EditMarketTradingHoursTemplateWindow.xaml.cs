@@ -38,7 +38,7 @@ namespace Views {
                 , loadCommand.Current());
             this.changeLogger = MarketTradingHoursTemplateSource.CreateTemplateWithPeriods(
                 Session.UserObject
-                , (IObjectEvents<MarketTradingHoursTemplateObject>)loadCommand
+                , loadCommand
                 , loadCommand.Current()
                 , this.periodCollectionManager.GetPeriodCollection());
             // FindSystemTimeZoneById throws if the stored ID is null or unknown on this machine,

@@ -29,7 +29,7 @@ namespace Views
             this.tradingNotesSessionFactory = new TradingNotesDataSource(this.Session.GetSession(), false, OpenShareTradeObject);
             // The direct cast throws InvalidCastException if the passed set does not implement
             // IObjectEvents.
-            this.changeLogger = OpenTradeQueries.CreateLinkedOpenTrade<OpenShareTradeObject>(Session.UserObject, (IObjectEvents<OpenShareTradeObject>)openShareTradeObject);
+            this.changeLogger = OpenTradeQueries.CreateLinkedOpenTrade<OpenShareTradeObject>(Session.UserObject, openShareTradeObject);
             // The links are created before the binders below, which register into them.
             this.propertyChangedLinks = new PropertyChangedLinks(RaisePropertyChanged);
 

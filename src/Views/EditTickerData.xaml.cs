@@ -56,7 +56,7 @@ namespace Views
         {
             // The window cannot work without the ticker object, so a failed unpack aborts
             // construction with a BusinessException.
-            if (!Session.TryGetObject((TypeSafeObjectID<TickerBaseObject>)key, out TickerBaseObject tickerBaseObject))
+            if (!Session.TryGetObject(key, out TickerBaseObject tickerBaseObject))
                 throw new BusinessException("Failed to unpack TickerID to TickerBaseObject");
             TickerBaseObject = tickerBaseObject;
 

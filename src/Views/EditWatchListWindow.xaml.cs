@@ -121,7 +121,7 @@ namespace Views
                 {
                     WatchListDataSource.CreateWatchListForUser(
                         Session.UserObject,
-                        (IObjectEvents<WatchListObject>)Session.GetCurrencies().GetWatchLists());
+                        Session.GetCurrencies().GetWatchLists());
 
                     Session.GetCurrencies().GetWatchLists().Remove(this.SelectedWatchListObject);
 

@@ -8,13 +8,13 @@ namespace Views
         private Money tickValue;
 
         public FuturesMarginTrade(IBusinessModelState state, OpenFuturesTradeObject openFuturesTradeObject, decimal openRate, decimal lastRate)
-            : base(state, (OpenMarginTradeBaseObject)openFuturesTradeObject, openRate, 1m, lastRate)
+            : base(state, openFuturesTradeObject, openRate, 1m, lastRate)
         {
             InitializeTickValue();
         }
 
         public FuturesMarginTrade(IBusinessModelState state, OpenFuturesTradeObject openFuturesTradeObject, decimal openRate, CloseTradeQuantityObject closeTradeQuantityObject, CloseFuturesTradeObject closeFuturesTradeObject, decimal closeRate)
-            : base(state, (OpenMarginTradeBaseObject)openFuturesTradeObject, 1m, openRate, closeTradeQuantityObject, (CloseMarginTradeBaseObject)closeFuturesTradeObject, closeRate)
+            : base(state, openFuturesTradeObject, 1m, openRate, closeTradeQuantityObject, closeFuturesTradeObject, closeRate)
         {
             InitializeTickValue();
         }

@@ -960,7 +960,7 @@ namespace Views
             foreach (var openTrade in _page9Model.OpenTrades)
             {
                 tradeVisitor.TryAddKey(openTrade);
-                tradeVisitor.VisitTrade((ITradeEntry)openTrade, trade => CopyTradeSettings(openTrade, trade));
+                tradeVisitor.VisitTrade(openTrade, trade => CopyTradeSettings(openTrade, trade));
             }
 
             // Only open trades that will change are listed, together with the close trades still
@@ -977,7 +977,7 @@ namespace Views
         /// </summary>
         private void Page_9_OnBack()
         {
-            foreach (ITradeEntry trade in (IEnumerable<ITradeEntry>)_finalTradesModel.AllTrades)
+            foreach (ITradeEntry trade in _finalTradesModel.AllTrades)
             {
                 trade.CloseTradeQuantities.Clear();
             }
@@ -998,7 +998,7 @@ namespace Views
         /// </summary>
         private void ApplyCloseButton_OnClick(object sender, RoutedEventArgs routedEventArgs)
         {
-            if (TradeValidationHelper.IsTradeValid(this, _page9Model.SelectedOpenTrade) && TradeValidationHelper.IsTradeValid(this, (ICloseTrade)_page9Model.SelectedImportCloseTradeBase))
+            if (TradeValidationHelper.IsTradeValid(this, _page9Model.SelectedOpenTrade) && TradeValidationHelper.IsTradeValid(this, _page9Model.SelectedImportCloseTradeBase))
             {
                 if (CloseTrade_SelectedItem_CorrectTickerFx_PositionType_DateTime(_page9Model.SelectedOpenTrade, _page9Model.SelectedImportCloseTradeBase))
                 {
@@ -1187,7 +1187,7 @@ namespace Views
         {
             var hasErrors = false;
 
-            foreach (TradeBase tradeBase in (IEnumerable<TradeBase>)_intermediateTradesModel.Trades)
+            foreach (TradeBase tradeBase in _intermediateTradesModel.Trades)
             {
                 if (!tradeBase.Validate())
                 {

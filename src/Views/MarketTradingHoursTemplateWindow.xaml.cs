@@ -51,7 +51,7 @@ namespace Views
       m_ReadOnlyCustomBindingListItemEditor = MarketTradingHoursTemplateSource
         .CreateTemplateWithPeriods(
           Session.UserObject,
-          (IObjectEvents<MarketTradingHoursTemplateObject>)marketTradingHoursTemplateDatabaseModelObjectCollection,
+          marketTradingHoursTemplateDatabaseModelObjectCollection,
           m_MarketTradingHoursTemplateObject,
           m_MarketTradingHoursPeriodObjectDatabaseModelObjectCollectionWrapper.GetPeriodCollection());
 

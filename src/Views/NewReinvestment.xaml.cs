@@ -91,7 +91,7 @@ namespace Views
             // Notes are bound to the trade object fetched above, so this must run after it is
             // assigned.
             TradingNoteManager = new TradingNotesDataSource(Session.GetSession(), false, OpenShareTradeObject);
-            LinkedOpenTradeSession = OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)openShareTradeSession);
+            LinkedOpenTradeSession = OpenTradeQueries.CreateLinkedOpenTrade<OpenTradeBaseObject>(Session.UserObject, openShareTradeSession);
 
             // Links are created before the binder runs so that account currency changes can raise
             // PropertyChanged on this window from the start.

@@ -62,7 +62,7 @@ namespace Views
 			// Current() again and follow whatever the set points to.
 			this.modelChangeLogger = OpenTradeQueries.CreateOpenTradeWithRecords<OpenForexTradeObject>(
 				Session.UserObject,
-				(IObjectEvents<OpenForexTradeObject>)openForexTradeObjects,
+				openForexTradeObjects,
 				openForexTradeObjects.Current(),
 				tradeExpenseRepository.TradeExpensesSession,
 				tradingNotesDataSource.TradingNotesSession);

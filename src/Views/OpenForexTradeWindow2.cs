@@ -42,7 +42,7 @@ namespace Views
 			tradingNotesDataSource = new TradingNotesDataSource(Session.GetSession(), false, OpenForexTradeObject);
 			// This must run after both data sources exist, because it takes their expense and note
 			// sessions.
-			changeLogger = OpenTradeQueries.CreateOpenTradeWithRecords<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)records, OpenTradeBaseObject, tradeExpenseRepository.TradeExpensesSession, tradingNotesDataSource.TradingNotesSession);
+			changeLogger = OpenTradeQueries.CreateOpenTradeWithRecords<OpenTradeBaseObject>(Session.UserObject, records, OpenTradeBaseObject, tradeExpenseRepository.TradeExpensesSession, tradingNotesDataSource.TradingNotesSession);
 			userInterfaceState = new TradeStateHolder();
 			currencyState = new TradeViewModel();
 			// The trade's account and currency are applied to the currency state before any

@@ -51,7 +51,7 @@ namespace Views
 			// The cast requires the passed collection to also implement
 			// IObjectEvents<OpenTradeBaseObject>; otherwise construction throws
 			// InvalidCastException.
-			_tradingNoteToBaseTradeGroup = OpenTradeQueries.CreateOpenTradeWithRecords(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)xoSessionable, OpenTradeBaseObject, _openTradeBaseObjectSession.TradeExpensesSession, _tradingNoteSession.TradingNotesSession);
+			_tradingNoteToBaseTradeGroup = OpenTradeQueries.CreateOpenTradeWithRecords(Session.UserObject, xoSessionable, OpenTradeBaseObject, _openTradeBaseObjectSession.TradeExpensesSession, _tradingNoteSession.TradingNotesSession);
 			_backingUserInterfaceState = new TradeStateHolder();
 			_backingCurrencyState = new TradeViewModel();
 			TradeWindowHelpers.ApplyTradeAccountAndCurrency(CurrencyState.TradeState, TradeObject);
@@ -145,7 +145,7 @@ namespace Views
 			else
 			{
 				// Nothing is saved on this path, and the method returns false.
-				ValidationDialogs.ShowErrors(this, (IReadOnlyErrors)errors);
+				ValidationDialogs.ShowErrors(this, errors);
 			}
 
 			return false;

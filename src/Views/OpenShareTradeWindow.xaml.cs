@@ -48,7 +48,7 @@ namespace Views
 
             // This needs the sessions from the expense and note sources, so it can only run after
             // both of them exist.
-            _tradeChangeLogger = OpenTradeQueries.CreateOpenTradeWithRecords<OpenTradeBaseObject>(Session.UserObject, (IObjectEvents<OpenTradeBaseObject>)openTradeXPCollection, OpenTradeBaseObject, _tradeExpenseRepository.TradeExpensesSession, _tradingNotesDataSource.TradingNotesSession);
+            _tradeChangeLogger = OpenTradeQueries.CreateOpenTradeWithRecords<OpenTradeBaseObject>(Session.UserObject, openTradeXPCollection, OpenTradeBaseObject, _tradeExpenseRepository.TradeExpensesSession, _tradingNotesDataSource.TradingNotesSession);
 
             // Both state holders must exist before the helper calls below, because those calls
             // reach CurrencyState and the other members through this window.
@@ -282,7 +282,7 @@ namespace Views
                 Session.GetSession().Refresh();
                 return true;
             }
-            ValidationDialogs.ShowErrors(this, (IReadOnlyErrors)errors);
+            ValidationDialogs.ShowErrors(this, errors);
             return false;
         }
 

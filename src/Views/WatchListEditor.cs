@@ -29,7 +29,7 @@ namespace Views
             _symbolsSource                = new WatchListSymbolsSource(watchLists.GetSession(), false, WatchListObject);
             // The cast assumes the collection also implements IObjectEvents<WatchListObject>;
             // otherwise an InvalidCastException is thrown here.
-            _changeLogger                 = WatchListDataSource.CreateWatchListForUser(Session.UserObject, (IObjectEvents<WatchListObject>)watchLists, WatchListObject, _symbolsSource.GetSymbols());
+            _changeLogger                 = WatchListDataSource.CreateWatchListForUser(Session.UserObject, watchLists, WatchListObject, _symbolsSource.GetSymbols());
             InitializeComponent();
         }
 

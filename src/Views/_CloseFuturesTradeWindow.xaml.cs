@@ -51,16 +51,16 @@ namespace Views
             this.closeTradeExpensesSession = new TradeExpenseRepository(
                 Session.GetSession(),
                 false,
-                (PortfolioManager.DatabaseModel.CloseTradeBaseObject)this.CloseFuturesTradeObject);
+                this.CloseFuturesTradeObject);
             this.closeTradeTradingNotesSession = new TradingNotesDataSource(
                 Session.GetSession(),
                 false,
-                (PortfolioManager.DatabaseModel.CloseTradeBaseObject)this.CloseFuturesTradeObject);
+                this.CloseFuturesTradeObject);
             // Needs the expense and note sessions built above, so this step must stay after both.
             this.closeTradeChangeLogger = ClosedTradesProvider
                 .CreateCloseTrade<PortfolioManager.DatabaseModel.CloseTradeBaseObject>(
                     Session.UserObject,
-                    (IObjectEvents<PortfolioManager.DatabaseModel.CloseTradeBaseObject>)closeTradeBaseObjectSessionIn,
+                    closeTradeBaseObjectSessionIn,
                     this.CloseTradeBaseObject,
                     this.closeTradeExpensesSession.TradeExpensesSession,
                     this.closeTradeTradingNotesSession.TradingNotesSession);
@@ -121,7 +121,7 @@ namespace Views
                 // Sell quantities are written into the close object before the submit, so they are
                 // part of the same submit.
                 ClosedTradesProvider.SaveSellQuantities(
-                    (PortfolioManager.DatabaseModel.CloseTradeBaseObject)this.CloseFuturesTradeObject,
+                    this.CloseFuturesTradeObject,
                     this.UserSellQuantitiesList);
                 
                 // Nothing reaches the store until this call. Every earlier edit stays pending in
@@ -132,7 +132,7 @@ namespace Views
             }
             // On errors the window stays open and nothing is submitted, so the user can correct
             // and retry.
-            ValidationDialogs.ShowErrors(this, (PortfolioManager.Util.IReadOnlyErrors)errors);
+            ValidationDialogs.ShowErrors(this, errors);
         }
         /// <summary>
         /// Closes only after a Yes answer. SubmitChanges is not called here, so pending edits are

@@ -908,10 +908,10 @@ namespace DevExpress.Xpo
             }
             else
             {
-                var parentOwner = (PersistentBase)GetParentObject(owner);
+                var parentOwner = GetParentObject(owner);
                 fromParent = parentOwner == null ? new List<PersistentBase>() : Parent.GetReferencingObjects(classInfo, reference, parentOwner);
             }
-            return fromParent.Select(p => (PersistentBase)GetNestedObject(p)).ToList();
+            return fromParent.Select(p => GetNestedObject(p)).ToList();
         }
 
         internal override PersistentBase FetchObjectByKey(XPClassInfo classInfo, object id)
@@ -935,10 +935,10 @@ namespace DevExpress.Xpo
 
         internal override List<PersistentBase> FetchLinkedObjects(PersistentBase owner, XPMemberInfo member)
         {
-            var parentOwner = (PersistentBase)GetParentObject(owner);
+            var parentOwner = GetParentObject(owner);
             return parentOwner == null
                 ? new List<PersistentBase>()
-                : Parent.GetLinkedObjects(parentOwner, member).Select(p => (PersistentBase)GetNestedObject(p)).ToList();
+                : Parent.GetLinkedObjects(parentOwner, member).Select(p => GetNestedObject(p)).ToList();
         }
 
         internal override void CommitCore(List<PersistentBase> toInsert, List<PersistentBase> toUpdate, List<PersistentBase> toDelete,
@@ -964,8 +964,8 @@ namespace DevExpress.Xpo
             }
             foreach (var link in links)
             {
-                var owner = (PersistentBase)GetParentObject(link.Owner);
-                var element = (PersistentBase)GetParentObject(link.Element);
+                var owner = GetParentObject(link.Owner);
+                var element = GetParentObject(link.Element);
                 if (owner != null && element != null)
                 {
                     Parent.ChangeLink(owner, link.Member, element, link.Add);

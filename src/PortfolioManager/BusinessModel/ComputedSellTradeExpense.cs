@@ -279,11 +279,11 @@ namespace PortfolioManager.BusinessModel
             // the property here never creates one as a side effect.
             if (_toTradeCurrencyConversionRateCache.IsValueCreated())
             {
-                ((IDispatcherBinding)ToTradeCurrencyCurrencyConversionRate).BindDispatcher(newThreadDispatcher, objectsVisited);
+                ToTradeCurrencyCurrencyConversionRate.BindDispatcher(newThreadDispatcher, objectsVisited);
             }
             if (_toAccountCurrencyConversionRateCache.IsValueCreated())
             {
-                ((IDispatcherBinding)ToAccountCurrencyCurrencyConversionRate).BindDispatcher(newThreadDispatcher, objectsVisited);
+                ToAccountCurrencyCurrencyConversionRate.BindDispatcher(newThreadDispatcher, objectsVisited);
             }
         }
 

@@ -151,7 +151,7 @@ namespace PortfolioManager.BusinessModel
         {
             // Evaluates against the current parameter values. A failure is returned as an error
             // result rather than thrown.
-            var expressionResult = this.expressionExtendedEvaluator.Evaluate((IReadOnlyDictionary<string, object>)this.Parameters);
+            var expressionResult = this.expressionExtendedEvaluator.Evaluate(this.Parameters);
             if (expressionResult.ResultType == ResultType.Ok)
                 return ValueWrapper7.Wrap<object>(ValueConverter2.ConvertValue(expressionResult.Value));
             return (Result<object>)expressionResult.Error;

@@ -700,7 +700,7 @@ namespace PortfolioManager.BusinessModel
 			}
 
 			if (_buyCurrencyConversionRate.IsValueCreated()) {
-				((IDispatcherBinding)BuyCurrencyConversionRate).BindDispatcher(newThreadDispatcher, objectsVisited);
+				BuyCurrencyConversionRate.BindDispatcher(newThreadDispatcher, objectsVisited);
 			}
 
 			if (_alternativeSellCurrencyConversionRate.IsValueCreated()) {
@@ -712,7 +712,7 @@ namespace PortfolioManager.BusinessModel
 			}
 
 			if (_sellCurrencyConversionRate.IsValueCreated()) {
-				((IDispatcherBinding)SellCurrencyConversionRate).BindDispatcher(newThreadDispatcher, objectsVisited);
+				SellCurrencyConversionRate.BindDispatcher(newThreadDispatcher, objectsVisited);
 			}
 
 			if (_buyTradeExpenses.IsValueCreated()) {

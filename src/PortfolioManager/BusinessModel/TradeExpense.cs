@@ -136,12 +136,12 @@ namespace PortfolioManager.BusinessModel
 
             if (_toTradeCurrencyCurrencyConversionRate.IsValueCreated())
             {
-                ((IDispatcherBinding)ToTradeCurrencyCurrencyConversionRate).BindDispatcher(newThreadDispatcher, objectsVisited);
+                ToTradeCurrencyCurrencyConversionRate.BindDispatcher(newThreadDispatcher, objectsVisited);
             }
 
             if (_toAccountCurrencyCurrencyConversionRate.IsValueCreated())
             {
-                ((IDispatcherBinding)ToAccountCurrencyCurrencyConversionRate).BindDispatcher(newThreadDispatcher, objectsVisited);
+                ToAccountCurrencyCurrencyConversionRate.BindDispatcher(newThreadDispatcher, objectsVisited);
             }
         }
         #endregion

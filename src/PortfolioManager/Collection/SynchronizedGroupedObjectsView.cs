@@ -90,7 +90,7 @@ namespace PortfolioManager.Collection {
 				dictionary.Add(key, binding);
 			}
 			// The cast picks the AddRange overload that takes read-only collections.
-			propertiesByInstruments.AddRange((IEnumerable<KeyValuePair<GroupT, IReadOnlyCollection<ObjectT>>>)dictionary);
+			propertiesByInstruments.AddRange(dictionary);
 		}
 
 		private void MapObjectsToGroup(Dictionary<TemporaryKey, GroupT> map, IEnumerable<ObjectT> propertyBindings) {

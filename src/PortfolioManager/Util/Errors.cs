@@ -37,7 +37,7 @@ namespace PortfolioManager.Util
         //--------------------------------------------------------------
 
         IReadOnlyDictionary<string, ObservableReadOnlyCollection<ErrorResult>> IReadOnlyErrors.ErrorsByCategory => ErrorsByCategory;
-        public string ErrorMessage => ValidationReportFormatter.FormatErrorGroups((IReadOnlyDictionary<string, ObservableReadOnlyCollection<ErrorResult>>)ErrorsByCategory);
+        public string ErrorMessage => ValidationReportFormatter.FormatErrorGroups(ErrorsByCategory);
         //--------------------------------------------------------------
 
         private void InitPropertyLinks()

@@ -99,7 +99,7 @@ namespace PortfolioManager.Collection.BindingList
 
         public IEnumerator<T> GetEnumerator()
         {
-            return (IEnumerator<T>)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         /// <summary>

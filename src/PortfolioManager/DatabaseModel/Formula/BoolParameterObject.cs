@@ -77,7 +77,7 @@ namespace PortfolioManager.DatabaseModel.Formula
         {
             // The casts pick the base overload; without them this call would resolve to this same
             // method and recurse.
-            Map((ParameterBaseObject) destinationBoolParameterObject, (ParameterBaseObject) sourceBoolParameterObject);
+            Map(destinationBoolParameterObject, sourceBoolParameterObject);
             // The default value is copied after the base fields.
             destinationBoolParameterObject.DefaultValue = sourceBoolParameterObject.DefaultValue;
         }

@@ -31,7 +31,7 @@ namespace PortfolioManager.Presenter.CsvDataTemplate
                     && EntityValidator.ConfirmAction(View.GetMessageDialogService()))
                 {
                     CsvDataTemplateCache.CreateImportTemplate(Session.UserObject,
-                        (IObjectEvents<CsvDataTemplateObject>)Session.GetCsvDataTemplateCache().GetTemplateCache());
+                        Session.GetCsvDataTemplateCache().GetTemplateCache());
                     Session.GetCsvDataTemplateCache().GetTemplateCache().Remove(SelectedCsvDataTemplateObject);
                     Session.GetSession().Refresh();
                 }

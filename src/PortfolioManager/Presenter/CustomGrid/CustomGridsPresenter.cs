@@ -163,7 +163,7 @@ namespace PortfolioManager.Presenter.CustomGrid
             {
                 // This call comes before the Remove on the next line and takes the grid views through
                 // an explicit cast to IObjectEvents.
-                CustomGridListController.CreateCustomGridCollection(Session.UserObject, (IObjectEvents<DatabaseModel.CustomGridObject>)Session.GetCustomGridController().GetGridViews());
+                CustomGridListController.CreateCustomGridCollection(Session.UserObject, Session.GetCustomGridController().GetGridViews());
                 Session.GetCustomGridController().GetGridViews().Remove(SelectedCustomGridObject);
                 Session.GetSession().Refresh();
             }

@@ -48,7 +48,7 @@ namespace PortfolioManager.Presenter.DataFeed
 
             // The stored market key must resolve to a market in the session. Without it there is
             // no market to show, so the dialog refuses to open.
-            if (Session.TryGetObject<MarketObject>((TypeSafeObjectID<MarketObject>) ActiveDataFeed.DataFeedSettings.CommonSettings.MarketInfo.MarketKey, out MarketObject selectedMarketObject))
+            if (Session.TryGetObject<MarketObject>(ActiveDataFeed.DataFeedSettings.CommonSettings.MarketInfo.MarketKey, out MarketObject selectedMarketObject))
             {
                 SelectedMarketObject = selectedMarketObject;
             }

@@ -30,7 +30,7 @@ namespace PortfolioManager.Presenter.Formula
                     EntityValidator.ConfirmAction(View.GetWindow()))
                 {
                     FormulaListViewModel.CreateFormulaForUser(Session.UserObject,
-                        (IObjectEvents<FormulaObject>)Session.TransactionScopeContext().GetFormulaStore());
+                        Session.TransactionScopeContext().GetFormulaStore());
                 
                     Session.TransactionScopeContext().GetFormulaStore().Remove(SelectedFormulaObject);
                     Session.GetSession().Refresh();

@@ -64,7 +64,7 @@ namespace PortfolioManager.Presenter.InstrumentFormula
                 {
                     InstrumentFormulaStore.CreateFormulaRecord(
                         this.Session.UserObject,
-                        (IObjectEvents<InstrumentFormulaObject>)this.Session.GetInstrumentFormulaStore().GetFormulas());
+                        this.Session.GetInstrumentFormulaStore().GetFormulas());
                     this.Session.GetInstrumentFormulaStore().GetFormulas().Remove(this.SelectedInstrumentFormulaObject);
                     Session.GetSession().Refresh();
                 }

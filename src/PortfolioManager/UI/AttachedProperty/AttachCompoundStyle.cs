@@ -33,7 +33,7 @@ namespace PortfolioManager.UI.AttachedProperty
             var element = (FrameworkElement)sender;
             var compoundStyle = (CompoundStyle)eventArgs.NewValue;
 
-            BindingHelper.BindProperty(element, FrameworkElement.StyleProperty, (object)compoundStyle, "MergedStyle", null);
+            BindingHelper.BindProperty(element, FrameworkElement.StyleProperty, compoundStyle, "MergedStyle", null);
         }
     }
 }

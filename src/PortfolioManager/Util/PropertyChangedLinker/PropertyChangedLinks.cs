@@ -954,7 +954,7 @@ namespace PortfolioManager.Util.PropertyChangedLinker
 
         private void LinkMember<T, SrcT>(T source, Expression<Func<T, SrcT>> path, bool expand, IMessageSubscriber handler)
         {
-            var sourceHolder = new DataSourceHolder((object)source);
+            var sourceHolder = new DataSourceHolder(source);
             AttachSource(sourceHolder);
             PathSegment segment = GenerateTargetEventHandlerEvent(path.Body);
             LinkPath(sourceHolder.GetSource(), segment, expand, handler);

@@ -94,7 +94,7 @@ namespace PortfolioManager.DataFeed.Core.Engine
             {
                 // The cast selects the KeyedEntity overload of Equals; two infos with equal keys
                 // are equal even when their other properties differ.
-                return this.GroupKey.Equals((KeyedEntity)groupInfo.GroupKey);
+                return this.GroupKey.Equals(groupInfo.GroupKey);
             }
 
             return false;

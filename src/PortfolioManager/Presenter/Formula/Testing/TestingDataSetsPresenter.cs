@@ -128,7 +128,7 @@ namespace PortfolioManager.Presenter.Formula.Testing
 				TestingDataSetObject copyObject = TestingDataSetProvider.SyncDataSetValues(dataSetHandle, nestedObject);
 				// The explicit cast throws InvalidCastException unless the handle also implements
 				// IObjectCollection<TestingDataSetObject>.
-				View.OnDomainEntriesChanged(PortfolioManagerState, Session.GetTestingDataSetProvider().CreateDataSetQuery((IObjectCollection<TestingDataSetObject>)dataSetHandle, copyObject));
+				View.OnDomainEntriesChanged(PortfolioManagerState, Session.GetTestingDataSetProvider().CreateDataSetQuery(dataSetHandle, copyObject));
                 Session.GetSession().HasChanges();
             }
 		}
