@@ -26,8 +26,7 @@ public sealed class AlertManager : ViewModelBase2
 
     private static ObjectFactory<AlertObject> CreateNewInstance()
     {
-        var returnValue = new ObjectFactory<AlertObject>((unitOfWork, values) => new AlertObject(unitOfWork));
-        return returnValue;
+        return new ObjectFactory<AlertObject>((unitOfWork, values) => new AlertObject(unitOfWork));
     }
 
     private DeferredValue<IObjectCollection<AlertObject>> CreateAlertObjects(IDataSession dataSession)
@@ -57,9 +56,7 @@ public sealed class AlertManager : ViewModelBase2
 
     public IObjectCollection<AlertObject> GetAlertObjects()
     {
-        var value = _alertObjects;
-        var returnValue = value.Value;
-        return returnValue;
+        return _alertObjects.Value;
     }
 
     public ReadOnlyCustomBindingList<AlertObject> ActiveAlertObjects

@@ -18,7 +18,6 @@ public sealed class AlertsPage : AlertEditorBase<PageContext>
 
     private static AlertObject GetAlertObject(IObjectCollection<AlertObject> a)
     {
-        var p = a.GetByKeys<AlertObject>();
-        return p;
+        return a.GetByKeys<AlertObject>();
     }
 }

@@ -133,8 +133,7 @@ public sealed class BrokerageFormulaXml
 
 			// Read after the XmlTextWriter is disposed, so its buffered output has already been
 			// flushed into the StringWriter.
-			string result = stringWriter.ToString();
-			return result;
+			return stringWriter.ToString();
 		}
 	}
 }

@@ -14,15 +14,12 @@ public sealed partial class EditTradeGroupUnionParameterWindow : Views.DialogWin
 	}
 
 	public EditTradeGroupUnionParameterViewModel GetViewModel() {
-		var window = this;
-		var result = window.viewModel;
-		return result;
+		return viewModel;
 	}
 
 	System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
 		get {
-			var dispatcher = Dispatcher;
-			return dispatcher;
+			return Dispatcher;
 		}
 	}
 

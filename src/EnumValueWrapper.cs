@@ -30,8 +30,7 @@ internal sealed partial class EnumValueWrapper : TypedValue
 
     public override object GetValue()
     {
-        var result = this.GetEnumValue();
-        return result;
+        return this.GetEnumValue();
     }
 
     public override void SetValue(object value)

@@ -115,7 +115,6 @@ public static class DecimalExtensions
     /// </summary>
     public static decimal FractionalPart(this decimal value)
     {
-        var result = value - decimal.Truncate(value);
-        return result;
+        return value - decimal.Truncate(value);
     }
 }

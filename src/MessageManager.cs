@@ -104,8 +104,7 @@ public sealed class MessageManager {
 		context.subscriber = subscription;
 		context.message = message;
 		context.owner = this;
-		var result = context.subscriber.GetSynchronizer().TryInvoke(context.DeliverOrQueue);
-		return result;
+		return context.subscriber.GetSynchronizer().TryInvoke(context.DeliverOrQueue);
 	}
 
 	private bool IsDeliverable(MessageKey message, Subscription subscription) {

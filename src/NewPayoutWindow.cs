@@ -16,15 +16,12 @@ public sealed class NewPayoutWindow : Views.ComponentWindowBase, INewPayoutView,
 	}
 
 	public PayoutWindow GetViewModel() {
-		var window = this;
-		var result = window.viewModel;
-		return result;
+		return viewModel;
 	}
 
 	System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
 		get {
-			var dispatcher = Dispatcher;
-			return dispatcher;
+			return Dispatcher;
 		}
 	}
 

@@ -346,7 +346,6 @@ public static class ReflectionExtensions {
         var genericTypes = sourceType.GetGenericArguments();
         // For closed types the generic arguments must be identical and in the same order; variance
         // is not considered.
-        var result = genericBaseTypes.SequenceEqual(genericTypes);
-        return result;
+        return genericBaseTypes.SequenceEqual(genericTypes);
     }
 }

@@ -20,20 +20,17 @@ public sealed class StatusMessage
 
     public static StatusMessage CreateInfo(string message)
     {
-        var messageEvent = new StatusMessage(MessageSeverity.Info, message);
-        return messageEvent;
+        return new StatusMessage(MessageSeverity.Info, message);
     }
 
     public static StatusMessage CreateError(string message)
     {
-        var messageEvent = new StatusMessage(MessageSeverity.Error, message);
-        return messageEvent;
+        return new StatusMessage(MessageSeverity.Error, message);
     }
 
     public static StatusMessage CreateWarning(string message)
     {
-        var messageEvent = new StatusMessage(MessageSeverity.Warning, message);
-        return messageEvent;
+        return new StatusMessage(MessageSeverity.Warning, message);
     }
 
     public string FormattedMessage
@@ -43,8 +40,7 @@ public sealed class StatusMessage
             // Yields "timestamp : message", with the timestamp in the current culture's default
             // DateTime format.
             var message = "{0} : {1}";
-            var result = string.Format(message, GetTimestamp(), Message);
-            return result;
+            return string.Format(message, GetTimestamp(), Message);
         }
     }
 

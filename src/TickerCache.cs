@@ -193,8 +193,7 @@ public sealed class TickerCache : ViewModelBase2
         // The logger is always created read-only.
         bool isReadOnly = true;
         string description = ResourceStrings.Lookup(-467433451);
-        ModelChangeLogger<T> result = new ModelChangeLogger<T>(user, isReadOnly, description, query);
-        return result;
+        return new ModelChangeLogger<T>(user, isReadOnly, description, query);
     }
 
     /// <summary>

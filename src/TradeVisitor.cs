@@ -18,8 +18,7 @@ public sealed class TradeVisitor
 
     public bool TryAddKey(ITradeEntry thisOpentrade)
     {
-        var result = this.tradeValues.Add(thisOpentrade.TradeKey);
-        return result;
+        return this.tradeValues.Add(thisOpentrade.TradeKey);
     }
 
     public void VisitTrade(ITradeEntry thisOpentrade, Action<ITradeEntry> assignQuantity)

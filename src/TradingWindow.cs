@@ -33,24 +33,18 @@ public sealed class TradingWindow : IComparable<TradingWindow> {
     }
 
     public bool HasStart() {
-        var window = this;
-        var result = window.start.HasValue();
-        return result;
+        return start.HasValue();
     }
 
     public bool HasEnd() {
-        var window = this;
-        var result = window.end.HasValue();
-        return result;
+        return end.HasValue();
     }
 
     /// <summary>
     /// Read only after HasStart(), as IsWithin does.
     /// </summary>
     public OrderedEntry Start() {
-        var window = this;
-        var result = window.start.Value;
-        return result;
+        return start.Value;
     }
 
     public void SetStart(OrderedEntry entry) {
@@ -58,9 +52,7 @@ public sealed class TradingWindow : IComparable<TradingWindow> {
     }
 
     public OrderedEntry End() {
-        var window = this;
-        var result = window.end.Value;
-        return result;
+        return end.Value;
     }
 
     public void SetEnd(OrderedEntry entry) {
@@ -120,13 +112,11 @@ public sealed class TradingWindow : IComparable<TradingWindow> {
     }
 
     public bool Contains(OrderedEntry entry) {
-        var result = IsWithin(entry, true);
-        return result;
+        return IsWithin(entry, true);
     }
 
     public bool ContainsExclusive(OrderedEntry entry) {
-        var result = IsWithin(entry, false);
-        return result;
+        return IsWithin(entry, false);
     }
 
     /// <summary>

@@ -46,8 +46,7 @@ internal sealed partial class ValueFunction : FunctionBase, IExpressionCombiner 
     }
 
     public FormulaFunctions Operand() {
-        var result = operand;
-        return result;
+        return operand;
     }
 
     private void SetOperand(FormulaFunctions value) {

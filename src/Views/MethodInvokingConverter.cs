@@ -29,8 +29,7 @@ namespace Views
 
             // Exceptions raised by the method reach the binding wrapped in
             // TargetInvocationException.
-            object ret = mi.Invoke(value, new object[] { });
-            return ret;
+            return mi.Invoke(value, new object[] { });
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -75,8 +75,7 @@ namespace Views {
 
         System.Windows.Threading.Dispatcher IViewHost2.Dispatcher {
             get {
-                System.Windows.Threading.Dispatcher dispatcher = base.Dispatcher;
-                return dispatcher;
+                return base.Dispatcher;
             }
         }
 

@@ -56,8 +56,7 @@ namespace Views
                     return Visibility.Visible;
                 }
 
-                object obj = parameter is bool && (bool)parameter ? Visibility.Collapsed : Visibility.Hidden;
-                return obj;
+                return parameter is bool && (bool)parameter ? Visibility.Collapsed : Visibility.Hidden;
             }
 
             return value;

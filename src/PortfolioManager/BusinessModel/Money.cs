@@ -429,8 +429,7 @@ namespace PortfolioManager.BusinessModel
 
         public override string ToString()
         {
-            var s = Format();
-            return s;
+            return Format();
         }
 
         private string Format()

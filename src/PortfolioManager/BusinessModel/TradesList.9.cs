@@ -210,8 +210,7 @@ namespace PortfolioManager.BusinessModel
         {
             // Divides by every trade in the list, so break-even and losing trades pull the average
             // toward zero. For example, results of 100, 0 and -40 give 60 / 3 = 20.
-            Money result = TotalProfitLoss / Count;
-            return result;
+            return TotalProfitLoss / Count;
         }
 
         private void LinkAverageProfitLoss()
@@ -233,8 +232,7 @@ namespace PortfolioManager.BusinessModel
 
         private Money ComputeAverageProfitLossWithIncome()
         {
-            Money result = TotalProfitLossWithIncome / Count;
-            return result;
+            return TotalProfitLossWithIncome / Count;
         }
 
         private void LinkAverageProfitLossWithIncome()
@@ -257,8 +255,7 @@ namespace PortfolioManager.BusinessModel
         {
             // Averages only over losing trades, not all trades. For example, a TotalLoss of -300
             // across 3 losing trades gives -100, even if the list also holds profitable trades.
-            Money result = TotalLoss / LosingTradesCount;
-            return result;
+            return TotalLoss / LosingTradesCount;
         }
 
         private void LinkAverageLoss()
@@ -288,8 +285,7 @@ namespace PortfolioManager.BusinessModel
         {
             // Divides by the losing-with-income count, which can differ from LosingTradesCount
             // because income can move a trade across zero.
-            Money result = TotalLossWithIncome / LosingWithIncomeTradesCount;
-            return result;
+            return TotalLossWithIncome / LosingWithIncomeTradesCount;
         }
 
         private void LinkAverageLossWithIncome()
@@ -318,8 +314,7 @@ namespace PortfolioManager.BusinessModel
         {
             // Divides by the profitable count only. For example, a TotalProfit of 500 over 2
             // profitable trades gives 250.
-            Money result = TotalProfit / ProfitableTradesCount;
-            return result;
+            return TotalProfit / ProfitableTradesCount;
         }
     }
 }

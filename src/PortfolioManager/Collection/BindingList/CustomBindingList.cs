@@ -716,8 +716,7 @@ namespace PortfolioManager.Collection.BindingList
         private int FindInsertIndex(T item)
         {
             Comparer<T> comparer = Comparer<T>.Create(Comparison);
-            var r = this.BinarySearch(item, comparer);
-            return r;
+            return this.BinarySearch(item, comparer);
         }
 
         [MethodImpl(MethodImplOptions.AggressiveInlining)]
