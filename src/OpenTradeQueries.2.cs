@@ -72,7 +72,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
                                                           &&
                                                           openTrade.CurrentOpenTradeQuantityObject
                                                               .EffectiveDateTime.Date < targetDate &&
-                                                          openTrade.CurrentOpenTradeQuantityObject.SoldStatus == 0); // only unsold
+                                                          openTrade.CurrentOpenTradeQuantityObject.SoldStatus == OpenTradeSoldStatus.None); // only unsold
 
         foreach (var openTradeBaseObject in openTradeObjects)
         {

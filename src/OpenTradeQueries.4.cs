@@ -27,7 +27,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
         var targetTrades = new XPQuery<OpenTradeBaseObject>(userObject.UnitOfWork, flag);
 
         // A trade counts as open only when it is neither pending nor income pending and its
-        // current quantity has SoldStatus 0. GetTickerOpenTrades repeats these tests, so change
+        // current quantity has SoldStatus None. GetTickerOpenTrades repeats these tests, so change
         // both together.
         var tickersWithTradesOpen = targetTrades.Join(
             tickers,
@@ -37,7 +37,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
             opentickers => opentickers.otbo.UserObject == userObject
                            && opentickers.otbo.IsPending == false
                            && opentickers.otbo.IsIncomePending == false
-                           && (int)opentickers.otbo.CurrentOpenTradeQuantityObject.SoldStatus == 0);
+                           && (int)opentickers.otbo.CurrentOpenTradeQuantityObject.SoldStatus == (int)OpenTradeSoldStatus.None);
         // A ticker with several open trades gives one joined row per trade. Distinct leaves each
         // ticker once.
         return tickersWithTradesOpen.Select(opentickers => opentickers.tbo).Distinct();
@@ -55,7 +55,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
         var targetTrades = new XPQuery<OpenTradeBaseObject>(userObject.UnitOfWork, flag);
         return targetTrades.Where(
                 otbo => otbo.UserObject == userObject && otbo.IsPending == false && otbo.IsIncomePending == false
-                        && (int)otbo.CurrentOpenTradeQuantityObject.SoldStatus == 0
+                        && (int)otbo.CurrentOpenTradeQuantityObject.SoldStatus == (int)OpenTradeSoldStatus.None
                         && otbo.TickerBaseObject == tickerBaseObject).Distinct();
     }
 

@@ -99,7 +99,7 @@ public sealed partial class OpenTradeQueries : ViewModelBase2
                             filterExpression = ExpressionExtensions.And(filterExpression1,
                                 m =>
                                     m.TransactionDateTime <= to &&
-                                    ((int)m.CurrentOpenTradeQuantityObject.SoldStatus != 1 ||
+                                    ((int)m.CurrentOpenTradeQuantityObject.SoldStatus != (int)OpenTradeSoldStatus.Sold ||
                                      m.OpenTradeQuantityObjects.Any(q =>
                                          q.CloseTradeQuantityObjects.Any(c =>
                                              c.CloseTradeBaseObject.TransactionDateTime > to))));

@@ -8,17 +8,17 @@ using System.Linq.Expressions;
 public sealed partial class OpenTradeQueries : ViewModelBase2
 {
     /// <summary>
-    /// Appends a condition on the open quantity's TargetType: non-zero when nonZeroTarget is true,
-    /// otherwise exactly zero.
+    /// Appends a condition on the open quantity's TargetType: other than None when nonZeroTarget
+    /// is true, otherwise None.
     /// </summary>
     private static Expression<Func<CloseTradeQuantityObject, bool>> FilterNonZeroTargetType(Expression<Func<CloseTradeQuantityObject, bool>> predicate, bool nonZeroTarget)
     {
         if (nonZeroTarget)
         {
-            return ExpressionExtensions.And(predicate, x => x.OpenTradeQuantityObject.TargetType != 0);
+            return ExpressionExtensions.And(predicate, x => x.OpenTradeQuantityObject.TargetType != InitialStopLossOrTargetType.None);
         }
 
-        return ExpressionExtensions.And(predicate, x => x.OpenTradeQuantityObject.TargetType == 0);
+        return ExpressionExtensions.And(predicate, x => x.OpenTradeQuantityObject.TargetType == InitialStopLossOrTargetType.None);
     }
 
     private static Expression<Func<CloseTradeQuantityObject, bool>> FilterByPositionType(Expression<Func<CloseTradeQuantityObject, bool>> predicate, PositionType positionType)

@@ -14,12 +14,12 @@ public sealed partial class OpenTradeQueries : ViewModelBase2 {
 	/// and Distinct lists a ticker once even when several trades hold it.
 	/// </summary>
 	public static IEnumerable<StockTickerObject> GetOpenTradeTickers(bool inTransaction, UserObject user, DateTime date) => new XPQuery<OpenTradeBaseObject>(user.UnitOfWork, inTransaction).Join(new XPQuery<StockTickerObject>(user.UnitOfWork, inTransaction), otbo => otbo.TickerBaseObject, tbo => tbo, (otbo, tbo) => new { otbo, tbo })
-		.Where(pair => pair.otbo.UserObject == user && !pair.otbo.IsPending && !pair.otbo.IsIncomePending && (pair.otbo.TransactionDateTime.Date < date.Date) && (pair.otbo.CurrentOpenTradeQuantityObject.SoldStatus == 0 || pair.otbo.CurrentOpenTradeQuantityObject.LastSoldDateTime.Value.Date >= date.Date) && (pair.otbo is OpenShareTradeObject || pair.otbo is OpenShareMarginTradeObject))
+		.Where(pair => pair.otbo.UserObject == user && !pair.otbo.IsPending && !pair.otbo.IsIncomePending && (pair.otbo.TransactionDateTime.Date < date.Date) && (pair.otbo.CurrentOpenTradeQuantityObject.SoldStatus == OpenTradeSoldStatus.None || pair.otbo.CurrentOpenTradeQuantityObject.LastSoldDateTime.Value.Date >= date.Date) && (pair.otbo is OpenShareTradeObject || pair.otbo is OpenShareMarginTradeObject))
 		.Select(pair => pair.tbo).Distinct();
 	/// <summary>
 	/// This uses the same open-trade filter restricted to one ticker, and returns the trades
 	/// themselves.
 	/// </summary>
-	public static IEnumerable<OpenTradeBaseObject> GetOpenTradesForTicker(bool inTransaction, UserObject user, TickerBaseObject ticker, DateTime asOfDate, bool flag) => new XPQuery<OpenTradeBaseObject>(user.UnitOfWork, inTransaction).Where(otbo => otbo.UserObject == user && !otbo.IsPending && !otbo.IsIncomePending && (otbo.TransactionDateTime.Date < asOfDate.Date) && (otbo.CurrentOpenTradeQuantityObject.SoldStatus == 0 || otbo.CurrentOpenTradeQuantityObject.LastSoldDateTime.Value.Date >= asOfDate.Date) && (otbo is OpenShareTradeObject || otbo is OpenShareMarginTradeObject) && otbo.TickerBaseObject == ticker);
+	public static IEnumerable<OpenTradeBaseObject> GetOpenTradesForTicker(bool inTransaction, UserObject user, TickerBaseObject ticker, DateTime asOfDate, bool flag) => new XPQuery<OpenTradeBaseObject>(user.UnitOfWork, inTransaction).Where(otbo => otbo.UserObject == user && !otbo.IsPending && !otbo.IsIncomePending && (otbo.TransactionDateTime.Date < asOfDate.Date) && (otbo.CurrentOpenTradeQuantityObject.SoldStatus == OpenTradeSoldStatus.None || otbo.CurrentOpenTradeQuantityObject.LastSoldDateTime.Value.Date >= asOfDate.Date) && (otbo is OpenShareTradeObject || otbo is OpenShareMarginTradeObject) && otbo.TickerBaseObject == ticker);
 	public IEnumerable<TickerBaseObject> GetTickers(bool inTransaction) => GetOpenTradeTickers(inTransaction, user);
 }

@@ -370,14 +370,14 @@ public sealed class TickerCache : ViewModelBase2
 
     /// <summary>
     /// A stock ticker counts only if it has a non-pending share or share-margin trade whose current
-    /// quantity has SoldStatus 0.
+    /// quantity has SoldStatus None.
     /// </summary>
     public static IEnumerable<StockTickerObject> QueryStockTickersWithOpenTrades(UnitOfWork unitOfWork, bool inTransaction)
     {
         var sourceTickerBases = new XPQuery<StockTickerObject>(unitOfWork, inTransaction);
         var queryableLoadedStockTickers = from sto in sourceTickerBases
                                           where sto.MarkedForDeletionRecord == null && sto.OpenTradeBaseObjects
-                                              .Any(tbo => tbo.IsPending == false && (int)tbo.CurrentOpenTradeQuantityObject.SoldStatus == 0 && (tbo is OpenShareTradeObject || tbo is OpenShareMarginTradeObject))
+                                              .Any(tbo => tbo.IsPending == false && (int)tbo.CurrentOpenTradeQuantityObject.SoldStatus == (int)OpenTradeSoldStatus.None && (tbo is OpenShareTradeObject || tbo is OpenShareMarginTradeObject))
                                           select sto;
         return queryableLoadedStockTickers;
     }
