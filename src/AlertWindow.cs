@@ -16,7 +16,7 @@ public sealed class AlertWindow : Views.SharedBaseWindow, PageContext, IViewComp
         return this.alertsPage;
     }
 
-    Dispatcher IView.Dispatcher => ((DispatcherObject)this).Dispatcher;
+    Dispatcher IView.Dispatcher => this.Dispatcher;
 
     /// <summary>
     /// Refresh closes the window rather than redrawing it.

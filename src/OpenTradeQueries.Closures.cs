@@ -76,7 +76,7 @@ public sealed partial class OpenTradeQueries : DataSourceBase
             return query.Where(controlOpenTradeObject
                 => controlOpenTradeObject.UserObject == DataSourceBase.GetObjectInSession(context.Session, User) &&
                    controlOpenTradeObject.IsIncomePending == false &&
-                   (OpenTradeSoldStatus)(controlOpenTradeObject.CurrentOpenTradeQuantityObject).SoldStatus == OpenTradeSoldStatus.None);
+                   controlOpenTradeObject.CurrentOpenTradeQuantityObject.SoldStatus == OpenTradeSoldStatus.None);
         }
     }
 

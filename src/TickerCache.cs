@@ -125,7 +125,7 @@ public sealed class TickerCache : DataSourceBase
         // Every market and symbol pair already loaded goes into this set, so a symbol repeated in
         // the input array, or one already present, creates only one ticker.
         var loadedPair = new HashSet<Tuple<MarketObjectId, string>>();
-        ((Session)tickerCollection.GetSession().CreateUnitOfWork()).PreFetch<TickerBaseObject>(tickerCollection.DatabaseModelObjectCollection, ResourceStrings.Lookup(-467433307));
+        tickerCollection.GetSession().CreateUnitOfWork().PreFetch<TickerBaseObject>(tickerCollection.DatabaseModelObjectCollection, ResourceStrings.Lookup(-467433307));
 
         // Pairs come from the in-memory collection, so they reflect only the tickers its query
         // loaded (those not marked for deletion), not every row in the table.
@@ -193,8 +193,7 @@ public sealed class TickerCache : DataSourceBase
         // The logger is always created read-only.
         bool isReadOnly = true;
         string description = ResourceStrings.Lookup(-467433451);
-        ModelChangeLogger<T> result = new ModelChangeLogger<T>(user, isReadOnly, description, query);
-        return result;
+        return new ModelChangeLogger<T>(user, isReadOnly, description, query);
     }
 
     /// <summary>
@@ -231,7 +230,7 @@ public sealed class TickerCache : DataSourceBase
         deletedTickers.AddDeletedHandler(OnTickerCreated);
         // The collection's own loaded objects are passed to Add to delete each and raise the handler;
         // the Refresh after it reloads from the database.
-        deletedTickers.Add((IEnumerable<TickerBaseObject>)deletedTickers.DatabaseModelObjectCollection);
+        deletedTickers.Add(deletedTickers.DatabaseModelObjectCollection);
         committer.Refresh();
     }
 
@@ -371,14 +370,14 @@ public sealed class TickerCache : DataSourceBase
 
     /// <summary>
     /// A stock ticker counts only if it has a non-pending share or share-margin trade whose current
-    /// quantity has SoldStatus 0.
+    /// quantity has SoldStatus None.
     /// </summary>
     public static IEnumerable<StockTickerObject> QueryStockTickersWithOpenTrades(UnitOfWork unitOfWork, bool inTransaction)
     {
         var sourceTickerBases = new XPQuery<StockTickerObject>(unitOfWork, inTransaction);
         var queryableLoadedStockTickers = from sto in sourceTickerBases
                                           where sto.MarkedForDeletionRecord == null && sto.OpenTradeBaseObjects
-                                              .Any(tbo => tbo.IsPending == false && (int)tbo.CurrentOpenTradeQuantityObject.SoldStatus == 0 && (tbo is OpenShareTradeObject || tbo is OpenShareMarginTradeObject))
+                                              .Any(tbo => tbo.IsPending == false && (int)tbo.CurrentOpenTradeQuantityObject.SoldStatus == (int)OpenTradeSoldStatus.None && (tbo is OpenShareTradeObject || tbo is OpenShareMarginTradeObject))
                                           select sto;
         return queryableLoadedStockTickers;
     }

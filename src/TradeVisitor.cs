@@ -18,8 +18,7 @@ public sealed class TradeVisitor
 
     public bool TryAddKey(ITradeEntry thisOpentrade)
     {
-        var result = this.tradeValues.Add(thisOpentrade.TradeKey);
-        return result;
+        return this.tradeValues.Add(thisOpentrade.TradeKey);
     }
 
     public void VisitTrade(ITradeEntry thisOpentrade, Action<ITradeEntry> assignQuantity)
@@ -42,8 +41,8 @@ public sealed class TradeVisitor
         {
             // Both ends of each link are visited; the side already seen is skipped by the key
             // check.
-            this.VisitTrade((ITradeEntry)closeTradeQuantity.OpenTrade, assignQuantity);
-            this.VisitTrade((ITradeEntry)closeTradeQuantity.ImportCloseTradeBase, assignQuantity);
+            this.VisitTrade(closeTradeQuantity.OpenTrade, assignQuantity);
+            this.VisitTrade(closeTradeQuantity.ImportCloseTradeBase, assignQuantity);
         }
     }
 }
