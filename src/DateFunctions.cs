@@ -29,19 +29,19 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     {
         var functions = new DateFunctions(context);
 
-        functions.pkw(true);
-        functions.pky(context.kzo().fby());
+        functions.SetExtensible(true);
+        functions.SetPrototype(context.kzo().fby());
         // The owner must exist before the next registration and before any ToDateValue call, since
         // both read GetOwner; until here it is null.
         functions.SetOwner(aa.epj(context, functions));
 
-        functions.ply(ResourceStrings.Lookup(-467440394),
+        functions.FastAddProperty(ResourceStrings.Lookup(-467440394),
                       (FormulaValue)7d,
                       false,
                       false,
                       false);
 
-        functions.ply(ResourceStrings.Lookup(-467440455),
+        functions.FastAddProperty(ResourceStrings.Lookup(-467440455),
                       (FormulaValue)(FormulaExpression)functions.GetOwner(),
                       false,
                       false,
@@ -56,21 +56,21 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     /// </summary>
     public void RegisterFunctions()
     {
-        this.ply(ResourceStrings.Lookup(-467442857),
-                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.pku(), this.ParseDate, 1),
+        this.FastAddProperty(ResourceStrings.Lookup(-467442857),
+                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.GetContext(), this.ParseDate, 1),
                  true,
                  false,
                  true);
 
-        this.ply(ResourceStrings.Lookup(-467442845),
-                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.pku(), this.MakeUtcDate, 7),
+        this.FastAddProperty(ResourceStrings.Lookup(-467442845),
+                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.GetContext(), this.MakeUtcDate, 7),
                  true,
                  false,
                  true);
 
         // Current time as whole milliseconds since Epoch, floored.
-        this.ply(ResourceStrings.Lookup(-467442823),
-                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.pku(),
+        this.FastAddProperty(ResourceStrings.Lookup(-467442823),
+                 (FormulaValue)(FormulaExpression)new DelegateFunction(this.GetContext(),
                                                                       (thisValue, arguments) => (FormulaValue)Math.Floor((DateTime.UtcNow - Epoch).TotalMilliseconds),
                                                                       0),
                  true,
@@ -138,24 +138,24 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
 
     public blp ToDateValue(DateTime value)
     {
-        var date = new blp(this.pku());
+        var date = new blp(this.GetContext());
 
-        date.pky(this.GetOwner());
+        date.SetPrototype(this.GetOwner());
         date.qhe(this.ToTimeValue(value));
-        date.pkw(true);
+        date.SetExtensible(true);
 
         return date;
     }
 
     public blp ToDateValue(double value)
     {
-        var date = new blp(this.pku());
+        var date = new blp(this.GetContext());
 
-        date.pky(this.GetOwner());
+        date.SetPrototype(this.GetOwner());
         // The number is only passed through esd; unlike the DateTime overload it gets no local
         // adjustment.
         date.qhe(aa.esd(value));
-        date.pkw(true);
+        date.SetExtensible(true);
 
         return date;
     }

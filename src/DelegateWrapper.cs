@@ -17,7 +17,7 @@ internal sealed class DelegateWrapper : FunctionBase
     public DelegateWrapper(Context context, Delegate function) : base(context, null, null, false)
     {
         wrappedDelegate = function;
-        pky(context.kzo().fby());
+        SetPrototype(context.kzo().fby());
     }
 
     public override FormulaValue Invoke(FormulaValue self, FormulaValue[] arguments)
@@ -45,12 +45,12 @@ internal sealed class DelegateWrapper : FunctionBase
             {
                 try
                 {
-                    values[index] = pku().kzi().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), parameterType, CultureInfo.InvariantCulture);
+                    values[index] = GetContext().kzi().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), parameterType, CultureInfo.InvariantCulture);
                 }
                 catch (InvalidCastException)
                 {
                     string message = string.Format(ResourceStrings.Lookup(-467423201), parameter.Name, parameterType.Name);
-                    throw new ErrorDetailException(pku().lac(), message);
+                    throw new ErrorDetailException(GetContext().lac(), message);
                 }
             }
         }
@@ -90,19 +90,19 @@ internal sealed class DelegateWrapper : FunctionBase
                     }
                     else
                     {
-                        rest.SetValue(pku().kzi().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), elementType, CultureInfo.InvariantCulture), restIndex);
+                        rest.SetValue(GetContext().kzi().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), elementType, CultureInfo.InvariantCulture), restIndex);
                     }
                 }
             }
             catch (InvalidCastException)
             {
                 string message = string.Format(ResourceStrings.Lookup(-467423201), paramArrayParameter.Name, elementType.Name);
-                throw new ErrorDetailException(pku().lac(), message);
+                throw new ErrorDetailException(GetContext().lac(), message);
             }
 
             values[paramArrayIndex] = rest;
         }
 
-        return FormulaValue.Create(pku(), wrappedDelegate.DynamicInvoke(values));
+        return FormulaValue.Create(GetContext(), wrappedDelegate.DynamicInvoke(values));
     }
 }

@@ -10,21 +10,21 @@ internal sealed partial class ExpressionFunction : FormulaExpression
     public static ExpressionFunction Create(Context context)
     {
         ExpressionFunction function = new ExpressionFunction(context);
-        function.pkw(true);
-        function.pky(context.kzn().kkg());
+        function.SetExtensible(true);
+        function.SetPrototype(context.kzn().kkg());
         return function;
     }
 
     public void RegisterFunctions()
     {
         // The final number is the argument count passed in: 2 here and 3 for the next entry.
-        this.ply(".ýű…đ()", new DelegateFunction(this.pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.EvaluateFirst), 2), true, false, true);
-        this.ply(".Ą硺ň()", new DelegateFunction(this.pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.EvaluateConditional), 3), true, false, true);
+        this.FastAddProperty(".ýű…đ()", new DelegateFunction(this.GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.EvaluateFirst), 2), true, false, true);
+        this.FastAddProperty(".Ą硺ň()", new DelegateFunction(this.GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.EvaluateConditional), 3), true, false, true);
     }
 
     public FormulaValue EvaluateFirst(FormulaValue self, FormulaValue[] arguments)
     {
-        bcz evaluator = new bcz(this.pku());
+        bcz evaluator = new bcz(this.GetContext());
         // Only the first argument is used; the second is never read.
         return evaluator.oyi(DecimalConverter2.zkh(ArrayHelper2.fdc(arguments, 0)));
     }
@@ -34,7 +34,7 @@ internal sealed partial class ExpressionFunction : FormulaExpression
         FormulaValue left = ArrayHelper2.fdc(arguments, 0);
         FormulaValue right = ArrayHelper2.fdc(arguments, 1);
         FormulaValue third = ArrayHelper2.fdc(arguments, 2);
-        cxi evaluator = new cxi(this.pku());
+        cxi evaluator = new cxi(this.GetContext());
         // Both checks use reference equality, so only the shared StoreDefaults instance counts,
         // not an equal copy.
         if (ReferenceEquals(left, StoreDefaults.DefaultSortOrder))

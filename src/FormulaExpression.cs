@@ -33,11 +33,6 @@ public class FormulaExpression
     }
 
     /// <summary>
-    /// The runtime's built-ins call GetContext by this name.
-    /// </summary>
-    public Context pku() => GetContext();
-
-    /// <summary>
     /// The prototype: properties this object does not hold are looked up there.
     /// </summary>
     public FormulaExpression GetParent()
@@ -45,14 +40,10 @@ public class FormulaExpression
         return prototype;
     }
 
-    public FormulaExpression pkx() => GetParent();
-
     public void SetPrototype(FormulaExpression value)
     {
         prototype = value;
     }
-
-    public void pky(FormulaExpression value) => SetPrototype(value);
 
     public void SetParent(FormulaExpression value) => SetPrototype(value);
 
@@ -74,8 +65,6 @@ public class FormulaExpression
     {
         extensible = value;
     }
-
-    public void pkw(bool value) => SetExtensible(value);
 
     public void SetIsReadOnly(bool value) => SetExtensible(value);
 
@@ -346,8 +335,6 @@ public class FormulaExpression
         EnsureLoaded();
         properties[name] = new AttributeSet(value, writable, enumerable, configurable);
     }
-
-    public void ply(string name, FormulaValue value, bool writable, bool enumerable, bool configurable) => FastAddProperty(name, value, writable, enumerable, configurable);
 
     public void AddFormulaParameter(string name, FormulaValue value, bool writable, bool enumerable, bool configurable) => FastAddProperty(name, value, writable, enumerable, configurable);
 

@@ -10,20 +10,20 @@ internal sealed partial class FormulaFunctions : FormulaNode
     public static FormulaFunctions Create(Context context, ValueFunction function)
     {
         FormulaFunctions ext = new FormulaFunctions(context);
-        ext.pky(context.kzn().kkg());
+        ext.SetPrototype(context.kzn().kkg());
         ext.vsl((FormulaValue)decimal.Zero);
-        ext.pkw(true);
-        ext.ply(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)function, true, false, true);
+        ext.SetExtensible(true);
+        ext.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)function, true, false, true);
         return ext;
     }
 
     public void RegisterFunctions()
     {
-        ply(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FormatAmount)), true, false, true);
-        ply(ResourceStrings.Lookup(-467440178), (FormulaValue)(FormulaExpression)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>((value, args) =>
+        FastAddProperty(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FormatAmount)), true, false, true);
+        FastAddProperty(ResourceStrings.Lookup(-467440178), (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>((value, args) =>
         {
             if (!value.yot() && !value.ypc<FormulaNode>())
-                throw new ErrorDetailException(pku().lac());
+                throw new ErrorDetailException(GetContext().lac());
 
             decimal amount = DecimalConverter2.zkc(value);
             // Zero gets its own fixed text rather than a formatted number.
@@ -31,13 +31,13 @@ internal sealed partial class FormulaFunctions : FormulaNode
                 return (FormulaValue)ResourceStrings.Lookup(-467442431);
 
             // Negative amounts are negated and formatted with the invariant format after a fixed
-            // prefix, while positive amounts use the culture from pku.
+            // prefix, while positive amounts use the culture from GetContext.
             if (amount < decimal.Zero)
                 return (FormulaValue)(ResourceStrings.Lookup(-467442407) + FormatDecimal(-amount));
 
-            return (FormulaValue)amount.ToString(ResourceStrings.Lookup(-467442415), pku().GetCulture());
+            return (FormulaValue)amount.ToString(ResourceStrings.Lookup(-467442415), GetContext().GetCulture());
         })), true, false, true);
-        ply(ResourceStrings.Lookup(-467442766), (FormulaValue)(FormulaExpression)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(Unwrap)), true, false, true);
+        FastAddProperty(ResourceStrings.Lookup(-467442766), (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(Unwrap)), true, false, true);
     }
 
     /// <summary>
@@ -60,7 +60,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
 
         return value.ypa<FormulaNode>(new Action<FormulaValue>(v =>
         {
-            throw new ErrorDetailException(pku().lac());
+            throw new ErrorDetailException(GetContext().lac());
         })).vsk();
     }
 

@@ -39,7 +39,7 @@ internal abstract class FunctionBase : FormulaExpression, IFunctionInvoker
 	}
 
 	/// <summary>
-	/// Walks from the value's expression along pkx links and reports true if the chain reaches the
+	/// Walks from the value's expression along GetParent links and reports true if the chain reaches the
 	/// resolved target expression.
 	/// </summary>
 	public virtual bool HasLoop(FormulaValue value)
@@ -55,18 +55,18 @@ internal abstract class FunctionBase : FormulaExpression, IFunctionInvoker
 		if (!target.yoq())
 		{
 			string message = string.Format(ResourceStrings.Lookup(-467445071), DecimalConverter2.zkh(target));
-			throw new ErrorDetailException(this.pku().lac(), message);
+			throw new ErrorDetailException(this.GetContext().lac(), message);
 		}
 		FormulaExpression targetExpression = target.yph();
 		if (targetExpression == null)
 		{
-			throw new ErrorDetailException(this.pku().lac());
+			throw new ErrorDetailException(this.GetContext().lac());
 		}
-		// Terminates only when pkx returns null or the target is met; a cyclic chain not
+		// Terminates only when GetParent returns null or the target is met; a cyclic chain not
 		// containing the target never ends.
 		while (true)
 		{
-			current = current.pkx();
+			current = current.GetParent();
 			if (current == null)
 			{
 				break;
@@ -97,7 +97,7 @@ internal abstract class FunctionBase : FormulaExpression, IFunctionInvoker
 		{
 			if (function != null && function.IsVarArgs())
 			{
-				throw new ErrorDetailException(this.pku().lac());
+				throw new ErrorDetailException(this.GetContext().lac());
 			}
 		}
 		return result;

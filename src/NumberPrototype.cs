@@ -11,37 +11,37 @@ internal sealed partial class NumberPrototype : DoubleOps
     public static NumberPrototype Create(Context context, NumberConstructor constructor)
     {
         NumberPrototype prototype = new NumberPrototype(context);
-        prototype.pky(context.kzn().kkg());
+        prototype.SetPrototype(context.kzn().kkg());
         prototype.yob((FormulaValue)0d);
-        prototype.pkw(true);
-        prototype.ply(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)constructor, true, false, true);
+        prototype.SetExtensible(true);
+        prototype.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)constructor, true, false, true);
         return prototype;
     }
 
     public void RegisterMembers()
     {
-        ply(ResourceStrings.Lookup(-467440599),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467440599),
+            (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToStringFunction)), true, false, true);
-        ply(ResourceStrings.Lookup(-467440178),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467440178),
+            (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToLocaleStringFunction)), true, false, true);
-        ply(ResourceStrings.Lookup(-467442766),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467442766),
+            (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ValueOfFunction)), true, false, true);
-        ply(ResourceStrings.Lookup(-467447163),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467447163),
+            (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToFixedFunction), 1), true, false, true);
-        ply(ResourceStrings.Lookup(-467447145),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467447145),
+            (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToExponentialFunction)), true, false, true);
-        ply(ResourceStrings.Lookup(-467447109),
-            (FormulaValue)(FormulaExpression)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467447109),
+            (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>((thisValue, args) =>
                 {
                     if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
                     {
-                        throw new ErrorDetailException(pku().lac());
+                        throw new ErrorDetailException(GetContext().lac());
                     }
 
                     double number = DecimalConverter2.ToDouble(thisValue);
@@ -61,7 +61,7 @@ internal sealed partial class NumberPrototype : DoubleOps
                     // Precision must lie between 1 and 21 inclusive.
                     if (precision < 1d || precision > 21d)
                     {
-                        throw new ErrorDetailException(pku().lad(), ResourceStrings.Lookup(-467447249));
+                        throw new ErrorDetailException(GetContext().lad(), ResourceStrings.Lookup(-467447249));
                     }
 
                     string text = number.ToString(ResourceStrings.Lookup(-467446844), CultureInfo.InvariantCulture);
@@ -81,7 +81,7 @@ internal sealed partial class NumberPrototype : DoubleOps
     {
         if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
         {
-            throw new ErrorDetailException(pku().lac());
+            throw new ErrorDetailException(GetContext().lac());
         }
 
         double number = DecimalConverter2.ToDouble(thisValue);
@@ -112,7 +112,7 @@ internal sealed partial class NumberPrototype : DoubleOps
             return (FormulaValue)ResourceStrings.Lookup(-467447223);
         }
 
-        return (FormulaValue)number.ToString(ResourceStrings.Lookup(-467442415), pku().GetCulture());
+        return (FormulaValue)number.ToString(ResourceStrings.Lookup(-467442415), GetContext().GetCulture());
     }
 
     private FormulaValue ValueOfFunction(FormulaValue thisValue, FormulaValue[] args)
@@ -129,14 +129,14 @@ internal sealed partial class NumberPrototype : DoubleOps
     {
         if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
         {
-            throw new ErrorDetailException(pku().lac());
+            throw new ErrorDetailException(GetContext().lac());
         }
 
         // Digits default to 0 when absent; the allowed range is 0 to 20.
         int digits = (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(args, 0, (FormulaValue)0));
         if (digits < 0 || digits > 20)
         {
-            throw new ErrorDetailException(pku().lad(), ResourceStrings.Lookup(-467447207));
+            throw new ErrorDetailException(GetContext().lad(), ResourceStrings.Lookup(-467447207));
         }
 
         double number = DecimalConverter2.ToDouble(thisValue);
@@ -158,7 +158,7 @@ internal sealed partial class NumberPrototype : DoubleOps
     {
         if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
         {
-            throw new ErrorDetailException(pku().lac());
+            throw new ErrorDetailException(GetContext().lac());
         }
 
         // Digits default to 16. The format places that many zeros between a looked-up prefix and
@@ -166,7 +166,7 @@ internal sealed partial class NumberPrototype : DoubleOps
         int digits = (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(args, 0, (FormulaValue)16));
         if (digits < 0 || digits > 20)
         {
-            throw new ErrorDetailException(pku().lad(), ResourceStrings.Lookup(-467447207));
+            throw new ErrorDetailException(GetContext().lad(), ResourceStrings.Lookup(-467447207));
         }
 
         double number = DecimalConverter2.ToDouble(thisValue);
@@ -188,7 +188,7 @@ internal sealed partial class NumberPrototype : DoubleOps
             : (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(args, 0));
         if (radix < 2 || radix > 36)
         {
-            throw new ErrorDetailException(pku().lad(), ResourceStrings.Lookup(-467446830));
+            throw new ErrorDetailException(GetContext().lad(), ResourceStrings.Lookup(-467446830));
         }
 
         if (double.IsNaN(number))
@@ -358,6 +358,6 @@ internal sealed partial class NumberPrototype : DoubleOps
 
     private void ThrowNotNumber(FormulaValue value)
     {
-        throw new ErrorDetailException(pku().lac());
+        throw new ErrorDetailException(GetContext().lac());
     }
 }
