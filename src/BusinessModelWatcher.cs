@@ -320,7 +320,7 @@ internal sealed class BusinessModelWatcher
 
             if (!dic.ContainsKey(valueName))
             {
-                scope.vsq().__neecbaeb40bf7c07175e19220(valueName, false).ypa<IFunctionInvoker>(value => dic.Add(valueName, value));
+                scope.vsq().__neecbaeb40bf7c07175e19220(valueName, false).TryCast<IFunctionInvoker>(value => dic.Add(valueName, value));
             }
         }
     }

@@ -105,10 +105,10 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         {
             var first = ArrayHelper2.fdc(arguments, 0);
 
-            // A value that is already a blp is returned through its yph rather than rebuilt.
-            if (first.ypc<blp>())
+            // A value that is already a blp is returned through its AsExtended rather than rebuilt.
+            if (first.Is<blp>())
             {
-                return first.yph();
+                return first.AsExtended();
             }
 
             var primitive = DecimalConverter2.Coerce(first, ConvertOption.None);
@@ -118,7 +118,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
             if (primitive.IsString())
             {
                 double parsed = this.ParseDate(StoreDefaults.DefaultSortOrder,
-                                               ArrayHelper2.fdb(new FormulaValue[] { primitive })).ypf();
+                                               ArrayHelper2.fdb(new FormulaValue[] { primitive })).GetDouble();
 
                 return this.ToDateValue(parsed);
             }

@@ -22,7 +22,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
         FastAddProperty(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FormatAmount)), true, false, true);
         FastAddProperty(ResourceStrings.Lookup(-467440178), (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>((value, args) =>
         {
-            if (!value.yot() && !value.ypc<FormulaNode>())
+            if (!value.IsDecimal() && !value.Is<FormulaNode>())
                 throw new ErrorDetailException(GetContext().lac());
 
             decimal amount = DecimalConverter2.zkc(value);
@@ -46,19 +46,19 @@ internal sealed partial class FormulaFunctions : FormulaNode
     /// </summary>
     private FormulaValue FormatAmount(FormulaValue value, FormulaValue[] args)
     {
-        return (FormulaValue)FormatDecimal(Unwrap(value, ArrayHelper2.fda).ypg());
+        return (FormulaValue)FormatDecimal(Unwrap(value, ArrayHelper2.fda).GetDecimal());
     }
 
     /// <summary>
-    /// Passes through a value that passes the yot check; anything else is run through ypa with a
+    /// Passes through a value that passes the IsDecimal check; anything else is run through TryCast with a
     /// callback that throws, so an unusable value ends in ErrorDetailException.
     /// </summary>
     private FormulaValue Unwrap(FormulaValue value, FormulaValue[] args)
     {
-        if (value.yot())
+        if (value.IsDecimal())
             return value;
 
-        return value.ypa<FormulaNode>(new Action<FormulaValue>(v =>
+        return value.TryCast<FormulaNode>(new Action<FormulaValue>(v =>
         {
             throw new ErrorDetailException(GetContext().lac());
         })).vsk();

@@ -437,24 +437,4 @@ public sealed class FormulaValue
     public T Cast<T>(Action<FormulaValue> fail) where T : class => TryCast<T>(fail);
 
     public T CastOrFail<T>(Action<FormulaValue> fail) where T : class => TryCast<T>(fail);
-
-    // The same readings under the names the number, decimal and function built-ins call them.
-
-    public bool yos() => IsDouble();
-
-    public bool yot() => IsDecimal();
-
-    public bool yoq() => IsExtended();
-
-    public FormulaExpression yph() => AsExtended();
-
-    public double ypf() => GetDouble();
-
-    public decimal ypg() => GetDecimal();
-
-    public bool ypc<T>() where T : class => Is<T>();
-
-    public T ypa<T>(Action<FormulaValue> fail) where T : class => TryCast<T>(fail);
-
-    public T ypb<T>() where T : class => TryCast<T>();
 }

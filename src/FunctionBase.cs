@@ -44,20 +44,20 @@ internal abstract class FunctionBase : FormulaExpression, IFunctionInvoker
 	/// </summary>
 	public virtual bool HasLoop(FormulaValue value)
 	{
-		FormulaExpression current = value.ypb<FormulaExpression>();
+		FormulaExpression current = value.TryCast<FormulaExpression>();
 		if (current == null)
 		{
 			return false;
 		}
 		FormulaValue target = this.ResolveName(ResourceStrings.Lookup(-467440455));
-		// The resolved target must satisfy yoq; otherwise the error message includes its converted
+		// The resolved target must satisfy IsExtended; otherwise the error message includes its converted
 		// value.
-		if (!target.yoq())
+		if (!target.IsExtended())
 		{
 			string message = string.Format(ResourceStrings.Lookup(-467445071), DecimalConverter2.zkh(target));
 			throw new ErrorDetailException(this.GetContext().lac(), message);
 		}
-		FormulaExpression targetExpression = target.yph();
+		FormulaExpression targetExpression = target.AsExtended();
 		if (targetExpression == null)
 		{
 			throw new ErrorDetailException(this.GetContext().lac());
@@ -91,7 +91,7 @@ internal abstract class FunctionBase : FormulaExpression, IFunctionInvoker
 	public override FormulaValue ResolveName(string name)
 	{
 		FormulaValue result = base.ResolveName(name);
-		FunctionBase function = result.ypb<FunctionBase>();
+		FunctionBase function = result.TryCast<FunctionBase>();
 		// For this one name, a var-args function result is rejected with an error.
 		if (name == ResourceStrings.Lookup(-467440484))
 		{

@@ -39,7 +39,7 @@ internal sealed partial class NumberPrototype : DoubleOps
             (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>((thisValue, args) =>
                 {
-                    if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
+                    if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
                     {
                         throw new ErrorDetailException(GetContext().lac());
                     }
@@ -79,7 +79,7 @@ internal sealed partial class NumberPrototype : DoubleOps
 
     private FormulaValue ToLocaleStringFunction(FormulaValue thisValue, FormulaValue[] args)
     {
-        if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
+        if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
         {
             throw new ErrorDetailException(GetContext().lac());
         }
@@ -117,17 +117,17 @@ internal sealed partial class NumberPrototype : DoubleOps
 
     private FormulaValue ValueOfFunction(FormulaValue thisValue, FormulaValue[] args)
     {
-        if (thisValue.yos())
+        if (thisValue.IsDouble())
         {
             return thisValue;
         }
 
-        return thisValue.ypa<DoubleOps>(new Action<FormulaValue>(ThrowNotNumber)).yoa();
+        return thisValue.TryCast<DoubleOps>(new Action<FormulaValue>(ThrowNotNumber)).yoa();
     }
 
     private FormulaValue ToFixedFunction(FormulaValue thisValue, FormulaValue[] args)
     {
-        if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
+        if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
         {
             throw new ErrorDetailException(GetContext().lac());
         }
@@ -156,7 +156,7 @@ internal sealed partial class NumberPrototype : DoubleOps
 
     private FormulaValue ToExponentialFunction(FormulaValue thisValue, FormulaValue[] args)
     {
-        if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
+        if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
         {
             throw new ErrorDetailException(GetContext().lac());
         }
@@ -181,7 +181,7 @@ internal sealed partial class NumberPrototype : DoubleOps
 
     private FormulaValue ToStringFunction(FormulaValue thisValue, FormulaValue[] args)
     {
-        double number = ValueOfFunction(thisValue, ArrayHelper2.fda).ypf();
+        double number = ValueOfFunction(thisValue, ArrayHelper2.fda).GetDouble();
         // Radix defaults to 10 when the argument is absent, and must be between 2 and 36.
         int radix = ReferenceEquals(ArrayHelper2.fdc(args, 0), FormulaValue.Undefined)
             ? 10
