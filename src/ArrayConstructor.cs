@@ -42,7 +42,7 @@ internal sealed class ArrayConstructor : FunctionBase, IExpressionCombiner
             var length = DecimalConverter2.ToUInt32(arguments[0]);
             if (length != arguments[0].ToNumber())
             {
-                throw new ErrorDetailException(GetContext().lad());
+                throw new ErrorDetailException(GetContext().GetRangeError());
             }
             array.SetValue(ResourceStrings.Lookup(-467440394), (decimal)length, true);
             return array;

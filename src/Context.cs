@@ -103,8 +103,6 @@ public sealed class Context
 
     internal ObjectConstructor GetObjectConstructor() => objectConstructor;
 
-    internal ObjectConstructor kzn() => objectConstructor;
-
     internal ObjectConstructor GetObjectFactory() => objectConstructor;
 
     internal ObjectConstructor GetRuntime() => objectConstructor;
@@ -112,8 +110,6 @@ public sealed class Context
     internal ObjectConstructor GetDefaultNode() => objectConstructor;
 
     internal FunctionConstructor GetFunctionConstructor() => functionConstructor;
-
-    internal FunctionConstructor kzo() => functionConstructor;
 
     internal FunctionConstructor GetObjectFunction() => functionConstructor;
 
@@ -139,17 +135,13 @@ public sealed class Context
 
     internal DataFeedNode GetTypeError() => typeError;
 
-    internal DataFeedNode lac() => typeError;
-
     internal DataFeedNode GetLastError() => typeError;
 
-    internal DataFeedNode lad() => rangeError;
+    internal DataFeedNode GetRangeError() => rangeError;
 
-    internal DataFeedNode lae() => referenceError;
+    internal DataFeedNode GetReferenceError() => referenceError;
 
     internal IFormatConverter GetTypeConverter() => typeConverter;
-
-    internal IFormatConverter kzi() => typeConverter;
 
     /// <summary>
     /// The culture numbers are shown in for the user (toLocaleString).

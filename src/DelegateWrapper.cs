@@ -17,7 +17,7 @@ internal sealed class DelegateWrapper : FunctionBase
     public DelegateWrapper(Context context, Delegate function) : base(context, null, null, false)
     {
         wrappedDelegate = function;
-        SetPrototype(context.kzo().fby());
+        SetPrototype(context.GetFunctionConstructor().fby());
     }
 
     public override FormulaValue Invoke(FormulaValue self, FormulaValue[] arguments)
@@ -45,12 +45,12 @@ internal sealed class DelegateWrapper : FunctionBase
             {
                 try
                 {
-                    values[index] = GetContext().kzi().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), parameterType, CultureInfo.InvariantCulture);
+                    values[index] = GetContext().GetTypeConverter().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), parameterType, CultureInfo.InvariantCulture);
                 }
                 catch (InvalidCastException)
                 {
                     string message = string.Format(ResourceStrings.Lookup(-467423201), parameter.Name, parameterType.Name);
-                    throw new ErrorDetailException(GetContext().lac(), message);
+                    throw new ErrorDetailException(GetContext().GetTypeError(), message);
                 }
             }
         }
@@ -90,14 +90,14 @@ internal sealed class DelegateWrapper : FunctionBase
                     }
                     else
                     {
-                        rest.SetValue(GetContext().kzi().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), elementType, CultureInfo.InvariantCulture), restIndex);
+                        rest.SetValue(GetContext().GetTypeConverter().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), elementType, CultureInfo.InvariantCulture), restIndex);
                     }
                 }
             }
             catch (InvalidCastException)
             {
                 string message = string.Format(ResourceStrings.Lookup(-467423201), paramArrayParameter.Name, elementType.Name);
-                throw new ErrorDetailException(GetContext().lac(), message);
+                throw new ErrorDetailException(GetContext().GetTypeError(), message);
             }
 
             values[paramArrayIndex] = rest;

@@ -10,7 +10,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
     public static FormulaFunctions Create(Context context, ValueFunction function)
     {
         FormulaFunctions ext = new FormulaFunctions(context);
-        ext.SetPrototype(context.kzn().kkg());
+        ext.SetPrototype(context.GetObjectConstructor().kkg());
         ext.vsl((FormulaValue)decimal.Zero);
         ext.SetExtensible(true);
         ext.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)function, true, false, true);
@@ -23,7 +23,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
         FastAddProperty(ResourceStrings.Lookup(-467440178), (FormulaValue)(FormulaExpression)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>((value, args) =>
         {
             if (!value.IsDecimal() && !value.Is<FormulaNode>())
-                throw new ErrorDetailException(GetContext().lac());
+                throw new ErrorDetailException(GetContext().GetTypeError());
 
             decimal amount = DecimalConverter2.zkc(value);
             // Zero gets its own fixed text rather than a formatted number.
@@ -60,7 +60,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
 
         return value.TryCast<FormulaNode>(new Action<FormulaValue>(v =>
         {
-            throw new ErrorDetailException(GetContext().lac());
+            throw new ErrorDetailException(GetContext().GetTypeError());
         })).vsk();
     }
 

@@ -55,12 +55,12 @@ internal abstract class FunctionBase : FormulaExpression, IFunctionInvoker
 		if (!target.IsExtended())
 		{
 			string message = string.Format(ResourceStrings.Lookup(-467445071), DecimalConverter2.zkh(target));
-			throw new ErrorDetailException(this.GetContext().lac(), message);
+			throw new ErrorDetailException(this.GetContext().GetTypeError(), message);
 		}
 		FormulaExpression targetExpression = target.AsExtended();
 		if (targetExpression == null)
 		{
-			throw new ErrorDetailException(this.GetContext().lac());
+			throw new ErrorDetailException(this.GetContext().GetTypeError());
 		}
 		// Terminates only when GetParent returns null or the target is met; a cyclic chain not
 		// containing the target never ends.
@@ -97,7 +97,7 @@ internal abstract class FunctionBase : FormulaExpression, IFunctionInvoker
 		{
 			if (function != null && function.IsVarArgs())
 			{
-				throw new ErrorDetailException(this.GetContext().lac());
+				throw new ErrorDetailException(this.GetContext().GetTypeError());
 			}
 		}
 		return result;

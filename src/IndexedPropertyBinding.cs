@@ -30,7 +30,7 @@ internal sealed class IndexedPropertyBinding : AttributeSet, IChangeNotifier {
 	{
 		this.modelObjectType = modelObjectType;
 		context = validator;
-		IFormatConverter formatConverter = validator.kzi();
+		IFormatConverter formatConverter = validator.GetTypeConverter();
 		// Picks the first indexer whose parameter type accepts the property name under the
 		// invariant culture; the order of that choice follows GetProperties.
 		foreach (PropertyInfo item in Enumerable.Where(modelObjectType.GetProperties(BindingFlags.Instance | BindingFlags.Public), (PropertyInfo _) => _.GetIndexParameters().Length == 1))

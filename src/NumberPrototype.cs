@@ -11,7 +11,7 @@ internal sealed partial class NumberPrototype : DoubleOps
     public static NumberPrototype Create(Context context, NumberConstructor constructor)
     {
         NumberPrototype prototype = new NumberPrototype(context);
-        prototype.SetPrototype(context.kzn().kkg());
+        prototype.SetPrototype(context.GetObjectConstructor().kkg());
         prototype.yob((FormulaValue)0d);
         prototype.SetExtensible(true);
         prototype.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)constructor, true, false, true);
@@ -41,7 +41,7 @@ internal sealed partial class NumberPrototype : DoubleOps
                 {
                     if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
                     {
-                        throw new ErrorDetailException(GetContext().lac());
+                        throw new ErrorDetailException(GetContext().GetTypeError());
                     }
 
                     double number = DecimalConverter2.ToDouble(thisValue);
@@ -61,7 +61,7 @@ internal sealed partial class NumberPrototype : DoubleOps
                     // Precision must lie between 1 and 21 inclusive.
                     if (precision < 1d || precision > 21d)
                     {
-                        throw new ErrorDetailException(GetContext().lad(), ResourceStrings.Lookup(-467447249));
+                        throw new ErrorDetailException(GetContext().GetRangeError(), ResourceStrings.Lookup(-467447249));
                     }
 
                     string text = number.ToString(ResourceStrings.Lookup(-467446844), CultureInfo.InvariantCulture);
@@ -81,7 +81,7 @@ internal sealed partial class NumberPrototype : DoubleOps
     {
         if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
         {
-            throw new ErrorDetailException(GetContext().lac());
+            throw new ErrorDetailException(GetContext().GetTypeError());
         }
 
         double number = DecimalConverter2.ToDouble(thisValue);
@@ -129,14 +129,14 @@ internal sealed partial class NumberPrototype : DoubleOps
     {
         if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
         {
-            throw new ErrorDetailException(GetContext().lac());
+            throw new ErrorDetailException(GetContext().GetTypeError());
         }
 
         // Digits default to 0 when absent; the allowed range is 0 to 20.
         int digits = (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(args, 0, (FormulaValue)0));
         if (digits < 0 || digits > 20)
         {
-            throw new ErrorDetailException(GetContext().lad(), ResourceStrings.Lookup(-467447207));
+            throw new ErrorDetailException(GetContext().GetRangeError(), ResourceStrings.Lookup(-467447207));
         }
 
         double number = DecimalConverter2.ToDouble(thisValue);
@@ -158,7 +158,7 @@ internal sealed partial class NumberPrototype : DoubleOps
     {
         if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
         {
-            throw new ErrorDetailException(GetContext().lac());
+            throw new ErrorDetailException(GetContext().GetTypeError());
         }
 
         // Digits default to 16. The format places that many zeros between a looked-up prefix and
@@ -166,7 +166,7 @@ internal sealed partial class NumberPrototype : DoubleOps
         int digits = (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(args, 0, (FormulaValue)16));
         if (digits < 0 || digits > 20)
         {
-            throw new ErrorDetailException(GetContext().lad(), ResourceStrings.Lookup(-467447207));
+            throw new ErrorDetailException(GetContext().GetRangeError(), ResourceStrings.Lookup(-467447207));
         }
 
         double number = DecimalConverter2.ToDouble(thisValue);
@@ -188,7 +188,7 @@ internal sealed partial class NumberPrototype : DoubleOps
             : (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(args, 0));
         if (radix < 2 || radix > 36)
         {
-            throw new ErrorDetailException(GetContext().lad(), ResourceStrings.Lookup(-467446830));
+            throw new ErrorDetailException(GetContext().GetRangeError(), ResourceStrings.Lookup(-467446830));
         }
 
         if (double.IsNaN(number))
@@ -358,6 +358,6 @@ internal sealed partial class NumberPrototype : DoubleOps
 
     private void ThrowNotNumber(FormulaValue value)
     {
-        throw new ErrorDetailException(GetContext().lac());
+        throw new ErrorDetailException(GetContext().GetTypeError());
     }
 }

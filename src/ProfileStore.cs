@@ -46,7 +46,7 @@ internal sealed class ProfileStore : SettingsStoreBase
 
         if (throwIfMissing)
         {
-            throw new ErrorDetailException(GetContext().lae());
+            throw new ErrorDetailException(GetContext().GetReferenceError());
         }
 
         return StoreDefaults.DefaultSortOrder;

@@ -55,7 +55,7 @@ internal sealed class SettingsStore : SettingsStoreBase
 
         if (throwOnError)
         {
-            throw new ErrorDetailException(this.GetContext().lac(), ResourceStrings.Lookup(-467422538));
+            throw new ErrorDetailException(this.GetContext().GetTypeError(), ResourceStrings.Lookup(-467422538));
         }
     }
 
@@ -68,7 +68,7 @@ internal sealed class SettingsStore : SettingsStoreBase
         {
             if (throwOnError)
             {
-                throw new ErrorDetailException(this.GetContext().lae(), ResourceStrings.Lookup(-467422600));
+                throw new ErrorDetailException(this.GetContext().GetReferenceError(), ResourceStrings.Lookup(-467422600));
             }
 
             return StoreDefaults.DefaultSortOrder;
