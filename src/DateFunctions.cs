@@ -30,7 +30,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         var functions = new DateFunctions(context);
 
         functions.SetExtensible(true);
-        functions.SetPrototype(context.GetFunctionConstructor().fby());
+        functions.SetPrototype(context.GetFunctionConstructor().GetPrototypeObject());
         // The owner must exist before the next registration and before any ToDateValue call, since
         // both read GetOwner; until here it is null.
         functions.SetOwner(aa.epj(context, functions));

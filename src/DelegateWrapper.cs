@@ -17,7 +17,7 @@ internal sealed class DelegateWrapper : FunctionBase
     public DelegateWrapper(Context context, Delegate function) : base(context, null, null, false)
     {
         wrappedDelegate = function;
-        SetPrototype(context.GetFunctionConstructor().fby());
+        SetPrototype(context.GetFunctionConstructor().GetPrototypeObject());
     }
 
     public override FormulaValue Invoke(FormulaValue self, FormulaValue[] arguments)

@@ -11,7 +11,7 @@ internal sealed partial class ExpressionFunction : FormulaExpression
     {
         ExpressionFunction function = new ExpressionFunction(context);
         function.SetExtensible(true);
-        function.SetPrototype(context.GetObjectConstructor().kkg());
+        function.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
         return function;
     }
 

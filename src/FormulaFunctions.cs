@@ -10,7 +10,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
     public static FormulaFunctions Create(Context context, ValueFunction function)
     {
         FormulaFunctions ext = new FormulaFunctions(context);
-        ext.SetPrototype(context.GetObjectConstructor().kkg());
+        ext.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
         ext.vsl((FormulaValue)decimal.Zero);
         ext.SetExtensible(true);
         ext.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)function, true, false, true);

@@ -28,8 +28,6 @@ internal sealed class FunctionConstructor : FunctionBase, IExpressionCombiner
 
     public FormulaExpression GetPrototypeObject() => prototypeObject;
 
-    public FormulaExpression fby() => prototypeObject;
-
     public FormulaExpression GetPrototype() => prototypeObject;
 
     public FormulaExpression GetDefaultSource() => prototypeObject;

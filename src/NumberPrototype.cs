@@ -11,7 +11,7 @@ internal sealed partial class NumberPrototype : DoubleOps
     public static NumberPrototype Create(Context context, NumberConstructor constructor)
     {
         NumberPrototype prototype = new NumberPrototype(context);
-        prototype.SetPrototype(context.GetObjectConstructor().kkg());
+        prototype.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
         prototype.yob((FormulaValue)0d);
         prototype.SetExtensible(true);
         prototype.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)constructor, true, false, true);

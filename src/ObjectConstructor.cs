@@ -43,8 +43,6 @@ internal sealed class ObjectConstructor : FunctionBase, IExpressionCombiner
 
     public FormulaExpression GetPrototypeObject() => prototypeObject;
 
-    public FormulaExpression kkg() => prototypeObject;
-
     public FormulaExpression GetPrototype() => prototypeObject;
 
     public FormulaExpression GetGlobalScope() => prototypeObject;
