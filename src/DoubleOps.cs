@@ -25,12 +25,12 @@ internal class DoubleOps : FormulaExpression, IExpressionSource
     /// <summary>
     /// The number held; undefined until one is set.
     /// </summary>
-    public FormulaValue yoa()
+    public FormulaValue GetPrimitiveValue()
     {
         return primitiveValue;
     }
 
-    public void yob(FormulaValue value)
+    public void SetPrimitiveValue(FormulaValue value)
     {
         primitiveValue = value;
     }

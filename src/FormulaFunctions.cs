@@ -11,7 +11,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
     {
         FormulaFunctions ext = new FormulaFunctions(context);
         ext.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
-        ext.vsl((FormulaValue)decimal.Zero);
+        ext.SetValue((FormulaValue)decimal.Zero);
         ext.SetExtensible(true);
         ext.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)function, true, false, true);
         return ext;
@@ -61,7 +61,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
         return value.TryCast<FormulaNode>(new Action<FormulaValue>(v =>
         {
             throw new ErrorDetailException(GetContext().GetTypeError());
-        })).vsk();
+        })).GetPrimitiveValue();
     }
 
     /// <summary>

@@ -16,14 +16,12 @@ internal class FormulaNode : FormulaExpression, IExpressionSource
         return "Decimal";
     }
 
-    public FormulaValue vsk() => primitiveValue;
+    public FormulaValue GetPrimitiveValue() => primitiveValue;
 
     public void SetValue(FormulaValue value)
     {
         primitiveValue = value;
     }
-
-    public void vsl(FormulaValue value) => SetValue(value);
 
     ExpressionDefinition IExpressionSource.GetDefinition() => ExpressionDefinition.Decimal;
 

@@ -39,7 +39,7 @@ internal sealed class NumberConstructor : FunctionBase, IExpressionCombiner
     {
         var number = new DoubleOps(GetContext());
         number.SetPrototype(prototypeObject);
-        number.yob(value);
+        number.SetPrimitiveValue(value);
         number.SetExtensible(true);
         return number;
     }

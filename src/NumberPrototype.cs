@@ -12,7 +12,7 @@ internal sealed partial class NumberPrototype : DoubleOps
     {
         NumberPrototype prototype = new NumberPrototype(context);
         prototype.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
-        prototype.yob((FormulaValue)0d);
+        prototype.SetPrimitiveValue((FormulaValue)0d);
         prototype.SetExtensible(true);
         prototype.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)constructor, true, false, true);
         return prototype;
@@ -122,7 +122,7 @@ internal sealed partial class NumberPrototype : DoubleOps
             return thisValue;
         }
 
-        return thisValue.TryCast<DoubleOps>(new Action<FormulaValue>(ThrowNotNumber)).yoa();
+        return thisValue.TryCast<DoubleOps>(new Action<FormulaValue>(ThrowNotNumber)).GetPrimitiveValue();
     }
 
     private FormulaValue ToFixedFunction(FormulaValue thisValue, FormulaValue[] args)
