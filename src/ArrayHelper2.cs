@@ -11,12 +11,10 @@ internal static class ArrayHelper2
 
     public static readonly FormulaValue[] EmptyValues = Empty;
 
-    public static readonly FormulaValue[] fda = Empty;
-
     /// <summary>
     /// The given values as an argument list.
     /// </summary>
-    public static FormulaValue[] fdb(params FormulaValue[] values)
+    public static FormulaValue[] ArgumentList(params FormulaValue[] values)
     {
         return values;
     }
@@ -24,36 +22,31 @@ internal static class ArrayHelper2
     /// <summary>
     /// The argument at the index; undefined when the list is shorter.
     /// </summary>
-    public static FormulaValue fdc(FormulaValue[] arguments, int index)
+    public static FormulaValue GetItem(FormulaValue[] arguments, int index)
     {
-        return fdc(arguments, index, FormulaValue.Undefined);
+        return GetItem(arguments, index, FormulaValue.Undefined);
     }
 
     /// <summary>
     /// The argument at the index; the default value when the list is shorter.
     /// </summary>
-    public static FormulaValue fdc(FormulaValue[] arguments, int index, FormulaValue defaultValue)
+    public static FormulaValue GetItem(FormulaValue[] arguments, int index, FormulaValue defaultValue)
     {
         return index < arguments.Length ? arguments[index] : defaultValue;
     }
 
     public static FormulaValue At(FormulaValue[] arguments, int index)
     {
-        return fdc(arguments, index);
+        return GetItem(arguments, index);
     }
 
     public static FormulaValue GetAt(FormulaValue[] arguments, int index)
     {
-        return fdc(arguments, index);
+        return GetItem(arguments, index);
     }
 
     public static FormulaValue GetElement(FormulaValue[] arguments, int index)
     {
-        return fdc(arguments, index);
-    }
-
-    public static FormulaValue GetItem(FormulaValue[] arguments, int index)
-    {
-        return fdc(arguments, index);
+        return GetItem(arguments, index);
     }
 }

@@ -85,9 +85,9 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     public override FormulaValue Invoke(FormulaValue thisValue,
                                         FormulaValue[] arguments)
     {
-        var now = (FormulaValue)this.Create(ArrayHelper2.fda);
+        var now = (FormulaValue)this.Create(ArrayHelper2.Empty);
 
-        return this.GetOwner().epm(now, ArrayHelper2.fda);
+        return this.GetOwner().epm(now, ArrayHelper2.Empty);
     }
 
     /// <summary>
@@ -103,7 +103,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
 
         if (arguments.Length == 1)
         {
-            var first = ArrayHelper2.fdc(arguments, 0);
+            var first = ArrayHelper2.GetItem(arguments, 0);
 
             // A value that is already a blp is returned through its AsExtended rather than rebuilt.
             if (first.Is<blp>())
@@ -118,7 +118,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
             if (primitive.IsString())
             {
                 double parsed = this.ParseDate(StoreDefaults.DefaultSortOrder,
-                                               ArrayHelper2.fdb(new FormulaValue[] { primitive })).GetDouble();
+                                               ArrayHelper2.ArgumentList(new FormulaValue[] { primitive })).GetDouble();
 
                 return this.ToDateValue(parsed);
             }
@@ -176,7 +176,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     private FormulaValue ParseDate(FormulaValue thisValue,
                                    FormulaValue[] arguments)
     {
-        string text = DecimalConverter2.ToText(ArrayHelper2.fdc(arguments, 0));
+        string text = DecimalConverter2.ToText(ArrayHelper2.GetItem(arguments, 0));
 
         DateTime parsed;
 
@@ -261,7 +261,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         // the whole result NaN before any field is read.
         for (int index = 0; index < arguments.Length; index++)
         {
-            double number = DecimalConverter2.ToDouble(ArrayHelper2.fdc(arguments, index));
+            double number = DecimalConverter2.ToDouble(ArrayHelper2.GetItem(arguments, index));
 
             if (double.IsNaN(number) || number > int.MaxValue || number < int.MinValue)
             {
@@ -269,15 +269,15 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
             }
         }
 
-        double year = DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 0));
-        double month = DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 1));
+        double year = DecimalConverter2.ToWholeDouble(ArrayHelper2.GetItem(arguments, 0));
+        double month = DecimalConverter2.ToWholeDouble(ArrayHelper2.GetItem(arguments, 1));
         // Missing trailing parts default to day 1 and zero time, so two arguments, year and month,
         // are enough.
-        double day = arguments.Length > 2 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 2)) : 1d;
-        double hours = arguments.Length > 3 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 3)) : 0d;
-        double minutes = arguments.Length > 4 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 4)) : 0d;
-        double seconds = arguments.Length > 5 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 5)) : 0d;
-        double milliseconds = arguments.Length > 6 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(arguments, 6)) : 0d;
+        double day = arguments.Length > 2 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.GetItem(arguments, 2)) : 1d;
+        double hours = arguments.Length > 3 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.GetItem(arguments, 3)) : 0d;
+        double minutes = arguments.Length > 4 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.GetItem(arguments, 4)) : 0d;
+        double seconds = arguments.Length > 5 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.GetItem(arguments, 5)) : 0d;
+        double milliseconds = arguments.Length > 6 ? DecimalConverter2.ToWholeDouble(ArrayHelper2.GetItem(arguments, 6)) : 0d;
 
         // Years 0 to 99 are read as 1900 to 1999: 95 becomes 1995, while 100 stays 100.
         if (year >= 0d && year <= 99d)

@@ -39,13 +39,13 @@ internal sealed class DelegateWrapper : FunctionBase
             // invariant culture.
             if (parameterType == typeof(FormulaValue))
             {
-                values[index] = ArrayHelper2.fdc(arguments, index);
+                values[index] = ArrayHelper2.GetItem(arguments, index);
             }
             else
             {
                 try
                 {
-                    values[index] = GetContext().GetTypeConverter().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), parameterType, CultureInfo.InvariantCulture);
+                    values[index] = GetContext().GetTypeConverter().Convert(ArrayHelper2.GetItem(arguments, index).ToObject(), parameterType, CultureInfo.InvariantCulture);
                 }
                 catch (InvalidCastException)
                 {
@@ -86,11 +86,11 @@ internal sealed class DelegateWrapper : FunctionBase
                     int restIndex = index - paramArrayIndex;
                     if (elementType == typeof(FormulaValue))
                     {
-                        rest.SetValue(ArrayHelper2.fdc(arguments, index), restIndex);
+                        rest.SetValue(ArrayHelper2.GetItem(arguments, index), restIndex);
                     }
                     else
                     {
-                        rest.SetValue(GetContext().GetTypeConverter().Convert(ArrayHelper2.fdc(arguments, index).ToObject(), elementType, CultureInfo.InvariantCulture), restIndex);
+                        rest.SetValue(GetContext().GetTypeConverter().Convert(ArrayHelper2.GetItem(arguments, index).ToObject(), elementType, CultureInfo.InvariantCulture), restIndex);
                     }
                 }
             }

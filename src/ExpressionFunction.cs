@@ -26,14 +26,14 @@ internal sealed partial class ExpressionFunction : FormulaExpression
     {
         bcz evaluator = new bcz(this.GetContext());
         // Only the first argument is used; the second is never read.
-        return evaluator.oyi(DecimalConverter2.zkh(ArrayHelper2.fdc(arguments, 0)));
+        return evaluator.oyi(DecimalConverter2.zkh(ArrayHelper2.GetItem(arguments, 0)));
     }
 
     public FormulaValue EvaluateConditional(FormulaValue self, FormulaValue[] arguments)
     {
-        FormulaValue left = ArrayHelper2.fdc(arguments, 0);
-        FormulaValue right = ArrayHelper2.fdc(arguments, 1);
-        FormulaValue third = ArrayHelper2.fdc(arguments, 2);
+        FormulaValue left = ArrayHelper2.GetItem(arguments, 0);
+        FormulaValue right = ArrayHelper2.GetItem(arguments, 1);
+        FormulaValue third = ArrayHelper2.GetItem(arguments, 2);
         cxi evaluator = new cxi(this.GetContext());
         // Both checks use reference equality, so only the shared StoreDefaults instance counts,
         // not an equal copy.

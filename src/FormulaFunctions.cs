@@ -46,7 +46,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
     /// </summary>
     private FormulaValue FormatAmount(FormulaValue value, FormulaValue[] args)
     {
-        return (FormulaValue)FormatDecimal(Unwrap(value, ArrayHelper2.fda).GetDecimal());
+        return (FormulaValue)FormatDecimal(Unwrap(value, ArrayHelper2.Empty).GetDecimal());
     }
 
     /// <summary>

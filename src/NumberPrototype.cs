@@ -45,14 +45,14 @@ internal sealed partial class NumberPrototype : DoubleOps
                     }
 
                     double number = DecimalConverter2.ToDouble(thisValue);
-                    if (ReferenceEquals(ArrayHelper2.fdc(args, 0), StoreDefaults.DefaultSortOrder))
+                    if (ReferenceEquals(ArrayHelper2.GetItem(args, 0), StoreDefaults.DefaultSortOrder))
                     {
                         return (FormulaValue)DecimalConverter2.ToText((FormulaValue)number);
                     }
 
                     // Non-finite numbers return as text before the range check, so they never
                     // throw for a bad precision.
-                    double precision = DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(args, 0));
+                    double precision = DecimalConverter2.ToWholeDouble(ArrayHelper2.GetItem(args, 0));
                     if (double.IsInfinity(number) || double.IsNaN(number))
                     {
                         return (FormulaValue)DecimalConverter2.ToText((FormulaValue)number);
@@ -133,7 +133,7 @@ internal sealed partial class NumberPrototype : DoubleOps
         }
 
         // Digits default to 0 when absent; the allowed range is 0 to 20.
-        int digits = (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(args, 0, (FormulaValue)0));
+        int digits = (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.GetItem(args, 0, (FormulaValue)0));
         if (digits < 0 || digits > 20)
         {
             throw new ErrorDetailException(GetContext().GetRangeError(), ResourceStrings.Lookup(-467447207));
@@ -163,7 +163,7 @@ internal sealed partial class NumberPrototype : DoubleOps
 
         // Digits default to 16. The format places that many zeros between a looked-up prefix and
         // suffix, so 3 digits gives three zeros.
-        int digits = (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(args, 0, (FormulaValue)16));
+        int digits = (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.GetItem(args, 0, (FormulaValue)16));
         if (digits < 0 || digits > 20)
         {
             throw new ErrorDetailException(GetContext().GetRangeError(), ResourceStrings.Lookup(-467447207));
@@ -181,11 +181,11 @@ internal sealed partial class NumberPrototype : DoubleOps
 
     private FormulaValue ToStringFunction(FormulaValue thisValue, FormulaValue[] args)
     {
-        double number = ValueOfFunction(thisValue, ArrayHelper2.fda).GetDouble();
+        double number = ValueOfFunction(thisValue, ArrayHelper2.Empty).GetDouble();
         // Radix defaults to 10 when the argument is absent, and must be between 2 and 36.
-        int radix = ReferenceEquals(ArrayHelper2.fdc(args, 0), FormulaValue.Undefined)
+        int radix = ReferenceEquals(ArrayHelper2.GetItem(args, 0), FormulaValue.Undefined)
             ? 10
-            : (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.fdc(args, 0));
+            : (int)DecimalConverter2.ToWholeDouble(ArrayHelper2.GetItem(args, 0));
         if (radix < 2 || radix > 36)
         {
             throw new ErrorDetailException(GetContext().GetRangeError(), ResourceStrings.Lookup(-467446830));

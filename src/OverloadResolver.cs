@@ -92,7 +92,7 @@ internal sealed class OverloadResolver {
         if (rest.Count == 1 && CollectionHelpers.FirstOrDefaultList<FormulaValue>(rest).Is<ArrayObject>()) {
             return arguments;
         }
-        FormulaExpression packed = context.GetArrayConstructor().Construct(ArrayHelper2.fda);
+        FormulaExpression packed = context.GetArrayConstructor().Construct(ArrayHelper2.Empty);
         context.GetArrayConstructor().GetPrototypeObject().Push(packed, rest.ToArray());
         // The packed value takes the params slot, so the result has parameters.Length elements.
         leading.Add(packed);
