@@ -19,8 +19,6 @@ internal sealed class DecimalConverter2
     public static bool ToBoolean(FormulaValue value) => IsTruthy(value);
     public static double ToNumber(FormulaValue value) => ToDouble(value);
     public static uint ToUInt32(FormulaValue value) => ToUInt(value);
-    public static decimal zkc(FormulaValue value) => ToDecimal(value);
-    public static string zkh(FormulaValue value) => ToText(value);
     public static ExpressionDefinition GetEffectiveKind(FormulaValue value) => GetKind(value);
     public static bool IsTruthy(FormulaValue value) {
         if(value.IsBool()) {

@@ -25,7 +25,7 @@ internal sealed partial class FormulaFunctions : FormulaNode
             if (!value.IsDecimal() && !value.Is<FormulaNode>())
                 throw new ErrorDetailException(GetContext().GetTypeError());
 
-            decimal amount = DecimalConverter2.zkc(value);
+            decimal amount = DecimalConverter2.ToDecimal(value);
             // Zero gets its own fixed text rather than a formatted number.
             if (amount.Equals(decimal.Zero))
                 return (FormulaValue)ResourceStrings.Lookup(-467442431);

@@ -54,7 +54,7 @@ internal abstract class FunctionBase : FormulaExpression, IFunctionInvoker
 		// value.
 		if (!target.IsExtended())
 		{
-			string message = string.Format(ResourceStrings.Lookup(-467445071), DecimalConverter2.zkh(target));
+			string message = string.Format(ResourceStrings.Lookup(-467445071), DecimalConverter2.ToText(target));
 			throw new ErrorDetailException(this.GetContext().GetTypeError(), message);
 		}
 		FormulaExpression targetExpression = target.AsExtended();
