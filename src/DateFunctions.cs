@@ -33,7 +33,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         functions.SetPrototype(context.GetFunctionConstructor().GetPrototypeObject());
         // The owner must exist before the next registration and before any ToDateValue call, since
         // both read GetOwner; until here it is null.
-        functions.SetOwner(aa.epj(context, functions));
+        functions.SetOwner(aa.CreatePrototype(context, functions));
 
         functions.FastAddProperty(ResourceStrings.Lookup(-467440394),
                       (FormulaValue)7d,
@@ -80,14 +80,14 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
 
     /// <summary>
     /// Calling the object directly ignores thisValue and arguments and hands a date built by Create
-    /// to the owner's epm.
+    /// to the owner's ToString.
     /// </summary>
     public override FormulaValue Invoke(FormulaValue thisValue,
                                         FormulaValue[] arguments)
     {
         var now = (FormulaValue)this.Create(ArrayHelper2.Empty);
 
-        return this.GetOwner().epm(now, ArrayHelper2.Empty);
+        return this.GetOwner().ToString(now, ArrayHelper2.Empty);
     }
 
     /// <summary>
@@ -141,7 +141,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         var date = new blp(this.GetContext());
 
         date.SetPrototype(this.GetOwner());
-        date.qhe(this.ToTimeValue(value));
+        date.SetTimeValue(this.ToTimeValue(value));
         date.SetExtensible(true);
 
         return date;
@@ -152,9 +152,9 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         var date = new blp(this.GetContext());
 
         date.SetPrototype(this.GetOwner());
-        // The number is only passed through esd; unlike the DateTime overload it gets no local
+        // The number is only passed through TimeClip; unlike the DateTime overload it gets no local
         // adjustment.
-        date.qhe(aa.esd(value));
+        date.SetTimeValue(aa.TimeClip(value));
         date.SetExtensible(true);
 
         return date;
@@ -238,7 +238,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
             }
         }
 
-        // Unspecified results are treated as local time, so ToTimeValue applies the owner's ert
+        // Unspecified results are treated as local time, so ToTimeValue applies the owner's LocalToUtc
         // adjustment.
         if (parsed.Kind == DateTimeKind.Unspecified)
         {
@@ -251,7 +251,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     private FormulaValue MakeUtcDate(FormulaValue thisValue,
                                      FormulaValue[] arguments)
     {
-        return (FormulaValue)aa.esd(this.ComputeTime(arguments, true));
+        return (FormulaValue)aa.TimeClip(this.ComputeTime(arguments, true));
     }
 
     private double ComputeTime(FormulaValue[] arguments,
@@ -285,23 +285,23 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
             year += 1900d;
         }
 
-        double datePart = aa.esb(year, month, day);
-        double timePart = aa.esa(hours, minutes, seconds, milliseconds);
-        double time = aa.esc(datePart, timePart);
+        double datePart = aa.MakeDay(year, month, day);
+        double timePart = aa.MakeTime(hours, minutes, seconds, milliseconds);
+        double time = aa.MakeDate(datePart, timePart);
 
-        // Local input goes through the owner's ert; MakeUtcDate passes isUtc true and skips it.
-        return aa.esd(isUtc ? time : this.GetOwner().ert(time));
+        // Local input goes through the owner's LocalToUtc; MakeUtcDate passes isUtc true and skips it.
+        return aa.TimeClip(isUtc ? time : this.GetOwner().LocalToUtc(time));
     }
 
     private double ToTimeValue(DateTime value)
     {
         // DateTime subtraction ignores Kind, so a local value is first measured as if it were UTC
-        // and then passed to ert.
+        // and then passed to LocalToUtc.
         double milliseconds = (value - Epoch).TotalMilliseconds;
 
         if (value.Kind == DateTimeKind.Local)
         {
-            milliseconds = this.GetOwner().ert(milliseconds);
+            milliseconds = this.GetOwner().LocalToUtc(milliseconds);
         }
 
         // Floor, not truncation: -0.5 ms becomes -1, and 1500.7 becomes 1500.

@@ -24,7 +24,7 @@ internal class blp : FormulaExpression
         return timeValue;
     }
 
-    public void qhe(double value)
+    public void SetTimeValue(double value)
     {
         timeValue = value;
     }
@@ -57,13 +57,13 @@ internal sealed class aa : blp
     /// The prototype dates inherit from: it knows its constructor, shows a date as text (toString)
     /// and gives its time value as its primitive (valueOf).
     /// </summary>
-    public static aa epj(Context context, DateFunctions functions)
+    public static aa CreatePrototype(Context context, DateFunctions functions)
     {
         var prototype = new aa(context);
         prototype.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
         prototype.SetExtensible(true);
         prototype.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)functions, true, false, true);
-        prototype.FastAddProperty(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(context, prototype.epm), true, false, true);
+        prototype.FastAddProperty(ResourceStrings.Lookup(-467440599), (FormulaValue)(FormulaExpression)new DelegateFunction(context, prototype.ToString), true, false, true);
         prototype.FastAddProperty(ResourceStrings.Lookup(-467442766), (FormulaValue)(FormulaExpression)new DelegateFunction(context, prototype.ValueOf), true, false, true);
         return prototype;
     }
@@ -72,7 +72,7 @@ internal sealed class aa : blp
     /// MakeTime: hours, minutes, seconds and milliseconds (each truncated) as milliseconds; NaN
     /// when one is not finite.
     /// </summary>
-    public static double esa(double hours, double minutes, double seconds, double milliseconds)
+    public static double MakeTime(double hours, double minutes, double seconds, double milliseconds)
     {
         if (!IsFinite(hours) || !IsFinite(minutes) || !IsFinite(seconds) || !IsFinite(milliseconds))
         {
@@ -86,7 +86,7 @@ internal sealed class aa : blp
     /// the month. Months beyond 0 to 11 carry into the year (month 12 is January of the next
     /// year) and days beyond the month's end into the next months.
     /// </summary>
-    public static double esb(double year, double month, double date)
+    public static double MakeDay(double year, double month, double date)
     {
         if (!IsFinite(year) || !IsFinite(month) || !IsFinite(date))
         {
@@ -101,7 +101,7 @@ internal sealed class aa : blp
     /// <summary>
     /// MakeDate: a day number and the milliseconds within it as a time value.
     /// </summary>
-    public static double esc(double day, double time)
+    public static double MakeDate(double day, double time)
     {
         if (!IsFinite(day) || !IsFinite(time))
         {
@@ -114,7 +114,7 @@ internal sealed class aa : blp
     /// TimeClip: NaN for a time beyond the valid range (or not finite), otherwise the time
     /// truncated to whole milliseconds (and -0 made +0).
     /// </summary>
-    public static double esd(double time)
+    public static double TimeClip(double time)
     {
         if (!IsFinite(time) || Math.Abs(time) > MaxTimeValue)
         {
@@ -127,7 +127,7 @@ internal sealed class aa : blp
     /// UTC: a local time value as the UTC time value of the same instant; the offset is the time
     /// zone's at that local time (standard time where the clock change makes it ambiguous).
     /// </summary>
-    public double ert(double localTime)
+    public double LocalToUtc(double localTime)
     {
         if (!IsFinite(localTime))
         {
@@ -141,7 +141,7 @@ internal sealed class aa : blp
     /// toString: the date in local time, such as "Thu Jan 02 2020 10:30:00 GMT+0100"; an invalid
     /// date gives "Invalid Date". A this value that is no date throws the type error.
     /// </summary>
-    public FormulaValue epm(FormulaValue thisValue, FormulaValue[] arguments)
+    public FormulaValue ToString(FormulaValue thisValue, FormulaValue[] arguments)
     {
         double time = thisValue.TryCast<blp>(value => throw new ErrorDetailException(GetContext().GetTypeError())).GetTimeValue();
         if (double.IsNaN(time))
