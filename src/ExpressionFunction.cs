@@ -26,7 +26,7 @@ internal sealed partial class ExpressionFunction : FormulaExpression
     {
         bcz evaluator = new bcz(this.GetContext());
         // Only the first argument is used; the second is never read.
-        return evaluator.oyi(DecimalConverter2.ToText(ArrayHelper2.GetItem(arguments, 0)));
+        return evaluator.Parse(DecimalConverter2.ToText(ArrayHelper2.GetItem(arguments, 0)));
     }
 
     public FormulaValue EvaluateConditional(FormulaValue self, FormulaValue[] arguments)
@@ -47,6 +47,6 @@ internal sealed partial class ExpressionFunction : FormulaExpression
             }
         }
 
-        return evaluator.vqi(left, right, third);
+        return evaluator.Stringify(left, right, third);
     }
 }

@@ -21,7 +21,7 @@ internal sealed class bcz
         this.context = context;
     }
 
-    public FormulaValue oyi(string text)
+    public FormulaValue Parse(string text)
     {
         var reader = new Utf8JsonReader(Encoding.UTF8.GetBytes(text ?? string.Empty), new JsonReaderOptions { MaxDepth = 512 });
         try
@@ -110,7 +110,7 @@ internal sealed class cxi
         this.context = context;
     }
 
-    public FormulaValue vqi(FormulaValue value, FormulaValue replacer, FormulaValue space)
+    public FormulaValue Stringify(FormulaValue value, FormulaValue replacer, FormulaValue space)
     {
         if (replacer.IsExtended())
         {
