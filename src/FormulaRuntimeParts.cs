@@ -93,7 +93,7 @@ internal sealed class AccessorAttributeSet : AttributeSet
 /// </summary>
 internal static class des
 {
-    public static string wun(double value)
+    public static string WholeNumberText(double value)
     {
         return value == System.Math.Floor(value) && value <= int.MaxValue ? ((int)value).ToString(System.Globalization.CultureInfo.InvariantCulture) : null;
     }
