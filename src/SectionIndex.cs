@@ -30,12 +30,12 @@ public sealed class SectionIndex
 
         // Skips two bytes, then reads the stored index, which is one-based, and converts it to
         // zero-based.
-        reader.yuq(2, System.IO.SeekOrigin.Current);
-        self.SetFirstIndex(reader.yuo() - 1);
+        reader.Seek(2, System.IO.SeekOrigin.Current);
+        self.SetFirstIndex(reader.ReadInt32() - 1);
 
         // Skips one four-byte slot per priority level below the identity's; length is four bytes
         // per level, e.g. priority 3 gives 12.
-        reader.yuq((identity.GetPriority() - 1) * 4, System.IO.SeekOrigin.Current);
+        reader.Seek((identity.GetPriority() - 1) * 4, System.IO.SeekOrigin.Current);
         self.SetByteLength(identity.GetPriority() * 4);
 
         return self;

@@ -29,17 +29,11 @@ public sealed class RecordReader : IDisposable
 
     public long Seek(long offset, SeekOrigin origin) => _stream.Seek(offset, origin);
 
-    /// <summary>Same as Seek; the name the section index reader uses.</summary>
-    public long yuq(long offset, SeekOrigin origin) => Seek(offset, origin);
-
     public int ReadInt32() => _reader.ReadInt32();
 
     public int ReadInt() => ReadInt32();
 
     public int ReadInteger() => ReadInt32();
-
-    /// <summary>Same as ReadInt32; the name the section index reader uses.</summary>
-    public int yuo() => ReadInt32();
 
     public uint ReadUInt32() => _reader.ReadUInt32();
 
