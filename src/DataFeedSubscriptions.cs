@@ -330,9 +330,9 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
     {
         if (GetSession().GetTickData().TryGetValue(tickerKey, out var dataFeedEngineTickerData))
         {
-            dataFeedEngineTickerData.GetSelection().GetEndOfDayQuotes().zak();
-            dataFeedEngineTickerData.GetSelection().GetRealtimeQuotes().zak();
-            dataFeedEngineTickerData.GetSelection().GetTickQuotes().zak();
+            dataFeedEngineTickerData.GetSelection().GetEndOfDayQuotes().ResetLoadedQuotes();
+            dataFeedEngineTickerData.GetSelection().GetRealtimeQuotes().ResetLoadedQuotes();
+            dataFeedEngineTickerData.GetSelection().GetTickQuotes().ResetLoadedQuotes();
 
             return new Result<LazyProviderBase>(dataFeedEngineTickerData.GetSelection().CreateSnapshot());
         }
@@ -349,7 +349,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
     {
         if (GetSession().GetTickData().TryGetValue(tickerKey, out var dataFeedEngineTickerData))
         {
-            var dataFeedEngineTickerDownloadData = dataFeedEngineTickerData.GetSelection().GetEndOfDayQuotes().zag();
+            var dataFeedEngineTickerDownloadData = dataFeedEngineTickerData.GetSelection().GetEndOfDayQuotes().GetSpanBounds();
 
             var timeElapsedRealtimeRequestedMarketSpan = GetUncoveredTimeSpan(utcDateTime, dataFeedEngineTickerDownloadData.FirstRange());
             var timeElapsedRealtimeDataLastObtainedMarketSpan = GetUncoveredTimeSpan(utcDateTime, dataFeedEngineTickerDownloadData.SecondRange());
@@ -361,10 +361,10 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             if (timeElapsedRealtimeRequestedMarketSpan < timeElapsedRealtimeDataLastObtainedMarketSpan ||
                 !dataFeedEngineTickerDownloadData.SecondRange().IsValid(false)) // Already requested something older then the data inside or penning already => invalidate
             {
-                dataFeedEngineTickerData.GetSelection().GetEndOfDayQuotes().zak();
+                dataFeedEngineTickerData.GetSelection().GetEndOfDayQuotes().ResetLoadedQuotes();
             }
 
-            dataFeedEngineTickerDownloadData = dataFeedEngineTickerData.GetSelection().GetRealtimeQuotes().zag();
+            dataFeedEngineTickerDownloadData = dataFeedEngineTickerData.GetSelection().GetRealtimeQuotes().GetSpanBounds();
 
             var timeElapsedTickRequestedMarketSpan = GetUncoveredTimeSpan(utcDateTime, dataFeedEngineTickerDownloadData.FirstRange());
             var timeElapsedTickDataLastObtainedMarketSpan = GetUncoveredTimeSpan(utcDateTime, dataFeedEngineTickerDownloadData.SecondRange());
@@ -372,10 +372,10 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             if (timeElapsedTickRequestedMarketSpan < timeElapsedTickDataLastObtainedMarketSpan ||
                 !dataFeedEngineTickerDownloadData.SecondRange().IsValid(false)) // Already requested something older then the data inside or penning already => invalidate
             {
-                dataFeedEngineTickerData.GetSelection().GetRealtimeQuotes().zak();
+                dataFeedEngineTickerData.GetSelection().GetRealtimeQuotes().ResetLoadedQuotes();
             }
 
-            dataFeedEngineTickerDownloadData = dataFeedEngineTickerData.GetSelection().GetTickQuotes().zag();
+            dataFeedEngineTickerDownloadData = dataFeedEngineTickerData.GetSelection().GetTickQuotes().GetSpanBounds();
 
             var timeElapsedMarketRequestedMarketSpan = GetUncoveredTimeSpan(utcDateTime, dataFeedEngineTickerDownloadData.FirstRange());
             var timeElapsedMarketDataLastObtainedMarketSpan = GetUncoveredTimeSpan(utcDateTime, dataFeedEngineTickerDownloadData.SecondRange());
@@ -383,7 +383,7 @@ public sealed class DataFeedSubscriptions : DispatcherViewModelBase
             if (timeElapsedMarketRequestedMarketSpan < timeElapsedMarketDataLastObtainedMarketSpan ||
             !dataFeedEngineTickerDownloadData.SecondRange().IsValid(false)) // Already requested something older then the data inside or penning already => invalidate
             {
-                dataFeedEngineTickerData.GetSelection().GetTickQuotes().zak();
+                dataFeedEngineTickerData.GetSelection().GetTickQuotes().ResetLoadedQuotes();
             }
 
             return new Result<LazyProviderBase>(dataFeedEngineTickerData.GetSelection().CreateSnapshot());

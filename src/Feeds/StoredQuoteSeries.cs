@@ -25,8 +25,6 @@ public abstract class StoredQuoteSeries<T> : QuoteSeries<T> where T : IReadOnlyQ
     }
 
     public RangePair GetRanges() { return GetSpanBounds(); }
-    public RangePair zag() { return GetSpanBounds(); }
-    public void zak() { ResetLoadedQuotes(); }
     public void Set(T[] quotes) { AddQuotes(quotes); }
     public Optional<T> Last() { return GetLatestQuote(); }
     public Optional<T> GetCached() { return GetLatestQuote(); }
