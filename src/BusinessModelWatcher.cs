@@ -233,23 +233,23 @@ internal sealed class BusinessModelWatcher
     {
         // The item must not lie before the start: a greater first component qualifies, an equal one
         // needs a second component at or past the start's.
-        if (!(item.msk() > period.Data.svz.wgn || (item.msk() == period.Data.svz.wgn && item.msl() >= period.Data.svz.wgo)))
+        if (!(item.GetLine() > period.Data.Start.Line || (item.GetLine() == period.Data.Start.Line && item.GetColumn() >= period.Data.Start.Column)))
         {
             return false;
         }
 
-        if (!(item.msk() < period.Data.swa.wgn || (item.msk() == period.Data.swa.wgn && item.msl() <= period.Data.swa.wgo)))
+        if (!(item.GetLine() < period.Data.End.Line || (item.GetLine() == period.Data.End.Line && item.GetColumn() <= period.Data.End.Column)))
         {
             return false;
         }
 
-        if (!string.IsNullOrEmpty(item.msm()))
+        if (!string.IsNullOrEmpty(item.GetCondition()))
         {
-            FormulaValue value = this.GetContext().las(item.msm()).lba();
+            FormulaValue value = this.GetContext().las(item.GetCondition()).lba();
 
-            if (value.yov())
+            if (value.IsBool())
             {
-                return value.ype();
+                return value.GetBool();
             }
 
             throw new Exception(ResourceStrings.Lookup(-467419725));
