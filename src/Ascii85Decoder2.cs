@@ -4,7 +4,7 @@ using System.IO;
 internal static class Ascii85Decoder2
 {
    // Ascii85 table values
-   private static readonly uint[] zsb = { 52200625, 614125, 7225, 85, 1 };
+   private static readonly uint[] powersOf85 = { 52200625, 614125, 7225, 85, 1 };
 
    public static byte[] Decode(string value)
    {
@@ -39,7 +39,7 @@ internal static class Ascii85Decoder2
             {
                // Add the Ascii85 character value
                // to the 'tuple' value
-               tuple = checked(tuple + (uint)(zsb[tupleIndex] * (c - 33)));
+               tuple = checked(tuple + (uint)(powersOf85[tupleIndex] * (c - 33)));
 
                // Increment the tuple index
                tupleIndex++;
@@ -68,7 +68,7 @@ internal static class Ascii85Decoder2
             // round correctly; e.g. 3 characters pad 2 positions and yield 2 bytes.
             for (int i = tupleIndex; i < 5; i++)
             {
-               tuple = checked(tuple + 84 * zsb[i]);
+               tuple = checked(tuple + 84 * powersOf85[i]);
             }
 
             WriteTuple(dest, tuple, 5 - tupleIndex);

@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 
 public sealed class DataTableResponse {
-    private DividendRecord2[] wlr;
+    private DividendRecord2[] data;
 
     /// <summary>
     /// The reply's rows arrive under the JSON key "aaData" and map here; a missing key leaves this
@@ -9,7 +9,7 @@ public sealed class DataTableResponse {
     /// </summary>
     [JsonProperty(PropertyName = "aaData")]
     public DividendRecord2[] Data {
-        get { return wlr; }
-        set { wlr = value; }
+        get { return data; }
+        set { data = value; }
     }
 }

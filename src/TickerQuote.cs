@@ -6,22 +6,22 @@ using PortfolioManager.Util.Binding;
 /// Pairs one ticker with its latest quote so the screen can bind both.
 /// </summary>
 public sealed class TickerQuote<T0> : SimpleBindableObject where T0 : TickerBase {
-    private readonly T0 wmy;
-    private IReadOnlyQuote wmz;
+    private readonly T0 ticker;
+    private IReadOnlyQuote quote;
 
     public TickerQuote(T0 t, IReadOnlyQuote q) {
-        wmz = q;
-        wmy = t;
+        quote = q;
+        ticker = t;
     }
 
     public T0 Ticker {
-        get { return wmy; }
+        get { return ticker; }
     }
 
     public IReadOnlyQuote Quote {
-        get { return wmz; }
+        get { return quote; }
 
         // Only Quote raises a change notification; Ticker is fixed when the object is built.
-        set { SetProperty(ref wmz, value, () => Get(() => Quote), new ValueHolder25<IReadOnlyQuote>(Quote)); }
+        set { SetProperty(ref quote, value, () => Get(() => Quote), new ValueHolder25<IReadOnlyQuote>(Quote)); }
     }
 }

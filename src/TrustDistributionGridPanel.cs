@@ -16,7 +16,7 @@ using MessageType = PortfolioManager.Core.MessageType;
 public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<TrustDistribution>
 {
     private readonly CustomTrustDistributionGridViewPanelModel model;
-    private TrustDistributionSnapshot cw;
+    private TrustDistributionSnapshot workingCopy;
     private readonly TypeSafeObjectID<CustomGridObject> customTrustDistributionGridObjectTypeSafeObjectId;
 
     /// <summary>
@@ -84,9 +84,9 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
     protected override void OnLoadingStarted()
     {
         base.OnLoadingStarted();
-        // The snapshot is taken after the base refresh. LoadSourceRecords reads cw, so it sees
+        // The snapshot is taken after the base refresh. LoadSourceRecords reads workingCopy, so it sees
         // ShowAll and the date range as they were at refresh time.
-        cw = model.MakeWorkingCopy();
+        workingCopy = model.MakeWorkingCopy();
     }
 
     protected override Optional<ListValuePair<DataRow2<TrustDistribution>, DividendViewModel>> LoadSourceRecords()
@@ -95,18 +95,18 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
 
         // Without ShowAll, the data range is limited to the snapshot's date range before any rows
         // are built.
-        if (!cw.GetShowAll())
+        if (!workingCopy.GetShowAll())
         {
-            if (cw.GetDateTimeRange().IsValid(false))
+            if (workingCopy.GetDateTimeRange().IsValid(false))
             {
-                scope.DataRange.ExtendRange(true, cw.GetDateTimeRange()); //not so nice hack for working copy yearMonth list filtering
+                scope.DataRange.ExtendRange(true, workingCopy.GetDateTimeRange()); //not so nice hack for working copy yearMonth list filtering
             }
             else
             {
                 LogMessage(MessageType.Error, "Filtter ülesütése is kirim hatoságp boldt!");
             }
             
-            scope.DataRange.ExtendRange(true, cw.GetDateTimeRange()); //not so nice hack for working copy yearMonth list filtering
+            scope.DataRange.ExtendRange(true, workingCopy.GetDateTimeRange()); //not so nice hack for working copy yearMonth list filtering
         }
 
         // If the grid definition cannot be found, an empty result is returned after logging,
