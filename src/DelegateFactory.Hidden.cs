@@ -11,7 +11,7 @@ internal sealed partial class DelegateFactory
     /// <summary>
     /// The return type of a member that returns nothing, for constructors and void methods.
     /// </summary>
-    internal static readonly System.Type fzs = typeof(void);
+    internal static readonly System.Type VoidType = typeof(void);
 
     /// <summary>
     /// Loads the hidden code from the stream. There is none, so nothing is loaded.
@@ -23,7 +23,7 @@ internal sealed partial class DelegateFactory
     /// <summary>
     /// The module that owns the forwarders built for hidden code.
     /// </summary>
-    internal Module gct(int size, bool skipVisibility)
+    internal Module GetForwarderModule(int size, bool skipVisibility)
     {
         return typeof(DelegateFactory).Module;
     }

@@ -114,8 +114,8 @@ internal sealed partial class DelegateFactory
 
                 MethodInfo methodInfo = method as MethodInfo;
                 // Constructors are not MethodInfo, so their return type falls back to
-                // DelegateFactory.fzs.
-                System.Type returnType = methodInfo != null ? methodInfo.ReturnType : DelegateFactory.fzs;
+                // DelegateFactory.VoidType.
+                System.Type returnType = methodInfo != null ? methodInfo.ReturnType : DelegateFactory.VoidType;
 
                 ParameterInfo[] parameters = method.GetParameters();
                 System.Type[] argumentTypes;
@@ -156,7 +156,7 @@ internal sealed partial class DelegateFactory
                 {
                     // The final true asks the runtime to skip visibility checks, so the forwarder
                     // can reach non-public members.
-                    forwarder = new DynamicMethod(name, returnType, argumentTypes, factory.gct(record.GetSize(), true), true);
+                    forwarder = new DynamicMethod(name, returnType, argumentTypes, factory.GetForwarderModule(record.GetSize(), true), true);
                 }
 
                 ILGenerator il = ((DynamicMethod)forwarder).GetILGenerator();
@@ -294,13 +294,13 @@ internal sealed partial class DelegateFactory
                     return cached;
                 }
 
-                // hasResult is false exactly when the return type is fzs, which covers
+                // hasResult is false exactly when the return type is VoidType, which covers
                 // constructors too. That case selects an Action type.
                 System.Type returnType = (method as MethodInfo)?.ReturnType;
                 if (returnType == null)
-                    returnType = DelegateFactory.fzs;
+                    returnType = DelegateFactory.VoidType;
 
-                bool hasResult = returnType != DelegateFactory.fzs;
+                bool hasResult = returnType != DelegateFactory.VoidType;
 
                 ParameterInfo[] parameters = method.GetParameters();
                 // Nine parameters is the most the Action9 and Func9 types declared below can
