@@ -298,14 +298,14 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 
 	/// <summary>
 	/// Order matters. The pool is stopped and m_PendingStop is set before the request timer
-	/// resumes, so a tick that begins then bails out at once. The method then blocks until every
+	/// is paused, so a tick that begins then bails out at once. The method then blocks until every
 	/// running download task has finished.
 	/// </summary>
 	private void DoStopEngine() {
 		GetDataFeedPool().Stop();
 		GetTickerManager().StartTimer();
 		m_PendingStop=true;
-		m_DataFeedProcessorTimer.Resume();
+		m_DataFeedProcessorTimer.Pause();
 		// This takes a snapshot of the list. Completed tasks are removed only by
 		// CleanUpCompletedTask on the timer thread.
 		Task[] executingTasks;
@@ -318,10 +318,10 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 	public void Stop() {
 		ThrowIfDisposed();
 
-		// The command timer is resumed before the engine stops, which lets queued commands run
-		// once the lock is released.
+		// The command timer is paused before the engine stops, so queued commands wait until
+		// the engine starts again.
 		using (m_UpdateExecutor.EnterLock()) {
-			m_DataFeedEngineCommandProcessorTimer.Resume();
+			m_DataFeedEngineCommandProcessorTimer.Pause();
 			DoStopEngine();
 		}
 	}
@@ -332,7 +332,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 	/// </summary>
 	private void DoStartEngine() {
 		m_PendingStop=false;
-		m_DataFeedProcessorTimer.Pause();
+		m_DataFeedProcessorTimer.Resume();
 		GetTickerManager().StopTimer();
 		GetDataFeedPool().Start();
 	}
@@ -343,7 +343,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 	public void Start() {
 		using (m_UpdateExecutor.EnterLock()) {
 			DoStartEngine();
-			m_DataFeedEngineCommandProcessorTimer.Pause();
+			m_DataFeedEngineCommandProcessorTimer.Resume();
 		}
 	}
 
@@ -361,7 +361,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 			PopulateDataFeedGroupInfos();
 			GetDataFeedPool().UpdateSchedules();
 			DoStartEngine();
-			m_DataFeedEngineCommandProcessorTimer.Pause();
+			m_DataFeedEngineCommandProcessorTimer.Resume();
 		}
 
 		MessageManager.GetInstance().Subscribe(m_Dispatcher, Views.MessageType.ReloadClosedTrades, GetSession(), AppClosedTradesReloadedEventHandler, true);

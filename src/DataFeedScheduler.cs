@@ -425,7 +425,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
         ThrowIfDisposed();
         foreach (var timer in timers.Values)
         {
-            timer.Pause();
+            timer.Resume();
         }
     }
 
@@ -434,7 +434,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
         ThrowIfDisposed();
         foreach (var timer in timers.Values)
         {
-            timer.Resume();
+            timer.Pause();
         }
     }
 
@@ -472,7 +472,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
         // manual feeds and feeds that are not started.
         if (timers.TryGetValue(feedKey, out var timer))
         {
-            timer.Resume();
+            timer.Pause();
             return true;
         }
         var message = string.Format(ResourceStrings.Lookup(-467434174), feedKey);
@@ -485,7 +485,7 @@ public sealed class DataFeedScheduler : DispatcherViewModelBase, IDisposable
         ThrowIfDisposed();
         if (timers.TryGetValue(feedKey, out var timer))
         {
-            timer.Pause();
+            timer.Resume();
             return true;
         }
         var message = string.Format(ResourceStrings.Lookup(-467434174), feedKey);

@@ -278,14 +278,14 @@ public sealed class MessageManager {
 
 	public void StopTimers() {
 		var temp = this;
-		temp.distributionTimer.Pause();
-		cleanupTimer.Pause();
+		temp.distributionTimer.Resume();
+		cleanupTimer.Resume();
 	}
 
 	public void Shutdown() {
-		// Timers resume so pending work keeps flowing after this final manual pass.
-		distributionTimer.Resume();
-		cleanupTimer.Resume();
+		// The timers are paused, then one final manual pass delivers what is pending.
+		distributionTimer.Pause();
+		cleanupTimer.Pause();
 		DistributeMessages(null);
 		foreach (var pair in subscriptions) {
 			var entry = pair;

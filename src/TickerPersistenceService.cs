@@ -19,14 +19,14 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 	{
 		this.ThrowIfDisposed();
 
-		this.dataFeedEngineSaveDataToDatabaseTimer.Resume();
+		this.dataFeedEngineSaveDataToDatabaseTimer.Pause();
 	}
 
 	public void StopTimer()
 	{
 		this.ThrowIfDisposed();
 
-		this.dataFeedEngineSaveDataToDatabaseTimer.Pause();
+		this.dataFeedEngineSaveDataToDatabaseTimer.Resume();
 	}
 
 	private void WriteDataToUnitOfWork(UnitOfWork unitOfWork, TickerKey tickerKey, PortfolioContext tickerDataState)

@@ -59,14 +59,14 @@ public sealed class TimerScheduler : IDisposable
         return true;
     }
 
-    public void Resume()
+    public void Pause()
     {
         this.ThrowIfDisposed();
 
         using (this.syncLock.EnterLock()) this.suppressed = true;
     }
 
-    public void Pause()
+    public void Resume()
     {
         this.ThrowIfDisposed();
 

@@ -99,12 +99,12 @@ namespace PortfolioManager.Threading
 
         public void Start()
         {
-            this.timer.Pause();
+            this.timer.Resume();
         }
 
         public void Stop()
         {
-            this.timer.Resume();
+            this.timer.Pause();
         }
 
         public void AddTask(string description, Action task)
