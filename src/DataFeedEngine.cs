@@ -303,7 +303,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 	/// </summary>
 	private void DoStopEngine() {
 		GetDataFeedPool().Stop();
-		GetTickerManager().StartTimer();
+		GetTickerManager().StopTimer();
 		m_PendingStop=true;
 		m_DataFeedProcessorTimer.Pause();
 		// This takes a snapshot of the list. Completed tasks are removed only by
@@ -333,7 +333,7 @@ public sealed class DataFeedEngine: TrackingScopeProvider, IDataFeedEngine, IDis
 	private void DoStartEngine() {
 		m_PendingStop=false;
 		m_DataFeedProcessorTimer.Resume();
-		GetTickerManager().StopTimer();
+		GetTickerManager().StartTimer();
 		GetDataFeedPool().Start();
 	}
 

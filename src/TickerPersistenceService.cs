@@ -15,14 +15,14 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 		this.dataFeedEngineSaveDataToDatabaseTimer = new TimerScheduler(_ => this.SaveAllTickers(), null, (long)AppSettingsStore.Instance.DeveloperDataFeedSettings.DataFeedEngineSaveDataToDatabaseInterval);
 	}
 
-	public void StartTimer()
+	public void StopTimer()
 	{
 		this.ThrowIfDisposed();
 
 		this.dataFeedEngineSaveDataToDatabaseTimer.Pause();
 	}
 
-	public void StopTimer()
+	public void StartTimer()
 	{
 		this.ThrowIfDisposed();
 
