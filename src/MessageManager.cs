@@ -276,7 +276,7 @@ public sealed class MessageManager {
 		}
 	}
 
-	public void StopTimers() {
+	public void StartTimers() {
 		var temp = this;
 		temp.distributionTimer.Resume();
 		cleanupTimer.Resume();

@@ -236,9 +236,9 @@ namespace Views
 				DXSplashScreen.Close();
 			}
 			this.documentPanelManager = new DocumentPanelManager(this, this.dockManager, this.documentGroup);
-			// The message manager's timers are stopped here, before the alert scanner subscribes
+			// The message manager's timers are started here, before the alert scanner subscribes
 			// and the background queue starts.
-			MessageManager.GetInstance().StopTimers();
+			MessageManager.GetInstance().StartTimers();
 			this.alertScanner.SubscribeToMessages();
 			// The queue is started before the first task is added to it.
 			this.PortfolioManagerState.BackgroundTaskQueue.Start();
