@@ -4,14 +4,14 @@ internal sealed partial class DataFeedNode : FunctionBase, IExpressionCombiner
     private ReportBuilder settings;
 
     /// <summary>
-    /// Builds a read-only node for the named feed, using the context's default source and a
+    /// Builds an extensible node for the named feed, using the context's default source and a
     /// ReportBuilder as its settings.
     /// </summary>
     public static DataFeedNode Create(Context context, string name)
     {
         DataFeedNode node = new DataFeedNode(context);
         node.name = name;
-        node.SetIsReadOnly(true);
+        node.SetExtensible(true);
         node.SetSource(context.GetDataContext().GetDefaultSource());
         node.SetSettings(ReportBuilder.Create(context, node, name));
         // Added after SetSettings, because the second property reads GetSettings.
@@ -30,14 +30,14 @@ internal sealed partial class DataFeedNode : FunctionBase, IExpressionCombiner
     }
 
     /// <summary>
-    /// Each call returns a new read-only ErrorDetail that shares this node's settings. A non-empty
+    /// Each call returns a new extensible ErrorDetail that shares this node's settings. A non-empty
     /// first argument is passed on as text.
     /// </summary>
     public FormulaExpression Create(FormulaValue[] args)
     {
         ErrorDetail detail = new ErrorDetail(GetContext(), name);
         detail.SetSource(GetSettings());
-        detail.SetIsReadOnly(true);
+        detail.SetExtensible(true);
         if (!ArrayHelper2.GetItem(args, 0).IsEmpty())
         {
             detail.SetParameter(ResourceStrings.Lookup(-467442399), (FormulaValue)DecimalConverter2.ToText(ArrayHelper2.GetItem(args, 0)), false);

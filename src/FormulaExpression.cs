@@ -66,8 +66,6 @@ public class FormulaExpression
         extensible = value;
     }
 
-    public void SetIsReadOnly(bool value) => SetExtensible(value);
-
     public void SetCopyLayout(bool value) => SetExtensible(value);
 
     public void SetExpandable(bool value) => SetExtensible(value);
