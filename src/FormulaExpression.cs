@@ -294,7 +294,7 @@ public class FormulaExpression
     /// Deletes an own property; one that is not configurable stays (and throws the type error when
     /// throwOnError is set).
     /// </summary>
-    public virtual bool SetPersisted(string name, bool throwOnError)
+    public virtual bool DeleteProperty(string name, bool throwOnError)
     {
         var current = Lookup(name);
         if (ReferenceEquals(current, AttributeSet.Empty))
@@ -309,11 +309,9 @@ public class FormulaExpression
         return Reject(throwOnError);
     }
 
-    public bool HasValue(string name, bool throwOnError) => SetPersisted(name, throwOnError);
-
-    public virtual bool SetPersisted(uint index, bool throwOnError)
+    public virtual bool DeleteProperty(uint index, bool throwOnError)
     {
-        return SetPersisted(index.ToString(CultureInfo.InvariantCulture), throwOnError);
+        return DeleteProperty(index.ToString(CultureInfo.InvariantCulture), throwOnError);
     }
 
     private bool Reject(bool throwOnError)

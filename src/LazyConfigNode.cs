@@ -219,7 +219,7 @@ internal sealed class LazyConfigNode : FormulaExpression
                 // Redefining a mapped entry as an accessor breaks its link to the store.
                 if (descriptor.HasAmount())
                 {
-                    fallback.SetPersisted(name, false);
+                    fallback.DeleteProperty(name, false);
                 }
                 else
                 {
@@ -229,7 +229,7 @@ internal sealed class LazyConfigNode : FormulaExpression
                     if (descriptor.GetIsIncluded().HasValue)
                     {
                         if (!descriptor.GetIsIncluded().Value)
-                            fallback.SetPersisted(name, false);
+                            fallback.DeleteProperty(name, false);
                     }
                 }
             }
@@ -240,17 +240,17 @@ internal sealed class LazyConfigNode : FormulaExpression
         return base.TrySetEntry(name, descriptor, throwOnError);
     }
 
-    public override bool SetPersisted(uint index, bool throwOnError)
+    public override bool DeleteProperty(uint index, bool throwOnError)
     {
         EnsureLoaded();
-        return SetPersisted(index.ToString(CultureInfo.InvariantCulture), throwOnError);
+        return DeleteProperty(index.ToString(CultureInfo.InvariantCulture), throwOnError);
     }
 
     /// <summary>
     /// A successful removal also drops the name from the fallback, so the store is no longer
     /// consulted for it.
     /// </summary>
-    public override bool SetPersisted(string name, bool throwOnError)
+    public override bool DeleteProperty(string name, bool throwOnError)
     {
         EnsureLoaded();
 
@@ -258,17 +258,17 @@ internal sealed class LazyConfigNode : FormulaExpression
         {
             FormulaExpression fallback = GetFallback();
             bool isMapped = fallback.HasEntry(name);
-            bool removed = base.SetPersisted(name, throwOnError);
+            bool removed = base.DeleteProperty(name, throwOnError);
 
             if (removed)
             {
                 if (isMapped)
-                    fallback.SetPersisted(name, false);
+                    fallback.DeleteProperty(name, false);
             }
 
             return removed;
         }
 
-        return base.SetPersisted(name, throwOnError);
+        return base.DeleteProperty(name, throwOnError);
     }
 }

@@ -58,7 +58,7 @@ internal sealed class ProfileStore : SettingsStoreBase
     /// </summary>
     public override bool HasSetting(string name)
     {
-        return Formula.HasValue(name, false);
+        return Formula.DeleteProperty(name, false);
     }
 
     public override FormulaValue GetDefaultValue()
