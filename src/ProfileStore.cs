@@ -53,10 +53,9 @@ internal sealed class ProfileStore : SettingsStoreBase
     }
 
     /// <summary>
-    /// Unlike ContainsSetting, this asks whether a value is present, not just whether the name is
-    /// defined.
+    /// Deletes the property of that name from the formula object; false when it cannot be deleted.
     /// </summary>
-    public override bool HasSetting(string name)
+    public override bool DeleteSetting(string name)
     {
         return Formula.DeleteProperty(name, false);
     }

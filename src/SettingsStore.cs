@@ -77,7 +77,7 @@ internal sealed class SettingsStore : SettingsStoreBase
         return slot.Value;
     }
 
-    public override bool HasSetting(string name)
+    public override bool DeleteSetting(string name)
     {
         // A name that is absent reports true. A slot that is set reports true once and is then
         // removed, so a second call also returns true because the name is gone.

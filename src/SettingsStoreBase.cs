@@ -15,7 +15,7 @@ internal abstract class SettingsStoreBase : FormulaExpression
     /// </summary>
     public abstract void StoreValue(string name, FormulaValue value, bool persist);
     public abstract FormulaValue LoadValue(string name, bool persist);
-    public abstract bool HasSetting(string name);
+    public abstract bool DeleteSetting(string name);
     public abstract FormulaValue GetDefaultValue();
     public abstract string[] GetSettingNames();
 }
