@@ -105,19 +105,11 @@ public sealed class Context
 
     internal ObjectConstructor GetObjectFactory() => objectConstructor;
 
-    internal ObjectConstructor GetRuntime() => objectConstructor;
-
-    internal ObjectConstructor GetDefaultNode() => objectConstructor;
-
     internal FunctionConstructor GetFunctionConstructor() => functionConstructor;
 
     internal FunctionConstructor GetObjectFunction() => functionConstructor;
 
     internal FunctionConstructor GetFunctionFactory() => functionConstructor;
-
-    internal FunctionConstructor GetDataContext() => functionConstructor;
-
-    internal FunctionConstructor GetBusinessModelState() => functionConstructor;
 
     internal ArrayConstructor GetArrayConstructor() => arrayConstructor;
 
@@ -134,8 +126,6 @@ public sealed class Context
     internal DataFeedNode CreateError() => error;
 
     internal DataFeedNode GetTypeError() => typeError;
-
-    internal DataFeedNode GetLastError() => typeError;
 
     internal DataFeedNode GetRangeError() => rangeError;
 

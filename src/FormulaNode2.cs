@@ -9,7 +9,7 @@ internal sealed partial class FormulaNode2 : MessageEnvelope
     public static FormulaNode2 Create(Context context, NodeCommand command)
     {
         var node = new FormulaNode2(context);
-        node.SetParentScope(context.GetRuntime().GetGlobalScope());
+        node.SetParentScope(context.GetObjectConstructor().GetGlobalScope());
         node.SetRequest((FormulaValue)false);
         node.SetExtensible(true);
         node.DefineMember(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)command, true, false, true);
@@ -56,6 +56,6 @@ internal sealed partial class FormulaNode2 : MessageEnvelope
 
     void ThrowInvalidValue(FormulaValue value)
     {
-        throw new ErrorDetailException(GetContext().GetLastError());
+        throw new ErrorDetailException(GetContext().GetTypeError());
     }
 }

@@ -5,14 +5,14 @@ internal sealed partial class ReportBuilder : ErrorDetail
         var reportBuilder = new ReportBuilder(context, name);
         reportBuilder.SetEnabled(true);
 
-        // The name decides whether settings come from the data feed node or the default node.
+        // The name decides whether settings come from the data feed node or the object constructor.
         if (name != ResourceStrings.Lookup(-467439702))
         {
             reportBuilder.SetSettings(context.GetDataFeedNode().GetSettings());
         }
         else
         {
-            reportBuilder.SetSettings(context.GetDefaultNode().GetSettings());
+            reportBuilder.SetSettings(context.GetObjectConstructor().GetSettings());
         }
 
         reportBuilder.SetVariable(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)dataFeedNode, true, false, true);
