@@ -45,13 +45,9 @@ public class FormulaExpression
         prototype = value;
     }
 
-    public void SetParent(FormulaExpression value) => SetPrototype(value);
-
     public void SetSource(FormulaExpression value) => SetPrototype(value);
 
     public void SetSettings(FormulaExpression value) => SetPrototype(value);
-
-    public void SetParentScope(FormulaExpression value) => SetPrototype(value);
 
     public bool IsExtensible()
     {
@@ -65,12 +61,6 @@ public class FormulaExpression
     {
         extensible = value;
     }
-
-    public void SetCopyLayout(bool value) => SetExtensible(value);
-
-    public void SetExpandable(bool value) => SetExtensible(value);
-
-    public void SetEnabled(bool value) => SetExtensible(value);
 
     public virtual string GetName()
     {

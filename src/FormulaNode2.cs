@@ -3,13 +3,13 @@ using System;
 internal sealed partial class FormulaNode2 : MessageEnvelope
 {
     /// <summary>
-    /// Builds a read-only node in the global scope whose request flag starts false. The command is
-    /// stored under a fixed member name.
+    /// Builds an extensible node under the object constructor's prototype whose request flag starts
+    /// false. The command is stored under a fixed member name.
     /// </summary>
     public static FormulaNode2 Create(Context context, NodeCommand command)
     {
         var node = new FormulaNode2(context);
-        node.SetParentScope(context.GetObjectConstructor().GetGlobalScope());
+        node.SetPrototype(context.GetObjectConstructor().GetGlobalScope());
         node.SetRequest((FormulaValue)false);
         node.SetExtensible(true);
         node.DefineMember(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)command, true, false, true);

@@ -113,8 +113,8 @@ internal sealed class LazyConfigNode : FormulaExpression
             self.TrySetEntry(ResourceStrings.Lookup(-467440509), new AttributeSet((FormulaValue)thrower, (FormulaValue)thrower, false, false), false);
         });
 
-        node.SetParent(context.GetObjectFactory().GetPrototype());
-        node.SetExpandable(true);
+        node.SetPrototype(context.GetObjectFactory().GetPrototype());
+        node.SetExtensible(true);
         node.SetReadOnly(readOnly);
         return node;
     }

@@ -3,7 +3,7 @@ internal sealed partial class ReportBuilder : ErrorDetail
     public static ReportBuilder Create(Context context, DataFeedNode dataFeedNode, string name)
     {
         var reportBuilder = new ReportBuilder(context, name);
-        reportBuilder.SetEnabled(true);
+        reportBuilder.SetExtensible(true);
 
         // The name decides whether settings come from the data feed node or the object constructor.
         if (name != ResourceStrings.Lookup(-467439702))

@@ -6,8 +6,8 @@ internal sealed partial class ValueFunction : FunctionBase, IExpressionCombiner 
     /// </summary>
     public static ValueFunction Create(Context context) {
         var function = new ValueFunction(context);
-        function.SetCopyLayout(true);
-        function.SetParent(context.GetFunctionConstructor().GetRoot());
+        function.SetExtensible(true);
+        function.SetPrototype(context.GetFunctionConstructor().GetRoot());
         function.SetOperand(FormulaFunctions.Create(context, function));
         function.AddFormulaParameter(ResourceStrings.Lookup(-467440394), (FormulaValue)1d, false, false, false);
         function.AddFormulaParameter(ResourceStrings.Lookup(-467440455), (FormulaValue)(FormulaExpression)function.Operand(), false, false, false);
@@ -59,9 +59,9 @@ internal sealed partial class ValueFunction : FunctionBase, IExpressionCombiner 
     /// </summary>
     public FormulaNode BuildNode(decimal value) {
         var node = new FormulaNode(GetContext());
-        node.SetParent(Operand());
+        node.SetPrototype(Operand());
         node.SetValue((FormulaValue)value);
-        node.SetCopyLayout(true);
+        node.SetExtensible(true);
         return node;
     }
 }
