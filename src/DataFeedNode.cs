@@ -12,7 +12,7 @@ internal sealed partial class DataFeedNode : FunctionBase, IExpressionCombiner
         DataFeedNode node = new DataFeedNode(context);
         node.name = name;
         node.SetExtensible(true);
-        node.SetSource(context.GetFunctionConstructor().GetDefaultSource());
+        node.SetSource(context.GetFunctionConstructor().GetPrototypeObject());
         node.SetSettings(ReportBuilder.Create(context, node, name));
         // Added after SetSettings, because the second property reads GetSettings.
         node.AddProperty(ResourceStrings.Lookup(-467440394), (FormulaValue)1, false, false, false);

@@ -9,7 +9,7 @@ internal sealed partial class FormulaNode2 : MessageEnvelope
     public static FormulaNode2 Create(Context context, NodeCommand command)
     {
         var node = new FormulaNode2(context);
-        node.SetPrototype(context.GetObjectConstructor().GetGlobalScope());
+        node.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
         node.SetRequest((FormulaValue)false);
         node.SetExtensible(true);
         node.DefineMember(ResourceStrings.Lookup(-467440584), (FormulaValue)(FormulaExpression)command, true, false, true);

@@ -30,10 +30,6 @@ internal sealed class FunctionConstructor : FunctionBase, IExpressionCombiner
 
     public FormulaExpression GetPrototype() => prototypeObject;
 
-    public FormulaExpression GetDefaultSource() => prototypeObject;
-
-    public FormulaExpression GetRoot() => prototypeObject;
-
     public FunctionBase GetThrowTypeError() => throwTypeError;
 
     public FunctionBase GetThrower() => throwTypeError;

@@ -45,8 +45,6 @@ internal sealed class ObjectConstructor : FunctionBase, IExpressionCombiner
 
     public FormulaExpression GetPrototype() => prototypeObject;
 
-    public FormulaExpression GetGlobalScope() => prototypeObject;
-
     public FormulaExpression GetSettings() => prototypeObject;
 
     public override FormulaValue Invoke(FormulaValue target, FormulaValue[] arguments)

@@ -7,7 +7,7 @@ internal sealed partial class ValueFunction : FunctionBase, IExpressionCombiner 
     public static ValueFunction Create(Context context) {
         var function = new ValueFunction(context);
         function.SetExtensible(true);
-        function.SetPrototype(context.GetFunctionConstructor().GetRoot());
+        function.SetPrototype(context.GetFunctionConstructor().GetPrototypeObject());
         function.SetOperand(FormulaFunctions.Create(context, function));
         function.AddFormulaParameter(ResourceStrings.Lookup(-467440394), (FormulaValue)1d, false, false, false);
         function.AddFormulaParameter(ResourceStrings.Lookup(-467440455), (FormulaValue)(FormulaExpression)function.Operand(), false, false, false);
