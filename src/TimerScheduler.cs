@@ -16,20 +16,20 @@ public sealed class TimerScheduler : IDisposable
     private readonly TimeZoneInfo timeZone;
     private readonly ResultList<TradingWindow> windows;
 
-    public TimerScheduler(TimerCallback aBackupTimerEventHandler, Object k2Object, long refreshIntervallInMs, TimeZoneInfo newYorkTimeZoneInfo, IEnumerable<TradingWindow> skipWindow)
+    public TimerScheduler(TimerCallback callback, Object state, long refreshIntervallInMs, TimeZoneInfo timeZone, IEnumerable<TradingWindow> tradingWindows)
     {
-        this.timeZone = newYorkTimeZoneInfo;
+        this.timeZone = timeZone;
         // The windows are copied once here; with no windows at all, every tick counts as inside.
-        this.windows = new ResultList<TradingWindow>(skipWindow);
-        this.CreateTimer(aBackupTimerEventHandler, k2Object, refreshIntervallInMs);
+        this.windows = new ResultList<TradingWindow>(tradingWindows);
+        this.CreateTimer(callback, state, refreshIntervallInMs);
     }
 
-    public TimerScheduler(TimerCallback aBackupTimerEventHandler, Object k2Object, long refreshIntervallInMs)
-        : this(aBackupTimerEventHandler, k2Object, refreshIntervallInMs, TimeZoneInfo.Local, new TradingWindow[0])
+    public TimerScheduler(TimerCallback callback, Object state, long refreshIntervallInMs)
+        : this(callback, state, refreshIntervallInMs, TimeZoneInfo.Local, new TradingWindow[0])
     {
     }
 
-    private void CreateTimer(TimerCallback aBackupTimerEventHandler, Object k2Object, long refreshIntervallInMs)
+    private void CreateTimer(TimerCallback callback, Object state, long refreshIntervallInMs)
     {
         var timerEventHandler = new TimerCallback((obj) =>
         {
@@ -38,12 +38,12 @@ public sealed class TimerScheduler : IDisposable
             {
                 if (this.IsInsideWindow() && !this.suppressed)
                 {
-                    aBackupTimerEventHandler(obj);
+                    callback(obj);
                 }
             });
         });
         // The first tick comes 100 ms after construction, then one every refreshIntervallInMs.
-        this.timer = new Timer(timerEventHandler, k2Object, 100, refreshIntervallInMs);
+        this.timer = new Timer(timerEventHandler, state, 100, refreshIntervallInMs);
     }
 
     private bool IsInsideWindow()
@@ -52,9 +52,9 @@ public sealed class TimerScheduler : IDisposable
         {
             // Local time is converted to the scheduler's zone before it is matched against the
             // windows.
-            var newYorkTime = TimeZoneInfo.ConvertTime(System.DateTime.Now, this.timeZone);
+            var zoneTime = TimeZoneInfo.ConvertTime(System.DateTime.Now, this.timeZone);
 
-            return this.windows.Select(x => x.Contains(newYorkTime)).Where(x => x).Any();
+            return this.windows.Select(x => x.Contains(zoneTime)).Where(x => x).Any();
         }
         return true;
     }
