@@ -18,18 +18,18 @@ internal sealed partial class ExpressionFunction : FormulaExpression
     public void RegisterFunctions()
     {
         // The final number is the argument count passed in: 2 here and 3 for the next entry.
-        this.FastAddProperty(".ýű…đ()", new DelegateFunction(this.GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.EvaluateFirst), 2), true, false, true);
-        this.FastAddProperty(".Ą硺ň()", new DelegateFunction(this.GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.EvaluateConditional), 3), true, false, true);
+        this.FastAddProperty(".ýű…đ()", new DelegateFunction(this.GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.Parse), 2), true, false, true);
+        this.FastAddProperty(".Ą硺ň()", new DelegateFunction(this.GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.Stringify), 3), true, false, true);
     }
 
-    public FormulaValue EvaluateFirst(FormulaValue self, FormulaValue[] arguments)
+    public FormulaValue Parse(FormulaValue self, FormulaValue[] arguments)
     {
         bcz evaluator = new bcz(this.GetContext());
         // Only the first argument is used; the second is never read.
         return evaluator.Parse(DecimalConverter2.ToText(ArrayHelper2.GetItem(arguments, 0)));
     }
 
-    public FormulaValue EvaluateConditional(FormulaValue self, FormulaValue[] arguments)
+    public FormulaValue Stringify(FormulaValue self, FormulaValue[] arguments)
     {
         FormulaValue left = ArrayHelper2.GetItem(arguments, 0);
         FormulaValue right = ArrayHelper2.GetItem(arguments, 1);
