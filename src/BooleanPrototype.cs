@@ -3,13 +3,13 @@ using System;
 internal sealed partial class BooleanPrototype : MessageEnvelope
 {
     /// <summary>
-    /// Builds a read-only node in the global scope whose request flag starts false. The command is
-    /// stored under a fixed member name.
+    /// Builds an extensible node under the object constructor's prototype whose request flag starts
+    /// false. The command is stored under a fixed member name.
     /// </summary>
     public static BooleanPrototype Create(Context context, NodeCommand command)
     {
         var node = new BooleanPrototype(context);
-        node.SetParentScope(context.GetRuntime().GetGlobalScope());
+        node.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
         node.SetRequest((FormulaValue)false);
         node.SetExtensible(true);
         node.DefineMember(ResourceStrings.Lookup(-467440584), (FormulaValue)command, true, false, true);
@@ -56,6 +56,6 @@ internal sealed partial class BooleanPrototype : MessageEnvelope
 
     void ThrowInvalidValue(FormulaValue value)
     {
-        throw new ErrorDetailException(GetContext().GetLastError());
+        throw new ErrorDetailException(GetContext().GetTypeError());
     }
 }

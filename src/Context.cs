@@ -103,25 +103,13 @@ public sealed class Context
 
     internal ObjectConstructor GetObjectConstructor() => objectConstructor;
 
-    internal ObjectConstructor kzn() => objectConstructor;
-
     internal ObjectConstructor GetObjectFactory() => objectConstructor;
 
-    internal ObjectConstructor GetRuntime() => objectConstructor;
-
-    internal ObjectConstructor GetDefaultNode() => objectConstructor;
-
     internal FunctionConstructor GetFunctionConstructor() => functionConstructor;
-
-    internal FunctionConstructor kzo() => functionConstructor;
 
     internal FunctionConstructor GetObjectFunction() => functionConstructor;
 
     internal FunctionConstructor GetFunctionFactory() => functionConstructor;
-
-    internal FunctionConstructor GetDataContext() => functionConstructor;
-
-    internal FunctionConstructor GetBusinessModelState() => functionConstructor;
 
     internal ArrayConstructor GetArrayConstructor() => arrayConstructor;
 
@@ -139,17 +127,11 @@ public sealed class Context
 
     internal DataFeedNode GetTypeError() => typeError;
 
-    internal DataFeedNode lac() => typeError;
+    internal DataFeedNode GetRangeError() => rangeError;
 
-    internal DataFeedNode GetLastError() => typeError;
-
-    internal DataFeedNode lad() => rangeError;
-
-    internal DataFeedNode lae() => referenceError;
+    internal DataFeedNode GetReferenceError() => referenceError;
 
     internal IFormatConverter GetTypeConverter() => typeConverter;
-
-    internal IFormatConverter kzi() => typeConverter;
 
     /// <summary>
     /// The culture numbers are shown in for the user (toLocaleString).

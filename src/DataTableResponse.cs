@@ -1,7 +1,7 @@
 using Newtonsoft.Json;
 
 public sealed class DataTableResponse {
-    private FrankedDividendRow[] wlr;
+    private FrankedDividendRow[] data;
 
     /// <summary>
     /// The reply's rows arrive under the JSON key "aaData" and map here; a missing key leaves this
@@ -9,7 +9,7 @@ public sealed class DataTableResponse {
     /// </summary>
     [JsonProperty(PropertyName = "aaData")]
     public FrankedDividendRow[] Data {
-        get { return wlr; }
-        set { wlr = value; }
+        get { return data; }
+        set { data = value; }
     }
 }

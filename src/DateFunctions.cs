@@ -29,19 +29,19 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     {
         var functions = new DateFunctions(context);
 
-        functions.pkw(true);
-        functions.pky(context.kzo().fby());
+        functions.SetExtensible(true);
+        functions.SetPrototype(context.GetFunctionConstructor().GetPrototypeObject());
         // The owner must exist before the next registration and before any ToDateValue call, since
         // both read GetOwner; until here it is null.
-        functions.SetOwner(aa.epj(context, functions));
+        functions.SetOwner(aa.CreatePrototype(context, functions));
 
-        functions.ply(ResourceStrings.Lookup(-467440394),
+        functions.FastAddProperty(ResourceStrings.Lookup(-467440394),
                       (FormulaValue)7d,
                       false,
                       false,
                       false);
 
-        functions.ply(ResourceStrings.Lookup(-467440455),
+        functions.FastAddProperty(ResourceStrings.Lookup(-467440455),
                       (FormulaValue)functions.GetOwner(),
                       false,
                       false,
@@ -56,21 +56,21 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     /// </summary>
     public void RegisterFunctions()
     {
-        this.ply(ResourceStrings.Lookup(-467442857),
-                 (FormulaValue)new DelegateFunction(this.pku(), this.ParseDate, 1),
+        this.FastAddProperty(ResourceStrings.Lookup(-467442857),
+                 (FormulaValue)new DelegateFunction(this.GetContext(), this.ParseDate, 1),
                  true,
                  false,
                  true);
 
-        this.ply(ResourceStrings.Lookup(-467442845),
-                 (FormulaValue)new DelegateFunction(this.pku(), this.MakeUtcDate, 7),
+        this.FastAddProperty(ResourceStrings.Lookup(-467442845),
+                 (FormulaValue)new DelegateFunction(this.GetContext(), this.MakeUtcDate, 7),
                  true,
                  false,
                  true);
 
         // Current time as whole milliseconds since Epoch, floored.
-        this.ply(ResourceStrings.Lookup(-467442823),
-                 (FormulaValue)new DelegateFunction(this.pku(),
+        this.FastAddProperty(ResourceStrings.Lookup(-467442823),
+                 (FormulaValue)new DelegateFunction(this.GetContext(),
                                                                       (thisValue, arguments) => (FormulaValue)Math.Floor((DateTime.UtcNow - Epoch).TotalMilliseconds),
                                                                       0),
                  true,
@@ -80,14 +80,14 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
 
     /// <summary>
     /// Calling the object directly ignores thisValue and arguments and hands a date built by Create
-    /// to the owner's epm.
+    /// to the owner's ToString.
     /// </summary>
     public override FormulaValue Invoke(FormulaValue thisValue,
                                         FormulaValue[] arguments)
     {
-        var now = (FormulaValue)this.Create(FormulaArguments.fda);
+        var now = (FormulaValue)this.Create(FormulaArguments.Empty);
 
-        return this.GetOwner().epm(now, FormulaArguments.fda);
+        return this.GetOwner().ToString(now, FormulaArguments.Empty);
     }
 
     /// <summary>
@@ -103,12 +103,12 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
 
         if (arguments.Length == 1)
         {
-            var first = FormulaArguments.fdc(arguments, 0);
+            var first = FormulaArguments.GetItem(arguments, 0);
 
-            // A value that is already a blp is returned through its yph rather than rebuilt.
-            if (first.ypc<blp>())
+            // A value that is already a blp is returned through its AsExtended rather than rebuilt.
+            if (first.Is<blp>())
             {
-                return first.yph();
+                return first.AsExtended();
             }
 
             var primitive = FormulaTypeConversion.Coerce(first, ConvertOption.None);
@@ -118,7 +118,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
             if (primitive.IsString())
             {
                 double parsed = this.ParseDate(StoreDefaults.DefaultSortOrder,
-                                               FormulaArguments.fdb(new FormulaValue[] { primitive })).ypf();
+                                               FormulaArguments.ArgumentList(new FormulaValue[] { primitive })).GetDouble();
 
                 return this.ToDateValue(parsed);
             }
@@ -138,24 +138,24 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
 
     public blp ToDateValue(DateTime value)
     {
-        var date = new blp(this.pku());
+        var date = new blp(this.GetContext());
 
-        date.pky(this.GetOwner());
-        date.qhe(this.ToTimeValue(value));
-        date.pkw(true);
+        date.SetPrototype(this.GetOwner());
+        date.SetTimeValue(this.ToTimeValue(value));
+        date.SetExtensible(true);
 
         return date;
     }
 
     public blp ToDateValue(double value)
     {
-        var date = new blp(this.pku());
+        var date = new blp(this.GetContext());
 
-        date.pky(this.GetOwner());
-        // The number is only passed through esd; unlike the DateTime overload it gets no local
+        date.SetPrototype(this.GetOwner());
+        // The number is only passed through TimeClip; unlike the DateTime overload it gets no local
         // adjustment.
-        date.qhe(aa.esd(value));
-        date.pkw(true);
+        date.SetTimeValue(aa.TimeClip(value));
+        date.SetExtensible(true);
 
         return date;
     }
@@ -176,7 +176,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     private FormulaValue ParseDate(FormulaValue thisValue,
                                    FormulaValue[] arguments)
     {
-        string text = FormulaTypeConversion.ToText(FormulaArguments.fdc(arguments, 0));
+        string text = FormulaTypeConversion.ToText(FormulaArguments.GetItem(arguments, 0));
 
         DateTime parsed;
 
@@ -238,7 +238,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
             }
         }
 
-        // Unspecified results are treated as local time, so ToTimeValue applies the owner's ert
+        // Unspecified results are treated as local time, so ToTimeValue applies the owner's LocalToUtc
         // adjustment.
         if (parsed.Kind == DateTimeKind.Unspecified)
         {
@@ -251,7 +251,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     private FormulaValue MakeUtcDate(FormulaValue thisValue,
                                      FormulaValue[] arguments)
     {
-        return (FormulaValue)aa.esd(this.ComputeTime(arguments, true));
+        return (FormulaValue)aa.TimeClip(this.ComputeTime(arguments, true));
     }
 
     private double ComputeTime(FormulaValue[] arguments,
@@ -261,7 +261,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         // the whole result NaN before any field is read.
         for (int index = 0; index < arguments.Length; index++)
         {
-            double number = FormulaTypeConversion.ToDouble(FormulaArguments.fdc(arguments, index));
+            double number = FormulaTypeConversion.ToDouble(FormulaArguments.GetItem(arguments, index));
 
             if (double.IsNaN(number) || number > int.MaxValue || number < int.MinValue)
             {
@@ -269,15 +269,15 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
             }
         }
 
-        double year = FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 0));
-        double month = FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 1));
+        double year = FormulaTypeConversion.ToWholeDouble(FormulaArguments.GetItem(arguments, 0));
+        double month = FormulaTypeConversion.ToWholeDouble(FormulaArguments.GetItem(arguments, 1));
         // Missing trailing parts default to day 1 and zero time, so two arguments, year and month,
         // are enough.
-        double day = arguments.Length > 2 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 2)) : 1d;
-        double hours = arguments.Length > 3 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 3)) : 0d;
-        double minutes = arguments.Length > 4 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 4)) : 0d;
-        double seconds = arguments.Length > 5 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 5)) : 0d;
-        double milliseconds = arguments.Length > 6 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(arguments, 6)) : 0d;
+        double day = arguments.Length > 2 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.GetItem(arguments, 2)) : 1d;
+        double hours = arguments.Length > 3 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.GetItem(arguments, 3)) : 0d;
+        double minutes = arguments.Length > 4 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.GetItem(arguments, 4)) : 0d;
+        double seconds = arguments.Length > 5 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.GetItem(arguments, 5)) : 0d;
+        double milliseconds = arguments.Length > 6 ? FormulaTypeConversion.ToWholeDouble(FormulaArguments.GetItem(arguments, 6)) : 0d;
 
         // Years 0 to 99 are read as 1900 to 1999: 95 becomes 1995, while 100 stays 100.
         if (year >= 0d && year <= 99d)
@@ -285,23 +285,23 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
             year += 1900d;
         }
 
-        double datePart = aa.esb(year, month, day);
-        double timePart = aa.esa(hours, minutes, seconds, milliseconds);
-        double time = aa.esc(datePart, timePart);
+        double datePart = aa.MakeDay(year, month, day);
+        double timePart = aa.MakeTime(hours, minutes, seconds, milliseconds);
+        double time = aa.MakeDate(datePart, timePart);
 
-        // Local input goes through the owner's ert; MakeUtcDate passes isUtc true and skips it.
-        return aa.esd(isUtc ? time : this.GetOwner().ert(time));
+        // Local input goes through the owner's LocalToUtc; MakeUtcDate passes isUtc true and skips it.
+        return aa.TimeClip(isUtc ? time : this.GetOwner().LocalToUtc(time));
     }
 
     private double ToTimeValue(DateTime value)
     {
         // DateTime subtraction ignores Kind, so a local value is first measured as if it were UTC
-        // and then passed to ert.
+        // and then passed to LocalToUtc.
         double milliseconds = (value - Epoch).TotalMilliseconds;
 
         if (value.Kind == DateTimeKind.Local)
         {
-            milliseconds = this.GetOwner().ert(milliseconds);
+            milliseconds = this.GetOwner().LocalToUtc(milliseconds);
         }
 
         // Floor, not truncation: -0.5 ms becomes -1, and 1500.7 becomes 1500.

@@ -17,7 +17,7 @@ internal sealed class DelegateWrapper : FunctionBase
     public DelegateWrapper(Context context, Delegate function) : base(context, null, null, false)
     {
         wrappedDelegate = function;
-        pky(context.kzo().fby());
+        SetPrototype(context.GetFunctionConstructor().GetPrototypeObject());
     }
 
     public override FormulaValue Invoke(FormulaValue self, FormulaValue[] arguments)
@@ -39,18 +39,18 @@ internal sealed class DelegateWrapper : FunctionBase
             // invariant culture.
             if (parameterType == typeof(FormulaValue))
             {
-                values[index] = FormulaArguments.fdc(arguments, index);
+                values[index] = FormulaArguments.GetItem(arguments, index);
             }
             else
             {
                 try
                 {
-                    values[index] = pku().kzi().Convert(FormulaArguments.fdc(arguments, index).ToObject(), parameterType, CultureInfo.InvariantCulture);
+                    values[index] = GetContext().GetTypeConverter().Convert(FormulaArguments.GetItem(arguments, index).ToObject(), parameterType, CultureInfo.InvariantCulture);
                 }
                 catch (InvalidCastException)
                 {
                     string message = string.Format(ResourceStrings.Lookup(-467423201), parameter.Name, parameterType.Name);
-                    throw new ErrorDetailException(pku().lac(), message);
+                    throw new ErrorDetailException(GetContext().GetTypeError(), message);
                 }
             }
         }
@@ -86,23 +86,23 @@ internal sealed class DelegateWrapper : FunctionBase
                     int restIndex = index - paramArrayIndex;
                     if (elementType == typeof(FormulaValue))
                     {
-                        rest.SetValue(FormulaArguments.fdc(arguments, index), restIndex);
+                        rest.SetValue(FormulaArguments.GetItem(arguments, index), restIndex);
                     }
                     else
                     {
-                        rest.SetValue(pku().kzi().Convert(FormulaArguments.fdc(arguments, index).ToObject(), elementType, CultureInfo.InvariantCulture), restIndex);
+                        rest.SetValue(GetContext().GetTypeConverter().Convert(FormulaArguments.GetItem(arguments, index).ToObject(), elementType, CultureInfo.InvariantCulture), restIndex);
                     }
                 }
             }
             catch (InvalidCastException)
             {
                 string message = string.Format(ResourceStrings.Lookup(-467423201), paramArrayParameter.Name, elementType.Name);
-                throw new ErrorDetailException(pku().lac(), message);
+                throw new ErrorDetailException(GetContext().GetTypeError(), message);
             }
 
             values[paramArrayIndex] = rest;
         }
 
-        return FormulaValue.Create(pku(), wrappedDelegate.DynamicInvoke(values));
+        return FormulaValue.Create(GetContext(), wrappedDelegate.DynamicInvoke(values));
     }
 }

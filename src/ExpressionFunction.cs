@@ -10,31 +10,31 @@ internal sealed partial class ExpressionFunction : FormulaExpression
     public static ExpressionFunction Create(Context context)
     {
         ExpressionFunction function = new ExpressionFunction(context);
-        function.pkw(true);
-        function.pky(context.kzn().kkg());
+        function.SetExtensible(true);
+        function.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
         return function;
     }
 
     public void RegisterFunctions()
     {
         // The final number is the argument count passed in: 2 here and 3 for the next entry.
-        this.ply(".ýű…đ()", new DelegateFunction(this.pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.EvaluateFirst), 2), true, false, true);
-        this.ply(".Ą硺ň()", new DelegateFunction(this.pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.EvaluateConditional), 3), true, false, true);
+        this.FastAddProperty(".ýű…đ()", new DelegateFunction(this.GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.Parse), 2), true, false, true);
+        this.FastAddProperty(".Ą硺ň()", new DelegateFunction(this.GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(this.Stringify), 3), true, false, true);
     }
 
-    public FormulaValue EvaluateFirst(FormulaValue self, FormulaValue[] arguments)
+    public FormulaValue Parse(FormulaValue self, FormulaValue[] arguments)
     {
-        bcz evaluator = new bcz(this.pku());
+        bcz evaluator = new bcz(this.GetContext());
         // Only the first argument is used; the second is never read.
-        return evaluator.oyi(FormulaTypeConversion.zkh(FormulaArguments.fdc(arguments, 0)));
+        return evaluator.Parse(FormulaTypeConversion.ToText(FormulaArguments.GetItem(arguments, 0)));
     }
 
-    public FormulaValue EvaluateConditional(FormulaValue self, FormulaValue[] arguments)
+    public FormulaValue Stringify(FormulaValue self, FormulaValue[] arguments)
     {
-        FormulaValue left = FormulaArguments.fdc(arguments, 0);
-        FormulaValue right = FormulaArguments.fdc(arguments, 1);
-        FormulaValue third = FormulaArguments.fdc(arguments, 2);
-        cxi evaluator = new cxi(this.pku());
+        FormulaValue left = FormulaArguments.GetItem(arguments, 0);
+        FormulaValue right = FormulaArguments.GetItem(arguments, 1);
+        FormulaValue third = FormulaArguments.GetItem(arguments, 2);
+        cxi evaluator = new cxi(this.GetContext());
         // Both checks use reference equality, so only the shared StoreDefaults instance counts,
         // not an equal copy.
         if (ReferenceEquals(left, StoreDefaults.DefaultSortOrder))
@@ -47,6 +47,6 @@ internal sealed partial class ExpressionFunction : FormulaExpression
             }
         }
 
-        return evaluator.vqi(left, right, third);
+        return evaluator.Stringify(left, right, third);
     }
 }

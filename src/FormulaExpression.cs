@@ -33,11 +33,6 @@ public class FormulaExpression
     }
 
     /// <summary>
-    /// The runtime's built-ins call GetContext by this name.
-    /// </summary>
-    public Context pku() => GetContext();
-
-    /// <summary>
     /// The prototype: properties this object does not hold are looked up there.
     /// </summary>
     public FormulaExpression GetParent()
@@ -45,22 +40,14 @@ public class FormulaExpression
         return prototype;
     }
 
-    public FormulaExpression pkx() => GetParent();
-
     public void SetPrototype(FormulaExpression value)
     {
         prototype = value;
     }
 
-    public void pky(FormulaExpression value) => SetPrototype(value);
-
-    public void SetParent(FormulaExpression value) => SetPrototype(value);
-
     public void SetSource(FormulaExpression value) => SetPrototype(value);
 
     public void SetSettings(FormulaExpression value) => SetPrototype(value);
-
-    public void SetParentScope(FormulaExpression value) => SetPrototype(value);
 
     public bool IsExtensible()
     {
@@ -74,16 +61,6 @@ public class FormulaExpression
     {
         extensible = value;
     }
-
-    public void pkw(bool value) => SetExtensible(value);
-
-    public void SetIsReadOnly(bool value) => SetExtensible(value);
-
-    public void SetCopyLayout(bool value) => SetExtensible(value);
-
-    public void SetExpandable(bool value) => SetExtensible(value);
-
-    public void SetEnabled(bool value) => SetExtensible(value);
 
     public virtual string GetName()
     {
@@ -307,7 +284,7 @@ public class FormulaExpression
     /// Deletes an own property; one that is not configurable stays (and throws the type error when
     /// throwOnError is set).
     /// </summary>
-    public virtual bool SetPersisted(string name, bool throwOnError)
+    public virtual bool DeleteProperty(string name, bool throwOnError)
     {
         var current = Lookup(name);
         if (ReferenceEquals(current, AttributeSet.Empty))
@@ -322,11 +299,9 @@ public class FormulaExpression
         return Reject(throwOnError);
     }
 
-    public bool HasValue(string name, bool throwOnError) => SetPersisted(name, throwOnError);
-
-    public virtual bool SetPersisted(uint index, bool throwOnError)
+    public virtual bool DeleteProperty(uint index, bool throwOnError)
     {
-        return SetPersisted(index.ToString(CultureInfo.InvariantCulture), throwOnError);
+        return DeleteProperty(index.ToString(CultureInfo.InvariantCulture), throwOnError);
     }
 
     private bool Reject(bool throwOnError)
@@ -346,8 +321,6 @@ public class FormulaExpression
         EnsureLoaded();
         properties[name] = new AttributeSet(value, writable, enumerable, configurable);
     }
-
-    public void ply(string name, FormulaValue value, bool writable, bool enumerable, bool configurable) => FastAddProperty(name, value, writable, enumerable, configurable);
 
     public void AddFormulaParameter(string name, FormulaValue value, bool writable, bool enumerable, bool configurable) => FastAddProperty(name, value, writable, enumerable, configurable);
 

@@ -10,34 +10,34 @@ internal sealed partial class FormulaFunctions : FormulaNode
     public static FormulaFunctions Create(Context context, ValueFunction function)
     {
         FormulaFunctions ext = new FormulaFunctions(context);
-        ext.pky(context.kzn().kkg());
-        ext.vsl((FormulaValue)decimal.Zero);
-        ext.pkw(true);
-        ext.ply(ResourceStrings.Lookup(-467440584), (FormulaValue)function, true, false, true);
+        ext.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
+        ext.SetValue((FormulaValue)decimal.Zero);
+        ext.SetExtensible(true);
+        ext.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)function, true, false, true);
         return ext;
     }
 
     public void RegisterFunctions()
     {
-        ply(ResourceStrings.Lookup(-467440599), (FormulaValue)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FormatAmount)), true, false, true);
-        ply(ResourceStrings.Lookup(-467440178), (FormulaValue)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>((value, args) =>
+        FastAddProperty(ResourceStrings.Lookup(-467440599), (FormulaValue)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(FormatAmount)), true, false, true);
+        FastAddProperty(ResourceStrings.Lookup(-467440178), (FormulaValue)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>((value, args) =>
         {
-            if (!value.yot() && !value.ypc<FormulaNode>())
-                throw new ErrorDetailException(pku().lac());
+            if (!value.IsDecimal() && !value.Is<FormulaNode>())
+                throw new ErrorDetailException(GetContext().GetTypeError());
 
-            decimal amount = FormulaTypeConversion.zkc(value);
+            decimal amount = FormulaTypeConversion.ToDecimal(value);
             // Zero gets its own fixed text rather than a formatted number.
             if (amount.Equals(decimal.Zero))
                 return (FormulaValue)ResourceStrings.Lookup(-467442431);
 
             // Negative amounts are negated and formatted with the invariant format after a fixed
-            // prefix, while positive amounts use the culture from pku.
+            // prefix, while positive amounts use the culture from GetContext.
             if (amount < decimal.Zero)
                 return (FormulaValue)(ResourceStrings.Lookup(-467442407) + FormatDecimal(-amount));
 
-            return (FormulaValue)amount.ToString(ResourceStrings.Lookup(-467442415), pku().GetCulture());
+            return (FormulaValue)amount.ToString(ResourceStrings.Lookup(-467442415), GetContext().GetCulture());
         })), true, false, true);
-        ply(ResourceStrings.Lookup(-467442766), (FormulaValue)new DelegateFunction(pku(), new Func<FormulaValue, FormulaValue[], FormulaValue>(Unwrap)), true, false, true);
+        FastAddProperty(ResourceStrings.Lookup(-467442766), (FormulaValue)new DelegateFunction(GetContext(), new Func<FormulaValue, FormulaValue[], FormulaValue>(Unwrap)), true, false, true);
     }
 
     /// <summary>
@@ -46,22 +46,22 @@ internal sealed partial class FormulaFunctions : FormulaNode
     /// </summary>
     private FormulaValue FormatAmount(FormulaValue value, FormulaValue[] args)
     {
-        return (FormulaValue)FormatDecimal(Unwrap(value, FormulaArguments.fda).ypg());
+        return (FormulaValue)FormatDecimal(Unwrap(value, FormulaArguments.Empty).GetDecimal());
     }
 
     /// <summary>
-    /// Passes through a value that passes the yot check; anything else is run through ypa with a
+    /// Passes through a value that passes the IsDecimal check; anything else is run through TryCast with a
     /// callback that throws, so an unusable value ends in ErrorDetailException.
     /// </summary>
     private FormulaValue Unwrap(FormulaValue value, FormulaValue[] args)
     {
-        if (value.yot())
+        if (value.IsDecimal())
             return value;
 
-        return value.ypa<FormulaNode>(new Action<FormulaValue>(v =>
+        return value.TryCast<FormulaNode>(new Action<FormulaValue>(v =>
         {
-            throw new ErrorDetailException(pku().lac());
-        })).vsk();
+            throw new ErrorDetailException(GetContext().GetTypeError());
+        })).GetPrimitiveValue();
     }
 
     /// <summary>

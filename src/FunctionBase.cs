@@ -39,34 +39,34 @@ internal abstract class FunctionBase : FormulaExpression, IFunctionInvoker
 	}
 
 	/// <summary>
-	/// Walks from the value's expression along pkx links and reports true if the chain reaches the
+	/// Walks from the value's expression along GetParent links and reports true if the chain reaches the
 	/// resolved target expression.
 	/// </summary>
 	public virtual bool HasLoop(FormulaValue value)
 	{
-		FormulaExpression current = value.ypb<FormulaExpression>();
+		FormulaExpression current = value.TryCast<FormulaExpression>();
 		if (current == null)
 		{
 			return false;
 		}
 		FormulaValue target = this.ResolveName(ResourceStrings.Lookup(-467440455));
-		// The resolved target must satisfy yoq; otherwise the error message includes its converted
+		// The resolved target must satisfy IsExtended; otherwise the error message includes its converted
 		// value.
-		if (!target.yoq())
+		if (!target.IsExtended())
 		{
-			string message = string.Format(ResourceStrings.Lookup(-467445071), FormulaTypeConversion.zkh(target));
-			throw new ErrorDetailException(this.pku().lac(), message);
+			string message = string.Format(ResourceStrings.Lookup(-467445071), FormulaTypeConversion.ToText(target));
+			throw new ErrorDetailException(this.GetContext().GetTypeError(), message);
 		}
-		FormulaExpression targetExpression = target.yph();
+		FormulaExpression targetExpression = target.AsExtended();
 		if (targetExpression == null)
 		{
-			throw new ErrorDetailException(this.pku().lac());
+			throw new ErrorDetailException(this.GetContext().GetTypeError());
 		}
-		// Terminates only when pkx returns null or the target is met; a cyclic chain not
+		// Terminates only when GetParent returns null or the target is met; a cyclic chain not
 		// containing the target never ends.
 		while (true)
 		{
-			current = current.pkx();
+			current = current.GetParent();
 			if (current == null)
 			{
 				break;
@@ -91,13 +91,13 @@ internal abstract class FunctionBase : FormulaExpression, IFunctionInvoker
 	public override FormulaValue ResolveName(string name)
 	{
 		FormulaValue result = base.ResolveName(name);
-		FunctionBase function = result.ypb<FunctionBase>();
+		FunctionBase function = result.TryCast<FunctionBase>();
 		// For this one name, a var-args function result is rejected with an error.
 		if (name == ResourceStrings.Lookup(-467440484))
 		{
 			if (function != null && function.IsVarArgs())
 			{
-				throw new ErrorDetailException(this.pku().lac());
+				throw new ErrorDetailException(this.GetContext().GetTypeError());
 			}
 		}
 		return result;

@@ -28,13 +28,7 @@ internal sealed class FunctionConstructor : FunctionBase, IExpressionCombiner
 
     public FormulaExpression GetPrototypeObject() => prototypeObject;
 
-    public FormulaExpression fby() => prototypeObject;
-
     public FormulaExpression GetPrototype() => prototypeObject;
-
-    public FormulaExpression GetDefaultSource() => prototypeObject;
-
-    public FormulaExpression GetRoot() => prototypeObject;
 
     public FunctionBase GetThrowTypeError() => throwTypeError;
 

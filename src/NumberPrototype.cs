@@ -11,48 +11,48 @@ internal sealed partial class NumberPrototype : DoubleOps
     public static NumberPrototype Create(Context context, NumberConstructor constructor)
     {
         NumberPrototype prototype = new NumberPrototype(context);
-        prototype.pky(context.kzn().kkg());
-        prototype.yob((FormulaValue)0d);
-        prototype.pkw(true);
-        prototype.ply(ResourceStrings.Lookup(-467440584), (FormulaValue)constructor, true, false, true);
+        prototype.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
+        prototype.SetPrimitiveValue((FormulaValue)0d);
+        prototype.SetExtensible(true);
+        prototype.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)constructor, true, false, true);
         return prototype;
     }
 
     public void RegisterMembers()
     {
-        ply(ResourceStrings.Lookup(-467440599),
-            (FormulaValue)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467440599),
+            (FormulaValue)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToStringFunction)), true, false, true);
-        ply(ResourceStrings.Lookup(-467440178),
-            (FormulaValue)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467440178),
+            (FormulaValue)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToLocaleStringFunction)), true, false, true);
-        ply(ResourceStrings.Lookup(-467442766),
-            (FormulaValue)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467442766),
+            (FormulaValue)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ValueOfFunction)), true, false, true);
-        ply(ResourceStrings.Lookup(-467447163),
-            (FormulaValue)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467447163),
+            (FormulaValue)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToFixedFunction), 1), true, false, true);
-        ply(ResourceStrings.Lookup(-467447145),
-            (FormulaValue)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467447145),
+            (FormulaValue)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>(ToExponentialFunction)), true, false, true);
-        ply(ResourceStrings.Lookup(-467447109),
-            (FormulaValue)new DelegateFunction(pku(),
+        FastAddProperty(ResourceStrings.Lookup(-467447109),
+            (FormulaValue)new DelegateFunction(GetContext(),
                 new Func<FormulaValue, FormulaValue[], FormulaValue>((thisValue, args) =>
                 {
-                    if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
+                    if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
                     {
-                        throw new ErrorDetailException(pku().lac());
+                        throw new ErrorDetailException(GetContext().GetTypeError());
                     }
 
                     double number = FormulaTypeConversion.ToDouble(thisValue);
-                    if (ReferenceEquals(FormulaArguments.fdc(args, 0), StoreDefaults.DefaultSortOrder))
+                    if (ReferenceEquals(FormulaArguments.GetItem(args, 0), StoreDefaults.DefaultSortOrder))
                     {
                         return (FormulaValue)FormulaTypeConversion.ToText((FormulaValue)number);
                     }
 
                     // Non-finite numbers return as text before the range check, so they never
                     // throw for a bad precision.
-                    double precision = FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(args, 0));
+                    double precision = FormulaTypeConversion.ToWholeDouble(FormulaArguments.GetItem(args, 0));
                     if (double.IsInfinity(number) || double.IsNaN(number))
                     {
                         return (FormulaValue)FormulaTypeConversion.ToText((FormulaValue)number);
@@ -61,7 +61,7 @@ internal sealed partial class NumberPrototype : DoubleOps
                     // Precision must lie between 1 and 21 inclusive.
                     if (precision < 1d || precision > 21d)
                     {
-                        throw new ErrorDetailException(pku().lad(), ResourceStrings.Lookup(-467447249));
+                        throw new ErrorDetailException(GetContext().GetRangeError(), ResourceStrings.Lookup(-467447249));
                     }
 
                     string text = number.ToString(ResourceStrings.Lookup(-467446844), CultureInfo.InvariantCulture);
@@ -79,9 +79,9 @@ internal sealed partial class NumberPrototype : DoubleOps
 
     private FormulaValue ToLocaleStringFunction(FormulaValue thisValue, FormulaValue[] args)
     {
-        if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
+        if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
         {
-            throw new ErrorDetailException(pku().lac());
+            throw new ErrorDetailException(GetContext().GetTypeError());
         }
 
         double number = FormulaTypeConversion.ToDouble(thisValue);
@@ -112,31 +112,31 @@ internal sealed partial class NumberPrototype : DoubleOps
             return (FormulaValue)ResourceStrings.Lookup(-467447223);
         }
 
-        return (FormulaValue)number.ToString(ResourceStrings.Lookup(-467442415), pku().GetCulture());
+        return (FormulaValue)number.ToString(ResourceStrings.Lookup(-467442415), GetContext().GetCulture());
     }
 
     private FormulaValue ValueOfFunction(FormulaValue thisValue, FormulaValue[] args)
     {
-        if (thisValue.yos())
+        if (thisValue.IsDouble())
         {
             return thisValue;
         }
 
-        return thisValue.ypa<DoubleOps>(new Action<FormulaValue>(ThrowNotNumber)).yoa();
+        return thisValue.TryCast<DoubleOps>(new Action<FormulaValue>(ThrowNotNumber)).GetPrimitiveValue();
     }
 
     private FormulaValue ToFixedFunction(FormulaValue thisValue, FormulaValue[] args)
     {
-        if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
+        if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
         {
-            throw new ErrorDetailException(pku().lac());
+            throw new ErrorDetailException(GetContext().GetTypeError());
         }
 
         // Digits default to 0 when absent; the allowed range is 0 to 20.
-        int digits = (int)FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(args, 0, (FormulaValue)0));
+        int digits = (int)FormulaTypeConversion.ToWholeDouble(FormulaArguments.GetItem(args, 0, (FormulaValue)0));
         if (digits < 0 || digits > 20)
         {
-            throw new ErrorDetailException(pku().lad(), ResourceStrings.Lookup(-467447207));
+            throw new ErrorDetailException(GetContext().GetRangeError(), ResourceStrings.Lookup(-467447207));
         }
 
         double number = FormulaTypeConversion.ToDouble(thisValue);
@@ -156,17 +156,17 @@ internal sealed partial class NumberPrototype : DoubleOps
 
     private FormulaValue ToExponentialFunction(FormulaValue thisValue, FormulaValue[] args)
     {
-        if (!thisValue.yos() && !thisValue.ypc<DoubleOps>())
+        if (!thisValue.IsDouble() && !thisValue.Is<DoubleOps>())
         {
-            throw new ErrorDetailException(pku().lac());
+            throw new ErrorDetailException(GetContext().GetTypeError());
         }
 
         // Digits default to 16. The format places that many zeros between a looked-up prefix and
         // suffix, so 3 digits gives three zeros.
-        int digits = (int)FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(args, 0, (FormulaValue)16));
+        int digits = (int)FormulaTypeConversion.ToWholeDouble(FormulaArguments.GetItem(args, 0, (FormulaValue)16));
         if (digits < 0 || digits > 20)
         {
-            throw new ErrorDetailException(pku().lad(), ResourceStrings.Lookup(-467447207));
+            throw new ErrorDetailException(GetContext().GetRangeError(), ResourceStrings.Lookup(-467447207));
         }
 
         double number = FormulaTypeConversion.ToDouble(thisValue);
@@ -181,14 +181,14 @@ internal sealed partial class NumberPrototype : DoubleOps
 
     private FormulaValue ToStringFunction(FormulaValue thisValue, FormulaValue[] args)
     {
-        double number = ValueOfFunction(thisValue, FormulaArguments.fda).ypf();
+        double number = ValueOfFunction(thisValue, FormulaArguments.Empty).GetDouble();
         // Radix defaults to 10 when the argument is absent, and must be between 2 and 36.
-        int radix = ReferenceEquals(FormulaArguments.fdc(args, 0), FormulaValue.Undefined)
+        int radix = ReferenceEquals(FormulaArguments.GetItem(args, 0), FormulaValue.Undefined)
             ? 10
-            : (int)FormulaTypeConversion.ToWholeDouble(FormulaArguments.fdc(args, 0));
+            : (int)FormulaTypeConversion.ToWholeDouble(FormulaArguments.GetItem(args, 0));
         if (radix < 2 || radix > 36)
         {
-            throw new ErrorDetailException(pku().lad(), ResourceStrings.Lookup(-467446830));
+            throw new ErrorDetailException(GetContext().GetRangeError(), ResourceStrings.Lookup(-467446830));
         }
 
         if (double.IsNaN(number))
@@ -295,7 +295,7 @@ internal sealed partial class NumberPrototype : DoubleOps
             return ResourceStrings.Lookup(-467442407) + NumberToPlainString(-value);
         }
 
-        string known = des.wun(value);
+        string known = des.WholeNumberText(value);
         if (known != null)
         {
             return known;
@@ -358,6 +358,6 @@ internal sealed partial class NumberPrototype : DoubleOps
 
     private void ThrowNotNumber(FormulaValue value)
     {
-        throw new ErrorDetailException(pku().lac());
+        throw new ErrorDetailException(GetContext().GetTypeError());
     }
 }

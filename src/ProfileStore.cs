@@ -46,19 +46,18 @@ internal sealed class ProfileStore : SettingsStoreBase
 
         if (throwIfMissing)
         {
-            throw new ErrorDetailException(GetContext().lae());
+            throw new ErrorDetailException(GetContext().GetReferenceError());
         }
 
         return StoreDefaults.DefaultSortOrder;
     }
 
     /// <summary>
-    /// Unlike ContainsSetting, this asks whether a value is present, not just whether the name is
-    /// defined.
+    /// Deletes the property of that name from the formula object; false when it cannot be deleted.
     /// </summary>
-    public override bool HasSetting(string name)
+    public override bool DeleteSetting(string name)
     {
-        return Formula.HasValue(name, false);
+        return Formula.DeleteProperty(name, false);
     }
 
     public override FormulaValue GetDefaultValue()

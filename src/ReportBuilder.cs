@@ -3,16 +3,16 @@ internal sealed partial class ReportBuilder : ErrorDetail
     public static ReportBuilder Create(Context context, DataFeedNode dataFeedNode, string name)
     {
         var reportBuilder = new ReportBuilder(context, name);
-        reportBuilder.SetEnabled(true);
+        reportBuilder.SetExtensible(true);
 
-        // The name decides whether settings come from the data feed node or the default node.
+        // The name decides whether settings come from the data feed node or the object constructor.
         if (name != ResourceStrings.Lookup(-467439702))
         {
             reportBuilder.SetSettings(context.GetDataFeedNode().GetSettings());
         }
         else
         {
-            reportBuilder.SetSettings(context.GetDefaultNode().GetSettings());
+            reportBuilder.SetSettings(context.GetObjectConstructor().GetSettings());
         }
 
         reportBuilder.SetVariable(ResourceStrings.Lookup(-467440584), (FormulaValue)dataFeedNode, true, false, true);

@@ -55,7 +55,7 @@ internal sealed class SettingsStore : SettingsStoreBase
 
         if (throwOnError)
         {
-            throw new ErrorDetailException(this.pku().lac(), ResourceStrings.Lookup(-467422538));
+            throw new ErrorDetailException(this.GetContext().GetTypeError(), ResourceStrings.Lookup(-467422538));
         }
     }
 
@@ -68,7 +68,7 @@ internal sealed class SettingsStore : SettingsStoreBase
         {
             if (throwOnError)
             {
-                throw new ErrorDetailException(this.pku().lae(), ResourceStrings.Lookup(-467422600));
+                throw new ErrorDetailException(this.GetContext().GetReferenceError(), ResourceStrings.Lookup(-467422600));
             }
 
             return StoreDefaults.DefaultSortOrder;
@@ -77,7 +77,7 @@ internal sealed class SettingsStore : SettingsStoreBase
         return slot.Value;
     }
 
-    public override bool HasSetting(string name)
+    public override bool DeleteSetting(string name)
     {
         // A name that is absent reports true. A slot that is set reports true once and is then
         // removed, so a second call also returns true because the name is gone.

@@ -15,18 +15,18 @@ public sealed class TickerPersistenceService : DispatcherViewModelBase, IDisposa
 		this.dataFeedEngineSaveDataToDatabaseTimer = new TimerScheduler(_ => this.SaveAllTickers(), null, (long)AppSettingsStore.Instance.DeveloperDataFeedSettings.DataFeedEngineSaveDataToDatabaseInterval);
 	}
 
-	public void StartTimer()
-	{
-		this.ThrowIfDisposed();
-
-		this.dataFeedEngineSaveDataToDatabaseTimer.Resume();
-	}
-
 	public void StopTimer()
 	{
 		this.ThrowIfDisposed();
 
 		this.dataFeedEngineSaveDataToDatabaseTimer.Pause();
+	}
+
+	public void StartTimer()
+	{
+		this.ThrowIfDisposed();
+
+		this.dataFeedEngineSaveDataToDatabaseTimer.Resume();
 	}
 
 	private void WriteDataToUnitOfWork(UnitOfWork unitOfWork, TickerKey tickerKey, PortfolioContext tickerDataState)
