@@ -105,8 +105,8 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         {
             var first = FormulaArguments.GetItem(arguments, 0);
 
-            // A value that is already a blp is returned through its AsExtended rather than rebuilt.
-            if (first.Is<blp>())
+            // A value that is already a DateObject is returned through its AsExtended rather than rebuilt.
+            if (first.Is<DateObject>())
             {
                 return first.AsExtended();
             }
@@ -134,11 +134,11 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     /// <summary>
     /// UtcDateTime has Kind Utc, so ToTimeValue applies no local adjustment.
     /// </summary>
-    public blp ToDateValue(DateTimeOffset value) => this.ToDateValue(value.UtcDateTime);
+    public DateObject ToDateValue(DateTimeOffset value) => this.ToDateValue(value.UtcDateTime);
 
-    public blp ToDateValue(DateTime value)
+    public DateObject ToDateValue(DateTime value)
     {
-        var date = new blp(this.GetContext());
+        var date = new DateObject(this.GetContext());
 
         date.SetPrototype(this.GetOwner());
         date.SetTimeValue(this.ToTimeValue(value));
@@ -147,9 +147,9 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         return date;
     }
 
-    public blp ToDateValue(double value)
+    public DateObject ToDateValue(double value)
     {
-        var date = new blp(this.GetContext());
+        var date = new DateObject(this.GetContext());
 
         date.SetPrototype(this.GetOwner());
         // The number is only passed through TimeClip; unlike the DateTime overload it gets no local

@@ -5,11 +5,11 @@ using System.Globalization;
 /// A date object of the formula runtime: an object that holds a primitive time value, milliseconds
 /// since 1970-01-01 00:00 UTC (NaN for an invalid date). DateFunctions makes them.
 /// </summary>
-internal class blp : FormulaExpression
+internal class DateObject : FormulaExpression
 {
     private double timeValue = double.NaN;
 
-    public blp(Context context)
+    public DateObject(Context context)
         : base(context)
     {
     }
@@ -35,7 +35,7 @@ internal class blp : FormulaExpression
 /// values are milliseconds since 1970-01-01 00:00 UTC, days are 86,400,000 ms long, and local time
 /// is the time zone's (TimeZoneInfo.Local) offset at that instant added to UTC.
 /// </summary>
-internal sealed class aa : blp
+internal sealed class aa : DateObject
 {
     private const double MillisecondsPerDay = 86400000d;
 
@@ -143,7 +143,7 @@ internal sealed class aa : blp
     /// </summary>
     public FormulaValue ToString(FormulaValue thisValue, FormulaValue[] arguments)
     {
-        double time = thisValue.TryCast<blp>(value => throw new ErrorDetailException(GetContext().GetTypeError())).GetTimeValue();
+        double time = thisValue.TryCast<DateObject>(value => throw new ErrorDetailException(GetContext().GetTypeError())).GetTimeValue();
         if (double.IsNaN(time))
         {
             return "Invalid Date";
@@ -175,7 +175,7 @@ internal sealed class aa : blp
     /// </summary>
     private FormulaValue ValueOf(FormulaValue thisValue, FormulaValue[] arguments)
     {
-        return thisValue.TryCast<blp>(value => throw new ErrorDetailException(GetContext().GetTypeError())).GetTimeValue();
+        return thisValue.TryCast<DateObject>(value => throw new ErrorDetailException(GetContext().GetTypeError())).GetTimeValue();
     }
 
     private static bool IsFinite(double value)
