@@ -7,7 +7,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
 {
     #region Private
 
-    private aa _owner;
+    private DatePrototype _owner;
 
     #endregion
 
@@ -23,7 +23,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
 
     #region Public
 
-    public aa GetOwner() => this._owner;
+    public DatePrototype GetOwner() => this._owner;
 
     public static DateFunctions Create(Context context)
     {
@@ -33,7 +33,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         functions.SetPrototype(context.GetFunctionConstructor().GetPrototypeObject());
         // The owner must exist before the next registration and before any ToDateValue call, since
         // both read GetOwner; until here it is null.
-        functions.SetOwner(aa.CreatePrototype(context, functions));
+        functions.SetOwner(DatePrototype.CreatePrototype(context, functions));
 
         functions.FastAddProperty(ResourceStrings.Lookup(-467440394),
                       (FormulaValue)7d,
@@ -154,7 +154,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
         date.SetPrototype(this.GetOwner());
         // The number is only passed through TimeClip; unlike the DateTime overload it gets no local
         // adjustment.
-        date.SetTimeValue(aa.TimeClip(value));
+        date.SetTimeValue(DatePrototype.TimeClip(value));
         date.SetExtensible(true);
 
         return date;
@@ -164,7 +164,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
 
     #region Private
 
-    private void SetOwner(aa owner)
+    private void SetOwner(DatePrototype owner)
     {
         this._owner = owner;
     }
@@ -251,7 +251,7 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
     private FormulaValue MakeUtcDate(FormulaValue thisValue,
                                      FormulaValue[] arguments)
     {
-        return (FormulaValue)aa.TimeClip(this.ComputeTime(arguments, true));
+        return (FormulaValue)DatePrototype.TimeClip(this.ComputeTime(arguments, true));
     }
 
     private double ComputeTime(FormulaValue[] arguments,
@@ -285,12 +285,12 @@ internal sealed partial class DateFunctions : FunctionBase, IExpressionCombiner
             year += 1900d;
         }
 
-        double datePart = aa.MakeDay(year, month, day);
-        double timePart = aa.MakeTime(hours, minutes, seconds, milliseconds);
-        double time = aa.MakeDate(datePart, timePart);
+        double datePart = DatePrototype.MakeDay(year, month, day);
+        double timePart = DatePrototype.MakeTime(hours, minutes, seconds, milliseconds);
+        double time = DatePrototype.MakeDate(datePart, timePart);
 
         // Local input goes through the owner's LocalToUtc; MakeUtcDate passes isUtc true and skips it.
-        return aa.TimeClip(isUtc ? time : this.GetOwner().LocalToUtc(time));
+        return DatePrototype.TimeClip(isUtc ? time : this.GetOwner().LocalToUtc(time));
     }
 
     private double ToTimeValue(DateTime value)

@@ -35,7 +35,7 @@ internal class DateObject : FormulaExpression
 /// values are milliseconds since 1970-01-01 00:00 UTC, days are 86,400,000 ms long, and local time
 /// is the time zone's (TimeZoneInfo.Local) offset at that instant added to UTC.
 /// </summary>
-internal sealed class aa : DateObject
+internal sealed class DatePrototype : DateObject
 {
     private const double MillisecondsPerDay = 86400000d;
 
@@ -48,7 +48,7 @@ internal sealed class aa : DateObject
 
     private readonly TimeZoneInfo timeZone = TimeZoneInfo.Local;
 
-    private aa(Context context)
+    private DatePrototype(Context context)
         : base(context)
     {
     }
@@ -57,9 +57,9 @@ internal sealed class aa : DateObject
     /// The prototype dates inherit from: it knows its constructor, shows a date as text (toString)
     /// and gives its time value as its primitive (valueOf).
     /// </summary>
-    public static aa CreatePrototype(Context context, DateFunctions functions)
+    public static DatePrototype CreatePrototype(Context context, DateFunctions functions)
     {
-        var prototype = new aa(context);
+        var prototype = new DatePrototype(context);
         prototype.SetPrototype(context.GetObjectConstructor().GetPrototypeObject());
         prototype.SetExtensible(true);
         prototype.FastAddProperty(ResourceStrings.Lookup(-467440584), (FormulaValue)functions, true, false, true);
