@@ -24,7 +24,7 @@ internal sealed partial class ExpressionFunction : FormulaExpression
 
     public FormulaValue Parse(FormulaValue self, FormulaValue[] arguments)
     {
-        bcz evaluator = new bcz(this.GetContext());
+        JsonParser evaluator = new JsonParser(this.GetContext());
         // Only the first argument is used; the second is never read.
         return evaluator.Parse(FormulaTypeConversion.ToText(FormulaArguments.GetItem(arguments, 0)));
     }
@@ -34,7 +34,7 @@ internal sealed partial class ExpressionFunction : FormulaExpression
         FormulaValue left = FormulaArguments.GetItem(arguments, 0);
         FormulaValue right = FormulaArguments.GetItem(arguments, 1);
         FormulaValue third = FormulaArguments.GetItem(arguments, 2);
-        cxi evaluator = new cxi(this.GetContext());
+        JsonStringifier evaluator = new JsonStringifier(this.GetContext());
         // Both checks use reference equality, so only the shared StoreDefaults instance counts,
         // not an equal copy.
         if (ReferenceEquals(left, StoreDefaults.DefaultSortOrder))

@@ -12,11 +12,11 @@ using System.Text.Json;
 /// (a repeated name keeps its last value); arrays are arrays of the Array constructor; numbers are
 /// doubles. Text that is not JSON throws the type error with the reader's message.
 /// </summary>
-internal sealed class bcz
+internal sealed class JsonParser
 {
     private readonly Context context;
 
-    public bcz(Context context)
+    public JsonParser(Context context)
     {
         this.context = context;
     }
@@ -89,7 +89,7 @@ internal sealed class bcz
 /// names to write. Space indents each level by that many spaces (at most 10) or by that text (its
 /// first 10 characters). An object that contains itself throws the type error.
 /// </summary>
-internal sealed class cxi
+internal sealed class JsonStringifier
 {
     private static readonly JsonSerializerOptions QuoteOptions = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -105,7 +105,7 @@ internal sealed class cxi
 
     private string indent = string.Empty;
 
-    public cxi(Context context)
+    public JsonStringifier(Context context)
     {
         this.context = context;
     }
