@@ -91,7 +91,7 @@ internal sealed class AccessorAttributeSet : AttributeSet
 /// <summary>
 /// The texts of numbers that need no digit work: whole numbers that fit an int (NumberToPlainString).
 /// </summary>
-internal static class des
+internal static class NumberText
 {
     public static string WholeNumberText(double value)
     {

@@ -295,7 +295,7 @@ internal sealed partial class NumberPrototype : DoubleOps
             return ResourceStrings.Lookup(-467442407) + NumberToPlainString(-value);
         }
 
-        string known = des.WholeNumberText(value);
+        string known = NumberText.WholeNumberText(value);
         if (known != null)
         {
             return known;
