@@ -73,10 +73,12 @@ namespace PortfolioManager.BusinessModel {
         public override Money SellNetAmount { get { sellNetAmountLink.RunOnce(); return FinalMarketExposure - SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency; } }
 
         /// <summary>
-        /// A short position gains when it is bought back for less, so the sign is reversed: bought
-        /// at 1000 net, sold at 900 net, gives 1000 - 900 = 100.
+        /// A short position gains when it is bought back for less, so the exposures are reversed,
+        /// while the expenses of both sides still count against it: opened at 1000, bought back at
+        /// 900, with 10 of expenses each way, gives 1000 - 10 - 900 - 10 = 80. The short side does
+        /// not read SellNetAmount, so the sell expense subscription is made here as well.
         /// </summary>
-        public override Money ProfitLoss { get => PositionType == PositionType.Long ? SellNetAmount - BuyNetAmount : BuyNetAmount - SellNetAmount; }
+        public override Money ProfitLoss { get { sellNetAmountLink.RunOnce(); return PositionType == PositionType.Long ? SellNetAmount - BuyNetAmount : InitialMarketExposure - BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency - FinalMarketExposure - SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency; } }
         public override Money ProfitLossWithIncome { get => ProfitLoss + TotalNetIncomeAmount; }
 
         public override Money ProfitLossAtStopLoss {
@@ -88,7 +90,7 @@ namespace PortfolioManager.BusinessModel {
                     // Net proceeds if the trade were closed at the current stop price, after the
                     // expenses computed for that exit.
                     Money mailTo = ComputeMarketExposure(CurrentStopLossPrice) - ComputedSellAtStopLossTradeExpenses.TotalTradeExpenseAmountInTradeCurrency;
-                    return PositionType == PositionType.Long ? mailTo - BuyNetAmount : BuyNetAmount - mailTo;
+                    return PositionType == PositionType.Long ? mailTo - BuyNetAmount : InitialMarketExposure - BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency - ComputeMarketExposure(CurrentStopLossPrice) - ComputedSellAtStopLossTradeExpenses.TotalTradeExpenseAmountInTradeCurrency;
                 } else {
                     return new Money(BuyCurrencyConversionRate.BaseCurrency);
                 }
@@ -100,7 +102,7 @@ namespace PortfolioManager.BusinessModel {
                 if (TargetType != InitialStopLossOrTargetType.None) {
                     profitLossAtTargetLink.RunOnce();
                     Money mailTo = ComputeMarketExposure(TargetPrice) - ComputedSellAtTargetTradeExpenses.TotalTradeExpenseAmountInTradeCurrency;
-                    return PositionType == PositionType.Long ? mailTo - BuyNetAmount : BuyNetAmount - mailTo;
+                    return PositionType == PositionType.Long ? mailTo - BuyNetAmount : InitialMarketExposure - BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency - ComputeMarketExposure(TargetPrice) - ComputedSellAtTargetTradeExpenses.TotalTradeExpenseAmountInTradeCurrency;
                 } else {
                     return new Money(BuyCurrencyConversionRate.BaseCurrency);
                 }

@@ -80,9 +80,20 @@ namespace PortfolioManager.BusinessModel
 
         /// <summary>
         /// For a short position the buy side is the opening amount, so profit is opening proceeds
-        /// minus closing cost. Example: long, buy net 1,010, sell net 1,090 gives 80.
+        /// less their expenses minus closing cost plus its expenses. Example: long, buy net 1,010,
+        /// sell net 1,090 gives 80; short, opened at 1,000, bought back at 900, with 10 of
+        /// expenses each way, gives 80. The short side does not read SellNetAmount, so the sell
+        /// expense subscription is made here as well.
         /// </summary>
-        public override Money ProfitLoss => PositionType == PositionType.Long ? SellNetAmount - BuyNetAmount : BuyNetAmount - SellNetAmount;
+        public override Money ProfitLoss
+        {
+            get
+            {
+                _subscribeSellNetAmount.RunOnce();
+
+                return PositionType == PositionType.Long ? SellNetAmount - BuyNetAmount : InitialMarketExposure - BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency - FinalMarketExposure - SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency;
+            }
+        }
 
         public override Money ProfitLossWithIncome => ProfitLoss + TotalNetIncomeAmount;
 
@@ -101,7 +112,7 @@ namespace PortfolioManager.BusinessModel
 
                     return PositionType == PositionType.Long
                         ? stopLossSellTradeExpenseTotal - BuyNetAmount
-                        : BuyNetAmount - stopLossSellTradeExpenseTotal;
+                        : InitialMarketExposure - BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency - CalculatePriceForQuantity(CurrentStopLossPrice) - ComputedSellAtStopLossTradeExpenses.TotalTradeExpenseAmountInTradeCurrency;
                 }
 
                 // With no stop loss set the result is a Money built from the default conversion
@@ -123,7 +134,7 @@ namespace PortfolioManager.BusinessModel
 
                     return PositionType == PositionType.Long
                         ? targetTradeExpenseTotal - BuyNetAmount
-                        : BuyNetAmount - targetTradeExpenseTotal;
+                        : InitialMarketExposure - BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency - CalculatePriceForQuantity(TargetPrice) - ComputedSellAtTargetTradeExpenses.TotalTradeExpenseAmountInTradeCurrency;
                 }
 
                 return new Money(BuyCurrencyConversionRate.BaseCurrency);
