@@ -270,7 +270,7 @@ namespace PortfolioManager.BusinessModel
 
         public decimal? LosingAverageDaysHeld => TotalDividends.Value;
 
-        public decimal? LosingWithIncomeAverageDaysHeld => TotalDividends.Value;
+        public decimal? LosingWithIncomeAverageDaysHeld => losingWithIncomeAverageDaysHeld.Value;
 
         public Money NetLiquidationValue => MarketValue.Value;
 
