@@ -8,8 +8,8 @@ namespace PortfolioManager.DatabaseModel
     using PortfolioManager.DatabaseModel;
 
     /// <summary>
-    /// Persistent template of market trading hours, owning its markets and its trading-hours
-    /// periods.
+    /// Persistent template of market trading hours, owning its trading-hours periods and used by
+    /// its markets.
     /// </summary>
     public class MarketTradingHoursTemplateObject : ModelObjectBase
     {
@@ -43,9 +43,10 @@ namespace PortfolioManager.DatabaseModel
         }
 
         /// <summary>
-        /// Aggregated, so the markets are owned by this template and are deleted together with it.
+        /// Not aggregated: deleting the template clears the markets' reference to it and keeps the
+        /// markets.
         /// </summary>
-        [Association("MarketTradingHoursTemplateObject-MarketObjects"), Aggregated]
+        [Association("MarketTradingHoursTemplateObject-MarketObjects")]
         public IList<MarketObject> MarketObjects
         {
             get { return GetList<MarketObject>(); }

@@ -65,6 +65,34 @@ namespace PortfolioManager.Tests.Persistence
         }
 
         [Fact]
+        public void DeletingTradingHoursTemplateKeepsItsMarkets()
+        {
+            using var database = new FirebirdDatabase();
+            long templateOid, marketOid;
+            using (var unitOfWork = database.NewUnitOfWork())
+            {
+                var template = new MarketTradingHoursTemplateObject(unitOfWork) { Name = "Exchange hours", TimeZoneID = "UTC" };
+                var market = new MarketObject(unitOfWork) { Name = "ASX", MarketTradingHoursTemplateObject = template };
+                unitOfWork.CommitChanges();
+                templateOid = template.Oid;
+                marketOid = market.Oid;
+            }
+
+            using (var unitOfWork = database.NewUnitOfWork())
+            {
+                unitOfWork.Delete(unitOfWork.GetObjectByKey<MarketTradingHoursTemplateObject>(templateOid));
+                unitOfWork.CommitChanges();
+            }
+
+            using (var unitOfWork = database.NewUnitOfWork())
+            {
+                var market = unitOfWork.GetObjectByKey<MarketObject>(marketOid);
+                Assert.False(market.IsDeleted);
+                Assert.Null(market.MarketTradingHoursTemplateObject);
+            }
+        }
+
+        [Fact]
         public void TemplateCannotMapOneFieldTypeTwice()
         {
             using var database = new FirebirdDatabase();
