@@ -6,8 +6,8 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 {
 	/// <summary>
 	/// Lists the trade group unions of the session and offers new, edit and delete commands for the
-	/// selected one. Each command refreshes the current data set after it acts, so the bound list
-	/// shows the result.
+	/// selected one. Each command commits the data session after it acts, so what it changed is
+	/// stored.
 	/// </summary>
 	public class TradeGroupUnionsPresenter : PortfolioViewModelBase<ITradeGroupListener>
 	{
@@ -27,8 +27,8 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 				View.OnTradeGroupsLoaded(PortfolioManagerState, tradeGroupUnionCollectionDialog);
 
 				// This runs only after the dialog call returns, so anything saved in the dialog is
-				// on screen once it closes.
-				this.Session.GetTradeGroupUnionController().Refresh();
+				// stored once it closes.
+				this.Session.GetTradeGroupUnionController().GetDataSession().Refresh();
 			}, false);
 
 			this.editTradeGroupUnion = new RelayCommand(this.CreateEditTradeGroupUnionCommand, false);
@@ -83,7 +83,7 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 
 		/// <summary>
 		/// Two guards run in order: a valid selection, then the user's confirmation. If either
-		/// fails, nothing in the collection changes and no refresh runs.
+		/// fails, nothing in the collection changes and no commit runs.
 		/// </summary>
 		private void CreateDeleteTradeGroupUnionCommand()
 		{
@@ -94,7 +94,7 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 					TradeGroupUnionController.CreateTradeGroupUnionList(this.Session.UserObject, this.Session.GetTradeGroupUnionController().GetTradeGroupUnions());
 					this.Session.GetTradeGroupUnionController().GetTradeGroupUnions().Remove(this.SelectedTradeGroupUnionObject);
 
-					this.Session.GetTradeGroupUnionController().Refresh();
+					this.Session.GetTradeGroupUnionController().GetDataSession().Refresh();
 				}
 
 			}
@@ -111,7 +111,7 @@ namespace PortfolioManager.Presenter.TradeGroupUnion
 
 				this.View.OnTradeGroupsUpdated(this.PortfolioManagerState, tradeGroupUnionListDialog);
 
-				this.Session.GetTradeGroupUnionController().Refresh();
+				this.Session.GetTradeGroupUnionController().GetDataSession().Refresh();
 			}
 		}
 
