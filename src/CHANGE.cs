@@ -27,8 +27,9 @@ public sealed class Change : IFunction
     }
 
     /// <summary>
-    /// Returns the series of the one field chosen by quoteFieldType from the quote series; model is
-    /// checked here but not otherwise used.
+    /// Returns the change between each two adjacent values of the field chosen by quoteFieldType,
+    /// dated by the later value (so one point fewer than the quote series); model is checked here
+    /// but not otherwise used.
     /// </summary>
     public static ValueTimeSeries Evaluate(IBusinessModelState model, QuoteTimeSeries quoteTimeSeries, QuoteFieldType quoteFieldType)
     {
@@ -42,6 +43,12 @@ public sealed class Change : IFunction
             throw new ArgumentNullException(nameof(quoteTimeSeries), "TimeSeries can not be null");
         }
 
-        return QuoteSeriesLoader.SelectFieldSeries(quoteTimeSeries, quoteFieldType);
+        ValueTimeSeries values = QuoteSeriesLoader.SelectFieldSeries(quoteTimeSeries, quoteFieldType);
+        ValueTimeSeries changes = new ValueTimeSeries(Math.Max(0, values.Count - 1));
+        for (int i = 1; i < values.Count; i++)
+        {
+            changes.Add(values[i].DateTime, values[i].Value - values[i - 1].Value);
+        }
+        return changes;
     }
 }

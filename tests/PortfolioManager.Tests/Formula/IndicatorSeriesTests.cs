@@ -1,4 +1,5 @@
 using System;
+using PortfolioManager.BusinessModel;
 using PortfolioManager.Core.Quote;
 using PortfolioManager.TimeSeries;
 using Xunit;
@@ -7,7 +8,7 @@ namespace PortfolioManager.Tests.Formula
 {
     /// <summary>
     /// The indicators behind the formula language's series functions (SimpleAverage, TrueRange,
-    /// AverageTrueRange).
+    /// AverageTrueRange) and the CHANGE function.
     /// </summary>
     public class IndicatorSeriesTests
     {
@@ -51,6 +52,31 @@ namespace PortfolioManager.Tests.Formula
             Assert.Equal(3.0, averages[0].Value, 10);
             Assert.Equal(3.0, averages[1].Value, 10);
             Assert.Equal(2.0, averages[2].Value, 10);
+        }
+
+        // CHANGE only checks that it has a model state.
+        private sealed class NoState : IBusinessModelState
+        {
+            public UserSession PortfolioManagerState => null;
+            public UserDataHolder Session => null;
+            public EntityCache BusinessModelCache => null;
+            public ICurrencyConverter CurrencyConverter => null;
+            public IQuoteTypeProvider Options => null;
+            public PortfolioFilter TradeFilterList => null;
+            public DateRange DataRange => null;
+        }
+
+        [Fact]
+        public void ChangeGivesTheDifferenceOfAdjacentCloses()
+        {
+            var quotes = Quotes((11, 9, 10), (14, 12, 13), (12, 10, 11));
+
+            ValueTimeSeries changes = Change.Evaluate(new NoState(), quotes, QuoteFieldType.Close);
+
+            Assert.Equal(2, changes.Count);
+            Assert.Equal(new DateTime(2024, 1, 2), changes[0].DateTime);
+            Assert.Equal(3.0, changes[0].Value, 10);
+            Assert.Equal(-2.0, changes[1].Value, 10);
         }
 
         [Fact]
