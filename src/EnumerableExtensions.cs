@@ -54,12 +54,12 @@ public static class EnumerableExtensions
 
     public static IEnumerable<T> Prepend<T>(this IEnumerable<T> source, T item)
     {
-        return source.Concat(item.ToSingleEnumerable());
+        return item.ToSingleEnumerable().Concat(source);
     }
 
     public static IEnumerable<T> Append<T>(this IEnumerable<T> source, T item)
     {
-        return item.ToSingleEnumerable().Concat(source);
+        return source.Concat(item.ToSingleEnumerable());
     }
 
     public static int CountItems(this IEnumerable source)
