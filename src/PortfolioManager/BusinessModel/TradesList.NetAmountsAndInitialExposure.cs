@@ -19,17 +19,17 @@ namespace PortfolioManager.BusinessModel
 
     private void OnStopLossInitialMarginChanged()
     {
-      MarketValue.Reset();
+      stopLossNetLiquidationValue.Reset();
     }
 
     private void OnStopLossProfitLossChanged()
     {
-      MarketValue.Reset();
+      stopLossNetLiquidationValue.Reset();
     }
 
     private void OnStopLossProfitChanged()
     {
-      MarketValue.Reset();
+      stopLossNetLiquidationValue.Reset();
     }
 
     /// <summary>
@@ -58,7 +58,7 @@ namespace PortfolioManager.BusinessModel
     {
       GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().InitialMargin, OnTargetInitialMarginChanged,
         () => NetLiquidationValueAtTarget);
-      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().ProfitLossAtTarget, () => MarketValue.Reset(),
+      GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().ProfitLossAtTarget, () => targetNetLiquidationValue.Reset(),
         () => NetLiquidationValueAtTarget);
       GetPropertyChangedLinks().SubscribeLazy(this, _ => _.BusinessModels.Reduce().ProfitLoss, OnTargetProfitLossChanged,
         () => NetLiquidationValueAtTarget);
@@ -66,12 +66,12 @@ namespace PortfolioManager.BusinessModel
 
     private void OnTargetInitialMarginChanged()
     {
-      MarketValue.Reset();
+      targetNetLiquidationValue.Reset();
     }
 
     private void OnTargetProfitLossChanged()
     {
-      MarketValue.Reset();
+      targetNetLiquidationValue.Reset();
     }
 
     /// <summary>
