@@ -111,20 +111,20 @@ namespace PortfolioManager.BusinessModel
             // total changes, since a share by key needs both a part and the whole.
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.GroupedByCurrency,
-                    () => AssetInitialMarginWithCostsAllocationAmountByCurrency);
+                    () => GainByCurrency.Reset(), () => AssetInitialMarginWithCostsAllocationAmountByCurrency);
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.TotalInitialMarginWithCosts,
-                    () => AssetInitialMarginWithCostsAllocationAmountByCurrency);
+                    () => GainByCurrency.Reset(), () => AssetInitialMarginWithCostsAllocationAmountByCurrency);
         }
 
         private void LinkInitialMarginWithCostsByMarket()
         {
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.GroupedByMarket,
-                    () => AssetInitialMarginWithCostsAllocationAmountByMarket);
+                    () => GainByMarket.Reset(), () => AssetInitialMarginWithCostsAllocationAmountByMarket);
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.TotalInitialMarginWithCosts,
-                    () => AssetInitialMarginWithCostsAllocationAmountByMarket);
+                    () => GainByMarket.Reset(), () => AssetInitialMarginWithCostsAllocationAmountByMarket);
         }
 
         private void LinkMarketExposureByInstrumentType()
@@ -133,30 +133,30 @@ namespace PortfolioManager.BusinessModel
             // rather than the margin total used by the margin allocations.
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.TotalSellNetAmount,
-                    () => AssetMarketExposureAllocationAmountByInstrumentType);
+                    () => marketExposureByInstrumentType.Reset(), () => AssetMarketExposureAllocationAmountByInstrumentType);
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.GroupedByInstrumentType,
-                    () => AssetMarketExposureAllocationAmountByInstrumentType);
+                    () => marketExposureByInstrumentType.Reset(), () => AssetMarketExposureAllocationAmountByInstrumentType);
         }
 
         private void LinkMarketExposureByCurrency()
         {
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.TotalSellNetAmount,
-                    () => AssetMarketExposureAllocationAmountByCurrency);
+                    () => LossByCurrency.Reset(), () => AssetMarketExposureAllocationAmountByCurrency);
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.GroupedByCurrency,
-                    () => AssetMarketExposureAllocationAmountByCurrency);
+                    () => LossByCurrency.Reset(), () => AssetMarketExposureAllocationAmountByCurrency);
         }
 
         private void LinkMarketExposureByMarket()
         {
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.TotalSellNetAmount,
-                    () => AssetMarketExposureAllocationAmountByMarket);
+                    () => LossByMarket.Reset(), () => AssetMarketExposureAllocationAmountByMarket);
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.GroupedByMarket,
-                    () => AssetMarketExposureAllocationAmountByMarket);
+                    () => LossByMarket.Reset(), () => AssetMarketExposureAllocationAmountByMarket);
         }
 
         private void LinkAverageBuyTradeExpenseAmount()
@@ -165,37 +165,37 @@ namespace PortfolioManager.BusinessModel
             // adding a trade with no expenses would leave a stale average.
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.TotalBuyTradeExpenseAmount,
-                    () => AverageBuyTradeExpenseAmount);
+                    () => ProfitShare.Reset(), () => AverageBuyTradeExpenseAmount);
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.Count,
-                    () => AverageBuyTradeExpenseAmount);
+                    () => ProfitShare.Reset(), () => AverageBuyTradeExpenseAmount);
         }
         private void LinkTotalBuyTradeExpenseAmount()
         {
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => EnumerableExtensions.Reduce(t.BusinessModels).BuyTradeExpenses.TotalTradeExpenseAmountInTradeCurrency,
-                    () => TotalBuyTradeExpenseAmount
+                    () => LossShare.Reset(), () => TotalBuyTradeExpenseAmount
                 );
         }
         private void LinkTotalBuyBrokerageTradeExpenseAmount()
         {
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => EnumerableExtensions.Reduce(t.BusinessModels).BuyTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency,
-                    () => TotalBuyBrokerageTradeExpenseAmount
+                    () => ReserveAmount.Reset(), () => TotalBuyBrokerageTradeExpenseAmount
                 );
         }
         private void LinkTotalBuyMarginTradeExpenseAmount()
         {
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => EnumerableExtensions.Reduce(t.BusinessModels).BuyTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency,
-                    () => TotalBuyMarginTradeExpenseAmount
+                    () => PendingAmount.Reset(), () => TotalBuyMarginTradeExpenseAmount
                 );
         }
         private void LinkTotalBuyOtherTradeExpenseAmount()
         {
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => EnumerableExtensions.Reduce(t.BusinessModels).BuyTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency,
-                    () => TotalBuyOtherTradeExpenseAmount
+                    () => ReceivableAmount.Reset(), () => TotalBuyOtherTradeExpenseAmount
                 );
         }
 
@@ -205,10 +205,10 @@ namespace PortfolioManager.BusinessModel
             // of trades must refresh the sell average.
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.TotalSellTradeExpenseAmount,
-                    () => AverageSellTradeExpenseAmount);
+                    () => PayableAmount.Reset(), () => AverageSellTradeExpenseAmount);
             GetPropertyChangedLinks()
                 .SubscribeLazy(this, t => t.Count,
-                    () => AverageSellTradeExpenseAmount);
+                    () => PayableAmount.Reset(), () => AverageSellTradeExpenseAmount);
         }
 
         #endregion Observable Property Linkers

@@ -30,7 +30,7 @@ namespace PortfolioManager.BusinessModel {
 		/// Regrouping runs only when the trade count changes. A trade that changes its key while
 		/// the count stays the same keeps its old group until the count changes again.
 		/// </summary>
-		private void LinkGroupedByInstrumentType() { GetPropertyChangedLinks().SubscribeLazy(this, a => a.BusinessModels.Count, () => this.GroupedByInstrumentType); }
+		private void LinkGroupedByInstrumentType() { GetPropertyChangedLinks().SubscribeLazy(this, a => a.BusinessModels.Count, () => TradesByInstrumentType.Reset(), () => this.GroupedByInstrumentType); }
 
 		private Dictionary<Currency, TradesList> GetGroupedByCurrency() {
 			var gb = new PropertyDependencyTree<Currency, TradeBase>();
@@ -47,7 +47,7 @@ namespace PortfolioManager.BusinessModel {
 			return r;
 		}
 
-		private void LinkGroupedByCurrency() { GetPropertyChangedLinks().SubscribeLazy(this, a => a.BusinessModels.Count, () => this.GroupedByCurrency); }
+		private void LinkGroupedByCurrency() { GetPropertyChangedLinks().SubscribeLazy(this, a => a.BusinessModels.Count, () => TradesByCurrency.Reset(), () => this.GroupedByCurrency); }
 
 		private Dictionary<Market, TradesList> GetGroupedByMarket() {
 			var gb = new PropertyDependencyTree<Market, TradeBase>();
@@ -71,7 +71,7 @@ namespace PortfolioManager.BusinessModel {
 			var markets = this.BusinessModels.Select(a => a.Ticker.TickerBaseObject);
 			var d = this.BusinessModelState.Session.GetSession().CreateUnitOfWork();
 			PrefetchExtensions.PrefetchCollection(d, markets, new Expression<Func<TickerBaseObject, object>>[] { a => a.MarketObject });
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.BusinessModels.Count, () => this.GroupedByMarket);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.BusinessModels.Count, () => TradesByMarket.Reset(), () => this.GroupedByMarket);
 		}
 
 		private Dictionary<InstrumentType, decimal?> GetAssetInitialMarginWithCostsAllocationPercentByInstrumentType() => this.RelativeInitialMarginWithCosts(this.GroupedByInstrumentType);
@@ -81,22 +81,22 @@ namespace PortfolioManager.BusinessModel {
 		/// percentages would go stale when only that input changes.
 		/// </summary>
 		private void LinkAssetInitialMarginWithCostsAllocationPercentByInstrumentType() {
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalInitialMarginWithCosts, () => this.AssetInitialMarginWithCostsAllocationPercentByInstrumentType);
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByInstrumentType, () => this.AssetInitialMarginWithCostsAllocationPercentByInstrumentType);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalInitialMarginWithCosts, () => ReturnRateByInstrumentType.Reset(), () => this.AssetInitialMarginWithCostsAllocationPercentByInstrumentType);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByInstrumentType, () => ReturnRateByInstrumentType.Reset(), () => this.AssetInitialMarginWithCostsAllocationPercentByInstrumentType);
 		}
 
 		private Dictionary<Currency, decimal?> GetAssetInitialMarginWithCostsAllocationPercentByCurrency() => this.RelativeInitialMarginWithCosts(this.GroupedByCurrency);
 
 		private void LinkAssetInitialMarginWithCostsAllocationPercentByCurrency() {
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByCurrency, () => this.AssetInitialMarginWithCostsAllocationPercentByCurrency);
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalInitialMarginWithCosts, () => this.AssetInitialMarginWithCostsAllocationPercentByCurrency);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByCurrency, () => ReturnRateByCurrency.Reset(), () => this.AssetInitialMarginWithCostsAllocationPercentByCurrency);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalInitialMarginWithCosts, () => ReturnRateByCurrency.Reset(), () => this.AssetInitialMarginWithCostsAllocationPercentByCurrency);
 		}
 
 		private Dictionary<Market, decimal?> GetAssetInitialMarginWithCostsAllocationPercentByMarket() => this.RelativeInitialMarginWithCosts(this.GroupedByMarket);
 
 		private void LinkAssetInitialMarginWithCostsAllocationPercentByMarket() {
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByMarket, () => this.AssetInitialMarginWithCostsAllocationPercentByMarket);
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalInitialMarginWithCosts, () => this.AssetInitialMarginWithCostsAllocationPercentByMarket);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByMarket, () => ReturnRateByMarket.Reset(), () => this.AssetInitialMarginWithCostsAllocationPercentByMarket);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalInitialMarginWithCosts, () => ReturnRateByMarket.Reset(), () => this.AssetInitialMarginWithCostsAllocationPercentByMarket);
 		}
 
 		private Dictionary<InstrumentType, decimal?> GetAssetMarketExposureAllocationPercentByInstrumentType() => this.RelativeSellNetAmounts(this.GroupedByInstrumentType);
@@ -106,22 +106,22 @@ namespace PortfolioManager.BusinessModel {
 		/// well as the grouping.
 		/// </summary>
 		private void LinkAssetMarketExposureAllocationPercentByInstrumentType() {
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalSellNetAmount, () => this.AssetMarketExposureAllocationPercentByInstrumentType);
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByInstrumentType, () => this.AssetMarketExposureAllocationPercentByInstrumentType);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalSellNetAmount, () => CostByInstrumentType.Reset(), () => this.AssetMarketExposureAllocationPercentByInstrumentType);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByInstrumentType, () => CostByInstrumentType.Reset(), () => this.AssetMarketExposureAllocationPercentByInstrumentType);
 		}
 
 		private Dictionary<Currency, decimal?> GetAssetMarketExposureAllocationPercentByCurrency() => this.RelativeSellNetAmounts(this.GroupedByCurrency);
 
 		private void LinkAssetMarketExposureAllocationPercentByCurrency() {
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalSellNetAmount, () => this.AssetMarketExposureAllocationPercentByCurrency);
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByCurrency, () => this.AssetMarketExposureAllocationPercentByCurrency);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalSellNetAmount, () => CostByCurrency.Reset(), () => this.AssetMarketExposureAllocationPercentByCurrency);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByCurrency, () => CostByCurrency.Reset(), () => this.AssetMarketExposureAllocationPercentByCurrency);
 		}
 
 		private Dictionary<Market, decimal?> GetAssetMarketExposureAllocationPercentByMarket() => this.RelativeSellNetAmounts(this.GroupedByMarket);
 
 		private void LinkAssetMarketExposureAllocationPercentByMarket() {
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalSellNetAmount, () => this.AssetMarketExposureAllocationPercentByMarket);
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByMarket, () => this.AssetMarketExposureAllocationPercentByMarket);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalSellNetAmount, () => CostByMarket.Reset(), () => this.AssetMarketExposureAllocationPercentByMarket);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByMarket, () => CostByMarket.Reset(), () => this.AssetMarketExposureAllocationPercentByMarket);
 		}
 
 		private Dictionary<InstrumentType, Money> GetAssetInitialMarginWithCostsAllocationAmountByInstrumentType() => InitialMarginWithCostsByKey(this.GroupedByInstrumentType);
@@ -130,8 +130,8 @@ namespace PortfolioManager.BusinessModel {
 		/// Amounts are recomputed on total changes as well as regrouping.
 		/// </summary>
 		private void LinkAssetInitialMarginWithCostsAllocationAmountByInstrumentType() {
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalInitialMarginWithCosts, () => this.AssetInitialMarginWithCostsAllocationAmountByInstrumentType);
-			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByInstrumentType, () => this.AssetInitialMarginWithCostsAllocationAmountByInstrumentType);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.TotalInitialMarginWithCosts, () => GainByInstrumentType.Reset(), () => this.AssetInitialMarginWithCostsAllocationAmountByInstrumentType);
+			GetPropertyChangedLinks().SubscribeLazy(this, a => a.GroupedByInstrumentType, () => GainByInstrumentType.Reset(), () => this.AssetInitialMarginWithCostsAllocationAmountByInstrumentType);
 		}
 
 		private Dictionary<Currency, Money> GetAssetInitialMarginWithCostsAllocationAmountByCurrency() => InitialMarginWithCostsByKey(this.GroupedByCurrency);

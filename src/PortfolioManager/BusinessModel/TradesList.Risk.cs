@@ -56,11 +56,11 @@ namespace PortfolioManager.BusinessModel {
 
         private void LinkAverageOriginalRisk() {
             PropertyChangedLinks links = GetPropertyChangedLinks();
-            links.SubscribeLazy<TradesList, Money, Money>(this, m => m.TotalOriginalRisk, () => AverageOriginalRisk);
+            links.SubscribeLazy<TradesList, Money, Money>(this, m => m.TotalOriginalRisk, () => averageOriginalRisk.Reset(), () => AverageOriginalRisk);
             PropertyChangedLinks countLinks = GetPropertyChangedLinks();
             // The average depends on both the total and Count, so it is linked to each; adding or
             // removing a trade with zero risk changes only Count.
-            countLinks.SubscribeLazy<TradesList, int, Money>(this, m => m.Count, () => AverageOriginalRisk);
+            countLinks.SubscribeLazy<TradesList, int, Money>(this, m => m.Count, () => averageOriginalRisk.Reset(), () => AverageOriginalRisk);
         }
 
         private Money ComputeAverageValueAtRisk() {
@@ -69,9 +69,9 @@ namespace PortfolioManager.BusinessModel {
 
         private void LinkAverageValueAtRisk() {
             PropertyChangedLinks links = GetPropertyChangedLinks();
-            links.SubscribeLazy<TradesList, Money, Money>(this, m => m.TotalValueAtRisk, () => AverageValueAtRisk);
+            links.SubscribeLazy<TradesList, Money, Money>(this, m => m.TotalValueAtRisk, () => PayableTotal.Reset(), () => AverageValueAtRisk);
             PropertyChangedLinks countLinks = GetPropertyChangedLinks();
-            countLinks.SubscribeLazy<TradesList, int, Money>(this, m => m.Count, () => AverageValueAtRisk);
+            countLinks.SubscribeLazy<TradesList, int, Money>(this, m => m.Count, () => PayableTotal.Reset(), () => AverageValueAtRisk);
         }
 
         private decimal? ComputeAverageRiskToRewardRatio() {
@@ -88,9 +88,9 @@ namespace PortfolioManager.BusinessModel {
             PropertyChangedLinks links = GetPropertyChangedLinks();
             links.SubscribeLazy<TradesList, decimal?, decimal?>(this,
                 m => EnumerableExtensions.Reduce(m.BusinessModels).RiskToRewardRatio,
-                () => AverageRiskToRewardRatio);
+                () => NetCashFlow.Reset(), () => AverageRiskToRewardRatio);
             PropertyChangedLinks countLinks = GetPropertyChangedLinks();
-            countLinks.SubscribeLazy<TradesList, int, decimal?>(this, m => m.Count, () => AverageRiskToRewardRatio);
+            countLinks.SubscribeLazy<TradesList, int, decimal?>(this, m => m.Count, () => NetCashFlow.Reset(), () => AverageRiskToRewardRatio);
         }
 
         private decimal? ComputeExpectancyRatio() {
@@ -109,9 +109,9 @@ namespace PortfolioManager.BusinessModel {
 
         private void LinkExpectancyRatio() {
             PropertyChangedLinks links = GetPropertyChangedLinks();
-            links.SubscribeLazy<TradesList, decimal?, decimal?>(this, m => m.AverageRiskToRewardRatio, () => ExpectancyRatio);
+            links.SubscribeLazy<TradesList, decimal?, decimal?>(this, m => m.AverageRiskToRewardRatio, () => expectancyRatio.Reset(), () => ExpectancyRatio);
             PropertyChangedLinks profitableLinks = GetPropertyChangedLinks();
-            profitableLinks.SubscribeLazy<TradesList, decimal?, decimal?>(this, m => m.PercentProfitable, () => ExpectancyRatio);
+            profitableLinks.SubscribeLazy<TradesList, decimal?, decimal?>(this, m => m.PercentProfitable, () => expectancyRatio.Reset(), () => ExpectancyRatio);
         }
     }
 }

@@ -4,7 +4,7 @@ namespace PortfolioManager.BusinessModel {
             // The source path reaches into every item's selected sell expenses, so editing any one
             // trade's total sell expense marks TotalSellTradeExpenseAmount for recalculation, not
             // only adding or removing trades.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, () => TotalSellTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalTradeExpenseAmountInTradeCurrency, () => AdjustedCost.Reset(), () => TotalSellTradeExpenseAmount);
         }
         private Money CalculateSellBrokerageTradeExpense() {
             // The total starts at a zero Money in BaseCurrency, so an empty list yields zero in
@@ -20,7 +20,7 @@ namespace PortfolioManager.BusinessModel {
             return totalSellBrokerageTradeExpenseAmount;
         }
         private void LinkTotalSellBrokerageTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, () => TotalSellBrokerageTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalBrokerageTradeExpenseAmountInTradeCurrency, () => AdjustedValue.Reset(), () => TotalSellBrokerageTradeExpenseAmount);
         }
         private Money CalculateSellMarginTradeExpense() {
             Money totalSellMarginTradeExpenseAmount = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
@@ -30,7 +30,7 @@ namespace PortfolioManager.BusinessModel {
             return totalSellMarginTradeExpenseAmount;
         }
         private void LinkTotalSellMarginTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, () => TotalSellMarginTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalMarginTradeExpenseAmountInTradeCurrency, () => CarryForwardCost.Reset(), () => TotalSellMarginTradeExpenseAmount);
         }
         private Money CalculateSellOtherTradeExpense() {
             Money totalSellOtherTradeExpenseAmount = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
@@ -40,7 +40,7 @@ namespace PortfolioManager.BusinessModel {
             return totalSellOtherTradeExpenseAmount;
         }
         private void LinkTotalSellOtherTradeExpenseAmount() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, () => TotalSellOtherTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).SelectedSellTradeExpenses.TotalOtherTradeExpenseAmountInTradeCurrency, () => totalSellOtherTradeExpenseAmount.Reset(), () => TotalSellOtherTradeExpenseAmount);
         }
         private Money SumBrokerageTradeExpenseAmount() {
             // Both operands are already base-currency totals, so this adds like currencies; for
@@ -51,8 +51,8 @@ namespace PortfolioManager.BusinessModel {
         private void LinkTotalBrokerageTradeExpenseAmount() {
             // The combined total depends on two inputs, so it needs two subscriptions; dropping
             // either one would leave the sum stale when only that side changes.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyBrokerageTradeExpenseAmount, () => TotalBrokerageTradeExpenseAmount);
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellBrokerageTradeExpenseAmount, () => TotalBrokerageTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyBrokerageTradeExpenseAmount, () => ImpliedCost.Reset(), () => TotalBrokerageTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellBrokerageTradeExpenseAmount, () => ImpliedCost.Reset(), () => TotalBrokerageTradeExpenseAmount);
         }
         private Money SumMarginTradeExpenseAmount() {
             Money totalMarginTradeExpenseAmount = TotalBuyMarginTradeExpenseAmount + TotalSellMarginTradeExpenseAmount;
@@ -61,8 +61,8 @@ namespace PortfolioManager.BusinessModel {
         private void LinkTotalMarginTradeExpenseAmount() {
             // As with brokerage, the buy and sell margin totals each get their own link to the
             // combined margin total.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyMarginTradeExpenseAmount, () => TotalMarginTradeExpenseAmount);
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellMarginTradeExpenseAmount, () => TotalMarginTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyMarginTradeExpenseAmount, () => ImpliedValue.Reset(), () => TotalMarginTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellMarginTradeExpenseAmount, () => ImpliedValue.Reset(), () => TotalMarginTradeExpenseAmount);
         }
         private Money SumOtherTradeExpenseAmount() {
             Money totalOtherTradeExpenseAmount = TotalBuyOtherTradeExpenseAmount + TotalSellOtherTradeExpenseAmount;
@@ -71,8 +71,8 @@ namespace PortfolioManager.BusinessModel {
         private void LinkTotalOtherTradeExpenseAmount() {
             // Buy and sell other-expense totals are subscribed separately so a change to either
             // side refreshes the combined amount.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyOtherTradeExpenseAmount, () => TotalOtherTradeExpenseAmount);
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellOtherTradeExpenseAmount, () => TotalOtherTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyOtherTradeExpenseAmount, () => SettledAmount.Reset(), () => TotalOtherTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellOtherTradeExpenseAmount, () => SettledAmount.Reset(), () => TotalOtherTradeExpenseAmount);
         }
         private Money SumTradeExpenseAmount() {
             Money totalTradeExpenseAmount = TotalBuyTradeExpenseAmount + TotalSellTradeExpenseAmount;
@@ -81,8 +81,8 @@ namespace PortfolioManager.BusinessModel {
         private void LinkTotalTradeExpenseAmount() {
             // The grand total is built from the buy and sell grand totals, not from the brokerage,
             // margin and other sums, so it refreshes only through these two links.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyTradeExpenseAmount, () => TotalTradeExpenseAmount);
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellTradeExpenseAmount, () => TotalTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalBuyTradeExpenseAmount, () => UnsettledAmount.Reset(), () => TotalTradeExpenseAmount);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, Money, Money>(this, (TradesList o) => o.TotalSellTradeExpenseAmount, () => UnsettledAmount.Reset(), () => TotalTradeExpenseAmount);
         }
         private System.Int32 CountPositionsWithStopLoss() {
             int totalNoOfPositionsWithStopLoss = 0;
@@ -99,7 +99,7 @@ namespace PortfolioManager.BusinessModel {
             // Both this count and the count without stop loss depend on each item's
             // InitialStopLossType, so one change to that property must refresh both; each link is
             // subscribed separately.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).InitialStopLossType, () => NumberOfPositionsWithStopLoss);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).InitialStopLossType, () => OpenPositionCount.Reset(), () => NumberOfPositionsWithStopLoss);
         }
         private System.Int32 CountPositionsWithoutStopLoss() {
             int totalNoOfPositionsWithoutStopLoss = 0;
@@ -113,7 +113,7 @@ namespace PortfolioManager.BusinessModel {
             return totalNoOfPositionsWithoutStopLoss;
         }
         private void LinkNumberOfPositionsWithoutStopLoss() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).InitialStopLossType, () => NumberOfPositionsWithoutStopLoss);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).InitialStopLossType, () => ClosedPositionCount.Reset(), () => NumberOfPositionsWithoutStopLoss);
         }
         private System.Int32 CountPositionsWithTarget() {
             int totalNoOfPositionsWithTarget = 0;
@@ -129,7 +129,7 @@ namespace PortfolioManager.BusinessModel {
         private void LinkNumberOfPositionsWithTarget() {
             // Target counts listen to TargetType, not InitialStopLossType, so changing a stop loss
             // never refreshes these counts.
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).TargetType, () => NumberOfPositionsWithTarget);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).TargetType, () => PartialPositionCount.Reset(), () => NumberOfPositionsWithTarget);
         }
         private System.Int32 CountPositionsWithoutTarget() {
             int totalNoOfPositionsWithoutTarget = 0;
@@ -143,7 +143,7 @@ namespace PortfolioManager.BusinessModel {
             return totalNoOfPositionsWithoutTarget;
         }
         private void LinkNumberOfPositionsWithoutTarget() {
-            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).TargetType, () => NumberOfPositionsWithoutTarget);
+            GetPropertyChangedLinks().SubscribeLazy<TradesList, PortfolioManager.DatabaseModel.InitialStopLossOrTargetType, int>(this, (TradesList o) => EnumerableExtensions.Reduce(o.BusinessModels).TargetType, () => ActivePositionCount.Reset(), () => NumberOfPositionsWithoutTarget);
         }
         private Money CalculateTotalOriginalRisk() {
             Money totalRisk = new Money(BaseCurrency, new System.Nullable<System.Decimal>(decimal.Zero));
