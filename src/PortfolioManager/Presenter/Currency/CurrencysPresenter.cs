@@ -24,9 +24,8 @@ namespace PortfolioManager.Presenter.Currency
             {
                 var cwBl = currencyCatalog.CreateView();
                 View.OnCurrenciesAdded(cwBl);
-                // Refreshing after the view callback returns lets the list reflect changes made in
-                // the add dialog.
-                currencyCatalog.Refresh();
+                // Committing after the view callback returns stores what the add dialog made.
+                currencyCatalog.GetDataSession().Refresh();
             });
 
             EditCurrencyCommand = new RelayCommand(OnEditClick);
@@ -39,7 +38,7 @@ namespace PortfolioManager.Presenter.Currency
                     && EntityValidator.ConfirmAction(View.GetMessageDialogService()))
                 {
                    currencyCatalog.GetCurrencyList().Remove(SelectedCurrencyObject);
-                   currencyCatalog.Refresh();
+                   currencyCatalog.GetDataSession().Refresh();
                 }
             });
         }
@@ -71,8 +70,8 @@ namespace PortfolioManager.Presenter.Currency
             {
                 var cwBl = currencyCatalog.CreateCurrencyIndex(SelectedCurrencyObject);
                 View.OnCurrenciesRemoved(cwBl);
-                // The refresh comes after the edit dialog, so saved edits appear in the list.
-                currencyCatalog.Refresh();
+                // The commit comes after the edit dialog, so saved edits are stored.
+                currencyCatalog.GetDataSession().Refresh();
             }
         }
     }
