@@ -82,9 +82,9 @@ namespace PortfolioManager.Presenter.TradeGroup
             // the view, so it is never built from the current selection.
             var tradeGroupTransactionObject = Session.GetTaxLots().GetTradeGroupQuery();
             View.OnTradeGroupsAdded(PortfolioManagerState, tradeGroupTransactionObject);
-            // The report refreshes right after the view call, and this runs even when no selection
-            // has been made.
-            Session.GetTaxLots().Refresh();
+            // The session is committed right after the view call, and this runs even when no
+            // selection has been made.
+            Session.GetSession().Refresh();
         }
         /// <summary>
         /// Edits an existing object, updating the view appropriately.
@@ -97,7 +97,7 @@ namespace PortfolioManager.Presenter.TradeGroup
             {
                 var tradeGroupTransactionObject = Session.GetTaxLots().BuildTradeGroupMapping(SelectedTradeGroupObject);
                 View.OnTradeGroupsChanged(PortfolioManagerState, tradeGroupTransactionObject);
-                Session.GetTaxLots().Refresh();
+                Session.GetSession().Refresh();
             }
         }
         /// <summary>
@@ -113,9 +113,9 @@ namespace PortfolioManager.Presenter.TradeGroup
                 // before the delete, and the delete then works on that same collection.
                 UserTradeGroupsModel.CreateTradeGroupCollection(Session.UserObject, Session.GetTaxLots().GetTradeGroupObjects());
                 Session.GetTaxLots().GetTradeGroupObjects().Remove(SelectedTradeGroupObject);
-                // The report refreshes only when the delete went ahead, so a cancelled
-                // confirmation leaves the reports as they were.
-                Session.GetTaxLots().Refresh();
+                // The session is committed only when the delete went ahead, so a cancelled
+                // confirmation commits nothing.
+                Session.GetSession().Refresh();
             }
         }
         #endregion
