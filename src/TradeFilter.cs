@@ -208,6 +208,8 @@ public sealed class TradeFilter
                         this.m_ThisWatchListGuidMarketSymbolTickerPairDictionary
                             .AddRange(enumFilterItem.GetWatchListId(), watchListObject.SymbolObjects
                                 .Select(j => Tuple.Create(j.TickerSymbol, j.MarketObject.TypeSafeMarketObjectID)));
+                        this.m_ThisWatchListGuidMarketSymbolTickerPairDictionary.TryGetValue(
+                            enumFilterItem.GetWatchListId(), out directedSymbolTickerIDPairCollection);
                     }
 
                     // With nothing read from the cache for this id, the criterion is skipped

@@ -1,5 +1,6 @@
 using PortfolioManager.BusinessModel;
 using PortfolioManager.DatabaseModel;
+using PortfolioManager.Tests.Persistence;
 using Xunit;
 
 namespace PortfolioManager.Tests.Trades
@@ -28,6 +29,26 @@ namespace PortfolioManager.Tests.Trades
             Assert.Single(groups[TradeFilterCriteria.FilterKind.TradeStatus]);
             Assert.Equal(TradeFilterModeType.CurrentlyOpen, filter.GetFilterMode());
             Assert.Equal(2, groups[TradeFilterCriteria.FilterKind.StopLoss].Count);
+        }
+
+        [Fact]
+        public void TheFirstTradeCheckedAgainstAWatchListIsHiddenWhenItsSymbolIsNotOnTheList()
+        {
+            using var database = new FirebirdDatabase();
+            using var unitOfWork = database.NewUnitOfWork();
+            var market = new MarketObject(unitOfWork);
+            var watchList = new WatchListObject(unitOfWork);
+            watchList.SymbolObjects.Add(new SymbolObject(unitOfWork) { TickerSymbol = "ABC", MarketObject = market });
+            var trade = new OpenShareTradeObject(unitOfWork)
+            {
+                TickerBaseObject = new StockTickerObject(unitOfWork) { Symbol = "XYZ", MarketObject = market }
+            };
+            unitOfWork.CommitChanges();
+
+            var tradeFilter = new TradeFilter(unitOfWork,
+                new PortfolioFilter(TradeFilterCriteria.ForWatchList(watchList.TypeSafeWatchListObjectID)));
+
+            Assert.True(tradeFilter.MatchesOpenTrade(trade));
         }
     }
 }
