@@ -513,9 +513,10 @@ public abstract class ViewModelBase : AsyncViewModelBase<IEnumerable<object>>
         if (session.TryGetObject<OpenTradeBaseObject>(id, out trade))
         {
             // The trade is reloaded from the open-trades collection before its pending flag is
-            // cleared.
+            // cleared and committed.
             session.GetEvents().GetAllOpenTrades().Add(trade);
             trade.IsPending = false;
+            session.GetSession().Refresh();
             return;
         }
         LogMessage(MessageType.Error, string.Format(ResourceStrings.Lookup(-467553758), id.Oid));
