@@ -615,7 +615,7 @@ public sealed class TradeImporter
         }
 
         if (value.Equals("SELL", StringComparison.OrdinalIgnoreCase) ||
-            value.Equals("BUY_AND_ADD", StringComparison.OrdinalIgnoreCase))
+            value.Equals("SELL_AND_ADD", StringComparison.OrdinalIgnoreCase))
         {
             return TradeTransactionType.Sell;
         }
