@@ -180,7 +180,7 @@ public abstract class WatchListModelBase<T> :
         if(_dataToLoad != null)
         {                
             if(_dataToLoad.TryGetValue(tickerKey, out TickerQuote<T> pair) &&
-                QuoteSeriesLoader.TryGetQuote(GetUserSession().GetNotifier(), tickerKey, _workingViewModel.TickerQuotesType, out IReadOnlyQuote quote))
+                QuoteSeriesLoader.TryGetQuote(GetUserSession().GetNotifier(), tickerKey, _lastWorkingViewModel.GetTickerQuotesType(), out IReadOnlyQuote quote))
             {
                 // Only rows already loaded are updated in place; a ticker that was not shown is
                 // not added.
