@@ -240,7 +240,7 @@ public sealed partial class TradeGridTarget : BasicTradeGridViewPanel<TickerKey,
 			{
 				// Only rows whose quote update succeeded are recalculated. The other rows keep
 				// their current values.
-				if (TickerQuoteUpdater.TryUpdateTickerQuote(GetUserSession().GetNotifier(), business.Source, _Model.TickerQuotesType))
+				if (TickerQuoteUpdater.TryUpdateTickerQuote(GetUserSession().GetNotifier(), business.Source, _ModelWorkingCopy.GetTickerQuotesType()))
 				{
 					var values = GenerateBusinessValues(_CustomGridColumnsCache, business.Source);
 					UpdateBusinessObject(business, values);
