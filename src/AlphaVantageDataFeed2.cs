@@ -28,9 +28,9 @@ public sealed class AlphaVantageDataFeed2 : RealtimeDataFeedBase
     {
         _wrappedWebClient = new ProxyWebClient();
 
-        // The template binds function, symbol, outputsize and apikey only; other parameters given
-        // to BindByName are not part of the expanded query.
-        _uriTemplate = new UriTemplate("query{?function,symbol,outputsize,apikey}");
+        // The template binds function, symbol, interval, outputsize and apikey only; other
+        // parameters given to BindByName are not part of the expanded query.
+        _uriTemplate = new UriTemplate("query{?function,symbol,interval,outputsize,apikey}");
         _baseUrl = new Uri("https://www.alphavantage.co/");
     }
 
@@ -187,7 +187,8 @@ public sealed class AlphaVantageDataFeed2 : RealtimeDataFeedBase
         {
             {"function", "TIME_SERIES_INTRADAY_EXTENDED"},
             {"symbol", string.Format("{0}:{1}", GetMarket().MarketName, investmentPosition.Symbol)},
-            {"interval", GetInterval()},
+            // Tiers "1" to "5" stand for the bar spacings getAppropriateOutputSizeParameter counts in.
+            {"interval", GetInterval() switch { "1" => "1min", "2" => "5min", "3" => "15min", "4" => "30min", "5" => "60min", _ => null }},
             {"outputsize", outputsize},
             {"apikey", GetApiKey()}
         };
