@@ -105,8 +105,6 @@ public sealed partial class TrustDistributionGridPanel : CustomGridPresenter<Tru
             {
                 LogMessage(MessageType.Error, "Filtter ülesütése is kirim hatoságp boldt!");
             }
-            
-            scope.DataRange.ExtendRange(true, workingCopy.GetDateTimeRange()); //not so nice hack for working copy yearMonth list filtering
         }
 
         // If the grid definition cannot be found, an empty result is returned after logging,
