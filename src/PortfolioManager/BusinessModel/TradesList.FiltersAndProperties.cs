@@ -204,16 +204,16 @@ namespace PortfolioManager.BusinessModel
         {
             AddFilter(
                 trade =>
-                    (trade.BuyDateTime < end && trade.SellDate.HasValue && trade.SellDate.Value >= start) ||
-                    !trade.SellDate.HasValue);
+                    trade.BuyDateTime < end && (trade.SellDate.HasValue && trade.SellDate.Value >= start ||
+                    !trade.SellDate.HasValue));
         }
 
         public void AddWhereActiveBetweenExclusiveFilter(DateTime start, DateTime end)
         {
             AddFilter(
                 trade =>
-                    (trade.BuyDateTime < end && trade.SellDate.HasValue && trade.SellDate.Value > start) ||
-                    !trade.SellDate.HasValue);
+                    trade.BuyDateTime < end && (trade.SellDate.HasValue && trade.SellDate.Value > start ||
+                    !trade.SellDate.HasValue));
         }
 
         public void AddWhereInstrumentTypeFilter(InstrumentType instrumentType)
