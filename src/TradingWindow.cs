@@ -120,13 +120,16 @@ public sealed class TradingWindow : IComparable<TradingWindow> {
     }
 
     /// <summary>
-    /// Only the other window's endpoints are tested, and strictly, against this window.
+    /// Windows overlap when they share a start, when either start lies strictly inside the other
+    /// window, or when the other window's end lies strictly inside this one. Windows that only
+    /// touch do not overlap.
     /// </summary>
     public bool Overlaps(TradingWindow other) {
         if (other.HasStart()) {
-            if (ContainsExclusive(other.Start())) return true;
+            if (ContainsExclusive(other.Start()) || HasStart() && Start() == other.Start()) return true;
         }
 
+        if (HasStart() && other.ContainsExclusive(Start())) return true;
         if (!other.HasEnd()) return false;
         return ContainsExclusive(other.End());
     }

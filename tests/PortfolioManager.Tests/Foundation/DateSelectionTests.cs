@@ -54,5 +54,15 @@ namespace PortfolioManager.Tests.Foundation
             Assert.Equal(At(1, 0, 0, 0), whole.StartDate);
             Assert.Equal(At(2, 0, 0, 0), whole.EndDate);
         }
+
+        [Fact]
+        public void TradingWindowsOverlapWhenIdenticalOrEnclosingButNotWhenTouching()
+        {
+            var session = new TradingWindow(DayOfWeek.Monday, TimeSpan.FromHours(10), DayOfWeek.Monday, TimeSpan.FromHours(12));
+
+            Assert.True(session.Overlaps(new TradingWindow(DayOfWeek.Monday, TimeSpan.FromHours(10), DayOfWeek.Monday, TimeSpan.FromHours(12))));
+            Assert.True(session.Overlaps(new TradingWindow(DayOfWeek.Monday, TimeSpan.FromHours(9), DayOfWeek.Tuesday, TimeSpan.FromHours(12))));
+            Assert.False(session.Overlaps(new TradingWindow(DayOfWeek.Monday, TimeSpan.FromHours(12), DayOfWeek.Monday, TimeSpan.FromHours(14))));
+        }
     }
 }
