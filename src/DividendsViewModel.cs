@@ -203,7 +203,7 @@ public sealed class DividendsViewModel : PortfolioViewModelBase<IDividendObserve
 
   private void CloseView()
   {
-    // Closing only refreshes the view here.
+    // The view's Refresh closes its window.
     View.Refresh();
   }
 }

@@ -174,7 +174,7 @@ public abstract class IncomePayoutEditorBase<T0> : PortfolioViewModelBase<T0> wh
 
     private void Close()
     {
-        // Close refreshes the view; it does not dispose the sessions.
+        // The view's Refresh closes its window; it does not dispose the sessions.
         View.Refresh();
     }
 
