@@ -69,8 +69,8 @@ public sealed partial class AccountTransactionList : DataSourceBase
 	}
 
 	/// <summary>
-	/// Whenever source and target currency are the same object, the rate is forced back to one,
-	/// also after edits or deletes.
+	/// Whenever source and target currency are the same object, the rate is forced back to one, on
+	/// the first save and on later ones.
 	/// </summary>
 	private void OnAccountTransactionChanged(Object sender, ValueEventArgs<AccountTransactionObject> e)
 	{

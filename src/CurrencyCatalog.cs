@@ -19,8 +19,8 @@ public sealed class CurrencyCatalog : DataSourceBase
     // Sorting happens once at load, so the list is ascending before any view or lookup is built on
     // it.
     collection.Sort(ResourceStrings.Lookup(-467430428), ListSortDirection.Ascending);
-    // Both change and delete events upper-case the code, keeping stored codes in one case for the
-    // case-insensitive code search.
+    // Both a first save and a later save (the changed and deleted lists) upper-case the code, keeping
+    // stored codes in one case for the case-insensitive code search.
     collection.AddChangedHandler(OnCurrencyChanged);
     collection.AddDeletedHandler(OnCurrencyChanged);
     WatchCollection(collection, Views.MessageType.ReloadCurrencies);

@@ -2,8 +2,8 @@ using PortfolioManager.DatabaseModel;
 using System;
 
 /// <summary>
-/// Passes object-created events through a weak event manager, so listeners do not keep the source
-/// alive.
+/// Passes the created list's events (deletions) through a weak event manager, so listeners do not
+/// keep the source alive.
 /// </summary>
 public sealed class DeliverySubscriber<TModelObject> : WeakEventManagerBase<DeliverySubscriber<TModelObject>, IObjectEvents<TModelObject>> where TModelObject: ModelObjectBase
 {

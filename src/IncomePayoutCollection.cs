@@ -21,7 +21,7 @@ public sealed class IncomePayoutCollection : DataSourceBase {
                 displayHolder
                     .RegisterCollection(typeof(PayoutObject), createPayoutFactory(income));
                 // A payout whose source and target currency are equal is forced back to a rate of
-                // 1 after a change or delete.
+                // 1 when it is first saved or saved again.
                 displayHolder.AddChangedHandler(new EventHandler<ValueEventArgs<PayoutObject>>(setCurrencyConversionRate));
                 displayHolder.AddDeletedHandler(new EventHandler<ValueEventArgs<PayoutObject>>(setCurrencyConversionRate));
                 return displayHolder;

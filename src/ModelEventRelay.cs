@@ -3,8 +3,8 @@ using System;
 using PortfolioManager.DatabaseModel;
 
 /// <summary>
-/// Weak event manager that relays the source's deleted notifications, so listeners are not kept
-/// alive by the source.
+/// Weak event manager that relays the source's deleted-list notifications (saves of stored
+/// objects), so listeners are not kept alive by the source.
 /// </summary>
 public sealed class ModelEventRelay<T> : WeakEventManagerBase<ModelEventRelay<T>, IObjectEvents<T>> where T : ModelObjectBase
 {

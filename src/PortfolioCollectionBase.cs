@@ -10,7 +10,7 @@ using PortfolioManager.DatabaseModel;
 /// <summary>
 /// Base of the stored-record collections: it answers IObjectCollection through the members a
 /// collection implements and keeps the created, changed and deleted listeners, which the
-/// collection notifies as its session inserts, updates and deletes records.
+/// collection notifies as its session deletes, inserts and updates records.
 /// </summary>
 public abstract class PortfolioCollectionBase<T> : IObjectCollection<T> where T : ModelObjectBase
 {
@@ -95,12 +95,15 @@ public abstract class PortfolioCollectionBase<T> : IObjectCollection<T> where T 
 
     #region Notifications
 
+    // As every source and listener of IObjectEvents has it, the created list carries deletions,
+    // the changed list first saves of new records and the deleted list saves of stored ones.
+
     /// <summary>
     /// A record of the collection is being deleted.
     /// </summary>
     protected void OnInterestedAssociateObjectManipulation(T dmObj)
     {
-        deletedHandlers?.Invoke(this, new ValueEventArgs<T>(dmObj));
+        createdHandlers?.Invoke(this, new ValueEventArgs<T>(dmObj));
     }
 
     /// <summary>
@@ -108,7 +111,7 @@ public abstract class PortfolioCollectionBase<T> : IObjectCollection<T> where T 
     /// </summary>
     protected void OnNewInterestedAssociateCascadeDeleted(T dmObj)
     {
-        createdHandlers?.Invoke(this, new ValueEventArgs<T>(dmObj));
+        changedHandlers?.Invoke(this, new ValueEventArgs<T>(dmObj));
     }
 
     /// <summary>
@@ -116,7 +119,7 @@ public abstract class PortfolioCollectionBase<T> : IObjectCollection<T> where T 
     /// </summary>
     protected void OnInterestedAssociateCascadeDeleted(T dmObj)
     {
-        changedHandlers?.Invoke(this, new ValueEventArgs<T>(dmObj));
+        deletedHandlers?.Invoke(this, new ValueEventArgs<T>(dmObj));
     }
 
     #endregion

@@ -102,8 +102,8 @@ public sealed class TickerCache : DataSourceBase
     }
 
     /// <summary>
-    /// Runs for every object the collection reports as created, and for the marked tickers that
-    /// RegisterTickerFactories deletes.
+    /// Runs for every ticker the collection deletes (its created list carries deletions), the marked
+    /// tickers that RegisterTickerFactories deletes among them.
     /// </summary>
     private static void OnTickerCreated(object sender, ValueEventArgs<TickerBaseObject> e)
     {
@@ -227,7 +227,7 @@ public sealed class TickerCache : DataSourceBase
             XPQuery<TickerBaseObject> vQuery = new XPQuery<TickerBaseObject>(unitOfWork);
             return vQuery.TransformExpression(d => d.MarkedForDeletionRecord != null);
         });
-        deletedTickers.AddDeletedHandler(OnTickerCreated);
+        deletedTickers.AddCreatedHandler(OnTickerCreated);
         // The collection's own loaded objects are passed to Add to delete each and raise the handler;
         // the Refresh after it reloads from the database.
         deletedTickers.Add(deletedTickers.DatabaseModelObjectCollection);

@@ -62,8 +62,8 @@ public sealed class TickerCollection<T0, T1> : DataSourceBase where T0 : T1 wher
 	}
 
 	/// <summary>
-	/// Runs whenever the collection creates a ticker, clearing any ticker files already present for
-	/// it.
+	/// Runs whenever the collection deletes a ticker (its created list carries deletions), clearing
+	/// the ticker's files.
 	/// </summary>
 	private static void TickerCreated(object sender, ValueEventArgs<T1> e)
 	{
