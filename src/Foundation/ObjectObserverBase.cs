@@ -41,9 +41,11 @@ public abstract class ObjectObserverBase<T> : IPersistentObjectSet<T> where T : 
 
     public void RemoveDeletedHandler(EventHandler<ValueEventArgs<T>> handler) => deletedHandlers -= handler;
 
-    protected void OnObjectCreated(T item) => createdHandlers?.Invoke(this, new ValueEventArgs<T>(item));
+    // As every source and listener of IObjectEvents has it, the created list carries deletions,
+    // the changed list first saves of new objects and the deleted list saves of stored ones.
+    protected void OnObjectCreated(T item) => changedHandlers?.Invoke(this, new ValueEventArgs<T>(item));
 
-    protected void OnObjectUpdated(T item) => changedHandlers?.Invoke(this, new ValueEventArgs<T>(item));
+    protected void OnObjectUpdated(T item) => deletedHandlers?.Invoke(this, new ValueEventArgs<T>(item));
 
-    protected void OnObjectDeleted(T item) => deletedHandlers?.Invoke(this, new ValueEventArgs<T>(item));
+    protected void OnObjectDeleted(T item) => createdHandlers?.Invoke(this, new ValueEventArgs<T>(item));
 }
