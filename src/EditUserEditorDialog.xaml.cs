@@ -4,11 +4,12 @@ using PortfolioManager.DatabaseModel;
 using System.Windows;
 
 [ViewName("EditUser")]
-public sealed class EditUserWindow : Views.IEditUserView, IWindowHost, ICurrencyListener, IView
+public sealed partial class EditUserWindow : Views.IEditUserView, IWindowHost, ICurrencyListener, IView
 {
     private readonly UserItemDescriptor m_EditUserWindowModel;
     public EditUserWindow(IPersistentObjectSet<UserObject> userList)
     {
+        InitializeComponent();
         m_EditUserWindowModel = new UserItemDescriptor(this, userList);
         DataContext = GetViewModel();
     }
