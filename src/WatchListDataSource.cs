@@ -461,12 +461,13 @@ public sealed class RateLimiter
 }
 
 [ViewName("NewUser")]
-public sealed class NewUserWindow : Views.IEditUserView, IUserNoteSource, ICurrencyListener, IView
+public sealed partial class NewUserWindow : Views.IEditUserView, IUserNoteSource, ICurrencyListener, IView
 {
 	private readonly UserOwnerViewModel viewModel;
 
 	public NewUserWindow(IObjectCollection<PortfolioManager.DatabaseModel.UserObject> users)
 	{
+		this.InitializeComponent();
 		this.viewModel = new UserOwnerViewModel(this, users);
 		base.DataContext = this.GetViewModel();
 	}
