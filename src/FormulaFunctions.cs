@@ -30,10 +30,10 @@ internal sealed partial class FormulaFunctions : FormulaNode
             if (amount.Equals(decimal.Zero))
                 return (FormulaValue)ResourceStrings.Lookup(-467442431);
 
-            // Negative amounts are negated and formatted with the invariant format after a fixed
-            // prefix, while positive amounts use the culture from GetContext.
+            // Negative amounts are negated and formatted as positive amounts are, with the culture
+            // from GetContext, after a fixed prefix.
             if (amount < decimal.Zero)
-                return (FormulaValue)(ResourceStrings.Lookup(-467442407) + FormatDecimal(-amount));
+                return (FormulaValue)(ResourceStrings.Lookup(-467442407) + (-amount).ToString(ResourceStrings.Lookup(-467442415), GetContext().GetCulture()));
 
             return (FormulaValue)amount.ToString(ResourceStrings.Lookup(-467442415), GetContext().GetCulture());
         })), true, false, true);

@@ -136,6 +136,19 @@ namespace PortfolioManager.Tests.Formula
         }
 
         [Fact]
+        public void NegativeDecimalIsFormattedLikeAPositiveOneAfterTheSign()
+        {
+            // Decimal's prototype, its locale text function and Function's call are hidden names: the formula gets them as P, L and C.
+            var script = CsvServices.CreateFormulaScript("Decimal[P][L][C](Amount)");
+            script.AddVariable("P", ResourceStrings.Lookup(-467440455));
+            script.AddVariable("L", ResourceStrings.Lookup(-467440178));
+            script.AddVariable("C", ResourceStrings.Lookup(-467445245));
+
+            string positive = script.Evaluate(Values(("Amount", 1234.5m))).Value.ToString();
+            Assert.Equal(ResourceStrings.Lookup(-467442407) + positive, script.Evaluate(Values(("Amount", -1234.5m))).Value.ToString());
+        }
+
+        [Fact]
         public void ValuesOfOneRunDoNotStayForTheNext()
         {
             var script = CsvServices.CreateFormulaScript("Rate = Rate * 2; Rate");
