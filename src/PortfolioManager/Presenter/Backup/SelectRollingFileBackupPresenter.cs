@@ -65,12 +65,12 @@ namespace PortfolioManager.Presenter.Backup
                 string fileName = rollingFileBackup.GetBackupPaths()[i];
                 if (File.Exists(fileName))
                 {
-                    // The date shown is the last access time, so simply opening a backup file
-                    // changes it.
-                    DateTime lastAccessTime = File.GetLastAccessTime(fileName);
+                    // The date shown is the creation time: the backup's copy sets it, and the
+                    // rotation's moves keep it.
+                    DateTime creationTime = File.GetCreationTime(fileName);
                     // Index i is kept even when earlier paths are skipped; with paths 0 and 2
                     // present, the items are numbered 0 and 2.
-                    BackupFileItem backupFileItem = new BackupFileItem(i, Path.GetFileName(fileName), lastAccessTime);
+                    BackupFileItem backupFileItem = new BackupFileItem(i, Path.GetFileName(fileName), creationTime);
                     backupFileItems.Add(backupFileItem);
                 }
             }
