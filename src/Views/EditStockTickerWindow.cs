@@ -38,8 +38,8 @@ namespace Views
             StockTickerObjectValidator objectValidator = new StockTickerObjectValidator(StockTickerObject, true);
             if (!objectValidator.Errors.HasErrors)
             {
-                // Refresh happens before closing so the session shows the edited ticker
-                // afterwards.
+                // Refresh commits the session, so the edited ticker is stored before the window
+                // closes.
                 Session.GetSession().Refresh();
 
                 Close();
