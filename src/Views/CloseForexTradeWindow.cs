@@ -146,7 +146,7 @@ namespace Views
 				return m_InstrumentFormulaObjectsList ?? (m_InstrumentFormulaObjectsList =
 					EnumerableExtensions.ToBufferedList(
 						InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false,
-							InstrumentType.Share)));
+							InstrumentType.Forex)));
 			}
 		}
 
