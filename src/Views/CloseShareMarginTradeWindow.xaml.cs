@@ -290,7 +290,7 @@ namespace Views
 
       /// <summary>
       /// The list is loaded on first access and then cached for the life of the window. It holds
-      /// only formulas for the Share instrument type, and later changes in the data are not picked
+      /// only formulas for the ShareMargin instrument type, and later changes in the data are not picked
       /// up.
       /// </summary>
       public ResultList<InstrumentFormulaObject> InstrumentFormulaObjects
@@ -299,7 +299,7 @@ namespace Views
          {
             if( m_InstrumentFormulaObjects == null )
                m_InstrumentFormulaObjects = EnumerableExtensions.ToBufferedList( InstrumentFormulaStore.FindByInstrumentType( Session.GetSession().CreateUnitOfWork(), false,
-                                                                                                                               InstrumentType.Share ) );
+                                                                                                                               InstrumentType.ShareMargin ) );
 
             return m_InstrumentFormulaObjects;
          }

@@ -296,7 +296,7 @@ namespace Views
       get {
         if (instrumentFormulaObjects == null)
         {
-          instrumentFormulaObjects = EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, InstrumentType.Share));
+          instrumentFormulaObjects = EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, InstrumentType.ShareMargin));
         }
         return instrumentFormulaObjects;
       }

@@ -141,9 +141,9 @@ namespace Views {
         public ResultList<InstrumentFormulaObject> InstrumentFormulaObjects {
             get {
                 if (_shareFormulaObjects == null) {
-                    // Only share formulas are listed, matching the share instrument this window
-                    // edits.
-                    _shareFormulaObjects = EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, InstrumentType.Share));
+                    // Only share margin formulas are listed, matching the share margin instrument this
+                    // window edits.
+                    _shareFormulaObjects = EnumerableExtensions.ToBufferedList<InstrumentFormulaObject>(InstrumentFormulaStore.FindByInstrumentType(Session.GetSession().CreateUnitOfWork(), false, InstrumentType.ShareMargin));
                 }
                 return _shareFormulaObjects;
             }
